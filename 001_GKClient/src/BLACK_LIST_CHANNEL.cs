@@ -1,0 +1,6 @@
+public enum BLACK_LIST_CHANNEL
+{
+    NONE        = 0,
+    MESSAGE     = 1,
+    ALLIANCE    = 2,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CityCamera : MonoBehaviour
+{
+	/// <summary>
+	/// Draws nothing; Unity calls this only in the editor.
+	/// </summary>
+	void OnDrawGizmos()
+	{
+	}
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using SELSAVIO;
+using SELSAVIO.MVC;
+using GKServer;
+public class MapTowerListMediator : GKContentMediator {
+	public const string NAME = "MapTowerListMediator";
+	private int slotId = -1;
+	public MapTowerListMediator(object viewComponent): base(NAME, viewComponent) {
+
+	}
+	public override void OnRegister() {
+		base.OnRegister();
+	}
+
+	public override void OnRemove() {
+		base.OnRemove();
+	}
+	protected override void OnCreate(object data) {
+		List<MapViewPoint> points = null;
+		List<MapViewPoint> vos = MapFogProxy.Instance.GetViewPointByType(MapViewPointType.TOWER);
+		// Own towers; when none exist a single null is added so the row shows the build or
+		// research hint.
+		if(MapTowerList.tab == MapTowerType.MINE) {
+			points = vos.FindAll(v=>v.playerId == PlayerProxy.Instance.playerId);
+			if (points.Count == 0)
+			{
+				points.Add(null);
+			}
+		} else {
+			// Without an alliance, points stays null and SetData receives null.
+			if(PlayerProxy.Instance.allianceID > 0) {
+				points = new List<MapViewPoint>();
+				// Towers are grouped by owner so each player's towers sort together and stay
+				// contiguous.
+				Dictionary<int, List<MapViewPoint>> tempList = new Dictionary<int,List<MapViewPoint>>();
+				List<MapViewPoint> list = vos.FindAll(v=>v.playerId != PlayerProxy.Instance.playerId);
+				foreach(MapViewPoint vo in list) {
+					if(!tempList.ContainsKey(vo.playerId)) {
+						tempList[vo.playerId] = new List<MapViewPoint>();
+					}
+					tempList[vo.playerId].Add(vo);
+				}
+				foreach(KeyValuePair<int, List<MapViewPoint>> kv in tempList) {
+					MapProxy.Instance.sortMapViewList(kv.Value);
+					points.AddRange(kv.Value);
+				}
+			}
+		}
+
+		MapTowerList.SetData(points);
+	}
+	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests() 
+	{
+		Dictionary<string, System.Action<INotification>> dic = new Dictionary<string, System.Action<INotification>>();
+		return dic;
+	}
+	public MapTowerList MapTowerList {
+		get {
+			return ViewComponent as MapTowerList;
+		}
+	}
+	
+}

@@ -1,0 +1,1 @@
+using UnityEngine; using System.Collections;  public class ReportBoostItem : ViewListItem {  public static string TypeName = "ReportBoostItem"; 	public override string Type  	{  		get { return TypeName; }  	}  	public UITexture ico; 	public void SetData(Texture2D texture)  	{  		ico.mainTexture = texture;  	}  }  

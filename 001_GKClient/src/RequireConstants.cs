@@ -1,0 +1,6 @@
+/// <summary>
+/// Require constants.
+/// </summary>
+public class RequireConstants
+{
+}

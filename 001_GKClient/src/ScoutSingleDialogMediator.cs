@@ -1,0 +1,53 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+using UnityEngine;
+using strange.extensions.mediation.impl;
+using strange.extensions.context.api;
+using strange.extensions.command.api;
+using strange.extensions.command.impl;
+
+using strange.extensions.mediation.api;
+
+using GKClient;
+using SELSAVIO;
+using SELSAVIO.MVC;
+
+public class ScoutSingleDialogMediator : GKContentMediator
+{
+    public const string NAME = "ScoutSingleDialogMediator";
+
+    public ScoutSingleDialog Report { get { return this.ViewComponent as ScoutSingleDialog; } }
+
+    public string[] valueList;
+
+    public ScoutSingleDialogMediator(System.Object viewComponent) : base(NAME, viewComponent) { }
+
+    /// <summary>
+    /// data is a string array whose first entry is the report id to request.
+    /// </summary>
+    protected override void OnCreate(System.Object data)
+    {
+        this.SetTitle(I18N.I18n.T("dialogs.message.scoutreport.share.title"));
+        valueList = data as string[];
+        NetProxy.Instance.GetReportById(valueList[0], CallBack);
+    }
+
+    private void CallBack(GKClient.MessageContentVO vo)
+    {
+        // The reply is dropped if the view has gone before it arrives.
+        if(Report != null)
+        {
+            Report.SetData(vo as ScoutContent);
+        }
+    }
+
+
+    public override IDictionary<string, Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
+    {
+        Dictionary<string, Action<SELSAVIO.MVC.INotification>> NotificationMethodMap = new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
+
+        return NotificationMethodMap;
+    }
+}

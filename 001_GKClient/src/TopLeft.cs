@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty marker component for this menu anchor.
+/// </summary>
+public class TopLeft : MonoBehaviour {
+
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using SELSAVIO.Net;
+using SELSAVIO.Net.ClientProtocol;
+using SELSAVIO.Net.ServerProtocol;
+using Earth;
+using SELSAVIO;
+using GKClient;
+using GKServer;
+using SELSAVIO.MVC;
+
+/// <summary>
+/// Exposes the building through a read-only property.
+/// </summary>
+public class UpdateBuildingNotication: Notification
+{
+	public UpdateBuildingNotication(BuildingVO buildVO):base(UPDATE_BUILDING)
+	{
+		_buildVO = buildVO;   
+	}
+	
+	BuildingVO _buildVO;
+	public BuildingVO BuildingVO
+	{
+		get { return _buildVO; }
+	}
+	
+	public const string UPDATE_BUILDING = "UpdateBuildingNotication";
+}

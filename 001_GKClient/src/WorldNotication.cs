@@ -1,0 +1,23 @@
+using UnityEngine;
+using SELSAVIO.Net;
+using SELSAVIO.Net.ClientProtocol;
+using SELSAVIO.Net.ServerProtocol;
+using Earth;
+using SELSAVIO;
+using GKClient;
+using GKServer;
+using SELSAVIO.MVC;
+
+/// <summary>
+/// Carries no data; the event name alone marks entering or leaving the world.
+/// </summary>
+public class WorldNotication:Notification
+{
+	public WorldNotication(string notiName) : base(notiName)
+	{
+		
+	}
+
+	public const string ENTER_WORLD = "enterworldNotification";
+	public const string EXIT_WORLD = "exitworldnotification";
+}
