@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using SELSAVIO.MVC.Interfaces;
+using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 using UnityEngine;
 using System.Linq;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using SELSAVIO;
-using SELSAVIO.MVC.Interfaces;
+using SELSAVIO.MVC;
 using GKClient;
 using GKServer;
 using GKView;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using SELSAVIO;
-using SELSAVIO.MVC.Interfaces;
+using SELSAVIO.MVC;
 using GKClient;
 using GKServer;
 using GKView;

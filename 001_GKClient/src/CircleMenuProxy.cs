@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Interfaces;
 using GKView;
 
 /// <summary>

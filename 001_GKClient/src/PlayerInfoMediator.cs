@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using SELSAVIO.MVC.Interfaces;
 using SELSAVIO.I18N;
 using Kopio.JsonContracts;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using systems.tool;
 using GKClient;
 using SELSAVIO.I18N;
-using SELSAVIO.MVC.Interfaces;
 using SELSAVIO.MVC;
 using GKServer;
 using SELSAVIO.Net;

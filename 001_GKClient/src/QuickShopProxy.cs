@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SELSAVIO.MVC.Interfaces;
 using SELSAVIO.MVC;
 using GKServer;
 using SELSAVIO.Net;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SELSAVIO.MVC.Interfaces;
 using SELSAVIO.MVC;
 using SELSAVIO.Log;
 using SELSAVIO.I18N;

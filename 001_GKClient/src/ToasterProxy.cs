@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SELSAVIO.MVC.Interfaces;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Patterns;
 using SELSAVIO.I18N;
 using GKClient;
 

@@ -1,0 +1,7 @@
+namespace SELSAVIO.MVC
+{
+    public interface ICommand
+    {
+        void Execute(INotification notification);
+    }
+}

@@ -1,0 +1,8 @@
+namespace SELSAVIO.MVC
+{
+    public interface INotification
+    {
+        string Name { get; }
+        object Obj { get; }
+    }
+}

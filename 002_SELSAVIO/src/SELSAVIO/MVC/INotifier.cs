@@ -1,0 +1,7 @@
+namespace SELSAVIO.MVC
+{
+    public interface INotifier
+    {
+        void SendNotification(INotification notification);
+    }
+}
