@@ -7,7 +7,6 @@ using GKServer;
 using GKClient;
 using GKView;
 using GameStores;
-using Facebook.MiniJSON;
 
 public class AccountProxy : Proxy
 {

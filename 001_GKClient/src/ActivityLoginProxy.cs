@@ -7,7 +7,6 @@ using GKServer;
 using GKUtils;
 using GameStores;
 using UnityEngine;
-using Facebook.MiniJSON;
 
 
 /// <summary>

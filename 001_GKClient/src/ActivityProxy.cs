@@ -8,7 +8,6 @@ using GKServer;
 using GKUtils;
 using UnityEngine;
 using GameStores;
-using Facebook.MiniJSON;
 
 
 public class ActivityProxy : Proxy

@@ -3,7 +3,6 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using GK.I18N;
 using System.Linq;
-using LitJson;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [RegisterAttribute(typeof(ChooseItemViewMediator))]

@@ -8,7 +8,6 @@ using SELSAVIO.MVC;
 using GK.Json;
 using GK.Config;
 using GK.Data;
-using BestHTTP.JSON;
 using GK.I18N;
 using GKClient;
 using GKServer;

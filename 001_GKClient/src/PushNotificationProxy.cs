@@ -14,7 +14,6 @@ using systems.socket;
 using systems.util;
 using systems.vo;
 using System;
-using LitJson;
 
 #if UNITY_IOS
 using NotificationServices = UnityEngine.iOS.NotificationServices;

@@ -151,7 +151,7 @@ public class DbAccess
     /// </summary>
     /// <param name="sqlQuery">Sql语句</param>
     /// <param name="parameters">参数数据</param>
-    public int ExecuteNonQuery(string sqlQuery, SqliteParameter[] parameters)
+    public int ExecuteNonQuery(string sqlQuery, SqliteParameter[] parameters = null)
     {
         queryCommand = new SqliteCommand(dbConnection);
         // The result is 1 whether the statement succeeds or throws, so callers cannot tell success

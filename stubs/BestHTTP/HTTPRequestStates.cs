@@ -1,0 +1,14 @@
+// Stand-in for BestHTTP (a paid Unity plug-in, not served): what the game's files call of it.
+namespace BestHTTP
+{
+    public enum HTTPRequestStates
+    {
+        Initial,
+        Processing,
+        Finished,
+        Error,
+        Aborted,
+        ConnectionTimedOut,
+        TimedOut
+    }
+}
