@@ -10,7 +10,7 @@ public class GKLog
     }
 
     // 网络字符串日志打印,isSend true:发送  ,false:接受
-    public static void PrintfNet(string msg, bool isSend)
+    public static void PrintfNet(string msg, bool isSend = false)
     {
         Debug.Log(isSend ? "--- Send ---" + msg : "--- Receive ---" + msg);
     }
