@@ -1,0 +1,160 @@
+// Part of the Unity engine stand-in (not the engine): the copying behind Object.Instantiate. A
+// GameObject hierarchy is copied with its components; a component's serialized fields (public or
+// [SerializeField], and every field of the engine's own components) are copied, references into the
+// copied hierarchy pointing into the copy, lists, arrays and [Serializable] classes copied deeply.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        internal static Object CloneObject(Object original)
+        {
+            Object copy = (Object)original.ShallowCopy();
+            copy.m_Destroyed = false;
+            return copy;
+        }
+
+        internal static Dictionary<Object, Object> CloneHierarchy(GameObject root)
+        {
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
+            List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
+            GameObject copy = CopyNode(root, null, map, pairs);
+            copy.name = root.name + "(Clone)";
+            foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
+            if (copy.activeInHierarchy) EngineLoop.HierarchyActiveChanged(copy, true);
+            return map;
+        }
+
+        static GameObject CopyNode(GameObject source, Transform parent, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
+        {
+            Transform st = source.m_Transform;
+            Transform t = new Transform();
+            t.m_LocalPosition = st.m_LocalPosition;
+            t.m_LocalRotation = st.m_LocalRotation;
+            t.m_LocalScale = st.m_LocalScale;
+            GameObject go = new GameObject(t, source.name);
+            go.m_ActiveSelf = source.m_ActiveSelf;
+            go.layer = source.layer;
+            go.tag = source.tag;
+            if (parent != null)
+            {
+                t.m_Parent = parent;
+                parent.m_Children.Add(t);
+            }
+            map[source] = go;
+            map[st] = t;
+            foreach (Component c in source.m_Components)
+            {
+                if (c == st || c.m_Destroyed) continue;
+                Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                cc.m_GameObject = go;
+                Behaviour b = cc as Behaviour;
+                if (b != null) b.m_Enabled = ((Behaviour)c).m_Enabled;
+                go.m_Components.Add(cc);
+                map[c] = cc;
+                pairs.Add(new KeyValuePair<Component, Component>(c, cc));
+            }
+            foreach (Transform child in st.m_Children.ToArray())
+                CopyNode(child.m_GameObject, t, map, pairs);
+            return go;
+        }
+
+        static bool IsEngineBase(Type t)
+        {
+            return t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(System.Object);
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && !IsEngineBase(t); t = t.BaseType)
+            {
+                bool engineOwn = t.Assembly == typeof(Object).Assembly && t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
+                foreach (FieldInfo f in t.GetFields(Flags))
+                {
+                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                    if (engineOwn || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) yield return f;
+                }
+            }
+        }
+
+        static void CopyFields(object source, object target, Dictionary<Object, Object> map)
+        {
+            CopyFields(source, target, map, 0);
+        }
+
+        static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
+        {
+            foreach (FieldInfo f in SerializedFields(source.GetType()))
+            {
+                object value;
+                if (Convert(f.GetValue(source), f.FieldType, map, depth, out value)) f.SetValue(target, value);
+            }
+        }
+
+        // False where the engine would not serialize the value: the copy keeps its own.
+        static bool Convert(object value, Type declared, Dictionary<Object, Object> map, int depth, out object result)
+        {
+            result = value;
+            if (value == null) return !typeof(Delegate).IsAssignableFrom(declared);
+            Type type = value.GetType();
+            Object obj = value as Object;
+            if (obj != null)
+            {
+                Object mapped;
+                if (map.TryGetValue(obj, out mapped)) result = mapped;
+                return true;
+            }
+            if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType) return true;
+            if (depth > 7) return false;
+            Array array = value as Array;
+            if (array != null)
+            {
+                Type et = type.GetElementType();
+                Array copy = Array.CreateInstance(et, array.Length);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    object e;
+                    if (Convert(array.GetValue(i), et, map, depth + 1, out e)) copy.SetValue(e, i);
+                }
+                result = copy;
+                return true;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                Type et = type.GetGenericArguments()[0];
+                IList copy = (IList)Activator.CreateInstance(type);
+                foreach (object item in (IList)value)
+                {
+                    object e;
+                    copy.Add(Convert(item, et, map, depth + 1, out e) ? e : null);
+                }
+                result = copy;
+                return true;
+            }
+            if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
+                && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                object copy = Activator.CreateInstance(type);
+                CopyFields(value, copy, map, depth + 1);
+                result = copy;
+                return true;
+            }
+            return false;
+        }
+
+        sealed class ReferenceComparer : IEqualityComparer<Object>
+        {
+            internal static readonly ReferenceComparer Instance = new ReferenceComparer();
+
+            public bool Equals(Object x, Object y) { return ReferenceEquals(x, y); }
+
+            public int GetHashCode(Object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
+        }
+    }
+}

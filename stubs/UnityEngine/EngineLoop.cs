@@ -1,0 +1,327 @@
+// Part of the Unity engine stand-in (not the engine): the frame loop that the engine would run. A host
+// (the program's start, a test) drives it:
+//
+//     EngineLoop.RunFrame();          // one frame of 1/30 s
+//     EngineLoop.RunFrame(0.5f);      // one frame that moves Time.time by half a second
+//
+// One frame: Time moves on (time, deltaTime, frameCount, realtimeSinceStartup); operations due
+// complete (scene loads); Start for scripts not yet started; Update; Invoke timers; coroutines
+// (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; coroutines
+// waiting on WaitForEndOfFrame; then what Destroy asked for is destroyed.
+// EngineLoop.DataPath is the folder behind Application.persistentDataPath and PlayerPrefs;
+// EngineLoop.ResourceFolders are the Resources/ folders that Resources.Load reads;
+// EngineLoop.SetScreenSize sets the size that Screen reports;
+// EngineLoop.SceneLoading is called with a scene's name when SceneManager loads it (the host puts the
+// scene's objects in place; scenes are not written).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        static readonly List<GameObject> s_GameObjects = new List<GameObject>();
+        static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<InvokeTimer> s_Invokes = new List<InvokeTimer>();
+        static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
+        static readonly List<AsyncOperation> s_Operations = new List<AsyncOperation>();
+        static string s_DataPath;
+        static List<string> s_ResourceFolders;
+
+        // The folder that holds the game's saved data (Application.persistentDataPath, PlayerPrefs).
+        public static string DataPath
+        {
+            get
+            {
+                if (s_DataPath == null) DataPath = Path.Combine(Path.GetTempPath(), "GKClient-data");
+                return s_DataPath;
+            }
+            set
+            {
+                Directory.CreateDirectory(value);
+                s_DataPath = value;
+                PlayerPrefs.Reload();
+            }
+        }
+
+        // The Resources/ folders that Resources.Load reads, in order. By default the Resources folders
+        // beside the nearest source folders above the running program.
+        public static List<string> ResourceFolders
+        {
+            get
+            {
+                if (s_ResourceFolders == null) s_ResourceFolders = DefaultResourceFolders();
+                return s_ResourceFolders;
+            }
+        }
+
+        static List<string> DefaultResourceFolders()
+        {
+            List<string> found = new List<string>();
+            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null && found.Count == 0; d = d.Parent)
+            {
+                DirectoryInfo[] subs;
+                try { subs = d.GetDirectories(); } catch (Exception) { continue; }
+                Array.Sort(subs, (a, b) => string.CompareOrdinal(a.Name, b.Name));
+                foreach (DirectoryInfo sub in subs)
+                {
+                    string r = Path.Combine(sub.FullName, "Resources");
+                    if (Directory.Exists(r)) found.Add(r);
+                }
+            }
+            return found;
+        }
+
+        // The size of the screen that Screen and the cameras report.
+        public static void SetScreenSize(int width, int height)
+        {
+            Screen.s_Width = width;
+            Screen.s_Height = height;
+        }
+
+        // Called with the scene's name when SceneManager loads a scene.
+        public static Action<string> SceneLoading;
+
+        // Runs one frame that moves Time.time by deltaTime seconds.
+        public static void RunFrame(float deltaTime = 1f / 30f)
+        {
+            Time.Advance(deltaTime);
+
+            foreach (AsyncOperation op in s_Operations.ToArray())
+            {
+                if (op.m_DoneFrame > Time.frameCount) continue;
+                s_Operations.Remove(op);
+                op.Complete();
+            }
+
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+            {
+                if (b.m_Started || b.m_Destroyed || !b.isActiveAndEnabled) continue;
+                b.m_Started = true;
+                object r = Messages.CallReturning(b, "Start", null);
+                System.Collections.IEnumerator routine = r as System.Collections.IEnumerator;
+                if (routine != null && b.isActiveAndEnabled) b.StartCoroutine(routine);
+            }
+
+            CallAll("Update");
+
+            foreach (InvokeTimer inv in s_Invokes.ToArray())
+            {
+                if (inv.Cancelled || Time.time < inv.Due) continue;
+                if (inv.Owner.m_Destroyed)
+                {
+                    s_Invokes.Remove(inv);
+                    continue;
+                }
+                if (inv.Repeat > 0f) inv.Due += inv.Repeat;
+                else s_Invokes.Remove(inv);
+                if (!Messages.Call(inv.Owner, inv.Method))
+                    Debug.LogError("Trying to Invoke method: " + inv.Owner.GetType().Name + "." + inv.Method + " couldn't be called.");
+            }
+
+            RunCoroutines(false);
+            CallAll("LateUpdate");
+            RunCoroutines(true);
+
+            foreach (KeyValuePair<Object, float> d in s_DestroyQueue.ToArray())
+            {
+                if (d.Value > Time.time) continue;
+                s_DestroyQueue.Remove(d);
+                DestroyNow(d.Key);
+            }
+        }
+
+        static void CallAll(string message)
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+                if (b.m_Started && !b.m_Destroyed && b.isActiveAndEnabled) Messages.Call(b, message);
+        }
+
+        static void RunCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine c in s_Coroutines.ToArray())
+            {
+                if (!c.m_Done && c.OwnerGone) c.Stop();
+                if (c.m_Done)
+                {
+                    s_Coroutines.Remove(c);
+                    continue;
+                }
+                if (c.Ready(endOfFrame)) c.Step();
+            }
+        }
+
+        internal static void AddCoroutine(Coroutine c)
+        {
+            s_Coroutines.Add(c);
+        }
+
+        internal static void AddOperation(AsyncOperation op)
+        {
+            op.m_DoneFrame = Time.frameCount + 1;
+            s_Operations.Add(op);
+        }
+
+        internal static void Register(GameObject go)
+        {
+            s_GameObjects.Add(go);
+        }
+
+        internal static GameObject[] AllGameObjects()
+        {
+            return s_GameObjects.ToArray();
+        }
+
+        // Scene load (single mode): every root object not kept by DontDestroyOnLoad goes.
+        internal static void UnloadScene()
+        {
+            foreach (GameObject go in s_GameObjects.ToArray())
+                if (!go.m_Destroyed && go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
+        }
+
+        // A component now on an active object: Awake once, then OnEnable if enabled.
+        internal static void ComponentAwoken(Component c)
+        {
+            MonoBehaviour b = c as MonoBehaviour;
+            if (b == null || b.m_Destroyed) return;
+            if (!b.m_Awoken)
+            {
+                b.m_Awoken = true;
+                s_Behaviours.Add(b);
+                Messages.Call(b, "Awake");
+            }
+            if (b.m_Enabled && !b.m_OnEnableCalled && !b.m_Destroyed && b.gameObject.activeInHierarchy)
+            {
+                b.m_OnEnableCalled = true;
+                Messages.Call(b, "OnEnable");
+            }
+        }
+
+        static void Disabled(MonoBehaviour b)
+        {
+            if (!b.m_OnEnableCalled) return;
+            b.m_OnEnableCalled = false;
+            Messages.Call(b, "OnDisable");
+        }
+
+        internal static void EnabledChanged(Behaviour behaviour)
+        {
+            MonoBehaviour b = behaviour as MonoBehaviour;
+            if (b == null || b.gameObject == null || !b.gameObject.activeInHierarchy) return;
+            if (b.m_Enabled) ComponentAwoken(b);
+            else Disabled(b);
+        }
+
+        // The object became active or inactive in the hierarchy, and with it the children that are
+        // active themselves.
+        internal static void HierarchyActiveChanged(GameObject go, bool active)
+        {
+            foreach (Component c in go.m_Components.ToArray())
+            {
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b == null || b.m_Destroyed) continue;
+                if (active)
+                {
+                    if (!go.activeInHierarchy) return;
+                    ComponentAwoken(b);
+                }
+                else
+                {
+                    Disabled(b);
+                    b.StopAllCoroutines();
+                }
+            }
+            foreach (Transform child in go.m_Transform.m_Children.ToArray())
+                if (child.m_GameObject.m_ActiveSelf) HierarchyActiveChanged(child.m_GameObject, active);
+        }
+
+        internal static void QueueDestroy(Object obj, float t)
+        {
+            s_DestroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if ((object)obj == null || obj.m_Destroyed) return;
+            GameObject go = obj as GameObject;
+            if (go != null)
+            {
+                if (go.activeInHierarchy) HierarchyActiveChanged(go, false);
+                DestroyTree(go);
+                Transform parent = go.m_Transform.m_Parent;
+                if (parent != null) parent.m_Children.Remove(go.m_Transform);
+                go.m_Transform.m_Parent = null;
+                return;
+            }
+            Component c = obj as Component;
+            if (c is Transform)
+            {
+                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+                return;
+            }
+            if (c != null)
+            {
+                MonoBehaviour b = c as MonoBehaviour;
+                if (b != null && b.gameObject.activeInHierarchy) Disabled(b);
+                DestroyComponent(c);
+                c.m_GameObject.m_Components.Remove(c);
+                return;
+            }
+            obj.m_Destroyed = true;
+        }
+
+        static void DestroyTree(GameObject go)
+        {
+            foreach (Transform child in go.m_Transform.m_Children.ToArray()) DestroyTree(child.m_GameObject);
+            foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
+            go.m_Destroyed = true;
+            s_GameObjects.Remove(go);
+        }
+
+        static void DestroyComponent(Component c)
+        {
+            MonoBehaviour b = c as MonoBehaviour;
+            if (b != null)
+            {
+                b.StopAllCoroutines();
+                CancelInvoke(b, null);
+                s_Behaviours.Remove(b);
+                if (b.m_Awoken) Messages.Call(b, "OnDestroy");
+            }
+            c.m_Destroyed = true;
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        {
+            s_Invokes.Add(new InvokeTimer { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            foreach (InvokeTimer inv in s_Invokes.ToArray())
+            {
+                if (!ReferenceEquals(inv.Owner, owner) || (method != null && inv.Method != method)) continue;
+                inv.Cancelled = true;
+                s_Invokes.Remove(inv);
+            }
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        {
+            foreach (InvokeTimer inv in s_Invokes)
+                if (ReferenceEquals(inv.Owner, owner) && (method == null || inv.Method == method)) return true;
+            return false;
+        }
+
+        sealed class InvokeTimer
+        {
+            internal MonoBehaviour Owner;
+            internal string Method;
+            internal float Due;
+            internal float Repeat;
+            internal bool Cancelled;
+        }
+    }
+}

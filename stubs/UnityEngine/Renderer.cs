@@ -1,0 +1,68 @@
+// Stand-in for the Unity engine's Renderer (not the engine): what an object is drawn with. As in the
+// engine, `material` and `materials` hand out this renderer's own copies of the shared materials.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        Material[] m_Shared = new Material[0];
+        bool[] m_Own = new bool[0];
+
+        public bool enabled { get; set; } = true;
+
+        public int sortingOrder { get; set; }
+
+        public string sortingLayerName { get; set; } = "Default";
+
+        public Material sharedMaterial
+        {
+            get { return m_Shared.Length > 0 ? m_Shared[0] : null; }
+            set { sharedMaterials = new[] { value }; }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_Shared.Clone(); }
+            set
+            {
+                m_Shared = (Material[])value.Clone();
+                m_Own = new bool[value.Length];
+            }
+        }
+
+        public Material material
+        {
+            get
+            {
+                if (m_Shared.Length == 0) return null;
+                MakeOwn(0);
+                return m_Shared[0];
+            }
+            set
+            {
+                sharedMaterial = value;
+                m_Own[0] = true;
+            }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < m_Shared.Length; i++) MakeOwn(i);
+                return (Material[])m_Shared.Clone();
+            }
+            set
+            {
+                sharedMaterials = value;
+                for (int i = 0; i < m_Own.Length; i++) m_Own[i] = true;
+            }
+        }
+
+        void MakeOwn(int i)
+        {
+            if (m_Own[i] || m_Shared[i] == null) return;
+            m_Shared[i] = new Material(m_Shared[i]) { name = m_Shared[i].name + " (Instance)" };
+            m_Own[i] = true;
+        }
+    }
+}

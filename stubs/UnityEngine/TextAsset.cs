@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine's TextAsset (not the engine): a text or binary file read from a
+// Resources/ folder by Resources.Load.
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        readonly byte[] m_Bytes;
+
+        internal TextAsset(byte[] bytes)
+        {
+            m_Bytes = bytes;
+        }
+
+        public string text
+        {
+            get
+            {
+                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+            }
+        }
+
+        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's TextureFormat (not the engine).
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        ARGB32 = 5
+    }
+}
