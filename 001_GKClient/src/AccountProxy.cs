@@ -6,8 +6,6 @@ using SELSAVIO.MVC;
 using GKServer;
 using GKClient;
 using GKView;
-using GameStores;
-using Facebook.MiniJSON;
 
 public class AccountProxy : Proxy
 {

@@ -1,5 +1,5 @@
 using SELSAVIO.AssetBundles;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 using System;
 using UnityEngine;

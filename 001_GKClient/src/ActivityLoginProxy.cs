@@ -4,10 +4,7 @@ using GKClient;
 using GKView;
 using System.Collections.Generic;
 using GKServer;
-using GKUtils;
-using GameStores;
 using UnityEngine;
-using Facebook.MiniJSON;
 
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class ActivityMenuItem : ViewListItem
 {

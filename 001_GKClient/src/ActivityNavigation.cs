@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [RequireComponent (typeof(__RegisterMediator))]
 [SELSAVIO.MVC.RegisterAttribute(typeof(ActivityNavigationMediator))]

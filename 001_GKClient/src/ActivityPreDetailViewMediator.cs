@@ -5,7 +5,6 @@ using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using UnityEngine;
 using GKView;
-using GKStore;
 
 public class ActivityPreDetailViewMediator : GKContentMediator {
 	public new const string NAME = "ActivityPreDetailViewMediator";

@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using GKClient;
 using GKView;
 using GKServer;
-using GKUtils;
 using UnityEngine;
-using GameStores;
-using Facebook.MiniJSON;
 
 
 public class ActivityProxy : Proxy

@@ -1,4 +1,4 @@
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using System;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
 using GKServer;
-using LuaInterface;
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ArabyAllianceHelpStructure;
-using ArabyRally;
 
 /// <summary>
 /// Proxy for alliance help requests; fetched lists are cached here and replaced wholesale on each

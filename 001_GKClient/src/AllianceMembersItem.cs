@@ -4,12 +4,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
-using SELSAVIO.Sorts;
-using SELSAVIO.Filters;
-using SELSAVIO.Searches;
-using GKDiplomatic;
-using SELSAVIO.OSEvents;
-using I2.Loc;
 
 
 public class AllianceMembersItem : ViewListItem

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Logic;
-using RTLDoc.TextCore;
-using RTLDoc;
 /// <summary>
 /// First menu page of alliance features; labels are filled once in Awake, and only the two counter
 /// badges change afterwards.

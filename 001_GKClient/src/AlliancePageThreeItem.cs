@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
-using Logic;
 
 /// <summary>
 /// Page holding the editable alliance description.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameStructs;
-using GameEvent;
 
 /// <summary>
 /// Management buttons whose visibility and slot depend on the player's alliance position.

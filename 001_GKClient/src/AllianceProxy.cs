@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using HallOfWar;
-using HallOfWar.Defend;
-using HallOfWar.Attack;
-using ArabyAllianceHelpStructure;
-using ArabyRally;
 /// <summary>
 /// Proxy for the player's alliance state, rally list and alliance actions; most actions send the
 /// player's current allianceID to the server.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameEvent;
-using Logic;
 
 /// <summary>
 /// One collapsible rank group in the member list; grid children are named by their index, which

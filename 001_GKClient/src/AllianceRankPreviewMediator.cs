@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameEvent;
-using Logic;
-using GameStructs;
 
 /// <summary>
 /// Mediator that titles the rank overview and starts its one-time setup.

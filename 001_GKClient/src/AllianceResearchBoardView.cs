@@ -1,7 +1,4 @@
 using UnityEngine;
-using Logic;
-using GameEvent;
-using GameStructs;
 using System.Collections.Generic;
 
 /// <summary>

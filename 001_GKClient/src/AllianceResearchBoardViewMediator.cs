@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using FastDelegate = System.Action<SELSAVIO.MVC.INotification>;
 using System;
-using Logic;
-using GameEvent;
 
 /// <summary>
 /// Refreshes the research board whenever a worker starts, progresses or finishes.

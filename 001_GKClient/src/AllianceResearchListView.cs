@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameDataStore;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;

@@ -2,7 +2,6 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
 using System;
-using GameDataStore;
 using SELSAVIO.I18N;
 public class AllianceResearchListViewMediator : GKContentMediator
 {

@@ -1,7 +1,5 @@
-using SimpleJSON;
 using System;
 using SELSAVIO;
-using GameDataStore;
 using GKClient;
 using UnityEngine;
 using SELSAVIO.I18N;

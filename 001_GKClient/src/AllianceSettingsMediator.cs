@@ -3,7 +3,6 @@ using System;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using GameDataStore;
 public class AllianceSettingsMediator : GKContentMediator
 {
 	public const string NAME = "AllianceSettingsMediator";

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class AllianceStoreGridItem : MonoBehaviour {
     public Action<AllianceStoreItemVO> OnClickItemHandler;

@@ -1,7 +1,7 @@
 using System;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using UnityEngine;
 
 [ContentID ("alliance_store_history_content")]

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class AllianceStoreHistoryItem : ViewListItem {
 	public static string TypeName = "AllianceStoreHistoryItem";

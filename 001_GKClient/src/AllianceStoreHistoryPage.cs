@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKServer;
 
 public class AllianceStoreHistoryPage : MonoBehaviour {

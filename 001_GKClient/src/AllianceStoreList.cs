@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.MVC;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Alliance store list.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class AllianceStoreListItem : ViewListItem {
 	public static string TypeName = "AllianceStoreListItem";

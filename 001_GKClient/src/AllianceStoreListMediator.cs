@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using GKServer;

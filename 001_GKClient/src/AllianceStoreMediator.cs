@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
 
 public class AllianceStoreMediator : GKContentMediator {

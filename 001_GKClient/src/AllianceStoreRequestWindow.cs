@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 
 [ContentID ("alliance_store_request_window")]

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.MVC;
 using GKClient;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class AllianceStoreRequestWindowMediator : GKContentMediator {
 	public const string NAME = "AllianceStoreRequestWindowMediator";

@@ -4,9 +4,7 @@ using SELSAVIO.I18N;
 using GKClient;
 using GKServer;
 using SELSAVIO.Net;
-using SELSAVIO.Net.ServerPacket;
-using LibGK.GKFramework;
-using LibGK.GKFramework.UIFramework.ViewItem;
+using static SELSAVIO.Net.ServerPacket;
 
 /// <summary>
 /// A list row for one timed alliance quest. The expand state in ExtendStatus and the accept flag

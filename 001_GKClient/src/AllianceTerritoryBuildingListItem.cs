@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// One row in the building buff list. Resource-site effects and ordinary buffs are drawn

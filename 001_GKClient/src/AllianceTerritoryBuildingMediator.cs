@@ -3,7 +3,7 @@ using System.Collections;
 using SELSAVIO;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 using System;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
-using I18N = GK.I18N.I18n;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// A flag row that switches between the building panel and a description panel. The choice is

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 using GKClient;
-using FastBuf;
-using Proto;
 using UnityEngine;
 using SELSAVIO;
 

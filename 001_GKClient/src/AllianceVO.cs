@@ -1,4 +1,3 @@
-using SmartPoolNameSpace;
 using SELSAVIO;
 
 using SELSAVIO.I18N;

@@ -1,4 +1,3 @@
-using fastJSON;
 using SELSAVIO;
 using SELSAVIO.AssetBundles;
 using SELSAVIO.MVC;

@@ -1,10 +1,7 @@
-using DG.Tweening;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 [RegisterAttribute(typeof(BigShipMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

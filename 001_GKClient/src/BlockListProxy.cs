@@ -2,7 +2,7 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using GKClient;
 using GKServer;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using UnityEngine;  using System.Collections; using GKClient;  using GK.I18N;  public class BonusReport : MonoBehaviour {  
+using UnityEngine;  using System.Collections; using GKClient;  using SELSAVIO.I18N;  public class BonusReport : MonoBehaviour {  
 	public UILabel lblTitle;  	public UISprite lblTitleBg;  
 	public UILabel lblNoBonus;  	public UISprite border;  	public UIGrid content;  	public UISprite bodyBg;  
 	public ReportBonusItem bonusItem; 

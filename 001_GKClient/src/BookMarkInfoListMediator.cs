@@ -1,6 +1,5 @@
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GKMessage;
 using GKView;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,7 @@
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using GKView;
-using GKMessage;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 using System.Collections.Generic;
 using UnityEngine;

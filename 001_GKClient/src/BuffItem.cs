@@ -1,12 +1,8 @@
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
-using GK.JSON;
-using GK.AB;
-using GK.NET.GkSocket;
-using Randy;
 
 public class BuffItem : GridItem {
     private UILabel name;

@@ -4,12 +4,8 @@ using System.Linq;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
-using GK.JSON;
-using GK.AB;
-using GK.NET.GkSocket;
-using Randy;
 
 [ContentID("player_buff_list")]
 [Register(typeof(BuffItemListMediator))]

@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
-using GK.JSON;
-using GK.AB;
-using GK.NET.GkSocket;
-using Randy;
 
 public class BuffListGridItem : ListGridItem {
     public static string TypeName = "BuffListGridItem";

@@ -2,12 +2,8 @@ using System;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
-using GK.JSON;
-using GK.AB;
-using GK.NET.GkSocket;
-using Randy;
 
 public class BuffSubItem : ViewListItem {
     public static string TypeName = "BuffSubItem";

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
 
 [ContentID("player_buff_sub")]

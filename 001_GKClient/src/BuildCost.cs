@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 
 
-using GameDataStore;
-using GameStructFactory;
-using Ext;
 using SELSAVIO;
 using GKClient;
 using UnityEngine;

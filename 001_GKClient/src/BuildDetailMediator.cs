@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.MVC;
 using GKClient;
-using DG.Tweening;
 using GKView;
 using I18N = SELSAVIO.I18N.I18n;
 

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GameDataStore;
-using GameStructFactory;
-using Ext;
 using SELSAVIO;
 using GKClient;
 using UnityEngine;

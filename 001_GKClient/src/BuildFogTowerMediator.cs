@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Stores;
 using UnityEngine;
 using SELSAVIO.MVC;
 using SELSAVIO;

@@ -4,7 +4,6 @@ using UnityEngine;
 using System;
 using SELSAVIO.MVC;
 using GKClient;
-using Holoville.HOTween;
 using SELSAVIO.I18N;
 using I18N = SELSAVIO.I18N.I18n;
 

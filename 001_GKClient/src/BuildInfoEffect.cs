@@ -1,5 +1,3 @@
-using GameStructFactory;
-using Ext;
 using SELSAVIO;
 using GKClient;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using PureMVC.Patterns;
 
 using GKClient;
 using GKServer;

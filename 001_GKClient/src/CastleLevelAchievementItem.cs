@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 
 using GKClient;

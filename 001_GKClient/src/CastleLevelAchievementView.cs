@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
 

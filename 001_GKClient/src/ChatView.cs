@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using GKServer;
 using UnityEngine;
 using GKView;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Base list view for one chat channel. Newest messages are at index 0; a trailing "load more" row

@@ -1,9 +1,8 @@
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System.Linq;
-using LitJson;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [RegisterAttribute(typeof(ChooseItemViewMediator))]

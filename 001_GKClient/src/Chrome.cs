@@ -4,13 +4,11 @@ using System.Collections.Generic;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
-using Client.Utils;
 using UnityStandardAssets.ImageEffects;
 using SELSAVIO.APP_VERSION;
 using System.Collections;
-using Icon;
 
 [RegisterAttribute(typeof(ChromeMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

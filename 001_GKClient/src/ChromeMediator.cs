@@ -5,7 +5,6 @@ using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using GKClient;
-using GKCore.Network;
 using GKServer;
 using GKView;
 using UnityEngine;

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [Register(typeof(CityMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

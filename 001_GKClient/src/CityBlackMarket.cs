@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 [RequireComponent (typeof(__RegisterMediator))]

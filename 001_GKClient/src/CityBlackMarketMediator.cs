@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class CityBlackMarketMediator : GKContentMediator
 {

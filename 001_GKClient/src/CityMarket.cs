@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 [RequireComponent (typeof(__RegisterMediator))]

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using UnityEngine;
 using System;
-using GK.I18N;
-using GK.Utility;
+using SELSAVIO.I18N;
 using SELSAVIO.Net;
-using GK.LogHelper;
 
 public class CityMediator : Mediator
 {

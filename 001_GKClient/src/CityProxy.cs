@@ -2,14 +2,10 @@ using System;
 using GKClient;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using SELSAVIO.Ext;
-using SELSAVIO.Ext.NCGUI;
 using System.Collections.Generic;
 using GKServer;
 using System.Linq;
 using UnityEngine;
-using SELSAVIO.Net.ServerPacket;
-using RTL.Lang;
 
 public class CityProxy : Proxy
 {

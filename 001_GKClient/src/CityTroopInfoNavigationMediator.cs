@@ -5,7 +5,6 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using GKView;
 using UnityEngine;
-using GDSManagement;
 using GKClient;
 using I18N = SELSAVIO.I18N.I18n;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using GKServer;
 using GKClient;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class CityWhiteMarketItem : MonoBehaviour {
 	public GameObject	itemGroup;

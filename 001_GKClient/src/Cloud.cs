@@ -1,4 +1,3 @@
-using GoEngine;
 using System;
 using UnityEngine;
 

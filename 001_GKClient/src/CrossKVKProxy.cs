@@ -3,12 +3,9 @@ using System;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.Log;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.AssetBundles;
-using GK.StringUtils;
 
-using JSON;
 
 /// <summary>
 /// Holds the cross-kingdom event state; crossData exists only between OnRegister and OnRemove.

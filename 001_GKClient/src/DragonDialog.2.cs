@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// 巨龙弹出框

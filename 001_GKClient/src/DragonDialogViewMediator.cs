@@ -1,7 +1,7 @@
 using SELSAVIO;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// 巨龙信息界面接界面

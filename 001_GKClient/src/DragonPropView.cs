@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 
 [ContentID("dragon_prop_content")]

@@ -4,11 +4,8 @@ using System.Collections.Generic;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.Log;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.AssetBundles;
-using GK.StringUtils;
-using GK.Dialog;
 
 /// <summary>
 /// Owns the dragon and gift lists; the pools keep old objects so re-seeding reuses the same

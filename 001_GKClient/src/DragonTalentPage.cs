@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDataModel;
-using DynamicResourcesModel;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 /// <summary>

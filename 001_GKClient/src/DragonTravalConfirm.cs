@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using UnityEngine;
-using RTL;
 
 [ContentIDAttribute("dragon_traval_confirm")]
 [RegisterAttribute(typeof(DragonTravalConfirmMediator))]

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using UnityEngine;
 using System;
 using SELSAVIO.MVC;
-using GameNetwork;
-using GK.Log;
-using GK.Debug;
 
 /// <summary>
 /// Turns the dialog's single button into send, claim or end travel, based on the dragon's state.

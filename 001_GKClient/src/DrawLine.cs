@@ -2,7 +2,7 @@ using UnityEngine;
 using GK.Hex;
 using GKClient;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class DrawLineVO
 {

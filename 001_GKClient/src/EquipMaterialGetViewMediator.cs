@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using SELSAVIO.MVC;
-using SELSAVIO.Common;
 using GKClient;
 using SELSAVIO.I18N;
 

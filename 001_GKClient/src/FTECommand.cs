@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.Util;
 using SELSAVIO.Net;
 
 

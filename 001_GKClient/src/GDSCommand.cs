@@ -1,6 +1,5 @@
 using UnityEngine;
 using SELSAVIO;
-using SELSAVIO.Log;
 using SELSAVIO.Net;
 using SELSAVIO.MVC;
 using GKServer;

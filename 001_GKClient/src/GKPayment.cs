@@ -1,7 +1,6 @@
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using GKPbMessage;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

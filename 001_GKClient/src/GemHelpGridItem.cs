@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameDataStore;
 using UnityEngine;
 using SELSAVIO;
 using GKClient;

@@ -1,6 +1,6 @@
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [Register(typeof(GemSelectViewMediator))]
 [ContentID("gem_select_content")]

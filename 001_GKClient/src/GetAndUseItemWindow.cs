@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.APP_VERSION;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using UnityEngine;
 

@@ -2,15 +2,11 @@ using SELSAVIO;
 using GKClient;
 using System.Collections.Generic;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System;
-using GkDslIntl;
-using DG.Tweening;
 using GKServer;
 using System.Linq;
 using GKView;
-using GKProto;
-using ExitGames.Client.Photon;
 using BestHTTP;
 
 public class HelperProxy : SELSAVIO.MVC.Proxy

@@ -4,8 +4,7 @@ using UnityEngine;
 using GKClient;
 using GK.Hex;
 using SELSAVIO.MVC;
-using GK.I18N;
-using GKGame.UI;
+using SELSAVIO.I18N;
 using System.Threading;
 
 using System;

@@ -6,7 +6,6 @@ using SELSAVIO;
 
 using GKClient;
 
-using LuaInterface;
 
 
 public class HospitalItem : GridItem

@@ -5,7 +5,7 @@ using UnityEngine;
 using SELSAVIO;
 using GKClient;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKView;
 
 [ContentID("hospitallistview_content")]

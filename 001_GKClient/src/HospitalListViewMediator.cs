@@ -6,7 +6,7 @@ using System.Timers;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using GKClient;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class HospitalListViewMediator : GKContentMediator {
 	public const string NAME = "HospitalListViewMediator";

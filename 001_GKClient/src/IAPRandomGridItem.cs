@@ -1,4 +1,3 @@
-using GameDataStore;
 using GKClient;
 using System.Collections.Generic;
 using System;

@@ -1,4 +1,3 @@
-using GameDataStore;
 using SELSAVIO.AssetBundles;
 using GKClient;
 using System;

@@ -2,9 +2,7 @@ using UnityEngine;
 using GKClient;
 using Spine.Unity;
 using SELSAVIO.MVC;
-using GameMain;
 using SELSAVIO;
-using Security;
 
 
 /// <summary>

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameConst;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 public class InCityUI : MonoBehaviour {

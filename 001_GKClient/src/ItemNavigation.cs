@@ -3,9 +3,8 @@ using System;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
-using Assets.Scripts.Classes.Model;
 
 /// <summary>
 /// The tab page holds two pages, "0" for the player's items and "1" for the store, which the rest

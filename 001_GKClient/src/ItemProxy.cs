@@ -5,7 +5,6 @@ using UnityEngine;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
 using SELSAVIO.I18N;
-using SELSAVIO.Utils;
 using GKServer;
 using GKClient;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameFramework;
-using GameFramework.SoundEngine;
 using GKClient;
 using UnityEngine;
 

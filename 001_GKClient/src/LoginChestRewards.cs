@@ -1,7 +1,5 @@
-using DG.Tweening;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
-using GKProto;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

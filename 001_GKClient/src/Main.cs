@@ -6,8 +6,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
-using GK.I18N;
-using GK.Platform;
+using SELSAVIO.I18N;
 using SELSAVIO.Net;
 
 using GKView;

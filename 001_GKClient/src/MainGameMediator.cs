@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKView;
 
 /// <summary>

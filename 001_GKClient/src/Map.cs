@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Facebook.Unity;
-using ProtoBuf;
 using SELSAVIO.MVC;
 using GK.Hex;
 

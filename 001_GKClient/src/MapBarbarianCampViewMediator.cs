@@ -1,5 +1,5 @@
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 using System.Collections.Generic;
 using SELSAVIO.MVC;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using GKClient;
-using GKGameData;
-using GK.I18N;
-using GKGameServerRequests;
+using SELSAVIO.I18N;
 using System.Collections.Generic;
 using System;
 using GK.Hex;

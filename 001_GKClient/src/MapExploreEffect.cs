@@ -1,6 +1,5 @@
 using UnityEngine;
-using GameDataInfo;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GK.Hex;
 using System.Collections.Generic;
 using GKServer;

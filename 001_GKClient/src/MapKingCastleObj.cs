@@ -1,11 +1,7 @@
-using Teltador.Stores.Map;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
-using GKAPI;
-using GKAPI.Modules;
 using GKClient;
-using MuiscUtil;
 
 /// <summary>
 /// King's castle; its countdowns run on repeating Invoke calls, which Hide must cancel before the

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using GKServer;
 using System;
-using Game;
 using SELSAVIO.I18N;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /*
  * 地图选中时，做的缩放动画

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GKClient;
-using DG.Tweening;
-using RTL;
 
 /*
  * 格子物体

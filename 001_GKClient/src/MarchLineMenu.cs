@@ -1,6 +1,4 @@
 using UnityEngine;
-using GameFramework;
-using GameFramework.SoundEngine;
 using SELSAVIO.I18N;
 using GKClient;
 

@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
-using NGUIUtill;
+using SELSAVIO.I18N;
 using GKClient;
 using GKView;
 using GKServer;
 using SELSAVIO.Net;
-using GKNetwork;
-using GKNetwork.Raw;
-using GKApi;
-using RTLRule;
 
 public class MarchProxy : SELSAVIO.MVC.Proxy
 {

@@ -1,5 +1,5 @@
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// One material cell. The type decides whether vo is read as an ItemVO (COMBINE and DECOMPOSE) or

@@ -1,4 +1,4 @@
-using UnityEngine; using GKClient;  using GK.I18N;  using System.Collections.Generic;   public class MerchantStationItem : ViewListItem {  
+using UnityEngine; using GKClient;  using SELSAVIO.I18N;  using System.Collections.Generic;   public class MerchantStationItem : ViewListItem {  
 	public static string TypeName = "MerchantStationItem";  public override string Type { get { return TypeName; } }	 
 	public UILabel lblResType;  	public LinkButton linkCoord;  	public UILabel lblTime;  
 	public UILabel newFlag;  		public GameObject newFlagObj;  

@@ -1,4 +1,3 @@
-using CoroUtil;
 using System;
 using SELSAVIO;
 using SELSAVIO.MVC;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GKWidget;
-using LuaInterface;
 
 /// <summary>
 /// Registers every proxy the later steps reach through Instance or RetrieveProxy. It runs first in

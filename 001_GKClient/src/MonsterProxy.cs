@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
-using SELSAVIO.StateMachine;
 using SELSAVIO.I18N;
 using GKClient;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 
 /// <summary>

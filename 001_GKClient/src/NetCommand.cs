@@ -2,7 +2,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
-using GKWidget;
 
 public class NetCommand : SimpleCommand
 {

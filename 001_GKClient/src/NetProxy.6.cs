@@ -1,20 +1,11 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO.Net;
-using SELSAVIO.Utils;
 using SELSAVIO.MVC;
 using GKView;
-using SELSAVIO.AssetResource;
-using SELSAVIO.Data;
-using SELSAVIO.ThirdParty;
 using SELSAVIO.I18N;
-using GKVO;
 using SELSAVIO;
 using UnityEngine;
-using GKMsg.Entity;
-using GKMsg.Placeholder;
-using GKMsg.Entity.Events;
-using GKMsg.Instance;
 using GKServer;
 using GKClient;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using SELSAVIO.Net;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 using UnityEngine;

@@ -5,7 +5,7 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Routes network error, maintenance and login ban notifications to alerts, reconnects or restarts,

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using SELSAVIO.Share.API;
-using SELSAVIO.Provider.API.APIProvider;
 using SELSAVIO.MVC;
 using GKServer;
-using Kingdom;
-using SELSAVIO.Share;
 using SELSAVIO.I18N;
 
 

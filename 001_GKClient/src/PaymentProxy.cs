@@ -3,10 +3,8 @@ using System.Linq;
 using System;
 using UnityEngine;
 using SELSAVIO.MVC;
-using GKPlatformService;
 using GKServer;
 using GKClient;
-using DG.Tweening;
 using RTLService;
 using System.Text;
 

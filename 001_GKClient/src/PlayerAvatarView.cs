@@ -1,6 +1,5 @@
 using UnityEngine;
 using GKServer;
-using GameDataStore;
 using System;
 using Object = UnityEngine.Object;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO.I18N;
-using Kopio.JsonContracts;
 using UnityEngine;
 using GKServer;
 using SELSAVIO.MVC;

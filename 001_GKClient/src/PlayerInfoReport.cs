@@ -1,4 +1,4 @@
-using UnityEngine;  using System.Collections;  using GKClient;  using SELSAVIO;  using GK.I18N;  using System.Collections.Generic; 
+using UnityEngine;  using System.Collections;  using GKClient;  using SELSAVIO;  using SELSAVIO.I18N;  using System.Collections.Generic; 
 public class PlayerInfoReport : MonoBehaviour {  
 	public UILabel lblTitle;  	public UITexture playerIco;  
 	public AllianceBadge badge;  	public UILabel lblName;  

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 using Object = UnityEngine.Object;
 using GKClient;
 using SELSAVIO.APP_VERSION;

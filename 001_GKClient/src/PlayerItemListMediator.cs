@@ -3,7 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 
 public class PlayerItemListMediator : GKContentMediator

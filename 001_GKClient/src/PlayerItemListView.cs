@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GKClient;
 using Object = UnityEngine.Object;
 using Math = System.Math;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
 using SELSAVIO.MVC;
 using UnityEngine;

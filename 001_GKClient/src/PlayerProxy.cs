@@ -6,7 +6,7 @@ using GKClient;
 using SELSAVIO.Net;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System;
 using GKServer;
 

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using SELSAVIO.Asset;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.MiniGame;
-using SELSAVIO.Model;
 
 /// <summary>
 /// Mediator bound through this attribute; __RegisterMediator must sit on the same GameObject for it

@@ -1,4 +1,3 @@
-using MadLevelManager;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;

@@ -1,20 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using systems.tool;
 using GKClient;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using GKServer;
 using SELSAVIO.Net;
-using systems.logger;
-using systems.net;
-using systems.net.constant;
-using systems.net.exception;
-using systems.socket;
-using systems.util;
-using systems.vo;
 using System;
-using LitJson;
 
 #if UNITY_IOS
 using NotificationServices = UnityEngine.iOS.NotificationServices;

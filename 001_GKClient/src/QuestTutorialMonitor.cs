@@ -1,15 +1,7 @@
 using UnityEngine;
 using SELSAVIO.MVC;
-using SELSAVIO.MVC.Bootstrapping;
-using SELSAVIO.Share.API;
-using Kingdom;
 using System;
-using GKDB;
-using SELSAVIO.Provider.API.APIProvider;
-using SELSAVIO.Share;
 using SELSAVIO;
-using Stores;
-using Stores.Models;
 
 /// <summary>
 /// Used to monitor whether or not the player is inactive, so they can be given a reminder on what to do next

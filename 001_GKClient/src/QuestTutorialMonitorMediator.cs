@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using SELSAVIO.MVC;
-using SELSAVIO.Internationalization;
-using GameConfig;
 using GKClient;
 using UnityEngine.Purchasing;
 

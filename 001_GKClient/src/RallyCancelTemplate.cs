@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using SELSAVIO.Asset;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.MiniGame;
-using SELSAVIO.Model;
 
 /// <summary>
 /// Shows rally-cancelled entries as a single list with no header row; each entry is cast to

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using SELSAVIO.Log;
 using SELSAVIO.I18N;
 using GKServer;
-using systems.tool;
 using GKClient;
 using System;
 

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using SELSAVIO.Asset;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.MiniGame;
-using SELSAVIO.Model;
 
 /// <summary>
 /// Shows one row per building-unlocked entry. headItemTemplate is assigned but no header row is

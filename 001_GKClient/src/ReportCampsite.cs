@@ -1,6 +1,6 @@
 using UnityEngine;  using System.Collections; 
 using GKClient; 
-using SELSAVIO;  using GK.I18N;  using System.Collections.Generic;   public class ReportCampsite : MonoBehaviour {  
+using SELSAVIO;  using SELSAVIO.I18N;  using System.Collections.Generic;   public class ReportCampsite : MonoBehaviour {  
 	public GKListView listView;  
 	public RewardListItem itemTemplate;  
 	public UILabel lblFailed;  

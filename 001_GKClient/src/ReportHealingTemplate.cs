@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using SELSAVIO.Asset;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.MiniGame;
-using SELSAVIO.Model;
 
 /// <summary>
 /// Shows one row per healing entry at a fixed 196 height. The header template is not used.

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;
-using SELSAVIO.Asset;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using SELSAVIO.MiniGame;
-using SELSAVIO.Model;
 
 /// <summary>
 /// Battle report: row 0 is a header and each content entry follows at index-1.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using GKClient;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Lists the troops stationed at one coordinate, two per row, and reports its own height to the

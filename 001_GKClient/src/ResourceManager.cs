@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.AssetBundles;
-using GK.Audio;
 /// <summary>
 /// Maps game ids to icon names, texture paths and sounds. Double-checked locking on a volatile
 /// field builds the instance once.

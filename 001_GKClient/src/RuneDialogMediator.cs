@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using SDK.Lib;
 using SELSAVIO.MVC;
 using SELSAVIO;
 using GKClient;

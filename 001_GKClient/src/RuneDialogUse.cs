@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GKContentMsg;
-using GKMsgCs;
 using SELSAVIO.MVC;
 using UnityEngine;
 using SELSAVIO.APP_VERSION;

@@ -1,6 +1,5 @@
 using System;
 using SELSAVIO.MVC;
-using GKMsgCs;
 using System.Collections.Generic;
 
 public class RuneDialogUseMediator : GKContentMediator

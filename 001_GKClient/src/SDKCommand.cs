@@ -1,9 +1,7 @@
 using UnityEngine;
 using SELSAVIO;
-using GKWidget;
 using SELSAVIO.Net;
 using SELSAVIO.MVC;
-using LuaInterface;
 
 public class SDKCommand : SimpleCommand
 {

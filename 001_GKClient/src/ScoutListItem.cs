@@ -1,6 +1,6 @@
 using UnityEngine;
 using GKClient;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
 using System.Collections.Generic;
 

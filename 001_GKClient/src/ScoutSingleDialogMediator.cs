@@ -3,12 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using strange.extensions.mediation.impl;
-using strange.extensions.context.api;
-using strange.extensions.command.api;
-using strange.extensions.command.impl;
 
-using strange.extensions.mediation.api;
 
 using GKClient;
 using SELSAVIO;

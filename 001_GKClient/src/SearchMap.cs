@@ -1,6 +1,6 @@
 using UnityEngine;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 [ContentID("search_map")]
 [RegisterAttribute(typeof(SearchMapMediator))]

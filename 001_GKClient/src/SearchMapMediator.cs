@@ -1,5 +1,5 @@
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using System;
 using System.Collections.Generic;

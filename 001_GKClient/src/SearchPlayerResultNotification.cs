@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO.Net;
-using SELSAVIO.Net.ClientProtocol;
-using SELSAVIO.Net.ServerProtocol;
-using Earth;
 using SELSAVIO;
 using GKClient;
 using GKServer;

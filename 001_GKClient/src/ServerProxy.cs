@@ -5,7 +5,6 @@ using SELSAVIO.Net;
 using GKClient;
 using GKServer;
 using GKView;
-using GameDataStore;
 using System.Linq;
 
 /// <summary>

@@ -5,11 +5,7 @@ using UnityEngine;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using SELSAVIO.Logger;
 using SELSAVIO.I18N;
-using SELSAVIO.Store;
-using SELSAVIO.MVC.ChatPanel;
-using LitJson;
 
 /// <summary>
 /// Screen registered under content ID "settings_account_bind"; its mediator is attached through the

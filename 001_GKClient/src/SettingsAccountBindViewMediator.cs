@@ -5,9 +5,7 @@ using UnityEngine;
 
 using SELSAVIO;
 using SELSAVIO.MVC;
-using SELSAVIO.Logger;
 using SELSAVIO.I18N;
-using SELSAVIO.MVC.ChatPanel;
 
 /// <summary>
 /// Connects the bind view's events to the bind and unbind flows. Each handler binds when the

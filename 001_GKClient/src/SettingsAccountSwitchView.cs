@@ -6,7 +6,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using LitJson;
 
 /// <summary>
 /// Screen opened by the content ID "settings_account_switch".

@@ -6,7 +6,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using SELSAVIO.Logger;
 using System.Threading;
 
 public class SettingsAccountSwitchViewMediator : GKContentMediator

@@ -6,7 +6,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
-using LitJson;
 
 /// <summary>
 /// Top settings screen showing link state, player name, server and castle level.

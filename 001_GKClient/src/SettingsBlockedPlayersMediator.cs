@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GKMsgCs;
 
 public class SettingsBlockedPlayersMediator : SimpleListViewMediator
 {

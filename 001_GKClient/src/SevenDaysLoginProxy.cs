@@ -4,7 +4,6 @@ using GKClient;
 using SELSAVIO.Net;
 using GKServer;
 using GKView;
-using GameDataStore;
 
 /// <summary>
 /// Keeps the seven-day login reward state and tells the view when it changes.

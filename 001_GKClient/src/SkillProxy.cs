@@ -4,10 +4,9 @@ using GKClient;
 using SELSAVIO.Net;
 using GKServer;
 using GKView;
-using GameDataStore;
 using UnityEngine;
 using System;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Stores the player's skill levels, split by skill type (normal or monster), and the level table

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using SELSAVIO.MVC;
-using SELSAVIO.QuickTime;
 using GKClient;
 
 [RegisterAttribute(typeof(SmallFTEMonitorMediator))]

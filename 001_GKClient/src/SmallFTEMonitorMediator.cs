@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO.I18N;
-using SWS;
 using UnityEngine;
 using System.Linq;
 using SELSAVIO.MVC;
-using GoogleMobileAds.Common;
-using Dragon;
-using ACTD.Game.World.Game.UI;
 
 public class SmallFTEMonitorMediator : Mediator
 {

@@ -2,10 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using SELSAVIO.APP_VERSION;
-using SELSAVIO.Net.ServerPacket;
 
 [RegisterAttribute(typeof(SmallGameMediator))]
 [ContentID("small_game_content")]

@@ -1,9 +1,5 @@
 using UnityEngine;
-using SELSAVIO.Provider.API.APIProvider;
 using SELSAVIO.MVC;
-using SELSAVIO.Share.API;
-using SELSAVIO.Provider;
-using Kingdom;
 
 
 /// <summary>

@@ -3,12 +3,11 @@ using SELSAVIO.Net;
 using GKClient;
 using GKServer;
 using GKView;
-using GameDataStore;
 using System.Collections.Generic;
 using System.Linq;
 using System;
 using UnityEngine;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Client state for the cave-monster mini-game: per-type settings, the current monster, and how

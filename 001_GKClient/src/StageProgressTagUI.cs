@@ -2,8 +2,6 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
 
-using GKRes;
-using SELSAVIO.ResGSData;
 
 /// <summary>
 /// Marker drawn at one stage of a progress bar, showing the stage's point value.

@@ -6,7 +6,6 @@ using System;
 using SELSAVIO.I18N;
 using System.Diagnostics;
 using SELSAVIO.AssetBundles;
-using SELSAVIO.Audio;
 using SELSAVIO.APP_VERSION;
 using SELSAVIO;
 using Debug = UnityEngine.Debug;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GKWidget;
-using LuaInterface;
 
 public class StartUpCommand : MacroCommand
 {

@@ -1,4 +1,3 @@
-using LitJson;
 
 /// <summary>
 /// Task row. Rewards are flat fields, with four fixed item slots, each item_idN paired with

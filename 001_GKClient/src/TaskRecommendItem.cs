@@ -1,6 +1,5 @@
 using System;
 using SELSAVIO;
-using UI.Task;
 using UnityEngine;
 
 public class TaskRecommendItem : TaskItem

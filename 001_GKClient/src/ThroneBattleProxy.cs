@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 using GKClient;
-using GKClient.Utils;
 using Mono.Data.Sqlite;
-using GKClient.GK_DB;
 
 /// <summary>
 /// Holds per-kingdom throne state keyed by kid, seeded from server responses; the Get* methods only

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using SELSAVIO;
 
 public class ThroneTitleInfoGiftGridItem : MonoBehaviour {

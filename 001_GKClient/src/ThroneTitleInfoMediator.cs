@@ -1,9 +1,8 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using GameFramework;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 /// <summary>

@@ -1,8 +1,7 @@
 using System;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
-using Game;
+using SELSAVIO.I18N;
 
 public class ThroneTitleInfoPlayer : MonoBehaviour {
 

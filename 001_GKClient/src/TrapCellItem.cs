@@ -1,6 +1,5 @@
 using UnityEngine;
-using GameFramework;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class TrapCellItem : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class TrapGridItem : ViewListItem {
 

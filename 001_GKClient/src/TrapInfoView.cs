@@ -2,8 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameFramework;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
 

@@ -6,7 +6,6 @@ using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 using GKView;
 using UnityEngine;
-using GDSManagement;
 using GKClient;
 
 /// <summary>

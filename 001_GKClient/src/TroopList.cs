@@ -4,9 +4,7 @@ using GKView;
 using GKClient;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using DG.Tweening;
 using SELSAVIO.I18N;
-using UILayout;
 
 [ContentIDAttribute("trooplist")]
 [RegisterAttribute(typeof(TroopListMediator))]

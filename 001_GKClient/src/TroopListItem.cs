@@ -2,7 +2,6 @@ using UnityEngine;
 using SELSAVIO.I18N;
 using GKClient;
 using System.Collections.Generic;
-using UILayout;
 
 public class TroopListItem : BaseListItem
 {

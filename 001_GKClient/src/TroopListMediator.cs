@@ -6,7 +6,6 @@ using SELSAVIO.I18N;
 using System;
 using SELSAVIO.Net;
 using UnityEngine;
-using UILayout;
 
 public class TroopListMediator : GKContentMediator
 {

@@ -5,9 +5,7 @@ using GKServer;
 using GKClient;
 
 
-using GKClient.Utils;
 using SELSAVIO.I18N;
-using GKClient.GK_DB;
 
 public class TroopProxy : Proxy
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
-using KingdomServer;
 using GKServer;
 
 public class TutorialProxy : SELSAVIO.MVC.Proxy {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using SELSAVIO.Net;
-using SELSAVIO.Net.ClientProtocol;
-using SELSAVIO.Net.ServerProtocol;
-using Earth;
 using SELSAVIO;
 using GKClient;
 using GKServer;

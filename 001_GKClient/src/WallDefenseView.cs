@@ -1,6 +1,5 @@
 using UnityEngine;
-using GameDataStore;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Name: wall_defense

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.MVC;
-using GK.I18N;
-using GameDataStore;
+using SELSAVIO.I18N;
 using GKClient;
 using SELSAVIO;
 

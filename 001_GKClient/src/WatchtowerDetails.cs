@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Detail view for one incoming march; the tower level gates which parts are shown, and a rally

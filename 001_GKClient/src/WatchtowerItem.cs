@@ -1,9 +1,8 @@
 using System;
 using UnityEngine;
-using swc.protobuf;
 using SELSAVIO;
 
-using GK.I18N;
+using SELSAVIO.I18N;
 /// <summary>
 /// One cell of the watchtower list; setting Data redraws it and restarts its arrival countdown.
 /// </summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Two-column list of incoming marches; each row holds up to two marches.

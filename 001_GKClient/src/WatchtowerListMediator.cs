@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 
 public class WatchtowerListMediator : GKContentMediator
 {

@@ -5,7 +5,6 @@ using SELSAVIO.MVC;
 using GKClient;
 using UnityEngine;
 using SELSAVIO.I18N;
-using SELSAVIO.Audio;
 using SELSAVIO.APP_VERSION;
 
 [ContentID("weekmonthcardview_content")]

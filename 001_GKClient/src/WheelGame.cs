@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using PureMVC.Patterns;
 
 using GKClient;
 using GKServer;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO.MVC;
-using PureMVC.Patterns;
 
 using GKClient;
 using GKServer;

@@ -1,9 +1,7 @@
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using GKClient;
-using GoogleSubUtils;
-using LanreMex;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,6 @@
-using Assets.script.ObsanexClient.Kit;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
-using Hello.MissionsList;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 /// <summary>
 /// One resource button on the wishing tree dialog; the click is passed upward as a ClickWish

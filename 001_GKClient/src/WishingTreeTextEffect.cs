@@ -1,5 +1,4 @@
 using UnityEngine;
-using GoEase;
 using SELSAVIO;
 using SELSAVIO.APP_VERSION;
 

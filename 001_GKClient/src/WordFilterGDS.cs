@@ -1,4 +1,3 @@
-using LitJson;
 
 /// <summary>
 /// Word filter row; one filtered string per ID.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SELSAVIO;
 using GKClient;
-using Obsanex.JsonContracts;
 
 /// <summary>
 /// Fill ring and countdown for a worker job, refreshed once a second until the job ends.

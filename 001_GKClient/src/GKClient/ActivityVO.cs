@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using SELSAVIO;
-using GKApi.Proto;
 using GKClient;
 using GKServer;
 using System;
-using GKApi;
 namespace GKClient
 {
     

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SELSAVIO.Hex;
+using GK.Hex;
 using GKServer;
 
 namespace GKClient

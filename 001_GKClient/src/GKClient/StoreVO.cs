@@ -1,5 +1,4 @@
 using GKServer;
-using SimpleFramework;
 
 namespace GKClient
 {

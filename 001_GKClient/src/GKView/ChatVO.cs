@@ -1,4 +1,3 @@
-using Qin.Tools;
 using GKClient;
 
 namespace  GKView

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using SELSAVIO;
-using GK.I18N;
+using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 using GKClient;

@@ -1,5 +1,4 @@
 namespace SELSAVIO.Net {
-using LitJson;
 using SELSAVIO.AssetBundles;
 using Ionic.Zlib;
 using System;

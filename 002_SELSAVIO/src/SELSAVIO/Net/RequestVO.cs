@@ -1,5 +1,4 @@
 namespace SELSAVIO.Net {
-using LitJson;
 using UnityEngine;
 
 public class RequestVO {
