@@ -61,7 +61,7 @@ public class EvaGiftView : GKContent
 		if (item.IsMaterial || item.IsGem)
 		{
 			this.quality.mainTexture = ItemProxy.Instance.loadIcoBGTexture(item);
-			this.quality.color = SELSAVIO.Utils.getQualityColor(item.quality);
+			this.quality.color = Utils.getQualityColor(item.quality);
 		}
 		ItemProxy.Instance.loadItemIconTexture2D(item.getIcoPath(), delegate(Texture2D receive)
 		{

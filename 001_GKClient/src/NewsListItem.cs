@@ -314,7 +314,7 @@ public class NewsListItem : ViewListItem
             // The colour prefix goes before the text; in the Arabic build text is wrapped
             // right-to-left here instead of by the label.
             lblContent.text = "[242217]" +
-                        RTL.GKRTL.MultilineConvert(lblContent, str, lblContent.width, null, 3);
+                        GKRTL.MultilineConvert(lblContent, str, lblContent.width, null, 3);
         }
         else
         {

@@ -113,7 +113,7 @@ public class RankProxy : Proxy
         DateTime t = DateTime.Parse(time);
         
 
-        rankDiff = systems.tool.ExtraMethods.ToUnixTime(t);
+        rankDiff = ExtraMethods.ToUnixTime(t);
         isStart = true;
     }
 

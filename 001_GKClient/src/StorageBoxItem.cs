@@ -3,7 +3,6 @@ using SELSAVIO.APP_VERSION;
 using SELSAVIO.I18N;
 using GKClient;
 using UnityEngine;
-using Utils = SELSAVIO.Utils;
 
 /// <summary>
 /// One cell of the storage box grid; the bound value object decides whether it draws as a material,

@@ -352,7 +352,7 @@ namespace  GKView
 			get {
 				// The key is built from sender and time, so two messages from one sender in the
 				// same second share a key.
-				return Qin.Tools.Utils.Md5Sum (player_id.ToString () + time.ToString ());
+				return Utils.Md5Sum (player_id.ToString () + time.ToString ());
 			}
 		}
 
