@@ -6,7 +6,7 @@ using SELSAVIO.MVC;
 using GKClient;
 
 [SELSAVIO.MVC.Register(typeof(BuildDetailMediator))]
-[RequireComponent(typeof(SELSAVIO.MVC.__RegisterMediator))]
+[RequireComponent(typeof(__RegisterMediator))]
 [ContentID("buildingdetail")]
 public class BuildDetail : GKContent
 {

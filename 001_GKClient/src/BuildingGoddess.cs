@@ -13,7 +13,7 @@ using SELSAVIO.I18N;
 /// box and spells, unless the castle level is below the rune unlock level.
 /// </summary>
 [SELSAVIO.MVC.Register(typeof(BuildingGoddessMediator))]
-[RequireComponent(typeof(SELSAVIO.MVC.Component.__RegisterMediator))]
+[RequireComponent(typeof(__RegisterMediator))]
 public class BuildingGoddess : MonoBehaviour
 {
 	public GameObject effect;

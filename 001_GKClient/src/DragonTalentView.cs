@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System;
 
 [SELSAVIO.MVC.Register(typeof(DragonTalentViewMediator))]
-[RequireComponent(typeof(SELSAVIO.MVC.__RegisterMediator))]
+[RequireComponent(typeof(__RegisterMediator))]
 [ContentIDAttribute("dragon_talent_content")]
 public class DragonTalentView : GKContent
 {

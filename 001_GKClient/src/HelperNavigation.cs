@@ -3,7 +3,7 @@ using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 
 [SELSAVIO.MVC.Register(typeof(HelperNavigationMediator))]
-[RequireComponent(typeof(SELSAVIO.MVC.__RegisterMediator))]
+[RequireComponent(typeof(__RegisterMediator))]
 [ContentID("player_buff")]
 public class HelperNavigation : GKContent
 {
