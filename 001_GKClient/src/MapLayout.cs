@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO;
+using Hex = GK.Hex;
 
 public class MapLayout {
 	public Hex.Layout layout;
