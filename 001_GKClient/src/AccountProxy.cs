@@ -6,7 +6,6 @@ using SELSAVIO.MVC;
 using GKServer;
 using GKClient;
 using GKView;
-using GameStores;
 
 public class AccountProxy : Proxy
 {

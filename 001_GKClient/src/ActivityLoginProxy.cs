@@ -4,8 +4,6 @@ using GKClient;
 using GKView;
 using System.Collections.Generic;
 using GKServer;
-using GKUtils;
-using GameStores;
 using UnityEngine;
 
 

@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using GKClient;
 using GKView;
 using GKServer;
-using GKUtils;
 using UnityEngine;
-using GameStores;
 
 
 public class ActivityProxy : Proxy

@@ -1,6 +1,5 @@
 using System;
 using SELSAVIO;
-using GameDataStore;
 using GKClient;
 using UnityEngine;
 using SELSAVIO.I18N;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;
-using GK.I18N;
+using SELSAVIO.I18N;
 using System.Linq;
 
 [RequireComponent(typeof(__RegisterMediator))]
