@@ -2,7 +2,7 @@
 /// Buff row (GDS_buffs): the buff's sub type (BuffSubTypeConstants), how long it lasts and up to
 /// five effects with their values.
 /// </summary>
-public class BuffGDS
+public class BuffGDS : GKClientVO
 {
 	public	int		ID	;
 	public	int		SUBTYPE	;

@@ -876,7 +876,7 @@ public class MapMediator : Mediator
             {
                 // Monster-drop resources have their own tip key and dialog, separate from ordinary
                 // resources.
-                if (vo.kind == (byte)ResourceKindConstants.MON_DROP)
+                if (vo.kind == ResourceKindConstants.MON_DROP)
                 {
                     if (!PlayerPrefs.HasKey(PlayerProxy.Instance.playerId + "_fte_map_mon_res"))
                     {
@@ -1148,7 +1148,7 @@ public class MapMediator : Mediator
             case MapTypeConstants.GOLD:
                 itemvo.Add(new MenuItemVO(I18n.T("common.details"), string.Empty, "ico_tile_details", () =>
                 {
-                    if(mapcell.kind == (byte)ResourceKindConstants.MON_DROP)
+                    if(mapcell.kind == ResourceKindConstants.MON_DROP)
                     {
                         GKFrameManager.Instance.Show("fte_monster_res_dialog", "fte_monster_res_alert", mapcell, "popsmallwindow");
                     }
@@ -1374,7 +1374,7 @@ public class MapMediator : Mediator
                     {
                         NetProxy.Instance.OnGetSceneTileInfo(mapcell.localX, mapcell.localY, () =>
                         {
-                            if (mapcell.kind == (byte)ResourceKindConstants.MON_DROP)
+                            if (mapcell.kind == ResourceKindConstants.MON_DROP)
                             {
                                 GKFrameManager.Instance.Show("fte_monster_res_dialog", "fte_monster_res_alert", mapcell, "popsmallwindow");
                             }
@@ -1424,7 +1424,7 @@ public class MapMediator : Mediator
 
             itemvo.Add(new MenuItemVO(I18n.T("common.details"), string.Empty, "ico_tile_details", () =>
             {
-                if (mapcell.kind == (byte)ResourceKindConstants.MON_DROP)
+                if (mapcell.kind == ResourceKindConstants.MON_DROP)
                 {
                     GKFrameManager.Instance.Show("fte_monster_res_dialog", "fte_monster_res_alert", mapcell, "popsmallwindow");
                 }

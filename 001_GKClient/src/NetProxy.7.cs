@@ -467,7 +467,7 @@ public partial class NetProxy : Proxy
                         }
                         // The dragon is looked up by stage job id. If none matches, only a log
                         // line is written and no push notification is scheduled.
-                        if (receive.job.type == WorkerType.DRAGON_UPGRADE)
+                        if (receive.job.type == (int)WorkerType.DRAGON_UPGRADE)
                         {
                             DragonVO dragon = DragonProxy.Instance.getStageJobDragonVO(receive.job.id);
                             if (dragon != null)
@@ -521,13 +521,13 @@ public partial class NetProxy : Proxy
                         // troops that were healing.
                         Worker jobWorkerOld = CityProxy.Instance.City.FindWorker(receive.job.id);
                         CityProxy.Instance.SeedWorker(receive.job);
-                        if (receive.job.type == WorkerType.ALLIANCE_QUEST 
-                            || receive.job.type == WorkerType.PERSONAL_QUEST 
-                            || receive.job.type == WorkerType.VIP_QUEST)
+                        if (receive.job.type == (int)WorkerType.ALLIANCE_QUEST 
+                            || receive.job.type == (int)WorkerType.PERSONAL_QUEST 
+                            || receive.job.type == (int)WorkerType.VIP_QUEST)
                         {
                             SendNotification(new DefaultNotication("updateAllianceTaskListNotification"));
                         }
-                        else if (receive.job.type == WorkerType.HOSPITAL && jobWorkerOld != null)
+                        else if (receive.job.type == (int)WorkerType.HOSPITAL && jobWorkerOld != null)
                         {
                             int num = 0;
                             if (jobWorkerOld.healTroops != null)
