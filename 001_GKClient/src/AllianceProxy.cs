@@ -266,17 +266,17 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 	{
 		long playerId = mapCell.playerId;
 		int objType = 0;
-		var mapType = (MapProxy.MapTypeConstants)mapCell.obj_type;
+		var mapType = (MapTypeConstants)mapCell.obj_type;
 		// For throne or alliance building cells, the capacity lookup uses the object id and type
 		// instead of the player id, and the dialog data is given the cell's position and object
 		// fields.
-		if(mapType == MapProxy.MapTypeConstants.THRONE || mapType == MapProxy.MapTypeConstants.ALLIANCE_BUILDING)
+		if(mapType == MapTypeConstants.THRONE || mapType == MapTypeConstants.ALLIANCE_BUILDING)
 		{
 			playerId = mapCell.obj_id;
 			objType = mapCell.obj_type;
 		}
 		NetProxy.Instance.GetReinforceCapacity(playerId,objType,(capacityVO)=>{
-			if(mapType == MapProxy.MapTypeConstants.THRONE || mapType == MapProxy.MapTypeConstants.ALLIANCE_BUILDING)
+			if(mapType == MapTypeConstants.THRONE || mapType == MapTypeConstants.ALLIANCE_BUILDING)
 			{
 				capacityVO.x = mapCell.localX;
 				capacityVO.y = mapCell.localY;
@@ -534,7 +534,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 	GKServer.RallyAttackVO GetRallyAttack(GKServer.AllianceBuildingResultVO response)
 	{
 		GKServer.RallyAttackVO ret = new GKServer.RallyAttackVO();
-		ret.d_objtype = (int)MapProxy.MapTypeConstants.ALLIANCE_BUILDING;
+		ret.d_objtype = (int)MapTypeConstants.ALLIANCE_BUILDING;
 		ret.d_obj_typeid = response.building_typeid;
 		ret.d_obj_id = response.building_id;
 		ret.a_x = 0;// because this struct is designed for rally request.It doesn't need to be upgraded.just build
@@ -563,7 +563,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 		ret.d_city_id = 0;
 		ret.d_city_level = 0;
 		ret.a_hallofwar_capacity = response.troops_capacity;
-		ret.a_march_type = (int)MapProxy.MapTypeConstants.HALLOFWAR;
+		ret.a_march_type = (int)MapTypeConstants.HALLOFWAR;
 		ret.a_rally_start = response.job_start_time;
 		ret.a_rally_end = response.job_end_time;
 		ret.a_slots_num = 0;
@@ -593,7 +593,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 	GKServer.RallyDefendVO GetRallyDefend(GKServer.AllianceBuildingResultVO response)
 	{
 		GKServer.RallyDefendVO ret = new GKServer.RallyDefendVO();
-		ret.d_objtype = (int)MapProxy.MapTypeConstants.ALLIANCE_BUILDING;
+		ret.d_objtype = (int)MapTypeConstants.ALLIANCE_BUILDING;
 		ret.d_obj_typeid = response.building_typeid;
 		ret.d_obj_id = response.building_id;
 		ret.a_x = 0;// because this struct is designed for rally request.It doesn't need to be upgraded.just build
@@ -619,7 +619,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 		ret.d_city_id = 0;
 		ret.d_city_level = 0;
 		ret.d_embassy_capacity = 0;
-		ret.a_march_type = (int)MapProxy.MapTypeConstants.HALLOFWAR;
+		ret.a_march_type = (int)MapTypeConstants.HALLOFWAR;
 		ret.a_rally_start = response.job_start_time;
 		ret.a_rally_end = response.job_end_time;
 		ret.troops_num = response.troops_num;

@@ -66,7 +66,7 @@ public class AllianceWarItemVO : GKClientVO
 
 	public bool IsDestoryAllianceBuilding{
 		get{
-			return d_objtype ==  (int)MapProxy.MapTypeConstants.ALLIANCE_BUILDING;
+			return d_objtype ==  (int)MapTypeConstants.ALLIANCE_BUILDING;
 		}
 	}
 
@@ -100,11 +100,11 @@ public class AllianceWarItemVO : GKClientVO
 	{
 		get{
 			int ret = 0;
-			if (a_march_type == (int)MapProxy.MapTypeConstants.HALLOFWAR_ATTACKING)
+			if (a_march_type == (int)MapTypeConstants.HALLOFWAR_ATTACKING)
 			{
 				ret = AllianceWaryRallyItemVO.STATUS_JOINED;
 			}
-			else if(a_march_type == (int)MapProxy.MapTypeConstants.JOIN_BATTLE)
+			else if(a_march_type == (int)MapTypeConstants.JOIN_BATTLE)
 			{
 				ret = AllianceWaryRallyItemVO.STATUS_UNLOCKED;
 			}
@@ -130,7 +130,7 @@ public class AllianceWarItemVO : GKClientVO
 	public bool NoDetails
 	{
 		get{
-			return a_march_type == (int)MapProxy.MapTypeConstants.HALLOFWAR && d_objtype == (int)MapProxy.MapTypeConstants.ALLIANCE_BUILDING;
+			return a_march_type == (int)MapTypeConstants.HALLOFWAR && d_objtype == (int)MapTypeConstants.ALLIANCE_BUILDING;
 		}
 	}
 

@@ -165,37 +165,37 @@ public class BuildDetail : GKContent
 		float baselineY = 0;
 		// Only one effect panel is shown; types not listed leave baselineY and height at 0, so
 		// cost lands at -26.
-		switch ((GKClient.BuildingConstants)buildVO.type_id) {
-		case GKClient.BuildingConstants.CASTLE:
-		case GKClient.BuildingConstants.WALLS:
-		case GKClient.BuildingConstants.DEPOT:
-		case GKClient.BuildingConstants.MARKET:
-		case GKClient.BuildingConstants.EMBASSY:
-		case GKClient.BuildingConstants.BLACKSMITH:
-		case GKClient.BuildingConstants.HALLOFWAR:
-		case GKClient.BuildingConstants.DRILLGROUNDS:
-		case GKClient.BuildingConstants.COLLEGE:
-		case GKClient.BuildingConstants.HOSPITAL:
-		case GKClient.BuildingConstants.FARM:
-		case GKClient.BuildingConstants.LOGGINGCAMP:
-		case GKClient.BuildingConstants.QUARRY:
-		case GKClient.BuildingConstants.MINE:
-		case GKClient.BuildingConstants.MILITARYTENT:
-		case GKClient.BuildingConstants.MIRACLE:
-		case GKClient.BuildingConstants.MEDICALTENT:
+		switch ((BuildingConstants)buildVO.type_id) {
+		case BuildingConstants.CASTLE:
+		case BuildingConstants.WALLS:
+		case BuildingConstants.DEPOT:
+		case BuildingConstants.MARKET:
+		case BuildingConstants.EMBASSY:
+		case BuildingConstants.BLACKSMITH:
+		case BuildingConstants.HALLOFWAR:
+		case BuildingConstants.DRILLGROUNDS:
+		case BuildingConstants.COLLEGE:
+		case BuildingConstants.HOSPITAL:
+		case BuildingConstants.FARM:
+		case BuildingConstants.LOGGINGCAMP:
+		case BuildingConstants.QUARRY:
+		case BuildingConstants.MINE:
+		case BuildingConstants.MILITARYTENT:
+		case BuildingConstants.MIRACLE:
+		case BuildingConstants.MEDICALTENT:
 			effect.gameObject.SetActive (true);
 			baselineY = effect.transform.localPosition.y;
 			height = effect.SetData (buildVO);
 			break;
-		case GKClient.BuildingConstants.BARRACKS:
-		case GKClient.BuildingConstants.STABLES:
-		case GKClient.BuildingConstants.RANGE:
-		case GKClient.BuildingConstants.CHARIOT:
+		case BuildingConstants.BARRACKS:
+		case BuildingConstants.STABLES:
+		case BuildingConstants.RANGE:
+		case BuildingConstants.CHARIOT:
 			infoEffect.gameObject.SetActive(true);
 			baselineY = infoEffect.transform.localPosition.y;
 			height = infoEffect.SetData (buildVO);
 			break;
-		case GKClient.BuildingConstants.WATCHTOWER:
+		case BuildingConstants.WATCHTOWER:
 			lblEffect.gameObject.SetActive(true);
 			lblEffect.text = I18n.T("building.watchtower.tips");
 			// The watchtower tip is pushed 10 down and its height counts that padding.

@@ -45,7 +45,7 @@ public class CollectionFlag : MonoBehaviour
         }
         else
         {
-            if(worker != null && worker.type == GKClient.WorkerType.BUILDING) {
+            if(worker != null && worker.type == WorkerType.BUILDING) {
 				// A build with time left asks for the free finish; one already done just hides the
 				// flag.
 				if(worker.Lefttime > 0) {

@@ -91,7 +91,7 @@ public class ReportListItem : ViewListItem
         this.isAttacker = isAttacker;
         // Campsite reports cannot be shared.
         this.shardBtn.gameObject.SetActive(!reportContent.IsCampsite && !reportContent.IsAllianceCampsite);
-        if (reportContent.TargetType == SELSAVIO.MapTypeConstants.CITY)
+        if (reportContent.TargetType == MapTypeConstants.CITY)
         {
             this.linkCoord.gameObject.SetActive(false);
         }

@@ -40,14 +40,14 @@ namespace GKView
 			get {
 				string str = string.Empty;
 				// Types other than city, throne and alliance building give an empty name.
-				switch ((GKClient.MapTypeConstants)objType) {
-				case GKClient.MapTypeConstants.CITY:
+				switch ((MapTypeConstants)objType) {
+				case MapTypeConstants.CITY:
 					str = SELSAVIO.I18N.I18n.T ("building.castle.name");
 					break;			
-				case GKClient.MapTypeConstants.THRONE:
+				case MapTypeConstants.THRONE:
 					str = SELSAVIO.I18N.I18n.T ("common.thronerally.display");
 					break;
-				case GKClient.MapTypeConstants.ALLIANCE_BUILDING:
+				case MapTypeConstants.ALLIANCE_BUILDING:
 					str = GKClient.AllianceBuildingVO.GetBuildingNameByTypeId (objTypeId);
 					break;
 				}
