@@ -41,7 +41,7 @@ public class AllianceTerritoryResource : GKContent {
     /// Reuses a pooled row when one is available and creates one from the template only when the
     /// pool is empty.
     /// </summary>
-    public GKClient.IListItem GetItems(GKListView listView, int index) {
+    public IListItem GetItems(GKListView listView, int index) {
         AllianceTerritoryResourceListItem _item = listView.DequeueReusableItem(AllianceTerritoryResourceListItem.TypeName) as AllianceTerritoryResourceListItem;
         if (_item == null) {
             _item = listView.CreateNewItem(itemTemplate) as AllianceTerritoryResourceListItem;

@@ -96,7 +96,7 @@ public class FTEMonsterResAlert : GKContent
         listView.ReloadData();
     }
 
-    private SELSAVIO.IListItem GetItems(GKListView listView, int index)
+    private IListItem GetItems(GKListView listView, int index)
     {
         // Reuse a pooled row before creating one from the template.
         AttackMonsterItem item = listView.DequeueReusableItem(AttackMonsterItem.TypeName) as AttackMonsterItem;
