@@ -20,6 +20,12 @@ public class GKListView : MonoBehaviour
     public UIScrollView dragPanel;
 
     /// <summary>
+    /// Edge shadows of the list, if any: unless the view gives them its own positions, they follow
+    /// the first and last rows.
+    /// </summary>
+    public GKListViewShadow shadow;
+
+    /// <summary>
     /// Row size when no heightForRowAtIndexPath is given: cellHeight for a vertical list, cellWidth
     /// for a horizontal one.
     /// </summary>
@@ -122,6 +128,29 @@ public class GKListView : MonoBehaviour
             dragPanel = GetComponentInParent<UIScrollView>();
         }
         Hook();
+        if (shadow != null)
+        {
+            if (shadow.GetTopItemY == null && shadow.GetLeftItemX == null)
+            {
+                if (Horizontal)
+                {
+                    shadow.GetLeftItemX = () => ListOrigin().x;
+                    shadow.GetRightItemX = () => ListOrigin().x + LastRowStart();
+                    shadow.GetRightItemWidth = () => rowSizes.Count > 0 ? rowSizes[rowSizes.Count - 1] : 0;
+                }
+                else
+                {
+                    shadow.GetTopItemY = () => ListOrigin().y;
+                    shadow.GetBottomItemY = () => ListOrigin().y - LastRowStart();
+                    shadow.GetBottomItemHeight = () => rowSizes.Count > 0 ? rowSizes[rowSizes.Count - 1] : 0;
+                }
+            }
+        }
+    }
+
+    private float LastRowStart()
+    {
+        return rowStarts.Count > 0 ? rowStarts[rowStarts.Count - 1] : 0;
     }
 
     private void OnDestroy()
@@ -319,6 +348,23 @@ public class GKListView : MonoBehaviour
         return rowStarts[index] + rowSizes[index] * 0.5f;
     }
 
+    // This list's origin in the scroll view panel's space, where its clipping is given.
+    private Vector3 ListOrigin()
+    {
+        Vector3 local = transform.localPosition;
+        if (dragPanel == null || dragPanel.panel == null)
+        {
+            return local;
+        }
+        Transform panelTransform = dragPanel.panel.transform;
+        Transform parent = transform.parent;
+        if (parent != null && parent != panelTransform)
+        {
+            local = panelTransform.InverseTransformPoint(parent.TransformPoint(local));
+        }
+        return local;
+    }
+
     // Scroll offset of the clipping's leading edge, in the list's own row coordinates.
     private float LeadingEdge()
     {
@@ -326,14 +372,8 @@ public class GKListView : MonoBehaviour
         {
             return 0;
         }
-        UIPanel panel = dragPanel.panel;
-        Vector4 clip = panel.finalClipRegion;
-        Vector3 local = transform.localPosition;
-        Transform parent = transform.parent;
-        if (parent != null && parent != panel.transform)
-        {
-            local = panel.transform.InverseTransformPoint(parent.TransformPoint(local));
-        }
+        Vector4 clip = dragPanel.panel.finalClipRegion;
+        Vector3 local = ListOrigin();
         if (Horizontal)
         {
             return (clip.x - clip.z * 0.5f) - local.x;
@@ -437,6 +477,10 @@ public class GKListView : MonoBehaviour
         finally
         {
             laying = false;
+        }
+        if (shadow != null)
+        {
+            shadow.UpdateShadow();
         }
     }
 
