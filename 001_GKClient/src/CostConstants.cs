@@ -5,11 +5,11 @@
 /// </summary>
 public enum CostConstants
 {
-    COST_FOOD = ResourceConstants.FOOD,
-    COST_WOOD = ResourceConstants.WOOD,
-    COST_STONE = ResourceConstants.STONE,
-    COST_ORE = ResourceConstants.ORE,
-    COST_GOLD = ResourceConstants.GOLD,
+    COST_FOOD = (int)ResourceConstants.FOOD,
+    COST_WOOD = (int)ResourceConstants.WOOD,
+    COST_STONE = (int)ResourceConstants.STONE,
+    COST_ORE = (int)ResourceConstants.ORE,
+    COST_GOLD = (int)ResourceConstants.GOLD,
     COST_TIME = 10,
     COST_ITEM = 11,
     COST_ITEM_2 = 12,

@@ -1,3 +1,4 @@
+using ItemType = ItemTypeConstants;
 using System;
 using System.Collections.Generic;
 using System.Linq;

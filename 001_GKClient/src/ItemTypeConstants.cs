@@ -2,7 +2,7 @@
 /// Item types (ItemGDS.TYPE). The resource items carry the codes that
 /// BuildingProxy.IsEnoughResource returns for a short resource (100 wood, 101 food, 102 stone,
 /// 103 ore), which also open the matching quick-get tab; FODDER is the food tab of troop
-/// training.
+/// training. ItemProxy also names this enum ItemType.
 /// </summary>
 public enum ItemTypeConstants
 {
@@ -31,9 +31,27 @@ public enum ItemTypeConstants
     SKILL_RESET = 22,
     RALLY = 23,
     MISSION_REFRESH = 24,
+    STAMINA = 25,
+    EXTRA_BUILDING = 26,
+    DRAGON_LOVE = 27,
+    CASTLE_SKIN = 28,
+    RUNE = 29,
+    MAX_MARCH = 30,
+    MATERIAL = 31,
+    GEM = 32,
+    FORGE_SWORD = 33,
+    FORGE_BALANCE = 34,
+    EP_ADD = 35,
+    DRAGON_FOOD = 36,
+    DRAGON_EXP = 37,
+    CREATE_SLOT = 38,
+    CHOOSE_ONE = 39,
+    CHAT = 40,
+    AG_ADD = 41,
     WOOD = 100,
     FOOD = 101,
     STONE = 102,
     ORE = 103,
     FODDER = FOOD,
+    MARCH_SPEEDUP = MARCH_SPEED_UP,
 }
