@@ -1,0 +1,9 @@
+/// <summary>
+/// Where a dragon is (the server's march_status).
+/// </summary>
+public enum DragonMarchStatus
+{
+    IDLE = 0,
+    MARCH = 1,
+    GARRISON = 2,
+}

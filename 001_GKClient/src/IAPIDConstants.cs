@@ -1,0 +1,7 @@
+/// <summary>
+/// Pages that the payment view can jump to.
+/// </summary>
+public enum IAPIDConstants
+{
+    QUEUE = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// State of a quest (the server's status).
+/// </summary>
+public enum TaskState
+{
+    COMPLETED = 2,
+}
