@@ -1,6 +1,7 @@
 /// <summary>
 /// Quest mission types (TaskGDS mission type); TaskProxy sends the player to the place where each
-/// kind of quest is done.
+/// kind of quest is done. 21 and 22 are recruit and research quests of another kind, which the
+/// quest switches take by number beside RECRUIT and TECHNOLOGY.
 /// </summary>
 public enum MissionTypeConstans
 {
@@ -24,5 +25,5 @@ public enum MissionTypeConstans
     MISSION_TYPE_BUY_PRODUCT = 18,
     MISSION_TYPE_OPEN_BUFF = 19,
     MISSION_TYPE_WISH = 20,
-    MISSION_TYPE_USE_ITEM = 21,
+    MISSION_TYPE_USE_ITEM = 23,
 }

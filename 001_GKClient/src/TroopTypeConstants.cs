@@ -1,12 +1,13 @@
 /// <summary>
 /// Troop categories: UnitsGDS.TYPE, one per training building (TroopProxy maps the barracks,
-/// stables, range, chariot workshop and walls to them).
+/// range, stables, chariot workshop and walls to them). They follow the troop families of the
+/// troop ids (id / 100): 1 infantry, 2 archers, 3 cavalry, 4 chariots, 5 and above traps.
 /// </summary>
 public enum TroopTypeConstants
 {
     BARRACKS = 1,
-    STABLES = 2,
-    RANGE = 3,
+    RANGE = 2,
+    STABLES = 3,
     CHARIOT = 4,
     TRAP = 5,
 }
