@@ -1,6 +1,8 @@
 /// <summary>
 /// March types: a march job's sub_type. 1 is an attack and 2 a march going home (whose
-/// last_march_type tells what it did).
+/// last_march_type tells what it did); 7 a march that camps where it ends. Rallies are 10 and
+/// above (their leader disbands them, others cancel). RESOURCE_HELP and BUILD_TOWER are other
+/// names of RESOURCEHELP and BUILD_FOG_TOWER.
 /// </summary>
 public enum MarchSubType
 {
@@ -9,8 +11,8 @@ public enum MarchSubType
     GATHER = 3,
     REINFORCE = 4,
     REINFORCE_RESIDE = 5,
-    RESIDE = 6,
-    SPY = 7,
+    SPY = 6,
+    RESIDE = 7,
     RESOURCEHELP = 8,
     BUILD_FOG_TOWER = 9,
     RALLY_STARTUP = 10,
@@ -19,10 +21,10 @@ public enum MarchSubType
     RALLY_ATTACK_SLAVE = 13,
     RALLY_ATTACK_DONE = 14,
     RALLY_RESIDE = 15,
-    RESOURCE_HELP = 16,
-    BUILD_TOWER = 17,
-    REBEL_RALLY = 18,
-    BEAST_RALLY = 19,
-    RESOURCE_RALLY = 20,
-    KING_RALLY = 21,
+    REBEL_RALLY = 16,
+    BEAST_RALLY = 17,
+    RESOURCE_RALLY = 18,
+    KING_RALLY = 19,
+    RESOURCE_HELP = RESOURCEHELP,
+    BUILD_TOWER = BUILD_FOG_TOWER,
 }

@@ -1,6 +1,7 @@
 /// <summary>
 /// Job types of the server's workers (ApiJobVO.type). A building job is 10, the type that the
-/// tutorial's free-build step waits for.
+/// tutorial's free-build step waits for; 70 is the VIP worker and 303 a dragon stage job
+/// (DRAGON_UPGRADE is its other name).
 /// </summary>
 public enum WorkerType
 {
@@ -15,11 +16,11 @@ public enum WorkerType
     EQUIPMENT = 18,
     MARCH = 19,
     CASTLE_FIRE = 20,
-    VIP = 21,
+    VIP = 70,
     PERSONAL_QUEST = 22,
     ALLIANCE_QUEST = 23,
     VIP_QUEST = 24,
     ALLIANCE_RESEARCH = 25,
-    DRAGON_STAGE = 26,
-    DRAGON_UPGRADE = 27,
+    DRAGON_STAGE = 303,
+    DRAGON_UPGRADE = DRAGON_STAGE,
 }
