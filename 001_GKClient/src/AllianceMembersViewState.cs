@@ -1,8 +1,9 @@
 /// <summary>
-/// What the alliance member list is opened for.
+/// What the alliance member list is opened for: the member list's resource support or troop
+/// support mode (AllianceMembersView.TYPE_RES_SUPPORT, TYPE_TROOP_SUPPORT).
 /// </summary>
 public enum AllianceMembersViewState
 {
-    Donation = 1,
-    Reinforce = 2,
+    Donation = AllianceMembersView.TYPE_RES_SUPPORT,
+    Reinforce = AllianceMembersView.TYPE_TROOP_SUPPORT,
 }

@@ -1,7 +1,7 @@
 /// <summary>
-/// Message category of private mail, as MessageCategoryConstants numbers it.
+/// Message category of private mail, as MessageCategory numbers it.
 /// </summary>
 public class MessageContentVO_Category
 {
-	public const int PRIVATE = 2;
+	public const int PRIVATE = MessageCategory.PRIVATE;
 }

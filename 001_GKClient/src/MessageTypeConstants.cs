@@ -3,6 +3,6 @@
 /// </summary>
 public class MessageTypeConstants
 {
-	public const int MAP_TOWER_ATTACKED = (int)Templates.REPORT_TOWER;
-	public const int MAP_TOWER_DESTORYED = (int)Templates.REPORT_CAP_TOWER;
+	public const int MAP_TOWER_ATTACKED = MessageContentType.VIEWTOWER_ATTACKED;
+	public const int MAP_TOWER_DESTORYED = MessageContentType.VIEWTOWER_DESTROYED;
 }

@@ -1,7 +1,7 @@
 /// <summary>
-/// Types of alliance mail: a mail to every member.
+/// Types of alliance mail: a mail to every member (MessageContentType.ALLIANCE_TOALL).
 /// </summary>
 public enum MsgAllianceType
 {
-    ALL_PUBLIC_MESSAGE = (int)Templates.ALLIANCEMESSAGE_TOALL,
+    ALL_PUBLIC_MESSAGE = MessageContentType.ALLIANCE_TOALL,
 }

@@ -1,6 +1,6 @@
 /// <summary>
-/// Message categories as the message templates ask for them: gathering news are system messages
-/// (category 1), alliance mass mails are alliance mail (category 7).
+/// Message categories as the message templates ask for them: gathering news come among the
+/// system's reports (category 1), alliance mass mails are alliance mail (category 7).
 /// </summary>
 public enum MsgCategory
 {

@@ -1,10 +1,11 @@
 /// <summary>
-/// Research trees, one view each.
+/// Research trees, one view each; the value is the research type the view lists, as ResearchProxy
+/// numbers them (RESEARCHTYPE_MILITARY 2, _CITYDEV 3, _FOG 6, _CRAFT 7).
 /// </summary>
 public enum ResearchViewType
 {
-    CITY_DEVELOPMENT = 1,
-    MILITARY = 2,
-    CRAFT = 3,
-    FOG = 4,
+    MILITARY = ResearchProxy.RESEARCHTYPE_MILITARY,
+    CITY_DEVELOPMENT = ResearchProxy.RESEARCHTYPE_CITYDEV,
+    FOG = ResearchProxy.RESEARCHTYPE_FOG,
+    CRAFT = ResearchProxy.RESEARCHTYPE_CRAFT,
 }
