@@ -195,7 +195,8 @@ public class AllianceTerritoryProxy : Proxy
 	private static AllianceBuildingVO NewBuilding(AllianceBuildingType type)
 	{
 		AllianceBuildingVO building = new AllianceBuildingVO();
-		building.type = (int)type;
+		// type is 1 for the city and 0 for the other buildings (-1 for resource sites).
+		building.type = type == AllianceBuildingType.CITY ? 1 : 0;
 		building.typeid = (int)type;
 		return building;
 	}
