@@ -35,7 +35,7 @@ public class AllianceStoreProxy : Proxy
 	{
 		get
 		{
-			return Facade.Instance.RetrieveProxy(NAME) as AllianceStoreProxy;
+			return SELSAVIO.MVC.Facade.Instance.RetrieveProxy(NAME) as AllianceStoreProxy;
 		}
 	}
 

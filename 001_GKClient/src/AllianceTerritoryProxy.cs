@@ -36,7 +36,7 @@ public class AllianceTerritoryProxy : Proxy
 	{
 		get
 		{
-			return Facade.Instance.RetrieveProxy(NAME) as AllianceTerritoryProxy;
+			return SELSAVIO.MVC.Facade.Instance.RetrieveProxy(NAME) as AllianceTerritoryProxy;
 		}
 	}
 

@@ -35,7 +35,7 @@ public class AllianceTipProxy : Proxy
 	{
 		get
 		{
-			return Facade.Instance.RetrieveProxy(NAME) as AllianceTipProxy;
+			return SELSAVIO.MVC.Facade.Instance.RetrieveProxy(NAME) as AllianceTipProxy;
 		}
 	}
 

@@ -30,7 +30,7 @@ public class StoreProxy : Proxy
 	{
 		get
 		{
-			return Facade.Instance.RetrieveProxy(NAME) as StoreProxy;
+			return SELSAVIO.MVC.Facade.Instance.RetrieveProxy(NAME) as StoreProxy;
 		}
 	}
 
