@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using SELSAVIO.Log;
 using SELSAVIO.I18N;
 using GKServer;
-using systems.tool;
 using GKClient;
 using System;
 
@@ -115,7 +113,7 @@ public class RankProxy : Proxy
         DateTime t = DateTime.Parse(time);
         
 
-        rankDiff = systems.tool.ExtraMethods.ToUnixTime(t);
+        rankDiff = ExtraMethods.ToUnixTime(t);
         isStart = true;
     }
 
