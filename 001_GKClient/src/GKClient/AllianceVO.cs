@@ -220,7 +220,7 @@ namespace GKClient
             // The language tag is cut out of the stored copy used for display and translation;
             // content keeps the raw text with the tag.
             this.escape_msg = content;
-            from_lang = SELSAVIO.I18N.Utils.GetTagFromContent("&lang=", ref escape_msg);
+            from_lang = Utils.GetTagFromContent("&lang=", ref escape_msg);
         }
 
         /// <summary>
