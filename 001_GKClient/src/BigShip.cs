@@ -3,8 +3,6 @@ using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
 
 [RegisterAttribute(typeof(BigShipMediator))]
 [RequireComponent(typeof(__RegisterMediator))]

@@ -6,7 +6,9 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+        // Shader properties set on this material, with the main texture and colour that every
+        // material here has.
+        readonly Dictionary<string, object> m_Properties = new Dictionary<string, object>();
 
         public Material(Shader shader)
         {
@@ -22,7 +24,7 @@ namespace UnityEngine
             mainTextureOffset = source.mainTextureOffset;
             mainTextureScale = source.mainTextureScale;
             renderQueue = source.renderQueue;
-            m_Floats = new Dictionary<string, float>(source.m_Floats);
+            m_Properties = new Dictionary<string, object>(source.m_Properties);
             name = source.name;
         }
 
@@ -38,9 +40,30 @@ namespace UnityEngine
 
         public int renderQueue { get; set; } = 2000;
 
+        public bool HasProperty(string name)
+        {
+            return name == "_MainTex" || name == "_Color" || m_Properties.ContainsKey(name);
+        }
+
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
+            m_Properties[name] = value;
+        }
+
+        public void SetInt(string name, int value)
+        {
+            m_Properties[name] = value;
+        }
+
+        public void SetVector(string name, Vector4 value)
+        {
+            m_Properties[name] = value;
+        }
+
+        public void SetTextureOffset(string name, Vector2 value)
+        {
+            if (name == "_MainTex") mainTextureOffset = value;
+            else m_Properties[name + "_ST"] = value;
         }
     }
 }

@@ -24,6 +24,8 @@ namespace UnityEngine
         public float y { get { return m_Y; } set { m_Y = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
+        public Vector2 size { get { return new Vector2(m_Width, m_Height); } }
+
         public float xMin { get { return m_X; } }
         public float yMin { get { return m_Y; } }
         public float xMax { get { return m_X + m_Width; } }

@@ -11,6 +11,10 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
+        public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode { get; set; } = UnityEngine.Rendering.ShadowCastingMode.On;
+
+        public bool receiveShadows { get; set; } = true;
+
         public string sortingLayerName { get; set; } = "Default";
 
         public Material sharedMaterial

@@ -15,15 +15,47 @@ namespace UnityEngine
         {
         }
 
-        // Takes the size of a PNG or JPEG image; false (and the texture unchanged) for other data.
+        // Takes a PNG image with its pixels, or the size of a JPEG (its pixels stay blank); false, and
+        // the texture unchanged, for other data.
         public bool LoadImage(byte[] data)
         {
             int w, h;
+            Color32[] pixels;
+            if (Png.TryDecode(data, out w, out h, out pixels))
+            {
+                m_Width = w;
+                m_Height = h;
+                m_Pixels = pixels;
+                return true;
+            }
             if (!ImageSize(data, out w, out h)) return false;
             Resize(w, h);
             return true;
         }
 
+        public byte[] EncodeToPNG()
+        {
+            return Png.Encode(m_Width, m_Height, m_Pixels);
+        }
+
+        // Copies a part of RenderTexture.active to (destX, destY); nothing is drawn here, so what is read
+        // is blank.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                {
+                    int tx = destX + x, ty = destY + y;
+                    if (tx >= 0 && ty >= 0 && tx < m_Width && ty < m_Height) m_Pixels[ty * m_Width + tx] = new Color32(0, 0, 0, 0);
+                }
+        }
+
+        // Uploads the pixels to the graphics card; there is none here.
+        public void Apply()
+        {
+        }
+
+        // The size in a PNG or JPEG header.
         static bool ImageSize(byte[] d, out int w, out int h)
         {
             w = h = 0;

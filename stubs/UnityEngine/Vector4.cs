@@ -16,6 +16,10 @@ namespace UnityEngine
             this.w = w;
         }
 
+        public Vector4(float x, float y, float z) : this(x, y, z, 0f)
+        {
+        }
+
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
 
         public static bool operator ==(Vector4 a, Vector4 b)
