@@ -7,7 +7,6 @@ using Amazon.SimpleNotificationService;
 using Amazon.SimpleNotificationService.Model;
 using Amazon.CognitoIdentity;
 using Amazon;
-using Amazon.CognitoIdentity.Model;
 using Amazon.Runtime;
 
 /// <summary>

@@ -49,6 +49,9 @@ public class MapCache {
 	
 	public void DeSpawn(Transform trans)
     {
+		if (IsSpawned(trans)) {
+			spawnPool.Despawn(trans);
+		}
 	}
 	
 	public bool IsSpawned(Transform trans)
