@@ -2,130 +2,84 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// What a platform build does for GKPlatform: sign-in, the line server's login arguments,
-/// in-app purchase and event tracking. A platform overrides what its SDKs provide; the rest does
-/// nothing there (no tracking SDK: no events; no store: no purchases).
+/// What GKPlatform forwards to the platform the game runs on. Each platform caller overrides the
+/// parts its SDK handles; the rest keep these defaults.
 /// </summary>
 public abstract class IPlatForm
 {
 	/// <summary>
-	/// The os_type the servers get: 2, Android, whose asset bundles the client loads.
+	/// The os_type sent to the line server: 2, the Android build whose store keys this client uses.
 	/// </summary>
 	protected int m_os = 2;
 
-	public abstract void ILoginPlatForm();
+	public virtual void ILoginPlatForm() { }
 
-	public abstract Dictionary<string, object> ILineSvrArgs();
-
-	public virtual int IGetOS()
-	{
+	public virtual int IGetOS() {
 		return m_os;
 	}
 
-	public virtual void ISwitchUser(Action callback)
-	{
-	}
+	public virtual void ISwitchUser(Action callback) { }
 
-	public virtual void ILoginPlatFormCallBack(string userInfo)
-	{
-	}
+	public abstract Dictionary<string, object> ILineSvrArgs();
 
-	public virtual void IUploadUserData()
-	{
-	}
+	public virtual void ILoginPlatFormCallBack(string Userinfo) { }
 
-	public virtual void IChangeLanguage(int lang)
-	{
-	}
+	public virtual void IUploadUserData() { }
 
-	#region Tracking
-	public virtual void ITrackEvent(string eventName, Dictionary<string, string> parameters)
-	{
-	}
+	public virtual void IChangeLanguage(int lang) { }
 
-	public virtual void ITrackCastleLevelEvent(int level)
-	{
-	}
+	public virtual void ITrackEvent(string eventname, Dictionary<string, string> parameters) { }
 
-	public virtual void ITrackCastleLevel6Event(int level, long exp)
-	{
-	}
+	public virtual void ITrackCastleLevelEvent(int level) { }
 
-	public virtual void ITrackHeroLevelEvent(int level)
-	{
-	}
+	public virtual void ITrackCastleLevel6Event(int level, long exp) { }
 
-	public virtual void ITrackLoginGameServerEvent()
-	{
-	}
+	public virtual void ITrackHeroLevelEvent(int level) { }
 
-	public virtual void ITrackPaymentSuccessEvent()
-	{
-	}
+	public virtual void ITrackLoginGameServerEvent() { }
 
-	public virtual void ITrackPurchaseEvent(string contentID, string contentType, string revenue, string currency)
-	{
-	}
+	public virtual void ITrackPaymentSuccessEvent() { }
 
-	public virtual void ITrackTutorialCompletionEvent(string af_success, string af_content_id)
-	{
-	}
-	#endregion
+	public virtual void ITrackPurchaseEvent(string contentID, string contentType, string revenue, string currency) { }
 
-	#region In-app purchase
-	public virtual void IInitIAPForLogic()
-	{
-	}
+	public virtual void ITrackTutorialCompletionEvent(string af_success, string af_content_id) { }
 
-	public virtual string IlocalizedPriceString(string productID)
-	{
+	public virtual void IInitIAPForLogic() { }
+
+	public virtual string IlocalizedPriceString(string productID) {
 		return string.Empty;
 	}
 
-	public virtual string IoriginalPriceString(string productID, float percent)
-	{
+	public virtual string IoriginalPriceString(string productID, float percent) {
 		return string.Empty;
 	}
 
-	public virtual void IBuyProductID(string productID, int iap_id, GKClient.IapVO iapVO)
-	{
-	}
+	public virtual void IBuyProductID(string productID, int iap_id, GKClient.IapVO iapVO) { }
 
-	/// <summary>
-	/// Without a store, purchase never becomes ready.
-	/// </summary>
-	public virtual bool IisIAPInitialized()
-	{
+	public virtual bool IisIAPInitialized() {
 		return false;
 	}
 
-	public virtual void IReceivePaymentRefresh()
-	{
+	/// <summary>
+	/// Listens again for the payment replies that the game server pushes, when the game comes back.
+	/// </summary>
+	public virtual void IReceivePaymentRefresh() {
+		NetProxy.Instance.OnReceivePaymentRefresh();
 	}
 
-	public virtual void INotifyPaymentSuccess()
-	{
+	public virtual void INotifyPaymentSuccess() {
+		ITrackPaymentSuccessEvent();
 	}
 
-	public virtual void IPaymentCallBack(string result)
-	{
+	public virtual void IPaymentCallBack(string result) { }
+
+	public virtual string IGetProductID(string OriginID) {
+		return OriginID;
 	}
 
-	public virtual string IGetProductID(string originID)
-	{
-		return originID;
-	}
+	public virtual void IClearPendingIapDic() { }
 
-	public virtual void IClearPendingIapDic()
-	{
-	}
-	#endregion
+	public virtual void IEntranceSceneHandler() { }
 
-	public virtual void IEntranceSceneHandler()
-	{
-	}
-
-	public virtual void IRestartGameHandler()
-	{
-	}
+	public virtual void IRestartGameHandler() { }
 }
