@@ -10,12 +10,16 @@ namespace SELSAVIO.MVC
     /// </summary>
     public class Facade : IFacade
     {
-        protected static IFacade instance;
+        protected static Facade instance;
         private readonly Dictionary<string, Proxy> proxyMap = new Dictionary<string, Proxy>();
         private readonly Dictionary<string, Func<ICommand>> commandMap = new Dictionary<string, Func<ICommand>>();
         private readonly IView view = View.GetInstance(() => new View());
 
-        public static IFacade Instance
+        /// <summary>
+        /// Typed as the class, so that inside a Notifier, whose Facade property has the same name
+        /// and type, both Facade.Instance and the property's own members bind.
+        /// </summary>
+        public static Facade Instance
         {
             get { return GetInstance(() => new Facade()); }
         }
@@ -23,7 +27,7 @@ namespace SELSAVIO.MVC
         /// <summary>
         /// The factory runs only when no instance exists; otherwise it is ignored.
         /// </summary>
-        public static IFacade GetInstance(Func<IFacade> facadeFunc)
+        public static Facade GetInstance(Func<Facade> facadeFunc)
         {
             if (instance == null)
                 instance = facadeFunc();

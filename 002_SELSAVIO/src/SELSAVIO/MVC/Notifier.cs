@@ -16,7 +16,7 @@ namespace SELSAVIO.MVC
         /// <summary>
         /// Looks up the facade on every access, creating a Facade on first use if none exists.
         /// </summary>
-        protected IFacade Facade
+        protected Facade Facade
         {
             get { return SELSAVIO.MVC.Facade.GetInstance(() => new Facade()); }
         }
