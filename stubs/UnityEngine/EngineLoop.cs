@@ -8,6 +8,8 @@
 // complete (scene loads); Start for scripts not yet started; Update; Invoke timers; coroutines
 // (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; coroutines
 // waiting on WaitForEndOfFrame; then what Destroy asked for is destroyed.
+// An exception thrown by a script is logged (LogType.Exception, Application.logMessageReceived) and
+// the frame goes on, as in the engine.
 // EngineLoop.DataPath is the folder behind Application.persistentDataPath and PlayerPrefs;
 // EngineLoop.ResourceFolders are the Resources/ folders that Resources.Load reads;
 // EngineLoop.SetScreenSize sets the size that Screen reports;
@@ -100,7 +102,7 @@ namespace UnityEngine
             {
                 if (b.m_Started || b.m_Destroyed || !b.isActiveAndEnabled) continue;
                 b.m_Started = true;
-                object r = Messages.CallReturning(b, "Start", null);
+                object r = Messages.CallStart(b);
                 System.Collections.IEnumerator routine = r as System.Collections.IEnumerator;
                 if (routine != null && b.isActiveAndEnabled) b.StartCoroutine(routine);
             }

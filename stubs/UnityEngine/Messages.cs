@@ -34,50 +34,57 @@ namespace UnityEngine
             return found;
         }
 
-        static MethodInfo Pick(MethodInfo[] methods, object value, out object[] args)
+        // With a value: a method taking it, else one taking nothing. Without: one taking nothing, else
+        // one taking a reference (given null).
+        static MethodInfo Pick(MethodInfo[] methods, object value, bool noArguments, out object[] args)
         {
+            args = null;
+            MethodInfo none = null, one = null;
             foreach (MethodInfo m in methods)
             {
                 ParameterInfo[] ps = m.GetParameters();
-                if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)))
-                {
-                    args = new object[] { value };
-                    return m;
-                }
+                if (ps.Length == 0) none = none ?? m;
+                else if (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)) one = one ?? m;
             }
-            foreach (MethodInfo m in methods)
+            if (noArguments) return none;
+            if (one != null && (value != null || none == null))
             {
-                if (m.GetParameters().Length == 0)
-                {
-                    args = null;
-                    return m;
-                }
+                args = new object[] { value };
+                return one;
             }
-            args = null;
-            return null;
+            return none;
         }
 
-        internal static bool Has(object target, string name)
+        // Calls the engine's message (Awake, Update...) or an Invoke target: a method taking nothing.
+        // Exceptions are logged as the engine logs them.
+        internal static bool Call(object target, string name)
         {
-            return Find(target.GetType(), name).Length > 0;
+            CallReturning(target, name, null, true, out bool called);
+            return called;
         }
 
-        // Calls the method if the script has it; exceptions are logged as the engine logs them.
-        internal static bool Call(object target, string name, object value = null)
+        // Start, which may be a coroutine: what it returns.
+        internal static object CallStart(object target)
         {
-            CallReturning(target, name, value, out bool called);
+            return CallReturning(target, "Start", null, true, out bool called);
+        }
+
+        // SendMessage and StartCoroutine by name: the method may take the value.
+        internal static bool Send(object target, string name, object value)
+        {
+            CallReturning(target, name, value, false, out bool called);
             return called;
         }
 
         internal static object CallReturning(object target, string name, object value)
         {
-            return CallReturning(target, name, value, out bool called);
+            return CallReturning(target, name, value, false, out bool called);
         }
 
-        static object CallReturning(object target, string name, object value, out bool called)
+        static object CallReturning(object target, string name, object value, bool noArguments, out bool called)
         {
             object[] args;
-            MethodInfo m = Pick(Find(target.GetType(), name), value, out args);
+            MethodInfo m = Pick(Find(target.GetType(), name), value, noArguments, out args);
             called = m != null;
             if (m == null) return null;
             try
@@ -99,7 +106,7 @@ namespace UnityEngine
             foreach (Component c in go.m_Components.ToArray())
             {
                 if (c.m_Destroyed || !(c is MonoBehaviour)) continue;
-                received |= Call(c, name, value);
+                received |= Send(c, name, value);
             }
             return received;
         }
