@@ -97,12 +97,26 @@ namespace UnityEngine
             }
         }
 
-        // False where the engine would not serialize the value: the copy keeps its own.
+        // Types the engine saves with an object: plain values, engine objects, the engine's structs,
+        // [Serializable] classes and structs of the game, and arrays and lists of those.
+        static bool Serializable(Type t, bool inContainer)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return !inContainer && t.GetArrayRank() == 1 && Serializable(t.GetElementType(), true);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                return !inContainer && Serializable(t.GetGenericArguments()[0], true);
+            if (t.IsGenericType || typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
+            if (t.Assembly == typeof(Object).Assembly && t.IsValueType) return true;
+            return t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly
+                && (t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+        }
+
+        // False where the engine would not save the field: the copy keeps its own value.
         static bool Convert(object value, Type declared, Dictionary<Object, Object> map, int depth, out object result)
         {
             result = value;
-            if (value == null) return !typeof(Delegate).IsAssignableFrom(declared);
-            Type type = value.GetType();
+            if (!Serializable(declared, false) || depth > 7) return false;
+            if (value == null) return true;
             Object obj = value as Object;
             if (obj != null)
             {
@@ -110,8 +124,8 @@ namespace UnityEngine
                 if (map.TryGetValue(obj, out mapped)) result = mapped;
                 return true;
             }
-            if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType) return true;
-            if (depth > 7) return false;
+            Type type = value.GetType();
+            if (type.IsPrimitive || type.IsEnum || value is string) return true;
             Array array = value as Array;
             if (array != null)
             {
@@ -125,11 +139,12 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            IList list = value as IList;
+            if (list != null)
             {
                 Type et = type.GetGenericArguments()[0];
                 IList copy = (IList)Activator.CreateInstance(type);
-                foreach (object item in (IList)value)
+                foreach (object item in list)
                 {
                     object e;
                     copy.Add(Convert(item, et, map, depth + 1, out e) ? e : null);
@@ -137,15 +152,11 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(type)
-                && type.GetConstructor(Type.EmptyTypes) != null)
-            {
-                object copy = Activator.CreateInstance(type);
-                CopyFields(value, copy, map, depth + 1);
-                result = copy;
-                return true;
-            }
-            return false;
+            if (type.Assembly == typeof(Object).Assembly && type.IsValueType) return true;
+            object fresh = Activator.CreateInstance(type, true);
+            CopyFields(value, fresh, map, depth + 1);
+            result = fresh;
+            return true;
         }
 
         sealed class ReferenceComparer : IEqualityComparer<Object>

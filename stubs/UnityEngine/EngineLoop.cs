@@ -6,8 +6,10 @@
 //
 // One frame: Time moves on (time, deltaTime, frameCount, realtimeSinceStartup); operations due
 // complete (scene loads); Start for scripts not yet started; Update; Invoke timers; coroutines
-// (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; coroutines
+// (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; OnGUI; coroutines
 // waiting on WaitForEndOfFrame; then what Destroy asked for is destroyed.
+// EngineLoop.Pause(true/false) is the device sending the program to the background and back: every
+// active script gets OnApplicationPause.
 // An exception thrown by a script is logged (LogType.Exception, Application.logMessageReceived) and
 // the frame goes on, as in the engine.
 // EngineLoop.DataPath is the folder behind Application.persistentDataPath and PlayerPrefs;
@@ -125,6 +127,7 @@ namespace UnityEngine
 
             RunCoroutines(false);
             CallAll("LateUpdate");
+            CallAll("OnGUI");
             RunCoroutines(true);
 
             foreach (KeyValuePair<Object, float> d in s_DestroyQueue.ToArray())
@@ -133,6 +136,13 @@ namespace UnityEngine
                 s_DestroyQueue.Remove(d);
                 DestroyNow(d.Key);
             }
+        }
+
+        // The program goes to the background (true) or comes back (false).
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+                if (!b.m_Destroyed && b.isActiveAndEnabled) Messages.Send(b, "OnApplicationPause", paused);
         }
 
         static void CallAll(string message)
