@@ -35,11 +35,13 @@ namespace UnityEngine
         static List<string> s_ResourceFolders;
 
         // The folder that holds the game's saved data (Application.persistentDataPath, PlayerPrefs).
+        // Until the host sets one, a fresh folder of this process's own, so that runs don't share data.
         public static string DataPath
         {
             get
             {
-                if (s_DataPath == null) DataPath = Path.Combine(Path.GetTempPath(), "GKClient-data");
+                if (s_DataPath == null)
+                    DataPath = Path.Combine(Path.GetTempPath(), "GKClient-data-" + System.Diagnostics.Process.GetCurrentProcess().Id + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
                 return s_DataPath;
             }
             set
