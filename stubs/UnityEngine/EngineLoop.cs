@@ -132,12 +132,14 @@ namespace UnityEngine
             CallAll("OnGUI");
             RunCoroutines(true);
 
-            foreach (KeyValuePair<Object, float> d in s_DestroyQueue.ToArray())
+            List<Object> due = new List<Object>();
+            for (int i = 0; i < s_DestroyQueue.Count; i++)
             {
-                if (d.Value > Time.time) continue;
-                s_DestroyQueue.Remove(d);
-                DestroyNow(d.Key);
+                if (s_DestroyQueue[i].Value > Time.time) continue;
+                due.Add(s_DestroyQueue[i].Key);
+                s_DestroyQueue.RemoveAt(i--);
             }
+            foreach (Object o in due) DestroyNow(o);
         }
 
         // The program goes to the background (true) or comes back (false).
@@ -232,6 +234,7 @@ namespace UnityEngine
         // active themselves.
         internal static void HierarchyActiveChanged(GameObject go, bool active)
         {
+            if (active && !go.activeInHierarchy) return;
             foreach (Component c in go.m_Components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;
@@ -247,6 +250,7 @@ namespace UnityEngine
                     b.StopAllCoroutines();
                 }
             }
+            if (active && !go.activeInHierarchy) return;
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
                 if (child.m_GameObject.m_ActiveSelf) HierarchyActiveChanged(child.m_GameObject, active);
         }
@@ -265,7 +269,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) HierarchyActiveChanged(go, false);
                 DestroyTree(go);
                 Transform parent = go.m_Transform.m_Parent;
-                if (parent != null) parent.m_Children.Remove(go.m_Transform);
+                if (parent != null) RemoveSame(parent.m_Children, go.m_Transform);
                 go.m_Transform.m_Parent = null;
                 return;
             }
@@ -280,10 +284,21 @@ namespace UnityEngine
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && b.gameObject.activeInHierarchy) Disabled(b);
                 DestroyComponent(c);
-                c.m_GameObject.m_Components.Remove(c);
+                RemoveSame(c.m_GameObject.m_Components, c);
                 return;
             }
             obj.m_Destroyed = true;
+        }
+
+        // By reference: a destroyed object equals every other destroyed one.
+        internal static void RemoveSame<T>(List<T> list, T item) where T : class
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (!ReferenceEquals(list[i], item)) continue;
+                list.RemoveAt(i);
+                return;
+            }
         }
 
         static void DestroyTree(GameObject go)
@@ -291,7 +306,7 @@ namespace UnityEngine
             foreach (Transform child in go.m_Transform.m_Children.ToArray()) DestroyTree(child.m_GameObject);
             foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
             go.m_Destroyed = true;
-            s_GameObjects.Remove(go);
+            RemoveSame(s_GameObjects, go);
         }
 
         static void DestroyComponent(Component c)
@@ -301,7 +316,7 @@ namespace UnityEngine
             {
                 b.StopAllCoroutines();
                 CancelInvoke(b, null);
-                s_Behaviours.Remove(b);
+                RemoveSame(s_Behaviours, b);
                 if (b.m_Awoken) Messages.Call(b, "OnDestroy");
             }
             c.m_Destroyed = true;

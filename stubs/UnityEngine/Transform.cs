@@ -34,7 +34,7 @@ namespace UnityEngine
             Quaternion rot = rotation;
             Vector3 scale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
-            if (m_Parent != null) m_Parent.m_Children.Remove(this);
+            if (m_Parent != null) EngineLoop.RemoveSame(m_Parent.m_Children, this);
             m_Parent = newParent;
             if (m_Parent != null) m_Parent.m_Children.Add(this);
             if (worldPositionStays)
