@@ -1,0 +1,7 @@
+// Stand-in for the NGUI UI kit's BMGlyph: one character of a bitmap font and how far it moves
+// the pen.
+public class BMGlyph
+{
+    public int index;
+    public int advance;
+}

@@ -1,0 +1,12 @@
+// Stand-in for the NGUI UI kit's BMSymbol: a character sequence that a font draws as one image
+// (an emoticon), and its width.
+public class BMSymbol
+{
+    public string sequence;
+    public int advance;
+
+    public int length
+    {
+        get { return sequence != null ? sequence.Length : 0; }
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for the NGUI UI kit's EventDelegate: a callback kept in the widgets' event lists
+// (UIButton.onClick, UIToggle.onChange, UITweener.onFinished...), given as a delegate or as a
+// target component and the name of one of its methods without parameters.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    private MonoBehaviour mTarget;
+    private string mMethodName;
+    private Callback mCallback;
+
+    public EventDelegate() { }
+
+    public EventDelegate(Callback call)
+    {
+        mCallback = call;
+    }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        mTarget = target;
+        mMethodName = methodName;
+    }
+
+    public MonoBehaviour target
+    {
+        get { return mTarget; }
+        set { mTarget = value; mCallback = null; }
+    }
+
+    public string methodName
+    {
+        get { return mMethodName; }
+        set { mMethodName = value; mCallback = null; }
+    }
+
+    /// <summary>Runs the callback; false when there is nothing to run.</summary>
+    public bool Execute()
+    {
+        if (mCallback != null)
+        {
+            mCallback();
+            return true;
+        }
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
+        {
+            MethodInfo method = t.GetMethod(mMethodName,
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
+                null, System.Type.EmptyTypes, null);
+            if (method != null)
+            {
+                method.Invoke(mTarget, null);
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>Runs every delegate of the list, in order.</summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null) return;
+        // A copy: a callback may change the list it was called from.
+        foreach (EventDelegate del in list.ToArray())
+        {
+            if (del != null) del.Execute();
+        }
+    }
+}

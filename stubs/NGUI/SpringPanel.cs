@@ -1,0 +1,35 @@
+// Stand-in for the NGUI UI kit's SpringPanel: eases a scroll view's panel to a target position
+// (moving its clipOffset the other way, as scrolling does), then turns itself off.
+using UnityEngine;
+
+public class SpringPanel : MonoBehaviour
+{
+    public Vector3 target = Vector3.zero;
+    public float strength = 10f;
+
+    /// <summary>Starts easing go's panel to pos.</summary>
+    public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
+    {
+        SpringPanel sp = go.GetComponent<SpringPanel>();
+        if (sp == null) sp = go.AddComponent<SpringPanel>();
+        sp.target = pos;
+        sp.strength = strength;
+        sp.enabled = true;
+        return sp;
+    }
+
+    protected virtual void Update()
+    {
+        Vector3 before = transform.localPosition;
+        Vector3 after = Vector3.Lerp(before, target, Mathf.Clamp01(strength * Time.deltaTime));
+        if (Vector3.Distance(after, target) < 0.1f)
+        {
+            after = target;
+            enabled = false;
+        }
+        Vector3 delta = after - before;
+        transform.localPosition = after;
+        UIPanel panel = GetComponent<UIPanel>();
+        if (panel != null) panel.clipOffset -= new Vector2(delta.x, delta.y);
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the NGUI UI kit's TweenColor: tweens the colour of its object's widget.
+using UnityEngine;
+
+public class TweenColor : UITweener
+{
+    public Color from = Color.white;
+    public Color to = Color.white;
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        UIWidget w = GetComponent<UIWidget>();
+        if (w != null) w.color = Color.Lerp(from, to, factor);
+    }
+}

@@ -1,0 +1,66 @@
+// Stand-in for the NGUI UI kit's UIInput: a text field. It keeps the typed value (cut to
+// characterLimit) and shows it in its label, or defaultText while it is empty.
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+    public enum OnReturnKey
+    {
+        Default,
+        Submit,
+        NewLine,
+    }
+
+    public UILabel label;
+    public OnReturnKey onReturnKey = OnReturnKey.Default;
+
+    private string mValue = string.Empty;
+    private string mDefaultText = string.Empty;
+    private int mCharacterLimit;
+    private Color mActiveTextColor = Color.white;
+
+    /// <summary>The label's colour while it shows a typed value.</summary>
+    public Color activeTextColor
+    {
+        get { return mActiveTextColor; }
+        set { mActiveTextColor = value; UpdateLabel(); }
+    }
+
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            mValue = value ?? string.Empty;
+            if (mCharacterLimit > 0 && mValue.Length > mCharacterLimit) mValue = mValue.Substring(0, mCharacterLimit);
+            UpdateLabel();
+        }
+    }
+
+    public string defaultText
+    {
+        get { return mDefaultText; }
+        set { mDefaultText = value ?? string.Empty; UpdateLabel(); }
+    }
+
+    /// <summary>The most characters kept; 0 for no limit.</summary>
+    public int characterLimit
+    {
+        get { return mCharacterLimit; }
+        set { mCharacterLimit = value; this.value = mValue; }
+    }
+
+    private void UpdateLabel()
+    {
+        if (label == null) return;
+        if (string.IsNullOrEmpty(mValue))
+        {
+            label.text = mDefaultText;
+        }
+        else
+        {
+            label.text = mValue;
+            label.color = mActiveTextColor;
+        }
+    }
+}

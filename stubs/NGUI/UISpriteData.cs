@@ -1,0 +1,7 @@
+// Stand-in for the NGUI UI kit's UISpriteData: one named image of an atlas and its size.
+public class UISpriteData
+{
+    public string name;
+    public int width;
+    public int height;
+}
