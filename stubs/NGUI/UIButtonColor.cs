@@ -7,10 +7,10 @@ public class UIButtonColor : MonoBehaviour
     public enum State
     {
         Normal,
-        Hover,
         Disabled,
     }
 
+    /// <summary>The colour while the pointer is over the button.</summary>
     public Color hover = Color.white;
 
     private Color mDefaultColor = Color.white;
@@ -33,7 +33,6 @@ public class UIButtonColor : MonoBehaviour
         {
             mState = value;
             if (value == State.Normal) ApplyColor(mDefaultColor);
-            else if (value == State.Hover) ApplyColor(hover);
         }
     }
 

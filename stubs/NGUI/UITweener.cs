@@ -24,6 +24,8 @@ public abstract class UITweener : MonoBehaviour
     public float delay;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
+    /// <summary>Shapes the move over time (its value at the time's fraction); null: a straight line.</summary>
+    public AnimationCurve animationCurve;
 
     private float mFactor;
     private float mAmountPerDelta = 1000f;
@@ -158,7 +160,8 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Sets the value at a factor from 0 to 1.</summary>
     public void Sample(float factor, bool isFinished)
     {
-        OnUpdate(Mathf.Clamp01(factor), isFinished);
+        factor = Mathf.Clamp01(factor);
+        OnUpdate(animationCurve != null ? animationCurve.Evaluate(factor) : factor, isFinished);
     }
 
     protected abstract void OnUpdate(float factor, bool isFinished);
