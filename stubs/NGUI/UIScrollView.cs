@@ -51,10 +51,11 @@ public class UIScrollView : MonoBehaviour
     {
         if (panel == null) return;
         Bounds b = bounds;
+        Vector3 min = b.center - b.size * 0.5f, max = b.center + b.size * 0.5f;
         Vector4 clip = panel.finalClipRegion;
         Vector3 delta = Vector3.zero;
-        if (movement == Movement.Vertical) delta.y = (clip.y + clip.w * 0.5f) - b.max.y;
-        else delta.x = (clip.x - clip.z * 0.5f) - b.min.x;
+        if (movement == Movement.Vertical) delta.y = (clip.y + clip.w * 0.5f) - max.y;
+        else delta.x = (clip.x - clip.z * 0.5f) - min.x;
         MoveRelative(delta);
     }
 
@@ -63,12 +64,13 @@ public class UIScrollView : MonoBehaviour
     {
         if (panel == null) return false;
         Bounds b = bounds;
+        Vector3 min = b.center - b.size * 0.5f, max = b.center + b.size * 0.5f;
         Vector4 clip = panel.finalClipRegion;
         Vector3 delta = Vector3.zero;
         if (movement == Movement.Horizontal)
-            delta.x = ConstrainAxis(b.min.x, b.max.x, clip.x - clip.z * 0.5f, clip.x + clip.z * 0.5f, true);
+            delta.x = ConstrainAxis(min.x, max.x, clip.x - clip.z * 0.5f, clip.x + clip.z * 0.5f, true);
         else
-            delta.y = ConstrainAxis(b.min.y, b.max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f, false);
+            delta.y = ConstrainAxis(min.y, max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f, false);
         if (Mathf.Abs(delta.x) + Mathf.Abs(delta.y) < 0.01f) return false;
         if (instant) MoveRelative(delta);
         else SpringPanel.Begin(gameObject, transform.localPosition + delta, 13f);
