@@ -1,11 +1,16 @@
 // Stand-in for the NGUI UI kit's SpringPanel: eases a scroll view's panel to a target position
-// (moving its clipOffset the other way, as scrolling does), then turns itself off.
+// (moving its clipOffset the other way, as scrolling does), then turns itself off and runs
+// onFinished.
 using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
+    public delegate void OnFinished();
+
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
+    /// <summary>Called when the panel arrives.</summary>
+    public OnFinished onFinished;
 
     /// <summary>Starts easing go's panel to pos.</summary>
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -31,5 +36,6 @@ public class SpringPanel : MonoBehaviour
         transform.localPosition = after;
         UIPanel panel = GetComponent<UIPanel>();
         if (panel != null) panel.clipOffset -= new Vector2(delta.x, delta.y);
+        if (!enabled && onFinished != null) onFinished();
     }
 }

@@ -4,14 +4,30 @@ using UnityEngine;
 
 public class UIPanel : MonoBehaviour
 {
+    public delegate void OnClippingMoved(UIPanel panel);
+
     public int depth;
     public float alpha = 1f;
     public int startingRenderQueue = 3000;
     /// <summary>The clipping region: x, y = its centre, z, w = its size; no clipping where z is 0.</summary>
     public Vector4 baseClipRegion;
-    /// <summary>How far the content was scrolled: moves the clipping region.</summary>
-    public Vector2 clipOffset;
     public Vector2 clipSoftness;
+    /// <summary>Called with the panel each time its clipping region moves.</summary>
+    public OnClippingMoved onClipMove;
+
+    private Vector2 mClipOffset;
+
+    /// <summary>How far the content was scrolled: moves the clipping region.</summary>
+    public Vector2 clipOffset
+    {
+        get { return mClipOffset; }
+        set
+        {
+            if (mClipOffset == value) return;
+            mClipOffset = value;
+            if (onClipMove != null) onClipMove(this);
+        }
+    }
 
     /// <summary>The region shown: the clipping region moved by clipOffset, or the screen's size
     /// (from the UIRoot above, else the screen) where the panel does not clip.</summary>

@@ -16,6 +16,10 @@ public class UIScrollView : MonoBehaviour
     public Movement movement = Movement.Horizontal;
     /// <summary>Called when a drag of the content begins.</summary>
     public OnDragNotification onDragStarted;
+    /// <summary>Called when a drag of the content ends.</summary>
+    public OnDragNotification onDragFinished;
+    /// <summary>Whether content that fits in the region shown can't be dragged.</summary>
+    public bool disableDragIfFits;
 
     private UIPanel mPanel;
     private bool mBoundsSet;
@@ -43,6 +47,12 @@ public class UIScrollView : MonoBehaviour
     {
         get { return mBoundsSet ? mBounds : NGUIMath.CalculateRelativeWidgetBounds(transform, transform); }
         set { mBounds = value; mBoundsSet = true; }
+    }
+
+    /// <summary>Drops bounds that were set: the widgets' bounds are used again.</summary>
+    public void InvalidateBounds()
+    {
+        mBoundsSet = false;
     }
 
     /// <summary>Moves the content so that its top (vertical) or left (horizontal) edge meets the
@@ -81,8 +91,10 @@ public class UIScrollView : MonoBehaviour
     /// the region.</summary>
     public void Press(bool pressed)
     {
+        bool dragged = mPressed && mDragStarted;
         mPressed = pressed;
         mDragStarted = false;
+        if (dragged && onDragFinished != null) onDragFinished();
         if (pressed)
         {
             SpringPanel sp = GetComponent<SpringPanel>();
@@ -97,7 +109,7 @@ public class UIScrollView : MonoBehaviour
     /// <summary>Scrolls by the drag being sent (UICamera.currentDrag) along the movement's axis.</summary>
     public void Drag()
     {
-        if (!enabled || !mPressed) return;
+        if (!enabled || !mPressed || (disableDragIfFits && Fits())) return;
         if (!mDragStarted)
         {
             mDragStarted = true;
@@ -112,6 +124,15 @@ public class UIScrollView : MonoBehaviour
     {
         transform.localPosition += delta;
         if (panel != null) panel.clipOffset -= new Vector2(delta.x, delta.y);
+    }
+
+    /// <summary>Whether the content fits in the region shown along the movement's axis.</summary>
+    private bool Fits()
+    {
+        if (panel == null) return false;
+        Vector3 size = bounds.size;
+        Vector4 clip = panel.finalClipRegion;
+        return movement == Movement.Horizontal ? size.x <= clip.z : size.y <= clip.w;
     }
 
     /// <summary>How far content [min, max] must move to lie within region [lo, hi]; content

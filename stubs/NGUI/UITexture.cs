@@ -8,6 +8,18 @@ public class UITexture : UIBasicSprite
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
     private Material mMaterial;
+    private Shader mShader;
+
+    /// <summary>The shader it is drawn with (also its material's, where it has one).</summary>
+    public Shader shader
+    {
+        get { return mMaterial != null ? mMaterial.shader : mShader; }
+        set
+        {
+            mShader = value;
+            if (mMaterial != null) mMaterial.shader = value;
+        }
+    }
 
     public override Material material
     {
