@@ -2,6 +2,7 @@
 // placeholder fonts, whose glyphs are not shipped).
 using System.Collections.Generic;
 
+[System.Serializable]
 public class BMFont
 {
     /// <summary>The size in pixels that the glyphs' advances were measured at.</summary>

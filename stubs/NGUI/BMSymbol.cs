@@ -1,5 +1,6 @@
 // Stand-in for the NGUI UI kit's BMSymbol: a character sequence that a font draws as one image
 // (an emoticon), and its width.
+[System.Serializable]
 public class BMSymbol
 {
     public string sequence;

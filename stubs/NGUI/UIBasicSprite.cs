@@ -26,7 +26,7 @@ public class UIBasicSprite : UIWidget
     public FillDirection fillDirection = FillDirection.Radial360;
     public bool invert;
 
-    private float mFillAmount = 1f;
+    [SerializeField] private float mFillAmount = 1f;
 
     /// <summary>The part shown of a filled image, from 0 to 1.</summary>
     public float fillAmount

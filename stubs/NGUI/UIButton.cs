@@ -7,7 +7,7 @@ public class UIButton : UIButtonColor
 {
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
-    private string mNormalSprite;
+    [SerializeField] private string mNormalSprite;
 
     /// <summary>Whether the button takes clicks: it and its collider, where it has one, enabled.</summary>
     public bool isEnabled

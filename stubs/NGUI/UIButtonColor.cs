@@ -13,7 +13,7 @@ public class UIButtonColor : MonoBehaviour
     /// <summary>The colour while the pointer is over the button.</summary>
     public Color hover = Color.white;
 
-    private Color mDefaultColor = Color.white;
+    [SerializeField] private Color mDefaultColor = Color.white;
     private State mState = State.Normal;
 
     public Color defaultColor

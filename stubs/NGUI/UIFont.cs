@@ -11,7 +11,7 @@ public class UIFont : MonoBehaviour
     public int defaultSize = 16;
     public List<BMSymbol> symbols = new List<BMSymbol>();
 
-    private Material mMaterial;
+    [SerializeField] private Material mMaterial;
 
     public bool hasSymbols
     {

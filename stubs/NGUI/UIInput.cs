@@ -14,10 +14,10 @@ public class UIInput : MonoBehaviour
     public UILabel label;
     public OnReturnKey onReturnKey = OnReturnKey.Default;
 
-    private string mValue = string.Empty;
-    private string mDefaultText = string.Empty;
-    private int mCharacterLimit;
-    private Color mActiveTextColor = Color.white;
+    [SerializeField] private string mValue = string.Empty;
+    [SerializeField] private string mDefaultText = string.Empty;
+    [SerializeField] private int mCharacterLimit;
+    [SerializeField] private Color mActiveTextColor = Color.white;
 
     /// <summary>The label's colour while it shows a typed value.</summary>
     public Color activeTextColor

@@ -30,13 +30,13 @@ public class UILabel : UIWidget
     /// <summary>The size in pixels that the text was last measured at.</summary>
     public int mPrintedSize;
 
-    private string mText = string.Empty;
-    private UIFont mFont;
-    private int mFontSize = 16;
-    private Overflow mOverflow = Overflow.ShrinkContent;
-    private int mMaxLineCount;
-    private int mSpacingX;
-    private int mSpacingY;
+    [SerializeField] private string mText = string.Empty;
+    [SerializeField] private UIFont mFont;
+    [SerializeField] private int mFontSize = 16;
+    [SerializeField] private Overflow mOverflow = Overflow.ShrinkContent;
+    [SerializeField] private int mMaxLineCount;
+    [SerializeField] private int mSpacingX;
+    [SerializeField] private int mSpacingY;
 
     public string text
     {

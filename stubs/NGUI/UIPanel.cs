@@ -15,7 +15,7 @@ public class UIPanel : MonoBehaviour
     /// <summary>Called with the panel each time its clipping region moves.</summary>
     public OnClippingMoved onClipMove;
 
-    private Vector2 mClipOffset;
+    [SerializeField] private Vector2 mClipOffset;
 
     /// <summary>How far the content was scrolled: moves the clipping region.</summary>
     public Vector2 clipOffset

@@ -5,9 +5,9 @@ using UnityEngine;
 
 public class UIPopupList : MonoBehaviour
 {
-    private readonly List<string> items = new List<string>();
-    private readonly List<object> itemData = new List<object>();
-    private string mValue;
+    private List<string> items = new List<string>();
+    private List<object> itemData = new List<object>();
+    [SerializeField] private string mValue;
 
     public string value
     {
@@ -21,7 +21,7 @@ public class UIPopupList : MonoBehaviour
         get
         {
             int index = items.IndexOf(mValue);
-            return index >= 0 ? itemData[index] : null;
+            return index >= 0 && index < itemData.Count ? itemData[index] : null;
         }
     }
 

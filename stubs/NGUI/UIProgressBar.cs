@@ -9,7 +9,7 @@ public class UIProgressBar : MonoBehaviour
     public UIWidget backgroundWidget;
     public Transform thumb;
 
-    private float mValue = 1f;
+    [SerializeField] private float mValue = 1f;
 
     public float value
     {

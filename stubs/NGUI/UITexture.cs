@@ -7,8 +7,8 @@ public class UITexture : UIBasicSprite
     public Texture mainTexture;
     public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
-    private Material mMaterial;
-    private Shader mShader;
+    [SerializeField] private Material mMaterial;
+    [SerializeField] private Shader mShader;
 
     /// <summary>The shader it is drawn with (also its material's, where it has one).</summary>
     public Shader shader

@@ -10,7 +10,7 @@ public class UIToggle : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public int group;
 
-    private bool mValue;
+    [SerializeField] private bool mValue;
 
     public bool value
     {

@@ -19,6 +19,7 @@ public class UIWidget : MonoBehaviour
 
     /// <summary>One edge's anchor: the target's edge at "relative" (0 bottom or left, 1 top or
     /// right) plus "absolute" pixels.</summary>
+    [System.Serializable]
     public class AnchorPoint
     {
         public Transform target;
@@ -39,11 +40,11 @@ public class UIWidget : MonoBehaviour
     /// <summary>Called with the widget's material each frame it would be drawn.</summary>
     public OnRenderCallback onRender;
 
-    protected Color mColor = Color.white;
-    protected int mWidth = 100;
-    protected int mHeight = 100;
-    protected int mDepth;
-    protected Pivot mPivot = Pivot.Center;
+    [SerializeField] protected Color mColor = Color.white;
+    [SerializeField] protected int mWidth = 100;
+    [SerializeField] protected int mHeight = 100;
+    [SerializeField] protected int mDepth;
+    [SerializeField] protected Pivot mPivot = Pivot.Center;
 
     public Color color
     {
