@@ -1,5 +1,6 @@
 // Stand-in for BestHTTP (a paid Unity plug-in, not served): what the game's files call of it.
 using System.Text;
+using UnityEngine;
 
 namespace BestHTTP
 {
@@ -24,6 +25,21 @@ namespace BestHTTP
         public string DataAsText
         {
             get { return Data == null ? null : Encoding.UTF8.GetString(Data); }
+        }
+
+        /// <summary>
+        /// A texture loaded from the image data.
+        /// </summary>
+        public Texture2D DataAsTexture2D
+        {
+            get
+            {
+                if (Data == null)
+                    return null;
+                var texture = new Texture2D(0, 0);
+                texture.LoadImage(Data);
+                return texture;
+            }
         }
     }
 }

@@ -105,7 +105,7 @@ namespace GKClient.Tests
         }
 
         /// <summary>
-        /// Runs frames as the game does, until done() or 10 seconds.
+        /// Runs engine frames, which pump the heartbeat as in the game, until done() or 10 seconds.
         /// </summary>
         private static void PumpUntil(Func<bool> done)
         {
@@ -113,7 +113,7 @@ namespace GKClient.Tests
             while (!done())
             {
                 Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "timed out");
-                BestHTTP.HTTPManager.OnUpdate();
+                UnityEngine.EngineLoop.RunFrame();
                 Thread.Sleep(5);
             }
         }
