@@ -50,6 +50,8 @@ namespace BestHTTP
         public HTTPRequest Send()
         {
             State = HTTPRequestStates.Processing;
+            // The callback comes from the frame pump, which must be running by then.
+            HTTPUpdateDelegator.CheckInstance();
             Task.Run(() => Run());
             return this;
         }

@@ -52,6 +52,11 @@ namespace GKClient.Tests
                     stream.Write(head, 0, head.Length);
 
                     WebSocket ws = WebSocket.CreateFromStream(stream, true, null, TimeSpan.FromSeconds(30));
+                    if (reply == null)
+                    {
+                        await ws.CloseOutputAsync(WebSocketCloseStatus.PolicyViolation, "go away", CancellationToken.None);
+                        return;
+                    }
                     var buffer = new byte[65536];
                     while (true)
                     {
@@ -170,6 +175,44 @@ namespace GKClient.Tests
                 Assert.Equal("alert.notice.server.404", reply.error.errStr);
                 socket.Close();
             }
+        }
+    
+        [Fact]
+        public void ServerClosingAnOpenSocketReportsAnUnexpectedCloseAndDropsIt()
+        {
+            using (var server = new Server(null))
+            {
+                var socket = new GKWebSocket(server.Uri, false);
+                var errors = new List<int>();
+                GKWebSocket destroyed = null;
+                socket.OnNetErrorHandler = errors.Add;
+                socket.OnDestoryHandler = s => destroyed = s;
+                socket.Open();
+                PumpUntil(() => destroyed != null);
+
+                Assert.Same(socket, destroyed);
+                Assert.Equal(new[] { (int)GKWebSocketErrors.Socket_Close }, errors);
+                Assert.False(socket.Running());
+            }
+        }
+
+        [Fact]
+        public void RefusedConnectionIsReportedAsAConnectErrorAndTheSocketWaits()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var socket = new GKWebSocket(new Uri("ws://127.0.0.1:" + port + "/"), false);
+            var errors = new List<int>();
+            socket.OnNetErrorHandler = errors.Add;
+            socket.Open();
+            PumpUntil(() => errors.Count > 0);
+
+            Assert.Equal(new[] { (int)GKWebSocketErrors.Connect_Timeout }, errors);
+            Assert.False(socket.Running());
+            socket.Close(true);
         }
     }
 }

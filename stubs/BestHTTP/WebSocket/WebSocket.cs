@@ -50,6 +50,8 @@ namespace BestHTTP.WebSocket
                 return;
             started = true;
             InternalRequest.State = HTTPRequestStates.Processing;
+            // Events come from the frame pump, which must be running by then.
+            HTTPUpdateDelegator.CheckInstance();
             Task.Run(() => Run());
         }
 
