@@ -1,9 +1,45 @@
 using UnityEngine;
 
+/// <summary>
+/// Base of the buildings of the city: the mesh that draws it (renderSlot, its material), its
+/// state and level, the tint of the time of day, the night lights, the flags and, for the
+/// hospital, the heal lights shown while wounded troops lie in it.
+/// </summary>
 public class BaseBuilding : MonoBehaviour
 {
+    public int type_id;
+
+    public GameObject[] lights;
+    public SpriteRenderer[] flags;
+    public GameObject[] healLights;
+
+    protected Material material;
+    private bool isShowLights;
+
     protected virtual void Awake()
     {
+        MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>(true);
+        if (meshRenderer != null)
+        {
+            material = meshRenderer.material;
+        }
+    }
+
+    public Material Material
+    {
+        get { return material; }
+    }
+
+    /// <summary>
+    /// The object that draws the building, the one the tap highlight lights up.
+    /// </summary>
+    public virtual GameObject renderSlot
+    {
+        get
+        {
+            MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>(true);
+            return meshRenderer != null ? meshRenderer.gameObject : gameObject;
+        }
     }
 
     public virtual void UpdateStatus(int level, BuildingState state)
@@ -16,10 +52,108 @@ public class BaseBuilding : MonoBehaviour
 
     public virtual void UpdateColor(Color color)
     {
+        if (material != null)
+        {
+            material.color = color;
+        }
     }
 
-    public virtual GameObject renderSlot
+    /// <summary>
+    /// Turns the level badge to face the city camera as its label does.
+    /// </summary>
+    protected void RelaceLevelPic(Transform levelPic)
     {
-        get { return null; }
+        if (levelPic != null)
+        {
+            levelPic.localRotation = Quaternion.Euler(new Vector3(36, -55, -41));
+        }
+    }
+
+    public void showLights()
+    {
+        isShowLights = true;
+        SetActive(lights, true);
+        updateHospitalLights();
+    }
+
+    public void hideLights()
+    {
+        isShowLights = false;
+        SetActive(lights, false);
+        SetActive(healLights, false);
+    }
+
+    public void showFlags()
+    {
+        if (flags == null)
+        {
+            return;
+        }
+        foreach (SpriteRenderer flag in flags)
+        {
+            if (flag != null)
+            {
+                flag.gameObject.SetActive(true);
+            }
+        }
+    }
+
+    public void setFlagColors(Color color)
+    {
+        if (flags == null)
+        {
+            return;
+        }
+        foreach (SpriteRenderer flag in flags)
+        {
+            if (flag != null)
+            {
+                flag.color = color;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The heal lights burn at night while the hospital holds wounded troops.
+    /// </summary>
+    public void updateHospitalLights()
+    {
+        bool show = isShowLights && CityProxy.Instance != null && CityProxy.Instance.isHospitalTroops();
+        SetActive(healLights, show);
+    }
+
+    public void setHospitalHealLightColors(Color color)
+    {
+        if (healLights == null)
+        {
+            return;
+        }
+        foreach (GameObject light in healLights)
+        {
+            if (light == null)
+            {
+                continue;
+            }
+            SpriteRenderer sprite = light.GetComponent<SpriteRenderer>();
+            if (sprite != null)
+            {
+                sprite.color = color;
+            }
+        }
+    }
+
+    private static void SetActive(GameObject[] objects, bool active)
+    {
+        if (objects == null)
+        {
+            return;
+        }
+        foreach (GameObject go in objects)
+        {
+            if (go != null)
+            {
+                go.SetActive(active);
+            }
+        }
     }
 }
