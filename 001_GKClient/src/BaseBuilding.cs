@@ -10,6 +10,10 @@ public class BaseBuilding : MonoBehaviour
     public int type_id;
 
     public GameObject[] lights;
+    /// <summary>
+    /// The name plate, shown while the city is dragged.
+    /// </summary>
+    public GameObject nameplate;
     public SpriteRenderer[] flags;
     public GameObject[] healLights;
 
@@ -66,6 +70,22 @@ public class BaseBuilding : MonoBehaviour
         if (levelPic != null)
         {
             levelPic.localRotation = Quaternion.Euler(new Vector3(36, -55, -41));
+        }
+    }
+
+    public void ShowName()
+    {
+        if (nameplate != null)
+        {
+            nameplate.SetActive(true);
+        }
+    }
+
+    public void HideName()
+    {
+        if (nameplate != null)
+        {
+            nameplate.SetActive(false);
         }
     }
 

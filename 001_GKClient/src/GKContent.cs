@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using SELSAVIO.MVC;
 using UnityEngine;
 
 /// <summary>
@@ -74,6 +75,19 @@ public class GKContent : GKUI
     public int Count()
     {
         return history.Count;
+    }
+
+    /// <summary>
+    /// Sends a notification from the view, for the mediators that listen to it.
+    /// </summary>
+    protected void SendNotification(INotification notification)
+    {
+        Facade.Instance.SendNotification(notification);
+    }
+
+    protected void SendNotification(string name)
+    {
+        SendNotification(new DefaultNotication(name));
     }
 
     /// <summary>
