@@ -44,9 +44,18 @@ public class DataPickerList : MonoBehaviour
 
     private void Raise(System.Action<int> handler, GameObject centered)
     {
-        if (!setting && handler != null && centered != null)
+        if (setting || handler == null || centered == null)
         {
-            handler(centered.transform.GetSiblingIndex());
+            return;
+        }
+        Transform wheel = centered.transform.parent;
+        for (int i = 0; wheel != null && i < wheel.childCount; i++)
+        {
+            if (wheel.GetChild(i) == centered.transform)
+            {
+                handler(i);
+                return;
+            }
         }
     }
 

@@ -56,6 +56,7 @@ public class GKListView : MonoBehaviour
     private readonly List<IListItem> created = new List<IListItem>();
     private bool hooked;
     private bool laying;
+    private float lastEdge = float.NaN;
 
     public UIScrollView.Movement movement
     {
@@ -100,15 +101,11 @@ public class GKListView : MonoBehaviour
         get { return VisibleItems; }
     }
 
-    public int NumberOfRows
-    {
-        get { return rowSizes.Count; }
-    }
-
     /// <summary>
-    /// Length of all rows together, or what GetTotalHeight answers when it is set.
+    /// Length of all rows together, or what GetTotalHeight answers when it is set: Focus scrolls no
+    /// further than its end.
     /// </summary>
-    public float TotalSize
+    private float TotalSize
     {
         get
         {
@@ -157,7 +154,6 @@ public class GKListView : MonoBehaviour
     {
         if (hooked && dragPanel != null)
         {
-            dragPanel.panel.onClipMove -= OnClipMove;
             dragPanel.onDragStarted -= OnDragStarted;
             dragPanel.onDragFinished -= OnDragFinished;
         }
@@ -166,19 +162,23 @@ public class GKListView : MonoBehaviour
 
     private void Hook()
     {
-        if (hooked || dragPanel == null || dragPanel.panel == null)
+        if (hooked || dragPanel == null)
         {
             return;
         }
-        dragPanel.panel.onClipMove += OnClipMove;
         dragPanel.onDragStarted += OnDragStarted;
         dragPanel.onDragFinished += OnDragFinished;
         hooked = true;
     }
 
-    private void OnClipMove(UIPanel panel)
+    // Lays the rows out again whenever the list has scrolled since the last frame.
+    private void LateUpdate()
     {
-        Layout();
+        float edge = LeadingEdge();
+        if (edge != lastEdge)
+        {
+            Layout();
+        }
     }
 
     private void OnDragStarted()
@@ -245,7 +245,9 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public ViewListItem CreateNewItem(ViewListItem template)
     {
-        GameObject go = NGUITools.AddChild(gameObject, template.gameObject);
+        GameObject go = Instantiate(template.gameObject) as GameObject;
+        go.transform.parent = transform;
+        ExtraMethods.Reset(go.transform);
         go.SetActive(true);
         ViewListItem item = go.GetComponent<ViewListItem>();
         item.ListView = this;
@@ -399,6 +401,10 @@ public class GKListView : MonoBehaviour
     private Vector3 PanelDeltaToFocus(int index)
     {
         float move = RowCenter(index) - FocusPoint();
+        // The leading edge stays between the first row and the end of the list.
+        float edge = LeadingEdge();
+        float target = Mathf.Clamp(edge + move, 0, Mathf.Max(0, TotalSize - ViewLength()));
+        move = target - edge;
         // Moving the scroll view by -move along the list brings the row's centre to the point.
         return Horizontal ? new Vector3(-move, 0, 0) : new Vector3(0, move, 0);
     }
@@ -434,6 +440,7 @@ public class GKListView : MonoBehaviour
         {
             float first = LeadingEdge();
             float last = first + ViewLength();
+            lastEdge = first;
             List<int> gone = new List<int>();
             foreach (KeyValuePair<int, IListItem> kvp in visible)
             {

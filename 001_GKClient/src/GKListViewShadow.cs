@@ -21,7 +21,7 @@ public class GKListViewShadow : MonoBehaviour
     public GetItemPos GetRightItemX;
     public GetItemPos GetRightItemWidth;
 
-    private bool hooked;
+    private Vector2 lastOffset;
 
     private void Start()
     {
@@ -29,25 +29,17 @@ public class GKListViewShadow : MonoBehaviour
         {
             scrollView = GetComponentInParent<UIScrollView>();
         }
-        if (scrollView != null && scrollView.panel != null)
-        {
-            scrollView.panel.onClipMove += OnClipMove;
-            hooked = true;
-        }
         UpdateShadow();
     }
 
-    private void OnDestroy()
+    // Follows the scrolling: the shadows are updated whenever the clipping has moved.
+    private void LateUpdate()
     {
-        if (hooked && scrollView != null && scrollView.panel != null)
+        if (scrollView != null && scrollView.panel != null && scrollView.panel.clipOffset != lastOffset)
         {
-            scrollView.panel.onClipMove -= OnClipMove;
+            lastOffset = scrollView.panel.clipOffset;
+            UpdateShadow();
         }
-    }
-
-    private void OnClipMove(UIPanel panel)
-    {
-        UpdateShadow();
     }
 
     public void UpdateShadow()

@@ -79,7 +79,7 @@ public class Slot : MonoBehaviour
     {
         if (Building != null)
         {
-            if (hitObj != null && hitObj.transform.IsChildOf(Building.transform))
+            if (hitObj != null)
             {
                 RemoveHightLight(hitObj);
             }

@@ -8,12 +8,6 @@ public class ViewListItem : MonoBehaviour, IListItem
 {
     public class ItemEventArgs : System.EventArgs
     {
-        public ViewListItem item;
-
-        public ItemEventArgs(ViewListItem item)
-        {
-            this.item = item;
-        }
     }
 
     protected object data;
