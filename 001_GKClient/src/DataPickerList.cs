@@ -1,70 +1,75 @@
 using UnityEngine;
 
 /// <summary>
-/// Three picker wheels for an alliance badge: the border (left), the decoration (middle) and the
-/// icon (right). Each wheel is a scroll view whose children are the choices; the one centred is
-/// the choice, told by its index.
+/// Three lists of choices for an alliance badge: the border (left), the decoration (middle) and
+/// the icon (right). Each list's children are its choices; a tap on one picks it, ticks its toggle
+/// and tells the listeners its index.
 /// </summary>
 public class DataPickerList : MonoBehaviour
 {
-    public UICenterOnChild leftPicker;
-    public UICenterOnChild midPicker;
-    public UICenterOnChild rightPicker;
+    public Transform leftList;
+    public Transform midList;
+    public Transform rightList;
 
     public event System.Action<int> OnLeftSelect;
     public event System.Action<int> OnMidSelect;
     public event System.Action<int> OnRightSelect;
 
-    private bool setting;
-
     private void Awake()
     {
-        leftPicker.onCenter = go => Raise(OnLeftSelect, go);
-        midPicker.onCenter = go => Raise(OnMidSelect, go);
-        rightPicker.onCenter = go => Raise(OnRightSelect, go);
+        Listen(leftList, index => Raise(OnLeftSelect, index));
+        Listen(midList, index => Raise(OnMidSelect, index));
+        Listen(rightList, index => Raise(OnRightSelect, index));
     }
 
     /// <summary>
-    /// Centres each wheel on the badge's choice without telling the listeners.
+    /// Ticks the badge's choice in each list without telling the listeners.
     /// </summary>
     public void SetData(AllianceBadgeVO badge)
     {
-        setting = true;
-        try
-        {
-            CenterOn(leftPicker, badge.border);
-            CenterOn(midPicker, badge.deco);
-            CenterOn(rightPicker, badge.ico);
-        }
-        finally
-        {
-            setting = false;
-        }
+        Mark(leftList, badge.border);
+        Mark(midList, badge.deco);
+        Mark(rightList, badge.ico);
     }
 
-    private void Raise(System.Action<int> handler, GameObject centered)
+    private void Listen(Transform list, System.Action<int> select)
     {
-        if (setting || handler == null || centered == null)
+        if (list == null)
         {
             return;
         }
-        Transform wheel = centered.transform.parent;
-        for (int i = 0; wheel != null && i < wheel.childCount; i++)
+        for (int i = 0; i < list.childCount; i++)
         {
-            if (wheel.GetChild(i) == centered.transform)
+            int index = i;
+            UIEventListener.Get(list.GetChild(i).gameObject).onClick = go =>
             {
-                handler(i);
-                return;
-            }
+                Mark(list, index);
+                select(index);
+            };
         }
     }
 
-    private static void CenterOn(UICenterOnChild picker, int index)
+    private static void Raise(System.Action<int> handler, int index)
     {
-        Transform wheel = picker.transform;
-        if (index >= 0 && index < wheel.childCount)
+        if (handler != null)
         {
-            picker.CenterOn(wheel.GetChild(index));
+            handler(index);
+        }
+    }
+
+    private static void Mark(Transform list, int index)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        for (int i = 0; i < list.childCount; i++)
+        {
+            UIToggle toggle = list.GetChild(i).GetComponent<UIToggle>();
+            if (toggle != null)
+            {
+                toggle.value = i == index;
+            }
         }
     }
 }
