@@ -54,7 +54,8 @@ public class GKListView : MonoBehaviour
     private readonly Dictionary<int, IListItem> visible = new Dictionary<int, IListItem>();
     private readonly Dictionary<string, Stack<IListItem>> reusable = new Dictionary<string, Stack<IListItem>>();
     private readonly List<IListItem> created = new List<IListItem>();
-    private bool hooked;
+    private bool wasDragging;
+    private SpringPanel spring;
     private bool laying;
     private float lastEdge = float.NaN;
 
@@ -124,7 +125,6 @@ public class GKListView : MonoBehaviour
         {
             dragPanel = GetComponentInParent<UIScrollView>();
         }
-        Hook();
         if (shadow != null)
         {
             if (shadow.GetTopItemY == null && shadow.GetLeftItemX == null)
@@ -150,50 +150,46 @@ public class GKListView : MonoBehaviour
         return rowStarts.Count > 0 ? rowStarts[rowStarts.Count - 1] : 0;
     }
 
-    private void OnDestroy()
-    {
-        if (hooked && dragPanel != null)
-        {
-            dragPanel.onDragStarted -= OnDragStarted;
-            dragPanel.onDragFinished -= OnDragFinished;
-        }
-        hooked = false;
-    }
-
-    private void Hook()
-    {
-        if (hooked || dragPanel == null)
-        {
-            return;
-        }
-        dragPanel.onDragStarted += OnDragStarted;
-        dragPanel.onDragFinished += OnDragFinished;
-        hooked = true;
-    }
-
-    // Lays the rows out again whenever the list has scrolled since the last frame.
+    // Follows the scroll view each frame: lays the rows out again when the list has scrolled, tells
+    // of drags beginning and ending, and of a Focus move arriving.
     private void LateUpdate()
     {
-        float edge = LeadingEdge();
-        if (edge != lastEdge)
+        if (dragPanel != null)
+        {
+            bool dragging = dragPanel.isDragging;
+            if (dragging != wasDragging)
+            {
+                wasDragging = dragging;
+                if (dragging)
+                {
+                    if (onListViewDragBegin != null)
+                    {
+                        onListViewDragBegin();
+                    }
+                }
+                else if (onListViewDragFinished != null)
+                {
+                    onListViewDragFinished();
+                }
+            }
+        }
+        if (LeadingEdge() != lastEdge)
         {
             Layout();
         }
-    }
-
-    private void OnDragStarted()
-    {
-        if (onListViewDragBegin != null)
+        if (spring != null && !spring.enabled)
         {
-            onListViewDragBegin();
+            spring = null;
+            MoveFinished();
         }
     }
 
-    private void OnDragFinished()
+    private void MoveFinished()
     {
-        if (onListViewDragFinished != null)
+        Layout();
+        if (onMoveFinished != null)
         {
-            onListViewDragFinished();
+            onMoveFinished();
         }
     }
 
@@ -203,7 +199,6 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public void ReloadData()
     {
-        Hook();
         foreach (KeyValuePair<int, IListItem> kvp in visible)
         {
             Enqueue(kvp.Value);
@@ -300,24 +295,19 @@ public class GKListView : MonoBehaviour
         Vector3 delta = PanelDeltaToFocus(index);
         if (instant || duration <= 0)
         {
-            dragPanel.MoveRelative(delta);
-            Layout();
-            if (onMoveFinished != null)
+            spring = null;
+            SpringPanel running = dragPanel.GetComponent<SpringPanel>();
+            if (running != null)
             {
-                onMoveFinished();
+                running.enabled = false;
             }
+            dragPanel.MoveRelative(delta);
+            MoveFinished();
             return;
         }
         Vector3 target = dragPanel.transform.localPosition + delta;
-        SpringPanel spring = SpringPanel.Begin(dragPanel.gameObject, target, 1f / duration * 8f);
-        spring.onFinished = () =>
-        {
-            Layout();
-            if (onMoveFinished != null)
-            {
-                onMoveFinished();
-            }
-        };
+        // A spring of this strength covers nearly all the way in duration seconds.
+        spring = SpringPanel.Begin(dragPanel.gameObject, target, 8f / duration);
     }
 
     /// <summary>
