@@ -435,7 +435,7 @@ public class GKListView : MonoBehaviour
             foreach (KeyValuePair<int, IListItem> kvp in visible)
             {
                 int i = kvp.Key;
-                if (i >= rowSizes.Count || rowStarts[i] + rowSizes[i] < first || rowStarts[i] > last)
+                if (i >= rowSizes.Count || rowStarts[i] + rowSizes[i] <= first || rowStarts[i] >= last)
                 {
                     gone.Add(i);
                 }
@@ -448,11 +448,11 @@ public class GKListView : MonoBehaviour
 
             for (int i = 0; i < rowSizes.Count; i++)
             {
-                if (rowStarts[i] + rowSizes[i] < first)
+                if (rowStarts[i] + rowSizes[i] <= first)
                 {
                     continue;
                 }
-                if (rowStarts[i] > last)
+                if (rowStarts[i] >= last)
                 {
                     break;
                 }
