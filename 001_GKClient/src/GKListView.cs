@@ -57,6 +57,7 @@ public class GKListView : MonoBehaviour
     private bool wasDragging;
     private SpringPanel spring;
     private bool laying;
+    private bool reloadAgain;
     private float lastEdge = float.NaN;
 
     public UIScrollView.Movement movement
@@ -199,6 +200,12 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public void ReloadData()
     {
+        if (laying)
+        {
+            // A row asked for during layout (whose size changed) reloads once that layout is done.
+            reloadAgain = true;
+            return;
+        }
         foreach (KeyValuePair<int, IListItem> kvp in visible)
         {
             Enqueue(kvp.Value);
@@ -474,6 +481,12 @@ public class GKListView : MonoBehaviour
         finally
         {
             laying = false;
+        }
+        if (reloadAgain)
+        {
+            reloadAgain = false;
+            ReloadData();
+            return;
         }
         if (shadow != null)
         {
