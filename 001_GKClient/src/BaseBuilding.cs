@@ -128,7 +128,7 @@ public class BaseBuilding : MonoBehaviour
         {
             if (flag != null)
             {
-                flag.color = color;
+                flag.material.color = color;
             }
         }
     }
@@ -157,7 +157,7 @@ public class BaseBuilding : MonoBehaviour
             SpriteRenderer sprite = light.GetComponent<SpriteRenderer>();
             if (sprite != null)
             {
-                sprite.color = color;
+                sprite.material.color = color;
             }
         }
     }
