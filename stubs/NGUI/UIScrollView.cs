@@ -16,6 +16,10 @@ public class UIScrollView : MonoBehaviour
     public Movement movement = Movement.Horizontal;
     /// <summary>Called when a drag of the content begins.</summary>
     public OnDragNotification onDragStarted;
+    /// <summary>Called when a drag of the content ends.</summary>
+    public OnDragNotification onDragFinished;
+    /// <summary>Whether content that fits in the region shown can't be dragged.</summary>
+    public bool disableDragIfFits;
 
     private UIPanel mPanel;
     private bool mBoundsSet;
@@ -45,16 +49,23 @@ public class UIScrollView : MonoBehaviour
         set { mBounds = value; mBoundsSet = true; }
     }
 
+    /// <summary>Drops bounds that were set: the widgets' bounds are used again.</summary>
+    public void InvalidateBounds()
+    {
+        mBoundsSet = false;
+    }
+
     /// <summary>Moves the content so that its top (vertical) or left (horizontal) edge meets the
     /// region shown.</summary>
     public void ResetPosition()
     {
         if (panel == null) return;
         Bounds b = bounds;
+        Vector3 min = b.center - b.size * 0.5f, max = b.center + b.size * 0.5f;
         Vector4 clip = panel.finalClipRegion;
         Vector3 delta = Vector3.zero;
-        if (movement == Movement.Vertical) delta.y = (clip.y + clip.w * 0.5f) - b.max.y;
-        else delta.x = (clip.x - clip.z * 0.5f) - b.min.x;
+        if (movement == Movement.Vertical) delta.y = (clip.y + clip.w * 0.5f) - max.y;
+        else delta.x = (clip.x - clip.z * 0.5f) - min.x;
         MoveRelative(delta);
     }
 
@@ -63,12 +74,13 @@ public class UIScrollView : MonoBehaviour
     {
         if (panel == null) return false;
         Bounds b = bounds;
+        Vector3 min = b.center - b.size * 0.5f, max = b.center + b.size * 0.5f;
         Vector4 clip = panel.finalClipRegion;
         Vector3 delta = Vector3.zero;
         if (movement == Movement.Horizontal)
-            delta.x = ConstrainAxis(b.min.x, b.max.x, clip.x - clip.z * 0.5f, clip.x + clip.z * 0.5f, true);
+            delta.x = ConstrainAxis(min.x, max.x, clip.x - clip.z * 0.5f, clip.x + clip.z * 0.5f, true);
         else
-            delta.y = ConstrainAxis(b.min.y, b.max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f, false);
+            delta.y = ConstrainAxis(min.y, max.y, clip.y - clip.w * 0.5f, clip.y + clip.w * 0.5f, false);
         if (Mathf.Abs(delta.x) + Mathf.Abs(delta.y) < 0.01f) return false;
         if (instant) MoveRelative(delta);
         else SpringPanel.Begin(gameObject, transform.localPosition + delta, 13f);
@@ -79,8 +91,10 @@ public class UIScrollView : MonoBehaviour
     /// the region.</summary>
     public void Press(bool pressed)
     {
+        bool dragged = mPressed && mDragStarted;
         mPressed = pressed;
         mDragStarted = false;
+        if (dragged && onDragFinished != null) onDragFinished();
         if (pressed)
         {
             SpringPanel sp = GetComponent<SpringPanel>();
@@ -95,7 +109,7 @@ public class UIScrollView : MonoBehaviour
     /// <summary>Scrolls by the drag being sent (UICamera.currentDrag) along the movement's axis.</summary>
     public void Drag()
     {
-        if (!enabled || !mPressed) return;
+        if (!enabled || !mPressed || (disableDragIfFits && Fits())) return;
         if (!mDragStarted)
         {
             mDragStarted = true;
@@ -110,6 +124,15 @@ public class UIScrollView : MonoBehaviour
     {
         transform.localPosition += delta;
         if (panel != null) panel.clipOffset -= new Vector2(delta.x, delta.y);
+    }
+
+    /// <summary>Whether the content fits in the region shown along the movement's axis.</summary>
+    private bool Fits()
+    {
+        if (panel == null) return false;
+        Vector3 size = bounds.size;
+        Vector4 clip = panel.finalClipRegion;
+        return movement == Movement.Horizontal ? size.x <= clip.z : size.y <= clip.w;
     }
 
     /// <summary>How far content [min, max] must move to lie within region [lo, hi]; content
