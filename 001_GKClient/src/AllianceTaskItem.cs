@@ -4,7 +4,7 @@ using SELSAVIO.I18N;
 using GKClient;
 using GKServer;
 using SELSAVIO.Net;
-using SELSAVIO.Net.ServerPacket;
+using static SELSAVIO.Net.ServerPacket;
 using LibGK.GKFramework;
 using LibGK.GKFramework.UIFramework.ViewItem;
 

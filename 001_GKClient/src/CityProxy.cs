@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using GKServer;
 using System.Linq;
 using UnityEngine;
-using SELSAVIO.Net.ServerPacket;
 using RTL.Lang;
 
 public class CityProxy : Proxy

@@ -4,9 +4,7 @@ using GKServer;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
 using System;
-using LorleLinUnityVersion;
 using SELSAVIO.I18N;
-using LumenWorks.Framework.IO.Csv;
 
 public partial class NetProxy : Proxy
 {

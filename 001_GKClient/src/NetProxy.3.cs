@@ -36,7 +36,7 @@ public partial class NetProxy : Proxy
         // The refresh countdown is always updated from the reply, but the task list is replaced
         // only when the server sends one. A reply without a list leaves the current tasks in
         // place.
-        GKNet.Instance.Send<RefreshAllianceTaskListVO>(NetAPI.GAME_SERVER, (int)MessageID.RefreshAllianceTaskListRequest, body, (receive) =>
+        GKNet.Instance.Send<RefreshAllianceTaskListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_QUEST_REFRESH_LIST, body, (receive) =>
         {
             //////刷新时空任务倒计时
             TaskProxy.Instance.updateTimeTaskRefreshTime(receive.refresh, type);
@@ -69,7 +69,7 @@ public partial class NetProxy : Proxy
         body["invite_id"] = invite_id;
         body["status"] = status;
         body["message_id"] = message_id;
-        GKNet.Instance.Send<AllianceAcceptResponseVO>(NetAPI.GAME_SERVER, (int)MessageID.AllianceAcceptResponse, body, (receive) =>
+        GKNet.Instance.Send<AllianceAcceptResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_INVITE_REPLY, body, (receive) =>
         {
             PlayerProxy.Instance.SeedConfig(receive.player_config);
             if (callback != null)
@@ -88,7 +88,7 @@ public partial class NetProxy : Proxy
     {
         var body = new Dictionary<string, object>();
         body["target_pid"] = playerID;
-        GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, (int)MessageID.ApiResourceHelpCheck, body, (receive) =>
+        GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_CHECK_MARKET, body, (receive) =>
         {
             if (callback != null)
                 callback(receive.city.xCoord, receive.city.yCoord, receive.city.city_id, receive.city.level);
@@ -101,7 +101,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
 
-        GKNet.Instance.Send<ApiEmbassyReinforceList>(NetAPI.GAME_SERVER, (int)MessageID.ApiEmbassyReinforceList, body, (receive) =>
+        GKNet.Instance.Send<ApiEmbassyReinforceList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_REINFORCE_MARCH_LIST, body, (receive) =>
         {
             CityProxy.Instance.SeedEmbassyReinforceList(receive);
         });
@@ -114,7 +114,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> body = new Dictionary<string, object>();
         body["message_id"] = messageId;
         body["channel_id"] = channel;
-        GKNet.Instance.Send<ReceiveInitItemVO>(NetAPI.GAME_SERVER, (int)MessageID.GetPlayerInitItem, body, (receive) =>
+        GKNet.Instance.Send<ReceiveInitItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MESSAGE_COLLECT_REWARD, body, (receive) =>
         {
             ItemProxy.Instance.ChangePlayerItems(receive.inventory);
             if(callback != null)
@@ -134,7 +134,7 @@ public partial class NetProxy : Proxy
     public void InitVIPConfig()
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveVIPWorkerVO>(NetAPI.GAME_SERVER, (int)MessageID.GetVIPWorker, body, (obj) =>
+        GKNet.Instance.Send<ReceiveVIPWorkerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VIP_GET_STATUS, body, (obj) =>
         {
             CityProxy.Instance.SeedWorker(obj.job, false);
 
@@ -153,7 +153,7 @@ public partial class NetProxy : Proxy
         {
             return;
         }
-        GKNet.Instance.Send<ReceiveVIPStartVO>(NetAPI.GAME_SERVER, (int)MessageID.VIPStartItemRequest, body, (receive) =>
+        GKNet.Instance.Send<ReceiveVIPStartVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VIP_START, body, (receive) =>
         {
             if (receive.player_resource != null)
             {
@@ -188,7 +188,7 @@ public partial class NetProxy : Proxy
             return;
         }
 
-        GKNet.Instance.Send<ReceiveVIPPointVO>(NetAPI.GAME_SERVER, (int)MessageID.VIPPointItemRequest, body, (receive) =>
+        GKNet.Instance.Send<ReceiveVIPPointVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VIP_POINT_BUY, body, (receive) =>
         {
             if (receive.player_resource != null)
             {
@@ -220,7 +220,7 @@ public partial class NetProxy : Proxy
             { "iap_id", iap_id },
             { "transaction_id", transaction_id }
         };
-        GKNet.Instance.Send1<ReceivePaymentVO>(NetAPI.GAME_SERVER, (int)MessageID.ReceivePayment, body, (receive) =>
+        GKNet.Instance.Send1<ReceivePaymentVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body, (receive) =>
         {
             // Local payment state is refreshed before the callback. The UI code in the callback
             // then sees the updated balance and purchase records.
@@ -239,7 +239,7 @@ public partial class NetProxy : Proxy
     {
         // This registers a handler for server-pushed payment replies on the same message id used
         // by OnPayment. Both paths update PaymentProxy in the same way.
-        GKNet.Instance.Reveive<ReceivePaymentVO>(NetAPI.GAME_SERVER, (int)MessageID.ReceivePayment, (receive) =>
+        GKNet.Instance.Reveive<ReceivePaymentVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, (receive) =>
         {
             PaymentProxy.Instance.RefreshPayment(receive, true);
         });
@@ -252,7 +252,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> body = new Dictionary<string, object>();
         body["iap_class"] = iap_class;
         body["iap_type"] = iap_type;
-        GKNet.Instance.Send1<AcceptIAPList>(NetAPI.GAME_SERVER, (int)MessageID.AcceptIAPList, body, (receive) =>
+        GKNet.Instance.Send1<AcceptIAPList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.IAP_LIST, body, (receive) =>
         {
             // A positive iap_class means a function-specific shop list, which is kept apart from
             // the general list. Zero, the default, seeds the general list. The time-card
@@ -281,7 +281,7 @@ public partial class NetProxy : Proxy
     public void OnIapRandomList(Action callback, Action error = null)
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
-        GKNet.Instance.Send<AcceptIAPRandomList>(NetAPI.GAME_SERVER, (int)MessageID.AcceptIAPRandomList, body, (receive) =>
+        GKNet.Instance.Send<AcceptIAPRandomList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.IAP_RANDOM_LIST, body, (receive) =>
         {
             PaymentProxy.Instance.seedRandom(receive.product_ids, receive.extra_gold, receive.iap_cfg, receive.next_time);
             if (callback != null)
@@ -303,7 +303,7 @@ public partial class NetProxy : Proxy
     public void OnDailyIapList(Action callback, Action error = null)
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
-        GKNet.Instance.Send1<AcceptDailyIAPList>(NetAPI.GAME_SERVER, (int)MessageID.AcceptIAPDailyList, body, (receive) =>
+        GKNet.Instance.Send1<AcceptDailyIAPList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DAILY_IAP_LIST, body, (receive) =>
         {
             PaymentProxy.Instance.seedDailyIapList(receive.iap_today_counts, receive.iap_cfg);
             if (callback != null)
@@ -320,7 +320,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
         body["transdata"] = transdata;
-        GKNet.Instance.Send<IAppPayTransDataReceive>(NetAPI.GAME_SERVER, (int)MessageID.IapppayTransdataRequest, body, (receive) =>
+        GKNet.Instance.Send<IAppPayTransDataReceive>(NetAPI.GAME_SERVER, NetAPI.SendAPI.IAPPPAY_TRANSDATA, body, (receive) =>
         {
             if (callback != null)
             {
@@ -339,7 +339,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
         body["iap_id"] = iap_id;
-        GKNet.Instance.Send<ReceivePaymentVO>(NetAPI.GAME_SERVER, (int)MessageID.DrawGold, body, (receive) =>
+        GKNet.Instance.Send<ReceivePaymentVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DRAW_GOLD_BY_CARD, body, (receive) =>
         {
             // Drawing gold from a time card refreshes payment state with false, where a real
             // purchase in OnPayment passes true.
@@ -396,7 +396,7 @@ public partial class NetProxy : Proxy
         {
             req["buff"] = bonus;
         }
-        GKNet.Instance.Send<Dictionary<string, int>>(NetAPI.GAME_SERVER, (int)MessageID.SNS_Settings, req, (receive) =>
+        GKNet.Instance.Send<Dictionary<string, int>>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SNS_ARNS, req, (receive) =>
         {
             // The reply is mapped by key onto fixed slots of snsSwitch: worldmap 0, alliance 1,
             // alliance_war 2, resource 3, social 4, event 5, buff 6. The request keys "event" and
@@ -455,8 +455,8 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> body = new Dictionary<string, object>();
         // The indicator is keyed by message id, so the same id must be used for ShowIndicator and
         // Send.
-        NetIndicatorManager.Instance.ShowIndicator((int)MessageID.GetActivityList, vo);
-        GKNet.Instance.Send<ActivityListServerVO>(NetAPI.GAME_SERVER, (int)MessageID.GetActivityList, body, (obj) =>
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_ACTIVITY_LIST, vo);
+        GKNet.Instance.Send<ActivityListServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ACTIVITY_LIST, body, (obj) =>
         {
             List<ActivityVO> list = ActivityProxy.Instance.SeedActivity(obj.list);
             if(CallBack != null)
@@ -470,8 +470,8 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> req = new Dictionary<string, object>();
         req.Add("id", id);
-        NetIndicatorManager.Instance.ShowIndicator((int)MessageID.GetActivityInfo, vo);
-        GKNet.Instance.Send<Activity_PaymentDataServerVO>(NetAPI.GAME_SERVER, (int)MessageID.GetActivityInfo, req, (receive) =>
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_ACTIVITY_GDS, vo);
+        GKNet.Instance.Send<Activity_PaymentDataServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ACTIVITY_GDS, req, (receive) =>
         {
             ActivityProxy.Instance.SeedActivityPaymentData(receive);
         });
@@ -486,7 +486,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> body = new Dictionary<string, object>();
         body.Add("id", id);
-        GKNet.Instance.Send<Activity_PaymentDataServerVO>(NetAPI.GAME_SERVER, (int)MessageID.GetActivityInfo, body, (receive) =>
+        GKNet.Instance.Send<Activity_PaymentDataServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ACTIVITY_GDS, body, (receive) =>
         {
             if (callback != null)
             {
@@ -501,8 +501,8 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> body = new Dictionary<string, object>();
         body.Add("id", id);
         body.Add("page", page);
-        NetIndicatorManager.Instance.ShowIndicator((int)MessageID.GetActivityLog, vo);
-        GKNet.Instance.Send<Activity_PaymentListLogVO>(NetAPI.GAME_SERVER, (int)MessageID.GetActivityLog, body, (receive) =>
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_ACTIVITY_LOG, vo);
+        GKNet.Instance.Send<Activity_PaymentListLogVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ACTIVITY_LOG, body, (receive) =>
         {
             // Both log requests share one reply type. The final flag marks lord logs as true and
             // payment logs as false, and type is only passed through to the proxy.
@@ -515,8 +515,8 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> body = new Dictionary<string, object>();
         body.Add("id", id);
         body.Add("page", page);
-        NetIndicatorManager.Instance.ShowIndicator((int)MessageID.GetActivityLordLog, vo);
-        GKNet.Instance.Send<Activity_PaymentListLogVO>(NetAPI.GAME_SERVER, (int)MessageID.GetActivityLordLog, body, (receive) =>
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_ACTIVITY_LORD_LOG, vo);
+        GKNet.Instance.Send<Activity_PaymentListLogVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ACTIVITY_LORD_LOG, body, (receive) =>
         {
             ActivityProxy.Instance.SeedActivityPaymentLog(receive.list, type, true);
         });
@@ -527,7 +527,7 @@ public partial class NetProxy : Proxy
     public void OnGetAllianceGiftList(Action<List<ApiAllianceGiftVO>> callBack)
     {
         var body = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveAllianceGiftVO>(NetAPI.GAME_SERVER, (int)MessageID.GET_ALLIANCE_GIFT, body, (receive) =>
+        GKNet.Instance.Send<ReceiveAllianceGiftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ALLIANCE_GIFT_LIST, body, (receive) =>
         {
             // callBack is called without a null check, so callers must always supply one. This is
             // also true of the gift open and clear methods below.
@@ -538,7 +538,7 @@ public partial class NetProxy : Proxy
     public void OnOpenAllAllianceGift(Vector3 flyPos, Action<Dictionary<string, int>> callBack, Action<List<long[]>> resourceBack)
     {
         var body = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveOpenAllAllianceGiftVO>(NetAPI.GAME_SERVER, (int)MessageID.OPEN_ALL_ALLIANCE_GIFT, body, (receive) => {
+        GKNet.Instance.Send<ReceiveOpenAllAllianceGiftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.OPENALL_ALLIANCE_GIFT, body, (receive) => {
 
             if(receive.player_config != null)
             {
@@ -582,7 +582,7 @@ public partial class NetProxy : Proxy
     {
         var body = new Dictionary<string, object>();
         body["id"] = id;
-        GKNet.Instance.Send<ReceiveOpenAllianceGiftVO>(NetAPI.GAME_SERVER, (int)MessageID.OPEN_ALLIANCE_GIFT, body, (receive) =>
+        GKNet.Instance.Send<ReceiveOpenAllianceGiftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.OPEN_ALLIANCE_GIFT, body, (receive) =>
         {
             // Unlike the open-all path, config, alliance and inventory are applied without null
             // checks. This assumes the server always returns them for a single gift.
@@ -612,7 +612,7 @@ public partial class NetProxy : Proxy
     {
         var body = new Dictionary<string, object>();
         body["id"] = id;
-        GKNet.Instance.Send<ReceiveClearAllianceGiftVO>(NetAPI.GAME_SERVER, (int)MessageID.DEL_ALLIANCE_GIFT, body, (receive) =>
+        GKNet.Instance.Send<ReceiveClearAllianceGiftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CLEAR_ALLIANCE_GIFT, body, (receive) =>
         {
             callBack(receive.del_list);
         });
@@ -621,7 +621,7 @@ public partial class NetProxy : Proxy
     public void OnClearAllAllianceGift(Action<object> callBack)
     {
         var body = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveClearAllianceGiftVO>(NetAPI.GAME_SERVER, (int)MessageID.DEL_ALLIANCE_GIFT_All, body, (receive) =>
+        GKNet.Instance.Send<ReceiveClearAllianceGiftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CLEAR_ALL_ALLIANCE_GIFT, body, (receive) =>
         {
             callBack(receive.del_list);
         });
@@ -635,7 +635,7 @@ public partial class NetProxy : Proxy
     {
         // The request is sent with a null body, unlike the other calls, which pass an empty
         // dictionary.
-        GKNet.Instance.Send<MapViewPointVO>(NetAPI.GAME_SERVER, (int)MessageID.ApiGetViewPoints, null, receive =>
+        GKNet.Instance.Send<MapViewPointVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_PLAYER_MAP_VIEWS, null, receive =>
         {
             // The server's view points are seeded first with true. Each march worker's view point
             // is then added on top, so marches in progress reveal the map right after the reset.
@@ -658,7 +658,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> body = new Dictionary<string, object>();
         // The server looks up linked social accounts by the current player's user id.
         body["user_id"] = PlayerProxy.Instance.UserId;
-        GKNet.Instance.Send<AccountInfoServerVO>(NetAPI.GAME_SERVER, (int)MessageID.ANALYZE_SAVEDATA_REQUEST, body, (receive) =>
+        GKNet.Instance.Send<AccountInfoServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ACCOUNT_USER, body, (receive) =>
         {
             AccountProxy.GooglePlusID = receive.account.google_id;
             AccountProxy.WechatID = receive.account.wechat_id;
@@ -670,7 +670,7 @@ public partial class NetProxy : Proxy
 
     public void OnBindFacebook(Dictionary<string, object> args, Action callback)
     {
-        GKNet.Instance.Send<BindIAccountServerVO>(NetAPI.GAME_SERVER, (int)MessageID.BIND_FACEBOOK_REQUEST, args, (receive) =>
+        GKNet.Instance.Send<BindIAccountServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BIND_FACEBOOK, args, (receive) =>
         {
             AccountProxy.FacebookID = receive.account.facebook_id;
             AccountProxy.WechatID = receive.account.wechat_id;
@@ -685,7 +685,7 @@ public partial class NetProxy : Proxy
         // The success and error paths both invoke the callback. Callers get one notification
         // whether or not the lookup succeeds, and the callback runs before the player answers the
         // alert.
-        GKNet.Instance.Send1<AccountInfoServerVO>(NetAPI.GAME_SERVER, (int)MessageID.SWITCH_ACCOUNT_FB_REQUEST, AccountProxy.GetFBInfoArgs(), (receive) =>
+        GKNet.Instance.Send1<AccountInfoServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_FB_OTHER_USER, AccountProxy.GetFBInfoArgs(), (receive) =>
         {
             string content = I18N.T("alert.notice.switchaccount.step3", new Dictionary<string, object>() { { "kingdom_id", receive.account.current_world }, { "name", receive.player_config.name }, { "level", receive.player_config.level } });
             GKAlert.Show(content, I18N.T("common.notice", null), ALERT_LEVEL.NOTICE, 6, I18N.T("common.confirm", null), () =>
@@ -715,7 +715,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = null;
         args = AccountProxy.BindGPArgs();
-        GKNet.Instance.Send<BindIAccountServerVO>(NetAPI.GAME_SERVER, (int)MessageID.BIND_GOOGLE_REQUEST, args, (receive) =>
+        GKNet.Instance.Send<BindIAccountServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BIND_GOOGLE, args, (receive) =>
         {
             AccountProxy.FacebookID = receive.account.facebook_id;
             AccountProxy.GooglePlusID = receive.account.google_id;
@@ -728,7 +728,7 @@ public partial class NetProxy : Proxy
     public void OnGetOtherGPInfo()
     {
         // Unlike the Facebook variant, this takes no callback and registers no error handler.
-        GKNet.Instance.Send<AccountInfoServerVO>(NetAPI.GAME_SERVER, (int)MessageID.SWITCH_ACCOUNT_GOOGLE_REQUEST, AccountProxy.GetGPInfoArgs(), (receive) =>
+        GKNet.Instance.Send<AccountInfoServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_GP_OTHER_USER, AccountProxy.GetGPInfoArgs(), (receive) =>
         {
             string content = I18N.T("alert.notice.switchaccount.step3", new Dictionary<string, object>() { { "kingdom_id", receive.account.current_world }, { "name", receive.player_config.name }, { "level", receive.player_config.level } });
             GKAlert.Show(content, I18N.T("common.notice", null), ALERT_LEVEL.NOTICE, 6, I18N.T("common.confirm", null), () =>
@@ -749,7 +749,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = null;
         args = AccountProxy.BindWXArgs();
-        GKNet.Instance.Send<BindIAccountServerVO>(NetAPI.GAME_SERVER, (int)MessageID.BIND_WX_REQUEST, args, (receive) =>
+        GKNet.Instance.Send<BindIAccountServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BIND_WX, args, (receive) =>
         {
             AccountProxy.FacebookID = receive.account.facebook_id;
             AccountProxy.WechatID = receive.account.wechat_id;
@@ -761,7 +761,7 @@ public partial class NetProxy : Proxy
 
     public void OnGetOtherWXInfo()
     {
-        GKNet.Instance.Send<AccountInfoServerVO>(NetAPI.GAME_SERVER, (int)MessageID.SWITCH_ACCOUNT_WX_REQUEST, AccountProxy.GetWXInfoArgs(), (receive) =>
+        GKNet.Instance.Send<AccountInfoServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_WX_OTHER_USER, AccountProxy.GetWXInfoArgs(), (receive) =>
         {
             string content = I18N.T("alert.notice.switchaccount.step3", new Dictionary<string, object>() { { "kingdom_id", receive.account.current_world }, { "name", receive.player_config.name }, { "level", receive.player_config.level } });
             GKAlert.Show(content, I18N.T("common.notice", null), ALERT_LEVEL.NOTICE, 6, I18N.T("common.confirm", null), () =>

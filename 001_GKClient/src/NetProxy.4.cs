@@ -7,7 +7,7 @@ using SELSAVIO.Net;
 using GKServer;
 using GKView;
 using GKClient;
-using SELSAVIO.Net.ServerPacket;
+using static SELSAVIO.Net.ServerPacket;
 
 public partial class NetProxy : Proxy
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SELSAVIO.MVC;
 using GKServer;
 using SELSAVIO.Net;
-using SELSAVIO.Util;
 
 public partial class NetProxy : Proxy
 {

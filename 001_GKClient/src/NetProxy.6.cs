@@ -1,20 +1,11 @@
 using System;
 using System.Collections.Generic;
 using SELSAVIO.Net;
-using SELSAVIO.Utils;
 using SELSAVIO.MVC;
 using GKView;
-using SELSAVIO.AssetResource;
-using SELSAVIO.Data;
-using SELSAVIO.ThirdParty;
 using SELSAVIO.I18N;
-using GKVO;
 using SELSAVIO;
 using UnityEngine;
-using GKMsg.Entity;
-using GKMsg.Placeholder;
-using GKMsg.Entity.Events;
-using GKMsg.Instance;
 using GKServer;
 using GKClient;
 
@@ -32,7 +23,7 @@ public partial class NetProxy : Proxy {
 		};
 
 		// A null callBack is allowed. The reply is then dropped.
-		GKNet.Instance.Send<GKServer.AllianceJoinResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_Join, parm, (receive)=> {
+		GKNet.Instance.Send<GKServer.AllianceJoinResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_APPLY_JOIN, parm, (receive)=> {
 			if (callBack != null)
 				callBack(receive);
 		});
@@ -47,7 +38,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", alliance_id }
 		};
 
-		GKNet.Instance.Send<GKServer.AllianceApplyResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ApplyList, parm, (receive)=> {
+		GKNet.Instance.Send<GKServer.AllianceApplyResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_APPLY_LIST, parm, (receive)=> {
 			if (callBack != null)
 				callBack(receive);
 		});
@@ -67,7 +58,7 @@ public partial class NetProxy : Proxy {
 		// does nothing: no request, toast or callback.
 		if (PlayerProxy.Instance.HasEnoughGold(gold)) // 金币是否足够
 		{
-			GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ChangeName, parm, (receive) => {
+			GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_NAME, parm, (receive) => {
 				// The alliance is reseeded before resources so the updated name is in place when
 				// the toast appears.
 				AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
@@ -91,7 +82,7 @@ public partial class NetProxy : Proxy {
 		// Same gold gate as the rename. If gold is short, the call ends silently.
 		if (PlayerProxy.Instance.HasEnoughGold(gold)) // 金币是否足够
 		{
-			GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ChangeTag, parm, (receive) => {
+			GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_TAG, parm, (receive) => {
 				AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 				PlayerProxy.Instance.SeedResource(receive.player_resource);
 
@@ -113,7 +104,7 @@ public partial class NetProxy : Proxy {
 		// Same gold gate as the rename. If gold is short, the call ends silently.
 		if (PlayerProxy.Instance.HasEnoughGold(gold)) // 金币是否足够
 		{
-			GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ChangeIcon, parm, (receive) => {
+			GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_ICON, parm, (receive) => {
 				AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 				PlayerProxy.Instance.SeedResource(receive.player_resource);
 
@@ -132,7 +123,7 @@ public partial class NetProxy : Proxy {
 		};
 
 		// No gold check, and no gold value is sent. The reply's player_resource is still seeded.
-		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ChangeLang, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_LAN, parm, (receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 			PlayerProxy.Instance.SeedResource(receive.player_resource);
 
@@ -150,7 +141,7 @@ public partial class NetProxy : Proxy {
 			{ "status", needCheck }
 		};
 
-		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ChangeApplication, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_STATUS, parm, (receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 			PlayerProxy.Instance.SeedResource(receive.player_resource);
 
@@ -168,7 +159,7 @@ public partial class NetProxy : Proxy {
 		};
 
 		// Listeners get the desc value that was sent, not a value read back from the reply.
-		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ChangeDes, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_DESC, parm, (receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 			PlayerProxy.Instance.SeedResource(receive.player_resource);
 			SendNotification(new AllianceDescNotification(alliance_id, desc));
@@ -188,7 +179,7 @@ public partial class NetProxy : Proxy {
 		// Sends an empty parameter set. The target alliance is not passed from this client.
 		var parm = new Dictionary<string, object>{};
 
-		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_ImpeachLeader, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.AllianceChangeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_IMPEACH, parm, (receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 			PlayerProxy.Instance.SeedResource(receive.player_resource);
 
@@ -208,7 +199,7 @@ public partial class NetProxy : Proxy {
         {
 		};
 
-		GKNet.Instance.Send<GKServer.HallofwarRallyListResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgGetHallofwarRallyInfo, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.HallofwarRallyListResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CITY_HALLOFWAR_MARCH_LIST, parm, (receive) => {
 			// The reply is stored before the notification so listeners read the new list.
 			AllianceProxy.Instance.RallyListResponse = receive;
 			this.SendNotification (new RallyStatusNotication ("update_rally_notification"));
@@ -228,7 +219,7 @@ public partial class NetProxy : Proxy {
 			{ "jw_id", job_id }
 		};
 
-		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgOnGetAllianceRallyTroopListRequest, parm, (receive) => {
+		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RALLY_TROOP_INFO, parm, (receive) => {
 			Debug.Log("onGetRally");
 			if (callBack != null)
 			{
@@ -256,7 +247,7 @@ public partial class NetProxy : Proxy {
 		// If gold is short, nothing is sent and neither callback runs.
 		if (PlayerProxy.Instance.HasEnoughGold(gold)) 
 		{
-			GKNet.Instance.Send<WarRallUnlockSlotResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPOnWarRallyUnlockSlotRequest, parm, (receive) => {
+			GKNet.Instance.Send<WarRallUnlockSlotResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.WAR_RALLY_UNLOCK_SLOT, parm, (receive) => {
 				// Both callbacks are optional and run in order: the typed one first, then the
 				// plain one.
 				if (callback != null)
@@ -284,7 +275,7 @@ public partial class NetProxy : Proxy {
 
 		// Same gold gate and callback order as OnWarRallyUnlockSlot.
 		if (PlayerProxy.Instance.HasEnoughGold(gold)) {
-			GKNet.Instance.Send<GKServer.WarRallUnlockSlotResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_UnlockAllianceBuildingExtraReinforceSlots, parm, (receive) => {
+			GKNet.Instance.Send<GKServer.WarRallUnlockSlotResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLOC_BUILDING_SLOTS, parm, (receive) => {
 				if (callback != null)
 				{
 					callback(receive);
@@ -312,7 +303,7 @@ public partial class NetProxy : Proxy {
 
 		if (PlayerProxy.Instance.HasEnoughGold(gold)) 
 		{
-			GKNet.Instance.Send<AddAllianceBuildingValueVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_AddAllianceBuildingValue, parm, (receive) => {
+			GKNet.Instance.Send<AddAllianceBuildingValueVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_BUILDING_ADD_VALUE, parm, (receive) => {
 				PlayerProxy.Instance.SeedResource(receive.player_resource);
 				ItemProxy.Instance.ChangePlayerItems(receive.item);
 				// Resources and items are updated before the building, so all three reflect the
@@ -341,7 +332,7 @@ public partial class NetProxy : Proxy {
 		};
 
 		// The callback runs before the success toast.
-		GKNet.Instance.Send<GKServer.ServerResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_Invite, parm, (receive)=> {
+		GKNet.Instance.Send<GKServer.ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_INVITE, parm, (receive)=> {
 			if (callBack != null)
 				callBack();
 			ToasterProxy.Instance.ShowToaster(I18n.T("toaster.allianceinvite.succ"), "common_tanhao");
@@ -355,7 +346,7 @@ public partial class NetProxy : Proxy {
 			{ "page", page }
 		};
 
-		GKNet.Instance.Send<GKServer.SearchPlayerVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgOP_Search_Player, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.SearchPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SEARCH_PLAYER, parm, (receive) => {
 			// On a reply with no list, the caller gets an empty list and a count of 0, never null.
 			List<PlayerVO> list = new List<PlayerVO>();
 			int count = 0;
@@ -392,7 +383,7 @@ public partial class NetProxy : Proxy {
 
 			// The reply body is not read. The player_id argument is used only for the exit
 			// notification.
-			GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_Leave, parm, (receive) => {
+			GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_EXIT, parm, (receive) => {
 				// Order: local membership is cleared first, then listeners are notified, then
 				// alliance tips are cleared, and finally the chat cache is set with -1.
 				PlayerProxy.Instance.QuitAlliance();
@@ -412,7 +403,7 @@ public partial class NetProxy : Proxy {
 		};
 
 		// Listeners get the notice text that was sent, alongside the reseeded alliance.
-		GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOP_Req_Notice, parm, (receive) => {
+		GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_NOTICE, parm, (receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 
 			SendNotification(new AllianceNoticeNotification(alliance_id, notice));
@@ -433,7 +424,7 @@ public partial class NetProxy : Proxy {
 		// Message request parameters are reset before sending so the reply's new-message check
 		// starts clean.
 		MessageProxy.Instance.ResetRequestParm();
-		GKNet.Instance.Send<ReceiveSendMessageVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgMailOP_Alliance_Mass_Mail, parm, (receive) => {
+		GKNet.Instance.Send<ReceiveSendMessageVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_SEND_MESSAGE, parm, (receive) => {
 
 			// update_message may be absent. The new-message check runs only when it is present,
 			// while the toast always shows.
@@ -460,7 +451,7 @@ public partial class NetProxy : Proxy {
 
 		// The last two EmbassyCapacityVO arguments are always -1 here. x, y and city_id come from
 		// the reply.
-		GKNet.Instance.Send<GKServer.ServerResponseEmbassyCapacityVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgOnGetCapcity, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.ServerResponseEmbassyCapacityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_REINFORCE_CAPACITY, parm, (receive) => {
 			if (callBack != null)
 				callBack(new EmbassyCapacityVO(receive.capacity, receive.used_capacity, receive.x, receive.y, receive.city_id, -1, -1));
 		});
@@ -479,7 +470,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 
-		GKNet.Instance.Send<GKServer.ReceiveAllianceHelpVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPOnHelpRequest, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.ReceiveAllianceHelpVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_REQUEST_HELP, parm, (receive) => {
 			// The returned job is seeded into the city's workers before the toast and callback.
 			CityProxy.Instance.SeedWorker(receive.job);
             ToasterProxy.Instance.ShowToaster (I18n.T ("toaster.alliancehelp.requesthelp"), "common_help");
@@ -504,7 +495,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 
-		GKNet.Instance.Send<GKServer.ReceiveAllianceHelpListVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPHelpList, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.ReceiveAllianceHelpListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_HELP_LIST, parm, (receive) => {
 			// callBack is required; it is not null-checked.
 			callBack(receive);
 		});
@@ -520,7 +511,7 @@ public partial class NetProxy : Proxy {
 			{ "job_id", job_id }
 		};
 
-		GKNet.Instance.Send<ReceiveAllianceHelpListVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPOnHelp, parm, (receive) => {
+		GKNet.Instance.Send<ReceiveAllianceHelpListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_HELP_MEMBERS, parm, (receive) => {
 			// The reply is ignored, and callBack is required.
 			callBack();
 		});
@@ -537,7 +528,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 
-		GKNet.Instance.Send<GKServer.ServerResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPOnHelpAll, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_HELP_ALL, parm, (receive) => {
 			// The reply is ignored, and callBack is required.
 			callBack();
 		});
@@ -562,7 +553,7 @@ public partial class NetProxy : Proxy {
 			{ "point", point }
 		};
 
-		GKNet.Instance.Send<ReceiveAllianceCataLogBuyVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceShopOP_Req_AddToAllianceGoods, parm, (receive) => {
+		GKNet.Instance.Send<ReceiveAllianceCataLogBuyVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CATALOG_BUY, parm, (receive) => {
 			AllianceProxy.Instance.SeedAllianceVO(receive.alliance);
 			// The alliance is reseeded along with the shop item, as the reply carries both.
 			AllianceStoreProxy.Instance.SeedAllianceStoreItem(receive.shop_item);
@@ -591,7 +582,7 @@ public partial class NetProxy : Proxy {
 			{ "point", point }
 		};
 
-		GKNet.Instance.Send<ReceiveAllianceStoreBuyVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceShopOP_Req_BuyAllianceGoods, parm, (receive) => {
+		GKNet.Instance.Send<ReceiveAllianceStoreBuyVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_SHOP_BUY, parm, (receive) => {
 			// Player config and items are updated before the callback.
 			PlayerProxy.Instance.SeedConfig(receive.player_config);
 			ItemProxy.Instance.ChangePlayerItems(receive.item);
@@ -614,7 +605,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 
-		GKNet.Instance.Send<GKServer.ReceiveAllianceStoreListVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceShopOP_OnReqAllianceGoodsInfo, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.ReceiveAllianceStoreListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_SHOP_LIST, parm, (receive) => {
 			if (callBack != null)
 			{
 				// receive.list is passed as-is and may be null.
@@ -634,7 +625,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 
-		GKNet.Instance.Send<ReceiveAllianceShopPointListVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceShopOP_Req_AllianceShopPointList, parm, (receive) => {
+		GKNet.Instance.Send<ReceiveAllianceShopPointListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_SHOP_POINT_LIST, parm, (receive) => {
 			callback(receive.list);
 		}, (error) => {
 			// On error the callback receives null, so callers must treat null as failure.
@@ -653,7 +644,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 
-		GKNet.Instance.Send<ReceiveAllianceShopBuyListVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceShopOP_Req_AllianceGoodsBuyList, parm, (receive) => {
+		GKNet.Instance.Send<ReceiveAllianceShopBuyListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_SHOP_BUY_HISTORY, parm, (receive) => {
 			// No error handler: on failure callback is never invoked.
 			callback(receive.list);
 		});
@@ -668,7 +659,7 @@ public partial class NetProxy : Proxy {
 			{ "alliance_id", allianceId }
 		};
 		// The tip list replaces local tips through SeedAllianceTip.
-		GKNet.Instance.Send<GKServer.AllianceTipListVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPOnGetAllianceTipList, parm, (receive) => {
+		GKNet.Instance.Send<GKServer.AllianceTipListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ALLIANCE_TIP_LIST, parm, (receive) => {
 			AllianceTipProxy.Instance.SeedAllianceTip(receive.tip_list);
 		});
 	}
@@ -683,7 +674,7 @@ public partial class NetProxy : Proxy {
 		};
 		// The reply is decoded as a string-to-int map and seeded with the same SeedAllianceTip
 		// call.
-		GKNet.Instance.Send<Dictionary<string, int>>(NetAPI.GAME_SERVER, (int)MSG.gk_MsgAllianceOPOnGetTipInfoById, parm, (receive) => {
+		GKNet.Instance.Send<Dictionary<string, int>>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ALLIANCE_TIP_TYPE, parm, (receive) => {
 			AllianceTipProxy.Instance.SeedAllianceTip(receive);
 		});
 	}
@@ -697,7 +688,7 @@ public partial class NetProxy : Proxy {
 			{"y", localY}
 		};
 
-		GKNet.Instance.Send<ExploreInfoVO>(NetAPI.GAME_SERVER, (int)MSG.gkexplore, parm, (receive) =>
+		GKNet.Instance.Send<ExploreInfoVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EXPLORE_MAP_FOG, parm, (receive) =>
 		{
 			// rewards and explore_info are dereferenced without checks, so the reply must contain
 			// both.
@@ -719,7 +710,7 @@ public partial class NetProxy : Proxy {
 		};
         // Uses Send1 with isShowError set to null, and passes error straight through. callback is
         // optional.
-        GKNet.Instance.Send1<CityListRangeMapTower>(NetAPI.GAME_SERVER, (int)MSG.gkcity_list_of_range_map_tower, param, (receive) =>
+        GKNet.Instance.Send1<CityListRangeMapTower>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_CITY_LIST_RANGE_MAPTOWER, param, (receive) =>
         {
             if (callback!=null)
             {
@@ -735,7 +726,7 @@ public partial class NetProxy : Proxy {
 					{ "notify_id", rallyType },
 				};
 		// The reply handler is empty: this is send-only, with no local change.
-		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, (int)MSG.gk_MSgClearNotify, parm, (receive) =>
+		GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RALLY_CLEAR_UI_NOTIFY, parm, (receive) =>
 		{
 		});
 	}
@@ -749,7 +740,7 @@ public partial class NetProxy : Proxy {
 		var param = new Dictionary<string, object>
 		{
 		};
-		GKNet.Instance.Send<ApiAllianceResearchListVO>(NetAPI.GAME_SERVER, (int)MSG.gkallianceresearches, param, (receive) =>
+		GKNet.Instance.Send<ApiAllianceResearchListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_LIST, param, (receive) =>
 		{
 			// The research list is seeded before the optional callback.
 			AllianceResearchProxy.Instance.SeedAllianceResearchs(receive.alliance_research_list);
@@ -769,7 +760,7 @@ public partial class NetProxy : Proxy {
 		var param = new Dictionary<string, object>
 		{
 		};
-		GKNet.Instance.Send<ApiAllianceResearchGetDonateVO>(NetAPI.GAME_SERVER, (int)MSG.gkallianceresearchget, param, (receive) =>
+		GKNet.Instance.Send<ApiAllianceResearchGetDonateVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_GET_DONATE, param, (receive) =>
 		{
 			// The change notification is sent only when contribution data is present. The callback
 			// always runs on success.

@@ -3,21 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.Net;
-using SELSAVIO.Net.ServerPacket;
+using static SELSAVIO.Net.ServerPacket;
 using SELSAVIO.MVC;
-using GK.Json;
-using GK.Config;
-using GK.Data;
-using BestHTTP.JSON;
-using GK.I18N;
+using SELSAVIO.I18N;
 using GKClient;
 using GKServer;
-using Cache.Efficiency;
-using Cache.Investment;
-using Cache.Items;
-using Cache.Lifestyle;
-using Cache.LongTimeBalanceAndUse;
-using BestHTTP;
 
 public partial class NetProxy : SELSAVIO.MVC.Proxy
 {
@@ -58,7 +48,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         EquipVO vEquipVO = EquipProxy.Instance.getPlayerEquipVO(EquipmentID);
         if (vEquipVO != null) 
         {
-            EquipData equip_data = vEquipVO.equipmentGDS;
+            EquipClassGDS equip_data = vEquipVO.equipmentGDS;
             int currentPlayerLevel = PlayerProxy.Instance.Level; 
             // Equipping is refused on the client when the piece's required level is above the
             // player's level, and no request is sent.

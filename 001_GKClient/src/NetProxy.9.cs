@@ -4,7 +4,6 @@ using UnityEngine;
 
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
-using GK.Tool;
 using GKClient;
 using GKServer;
 

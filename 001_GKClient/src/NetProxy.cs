@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
 using SELSAVIO.Net;
-using SELSAVIO.Net.ServerPacket;
 using Object = System.Object;
 using GKServer;
 using GKClient;
-using Engine.Core;
 
 public partial class NetProxy : Proxy
 {

@@ -5,7 +5,6 @@ using SELSAVIO;
 using GK.I18N;
 using SELSAVIO.MVC;
 using SELSAVIO.APP_VERSION;
-using SELSAVIO.Net.ServerPacket;
 
 [RegisterAttribute(typeof(SmallGameMediator))]
 [ContentID("small_game_content")]

@@ -2,7 +2,6 @@ using System;
 using Facebook.Unity;
 using System.Collections.Generic;
 using SELSAVIO.MVC;
-using ServerPacket;
 using UnityEngine;
 
 using Random = UnityEngine.Random;
