@@ -21,8 +21,8 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["e_id"] = EquipmentID;
-        NetIndicatorManager.Instance.ShowIndicator((int)NetAPI.Protocol.equipment_decompose, vo);
-        GKNet.Instance.Send<GKServer.ApiEquipmentDecomposeVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.equipment_decompose, args,
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.EQUIPMENT_DECOMPOSE, vo);
+        GKNet.Instance.Send<GKServer.ApiEquipmentDecomposeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_DECOMPOSE, args,
             delegate(GKServer.ApiEquipmentDecomposeVO receive)
             {
                 if (receive.equip_info != null)
@@ -65,9 +65,9 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
             Dictionary<string, object> args = new Dictionary<string, object>();
             args["e_id"] = EquipmentID;
 
-            NetIndicatorManager.Instance.ShowIndicator((int)NetAPI.Protocol.equipment_equip, vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.EQUIP_ITEM, vo);
 
-            GKNet.Instance.Send<GKServer.ApiEquipmentEquipVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.equipment_equip, args,
+            GKNet.Instance.Send<GKServer.ApiEquipmentEquipVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIP_ITEM, args,
             delegate(GKServer.ApiEquipmentEquipVO receive)
             {
                 EquipProxy.Instance.SeedEquipmentEquip(receive.equip_on_list);
@@ -127,9 +127,9 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args["e_id"] = e_id;
         args["e_pos"] = e_pos;
 
-        NetIndicatorManager.Instance.ShowIndicator((int)NetAPI.Protocol.equipment_unequip, vo);
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.UNEQUIP_ITEM, vo);
 
-        GKNet.Instance.Send<GKServer.ApiEquipmentUnequipVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.equipment_unequip, args,
+        GKNet.Instance.Send<GKServer.ApiEquipmentUnequipVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UNEQUIP_ITEM, args,
             delegate(GKServer.ApiEquipmentUnequipVO receive)
             {
                 EquipProxy.Instance.SeedEquipmentEquip(receive.equip_on_list);
@@ -154,8 +154,8 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
             args["m_all"] = 1;
         }
 
-        NetIndicatorManager.Instance.ShowIndicator((int)NetAPI.Protocol.material_combine, indicator);
-        GKNet.Instance.Send<GKServer.MaterialCombineVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.material_combine, args,
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.MATERIAL_COMBINE, indicator);
+        GKNet.Instance.Send<GKServer.MaterialCombineVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MATERIAL_COMBINE, args,
             delegate(GKServer.MaterialCombineVO receive)
             {
                 List<ItemVO> new_list = new List<ItemVO>();
@@ -183,8 +183,8 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
             args["m_all"] = 1;
         }
 
-        NetIndicatorManager.Instance.ShowIndicator((int)NetAPI.Protocol.material_decompose, indicator);
-        GKNet.Instance.Send<GKServer.MaterialCombineVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.material_decompose, args,
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.MATERIAL_DECOMPOSE, indicator);
+        GKNet.Instance.Send<GKServer.MaterialCombineVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MATERIAL_DECOMPOSE, args,
             delegate(GKServer.MaterialCombineVO receive)
             {
                 List<ItemVO> new_list = new List<ItemVO>();
@@ -209,7 +209,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args["item_count"] = ItemCount;
         args["gold"] = price;
 
-        GKNet.Instance.Send<GKServer.ApiUnlockBoxVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.unlock_box, args,
+        GKNet.Instance.Send<GKServer.ApiUnlockBoxVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UNLOCK_EQUIPMENT_SLOT, args,
             delegate(GKServer.ApiUnlockBoxVO receive)
             {
                 // The callback runs before the config, resources and inventory are updated, so
@@ -247,7 +247,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args["item_type"] = item_type;
         args["gold"] = price;
 
-        GKNet.Instance.Send<GKServer.ApiEquipOpenHole>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.equipment_open_hole, args,
+        GKNet.Instance.Send<GKServer.ApiEquipOpenHole>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAYER_EQUIP_OPEN_HOLE, args,
             delegate(GKServer.ApiEquipOpenHole receive)
             {
                 if (receive.player_config != null) {
@@ -289,10 +289,10 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         // With no indicator given, no loading indicator is shown for the gem combine.
         if (indicator != null)
         {
-            NetIndicatorManager.Instance.ShowIndicator((int)NetAPI.Protocol.gems_combine, indicator);   
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.PLAYER_EQUIP_GEM_COMPOSE, indicator);   
         }
 
-        GKNet.Instance.Send1<GKServer.ApiGemCombine>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.gems_combine, args,
+        GKNet.Instance.Send1<GKServer.ApiGemCombine>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAYER_EQUIP_GEM_COMPOSE, args,
             delegate(GKServer.ApiGemCombine receive)
             {
                 if (receive.player_config != null) {
@@ -328,7 +328,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args["item_type"] = item_type;
         args["gold"] = price;
 
-        GKNet.Instance.Send<GKServer.ApiGemUnInlay>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.gems_uninlay, args,
+        GKNet.Instance.Send<GKServer.ApiGemUnInlay>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAYER_EQUIP_GEM_UN_INLAY, args,
             delegate(GKServer.ApiGemUnInlay receive)
             {
                 if (receive.player_config != null) {
@@ -360,7 +360,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args["hole_pos"] = hole_pos;
         args["gem_type"] = gem_type;
 
-        GKNet.Instance.Send1<GKServer.ApiGemInlay>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.gems_inlay, args,
+        GKNet.Instance.Send1<GKServer.ApiGemInlay>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAYER_EQUIP_GEM_INLAY, args,
             delegate (GKServer.ApiGemInlay receive)
             {
                 if (receive.player_config != null) {
@@ -387,7 +387,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
     public void OnGetKingdomList()
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<GKServer.ReceiveKingDomVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.get_kingdom_list, args,
+        GKNet.Instance.Send<GKServer.ReceiveKingDomVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_SERVER_LIST, args,
             delegate(GKServer.ReceiveKingDomVO receive)
             {
                 ServerProxy.Instance.SeedServers(receive);
@@ -401,7 +401,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["world_id"] = world;
-        GKNet.Instance.Send<GKServer.ApiKingdomState>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.get_other_kingdom_state, args,
+        GKNet.Instance.Send<GKServer.ApiKingdomState>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_SCENE_WORLD_STATE, args,
             delegate(GKServer.ApiKingdomState receive)
             {
                 // State 2 means the kingdom is open; every other value reports false.
@@ -433,7 +433,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
 
         // GuestSend targets the given address instead of GAME_SERVER, so another kingdom's tiles
         // can be read without switching the session.
-        GKNet.Instance.GuestSend<GKServer.ReceiveMapVO>(Address, (int)NetAPI.Protocol.thread_get_othermap, args,
+        GKNet.Instance.GuestSend<GKServer.ReceiveMapVO>(Address, NetAPI.SendAPI.GET_OTHER_MAP_DATA, args,
             delegate(GKServer.ReceiveMapVO receive)
             {
                 if (!isThread)
@@ -471,7 +471,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
 			MapProxy.Instance.AddMessage(msg);
         }
 
-        GKNet.Instance.Send<GKServer.ReceiveMapVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.get_map, args,
+        GKNet.Instance.Send<GKServer.ReceiveMapVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GETMAP, args,
             delegate(GKServer.ReceiveMapVO receive)
             {
                 if (!isThread)
@@ -514,7 +514,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args.Add("tower_id", towerID);
         args.Add("dragon_id", dragon_id);
 
-        GKNet.Instance.Send<GKServer.ReceiveMarchJob>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.march_comm, args,
+        GKNet.Instance.Send<GKServer.ReceiveMarchJob>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CREATE_MARCH, args,
             delegate(GKServer.ReceiveMarchJob receive)
             {
                 PlayerProxy.Instance.SeedResource(receive.player_resource);
@@ -570,7 +570,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         // never runs.
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<GKServer.ReceiveMarchRecallByItems>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.march_recallv2, args,
+            GKNet.Instance.Send<GKServer.ReceiveMarchRecallByItems>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MARCH_CALL_BACK, args,
 
             delegate (GKServer.ReceiveMarchRecallByItems receive)
             {
@@ -614,7 +614,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<GKServer.ReceiveRelocateCityVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.relocate_city, args,
+            GKNet.Instance.Send<GKServer.ReceiveRelocateCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RELOCATE_CITY_RANDOM, args,
 
             delegate (GKServer.ReceiveRelocateCityVO receive)
             {
@@ -654,7 +654,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         if (PlayerProxy.Instance.HasEnoughGold(gold,true))
         {  
             SocketProxy.Instance.ShowScreenIndicator(true);
-            GKNet.Instance.Send<GKServer.ReceiveRelocateCityVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.normal_relocate_city, args,
+            GKNet.Instance.Send<GKServer.ReceiveRelocateCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RELOCATE_CITY, args,
 
             delegate (GKServer.ReceiveRelocateCityVO receive)
             {
@@ -670,7 +670,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
                     GKGameVO.kid = GKGameVO.CurrentKid = worldid;
                     var moveServerAddress = ServerProxy.Instance.GetAddressByKid(worldid);
                     GKWebSocketManager.Instance.SwitchRegularSocket(moveServerAddress);
-                    GKNet.Instance.Send<GKServer.ReceiveStartGameVO>(moveServerAddress, (int)NetAPI.Protocol.start_game, AccountProxy.StartGameArgs(),
+                    GKNet.Instance.Send<GKServer.ReceiveStartGameVO>(moveServerAddress, NetAPI.SendAPI.START_GAME, AccountProxy.StartGameArgs(),
 
                         delegate (GKServer.ReceiveStartGameVO result)
                         {
@@ -721,7 +721,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["x"] = x;
         args["y"] = y;
-        GKNet.Instance.Send<GKServer.ServerResponseTileInfo>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.tile_info, args,
+        GKNet.Instance.Send<GKServer.ServerResponseTileInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GETSCENE_INFO, args,
 
         delegate (GKServer.ServerResponseTileInfo receive)
         {
@@ -741,7 +741,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["obj_id"] = objId;
         args["obj_type"] = objType;
-        GKNet.Instance.Send<GKServer.ReceiveThroneTroopInfo>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.get_throne_troop_info, args,
+        GKNet.Instance.Send<GKServer.ReceiveThroneTroopInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_TROOP_INFO, args,
 
         delegate (GKServer.ReceiveThroneTroopInfo receive)
         {
@@ -794,7 +794,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("player_id", playerID);
-        GKNet.Instance.Send<GKServer.ServerResponseOtherPlayerInfo>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.get_otherplayer_info, args,
+        GKNet.Instance.Send<GKServer.ServerResponseOtherPlayerInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.OTHER_PLAYER_INFO, args,
 
         delegate (GKServer.ServerResponseOtherPlayerInfo receive)
         {
@@ -816,7 +816,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("player_id", playerID);
-        GKNet.Instance.Send<GKServer.OtherPlayerEquipInfo>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.get_otherplayer_equip_info, args,
+        GKNet.Instance.Send<GKServer.OtherPlayerEquipInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.OTHER_PLAYER_EQUIP_INFO, args,
 
         delegate (GKServer.OtherPlayerEquipInfo receive)
         {
@@ -833,7 +833,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
     public void OnGetThroneTowers()
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<GKServer.ReceiveThroneTowerVO>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.throne_tower_list, args,
+        GKNet.Instance.Send<GKServer.ReceiveThroneTowerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_TOWER, args,
 
         delegate (GKServer.ReceiveThroneTowerVO receive)
         {
@@ -851,7 +851,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         args["y"] = y;
         // This uses the same tile_info call as OnGetSceneTileInfo, but the reply is seeded as hero
         // attack streak data instead of extra scene info.
-        GKNet.Instance.Send<GKServer.ServerResponseTileInfo>(NetAPI.GAME_SERVER, (int)NetAPI.Protocol.tile_info, args,
+        GKNet.Instance.Send<GKServer.ServerResponseTileInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GETSCENE_INFO, args,
 
         delegate (GKServer.ServerResponseTileInfo receive)
         {
@@ -872,7 +872,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
             string ip_port = ServerProxy.Instance.GetCurrentServerVO().Address;
             args["info_type"] = 0;
             GKNet.Instance.GuestSend<GKServer.ReceiveThroneDetailsVO>(ip_port,
-                (int) NetAPI.Protocol.get_cross_bossinfo,
+                NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL,
                 args,
 
                 delegate(GKServer.ReceiveThroneDetailsVO receive)
@@ -887,7 +887,7 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
         }
         else
         {
-            GKNet.Instance.Send<GKServer.ReceiveThroneDetailsVO>(NetAPI.GAME_SERVER, (int) NetAPI.Protocol.throne_info,
+            GKNet.Instance.Send<GKServer.ReceiveThroneDetailsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_DETAIL,
                 args,
 
                 delegate(GKServer.ReceiveThroneDetailsVO receive)
