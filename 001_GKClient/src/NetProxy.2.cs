@@ -140,7 +140,7 @@ public partial class NetProxy : Proxy
             #region hold_troop
             if (receive.hold_troops != null)
             {
-                HospitalProxy.Instance.SeedHospital(receive.hold_troops);
+                HospitalProxy.Instance.SeedHospital(receive.hold_troops, null);
             }
             #endregion
 

@@ -1,0 +1,7 @@
+namespace GKServer
+{
+    public class AllianceApplyVO : AllianceMemberVO
+    {
+        public int player_id;
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace GKServer
+{
+    public class ApiMarchInfo : GKServerVO
+    {
+    }
+}
