@@ -1,5 +1,11 @@
 using System.Collections.Generic;
 
-public class AllianceStoreVO : GKServerVO
+/// <summary>
+/// One catalog row of the alliance store list: its title, its row height and its items.
+/// </summary>
+public class AllianceStoreVO : GKClientVO
 {
+    public string CatalogType;
+    public int height;
+    public List<AllianceStoreItemVO> storeItems;
 }

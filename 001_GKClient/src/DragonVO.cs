@@ -1,3 +1,4 @@
+using GKClient;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;

@@ -1,3 +1,4 @@
+using GKClient;
 using System;
 using UnityEngine;
 using SELSAVIO;

@@ -29,7 +29,7 @@ public class HospitalItem : GridItem
         ExtraMethods.Reset(transform);
     }
 
-    public void setData(Transform parent, GKClient.GKClientVO clientVO, bool isDisable)
+    public void setData(Transform parent, GKClientVO clientVO, bool isDisable)
     {
         gameObject.SetActive(true);
         transform.parent = parent;

@@ -1,3 +1,4 @@
+using GKClient;
 using UnityEngine;
 using System;
 using SELSAVIO.MVC;

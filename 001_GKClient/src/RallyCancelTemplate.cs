@@ -1,3 +1,4 @@
+using GKClient;
 using System.Collections.Generic;
 using SELSAVIO;
 using UnityEngine;

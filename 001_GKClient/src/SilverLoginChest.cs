@@ -1,3 +1,4 @@
+using GKClient;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;

@@ -1,3 +1,4 @@
+using GKClient;
 using UnityEngine;
 
 public class SpecialEquipTimer : MonoBehaviour
