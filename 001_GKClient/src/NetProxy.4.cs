@@ -461,7 +461,7 @@ public partial class NetProxy : Proxy
         {
             // Only the monster state is refreshed here, with no config, swords or free-attack
             // count.
-            SmallGameProxy.Instance.SeedMonsterInfo(receive.cave_mon);
+            SmallGameProxy.Instance.SeedMonsterInfo(receive.cave_mon, null);
             if (callback != null)
             {
                 callback();

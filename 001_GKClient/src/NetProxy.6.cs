@@ -716,7 +716,7 @@ public partial class NetProxy : Proxy {
             {
                 callback(receive);
             }
-        },error, isShowError: null);
+        },error);
     }
 
 	public void ClearNotify(string rallyType)
