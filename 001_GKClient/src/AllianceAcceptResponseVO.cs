@@ -10,7 +10,6 @@ public class AllianceAcceptResponseVO : GKServerVO
 
     public class AllianceInvite
     {
-        public long invite_id;
         public int status;
     }
 }
