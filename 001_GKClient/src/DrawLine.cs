@@ -1,252 +1,124 @@
+using System.Collections.Generic;
 using UnityEngine;
 using GK.Hex;
 using GKClient;
-using System.Collections.Generic;
-using SELSAVIO.I18N;
 
-public class DrawLineVO
+/// <summary>
+/// The outline of a territory on the world map: the outer edges of the hex cells in a
+/// DrawLineVO's mergeList, drawn by line, with more copies of line when the cells form more than
+/// one piece. Positions are in the map's layout space, so the layer holding the line sets where
+/// it shows. Own alliance, other alliances and merchant stations get their own colour.
+/// </summary>
+public class DrawLine : MonoBehaviour
 {
-    public MapCellVO vo;
-    public List<MapCoord> mergeList;
-}
+	public LineRenderer line;
+	public Color selfColor = Color.green;
+	public Color otherColor = Color.red;
+	public Color merchantColor = Color.yellow;
 
-public class MapDrawLayer : MonoBehaviour
-{
-    public HexLayer hexLayer;
-    private GameObject drawLinePrefab;
-    public Dictionary<long, DrawLine> drawLineDic = new Dictionary<long, DrawLine>();
-    private List<DrawLineVO> drawDataList = new List<DrawLineVO>();
-    private Dictionary<long, DrawLineVO> territoryLib;
+	private readonly List<LineRenderer> extraLines = new List<LineRenderer>();
 
-    /// <summary>
-    /// Rebuilds all outlines: each city together with its connected same-alliance territory, then
-    /// the merchant station buy radii.
-    /// </summary>
-    public void DrawData()
-    {
-        // 绘制建筑范围
-        MapVO mapVo = MapProxy.Instance.MapVO;
-        territoryLib = mapVo.UpdateTerritory();
-        drawDataList.Clear();
-        foreach (var vo in territoryLib)
-        {
-            if (vo.Value.vo.building.IsCity)
-            {
-                MergeTerritory(vo.Value, drawDataList);
-                drawDataList.Add(vo.Value);
-            }
-        }
+	public void Draw(DrawLineVO data)
+	{
+		Color color = data.vo.IsMapMerchantStation ? merchantColor
+			: data.vo.alliance_id != 0 && data.vo.alliance_id == PlayerProxy.Instance.allianceID ? selfColor : otherColor;
+		List<List<Vector3>> loops = Outline(data.mergeList);
+		for (int i = 0; i < loops.Count || i < extraLines.Count + 1; i++)
+		{
+			LineRenderer renderer = i == 0 ? line : GetExtraLine(i - 1);
+			List<Vector3> loop = i < loops.Count ? loops[i] : new List<Vector3>();
+			renderer.gameObject.SetActive(loop.Count > 0);
+			renderer.startColor = renderer.endColor = color;
+			renderer.positionCount = loop.Count;
+			for (int k = 0; k < loop.Count; k++)
+				renderer.SetPosition(k, loop[k]);
+		}
+	}
 
-        // 绘制商人徽记范围
-        MapCellVO cell;
-        var pools = mapVo.cellPools;
-        var poolX = pools.GetLength(0);
-        var poolY = pools.GetLength(1);
+	private LineRenderer GetExtraLine(int index)
+	{
+		while (extraLines.Count <= index)
+		{
+			LineRenderer copy = (LineRenderer)Instantiate(line);
+			copy.transform.parent = line.transform.parent;
+			copy.transform.localPosition = line.transform.localPosition;
+			copy.transform.localRotation = line.transform.localRotation;
+			copy.transform.localScale = line.transform.localScale;
+			copy.useWorldSpace = line.useWorldSpace;
+			extraLines.Add(copy);
+		}
+		return extraLines[index];
+	}
 
-        for (int x = 0; x < poolX; x++)
-        {
-            for (int y = 0; y < poolY; y++)
-            {
-                cell = pools[x, y];
-                if (cell != null)
-                {
-                    if (cell.IsMapMerchantStation)
-                    {
-                        DrawLineVO vo = new DrawLineVO();
-                        vo.vo = cell;
-                        vo.mergeList = MapCoord.GetCenterCoord(cell.worldx, cell.worldy, cell.merchant.buyRadius, true);
-                        drawDataList.Add(vo);
-                    }
-                }
-            }
-        }
+	/// <summary>
+	/// The closed loops round the cells: every cell side whose neighbour is not in the set, joined
+	/// end to end. Each loop ends on its first point.
+	/// </summary>
+	private static List<List<Vector3>> Outline(List<MapCoord> cells)
+	{
+		MapLayout layout = MapProxy.Instance.Layout;
+		float radius = layout.layout.size.x + layout.layout.border;
+		HashSet<Hex> set = new HashSet<Hex>();
+		foreach (MapCoord c in cells)
+			set.Add(c.HexCoord);
 
-        UpdateDrawLine(drawDataList);
-    }
+		// Each outer side runs clockwise from one corner to the next. A corner is keyed by the
+		// three cells that meet there (the sum of their cube coordinates), so the two cells
+		// sharing it agree exactly.
+		Dictionary<long, long> next = new Dictionary<long, long>();
+		Dictionary<long, Vector3> points = new Dictionary<long, Vector3>();
+		foreach (MapCoord c in cells)
+		{
+			Hex h = c.HexCoord;
+			Vector3 center = layout.MapCoordToPixel1(c.x, c.y);
+			for (int d = 0; d < 6; d++)
+			{
+				Hex n = h.Neighbor(d);
+				if (set.Contains(n))
+					continue;
+				// Direction d points at -60*d degrees (y up); its side joins the corner 30 degrees
+				// anticlockwise of it (shared with neighbour d-1) to the one 30 degrees clockwise
+				// (shared with neighbour d+1).
+				long from = CornerKey(h, n, h.Neighbor(d + 5));
+				long to = CornerKey(h, n, h.Neighbor(d + 1));
+				points[from] = Corner(center, radius, -60 * d + 30);
+				points[to] = Corner(center, radius, -60 * d - 30);
+				next[from] = to;
+			}
+		}
 
-    /// <summary>
-    /// 合并领土，所有的主城领土分别独立挨个的从自己向周围扩散合并领土
-    /// 最后把不在领土范围内的中心点推进去画线列表
-    /// 
-    /// 新方案：每一个主城自己找一下跟自己相连的，设置flag，最终把所有flag都设置了再购坐下一个主城
-    /// </summary>
-    /// <param name="vo"></param>
-    /// <param name="drawList"></param>
-    private void MergeTerritory(DrawLineVO vo, List<DrawLineVO> drawList)
-    {
-        // 获取非主城建筑领地的联盟领土数组
-        List<DrawLineVO> singleList = new List<DrawLineVO>();
-        foreach (var temp in territoryLib)
-        {
-            if(!temp.Value.vo.building.IsCity && temp.Value.vo.alliance_id == vo.vo.alliance_id)
-            {
-                if (IsIntersect(vo.mergeList, temp.Value.mergeList))
-                {
-                    vo.mergeList.AddRange(temp.Value.mergeList);
-                }
-                else
-                {
-                    singleList.Add(temp.Value);
-                }
-            }
-        }
+		List<List<Vector3>> loops = new List<List<Vector3>>();
+		while (next.Count > 0)
+		{
+			long point = 0;
+			foreach (long key in next.Keys) { point = key; break; }
+			List<Vector3> loop = new List<Vector3>();
+			long to;
+			loop.Add(points[point]);
+			while (next.TryGetValue(point, out to))
+			{
+				next.Remove(point);
+				loop.Add(points[to]);
+				point = to;
+			}
+			loops.Add(loop);
+		}
+		return loops;
+	}
 
-        List<int> iteraList = new List<int>();
-        for (int i = 0; i < singleList.Count; ++i)
-        {
-            if (iteraList.FindIndex((f) => { return f == i; }) < 0)
-            {
-                iteraList.Add(i);
-                CheckLeft(vo, singleList, i, iteraList, drawList);
-            }
-        }
-    }
+	private static long CornerKey(Hex a, Hex b, Hex c)
+	{
+		long q = a.q + b.q + c.q;
+		long r = a.r + b.r + c.r;
+		return (q << 32) ^ (r & 0xFFFFFFFFL);
+	}
 
-    /// <summary>
-    /// Recursively merges every unflagged piece that touches singleList[index] into it, until none
-    /// touch. Then the grown piece either joins the city or is drawn on its own.
-    /// </summary>
-    private void CheckLeft(DrawLineVO vo, List<DrawLineVO> singleList, int index, List<int> flags, List<DrawLineVO> drawList)
-    {
-        int noneCount = 0;
-
-        Dictionary<int, bool> keys = new Dictionary<int, bool>();
-        for (int i = 0; i < singleList.Count; ++i)
-        {
-            if (flags.FindIndex((f) => { return f == i; }) < 0)
-            {
-                keys[i] = false;
-            }
-        }
-
-        var keyList = new List<int>(keys.Keys);
-        foreach(int key in keyList)
-        {
-            if (!keys[key])
-            {
-                if (IsIntersect(singleList[index].mergeList, singleList[key].mergeList))
-                {
-                    singleList[index].mergeList.AddRange(singleList[key].mergeList);
-                    flags.Add(key);
-                    keys[key] = true;
-                }
-                else
-                {
-                    noneCount ++;
-                }
-            }
-        }
-
-        // No piece touched in this pass, so the growth is finished.
-        if (noneCount == keys.Count)
-        {
-            if (IsIntersect(vo.mergeList, singleList[index].mergeList))
-            {
-                vo.mergeList.AddRange(singleList[index].mergeList);
-            }
-            else
-            {
-                drawList.Add(singleList[index]);
-            }
-        }
-        else
-        {
-            CheckLeft(vo, singleList, index, flags, drawList);
-        }
-    }
-
-    /// <summary>
-    /// 是否相交
-    /// </summary>
-    /// <param name="aList"></param>
-    /// <param name="bList"></param>
-    /// <returns></returns>
-    private bool IsIntersect(List<MapCoord> aList, List<MapCoord> bList)
-    {
-        foreach (MapCoord item in aList)
-        {
-            for (int d = 0; d < 6; d++)
-            {
-                Hex hex = item.HexCoord.Neighbor(d);
-                Vector2 coord = OffsetCoord.CubeToOdd_r(hex.q, hex.r);
-                int dx = (int)coord.x;
-                int dy = (int)coord.y;
-                if (bList.FindIndex((c) => { return c.x == dx && c.y == dy; }) >= 0)
-                    return true;
-            }
-        }
-        return false;
-    }
-
-    private void UpdateDrawLine(List<DrawLineVO> list)
-    {
-        HashSet<long> set = new HashSet<long>();
-        foreach (DrawLineVO drawData in list)
-        {
-            // Entries with negative local coordinates are not drawn, and any outline not in this
-            // pass's set is destroyed below.
-            if (drawData.vo.localX >= 0 && drawData.vo.localY >= 0)
-            {
-                set.Add(drawData.vo.obj_id);
-                if (drawLineDic.ContainsKey(drawData.vo.obj_id))
-                {
-                    drawLineDic[drawData.vo.obj_id].Draw(drawData);
-                }
-                else
-                {
-                    AddDrawLine(drawData);
-                }
-            }
-        }
-        // Removals are collected first because drawLineDic cannot be changed while it is being
-        // enumerated.
-        HashSet<long> removeHashSet = new HashSet<long>();
-        foreach (var item in drawLineDic)
-        {
-            if (!set.Contains(item.Key))
-            {
-                removeHashSet.Add(item.Key);
-            }
-        }
-        foreach (long id in removeHashSet)
-        {
-            RemoveDrawLine(id);
-        }
-    }
-
-    private void AddDrawLine(DrawLineVO drawData)
-    {
-        LoadDrawLinePrefab();
-
-        if (drawLinePrefab == null)
-        {
-            return;
-        }
-
-        // Outlines are keyed by obj_id, so each object keeps at most one line.
-        drawLineDic[drawData.vo.obj_id] = GameObject.Instantiate(drawLinePrefab).GetComponent<DrawLine>();
-        drawLineDic[drawData.vo.obj_id].transform.parent = this.transform;
-        drawLineDic[drawData.vo.obj_id].transform.Reset();
-        drawLineDic[drawData.vo.obj_id].gameObject.SetActive(true);
-
-        drawLineDic[drawData.vo.obj_id].Draw(drawData);
-    }
-
-    private void RemoveDrawLine(long id)
-    {
-        if (drawLineDic.ContainsKey(id))
-        {
-            DrawLine line = drawLineDic[id];
-            drawLineDic.Remove(id);
-            Destroy(line.gameObject);
-        }
-    }
-
-    private void LoadDrawLinePrefab()
-    {
-        if (drawLinePrefab == null)
-        {
-            drawLinePrefab = Resources.Load<GameObject>("Prefabs/Map/DrawLine");
-        }
-    }
+	/// <summary>
+	/// A cell corner at angle degrees (y up) from the centre, in map space (x, 0, -y).
+	/// </summary>
+	private static Vector3 Corner(Vector3 center, float radius, float angle)
+	{
+		float rad = angle / Mathf.Rad2Deg;
+		return new Vector3(center.x + radius * Mathf.Cos(rad), center.y, center.z - radius * Mathf.Sin(rad));
+	}
 }
