@@ -199,7 +199,7 @@ public class ActivityMenuItem : ViewListItem
 	//判断该活动是否需要做显示方式的特殊判断
 	private bool isSpecialStyle(GKClient.ActivityVO vo)
 	{
-		if(vo.event_type == (int)ACTIVITY_TYPE.WRAP_EVENT || vo.event_type == (int)ACTIVITY_TYPE.TWO_FESTIVAL || vo.isLordActivity || vo.isTopUp)
+		if(vo.event_type == (int)ACTIVITY_TYPE.PRE || vo.event_type == (int)ACTIVITY_TYPE.OBSOLETE_PRE || vo.isLordActivity || vo.isTopUp)
 		{
 			return true;
 		}

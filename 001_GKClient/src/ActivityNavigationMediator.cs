@@ -79,8 +79,8 @@ public class ActivityNavigationMediator : GKContentMediator
 			isPayment = true;
 			break;
 		default:
-			if (vo.event_type == (int)ACTIVITY_TYPE.WRAP_EVENT ||
-			    vo.event_type == (int)ACTIVITY_TYPE.TWO_FESTIVAL)
+			if (vo.event_type == (int)ACTIVITY_TYPE.PRE ||
+			    vo.event_type == (int)ACTIVITY_TYPE.OBSOLETE_PRE)
 			{
 				view.window.ShowContent("activity_pre_detail_content", vo);
 				return;

@@ -35,7 +35,7 @@ public class ActivityRewardDisplayView : GKContent
 		int val = vo.isShowLordReward?vo.event_group_access_point:vo.info.access_leadboard;
 		// For Arabic, rtlConvert is turned off and the text is converted line by line at the label
 		// width, so NGUI does not convert it a second time.
-		if(APP_VERSION.AppVersion.IS_ARABIC_VERSION){
+		if(SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION){
 			lblNotice.rtlConvert = false;
 			lblNotice.text = ("[242217FF]" + GKRTL.MultilineConvert(lblNotice, "event.tab.view.leader.reward.desc".T(new Dictionary<string,object>(){{"num",val.FormatWithComma()}}),lblNotice.width) );
 		}else{

@@ -119,7 +119,7 @@ public class ActivityTabEventView : MonoBehaviour
         shadow.GetBottomItemY = GetBottomItemY;
         shadow.GetBottomItemHeight = GetBottomItemHeight;
 
-        if(APP_VERSION.AppVersion.IS_ARABIC_VERSION){
+        if(SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION){
             vsSprite.spriteName = "vs_arabic";
         }
         InitHelpContent();

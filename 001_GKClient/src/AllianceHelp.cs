@@ -5,6 +5,7 @@ using GKServer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Content view for the help list; the mediator subscribes to its handler fields and does the

@@ -1,6 +1,7 @@
 using GKClient;
 using System;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// One half of a help row, showing a teammate's timer and a help button.

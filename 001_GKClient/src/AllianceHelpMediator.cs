@@ -5,6 +5,7 @@ using GKServer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Connects the help view to AllianceHelpProxy: loads the list, sends single or bulk help, and
@@ -66,7 +67,7 @@ public class AllianceHelpMediator : GKContentMediator
     {
         // Disabled until the refreshed list comes back, to block repeated sends for the same
         // worker.
-        btnHelp.disabledButton();
+        Utils.disabledButton(btnHelp);
         // After a help succeeds the whole list and points are fetched again rather than patched
         // locally.
         AllianceHelpProxy.Instance.HelpMembers(workerId, delegate ()
@@ -82,7 +83,7 @@ public class AllianceHelpMediator : GKContentMediator
                     AllianceTipProxy.Instance.GetTipList();
                     // Runs only inside the null check, so the button stays disabled if the view
                     // has gone.
-                    btnHelp.enabledButton();
+                    Utils.enabledButton(btnHelp);
                 }
             });
         });
@@ -91,7 +92,7 @@ public class AllianceHelpMediator : GKContentMediator
     private void HelpAllHandler()
     {
         // Same guard as single help: the button returns only after the reloaded list is shown.
-        AllianceHelp.btnHelpAll.disabledButton();
+        Utils.disabledButton(AllianceHelp.btnHelpAll);
         AllianceHelpProxy.Instance.HelpAll(delegate ()
         {
             AllianceHelpProxy.Instance.GetAllianceHelpList(delegate (ReceiveAllianceHelpListVO receive)
@@ -101,7 +102,7 @@ public class AllianceHelpMediator : GKContentMediator
                     var helps = AllianceHelpProxy.Instance.GetHelps(receive.list);
                     AllianceHelp.SetData(receive.cur_point, receive.max_point, helps);
                     AllianceTipProxy.Instance.GetTipList();
-                    AllianceHelp.btnHelpAll.enabledButton();
+                    Utils.enabledButton(AllianceHelp.btnHelpAll);
                 }
             });
         });

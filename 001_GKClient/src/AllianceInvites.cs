@@ -5,6 +5,7 @@ using GKServer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Player search for sending alliance invitations, with paged results two per row.

@@ -1,6 +1,7 @@
 using GKClient;
 using System;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// One player card in the invite list, forwarding invite and info clicks by player id.
@@ -38,7 +39,7 @@ public class AllianceInvitesItem : MonoBehaviour
         {
             // Disabled immediately to stop duplicate invites; SetData re-enables it only when
             // haveInvite is false.
-            btnInvite.disabledButton();
+            Utils.disabledButton(btnInvite);
             OnInviteHandler(player.id);
         }
     }
@@ -63,11 +64,11 @@ public class AllianceInvitesItem : MonoBehaviour
         // Players already invited keep a disabled button after rebinding or list reloads.
         if (player.haveInvite)
         {
-            btnInvite.disabledButton();
+            Utils.disabledButton(btnInvite);
         }
         else
         {
-            btnInvite.enabledButton();
+            Utils.enabledButton(btnInvite);
         }
     }
 }

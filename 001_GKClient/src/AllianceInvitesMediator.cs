@@ -5,6 +5,7 @@ using GKServer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Connects the invite view to AllianceProxy for searching, inviting and viewing player info.

@@ -230,17 +230,17 @@ public class AllianceMembersItem : ViewListItem
 		// A member currently travelling to another world cannot be helped, so a notice is shown
 		// and nothing is sent.
 		if (allianceMember.travel_to_world_id > 0) {
-			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,RuleConstants.ALERT_TYPE.OK_CANCEL,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
+			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
 			return;
 		}
 		// Sending resources needs a market in the viewer's own city.
-		if (CityProxy.Instance.City.FindBuildingByType((int)(TILE_TYPE.MARKET)) != null)
+		if (CityProxy.Instance.City.FindBuildingByType((int)(BuildingConstants.MARKET)) != null)
 		{
 			SendMessageUpwards("CheckMarket", new MarketHelpInfo() { PlayerID = Convert.ToInt32(this.allianceMember.id), name = this.allianceMember.name });
 		}
 	else
         {
-			GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.warning.no.market"), string.Empty, GKClient.ALERT_LEVEL.NOTICE, RuleConstants.ALERT_TYPE.OK_CANCEL, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
+			GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.warning.no.market"), string.Empty, GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
         }
 	}
 
@@ -248,7 +248,7 @@ public class AllianceMembersItem : ViewListItem
 	{
 		// Reinforcing is refused while the member is on another world.
 		if (allianceMember.travel_to_world_id > 0) {
-			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,RuleConstants.ALERT_TYPE.OK_CANCEL,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
+			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
 			return;
 		}
 			SendMessageUpwards("OpenReinforce", Convert.ToInt32(this.allianceMember.id));

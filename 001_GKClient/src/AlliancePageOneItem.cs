@@ -1,4 +1,5 @@
 using UnityEngine;
+using I18N = SELSAVIO.I18N.I18n;
 /// <summary>
 /// First menu page of alliance features; labels are filled once in Awake, and only the two counter
 /// badges change afterwards.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// Page holding the editable alliance description.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// Management buttons whose visibility and slot depend on the player's alliance position.

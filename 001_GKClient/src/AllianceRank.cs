@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// One collapsible rank group in the member list; grid children are named by their index, which

@@ -1,4 +1,5 @@
 using UnityEngine;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// Static overview of which ranks hold which alliance permissions; only the labels are filled in

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// Mediator that titles the rank overview and starts its one-time setup.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// Alliance research board: category buttons, total levels, the recommended research and the

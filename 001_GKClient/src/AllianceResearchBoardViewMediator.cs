@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using FastDelegate = System.Action<SELSAVIO.MVC.INotification>;
 using System;
+using I18N = SELSAVIO.I18N.I18n;
 
 /// <summary>
 /// Refreshes the research board whenever a worker starts, progresses or finishes.

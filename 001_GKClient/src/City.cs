@@ -169,7 +169,7 @@ public class City : MonoBehaviour
             I18n.T ("confirm.notice.unlock.slots"),
             I18n.T ("common.notice"),
             GKClient.ALERT_LEVEL.NOTICE,
-            GKClient.ALERT_BUTTON.OK_CANCEL,
+            GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,
             I18n.T ("common.confirm"),
             () => {
                 CityProxy.Instance.UnLockSlot(index);
@@ -957,7 +957,7 @@ public class City : MonoBehaviour
 
     public void updateHospitalLights() {
         Slot	slot = Slots.Find ((Slot s) => {
-            return s.Building.type_id == (int) B_TYPE.HOSPITAL;
+            return s.Building.type_id == (int) BuildingConstants.HOSPITAL;
         });
         if (slot != null) {
             updateHospitalLights (slot.Building);
@@ -965,13 +965,13 @@ public class City : MonoBehaviour
     }
 
     void updateHospitalLights(BaseBuilding building) {
-        if (building != null && building.type_id == (int) B_TYPE.HOSPITAL) {
+        if (building != null && building.type_id == (int) BuildingConstants.HOSPITAL) {
             building.updateHospitalLights();
         }
     }
 
     void setHospitalHealLightsColor(BaseBuilding building, Color color) {
-        if (building != null && building.type_id == (int) B_TYPE.HOSPITAL) {
+        if (building != null && building.type_id == (int) BuildingConstants.HOSPITAL) {
             float spriteMax = getSpriteColorMax(color);
             // Normalises the tint so its brightest channel becomes 1. The heal lights keep the hue
             // without being darkened the way the buildings are.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// One row of the resource overview list: a production building's icon, level and hourly output.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [Register(typeof(CityRssInfoListMediator))]

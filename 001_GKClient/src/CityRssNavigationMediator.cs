@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using SELSAVIO.I18N;
 
 public class CityRssNavigationMediator : GKContentMediator
 {

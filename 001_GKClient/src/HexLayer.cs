@@ -578,7 +578,7 @@ public class HexLayer : MonoBehaviour {
         // type. Until then the flag stays set and the check runs again every frame.
         if (isPlayBuildingAnimation && vo != null) {
             HexCell item = FindCell (buildingX, buildingY);
-            if (item != null && item.obj_type == (int)TileType.ANIM_ALLIANCE_BUILDING) {
+            if (item != null && item.obj_type == (int)MapTypeConstants.ALLIANCE_BUILDING) {
                 item.PlayAllianceBuildingAnim ();
                 isPlayBuildingAnimation = false;
                 vo = null;
@@ -586,7 +586,7 @@ public class HexLayer : MonoBehaviour {
         }
         if (isInvokeBuildingAnimation && vo != null) {
             HexCell item = FindCell (buildingX, buildingY);
-            if (item != null && item.obj_type != (int)TileType.ANIM_ALLIANCE_BUILDING) {
+            if (item != null && item.obj_type != (int)MapTypeConstants.ALLIANCE_BUILDING) {
                 item.PlayInvokeAllianceBuildingAnim ();
                 isInvokeBuildingAnimation = false;
                 vo = null;
@@ -842,10 +842,10 @@ public class HexLayer : MonoBehaviour {
         worldx = cell.worldx;
 		worldy = cell.worldy;
         MapCellVO vo = mapvo.GetCell(worldx, worldy);
-		// The middle tile's obj_type is set to CORK on every tap, before the click event is
+		// The middle tile's obj_type is set to THRONE on every tap, before the click event is
 		// raised.
 		if (vo != null && vo.localX == MapVO.MIDDLE.x && vo.localY == MapVO.MIDDLE.y) {
-			vo.obj_type = (int)TileType.CORK;
+			vo.obj_type = (int)MapTypeConstants.THRONE;
 		}
 	    if (vo != null) {
 	        this.SelectCell (cell);

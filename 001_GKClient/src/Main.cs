@@ -14,8 +14,9 @@ using GKView;
 
 public enum SceneState
 {
-    City,
-    Map
+    CITY,
+    MAP,
+    WORLD
 }
 
 /// <summary>
@@ -51,7 +52,7 @@ public class MainGame : MonoBehaviour
 
     public SmallFTEMonitor smallFteMonitor;
 
-    public static SceneState state = SceneState.City;
+    public static SceneState state = SceneState.CITY;
 
     public event EventHandler LoadMainSceneComplete;
 

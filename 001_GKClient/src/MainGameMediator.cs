@@ -151,7 +151,7 @@ public class MainGameMediator : Mediator
 
     private void SwitchView(INotification obj)
     {
-        if (MainGame.state == SceneState.City)
+        if (MainGame.state == SceneState.CITY)
         {
             // The view and menu are switched only when the menu actually changes, which avoids
             // redoing the work when the state is the same.

@@ -151,7 +151,7 @@ public class MarketView : GKContent
     {
         get
         {
-            int buildingeffect = (int)BuildingProxy.Instance.GetBuildingsEffects((int)BuildID.MARKET, PropertyConstants.TRADE_TOTAL);
+            int buildingeffect = (int)BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MARKET, PropertyConstants.TRADE_TOTAL);
             return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.TRADE_TOTAL, buildingeffect);
         }
     }
@@ -161,7 +161,7 @@ public class MarketView : GKContent
         get
         {
             // The property is a percentage, e.g. 10 becomes 0.1.
-            var buildingeffect = BuildingProxy.Instance.GetBuildingsEffects((int)BuildID.MARKET, PropertyConstants.TRADE_TAX_RATE);
+            var buildingeffect = BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MARKET, PropertyConstants.TRADE_TAX_RATE);
             return (PropertyProxy.Instance.GetProperty1(PropertyConstants.TRADE_TAX_RATE, buildingeffect)) / 100f;
         }
     }

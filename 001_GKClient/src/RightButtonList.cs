@@ -1071,7 +1071,7 @@ public class RightButtonList : ButtonLayout
 
         int movedLine = 0;
         // The Arabic build mirrors the labels by giving a negative x scale.
-        var curScaleNum = APP_VERSION.AppVersion.IS_ARABIC_VERSION ? -scaleNum : scaleNum;
+        var curScaleNum = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? -scaleNum : scaleNum;
         if (this.iapTimeLabel.gameObject.activeInHierarchy)
         {
             iapTime.y = initY - movedLine * offset.y;

@@ -3,6 +3,7 @@ using SELSAVIO;
 using UnityEngine;
 using GKClient;
 using Object = UnityEngine.Object;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// One entry in the quest list. ExtendStatus is 0 when the reward row is hidden, 1 while it is

@@ -1,6 +1,7 @@
 using System;
 using SELSAVIO;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 public class TaskRecommendItem : TaskItem
 {

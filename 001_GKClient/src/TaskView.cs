@@ -180,9 +180,9 @@ public class TaskView : GKContent
         {
             refreshKingTask();
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_ALLIANCE ||
-            taskType == PersonalTaskVO.TASKTYPE_PERSONAL ||
-            taskType == PersonalTaskVO.TASKTYPE_VIP)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.ALLIANCE ||
+            taskType == (int)AllianceTaskDailyRewardsType.PERSONAL ||
+            taskType == (int)AllianceTaskDailyRewardsType.PREMIUM)
         {
             refreshTimeTask();
         }
@@ -407,15 +407,15 @@ public class TaskView : GKContent
         allianceTaskHelpButton.gameObject.SetActive(!allianceTaskHelpContent.activeSelf);
         if (onTitleChange != null)
         {
-            if (taskType == PersonalTaskVO.TASKTYPE_PERSONAL)
+            if (taskType == (int)AllianceTaskDailyRewardsType.PERSONAL)
             {
                 onTitleChange(I18n.T("common.personal_quest"));
             }
-            else if (taskType == PersonalTaskVO.TASKTYPE_ALLIANCE)
+            else if (taskType == (int)AllianceTaskDailyRewardsType.ALLIANCE)
             {
                 onTitleChange(I18n.T("common.alliance_quest"));
             }
-            else if(taskType == PersonalTaskVO.TASKTYPE_VIP)
+            else if(taskType == (int)AllianceTaskDailyRewardsType.PREMIUM)
             {
                 onTitleChange(I18n.T("common.vip_quest"));
             }
@@ -746,9 +746,9 @@ public class TaskView : GKContent
                 height += ((TaskItem)itemList[i]).getAcceptingHeight();
             }
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_PERSONAL ||
-                taskType == PersonalTaskVO.TASKTYPE_ALLIANCE ||
-                taskType == PersonalTaskVO.TASKTYPE_VIP)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.PERSONAL ||
+                taskType == (int)AllianceTaskDailyRewardsType.ALLIANCE ||
+                taskType == (int)AllianceTaskDailyRewardsType.PREMIUM)
         {
             for (int i = 0; i < itemList.Count; ++i)
             {
@@ -918,15 +918,15 @@ public class TaskView : GKContent
     {
 
         int itemId = 0;
-        if (taskType == PersonalTaskVO.TASKTYPE_PERSONAL)
+        if (taskType == (int)AllianceTaskDailyRewardsType.PERSONAL)
         {
             itemId = 41103;     // personal task refresh card;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_ALLIANCE)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.ALLIANCE)
         {
             itemId = 41102;     // alliance task refresh card;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_VIP)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.PREMIUM)
         {
             itemId = 41104;     // vip task refresh card;
         }
@@ -1074,7 +1074,7 @@ public class TaskView : GKContent
 
     public void OnClickPersonalButton()
     {
-        int type = PersonalTaskVO.TASKTYPE_PERSONAL;
+        int type = (int)AllianceTaskDailyRewardsType.PERSONAL;
         if (taskType != type)
         {
             taskType = type;
@@ -1090,7 +1090,7 @@ public class TaskView : GKContent
 
     public void OnClickAllianceButton()
     {
-        int type = PersonalTaskVO.TASKTYPE_ALLIANCE;
+        int type = (int)AllianceTaskDailyRewardsType.ALLIANCE;
         if (AllianceProxy.Instance.isJoinAlliance())
         {
 
@@ -1117,7 +1117,7 @@ public class TaskView : GKContent
 
     public void OnClickVipButton()
     {
-        int type = PersonalTaskVO.TASKTYPE_VIP;
+        int type = (int)AllianceTaskDailyRewardsType.PREMIUM;
         if (VIPProxy.Instance.isVipActive())
         {
             if (taskType != type)
@@ -1214,16 +1214,16 @@ public class TaskView : GKContent
         {
             kingdomLabel.transform.parent.GetComponent<UIToggle>().value = true;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_PERSONAL)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.PERSONAL)
         {
 
             personalLabel.transform.parent.GetComponent<UIToggle>().value = true;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_ALLIANCE)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.ALLIANCE)
         {
             allianceLabel.transform.parent.GetComponent<UIToggle>().value = true;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_VIP)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.PREMIUM)
         {
             vipLabel.transform.parent.GetComponent<UIToggle>().value = true;
         }
@@ -1248,15 +1248,15 @@ public class TaskView : GKContent
     {
         Dictionary<string, object> p = new Dictionary<string, object>();
         // Kingdom or unknown tabs return an empty map, so the help texts get no quest_type value.
-        if (taskType == PersonalTaskVO.TASKTYPE_PERSONAL)
+        if (taskType == (int)AllianceTaskDailyRewardsType.PERSONAL)
         {
             p["quest_type"] = personalLabel.text;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_ALLIANCE)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.ALLIANCE)
         {
             p["quest_type"] = allianceLabel.text;
         }
-        else if (taskType == PersonalTaskVO.TASKTYPE_VIP)
+        else if (taskType == (int)AllianceTaskDailyRewardsType.PREMIUM)
         {
             p["quest_type"] = vipLabel.text;
         }

@@ -33,7 +33,7 @@ public class ThroneTitleInfoGiftGridItem : MonoBehaviour {
 		this.itemDesc = obj[4].ToString();
 		
 		// In the Arabic build the icon is mirrored and the count label moves to x = 11.
-		if (APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
+		if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
 			this.ico.transform.localScale = new Vector3(-1,1,1);
 			this.lblNumber.transform.localPosition = new Vector3(11, lblNumber.transform.localPosition.y, lblNumber.transform.localPosition.z); 
 		}

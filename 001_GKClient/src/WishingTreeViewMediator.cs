@@ -74,7 +74,7 @@ public class WishingTreeViewMediator : GKContentMediator
 	private void UpgradeCastle(INotification obj){		
 		UpdateBuildingNotication msg = obj as UpdateBuildingNotication;
 		// Only castle upgrades can change which resources are displayed.
-		if (msg.BuildingVO.type_id == (int)BuildingTypes.Castle) {
+		if (msg.BuildingVO.type_id == (int)BuildingConstants.CASTLE) {
 			WishingTreeView.UpdateAttr();
 		}
 	}
