@@ -30,7 +30,7 @@ public class AllianceStoreHistory : GKContent {
 		tabPage.AddPage("Total", I18n.T("dialogs.alliancestore.total"), historyPage.gameObject);
 		tabPage.AddPage ("History", I18n.T("dialogs.alliancestore.history"), historyPage.gameObject);
 
-		tabPage.tab.setButtonToggleGroup (Tab.TabType.SINGLE);
+		tabPage.tab.setButtonToggleGroup (1);
 		tabPage.tab.setColorButtonColor (0);
 		tabPage.DrawLayout ();
 

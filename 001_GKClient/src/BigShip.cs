@@ -55,11 +55,11 @@ public class BigShip : BaseBuilding
         }));
 
         itemvo.Add(new GKView.MenuItemVO(I18n.T("ship.income.name"), string.Empty, "ico_monthcard", () => {
-        	GKFrameManager.Instance.Show("weekmonthcardview_dialog", "weekmonthcardview_content", popBeforeHide: "popbigwindow");//weekmonthcard 
+        	GKFrameManager.Instance.Show("weekmonthcardview_dialog", "weekmonthcardview_content", styleId: "popbigwindow");//weekmonthcard 
         }));
 
 	        itemvo.Add(new GKView.MenuItemVO(I18n.T("iap.name.growthfund"), string.Empty, "ico_castle_rewards", () => {
-	        	GKFrameManager.Instance.Show("castlelevelachievementview_dialog", "castlelevelachievementview_content", popBeforeHide: "popbigwindow");
+	        	GKFrameManager.Instance.Show("castlelevelachievementview_dialog", "castlelevelachievementview_content", styleId: "popbigwindow");
 	        }));
 	        
 	        City city = MainGame.Instance.city;

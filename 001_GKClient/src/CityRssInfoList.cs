@@ -168,7 +168,7 @@ public class CityRssInfoList : BaseListView
         switch (tab)
         {
             case ItemTypeConstants.FOOD:
-                for (int i = 0; i < CityProxy.Instance.City.Farms.Length; ++i)
+                for (int i = 0; i < CityProxy.Instance.City.Farms.Count; ++i)
                 {
                     datas.Add(CityProxy.Instance.City.Farms[i]);
                 }
@@ -192,7 +192,7 @@ public class CityRssInfoList : BaseListView
                 setFoodUI();
                 break;
             case ItemTypeConstants.WOOD:
-                for (int i = 0; i < CityProxy.Instance.City.Woods.Length; ++i)
+                for (int i = 0; i < CityProxy.Instance.City.Woods.Count; ++i)
                 {
                     datas.Add(CityProxy.Instance.City.Woods[i]);
                 }
@@ -211,7 +211,7 @@ public class CityRssInfoList : BaseListView
                 setOthersUI();
                 break;
             case ItemTypeConstants.STONE:
-                for (int i = 0; i < CityProxy.Instance.City.Stones.Length; ++i)
+                for (int i = 0; i < CityProxy.Instance.City.Stones.Count; ++i)
                 {
                     datas.Add(CityProxy.Instance.City.Stones[i]);
                 }
@@ -230,7 +230,7 @@ public class CityRssInfoList : BaseListView
                 setOthersUI();
                 break;
             case ItemTypeConstants.ORE:
-                for (int i = 0; i < CityProxy.Instance.City.Ores.Length; ++i)
+                for (int i = 0; i < CityProxy.Instance.City.Ores.Count; ++i)
                 {
                     datas.Add(CityProxy.Instance.City.Ores[i]);
                 }

@@ -162,7 +162,7 @@ public class DragonPropView : GKContent
 	{
 
 		// Fill ratio is love/max, e.g. 30/120 gives 0.25; the 1f forces float division.
-		water.SetHeight(this.dragon.loveValue*1f/this.dragon.maxLoveValue, false, false);
+		water.SetHeight(this.dragon.loveValue*1f/this.dragon.maxLoveValue);
 		this.lblLevel.text = ExtraMethods.FormatWithComma(this.dragon.level);
 		this.lblPower.text = I18n.T("common.power") + ": " + ExtraMethods.FormatWithComma(this.dragon.power);
 		// The old repeat is cancelled first so repeated SetData calls never stack timers.

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -24,6 +25,11 @@ public class GKResource : MonoBehaviour
 	/// </summary>
 	public TweenColor[] collectPowerEffects;
 
+	/// <summary>
+	/// Raised with the resource's item type when its icon is tapped (the chrome opens the quick-get list).
+	/// </summary>
+	public event Action<ItemTypeConstants> ShowResQuickGetHandler;
+
 	public void SetFood(string value, long diff) { Set(lblFood, value, diff); }
 	public void SetWood(string value, long diff) { Set(lblWood, value, diff); }
 	public void SetStone(string value, long diff) { Set(lblStone, value, diff); }
@@ -40,6 +46,39 @@ public class GKResource : MonoBehaviour
 			stoneGroup.SetActive(CityProxy.Instance.IsResDisplay(ResourceConstants.STONE));
 		if (oreGroup != null)
 			oreGroup.SetActive(CityProxy.Instance.IsResDisplay(ResourceConstants.ORE));
+	}
+
+	/// <summary>
+	/// A tap on a resource icon; its OnClick passes the item type (100 wood, 101 food, 102 stone, 103 ore).
+	/// </summary>
+	public void OnClickResource(ItemTypeConstants itemType)
+	{
+		if (ShowResQuickGetHandler != null)
+			ShowResQuickGetHandler(itemType);
+	}
+
+	/// <summary>
+	/// Turns the selected resource off again once the quick-get list closes.
+	/// </summary>
+	public void ClearResourceSelectStatus()
+	{
+		if (toggleFood != null)
+			toggleFood.value = false;
+		if (toggleWood != null)
+			toggleWood.value = false;
+	}
+
+	/// <summary>
+	/// Lifts the bar's panel above the quick-get list (Chrome.setFlagRenderQueue) and lowers it again.
+	/// </summary>
+	public void setPanelDepth(int depth)
+	{
+		GetComponent<UIPanel>().depth = depth;
+	}
+
+	public void subPanelDepth(int offset)
+	{
+		GetComponent<UIPanel>().depth -= offset;
 	}
 
 	/// <summary>

@@ -22,6 +22,7 @@ public class IAPSpecialItem : IAPAdvanceItem
     public UILabel desc;
     public UISprite freshTimeBg;
     public UISprite freshTimeIcon;
+    public UISprite goldIcon;
 
     private int preTimeLabelWidth;
 

@@ -429,7 +429,7 @@ public class MainGame : MonoBehaviour
 
     public void MainSceneLoadedCommand_13()
     {
-        NetProxy.Instance.GetCaveMonsterInfo(0);
+        NetProxy.Instance.GetCaveMonsterInfo(0, null, null);
     }
 
     private void MainSceneLoadedCommand_14()
@@ -498,7 +498,7 @@ public class MainGame : MonoBehaviour
 
     private void MainSceneLoadedCommand_24()
     {
-        MapMerchantProxy.Instance.GetMerchantItemListInCity();
+        MapMerchantProxy.Instance.GetMerchantItemListInCity(false, null, null, null);
     }
 
     private void MainSceneLoadedCommand_25()

@@ -182,6 +182,20 @@ public partial class MapDragLayer : MonoBehaviour
     {}
 
     /// <summary>
+    /// The preview follows the pointer; within Boundary pixels of a screen edge, edge mode lets
+    /// Update scroll the camera and move the preview from the stored position.
+    /// </summary>
+    private void OnDrag(Gesture gesture)
+    {
+        curPos = gesture.position;
+        isEdgeMode = !isInScreen(curPos);
+        if (!isEdgeMode)
+        {
+            SetCellPosition(mapCamera.ScreenToWorldPoint(new Vector3(curPos.x, curPos.y, 0)));
+        }
+    }
+
+    /// <summary>
     /// True only when the point is at least Boundary pixels inside every screen edge.
     /// </summary>
     private bool isInScreen(Vector2 pos)

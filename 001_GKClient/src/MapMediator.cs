@@ -795,11 +795,11 @@ public class MapMediator : Mediator
 			// They are withheld for rally types that cannot be recalled from here.
 			if (marchLine.marchline.startX == CityProxy.Instance.City.xCoord &&
 			    marchLine.marchline.startY == CityProxy.Instance.City.yCoord) {
-				MarchSubType type = (MarchSubType)marchLine.marchline.march_type;
-				if (type != MarchSubType.RALLY_STARTUP && type != MarchSubType.RALLY_JOIN && type != MarchSubType.RALLY_RESIDE && type != MarchSubType.RALLY_ATTACK_SLAVE) {
+				MarchSubType marchType = (MarchSubType)marchLine.marchline.march_type;
+				if (marchType != MarchSubType.RALLY_STARTUP && marchType != MarchSubType.RALLY_JOIN && marchType != MarchSubType.RALLY_RESIDE && marchType != MarchSubType.RALLY_ATTACK_SLAVE) {
 					// The rally leader's march offers disband after a confirmation, instead of a
 					// recall item.
-					if (type == MarchSubType.RALLY_ATTACK_MASTER) {
+					if (marchType == MarchSubType.RALLY_ATTACK_MASTER) {
 						itemvo.Add (new MenuItemVO(I18n.T ("common.disband"), string.Empty, "ico_recall",
 							() => {
 								Worker worker = CityProxy.Instance.GetWorkers(WorkerType.MARCH).Find (w => w.id == marchLine.marchline.job_id);
@@ -1682,7 +1682,7 @@ public class MapMediator : Mediator
                         else
                         {
                             MapMerchantProxy.Instance.GetMerchantItemList(mapcell, 
-                                () => { GKFrameManager.Instance.Show("map_market_dialog", "map_market_content", null, "popbigtabwindow"); }
+                                () => { GKFrameManager.Instance.Show("map_market_dialog", "map_market_content", null, "popbigtabwindow"); }, null
                             );
                         }
                     }));
@@ -1932,7 +1932,7 @@ public class MapMediator : Mediator
                 Worker worker = FindMarchWorkerByMapCell(mapcell);
                 // Recall appears only with troops inside and one of the player's reinforce marches
                 // ending on this cell.
-                if (mapcell.building.HaveTroops && worker != null && worker.sub_type == (int)WorkerState.Reinforce)
+                if (mapcell.building.HaveTroops && worker != null && worker.sub_type == (int)MarchSubType.REINFORCE)
                 {
                    
                     itemvo.Add(new MenuItemVO(I18n.T("common.return"), string.Empty, "ico_troopback", () =>
@@ -2027,7 +2027,7 @@ public class MapMediator : Mediator
         }
         
         MapProxy.Instance.ShowMapMenu(mapcell.localX, mapcell.localY);
-        CircleMenuProxy.Instance.ShowMenu(itemvo1, worldPos);
+        CircleMenuProxy.Instance.ShowMenu(itemvo1, worldPos, null);
     }
     
     private void AddThroneMenu(MenuListItemVO itemvo, GKClient.MapCellVO mapcell)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 #endregion
 
@@ -140,7 +141,7 @@ public class MaterialsDecomposeViewMediator : GKContentMediator
             entryID = type*10 + i;
             if (ret.Find(delegate(GKClient.ItemVO f) { return f.id == entryID; }) == null)
             {
-                ret.Add(new GKClient.ItemVO(entryID));
+                ret.Add(new GKClient.ItemVO(entryID, 0));
             }
         }
 

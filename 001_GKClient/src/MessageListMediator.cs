@@ -56,7 +56,7 @@ public class MessageListMediator : GKContentMediator
 
 		private void OnCreateMessageHandler ()
 		{
-						TopWindow.instance.Show ("sendmessage_content");
+						TopWindow.instance.Show ("sendmessage_content", null);
 		}
 
 		private void OnDeleteMessageHandler ()

@@ -135,7 +135,7 @@ public class PlayerInfoView : GKContent
         ThroneBattleProxy.Instance.GetThroneTitleInfo(apivo.id,(title) => {
             if (buffs != null)
             {
-                fire0.transform.localPosition = new Vector3(0, -10000, 0);                fire1.transform.localPosition = new Vector3(0, -10000, 0);                buffs.Show();                buffs.SetData(new ThroneTitleVO() { titleType = (ThroneTitleType)title.title_id, avatar = title.player_icon, playerId = title.player_id, playerName = title.player_name, endTime = title.end_time }, () =>
+                fire0.transform.localPosition = new Vector3(0, -10000, 0);                fire1.transform.localPosition = new Vector3(0, -10000, 0);                buffs.Show(0);                buffs.SetData(new ThroneTitleVO() { titleType = (ThroneTitleType)title.title_id, avatar = title.player_icon, playerId = title.player_id, playerName = title.player_name, endTime = title.end_time }, () =>
                 {                    fire0.transform.localPosition = new Vector3(475.3f, -471.8f, 0);                    fire1.transform.localPosition = new Vector3(42, -476.6f, 0);                    return;                });
             }
         });
@@ -201,7 +201,7 @@ public class PlayerInfoView : GKContent
 	//change name
 	public void onClickChangeName()
 	{
-		PlayerItemData _data = new GetAndUseItemData(new int[]{40101});
+		GetAndUseItemData _data = new GetAndUseItemData(new int[]{40101});
 		QuickWindow.instance.Show("player_changename_content", _data, hideCallBack);
 		hideFireParticle();
 	}
@@ -242,7 +242,7 @@ public class PlayerInfoView : GKContent
 		
 		TopWindow.instance.Show("sendmessage_content", new GKView.SendMessageVO(SELSAVIO.I18N.I18n.T("common.sendmessage", _dic), (_msg) =>
 	    {
-	        MessageProxy.Instance.SendMessage(apivo.id, _msg);
+	        MessageProxy.Instance.SendMessage(apivo.id, _msg, true);
 	        return true;
 	    }));
 	}
@@ -354,7 +354,7 @@ public class PlayerInfoView : GKContent
 
 	public void clickChangePlayerAvatar(int avatar)
 	{
-		PlayerItemData _data = new GetAndUseItemData(new int[]{40102}, avatar);
+		GetAndUseItemData _data = new GetAndUseItemData(new int[]{40102}, avatar);
 		QuickWindow.instance.Show("getanduse_item_content", _data, hideCallBack);
 		hideFireParticle();
 	}

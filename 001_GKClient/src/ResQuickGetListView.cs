@@ -86,7 +86,7 @@ public class ResQuickGetListView : BaseListView {
 			setDatas(tab);
 			listView.ReloadData();
 			// Assumes setDatas found at least one item; an empty list makes datas[0] throw.
-			selectItem(datas[0].id);
+			selectItem((datas[0] as ItemVO).id);
 	 }
 	
 	 public override ViewListItem ItemForRowAtIndexPath(GKListView listView,int index)

@@ -712,7 +712,7 @@ public class RightButtonList : ButtonLayout
             // this tick.
             if (evaGift.isExpire)
             {
-                EvaGiftProxy.Instance.SeedGift();
+                EvaGiftProxy.Instance.SeedGift(null);
                 stopEvaGiftAnimation();
             }
             else

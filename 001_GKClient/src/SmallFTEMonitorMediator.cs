@@ -871,7 +871,7 @@ public class SpeedupTutorialTask : TutorialTaskVO
 
 		// The first speedup item ID builds the widget ID, for example item 7 gives
 		// "SpeedupItem_7". An empty list would fail on index 0.
-		List<int> itemIds = ItemProxy.Instance.getSpeedupBuildingItem();
+		int[] itemIds = ItemProxy.Instance.getSpeedupBuildingItem();
 
 		this.Add(new TutorialStepVO(){
 			Highlights = new List<TutorialStepVO.HighlightVO>(){

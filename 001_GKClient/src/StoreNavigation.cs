@@ -51,7 +51,7 @@ public class StoreNavigation  : GKContent {
 				storeItems.tab = isFoundHotsaleTabId ? 0 : 1;
 			}
 			
-			tabPage.tab.setButtonToggleGroup(UIButtonGroup.ToggleGroup.CHECKED_DEFAULT);
+			tabPage.tab.setButtonToggleGroup(1);
 			tabPage.tab.setColorButtonColor(0);
 			
 			tabPage.DrawLayout();

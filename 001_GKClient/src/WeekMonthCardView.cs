@@ -312,7 +312,7 @@ public class WeekMonthCardView : BaseListView
 
     public void RefreshIapList()
     {
-        PaymentProxy.Instance.InitIAPForUI(ShowDialogIndicator, HIdeDialogIndicator);
+        PaymentProxy.Instance.InitIAPForUI(ShowDialogIndicator, HIdeDialogIndicator, 0, 0);
     }
 
     public void ShowDialogIndicator()
@@ -632,7 +632,7 @@ public class WeekMonthCardViewItem : MonoBehaviour
 
     void UpdateCardTime(int endTime, int remainDay, bool isCardClaim)
     {
-        int now = GKClient.Settings.ServerTime;
+        int now = Settings.ServerTime;
         if (now < endTime)
         {
             int seconds = PaymentProxy.Instance.getNextSeconds();
