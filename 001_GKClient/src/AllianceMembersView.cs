@@ -663,7 +663,8 @@ public class AllianceMembersView : GKContent
         }
 
         preMemberID =id;
-        NetProxy.Instance.OnApplyAllianceMember(preMemberID, (int)GKClient.ALLIANCE_APPLY_REPLY.REJECT, applyAllianceMemberCallBack);
+        // As with invites (AllianceProxy.RejectInvite), status 2 rejects and 1 accepts.
+        NetProxy.Instance.OnApplyAllianceMember(preMemberID, 2, applyAllianceMemberCallBack);
     }
 
     public void OnAcceptAllianceMember(long id)
@@ -674,7 +675,7 @@ public class AllianceMembersView : GKContent
         }
 
         preMemberID = id;
-        NetProxy.Instance.OnApplyAllianceMember(preMemberID, (int)GKClient.ALLIANCE_APPLY_REPLY.ACCEPT, applyAllianceMemberCallBack);
+        NetProxy.Instance.OnApplyAllianceMember(preMemberID, 1, applyAllianceMemberCallBack);
     }
 
     /// <summary>
