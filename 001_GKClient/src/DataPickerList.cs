@@ -1,75 +1,70 @@
 using UnityEngine;
 
 /// <summary>
-/// Three lists of choices for an alliance badge: the border (left), the decoration (middle) and
-/// the icon (right). Each list's children are its choices; a tap on one picks it, ticks its toggle
-/// and tells the listeners its index.
+/// Three picker wheels for an alliance badge: the border (left), the decoration (middle) and the
+/// icon (right). Each wheel is a scroll view whose children are the choices; the one centred is
+/// the choice, told by its index.
 /// </summary>
 public class DataPickerList : MonoBehaviour
 {
-    public Transform leftList;
-    public Transform midList;
-    public Transform rightList;
+    public UICenterOnChild leftPicker;
+    public UICenterOnChild midPicker;
+    public UICenterOnChild rightPicker;
 
     public event System.Action<int> OnLeftSelect;
     public event System.Action<int> OnMidSelect;
     public event System.Action<int> OnRightSelect;
 
+    private bool setting;
+
     private void Awake()
     {
-        Listen(leftList, index => Raise(OnLeftSelect, index));
-        Listen(midList, index => Raise(OnMidSelect, index));
-        Listen(rightList, index => Raise(OnRightSelect, index));
+        leftPicker.onCenter = go => Raise(OnLeftSelect, go);
+        midPicker.onCenter = go => Raise(OnMidSelect, go);
+        rightPicker.onCenter = go => Raise(OnRightSelect, go);
     }
 
     /// <summary>
-    /// Ticks the badge's choice in each list without telling the listeners.
+    /// Centres each wheel on the badge's choice without telling the listeners.
     /// </summary>
     public void SetData(AllianceBadgeVO badge)
     {
-        Mark(leftList, badge.border);
-        Mark(midList, badge.deco);
-        Mark(rightList, badge.ico);
+        setting = true;
+        try
+        {
+            CenterOn(leftPicker, badge.border);
+            CenterOn(midPicker, badge.deco);
+            CenterOn(rightPicker, badge.ico);
+        }
+        finally
+        {
+            setting = false;
+        }
     }
 
-    private void Listen(Transform list, System.Action<int> select)
+    private void Raise(System.Action<int> handler, GameObject centered)
     {
-        if (list == null)
+        if (setting || handler == null || centered == null)
         {
             return;
         }
-        for (int i = 0; i < list.childCount; i++)
+        Transform wheel = centered.transform.parent;
+        for (int i = 0; wheel != null && i < wheel.childCount; i++)
         {
-            int index = i;
-            UIEventListener.Get(list.GetChild(i).gameObject).onClick = go =>
+            if (wheel.GetChild(i) == centered.transform)
             {
-                Mark(list, index);
-                select(index);
-            };
-        }
-    }
-
-    private static void Raise(System.Action<int> handler, int index)
-    {
-        if (handler != null)
-        {
-            handler(index);
-        }
-    }
-
-    private static void Mark(Transform list, int index)
-    {
-        if (list == null)
-        {
-            return;
-        }
-        for (int i = 0; i < list.childCount; i++)
-        {
-            UIToggle toggle = list.GetChild(i).GetComponent<UIToggle>();
-            if (toggle != null)
-            {
-                toggle.value = i == index;
+                handler(i);
+                return;
             }
+        }
+    }
+
+    private static void CenterOn(UICenterOnChild picker, int index)
+    {
+        Transform wheel = picker.transform;
+        if (index >= 0 && index < wheel.childCount)
+        {
+            picker.CenterOn(wheel.GetChild(index));
         }
     }
 }

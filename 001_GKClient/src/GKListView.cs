@@ -54,11 +54,9 @@ public class GKListView : MonoBehaviour
     private readonly Dictionary<int, IListItem> visible = new Dictionary<int, IListItem>();
     private readonly Dictionary<string, Stack<IListItem>> reusable = new Dictionary<string, Stack<IListItem>>();
     private readonly List<IListItem> created = new List<IListItem>();
-    private bool wasDragging;
-    private SpringPanel spring;
+    private bool hooked;
     private bool laying;
     private bool reloadAgain;
-    private float lastEdge = float.NaN;
 
     public UIScrollView.Movement movement
     {
@@ -126,6 +124,7 @@ public class GKListView : MonoBehaviour
         {
             dragPanel = GetComponentInParent<UIScrollView>();
         }
+        Hook();
         if (shadow != null)
         {
             if (shadow.GetTopItemY == null && shadow.GetLeftItemX == null)
@@ -151,37 +150,47 @@ public class GKListView : MonoBehaviour
         return rowStarts.Count > 0 ? rowStarts[rowStarts.Count - 1] : 0;
     }
 
-    // Follows the scroll view each frame: lays the rows out again when the list has scrolled, tells
-    // of drags beginning and ending, and of a Focus move arriving.
-    private void LateUpdate()
+    private void OnDestroy()
     {
-        if (dragPanel != null)
+        if (hooked && dragPanel != null)
         {
-            bool dragging = dragPanel.isDragging;
-            if (dragging != wasDragging)
-            {
-                wasDragging = dragging;
-                if (dragging)
-                {
-                    if (onListViewDragBegin != null)
-                    {
-                        onListViewDragBegin();
-                    }
-                }
-                else if (onListViewDragFinished != null)
-                {
-                    onListViewDragFinished();
-                }
-            }
+            dragPanel.panel.onClipMove -= OnClipMove;
+            dragPanel.onDragStarted -= OnDragStarted;
+            dragPanel.onDragFinished -= OnDragFinished;
         }
-        if (LeadingEdge() != lastEdge)
+        hooked = false;
+    }
+
+    private void Hook()
+    {
+        if (hooked || dragPanel == null || dragPanel.panel == null)
         {
-            Layout();
+            return;
         }
-        if (spring != null && !spring.enabled)
+        dragPanel.panel.onClipMove += OnClipMove;
+        dragPanel.onDragStarted += OnDragStarted;
+        dragPanel.onDragFinished += OnDragFinished;
+        hooked = true;
+    }
+
+    private void OnClipMove(UIPanel panel)
+    {
+        Layout();
+    }
+
+    private void OnDragStarted()
+    {
+        if (onListViewDragBegin != null)
         {
-            spring = null;
-            MoveFinished();
+            onListViewDragBegin();
+        }
+    }
+
+    private void OnDragFinished()
+    {
+        if (onListViewDragFinished != null)
+        {
+            onListViewDragFinished();
         }
     }
 
@@ -200,6 +209,7 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public void ReloadData()
     {
+        Hook();
         if (laying)
         {
             // A row asked for during layout (whose size changed) reloads once that layout is done.
@@ -302,7 +312,6 @@ public class GKListView : MonoBehaviour
         Vector3 delta = PanelDeltaToFocus(index);
         if (instant || duration <= 0)
         {
-            spring = null;
             SpringPanel running = dragPanel.GetComponent<SpringPanel>();
             if (running != null)
             {
@@ -314,7 +323,12 @@ public class GKListView : MonoBehaviour
         }
         Vector3 target = dragPanel.transform.localPosition + delta;
         // A spring of this strength covers nearly all the way in duration seconds.
-        spring = SpringPanel.Begin(dragPanel.gameObject, target, 8f / duration);
+        SpringPanel spring = SpringPanel.Begin(dragPanel.gameObject, target, 8f / duration);
+        spring.onFinished = () =>
+        {
+            spring.onFinished = null;
+            MoveFinished();
+        };
     }
 
     /// <summary>
@@ -437,7 +451,6 @@ public class GKListView : MonoBehaviour
         {
             float first = LeadingEdge();
             float last = first + ViewLength();
-            lastEdge = first;
             List<int> gone = new List<int>();
             foreach (KeyValuePair<int, IListItem> kvp in visible)
             {

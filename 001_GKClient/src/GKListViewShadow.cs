@@ -21,7 +21,7 @@ public class GKListViewShadow : MonoBehaviour
     public GetItemPos GetRightItemX;
     public GetItemPos GetRightItemWidth;
 
-    private Vector2 lastOffset;
+    private bool hooked;
 
     private void Start()
     {
@@ -29,17 +29,26 @@ public class GKListViewShadow : MonoBehaviour
         {
             scrollView = GetComponentInParent<UIScrollView>();
         }
+        if (scrollView != null && scrollView.panel != null)
+        {
+            scrollView.panel.onClipMove += OnClipMove;
+            hooked = true;
+        }
         UpdateShadow();
     }
 
-    // Follows the scrolling: the shadows are updated whenever the clipping has moved.
-    private void LateUpdate()
+    private void OnDestroy()
     {
-        if (scrollView != null && scrollView.panel != null && scrollView.panel.clipOffset != lastOffset)
+        if (hooked && scrollView != null && scrollView.panel != null)
         {
-            lastOffset = scrollView.panel.clipOffset;
-            UpdateShadow();
+            scrollView.panel.onClipMove -= OnClipMove;
         }
+    }
+
+    // Follows the scrolling: the shadows are updated whenever the clipping moves.
+    private void OnClipMove(UIPanel panel)
+    {
+        UpdateShadow();
     }
 
     public void UpdateShadow()
