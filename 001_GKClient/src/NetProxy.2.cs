@@ -5,7 +5,6 @@ using SELSAVIO.MVC;
 using System.Collections.Generic;
 using System;
 using SELSAVIO.I18N;
-using LumenWorks.Framework.IO.Csv;
 
 public partial class NetProxy : Proxy
 {
@@ -141,7 +140,7 @@ public partial class NetProxy : Proxy
             #region hold_troop
             if (receive.hold_troops != null)
             {
-                HospitalProxy.Instance.SeedHospital(receive.hold_troops);
+                HospitalProxy.Instance.SeedHospital(receive.hold_troops, null);
             }
             #endregion
 
