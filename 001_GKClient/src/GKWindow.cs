@@ -24,7 +24,7 @@ public class GKWindow : GKUI
     private Dictionary<string, GKContent> contents = new Dictionary<string, GKContent>();
     private string currentContentId;
 
-	public virtual void Show(string contentId, object data)
+	public virtual void Show(string contentId, object data = null)
     {
         // A second Show while already shown is ignored, even with a different content id; use
         // ShowContent to switch pages.
@@ -95,7 +95,7 @@ public class GKWindow : GKUI
         }
     }
 
-	public virtual void ShowContent(string contentId, object data)
+	public virtual void ShowContent(string contentId, object data = null)
     {
         ShowContent(contentId, data, false);
     }
