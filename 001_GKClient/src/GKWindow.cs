@@ -24,7 +24,7 @@ public class GKWindow : GKUI
     private Dictionary<string, GKContent> contents = new Dictionary<string, GKContent>();
     private string currentContentId;
 
-	public virtual void Show(string contentId, object data = null)
+	public virtual void Show(string contentId, object data)
     {
         // A second Show while already shown is ignored, even with a different content id; use
         // ShowContent to switch pages.

@@ -105,7 +105,7 @@ public class QuickWindow : GKWindow
         this.hideCallBack = hideCallBack;
     }
 
-    public override void Show(string contentId, object data)
+    public override void Show(string contentId, object data = null)
     {
         // Re-entry is ignored while shown, so a second Show call never replaces the current
         // content.
