@@ -19,6 +19,24 @@ public class GKAlert : GKContent
 	/// </summary>
 	public const int LINE_3_HEIGHT = 84;
 	/// <summary>
+	/// Button flags for Show: 2 shows the confirm button, 4 with it the cancel button as well.
+	/// </summary>
+	public const int OK = 2;
+	public const int YES_NO = 6;
+
+	public static class ALERT_TYPE
+	{
+		public const int DEFAULT = OK;
+		public const int CONFIRM_CANCEL = YES_NO;
+		public const int TYPE_CONFIRM_CANCEL = YES_NO;
+		public const int TYPE_CONFIRM_CANCEL_TEXT = YES_NO;
+	}
+
+	public static class LABLESTATE
+	{
+		public const int BUY_BTN = YES_NO;
+	}
+	/// <summary>
 	/// The label content.
 	/// </summary>
 	public UILabel lblContent;
