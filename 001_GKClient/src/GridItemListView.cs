@@ -26,7 +26,7 @@ public class GridItemListView : GKContent
 
     protected long currItem;  // 当前点击的 Item
 
-    public void Awake()
+    public override void Awake()
     {
         // Keeps dragging even when content fits, and clips with hard edges.
         listView.dragPanel.disableDragIfFits = false;
