@@ -6,19 +6,9 @@ using Xunit;
 namespace GKClient.Tests
 {
     /// <summary>
-    /// Tests that drive the engine's frames run alone: frames run from two tests at once would
-    /// move each other's objects.
-    /// </summary>
-    [CollectionDefinition("Engine", DisableParallelization = true)]
-    public class EngineCollection
-    {
-    }
-
-    /// <summary>
     /// GKListView as the list views use it: rows asked from the data source, laid out only inside
     /// the scroll view's clipping, rows scrolled out reused through DequeueReusableItem, and Focus.
     /// </summary>
-    [Collection("Engine")]
     public class GKListViewTests
     {
         public class Row : ViewListItem
