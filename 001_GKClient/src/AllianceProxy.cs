@@ -294,7 +294,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 
 		_alliance.Seed(seedVO,titles,apply_count,comment_count);
 
-		SendNotification(new SELSAVIO.MVC.DefaultNotication("update_alliance_info"));
+		SendNotification(new DefaultNotication("update_alliance_info"));
 	}
 
 	public bool VerifyAllianceName(string alliancename)

@@ -11,7 +11,7 @@ using SELSAVIO.MVC;
 /// </summary>
 public class ScreenIndicatorNotification: Notification
 {
-    public ScreenIndicatorNotification(string name, bool isCount, bool isNet = false) : base(name)
+    public ScreenIndicatorNotification(string name, bool isCount = false, bool isNet = false) : base(name)
     {
         this.isCount = isCount;
         this.isNet = isNet;

@@ -1,0 +1,16 @@
+using SELSAVIO.MVC;
+
+/// <summary>
+/// Carries the id of the player who left the alliance.
+/// </summary>
+public class ExitAllianceNotication : Notification
+{
+	public const string EXIT_ALLIANCE = "exitAllianceNotication";
+
+	public int playerId;
+
+	public ExitAllianceNotication(int playerId) : base(EXIT_ALLIANCE)
+	{
+		this.playerId = playerId;
+	}
+}

@@ -1,0 +1,23 @@
+using GKServer;
+using SELSAVIO.MVC;
+
+/// <summary>
+/// Carries the explored centre tile (x, y), the radius r and the rewards found there.
+/// </summary>
+public class ExploreMapFogNotification : Notification
+{
+	public const string EXPLORE_MAP_FOG = "explore_map_fog";
+
+	public int x;
+	public int y;
+	public int r;
+	public ApiReceiveRewardsVO rewards;
+
+	public ExploreMapFogNotification(int x, int y, int r, ApiReceiveRewardsVO rewards) : base(EXPLORE_MAP_FOG)
+	{
+		this.x = x;
+		this.y = y;
+		this.r = r;
+		this.rewards = rewards;
+	}
+}
