@@ -1,18 +1,18 @@
 using System.Collections.Generic;
-using GKServer;
 using SELSAVIO.MVC;
+using GKServer;
 
 /// <summary>
-/// Carries the alliance donation leaderboard from the server reply.
+/// A new alliance donation ranking.
 /// </summary>
 public class AllianceDonateRankNotication : Notification
 {
-	public const string UPDATE_DONATE_RANK_LIST = "UPDATE_DONATE_RANK_LIST";
+    public const string UPDATE_DONATE_RANK_LIST = "UPDATE_DONATE_RANK_LIST";
 
-	public List<AllianceDonateRankServerVO> arrs;
+    public List<AllianceDonateRankServerVO> arrs;
 
-	public AllianceDonateRankNotication(List<AllianceDonateRankServerVO> arrs) : base(UPDATE_DONATE_RANK_LIST)
-	{
-		this.arrs = arrs;
-	}
+    public AllianceDonateRankNotication(List<AllianceDonateRankServerVO> arrs) : base(UPDATE_DONATE_RANK_LIST)
+    {
+        this.arrs = arrs;
+    }
 }

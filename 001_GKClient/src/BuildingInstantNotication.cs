@@ -2,16 +2,11 @@ using GKClient;
 using SELSAVIO.MVC;
 
 /// <summary>
-/// Carries the building whose construction was finished at once.
+/// A building finished at once; obj is the building.
 /// </summary>
 public class BuildingInstantNotication : Notification
 {
-	public const string BUILDING_INSTANT_FINISH = "BUILDING_INSTANT_FINISH";
-
-	public BuildingVO building;
-
-	public BuildingInstantNotication(string notiName, BuildingVO building) : base(notiName)
-	{
-		this.building = building;
-	}
+    public BuildingInstantNotication(string name, BuildingVO building) : base(name, building)
+    {
+    }
 }

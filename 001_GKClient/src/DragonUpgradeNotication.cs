@@ -1,32 +1,31 @@
 using SELSAVIO.MVC;
 
 /// <summary>
-/// Carries dragon news under the name given: the dragon (with the gold spent on a stage upgrade)
-/// or the dragon's gift; the name-only form carries nothing.
+/// A dragon's or a dragon gift's change; gold is what a stage upgrade costs.
 /// </summary>
 public class DragonUpgradeNotication : Notification
 {
-	public DragonVO dragon;
-	public DragonGiftVO gift;
-	public int gold;
+    public DragonVO dragon;
+    public DragonGiftVO gift;
+    public int gold;
 
-	public DragonUpgradeNotication(string notiName) : base(notiName)
-	{
-	}
+    public DragonUpgradeNotication(string name) : base(name)
+    {
+    }
 
-	public DragonUpgradeNotication(DragonVO dragon, string notiName) : base(notiName)
-	{
-		this.dragon = dragon;
-	}
+    public DragonUpgradeNotication(DragonVO dragon, string name) : base(name)
+    {
+        this.dragon = dragon;
+    }
 
-	public DragonUpgradeNotication(DragonVO dragon, int gold, string notiName) : base(notiName)
-	{
-		this.dragon = dragon;
-		this.gold = gold;
-	}
+    public DragonUpgradeNotication(DragonGiftVO gift, string name) : base(name)
+    {
+        this.gift = gift;
+    }
 
-	public DragonUpgradeNotication(DragonGiftVO gift, string notiName) : base(notiName)
-	{
-		this.gift = gift;
-	}
+    public DragonUpgradeNotication(DragonVO dragon, int gold, string name) : base(name)
+    {
+        this.dragon = dragon;
+        this.gold = gold;
+    }
 }

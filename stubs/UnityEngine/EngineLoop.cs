@@ -6,8 +6,12 @@
 //
 // One frame: Time moves on (time, deltaTime, frameCount, realtimeSinceStartup); operations due
 // complete (scene loads); Start for scripts not yet started; Update; Invoke timers; coroutines
-// (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; coroutines
+// (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; OnGUI; coroutines
 // waiting on WaitForEndOfFrame; then what Destroy asked for is destroyed.
+// EngineLoop.Pause(true/false) is the device sending the program to the background and back: every
+// active script gets OnApplicationPause.
+// An exception thrown by a script is logged (LogType.Exception, Application.logMessageReceived) and
+// the frame goes on, as in the engine.
 // EngineLoop.DataPath is the folder behind Application.persistentDataPath and PlayerPrefs;
 // EngineLoop.ResourceFolders are the Resources/ folders that Resources.Load reads;
 // EngineLoop.SetScreenSize sets the size that Screen reports;
@@ -31,11 +35,13 @@ namespace UnityEngine
         static List<string> s_ResourceFolders;
 
         // The folder that holds the game's saved data (Application.persistentDataPath, PlayerPrefs).
+        // Until the host sets one, a fresh folder of this process's own, so that runs don't share data.
         public static string DataPath
         {
             get
             {
-                if (s_DataPath == null) DataPath = Path.Combine(Path.GetTempPath(), "GKClient-data");
+                if (s_DataPath == null)
+                    DataPath = Path.Combine(Path.GetTempPath(), "GKClient-data-" + System.Diagnostics.Process.GetCurrentProcess().Id + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
                 return s_DataPath;
             }
             set
@@ -100,7 +106,7 @@ namespace UnityEngine
             {
                 if (b.m_Started || b.m_Destroyed || !b.isActiveAndEnabled) continue;
                 b.m_Started = true;
-                object r = Messages.CallReturning(b, "Start", null);
+                object r = Messages.CallStart(b);
                 System.Collections.IEnumerator routine = r as System.Collections.IEnumerator;
                 if (routine != null && b.isActiveAndEnabled) b.StartCoroutine(routine);
             }
@@ -123,14 +129,24 @@ namespace UnityEngine
 
             RunCoroutines(false);
             CallAll("LateUpdate");
+            CallAll("OnGUI");
             RunCoroutines(true);
 
-            foreach (KeyValuePair<Object, float> d in s_DestroyQueue.ToArray())
+            List<Object> due = new List<Object>();
+            for (int i = 0; i < s_DestroyQueue.Count; i++)
             {
-                if (d.Value > Time.time) continue;
-                s_DestroyQueue.Remove(d);
-                DestroyNow(d.Key);
+                if (s_DestroyQueue[i].Value > Time.time) continue;
+                due.Add(s_DestroyQueue[i].Key);
+                s_DestroyQueue.RemoveAt(i--);
             }
+            foreach (Object o in due) DestroyNow(o);
+        }
+
+        // The program goes to the background (true) or comes back (false).
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+                if (!b.m_Destroyed && b.isActiveAndEnabled) Messages.Send(b, "OnApplicationPause", paused);
         }
 
         static void CallAll(string message)
@@ -218,6 +234,7 @@ namespace UnityEngine
         // active themselves.
         internal static void HierarchyActiveChanged(GameObject go, bool active)
         {
+            if (active && !go.activeInHierarchy) return;
             foreach (Component c in go.m_Components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;
@@ -233,6 +250,7 @@ namespace UnityEngine
                     b.StopAllCoroutines();
                 }
             }
+            if (active && !go.activeInHierarchy) return;
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
                 if (child.m_GameObject.m_ActiveSelf) HierarchyActiveChanged(child.m_GameObject, active);
         }
@@ -251,7 +269,7 @@ namespace UnityEngine
                 if (go.activeInHierarchy) HierarchyActiveChanged(go, false);
                 DestroyTree(go);
                 Transform parent = go.m_Transform.m_Parent;
-                if (parent != null) parent.m_Children.Remove(go.m_Transform);
+                if (parent != null) RemoveSame(parent.m_Children, go.m_Transform);
                 go.m_Transform.m_Parent = null;
                 return;
             }
@@ -266,10 +284,21 @@ namespace UnityEngine
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && b.gameObject.activeInHierarchy) Disabled(b);
                 DestroyComponent(c);
-                c.m_GameObject.m_Components.Remove(c);
+                RemoveSame(c.m_GameObject.m_Components, c);
                 return;
             }
             obj.m_Destroyed = true;
+        }
+
+        // By reference: a destroyed object equals every other destroyed one.
+        internal static void RemoveSame<T>(List<T> list, T item) where T : class
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (!ReferenceEquals(list[i], item)) continue;
+                list.RemoveAt(i);
+                return;
+            }
         }
 
         static void DestroyTree(GameObject go)
@@ -277,7 +306,7 @@ namespace UnityEngine
             foreach (Transform child in go.m_Transform.m_Children.ToArray()) DestroyTree(child.m_GameObject);
             foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
             go.m_Destroyed = true;
-            s_GameObjects.Remove(go);
+            RemoveSame(s_GameObjects, go);
         }
 
         static void DestroyComponent(Component c)
@@ -287,7 +316,7 @@ namespace UnityEngine
             {
                 b.StopAllCoroutines();
                 CancelInvoke(b, null);
-                s_Behaviours.Remove(b);
+                RemoveSame(s_Behaviours, b);
                 if (b.m_Awoken) Messages.Call(b, "OnDestroy");
             }
             c.m_Destroyed = true;
