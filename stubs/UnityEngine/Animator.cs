@@ -6,6 +6,8 @@ namespace UnityEngine
     {
         internal string m_State;
 
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
+
         public void SetTrigger(string name)
         {
             m_State = name;

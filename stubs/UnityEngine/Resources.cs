@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Resources (not the engine): loads by path (no extension) from the
 // Resources/ folders in EngineLoop.ResourceFolders. Text and binary files load as TextAsset, a JSON
-// file as a ScriptableObject, .png/.jpg files as Texture2D. Art that the tree doesn't hold (Texture2D,
-// Material, Font, an atlas...) loads as a blank placeholder, never null; a missing prefab (GameObject)
+// file as a ScriptableObject, .png/.jpg files as Texture2D, .wav files as AudioClip. Art that the tree
+// doesn't hold (Texture2D, Material, Font, AudioClip, an atlas...) loads as a blank placeholder, never null; a missing prefab (GameObject)
 // or data file is null, as the engine answers.
 using System;
 using System.Collections.Generic;
@@ -62,6 +62,8 @@ namespace UnityEngine
                 so.name = Path.GetFileName(path);
                 return so;
             }
+            if (type == typeof(AudioClip) && (file = FindFile(path, e => e == ".wav")) != null)
+                return new AudioClip { name = Path.GetFileName(path), length = AudioClip.WavLength(File.ReadAllBytes(file)) };
             if (type.IsAssignableFrom(typeof(Texture2D)) && (file = FindFile(path, e => e == ".png" || e == ".jpg" || e == ".jpeg")) != null)
             {
                 Texture2D tex = new Texture2D(4, 4) { name = Path.GetFileName(path) };

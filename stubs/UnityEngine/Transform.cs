@@ -65,6 +65,11 @@ namespace UnityEngine
 
         public int childCount { get { return m_Children.Count; } }
 
+        public int GetSiblingIndex()
+        {
+            return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
+        }
+
         public Transform GetChild(int index)
         {
             return m_Children[index];
