@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's Resources (not the engine): loads by path (no extension) from the
 // Resources/ folders in EngineLoop.ResourceFolders. Text and binary files load as TextAsset, a JSON
-// file as a ScriptableObject, .png/.jpg files as Texture2D, .wav files as AudioClip. Art that the tree
-// doesn't hold (Texture2D, Material, Font, AudioClip, an atlas...) loads as a blank placeholder, never null; a missing prefab (GameObject)
-// or data file is null, as the engine answers.
+// file as a ScriptableObject, .png/.jpg files as Texture2D, .wav files as AudioClip. Art that the
+// tree doesn't hold (Texture2D, Material, Font, AudioClip, an atlas...) loads as a blank placeholder,
+// never null; a missing prefab (GameObject) or data file is null, as the engine answers.
 using System;
 using System.Collections.Generic;
 using System.IO;
