@@ -58,7 +58,16 @@ namespace UnityEngine
                 && (file = FindFile(path, e => e == ".json" || e == ".asset")) != null)
             {
                 ScriptableObject so = ScriptableObject.CreateInstance(type);
-                JsonFields.Overwrite(File.ReadAllText(file), so);
+                try
+                {
+                    JsonFields.Overwrite(File.ReadAllText(file), so);
+                }
+                catch (Exception e) when (e is FormatException || e is InvalidCastException || e is ArgumentException
+                    || e is OverflowException || e is IndexOutOfRangeException)
+                {
+                    Debug.LogError("Resources.Load " + path + ": " + e.Message);
+                    return null;
+                }
                 so.name = Path.GetFileName(path);
                 return so;
             }
