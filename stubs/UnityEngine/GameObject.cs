@@ -172,20 +172,28 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        // Adds first what the type's [RequireComponent] attributes ask for, then the component;
-        // Awake and OnEnable run at once when the object is active.
+        // Adds first what the type's [RequireComponent] attributes ask for (and what those ask for),
+        // then the component. On an active object they then wake together, in that order (Awake,
+        // OnEnable), each finding the others already there, as components of a loaded scene do.
         public Component AddComponent(Type componentType)
         {
-            if (m_Destroyed) return null;
-            if (componentType == typeof(Transform)) return null;
+            if (m_Destroyed || componentType == typeof(Transform)) return null;
+            List<Component> added = new List<Component>();
+            Component c = AddWithRequired(componentType, added);
+            foreach (Component a in added)
+                if (activeInHierarchy) EngineLoop.ComponentAwoken(a);
+            return c;
+        }
+
+        Component AddWithRequired(Type componentType, List<Component> added)
+        {
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
-            }
+                if (req.m_Type0 != null && req.m_Type0 != componentType && GetComponent(req.m_Type0) == null)
+                    AddWithRequired(req.m_Type0, added);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (activeInHierarchy) EngineLoop.ComponentAwoken(c);
+            added.Add(c);
             return c;
         }
 
