@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public float progress { get { return m_IsDone ? 1f : 0f; } }
 
-        public bool allowSceneActivation { get; set; } = true;
-
         internal override bool KeepWaiting { get { return !m_IsDone; } }
 
         internal void Complete()

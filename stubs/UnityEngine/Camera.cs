@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public float orthographicSize { get; set; } = 5f;
 
-        public float fieldOfView { get; set; } = 60f;
+        internal float fieldOfView { get; set; } = 60f;
 
         public float nearClipPlane { get; set; } = 0.3f;
 

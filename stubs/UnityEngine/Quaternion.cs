@@ -65,32 +65,6 @@ namespace UnityEngine
             return (float)d;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            double dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-            if (dot < 0)
-            {
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-                dot = -dot;
-            }
-            double wa, wb;
-            if (dot > 0.9995)
-            {
-                wa = 1 - t;
-                wb = t;
-            }
-            else
-            {
-                double theta = Math.Acos(dot), s = Math.Sin(theta);
-                wa = Math.Sin((1 - t) * theta) / s;
-                wb = Math.Sin(t * theta) / s;
-            }
-            Quaternion r = new Quaternion((float)(wa * a.x + wb * b.x), (float)(wa * a.y + wb * b.y), (float)(wa * a.z + wb * b.z), (float)(wa * a.w + wb * b.w));
-            float n = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
-            return new Quaternion(r.x / n, r.y / n, r.z / n, r.w / n);
-        }
-
         internal Quaternion Inverse()
         {
             float n = x * x + y * y + z * z + w * w;

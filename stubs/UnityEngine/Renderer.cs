@@ -23,7 +23,7 @@ namespace UnityEngine
             set { sharedMaterials = new[] { value }; }
         }
 
-        public Material[] sharedMaterials
+        internal Material[] sharedMaterials
         {
             get { return (Material[])m_Shared.Clone(); }
             set
