@@ -54,8 +54,11 @@ public class GKListView : MonoBehaviour
     private readonly Dictionary<int, IListItem> visible = new Dictionary<int, IListItem>();
     private readonly Dictionary<string, Stack<IListItem>> reusable = new Dictionary<string, Stack<IListItem>>();
     private readonly List<IListItem> created = new List<IListItem>();
-    private bool hooked;
+    private bool wasDragging;
+    private SpringPanel spring;
     private bool laying;
+    private bool reloadAgain;
+    private float lastEdge = float.NaN;
 
     public UIScrollView.Movement movement
     {
@@ -100,15 +103,11 @@ public class GKListView : MonoBehaviour
         get { return VisibleItems; }
     }
 
-    public int NumberOfRows
-    {
-        get { return rowSizes.Count; }
-    }
-
     /// <summary>
-    /// Length of all rows together, or what GetTotalHeight answers when it is set.
+    /// Length of all rows together, or what GetTotalHeight answers when it is set: Focus scrolls no
+    /// further than its end.
     /// </summary>
-    public float TotalSize
+    private float TotalSize
     {
         get
         {
@@ -127,7 +126,6 @@ public class GKListView : MonoBehaviour
         {
             dragPanel = GetComponentInParent<UIScrollView>();
         }
-        Hook();
         if (shadow != null)
         {
             if (shadow.GetTopItemY == null && shadow.GetLeftItemX == null)
@@ -153,47 +151,46 @@ public class GKListView : MonoBehaviour
         return rowStarts.Count > 0 ? rowStarts[rowStarts.Count - 1] : 0;
     }
 
-    private void OnDestroy()
+    // Follows the scroll view each frame: lays the rows out again when the list has scrolled, tells
+    // of drags beginning and ending, and of a Focus move arriving.
+    private void LateUpdate()
     {
-        if (hooked && dragPanel != null)
+        if (dragPanel != null)
         {
-            dragPanel.panel.onClipMove -= OnClipMove;
-            dragPanel.onDragStarted -= OnDragStarted;
-            dragPanel.onDragFinished -= OnDragFinished;
+            bool dragging = dragPanel.isDragging;
+            if (dragging != wasDragging)
+            {
+                wasDragging = dragging;
+                if (dragging)
+                {
+                    if (onListViewDragBegin != null)
+                    {
+                        onListViewDragBegin();
+                    }
+                }
+                else if (onListViewDragFinished != null)
+                {
+                    onListViewDragFinished();
+                }
+            }
         }
-        hooked = false;
+        if (LeadingEdge() != lastEdge)
+        {
+            Layout();
+        }
+        if (spring != null && !spring.enabled)
+        {
+            spring = null;
+            MoveFinished();
+        }
     }
 
-    private void Hook()
-    {
-        if (hooked || dragPanel == null || dragPanel.panel == null)
-        {
-            return;
-        }
-        dragPanel.panel.onClipMove += OnClipMove;
-        dragPanel.onDragStarted += OnDragStarted;
-        dragPanel.onDragFinished += OnDragFinished;
-        hooked = true;
-    }
-
-    private void OnClipMove(UIPanel panel)
+    private void MoveFinished()
     {
         Layout();
-    }
-
-    private void OnDragStarted()
-    {
-        if (onListViewDragBegin != null)
+        if (onMoveFinished != null)
         {
-            onListViewDragBegin();
-        }
-    }
-
-    private void OnDragFinished()
-    {
-        if (onListViewDragFinished != null)
-        {
-            onListViewDragFinished();
+            onMoveFinished();
         }
     }
 
@@ -203,7 +200,12 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public void ReloadData()
     {
-        Hook();
+        if (laying)
+        {
+            // A row asked for during layout (whose size changed) reloads once that layout is done.
+            reloadAgain = true;
+            return;
+        }
         foreach (KeyValuePair<int, IListItem> kvp in visible)
         {
             Enqueue(kvp.Value);
@@ -245,7 +247,9 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public ViewListItem CreateNewItem(ViewListItem template)
     {
-        GameObject go = NGUITools.AddChild(gameObject, template.gameObject);
+        GameObject go = Instantiate(template.gameObject) as GameObject;
+        go.transform.parent = transform;
+        ExtraMethods.Reset(go.transform);
         go.SetActive(true);
         ViewListItem item = go.GetComponent<ViewListItem>();
         item.ListView = this;
@@ -298,24 +302,19 @@ public class GKListView : MonoBehaviour
         Vector3 delta = PanelDeltaToFocus(index);
         if (instant || duration <= 0)
         {
-            dragPanel.MoveRelative(delta);
-            Layout();
-            if (onMoveFinished != null)
+            spring = null;
+            SpringPanel running = dragPanel.GetComponent<SpringPanel>();
+            if (running != null)
             {
-                onMoveFinished();
+                running.enabled = false;
             }
+            dragPanel.MoveRelative(delta);
+            MoveFinished();
             return;
         }
         Vector3 target = dragPanel.transform.localPosition + delta;
-        SpringPanel spring = SpringPanel.Begin(dragPanel.gameObject, target, 1f / duration * 8f);
-        spring.onFinished = () =>
-        {
-            Layout();
-            if (onMoveFinished != null)
-            {
-                onMoveFinished();
-            }
-        };
+        // A spring of this strength covers nearly all the way in duration seconds.
+        spring = SpringPanel.Begin(dragPanel.gameObject, target, 8f / duration);
     }
 
     /// <summary>
@@ -399,6 +398,10 @@ public class GKListView : MonoBehaviour
     private Vector3 PanelDeltaToFocus(int index)
     {
         float move = RowCenter(index) - FocusPoint();
+        // The leading edge stays between the first row and the end of the list.
+        float edge = LeadingEdge();
+        float target = Mathf.Clamp(edge + move, 0, Mathf.Max(0, TotalSize - ViewLength()));
+        move = target - edge;
         // Moving the scroll view by -move along the list brings the row's centre to the point.
         return Horizontal ? new Vector3(-move, 0, 0) : new Vector3(0, move, 0);
     }
@@ -434,11 +437,12 @@ public class GKListView : MonoBehaviour
         {
             float first = LeadingEdge();
             float last = first + ViewLength();
+            lastEdge = first;
             List<int> gone = new List<int>();
             foreach (KeyValuePair<int, IListItem> kvp in visible)
             {
                 int i = kvp.Key;
-                if (i >= rowSizes.Count || rowStarts[i] + rowSizes[i] < first || rowStarts[i] > last)
+                if (i >= rowSizes.Count || rowStarts[i] + rowSizes[i] <= first || rowStarts[i] >= last)
                 {
                     gone.Add(i);
                 }
@@ -451,11 +455,11 @@ public class GKListView : MonoBehaviour
 
             for (int i = 0; i < rowSizes.Count; i++)
             {
-                if (rowStarts[i] + rowSizes[i] < first)
+                if (rowStarts[i] + rowSizes[i] <= first)
                 {
                     continue;
                 }
-                if (rowStarts[i] > last)
+                if (rowStarts[i] >= last)
                 {
                     break;
                 }
@@ -477,6 +481,12 @@ public class GKListView : MonoBehaviour
         finally
         {
             laying = false;
+        }
+        if (reloadAgain)
+        {
+            reloadAgain = false;
+            ReloadData();
+            return;
         }
         if (shadow != null)
         {
