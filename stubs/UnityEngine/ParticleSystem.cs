@@ -8,6 +8,11 @@ namespace UnityEngine
 
         public float startSize { get; set; } = 1f;
 
+        public void Play()
+        {
+            Play(true);
+        }
+
         public void Play(bool withChildren)
         {
             m_Playing = true;
