@@ -13,10 +13,23 @@ namespace UnityEngine
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
+        // An asset copied on its own: a material with its own values, a texture with its own pixels, a
+        // data object with its saved fields copied deeply.
         internal static Object CloneObject(Object original)
         {
+            Material material = original as Material;
+            if (material != null) return new Material(material);
+            ScriptableObject data = original as ScriptableObject;
+            if (data != null)
+            {
+                ScriptableObject so = ScriptableObject.CreateInstance(data.GetType());
+                CopyFields(data, so, new Dictionary<Object, Object>(ReferenceComparer.Instance));
+                return so;
+            }
             Object copy = (Object)original.ShallowCopy();
             copy.m_Destroyed = false;
+            Texture2D tex = copy as Texture2D;
+            if (tex != null && tex.m_Pixels != null) tex.m_Pixels = (Color32[])tex.m_Pixels.Clone();
             return copy;
         }
 
