@@ -21,8 +21,6 @@ public class AllianceWarNavigation : GKContent
     private AllianceWarView allianceWarView;
     private AllianceWarHistory historyView;
 
-    public AllianceWarHistory History { get { return historyView; } }
-
     public void Awake()
     {
         tabPage.TabPageOpenHandler += TabPageOpenHandler;
