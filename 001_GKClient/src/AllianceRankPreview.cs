@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 [ContentID("alliance_rank_preview")]
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(AllianceRankPreviewMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceRankPreviewMediator))]
 public class AllianceRankPreview : GKContent
 {
     public UILabel lblChangeName;

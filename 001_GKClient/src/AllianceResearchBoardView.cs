@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// progress of any running research.
 /// </summary>
 [ContentID("alliance_research_board_view")]
-[Register(typeof(AllianceResearchBoardViewMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceResearchBoardViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class AllianceResearchBoardView : GKContent
 {

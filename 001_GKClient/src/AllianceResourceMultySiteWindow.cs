@@ -2,7 +2,7 @@ using SELSAVIO;
 using UnityEngine;
 using System;
 [ContentID ("alliance_territory_resource_site_window_content")]
-[Register (typeof (AllianceResourceMultySiteWindowMediator))]
+[SELSAVIO.MVC.Register(typeof (AllianceResourceMultySiteWindowMediator))]
 [RequireComponent (typeof (__RegisterMediator))]
 public class AllianceResourceMultySiteWindow : GKContent
 {

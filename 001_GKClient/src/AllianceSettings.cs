@@ -6,7 +6,7 @@ using SELSAVIO.I18N;
 using SELSAVIO.APP_VERSION;
 [ContentID ("alliance_settings")]
 [RequireComponent (typeof (__RegisterMediator))]
-[Register (typeof (AllianceSettingsMediator))]
+[SELSAVIO.MVC.Register(typeof (AllianceSettingsMediator))]
 public class AllianceSettings : GKContent
 {
 	public event Action<string> OnChangeNameHandler;

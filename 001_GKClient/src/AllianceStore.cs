@@ -4,7 +4,7 @@ using GKClient;
 using System;
 
 [ContentID ("alliance_store_content")]
-[Register (typeof (AllianceStoreMediator))]
+[SELSAVIO.MVC.Register(typeof (AllianceStoreMediator))]
 [RequireComponent (typeof (__RegisterMediator))]
 public class AllianceStore : GKContent 
 {

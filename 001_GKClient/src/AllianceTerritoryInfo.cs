@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 [RequireComponent(typeof(__RegisterMediator))]
 [ContentID("alliance_territory_info_content")]
-[RegisterAttribute(typeof(AllianceTerritoryInfoMediator))]
+[SELSAVIO.MVC.RegisterAttribute(typeof(AllianceTerritoryInfoMediator))]
 public class AllianceTerritoryInfo : GKContent
 {
 	public UILabel lblBannerDesc;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(CityRssInfoListMediator))]
+[SELSAVIO.MVC.Register(typeof(CityRssInfoListMediator))]
 [ContentID("cityrss_info_list")]
 public class CityRssInfoList : BaseListView
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(CityRssNavigationMediator))]
+[SELSAVIO.MVC.Register(typeof(CityRssNavigationMediator))]
 [ContentID("cityrss_navigation")]
 public class CityRssNavigation : GKContent
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using SELSAVIO;
 using GKView;
+using GKClient;
 using UnityEngine;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;

@@ -4,6 +4,7 @@ using SELSAVIO;
 using UnityEngine;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;
+using GKClient;
 
 /// <summary>
 /// Mediator bound through this attribute; __RegisterMediator must sit on the same GameObject for it

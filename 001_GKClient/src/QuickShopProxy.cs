@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using SELSAVIO.MVC;
 using GKServer;
+using GKClient;
 using SELSAVIO.Net;
 
 public class QuickShopProxy : Proxy

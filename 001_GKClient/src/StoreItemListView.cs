@@ -5,7 +5,7 @@ using GKClient;
 
 
 [ContentID("store")]
-[Register(typeof(StoreItemListMediator))]
+[SELSAVIO.MVC.Register(typeof(StoreItemListMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class StoreItemListView : GridItemListView {
 	public new void Awake(){

@@ -5,7 +5,7 @@ using SELSAVIO;
 using SELSAVIO.I18N;
 
 [ContentID("store_navigation")]
-[Register(typeof(StoreNavigationMediator))]
+[SELSAVIO.MVC.Register(typeof(StoreNavigationMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class StoreNavigation  : GKContent {
 	public TabPanel tabPage;

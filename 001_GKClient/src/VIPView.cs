@@ -9,7 +9,7 @@ using SELSAVIO.I18N;
 /// reward line.
 /// </summary>
 [ContentID("vipview_content")]
-[RegisterMediator(typeof(VIPViewMediator))]
+[SELSAVIO.MVC.Register(typeof(VIPViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class VIPView : BaseListView
 {
