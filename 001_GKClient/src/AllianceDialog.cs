@@ -242,7 +242,7 @@ public class AllianceDialog : GKContent
 	public void OnLoadMoreDynamic(GameObject trigger)
 	{
 		if (dynamics.Count < dynamicTotal && OnGetDynamicMsgListHandler != null)
-			OnGetDynamicMsgListHandler((int)CHAT_TYPE.ALLIANCE_DYN, dynamics.Count / 10 + 1, trigger);
+			OnGetDynamicMsgListHandler((int)CHAT_TYPE.ALLIANCE_DYNAMIC, dynamics.Count / 10 + 1, trigger);
 	}
 
 	/// <summary>
