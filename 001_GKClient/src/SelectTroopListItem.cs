@@ -1,4 +1,5 @@
 using UnityEngine;
+using SELSAVIO;
 
 /// <summary>
 /// One row of the troop picker: a slider, a text field and +/- buttons that all set currentCount,

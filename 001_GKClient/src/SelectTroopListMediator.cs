@@ -1,4 +1,5 @@
 using UnityEngine;
+using SELSAVIO;
 using System;
 using System.Collections.Generic;
 
