@@ -14,7 +14,7 @@ using GKClient;
 /// properties, resources and rewards, the gold a resource or time costs, text checks, hashes and
 /// the clock (all times are Unix seconds; the server clock is Settings.ServerTime, in UTC).
 /// </summary>
-public class Utils
+public static class Utils
 {
 	#region Screen
 	/// <summary>
@@ -643,7 +643,7 @@ public class Utils
 		return gold * percent / 100f;
 	}
 
-	public static int floorToInt(float value)
+	public static int floorToInt(this float value)
 	{
 		return Mathf.FloorToInt(value);
 	}
@@ -1060,7 +1060,7 @@ public class Utils
 		return formatterTimestamp(time, "yyyy-MM-dd HH:mm:ss");
 	}
 
-	public static string formatterTimestampUTC(int time)
+	public static string formatterTimestampUTC(this int time)
 	{
 		return time.ToDateTime().ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture) + " UTC";
 	}

@@ -184,4 +184,11 @@ public static class ExtraMethods
         return UnixEpoch.AddSeconds(seconds);  
     }   
 
+    /// <summary>
+    /// The text of an i18n key: "common.level".T() is I18n.T("common.level").
+    /// </summary>
+    public static string T(this string key, System.Collections.Generic.Dictionary<string, object> pair = null)
+    {
+        return SELSAVIO.I18N.I18n.T(key, pair);
+    }
 }
