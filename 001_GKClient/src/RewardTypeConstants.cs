@@ -1,11 +1,12 @@
 /// <summary>
-/// First element of a reward or cost array [type, id, count]: a resource (id is a
-/// ResourceConstants value), an item, or an alliance or player reward.
+/// First element of a reward or cost array [type, id, count]: an item, a resource (id is a
+/// ResourceConstants value), an alliance or player reward, or a piece of equipment.
 /// </summary>
 public enum RewardTypeConstants
 {
-    RESOURCE = 1,
-    ITEM = 2,
+    ITEM = 1,
+    RESOURCE = 2,
     ALLIANCE = 3,
     PLAYER = 4,
+    EQUIP = 6,
 }

@@ -517,9 +517,10 @@ public static class Utils
 
 	#region Rewards
 	/// <summary>
-	/// A reward [type, id, count] for display: [0] the icon (an item's texture path, else a
-	/// sprite name), [1] the name, [2] whether the icon is a texture, [3] the count, [4] the
-	/// description, [5] the reward type, [6] the item (null for other rewards).
+	/// A reward [type, id, count] for display: [0] the icon (an item's texture path or a piece of
+	/// equipment's icon name, else a sprite name), [1] the name, [2] whether the icon is a texture,
+	/// [3] the count, [4] the description (the EquipVO for equipment), [5] the reward type, [6] the
+	/// item (null for other rewards).
 	/// </summary>
 	public static object[] getRewardParseData(int[] reward)
 	{
@@ -551,6 +552,15 @@ public static class Utils
 				data[2] = false;
 				data[4] = data[1];
 				break;
+			case RewardTypeConstants.EQUIP:
+			{
+				EquipVO equip = EquipProxy.Instance.getNewEquipVO((int)id);
+				data[0] = equip.equipmentBuffGDS.ICON_NAME;
+				data[1] = equip.Name;
+				data[2] = true;
+				data[4] = equip;
+				break;
+			}
 			case RewardTypeConstants.ALLIANCE:
 				data[0] = (RewardAllianceConstants)id == RewardAllianceConstants.FUND ? "common_gold" : "ico_alliance_gift";
 				data[1] = (RewardAllianceConstants)id == RewardAllianceConstants.FUND ? I18n.T("common.alliancefunds") : I18n.T("dialogs.alliancegift.title");
@@ -578,7 +588,10 @@ public static class Utils
 	/// </summary>
 	public static void LoadRewardTexture(object type, object texInfo, Action<Texture2D> callback, UnityEngine.Object owner = null)
 	{
-		ItemProxy.Instance.loadItemIconTexture2D(Convert.ToString(texInfo), callback, owner);
+		if ((RewardTypeConstants)Convert.ToInt32(type) == RewardTypeConstants.EQUIP)
+			EquipProxy.Instance.loadEquipIconTexture2D(Convert.ToString(texInfo), callback, owner);
+		else
+			ItemProxy.Instance.loadItemIconTexture2D(Convert.ToString(texInfo), callback, owner);
 	}
 
 	/// <summary>
