@@ -1,4 +1,5 @@
 using System;
+using GKClient;
 using System.Collections.Generic;
 using SELSAVIO;
 using GKView;

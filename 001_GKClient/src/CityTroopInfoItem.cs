@@ -1,4 +1,5 @@
 using System;
+using GKClient;
 using SELSAVIO;
 using GKView;
 using UnityEngine;

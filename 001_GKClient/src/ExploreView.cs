@@ -1,4 +1,5 @@
 using System;
+using GKClient;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;

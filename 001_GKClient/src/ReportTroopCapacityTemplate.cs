@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GKClient;
 using SELSAVIO;
 using UnityEngine;
 using SELSAVIO.I18N;

@@ -1,4 +1,5 @@
 using System;
+using GKClient;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;

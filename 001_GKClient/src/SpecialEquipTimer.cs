@@ -1,4 +1,5 @@
 using UnityEngine;
+using GKClient;
 
 public class SpecialEquipTimer : MonoBehaviour
 {
