@@ -1,5 +1,6 @@
 using GKClient;
 using System.Collections.Generic;
+using GKClient;
 using SELSAVIO;
 using UnityEngine;
 using SELSAVIO.I18N;

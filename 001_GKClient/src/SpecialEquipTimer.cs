@@ -1,5 +1,6 @@
 using GKClient;
 using UnityEngine;
+using GKClient;
 
 public class SpecialEquipTimer : MonoBehaviour
 {
