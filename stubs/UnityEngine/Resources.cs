@@ -83,7 +83,7 @@ namespace UnityEngine
         }
 
         // Blank art where the tree holds none.
-        static Object Placeholder(string path, Type type)
+        internal static Object Placeholder(string path, Type type)
         {
             string name = Path.GetFileName(path);
             if (type == typeof(Object) || typeof(Texture).IsAssignableFrom(type) && type.IsAssignableFrom(typeof(Texture2D)))

@@ -84,7 +84,7 @@ namespace UnityEngine
             }
         }
 
-        public AssetBundle assetBundle { get { return new AssetBundle(bytes); } }
+        public AssetBundle assetBundle { get { return AssetBundle.LoadFromMemory(bytes); } }
 
         public void Dispose()
         {
