@@ -53,6 +53,20 @@ public class AllianceResearchProxy : Proxy
     /// </summary>
     public const int MAX_DONATE_COUNT = 15;
     public const int DONATE_COUNT_RESUME_TIME = 900;
+    public const int DONATE_COUNT_MAX = MAX_DONATE_COUNT;
+
+    /// <summary>
+    /// A research's status as the server sends it (ApiAllianceResearchVO.status).
+    /// </summary>
+    public const int STATUS_RESEARCHABLE = 1;
+    public const int STATUS_RESEARCHING = 2;
+    public const int STATUS_COMPLETED_CLICKING = 3;
+
+    /// <summary>
+    /// r_status of a recommend request, as is_recommend reads it back.
+    /// </summary>
+    public const int RECOMMEND_CANCEL = 0;
+    public const int RECOMMEND_YES = 1;
 
     private Dictionary<int, ApiAllianceResearchVO> __productionResearchs;
     private Dictionary<int, ApiAllianceResearchVO> __battleResearchs;

@@ -1,5 +1,6 @@
 using SELSAVIO.APP_VERSION;
 using GKClient;
+using SELSAVIO.I18N;
 using System;
 using System.Collections.Generic;
 using System.Linq;

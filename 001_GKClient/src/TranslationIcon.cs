@@ -1,4 +1,5 @@
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// Shows a message's translation state: hidden when translation isn't possible, spinning while

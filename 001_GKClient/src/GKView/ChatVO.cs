@@ -1,4 +1,5 @@
 using GKClient;
+using SELSAVIO.I18N;
 
 namespace  GKView
 {
