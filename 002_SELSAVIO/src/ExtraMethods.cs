@@ -191,4 +191,11 @@ public static class ExtraMethods
     {
         return SELSAVIO.I18N.I18n.T(key, pair);
     }
+    /// <summary>
+    /// Reads the JSON text into a T (JsonUtil.ToObject).
+    /// </summary>
+    public static T ToObject<T>(this string json)
+    {
+        return JsonUtil.ToObject<T>(json);
+    }
 }
