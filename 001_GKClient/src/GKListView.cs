@@ -56,6 +56,7 @@ public class GKListView : MonoBehaviour
     private readonly List<IListItem> created = new List<IListItem>();
     private bool hooked;
     private bool laying;
+    private bool reloadAgain;
 
     public UIScrollView.Movement movement
     {
@@ -100,15 +101,11 @@ public class GKListView : MonoBehaviour
         get { return VisibleItems; }
     }
 
-    public int NumberOfRows
-    {
-        get { return rowSizes.Count; }
-    }
-
     /// <summary>
-    /// Length of all rows together, or what GetTotalHeight answers when it is set.
+    /// Length of all rows together, or what GetTotalHeight answers when it is set: Focus scrolls no
+    /// further than its end.
     /// </summary>
-    public float TotalSize
+    private float TotalSize
     {
         get
         {
@@ -197,6 +194,15 @@ public class GKListView : MonoBehaviour
         }
     }
 
+    private void MoveFinished()
+    {
+        Layout();
+        if (onMoveFinished != null)
+        {
+            onMoveFinished();
+        }
+    }
+
     /// <summary>
     /// Asks the data source again for the rows and their sizes, puts every row on show back into
     /// the reuse pool and lays out the rows that the clipping shows.
@@ -204,6 +210,12 @@ public class GKListView : MonoBehaviour
     public void ReloadData()
     {
         Hook();
+        if (laying)
+        {
+            // A row asked for during layout (whose size changed) reloads once that layout is done.
+            reloadAgain = true;
+            return;
+        }
         foreach (KeyValuePair<int, IListItem> kvp in visible)
         {
             Enqueue(kvp.Value);
@@ -245,7 +257,9 @@ public class GKListView : MonoBehaviour
     /// </summary>
     public ViewListItem CreateNewItem(ViewListItem template)
     {
-        GameObject go = NGUITools.AddChild(gameObject, template.gameObject);
+        GameObject go = Instantiate(template.gameObject) as GameObject;
+        go.transform.parent = transform;
+        ExtraMethods.Reset(go.transform);
         go.SetActive(true);
         ViewListItem item = go.GetComponent<ViewListItem>();
         item.ListView = this;
@@ -298,23 +312,22 @@ public class GKListView : MonoBehaviour
         Vector3 delta = PanelDeltaToFocus(index);
         if (instant || duration <= 0)
         {
-            dragPanel.MoveRelative(delta);
-            Layout();
-            if (onMoveFinished != null)
+            SpringPanel running = dragPanel.GetComponent<SpringPanel>();
+            if (running != null)
             {
-                onMoveFinished();
+                running.enabled = false;
             }
+            dragPanel.MoveRelative(delta);
+            MoveFinished();
             return;
         }
         Vector3 target = dragPanel.transform.localPosition + delta;
-        SpringPanel spring = SpringPanel.Begin(dragPanel.gameObject, target, 1f / duration * 8f);
+        // A spring of this strength covers nearly all the way in duration seconds.
+        SpringPanel spring = SpringPanel.Begin(dragPanel.gameObject, target, 8f / duration);
         spring.onFinished = () =>
         {
-            Layout();
-            if (onMoveFinished != null)
-            {
-                onMoveFinished();
-            }
+            spring.onFinished = null;
+            MoveFinished();
         };
     }
 
@@ -399,6 +412,10 @@ public class GKListView : MonoBehaviour
     private Vector3 PanelDeltaToFocus(int index)
     {
         float move = RowCenter(index) - FocusPoint();
+        // The leading edge stays between the first row and the end of the list.
+        float edge = LeadingEdge();
+        float target = Mathf.Clamp(edge + move, 0, Mathf.Max(0, TotalSize - ViewLength()));
+        move = target - edge;
         // Moving the scroll view by -move along the list brings the row's centre to the point.
         return Horizontal ? new Vector3(-move, 0, 0) : new Vector3(0, move, 0);
     }
@@ -438,7 +455,7 @@ public class GKListView : MonoBehaviour
             foreach (KeyValuePair<int, IListItem> kvp in visible)
             {
                 int i = kvp.Key;
-                if (i >= rowSizes.Count || rowStarts[i] + rowSizes[i] < first || rowStarts[i] > last)
+                if (i >= rowSizes.Count || rowStarts[i] + rowSizes[i] <= first || rowStarts[i] >= last)
                 {
                     gone.Add(i);
                 }
@@ -451,11 +468,11 @@ public class GKListView : MonoBehaviour
 
             for (int i = 0; i < rowSizes.Count; i++)
             {
-                if (rowStarts[i] + rowSizes[i] < first)
+                if (rowStarts[i] + rowSizes[i] <= first)
                 {
                     continue;
                 }
-                if (rowStarts[i] > last)
+                if (rowStarts[i] >= last)
                 {
                     break;
                 }
@@ -477,6 +494,12 @@ public class GKListView : MonoBehaviour
         finally
         {
             laying = false;
+        }
+        if (reloadAgain)
+        {
+            reloadAgain = false;
+            ReloadData();
+            return;
         }
         if (shadow != null)
         {

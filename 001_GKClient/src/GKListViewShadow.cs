@@ -45,6 +45,7 @@ public class GKListViewShadow : MonoBehaviour
         }
     }
 
+    // Follows the scrolling: the shadows are updated whenever the clipping moves.
     private void OnClipMove(UIPanel panel)
     {
         UpdateShadow();

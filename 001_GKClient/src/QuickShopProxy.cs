@@ -1,7 +1,9 @@
+using GKClient;
 using UnityEngine;
 using System;
 using SELSAVIO.MVC;
 using GKServer;
+using GKClient;
 using SELSAVIO.Net;
 
 public class QuickShopProxy : Proxy
