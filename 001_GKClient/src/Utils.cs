@@ -64,7 +64,7 @@ public static class Utils
 	#endregion
 
 	#region Buttons and labels
-	public static void enabledButton(UIButton button)
+	public static void enabledButton(this UIButton button)
 	{
 		if (button != null)
 		{
@@ -72,7 +72,7 @@ public static class Utils
 		}
 	}
 
-	public static void disabledButton(UIButton button)
+	public static void disabledButton(this UIButton button)
 	{
 		if (button != null)
 		{
