@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using GKFacade = SELSAVIO.MVC.Facade;
 
 /// <summary>
 /// Proxy for alliance help requests; fetched lists are cached here and replaced wholesale on each

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// One pending help request from an alliance member; content holds type-specific fields read by

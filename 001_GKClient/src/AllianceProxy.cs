@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using GKFacade = SELSAVIO.MVC.Facade;
 /// <summary>
 /// Proxy for the player's alliance state, rally list and alliance actions; most actions send the
 /// player's current allianceID to the server.
@@ -294,7 +295,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 
 		_alliance.Seed(seedVO,titles,apply_count,comment_count);
 
-		SendNotification(new SELSAVIO.MVC.DefaultNotication("update_alliance_info"));
+		SendNotification(new DefaultNotication("update_alliance_info"));
 	}
 
 	public bool VerifyAllianceName(string alliancename)

@@ -2,7 +2,8 @@
 /// Building types: the type_id of a building (1 castle, 2 walls, 5 to 8 the troop buildings,
 /// 11 the blacksmith, 16 to 19 farm, logging camp, quarry and mine). The lower-case name keys the
 /// texts "building.&lt;name&gt;.name". STONE, IRON, LOGGING, FACTORY and INFIRMARY are the older
-/// names of the quarry, mine, logging camp, blacksmith and hospital.
+/// names of the quarry, mine, logging camp, blacksmith and hospital; WALL, UNIVERSITY and WOOD_CAMP
+/// those of the walls, college and logging camp.
 /// </summary>
 public enum BuildingConstants
 {
@@ -36,4 +37,7 @@ public enum BuildingConstants
     LOGGING = LOGGINGCAMP,
     FACTORY = BLACKSMITH,
     INFIRMARY = HOSPITAL,
+    WALL = WALLS,
+    UNIVERSITY = COLLEGE,
+    WOOD_CAMP = LOGGINGCAMP,
 }

@@ -10,4 +10,7 @@ public enum CityStatesConstants
     WARNING = 3,
     REINFORCE_TROOPS = 4,
     REINFORCE_RES = 5,
+    NONE_AREA = 6,
+    KING = NONE_AREA + (int)ThroneTitleType.GW,
+    TIME_LIMIT = NONE_AREA + (int)ThroneTitleType.LG,
 }

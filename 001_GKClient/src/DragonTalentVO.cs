@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// View object for one dragon talent: combines its static config row with the dragon's live talent

@@ -8,6 +8,7 @@ using SELSAVIO.AssetBundles;
 using SELSAVIO.I18N;
 using GKServer;
 using GKClient;
+using CellType = MapTypeConstants;
 
 public class ItemProxy : Proxy
 {
@@ -864,7 +865,7 @@ public class ItemProxy : Proxy
         {
             // Each resource item needs its matching production building in the city. Without it,
             // an alert is shown and a non-zero state is returned, so netItem sends nothing.
-            if (!CityProxy.Instance.City.FindBuildingByType((int)Village.FOOD_PRODUCE))  // 没有农场3级
+            if (!CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.FARM))  // 没有农场3级
             {
                 GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.up.food.no.building"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty);
                 return 3;
@@ -872,7 +873,7 @@ public class ItemProxy : Proxy
         }
         else if (type == (int)ItemType.WOOD)  // 木材道具。
         {
-            if (!CityProxy.Instance.City.FindBuildingByType((int)Village.WOOD_PRODUCE))  // 没有木场3级
+            if (!CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.LOGGINGCAMP))  // 没有木场3级
             {
                 GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.up.wood.no.building"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty);
                 return 4;
@@ -880,7 +881,7 @@ public class ItemProxy : Proxy
         }
         else if (type == (int)ItemType.STONE)  // 石头道具。
         {
-            if (!CityProxy.Instance.City.FindBuildingByType((int)Village.STONE_PRODUCE))  // 没有石场3级
+            if (!CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.QUARRY))  // 没有石场3级
             {
                 GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.up.stone.no.building"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty);
                 return 5;
@@ -888,7 +889,7 @@ public class ItemProxy : Proxy
         }
         else if (type == (int)ItemType.ORE)  // 矿石道具。
         {
-            if (!CityProxy.Instance.City.FindBuildingByType((int)Village.ORE_PRODUCE))  // 没有矿场3级
+            if (!CityProxy.Instance.City.FindBuildingByType((int)BuildingConstants.MINE))  // 没有矿场3级
             {
                 GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.up.ore.no.building"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty);
                 return USE_STATE_NO_MINE_WARNING;

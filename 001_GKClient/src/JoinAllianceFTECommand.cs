@@ -124,7 +124,7 @@ public class JoinAllianceFTECommand : SimpleCommand
 		yield return new WaitForSeconds( 0.5f );
 		GKClient.MapCellVO mapCell = new GKClient.MapCellVO(x,y,GKGameVO.kid);
 		// The map cell is looked up by world coordinates, matching the conversion above.
-		MapProxy.Instance.RelocateCityRules(MapProxy.Instance.MapVO.GetCell(mapCell.worldx,mapCell.worldy) ,isOutpost:false);
+		MapProxy.Instance.RelocateCityRules(MapProxy.Instance.MapVO.GetCell(mapCell.worldx,mapCell.worldy) ,showWarning:false);
 	}
 
 

@@ -15,7 +15,9 @@ using GKView;
 public enum SceneState
 {
     City,
-    Map
+    Map,
+    CITY = City,
+    MAP = Map,
 }
 
 /// <summary>

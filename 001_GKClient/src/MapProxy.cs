@@ -7,6 +7,7 @@ using SELSAVIO.MVC;
 using SELSAVIO.I18N;
 using GKClient;
 using GKServer;
+using EnterGameState = SceneState;
 
 public class MapProxy : Proxy
 {

@@ -1,3 +1,4 @@
+using SELSAVIO.MVC;
 /// <summary>
 /// Proxy with no state of its own, registered under NAME so it can be looked up through the facade.
 /// </summary>

@@ -7,6 +7,7 @@ using GKClient;
 using GKView;
 using GKServer;
 using SELSAVIO.Net;
+using SELSAVIO.MVC;
 
 public class MarchProxy : SELSAVIO.MVC.Proxy
 {

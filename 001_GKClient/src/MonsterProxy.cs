@@ -149,7 +149,7 @@ public class MonsterProxy: Proxy
 		{
 			if (this.updateMapNoti == null)
 			{
-				this.updateMapNoti = new UpdateMapNotication("update_map_monster", null);
+				this.updateMapNoti = new UpdateMapNotication("update_map_monster");
 			}
 			this.SendNotification(this.updateMapNoti);
 		}

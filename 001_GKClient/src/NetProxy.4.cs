@@ -674,7 +674,7 @@ public partial class NetProxy : Proxy
     }
     #endregion
 
-    public void FindGPSList(int main_type, int min_distance, int obj_fte, System.Action<FindGPSListVO> callback, Action error)
+    public void FindGPSList(int main_type, int min_distance, int obj_fte, System.Action<FindGPSListVO> callback, Action error = null)
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["obj_type"] = -1;

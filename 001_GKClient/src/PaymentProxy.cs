@@ -363,11 +363,11 @@ public class PaymentProxy : Proxy {
 		return GKPlatform.Instance.GetProductID(iap_demand);
 	}
 	public void showScreenIndicator() {
-		SendNotification (new ScreenIndicatorNotification ("show_screen_indicator"));
+		SendNotification (new ScreenIndicatorNotification ("show_screen_indicator", false));
 	}
 	
 	public void hideScreenIndicator() {
-		SendNotification (new ScreenIndicatorNotification ("hide_screen_indicator"));
+		SendNotification (new ScreenIndicatorNotification ("hide_screen_indicator", false));
 	}
 	/// <summary>
 	/// 获取Iap完成购买时本地存储名

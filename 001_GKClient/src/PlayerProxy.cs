@@ -824,7 +824,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		return loadTexture2D(DefaultIco);
     }
 
-	public string getIcoPath(int avatar)
+	public string getIcoPath(int avatar = 1)
 	{
 		return string.Format("Textures/hero/ico/hero_ico_{0}", avatar);
     }

@@ -779,7 +779,7 @@ public class PropertyProxy : Proxy
     /// getPropertyValue in that order. Bonuses of the group property, such as RESOURCE_INCOME for
     /// FOOD_INCOME, are added on top. VIP bonuses are added for both the property and its group.
     /// </summary>
-    public float GetBuff1(PropertyConstants property, float baseVal)
+    public float GetBuff1(PropertyConstants property, float baseVal = 0f)
     {
         float val1 = getEffectTotalValue(property, 0);
         float val2 = getEffectTotalValue(property, 1);

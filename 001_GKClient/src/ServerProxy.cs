@@ -258,7 +258,7 @@ public class ServerProxy : SELSAVIO.MVC.Proxy
     public Int32 GetKingIDByWorldCoord(Int32 x, Int32 y)
     {
         Int32 kingId = Int32.MinValue;
-        ServerVO king = servers.Find((king) => x >= king.x_min && x <= king.x_max && y >= king.y_min && y <= king.y_max);
+        ServerVO king = servers.Find((s) => x >= s.x_min && x <= s.x_max && y >= s.y_min && y <= s.y_max);
         if (king != null)
         {
             kingId = king.world_id;

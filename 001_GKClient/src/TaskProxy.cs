@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using BUIDINGTYPE = BuildingConstants;
+using MapObjType = MapTypeConstants;
 
 public class TaskProxy : SELSAVIO.MVC.Proxy
 {

@@ -2,6 +2,7 @@ using SELSAVIO;
 using SELSAVIO.MVC;
 using System.Collections.Generic;
 using GKClient;
+using BuildingType = BuildingConstants;
 
 /// <summary>
 /// Proxy holding VIP state, registered with the facade under NAME so it can be found through

@@ -1,6 +1,7 @@
 using SELSAVIO;
 using SELSAVIO.MVC;
 using GKClient;
+using WORKER_SUB_TYPE = MarchSubType;
 
 /// <summary>
 /// Proxy with helpers for builder workers.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 
 public static class ExtraMethods
 {
@@ -9,6 +10,17 @@ public static class ExtraMethods
         trans.localPosition = Vector3.zero;
         trans.localRotation = Quaternion.identity;
         trans.localScale = Vector3.one;
+    }
+
+    // "key".T(pair): the key's translation, as SELSAVIO.I18N.I18n.T gives it.
+    public static string T(this string key, Dictionary<string, object> pair = null)
+    {
+        return SELSAVIO.I18N.I18n.T(key, pair);
+    }
+
+    public static T ToObject<T>(this string json)
+    {
+        return JsonUtil.ToObject<T>(json);
     }
   
 

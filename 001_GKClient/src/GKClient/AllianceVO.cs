@@ -357,7 +357,7 @@ namespace GKClient
             {
                 // Translation is offered whenever the tagged language differs from the UI
                 // language, including when no tag was found.
-                return from_lang != SELSAVIO.I18N.LanguageManager.GetCurrentLangISOCode();
+                return from_lang != LanguageManager.GetCurrentLangISOCode();
             }
         }
 

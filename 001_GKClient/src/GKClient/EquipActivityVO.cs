@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 namespace GKClient
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SELSAVIO.I18N;
 using UnityEngine;
+using MAPCITY = CityStatesConstants;
 
 namespace GKClient
 {

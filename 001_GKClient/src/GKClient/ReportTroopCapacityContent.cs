@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using UnityEngine;
+using BUILDING_TYPE = MapTypeConstants;
 
 namespace GKClient
 {

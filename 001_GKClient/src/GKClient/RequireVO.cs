@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RESOURCE_KIND = ResourceConstants;
 
 namespace GKClient
 {

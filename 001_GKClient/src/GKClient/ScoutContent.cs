@@ -4,6 +4,7 @@ using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using System;
+using BUILDING_TYPE = MapTypeConstants;
 
 namespace GKClient
 {
