@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using GKFacade = SELSAVIO.MVC.Facade;
 /// <summary>
 /// Proxy for the player's alliance state, rally list and alliance actions; most actions send the
 /// player's current allianceID to the server.
