@@ -14,10 +14,9 @@ using GKView;
 
 public enum SceneState
 {
-    City,
-    Map,
-    CITY = City,
-    MAP = Map,
+    CITY,
+    MAP,
+    WORLD
 }
 
 /// <summary>
@@ -53,7 +52,7 @@ public class MainGame : MonoBehaviour
 
     public SmallFTEMonitor smallFteMonitor;
 
-    public static SceneState state = SceneState.City;
+    public static SceneState state = SceneState.CITY;
 
     public event EventHandler LoadMainSceneComplete;
 
