@@ -1,0 +1,217 @@
+// Stand-in for the game's servers (not the servers): the line server, the game server and the
+// download (GDS/version/bundle) server, answering on 127.0.0.1 what the program's start asks.
+// Two WebSocket ports, line and game, speak the client's packets: {"header":{"no","cmd","ver"},
+// "body":{...}} in, {"header":{"no","cmd","succ":1},"body":{...}} out, each reply built from the
+// request and the game's own reply types. A command it has no reply for is answered with an empty
+// body, which the client reads as the reply type's defaults. Plain HTTP GET on either port serves
+// the files of DataFolder (GDS tables named <table>_v<version>.csv); the version request (13000)
+// lists those tables.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Net.WebSockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using GKServer;
+
+namespace GKClient.Host
+{
+    public sealed class GameServer : IDisposable
+    {
+        private readonly TcpListener line = new TcpListener(IPAddress.Loopback, 0);
+        private readonly TcpListener game = new TcpListener(IPAddress.Loopback, 0);
+        private readonly CancellationTokenSource stop = new CancellationTokenSource();
+        private int nextUserId = 1000;
+
+        /// <summary>The commands received, in order, as "line:10000" or "game:13001".</summary>
+        public readonly List<string> Received = new List<string>();
+
+        /// <summary>The folder whose files the HTTP side serves; null serves nothing.</summary>
+        public string DataFolder;
+
+        public GameServer()
+        {
+            line.Start();
+            game.Start();
+            Task.Run(() => Accept(line, "line"));
+            Task.Run(() => Accept(game, "game"));
+        }
+
+        public int LinePort { get { return ((IPEndPoint)line.LocalEndpoint).Port; } }
+        public int GamePort { get { return ((IPEndPoint)game.LocalEndpoint).Port; } }
+        public string HttpUrl { get { return "http://127.0.0.1:" + LinePort + "/"; } }
+
+        private async Task Accept(TcpListener listener, string name)
+        {
+            while (!stop.IsCancellationRequested)
+            {
+                TcpClient tcp;
+                try { tcp = await listener.AcceptTcpClientAsync(stop.Token); }
+                catch (Exception) { return; }
+                _ = Task.Run(() => Serve(tcp, name));
+            }
+        }
+
+        private async Task Serve(TcpClient tcp, string name)
+        {
+            using (tcp)
+            {
+                try
+                {
+                    NetworkStream stream = tcp.GetStream();
+                    string request = ReadHeaders(stream);
+                    Match key = Regex.Match(request, @"Sec-WebSocket-Key:\s*(\S+)", RegexOptions.IgnoreCase);
+                    if (key.Success) await ServeSocket(stream, key.Groups[1].Value, name);
+                    else ServeFile(stream, request);
+                }
+                catch (Exception) { }
+            }
+        }
+
+        private async Task ServeSocket(NetworkStream stream, string key, string name)
+        {
+            string accept = Convert.ToBase64String(SHA1.HashData(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+            byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
+            stream.Write(head, 0, head.Length);
+            WebSocket ws = WebSocket.CreateFromStream(stream, true, null, TimeSpan.FromSeconds(30));
+            var buffer = new byte[1 << 16];
+            // The user this connection verified as (game server), who is also the player.
+            int userId = 0;
+            while (!stop.IsCancellationRequested)
+            {
+                var message = new MemoryStream();
+                WebSocketReceiveResult r;
+                do
+                {
+                    r = await ws.ReceiveAsync(new ArraySegment<byte>(buffer), stop.Token);
+                    if (r.MessageType == WebSocketMessageType.Close) return;
+                    message.Write(buffer, 0, r.Count);
+                } while (!r.EndOfMessage);
+
+                using (JsonDocument packet = JsonDocument.Parse(message.ToArray()))
+                {
+                    JsonElement header = packet.RootElement.GetProperty("header");
+                    int no = header.GetProperty("no").GetInt32();
+                    int cmd = header.GetProperty("cmd").GetInt32();
+                    JsonElement body;
+                    if (!packet.RootElement.TryGetProperty("body", out body)) body = default(JsonElement);
+                    if (cmd != GKPacketHeartBeat) lock (Received) Received.Add(name + ":" + cmd);
+                    if (cmd == NetAPI.SendAPI.VERIFY_GAME_SERVER) userId = Int(body, "user_id");
+                    string reply = "{\"header\":{\"no\":" + no + ",\"cmd\":" + cmd + ",\"succ\":1},\"body\":" + Reply(cmd, body, userId) + "}";
+                    await ws.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(reply)), WebSocketMessageType.Text, true, stop.Token);
+                }
+            }
+        }
+
+        private const int GKPacketHeartBeat = 11003;
+
+        /// <summary>The body of the reply to one request of the given user.</summary>
+        private string Reply(int cmd, JsonElement body, int userId)
+        {
+            switch (cmd)
+            {
+                case NetAPI.SendAPI.VERIFY_LINE_SERVER:
+                    {
+                        // A client the line server doesn't know yet (user_id 0) gets a new user id.
+                        userId = Int(body, "user_id");
+                        bool isNew = userId == 0;
+                        if (isNew) userId = Interlocked.Increment(ref nextUserId);
+                        return JsonUtil.ToJson(new ReceiveVerifyLineServerVO {
+                            succ = 1, userid = userId, ip = "127.0.0.1", port = GamePort,
+                            org_mobile_id = Str(body, "org_mobile_id"), token = Guid.NewGuid().ToString("N"),
+                            current_world = 1, gds_url = HttpUrl, bundle_url = HttpUrl, upgrade_url = HttpUrl,
+                            new_user = isNew ? 1 : 0 });
+                    }
+                case NetAPI.SendAPI.VERIFY_GAME_SERVER:
+                    return JsonUtil.ToJson(new ReceiveVerifyGameServerVO { code = 1, server_time = Now() });
+                case GKPacketHeartBeat:
+                    return JsonUtil.ToJson(new TimeSycVO { server_time = Now() });
+                case NetAPI.SendAPI.CHECK_PLAYER:
+                    return JsonUtil.ToJson(new ReceiveCheckPlayerVO { succ = 1 });
+                case NetAPI.SendAPI.START_GAME:
+                    return JsonUtil.ToJson(new ReceiveStartGameVO { succ = 1 });
+                case NetAPI.SendAPI.REQUEST_VERSION:
+                    return JsonUtil.ToJson(new VersionStruct { gds = Tables() });
+                case NetAPI.SendAPI.INIT_PLAYER_INFO:
+                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1 });
+                case NetAPI.SendAPI.INIT_CITY_INFO:
+                    return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() });
+                case NetAPI.SendAPI.INIT_TROOPS_INFO:
+                    return JsonUtil.ToJson(new ApiPlayerTroops { troops = new Dictionary<string, int>(), traps = new Dictionary<string, int>() });
+                case NetAPI.SendAPI.INIT_BUILDING_INFO:
+                    return JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = new List<ApiBuildingVO>() });
+                default:
+                    return "{}";
+            }
+        }
+
+        /// <summary>The GDS tables in DataFolder, by name, with their versions.</summary>
+        private Dictionary<string, int> Tables()
+        {
+            var tables = new Dictionary<string, int>();
+            if (DataFolder == null || !Directory.Exists(DataFolder)) return tables;
+            foreach (string file in Directory.GetFiles(DataFolder, "*_v*.csv"))
+            {
+                Match m = Regex.Match(Path.GetFileName(file), @"^(.+)_v(\d+)\.csv$");
+                if (m.Success) tables[m.Groups[1].Value] = int.Parse(m.Groups[2].Value);
+            }
+            return tables;
+        }
+
+        private void ServeFile(NetworkStream stream, string request)
+        {
+            string path = Uri.UnescapeDataString(Regex.Match(request, @"^GET /([^ ?]*)").Groups[1].Value);
+            string file = DataFolder == null || path.Contains("..") ? null : Path.Combine(DataFolder, path);
+            byte[] data = file != null && File.Exists(file) ? File.ReadAllBytes(file) : null;
+            string status = data != null ? "200 OK" : "404 Not Found";
+            if (data == null) data = new byte[0];
+            byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n");
+            stream.Write(head, 0, head.Length);
+            stream.Write(data, 0, data.Length);
+        }
+
+        private static string ReadHeaders(Stream stream)
+        {
+            var headers = new StringBuilder();
+            while (!headers.ToString().EndsWith("\r\n\r\n"))
+            {
+                int b = stream.ReadByte();
+                if (b < 0) break;
+                headers.Append((char)b);
+            }
+            return headers.ToString();
+        }
+
+        private static int Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        private static int Int(JsonElement body, string name)
+        {
+            JsonElement v;
+            if (body.ValueKind != JsonValueKind.Object || !body.TryGetProperty(name, out v)) return 0;
+            int i;
+            return v.ValueKind == JsonValueKind.Number ? v.GetInt32() : int.TryParse(v.ToString(), out i) ? i : 0;
+        }
+
+        private static string Str(JsonElement body, string name)
+        {
+            JsonElement v;
+            return body.ValueKind == JsonValueKind.Object && body.TryGetProperty(name, out v) ? v.ToString() : string.Empty;
+        }
+
+        public void Dispose()
+        {
+            stop.Cancel();
+            line.Stop();
+            game.Stop();
+        }
+    }
+}
