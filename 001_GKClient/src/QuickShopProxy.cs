@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using SELSAVIO.MVC;
 using GKServer;
+using GKClient;
 using SELSAVIO.Net;
 
 public class QuickShopProxy : Proxy
