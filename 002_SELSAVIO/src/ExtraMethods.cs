@@ -194,20 +194,5 @@ public static class ExtraMethods
     {  
         DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
         return UnixEpoch.AddSeconds(seconds);  
-    }   
-
-    /// <summary>
-    /// The text of an i18n key: "common.level".T() is I18n.T("common.level").
-    /// </summary>
-    public static string T(this string key, System.Collections.Generic.Dictionary<string, object> pair = null)
-    {
-        return SELSAVIO.I18N.I18n.T(key, pair);
-    }
-    /// <summary>
-    /// Reads the JSON text into a T (JsonUtil.ToObject).
-    /// </summary>
-    public static T ToObject<T>(this string json)
-    {
-        return JsonUtil.ToObject<T>(json);
     }
 }
