@@ -27,7 +27,7 @@ public class DataPickerList : MonoBehaviour
     /// <summary>
     /// Centres each wheel on the badge's choice without telling the listeners.
     /// </summary>
-    public void SetData(AllianceBadgeVO badge)
+    public void SetData(GKClient.AllianceBadgeVO badge)
     {
         setting = true;
         try
