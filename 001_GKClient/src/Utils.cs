@@ -616,7 +616,7 @@ public static class Utils
 	/// "Silver", "Time"), from the steps of GDS_time_reso_begold: straight between the steps
 	/// (from 0 for 0) and at the last step's rate beyond it.
 	/// </summary>
-	public static float res2Gold(string name, int amount)
+	public static float res2Gold(string name, float amount)
 	{
 		if (amount <= 0)
 		{
