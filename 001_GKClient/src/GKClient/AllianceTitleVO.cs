@@ -1,4 +1,5 @@
 using SELSAVIO.I18N;
+using AllianceTitle = GKClient.ALLIANCE_TITLE;
 
 namespace GKClient
 {

@@ -7,6 +7,12 @@ namespace GKClient
     /// </summary>
     public class PlayerVO : GKClientVO
     {
+        /// <summary> Channels of the block list (its "channel"): 1 is chat. </summary>
+        public enum PlayerBlockedChannel
+        {
+            chat = 1,
+        }
+
         public int id;
         public string name;
         public int title;

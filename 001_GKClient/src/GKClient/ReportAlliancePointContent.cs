@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.I18N;
+using AllianceTitle = GKClient.ALLIANCE_TITLE;
 
 namespace GKClient
 {

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 namespace GKServer
 {
-    public class ServerResponseWatcherTowerObjVO : GKServerVO
+    /// <summary> The watchtower's notice of one more march coming at the player (13060). </summary>
+    public class ServerResponseWatcherTowerObjVO : ApiMarchInfo
     {
     }
 }

@@ -1,4 +1,5 @@
 using GKClient;
+using AllianceTitle = GKClient.ALLIANCE_TITLE;
 
 namespace  GKView
 {
