@@ -1,9 +1,7 @@
 /// <summary>
 /// Building types: the type_id of a building (1 castle, 2 walls, 5 to 8 the troop buildings,
 /// 11 the blacksmith, 16 to 19 farm, logging camp, quarry and mine). The lower-case name keys the
-/// texts "building.&lt;name&gt;.name". STONE, IRON, LOGGING, FACTORY and INFIRMARY are the older
-/// names of the quarry, mine, logging camp, blacksmith and hospital; WALL, UNIVERSITY and WOOD_CAMP
-/// those of the walls, college and logging camp.
+/// texts "building.&lt;name&gt;.name", so each value has this one name.
 /// </summary>
 public enum BuildingConstants
 {
@@ -32,12 +30,4 @@ public enum BuildingConstants
     MIRACLE = 22,
     PLAZA = 23,
     GROUND = 99,
-    STONE = QUARRY,
-    IRON = MINE,
-    LOGGING = LOGGINGCAMP,
-    FACTORY = BLACKSMITH,
-    INFIRMARY = HOSPITAL,
-    WALL = WALLS,
-    UNIVERSITY = COLLEGE,
-    WOOD_CAMP = LOGGINGCAMP,
 }

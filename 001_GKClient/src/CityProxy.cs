@@ -674,7 +674,7 @@ public class CityProxy : Proxy
         works = City.workers.FindAll((w) => { return w.type == WorkerType.EQUIPMENT && w.isBusy; });
         foreach (Worker worker in works)
         {
-            if (buildVO.type_id == (int)(BuildingConstants.FACTORY))
+            if (buildVO.type_id == (int)(BuildingConstants.BLACKSMITH))
             {
                 return worker;
             }
@@ -1799,9 +1799,9 @@ public class CityProxy : Proxy
     public void ShakeCollect()
     {
         List<BuildingVO> list = City.Buildings.FindAll(f => f.type_id == (int)BuildingConstants.FARM ||
-                                                             f.type_id == (int)BuildingConstants.STONE ||
-                                                             f.type_id == (int)BuildingConstants.IRON ||
-                                                             f.type_id == (int)BuildingConstants.LOGGING);
+                                                             f.type_id == (int)BuildingConstants.QUARRY ||
+                                                             f.type_id == (int)BuildingConstants.MINE ||
+                                                             f.type_id == (int)BuildingConstants.LOGGINGCAMP);
         // Only buildings whose collect flag is currently shown in the city UI are sent. Without a
         // city UI, none are sent.
         List<BuildingVO> haveCollect = list.FindAll(f=> {

@@ -472,7 +472,7 @@ public class HelperProxy : SELSAVIO.MVC.Proxy
                     {
                         if (t.type == WorkerType.BUILDING)
                         {
-                            if (t.buildingWorker.b_type == (int)BuildingConstants.INFIRMARY)
+                            if (t.buildingWorker.b_type == (int)BuildingConstants.HOSPITAL)
                             {
                                 return 1;
                             }

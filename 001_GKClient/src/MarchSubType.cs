@@ -1,8 +1,8 @@
 /// <summary>
 /// March types: a march job's sub_type. 1 is an attack and 2 a march going home (whose
 /// last_march_type tells what it did); 7 a march that camps where it ends. Rallies are 10 and
-/// above (their leader disbands them, others cancel). RESOURCE_HELP and BUILD_TOWER are other
-/// names of RESOURCEHELP and BUILD_FOG_TOWER.
+/// above (their leader disbands them, others cancel). The lower-case name keys the texts
+/// "common.&lt;name&gt;", so each value has this one name.
 /// </summary>
 public enum MarchSubType
 {
@@ -25,9 +25,4 @@ public enum MarchSubType
     BEAST_RALLY = 17,
     RESOURCE_RALLY = 18,
     KING_RALLY = 19,
-    RESOURCE_HELP = RESOURCEHELP,
-    BUILD_TOWER = BUILD_FOG_TOWER,
-    RETURN = BACK,
-    OCCUPY = REINFORCE_RESIDE,
-    RALLY_MARSH = RALLY_ATTACK_SLAVE,
 }

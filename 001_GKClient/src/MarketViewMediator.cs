@@ -39,7 +39,7 @@ public class MarketViewMediator : GKContentMediator
 		cell.obj_id = View.target_cityID;
 		cell.playerId = playerID;
 		Dictionary<int, long> resources = new Dictionary<int, long>(View.ResourceDict);
-		MarchProxy.Instance.CreateMarch(cell, MarchSubType.RESOURCE_HELP, new Dictionary<int, int>(), (long jobId) =>
+		MarchProxy.Instance.CreateMarch(cell, MarchSubType.RESOURCEHELP, new Dictionary<int, int>(), (long jobId) =>
 		{
 			if (View != null)
 				View.Clear();

@@ -533,10 +533,10 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
                 CityProxy.Instance.SeedTroops(receive.troops);
                 // The notification is chosen by the sub_type in the server reply, not by the
                 // subType that was requested.
-                if (receive.job.sub_type == (int)MarchSubType.RESOURCE_HELP)
+                if (receive.job.sub_type == (int)MarchSubType.RESOURCEHELP)
                 {
                     SendNotification(new MarketNotification("RESOURCE_HELP_NOTICE", cell.playerName));
-                }else if(receive.job.sub_type == (int)MarchSubType.BUILD_TOWER)
+                }else if(receive.job.sub_type == (int)MarchSubType.BUILD_FOG_TOWER)
                 {
                     SendNotification(new DefaultNotication("build_tower_successed"));
                 }else if(receive.job.sub_type == (int)MarchSubType.REBEL_RALLY || receive.job.sub_type == (int)MarchSubType.BEAST_RALLY ||

@@ -344,14 +344,14 @@ public class TaskProxy : SELSAVIO.MVC.Proxy
                 else
                 {
                     buildingVO = CityProxy.Instance.City.getWallsBuilding();
-                    gotoBuilding(buildingVO, buildingGDS, (int)BUIDINGTYPE.WALL, true);
+                    gotoBuilding(buildingVO, buildingGDS, (int)BUIDINGTYPE.WALLS, true);
                 }
                 break;
 
             case (int)MissionTypeConstans.MISSION_TYPE_TECHNOLOGY://研究
             case 22:
                 buildingVO = CityProxy.Instance.City.FindCollegeBuilding();
-                gotoBuilding(buildingVO, buildingGDS, (int)BUIDINGTYPE.UNIVERSITY, true);
+                gotoBuilding(buildingVO, buildingGDS, (int)BUIDINGTYPE.COLLEGE, true);
                 break;
 
             case (int)MissionTypeConstans.MISSION_TYPE_GETMONSTER://怪
@@ -394,7 +394,7 @@ public class TaskProxy : SELSAVIO.MVC.Proxy
 
             case (int)MissionTypeConstans.MISSION_TYPE_WALL_DEFENSE://城墙防御
                 buildingVO = CityProxy.Instance.City.getWallsBuilding();
-                gotoBuilding(buildingVO, buildingGDS, (int)BUIDINGTYPE.WALL);
+                gotoBuilding(buildingVO, buildingGDS, (int)BUIDINGTYPE.WALLS);
                 break;
 
             case (int)MissionTypeConstans.MISSION_TYPE_TICK_OFF_TIMES://踢所有狗头
@@ -544,7 +544,7 @@ public class TaskProxy : SELSAVIO.MVC.Proxy
                     taskGotoMap();
                 }
             }
-        }, (int)MapObjType.CAMP, target_type);
+        }, (int)MapObjType.CAMPSITE, target_type);
     }
 
     public void taskGotoAllianceCamp(int target_type)
@@ -562,7 +562,7 @@ public class TaskProxy : SELSAVIO.MVC.Proxy
                     taskGotoMap();
                 }
             }
-        }, (int)MapObjType.ALLIANCE_CAMP, target_type);
+        }, (int)MapObjType.ALLIANCE_CAMPSITE, target_type);
     }
 
     /// <summary>
@@ -1098,13 +1098,13 @@ public class TaskProxy : SELSAVIO.MVC.Proxy
         switch (type)
         {
             case ResourceConstants.WOOD:
-                buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.WOOD_CAMP);
+                buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.LOGGINGCAMP);
                 break;
             case ResourceConstants.FOOD:
                 buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.FARM);
                 break;
             case ResourceConstants.STONE:
-                buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.STONE);
+                buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.QUARRY);
                 break;
             case ResourceConstants.ORE:
                 buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.MINE);
@@ -1112,13 +1112,13 @@ public class TaskProxy : SELSAVIO.MVC.Proxy
             // ANY tries wood, then farm, then stone, then mine, and takes the first one built.
             // Gold and other types give null.
             case ResourceConstants.ANY:
-                buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.WOOD_CAMP);
+                buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.LOGGINGCAMP);
                 if (buildingVO == null)
                 {
                     buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.FARM);
                     if (buildingVO == null)
                     {
-                        buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.STONE);
+                        buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.QUARRY);
                         if (buildingVO == null)
                         {
                             buildingVO = CityProxy.Instance.City.FindBuildingVOByType((int)BUIDINGTYPE.MINE);

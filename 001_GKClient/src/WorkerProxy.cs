@@ -1,7 +1,6 @@
 using SELSAVIO;
 using SELSAVIO.MVC;
 using GKClient;
-using WORKER_SUB_TYPE = MarchSubType;
 
 /// <summary>
 /// Proxy with helpers for builder workers.
@@ -50,7 +49,7 @@ public class WorkerProxy : Proxy
     /// </summary>
     public long getWorkerID(Worker worker)
     {
-        if(worker.sub_type == (int)WORKER_SUB_TYPE.RALLY_MARSH)
+        if(worker.sub_type == (int)MarchSubType.RALLY_ATTACK_SLAVE)
         {
             return worker.marchWorker.rally_job_id;
         }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MarchType = MarchSubType;
 
 namespace GKClient
 {
@@ -260,7 +259,7 @@ namespace GKClient
                 {
                     foreach (var v in joinMembers)
                     {
-                        if (v.troops.Count > 0&&v.march_type == (int)MarchType.OCCUPY)
+                        if (v.troops.Count > 0&&v.march_type == (int)MarchSubType.REINFORCE_RESIDE)
                         {
                             ret = true;
                             break;
@@ -1047,7 +1046,7 @@ public class AllianceBuildingMember
         get
         {
             // Any march type other than occupy counts as marching.
-            return march_type != (int)MarchType.OCCUPY;
+            return march_type != (int)MarchSubType.REINFORCE_RESIDE;
         }
     }
 }

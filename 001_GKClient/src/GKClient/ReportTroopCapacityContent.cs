@@ -46,7 +46,7 @@ namespace GKClient
                 Dictionary<string, object> table = new Dictionary<string, object>();
                 // For alliance buildings the text names the building type. For every other target
                 // it shows only the total count.
-                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE)
+                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE_BUILDING)
                 {
                     //建筑类型的名字
                     table["typename"] = AllianceBuildingVO.GetBuildingNameByTypeId(details.target_obj_typeid);
@@ -71,7 +71,7 @@ namespace GKClient
         {
             get
             {
-                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE)
+                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE_BUILDING)
                 {
                     Dictionary<string, object> table = new Dictionary<string, object>();
                     //建筑类型的名字

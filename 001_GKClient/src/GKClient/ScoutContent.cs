@@ -37,7 +37,7 @@ namespace GKClient
         public long woodheld { get { return details.info.wood; } }
         public bool isCity { get { return details.info.target_objtype == (int)BUILDING_TYPE.CITY; } }
         public bool isThrone { get { return details.info.target_objtype == (int)BUILDING_TYPE.THRONE; } }
-        public bool isAllianceBuilding { get { return details.info.target_objtype == (int)BUILDING_TYPE.ALLIANCE; } }
+        public bool isAllianceBuilding { get { return details.info.target_objtype == (int)BUILDING_TYPE.ALLIANCE_BUILDING; } }
         public AllianceBuildingType BuildingType { get { return (AllianceBuildingType)details.info.target_objtypeid; } }
 
         /// <summary>
