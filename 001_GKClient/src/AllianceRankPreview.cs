@@ -7,7 +7,7 @@ using I18N = SELSAVIO.I18N.I18n;
 /// </summary>
 [ContentID("alliance_rank_preview")]
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(AllianceRankPreviewMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceRankPreviewMediator))]
 public class AllianceRankPreview : GKContent
 {
     public UILabel lblChangeName;

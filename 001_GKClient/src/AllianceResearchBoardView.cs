@@ -7,7 +7,7 @@ using I18N = SELSAVIO.I18N.I18n;
 /// progress of any running research.
 /// </summary>
 [ContentID("alliance_research_board_view")]
-[Register(typeof(AllianceResearchBoardViewMediator))]
+[SELSAVIO.MVC.Register(typeof(AllianceResearchBoardViewMediator))]
 [RequireComponent(typeof(__RegisterMediator))]
 public class AllianceResearchBoardView : GKContent
 {

@@ -1,5 +1,6 @@
 using GKClient;
 using System;
+using GKClient;
 using System.Collections;
 using System.Collections.Generic;
 using SELSAVIO.MVC;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(CityRssInfoListMediator))]
+[SELSAVIO.MVC.Register(typeof(CityRssInfoListMediator))]
 [ContentID("cityrss_info_list")]
 public class CityRssInfoList : BaseListView
 {

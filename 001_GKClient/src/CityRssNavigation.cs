@@ -3,7 +3,7 @@ using System;
 using SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator))]
-[Register(typeof(CityRssNavigationMediator))]
+[SELSAVIO.MVC.Register(typeof(CityRssNavigationMediator))]
 [ContentID("cityrss_navigation")]
 public class CityRssNavigation : GKContent
 {

@@ -1,5 +1,6 @@
 using GKClient;
 using System;
+using GKClient;
 using SELSAVIO;
 using GKView;
 using UnityEngine;

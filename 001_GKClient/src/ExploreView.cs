@@ -1,5 +1,6 @@
 using GKClient;
 using System;
+using GKClient;
 using UnityEngine;
 using SELSAVIO;
 using SELSAVIO.MVC;

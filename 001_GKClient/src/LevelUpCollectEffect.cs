@@ -14,46 +14,39 @@ public class LevelUpCollectEffect : FlyEffect
 	}
 
 	/// <summary>
-	/// Icons fly from a gain to the chrome's item button, one per item counted, at most MAX_ICONS
-	/// and at least one (a count of -1 means unknown).
+	/// Item icons fly from resPos to the chrome's item button: one per item, 1 to 10.
 	/// </summary>
-	public const int MAX_ICONS = 5;
-
-	public void collectionItems(Vector3 from, Texture texture, int count)
+	public void collectionItems(Vector3 resPos, Texture texture, int count)
 	{
-		collectionItems(from, MainGame.Instance.chrome.lblItem.transform.position, null, texture, count, 0);
+		collectionItems(resPos, MainGame.Instance.chrome.lblItem.transform.position, texture, count, 10);
 	}
 
-	public void collectionItems(Vector3 from, Vector3 to, string spriteName, int count)
+	public void collectionItems(Vector3 resPos, Vector3 desPos, string spriteName, int count)
 	{
-		collectionItems(from, to, spriteName, null, count, 0);
-	}
-
-	/// <summary>
-	/// orthographicSize is the size of the camera that from belongs to (see collectResTween).
-	/// </summary>
-	public void collectionItems(Vector3 from, Vector3 to, Texture texture, int count, float orthographicSize)
-	{
-		collectionItems(from, to, null, texture, count, orthographicSize);
-	}
-
-	private void collectionItems(Vector3 from, Vector3 to, string spriteName, Texture texture, int count, float orthographicSize)
-	{
-		int icons = Mathf.Clamp(count, 1, MAX_ICONS);
-		for (int i = 0; i < icons; i++)
+		for (int i = 0; i < Mathf.Clamp(count, 1, 10); i++)
 		{
-			collectResTween(from, to, getDuration(from, to), spriteName, texture, orthographicSize, i, icons > 1);
+			collectResTween(resPos, desPos, getDuration(resPos, desPos), spriteName, null, 10, i);
+		}
+	}
+
+	public void collectionItems(Vector3 resPos, Vector3 desPos, Texture texture, int count, float orthographicSize)
+	{
+		for (int i = 0; i < Mathf.Clamp(count, 1, 10); i++)
+		{
+			collectResTween(resPos, desPos, getDuration(resPos, desPos), null, texture, orthographicSize, i);
 		}
 	}
 
 	/// <summary>
-	/// A new equipment's icon flies to the item button, tinted in its quality's colour.
+	/// A glow of the equipment's icon where it stands, in its quality's colour, fading out.
 	/// </summary>
 	public void collectionEquipment(UITexture icon, int quality)
 	{
-		Vector3 resPos = icon.transform.position;
-		Vector3 desPos = MainGame.Instance.chrome.lblItem.transform.position;
-		FlyIcon fly = collectResTween(resPos, desPos, getDuration(resPos, desPos), null, icon.mainTexture, 0, 0, false);
-		fly.texture.color = Utils.getQualityColor(quality);
+		Vector3 pos = icon.transform.position;
+		FlyIcon glow = collectResTween(pos, pos, 1.5f, null, icon.mainTexture, 10, 0, false, true, false);
+		if (glow.texture != null)
+		{
+			glow.texture.color = Utils.getQualityColor(quality);
+		}
 	}
 }

@@ -9,7 +9,6 @@ namespace GKClient.Tests
     /// GKListView as the list views use it: rows asked from the data source, laid out only inside
     /// the scroll view's clipping, rows scrolled out reused through DequeueReusableItem, and Focus.
     /// </summary>
-    [Collection("Engine")]
     public class GKListViewTests
     {
         public class Row : ViewListItem

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using UnityEngine;
+using BUILDING_TYPE = MapTypeConstants;
 
 namespace GKClient
 {
@@ -45,7 +46,7 @@ namespace GKClient
                 Dictionary<string, object> table = new Dictionary<string, object>();
                 // For alliance buildings the text names the building type. For every other target
                 // it shows only the total count.
-                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE)
+                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE_BUILDING)
                 {
                     //建筑类型的名字
                     table["typename"] = AllianceBuildingVO.GetBuildingNameByTypeId(details.target_obj_typeid);
@@ -70,7 +71,7 @@ namespace GKClient
         {
             get
             {
-                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE)
+                if (details.target_obj_type == (int)BUILDING_TYPE.ALLIANCE_BUILDING)
                 {
                     Dictionary<string, object> table = new Dictionary<string, object>();
                     //建筑类型的名字

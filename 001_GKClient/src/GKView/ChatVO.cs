@@ -1,4 +1,6 @@
 using GKClient;
+using SELSAVIO.I18N;
+using AllianceTitle = GKClient.ALLIANCE_TITLE;
 
 namespace  GKView
 {
