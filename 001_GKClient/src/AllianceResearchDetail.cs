@@ -182,11 +182,11 @@ public class AllianceResearchDetail : GKContent
 				resValue.text = nextVO.DonationResource[1].FormatWithComma();
 				resIcon.spriteName = ResourceManager.Instance.GetResourceIco((ResourceConstants) nextVO.DonationResource[0]);
 
-				// The remaining count is shown only for 0 up to MAX_DONATE_COUNT - 1, and in red
+				// The remaining count is shown only for 0 up to DONATE_COUNT_MAX - 1, and in red
 				// at 0. Negative counts and a full count hide it.
-				resCountGo.SetActive(resCount >= 0 && resCount < AllianceResearchProxy.MAX_DONATE_COUNT);
+				resCountGo.SetActive(resCount >= 0 && resCount < AllianceResearchProxy.DONATE_COUNT_MAX);
 				if (resCountGo.activeSelf) {
-					this.resCount.text = resCount + "/" + AllianceResearchProxy.MAX_DONATE_COUNT;
+					this.resCount.text = resCount + "/" + AllianceResearchProxy.DONATE_COUNT_MAX;
 					this.resCount.color = resCount == 0 ? ColorConstants.COST_RED_COLOR_TINT : ColorConstants.COST_GREEN_COLOR_TINT;
 					this.resCount.effectColor = resCount == 0 ? ColorConstants.COST_RED_COLOR_OUTLINE : ColorConstants.COST_GREEN_COLOR_OUTLINE;
 				}
@@ -202,9 +202,9 @@ public class AllianceResearchDetail : GKContent
 				goldValue.text = nextVO.DonationGold.FormatWithComma();
 				int goldCount = AllianceResearchProxy.Instance.getGoldDonateCount();
 
-				goldCountGo.SetActive(goldCount >= 0 && goldCount < AllianceResearchProxy.MAX_DONATE_COUNT);
+				goldCountGo.SetActive(goldCount >= 0 && goldCount < AllianceResearchProxy.DONATE_COUNT_MAX);
 				if (goldCountGo.activeSelf) {
-					this.goldCount.text = goldCount + "/" + AllianceResearchProxy.MAX_DONATE_COUNT;
+					this.goldCount.text = goldCount + "/" + AllianceResearchProxy.DONATE_COUNT_MAX;
 					this.goldCount.color = goldCount == 0 ? ColorConstants.COST_RED_COLOR_TINT : ColorConstants.COST_GREEN_COLOR_TINT;
 					this.goldCount.effectColor = goldCount == 0 ? ColorConstants.COST_RED_COLOR_OUTLINE : ColorConstants.COST_GREEN_COLOR_OUTLINE;
 				}
@@ -390,11 +390,11 @@ public class AllianceResearchDetail : GKContent
 		// visible; only initData decides their visibility.
 		if (resCountGo.activeSelf) {
 			int resCount = AllianceResearchProxy.Instance.getResDonateCount();
-			this.resCount.text = resCount + "/" + AllianceResearchProxy.MAX_DONATE_COUNT;
+			this.resCount.text = resCount + "/" + AllianceResearchProxy.DONATE_COUNT_MAX;
 		}
 		if (goldCountGo.activeSelf) {
 			int goldCount = AllianceResearchProxy.Instance.getGoldDonateCount();
-			this.goldCount.text = goldCount + "/" + AllianceResearchProxy.MAX_DONATE_COUNT;
+			this.goldCount.text = goldCount + "/" + AllianceResearchProxy.DONATE_COUNT_MAX;
 		}
 	}
 

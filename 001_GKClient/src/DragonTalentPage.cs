@@ -79,7 +79,7 @@ public class DragonTalentPage : MonoBehaviour
                 btnAddSoul.gameObject.SetActive(false);
                 goButtonGroup.SetActive(false);
                 lblStatus.gameObject.SetActive(true);
-                lblStatus.text = I18n.T("tip.dragon.evolve.evolving", new Dictionary<string, object>(){{"dragon_name", dragon.name},{"next_stage", dragon.nextStageName}});
+                lblStatus.text = I18n.T("tip.dragon.evolve.evolving", new I18NDefine(){{"dragon_name", dragon.name},{"next_stage", dragon.nextStageName}});
             }
             else
             {

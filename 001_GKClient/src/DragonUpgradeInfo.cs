@@ -20,7 +20,7 @@ public class DragonUpgradeInfo : MonoBehaviour
         this.dragon = dragon;
 
         // Only stages 0 to 2 read a cap from the dragon; the last row is fixed text.
-        lblUpgradeTitle.text = I18n.T("common.dragonstage.desc", new System.Collections.Generic.Dictionary<string, object> { { "dragontype", dragon.name } });
+        lblUpgradeTitle.text = I18n.T("common.dragonstage.desc", new I18NDefine { { "dragontype", dragon.name } });
         lblUpgrade1.text = I18n.T("common.dragonstage.0") + ": " + I18n.T("common.dragonlimitlevel") + " " + dragon.GetLevelByStage(0);
         lblUpgrade2.text = I18n.T("common.dragonstage.1") + ": " + I18n.T("common.dragonlimitlevel") + " " + dragon.GetLevelByStage(1);
         lblUpgrade3.text = I18n.T("common.dragonstage.2") + ": " + I18n.T("common.dragonlimitlevel") + " " + dragon.GetLevelByStage(2);
