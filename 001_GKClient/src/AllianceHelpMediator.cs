@@ -67,7 +67,7 @@ public class AllianceHelpMediator : GKContentMediator
     {
         // Disabled until the refreshed list comes back, to block repeated sends for the same
         // worker.
-        Utils.disabledButton(btnHelp);
+        btnHelp.disabledButton();
         // After a help succeeds the whole list and points are fetched again rather than patched
         // locally.
         AllianceHelpProxy.Instance.HelpMembers(workerId, delegate ()
@@ -83,7 +83,7 @@ public class AllianceHelpMediator : GKContentMediator
                     AllianceTipProxy.Instance.GetTipList();
                     // Runs only inside the null check, so the button stays disabled if the view
                     // has gone.
-                    Utils.enabledButton(btnHelp);
+                    btnHelp.enabledButton();
                 }
             });
         });
@@ -92,7 +92,7 @@ public class AllianceHelpMediator : GKContentMediator
     private void HelpAllHandler()
     {
         // Same guard as single help: the button returns only after the reloaded list is shown.
-        Utils.disabledButton(AllianceHelp.btnHelpAll);
+        AllianceHelp.btnHelpAll.disabledButton();
         AllianceHelpProxy.Instance.HelpAll(delegate ()
         {
             AllianceHelpProxy.Instance.GetAllianceHelpList(delegate (ReceiveAllianceHelpListVO receive)
@@ -102,7 +102,7 @@ public class AllianceHelpMediator : GKContentMediator
                     var helps = AllianceHelpProxy.Instance.GetHelps(receive.list);
                     AllianceHelp.SetData(receive.cur_point, receive.max_point, helps);
                     AllianceTipProxy.Instance.GetTipList();
-                    Utils.enabledButton(AllianceHelp.btnHelpAll);
+                    AllianceHelp.btnHelpAll.enabledButton();
                 }
             });
         });

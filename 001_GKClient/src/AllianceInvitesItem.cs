@@ -39,7 +39,7 @@ public class AllianceInvitesItem : MonoBehaviour
         {
             // Disabled immediately to stop duplicate invites; SetData re-enables it only when
             // haveInvite is false.
-            Utils.disabledButton(btnInvite);
+            btnInvite.disabledButton();
             OnInviteHandler(player.id);
         }
     }
@@ -64,11 +64,11 @@ public class AllianceInvitesItem : MonoBehaviour
         // Players already invited keep a disabled button after rebinding or list reloads.
         if (player.haveInvite)
         {
-            Utils.disabledButton(btnInvite);
+            btnInvite.disabledButton();
         }
         else
         {
-            Utils.enabledButton(btnInvite);
+            btnInvite.enabledButton();
         }
     }
 }

@@ -230,7 +230,7 @@ public class AllianceMembersItem : ViewListItem
 		// A member currently travelling to another world cannot be helped, so a notice is shown
 		// and nothing is sent.
 		if (allianceMember.travel_to_world_id > 0) {
-			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
+			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,GKAlert.YES_NO,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
 			return;
 		}
 		// Sending resources needs a market in the viewer's own city.
@@ -240,7 +240,7 @@ public class AllianceMembersItem : ViewListItem
 		}
 	else
         {
-			GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.warning.no.market"), string.Empty, GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
+			GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.warning.no.market"), string.Empty, GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
         }
 	}
 
@@ -248,7 +248,7 @@ public class AllianceMembersItem : ViewListItem
 	{
 		// Reinforcing is refused while the member is on another world.
 		if (allianceMember.travel_to_world_id > 0) {
-			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
+			GKAlert.Show (SELSAVIO.I18N.I18n.T ("alert.notice.server.14016"), SELSAVIO.I18N.I18n.T ("common.notice"),GKClient.ALERT_LEVEL.NOTICE,GKAlert.YES_NO,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
 			return;
 		}
 			SendMessageUpwards("OpenReinforce", Convert.ToInt32(this.allianceMember.id));

@@ -424,7 +424,7 @@ public class AllianceMembersView : GKContent
         // preMemberID is set only in the confirm delegate, so a cancelled dialog leaves the view
         // free for other actions.
         var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name } };
-        GKAlert.Show(I18n.T("confirm.notice.kickmember", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, I18n.T("common.confirm"), delegate
+        GKAlert.Show(I18n.T("confirm.notice.kickmember", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.confirm"), delegate
         {
             preMemberID = allianceMemberVO.id;
             NetProxy.Instance.OnKickAllianceMember(allianceID, preMemberID, kickAllianceMemberCallBack);
@@ -468,7 +468,7 @@ public class AllianceMembersView : GKContent
 
         // The rank shown in the confirm text is the target rank: a position of 3 reads as 4.
         var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name }, { "rank", (int)(allianceMemberVO.alliance_pos + 1) } };
-        GKAlert.Show(I18n.T("confirm.notice.promote", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, I18n.T("common.confirm"), delegate
+        GKAlert.Show(I18n.T("confirm.notice.promote", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.confirm"), delegate
         {
             preMemberID = allianceMemberVO.id;
             NetProxy.Instance.OnPromoteAllianceMember(allianceID, preMemberID, promoteAllianceMemberCallBack);
@@ -527,7 +527,7 @@ public class AllianceMembersView : GKContent
         }
 
         var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name }, { "rank", (int)(allianceMemberVO.alliance_pos - 1) } };
-        GKAlert.Show(I18n.T("confirm.notice.demote", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, I18n.T("common.confirm"), delegate
+        GKAlert.Show(I18n.T("confirm.notice.demote", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.confirm"), delegate
         {
             preMemberID = allianceMemberVO.id;
             NetProxy.Instance.OnDemoteAllianceMember(allianceID, preMemberID, demoteAllianceMemberCallBack);
@@ -582,7 +582,7 @@ public class AllianceMembersView : GKContent
         }
 
         var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name } };
-        GKAlert.Show(I18n.T("confirm.notice.transferleadership", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, I18n.T("common.confirm"), delegate
+        GKAlert.Show(I18n.T("confirm.notice.transferleadership", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.confirm"), delegate
         {
             preMemberID = allianceMemberVO.id;
             // The second delegate resets preMemberID, so a transfer that fails does not block

@@ -139,7 +139,7 @@ public class AllianceMembersViewMediator : GKContentMediator
 
     private void OnAppointHandler(long playerId, int title)
     {
-        GKAlert.Show(I18n.T("alert.allianceofficer.appoint"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, I18n.T("common.continue"), delegate
+        GKAlert.Show(I18n.T("alert.allianceofficer.appoint"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.continue"), delegate
         {
             AllianceProxy.Instance.AppointAllianceTitle(playerId, title);
         }, delegate
@@ -149,7 +149,7 @@ public class AllianceMembersViewMediator : GKContentMediator
 
     private void OnCancelHandler(long playerId)
     {
-        GKAlert.Show(I18n.T("alert.allianceofficer.depose"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, I18n.T("common.continue"), delegate
+        GKAlert.Show(I18n.T("alert.allianceofficer.depose"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.continue"), delegate
         {
             AllianceProxy.Instance.CancelAllianceTitle(playerId);
         }, delegate

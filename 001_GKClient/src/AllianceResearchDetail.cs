@@ -302,7 +302,7 @@ public class AllianceResearchDetail : GKContent
 		var data = new Dictionary<string, object>();
 		data["num"] = price;
 		GKAlert.ShowStyle(I18n.T("toaster.research.alliance.buy_donate", data), I18n.T("common.notice"),
-			ALERT_LEVEL.NOTICE, AlertVO.CONFIRM_BIT | AlertVO.CANCEL_BIT, price.FormatWithComma(), () => {
+			ALERT_LEVEL.NOTICE, GKAlert.ALERT_TYPE.TYPE_CONFIRM_CANCEL, price.FormatWithComma(), () => {
 			NetProxy.Instance.AllianceResearchBuyCount(type, () => enableButton(button), () => enableButton(button));
 		}, ResourceManager.Instance.GetResourceIco(ResourceConstants.GOLD),
 			() => enableButton(button));
@@ -326,7 +326,7 @@ public class AllianceResearchDetail : GKContent
 		// value before this donation.
 		int currPoint = getCurrentPoints();
 		GKAlert.ShowStyle(I18n.T("confirm.notice.research.alliance.continue_donate", data), I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 
-		                  AlertVO.CONFIRM_BIT | AlertVO.CANCEL_BIT, val.FormatWithComma(),() => {
+		                  GKAlert.ALERT_TYPE.TYPE_CONFIRM_CANCEL_TEXT, val.FormatWithComma(),() => {
 			// 一键捐赠
 			NetProxy.Instance.AllianceResearchDonate(type, currVO.id, nextVO.level, 1, (List<int> receive) => {
 				// The view can be destroyed before the reply. Unity's overloaded == is then true,

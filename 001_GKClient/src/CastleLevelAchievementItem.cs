@@ -128,7 +128,7 @@ public class CastleLevelAchievementItem: ViewListItem
             if (multiple <= 0 && isAudience)
             {
                 GKAlert.Show("confirm.notice.claim.growth_fund".T(), "common.notice".T(),
-                    GKClient.ALERT_LEVEL.NOTICE, AlertVO.CONFIRM_BIT | AlertVO.CANCEL_BIT, "common.confirm".T(), claimCallback, null, "common.cancel".T(), NGUIText.Alignment.Center);
+                    GKClient.ALERT_LEVEL.NOTICE, GKAlert.LABLESTATE.BUY_BTN, "common.confirm".T(), claimCallback, null, "common.cancel".T(), NGUIText.Alignment.Center);
             }
             else
             {

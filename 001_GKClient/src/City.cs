@@ -169,7 +169,7 @@ public class City : MonoBehaviour
             I18n.T ("confirm.notice.unlock.slots"),
             I18n.T ("common.notice"),
             GKClient.ALERT_LEVEL.NOTICE,
-            GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,
+            GKAlert.YES_NO,
             I18n.T ("common.confirm"),
             () => {
                 CityProxy.Instance.UnLockSlot(index);

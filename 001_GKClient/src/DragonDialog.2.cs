@@ -112,13 +112,13 @@ public class DragonMarchSelect : BaseListView
 		// leaves it -1.
 		if(!dragonList[selectIndex].isMoreIntimacy)
 		{
-			GKAlert.Show(I18n.T("alert.notice.dragon.battle.intimacy"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT, I18n.T("common.ok"));
+			GKAlert.Show(I18n.T("alert.notice.dragon.battle.intimacy"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.OK, I18n.T("common.ok"));
 			return;
 		}
 		//如果是驻扎状态要弹出警告信息
 		if(dragonList[selectIndex].IsGarrison)
 		{
-			GKAlert.Show(I18n.T("confirm.notice.dragon.march.garrisoned"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT, 
+			GKAlert.Show(I18n.T("confirm.notice.dragon.march.garrisoned"), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, 
 				I18n.T("common.yes"),()=>{
 					doDeploy();
 				},()=>

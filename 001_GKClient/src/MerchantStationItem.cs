@@ -18,7 +18,7 @@ using UnityEngine; using GKClient;  using SELSAVIO.I18N;  using System.Collectio
 		newFlag.text = I18n.T("common.new");  		newFlagObj.SetActive(content.isNew);  
 		// The bracketed hex codes are NGUI colour tags, so the caption and the value get different
 		// colours in one label.
-		lblStartTime.text = "[242217]" + I18n.T ("common.startedat") +": [00519D]" + Utils.formatterTimestampUTC (content.startTime);  		lblEndTime.text = "[242217]" + I18n.T ("common.endedat") + ": [00519D]" + Utils.formatterTimestampUTC (content.endTime);  
+		lblStartTime.text = "[242217]" + I18n.T ("common.startedat") +": [00519D]" + content.startTime.formatterTimestampUTC ();  		lblEndTime.text = "[242217]" + I18n.T ("common.endedat") + ": [00519D]" + content.endTime.formatterTimestampUTC ();  
 		// Duration is endTime minus startTime, passed on to FormatTime.
 		lblDuration.text = "[242217]" + I18n.T ("common.duration") +": [00519D]" + Formatter.FormatTime(content.endTime - content.startTime, true);  
 		SetItems();  

@@ -76,7 +76,7 @@ public class QuickShopMediator : GKContentMediator
             }
         }
 
-        QuickShop.UpdateGold(Utils.floorToInt(gold));
+        QuickShop.UpdateGold(gold.floorToInt());
 
 		// True when nothing is missing, so only the busy job (if any) accounts for the panel.
 		bool noCost = (quickshopVO.DiffItemCount <= 0 && quickshopVO.DiffItemCount2 <= 0 && quickshopVO.DiffFood <= 0 && quickshopVO.DiffWood <= 0 && quickshopVO.DiffStore <= 0 && quickshopVO.DiffOre <= 0);
@@ -196,7 +196,7 @@ public class QuickShopMediator : GKContentMediator
         {
             // The amount passed is the items plus resources cost only, with time excluded,
             // recalculated at the moment of purchase.
-            quickshopVO.callback(quickshopVO, Utils.floorToInt(CostItemGold() + CostResGold()));
+            quickshopVO.callback(quickshopVO, (CostItemGold() + CostResGold()).floorToInt());
         }
 
         QuickWindow.instance.Hide();
