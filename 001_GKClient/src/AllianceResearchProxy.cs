@@ -68,14 +68,6 @@ public class AllianceResearchProxy : Proxy
     public const int RECOMMEND_CANCEL = 0;
     public const int RECOMMEND_YES = 1;
 
-    // ApiAllianceResearchVO.status: 1 researchable, 2 researching, 3 done and waiting for the click.
-    public const int STATUS_RESEARCHABLE = 1;
-    public const int STATUS_RESEARCHING = 2;
-    public const int STATUS_COMPLETED_CLICKING = 3;
-    // r_status of a recommend request, as is_recommend reads it back.
-    public const int RECOMMEND_CANCEL = 0;
-    public const int RECOMMEND_YES = 1;
-
     private Dictionary<int, ApiAllianceResearchVO> __productionResearchs;
     private Dictionary<int, ApiAllianceResearchVO> __battleResearchs;
     private Dictionary<int, ApiAllianceResearchVO> __otherResearchs;
