@@ -262,7 +262,7 @@ public class MapProxy : Proxy
         }
         switch (MainGame.state)
         {
-            case EnterGameState.Map:
+            case EnterGameState.MAP:
                 SendNotification(new SearchMapNotification("mapCommand", localX, localY,
                         false, false, callback, kid));
                 break;

@@ -14,6 +14,7 @@ public class UIBasicSprite : UIWidget
     {
         Nothing,
         Horizontally,
+        Vertically,
     }
 
     public enum FillDirection
