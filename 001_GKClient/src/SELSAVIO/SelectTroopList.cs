@@ -727,7 +727,9 @@ namespace SELSAVIO
             NORMAL,
             MODE1,
             MODE2,
-            MODE3
+            MODE3,
+            // Not a march mode of this list: SelectTroopListItem shows no owned count for it.
+            SETTINGS
         }
     }
 }
