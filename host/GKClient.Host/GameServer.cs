@@ -4,8 +4,10 @@
 // "body":{...}} in, {"header":{"no","cmd","succ":1},"body":{...}} out, each reply built from the
 // request and the game's own reply types. A command it has no reply for is answered with an empty
 // body, which the client reads as the reply type's defaults. Plain HTTP GET on either port serves
-// the files of DataFolder (GDS tables named <table>_v<version>.csv); the version request (13000)
-// lists those tables.
+// the game data tables: the version request (13000) lists every table that GDS names (the
+// localization table in the game's language), at version 1
+// or at the version of the file <table>_v<version>.csv in DataFolder; a table is that file, or
+// empty where DataFolder doesn't hold it (the stand-in holds no game data of its own).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,6 +112,7 @@ namespace GKClient.Host
         }
 
         private const int GKPacketHeartBeat = 11003;
+        private const int World = 1;
 
         /// <summary>The body of the reply to one request of the given user.</summary>
         private string Reply(int cmd, JsonElement body, int userId)
@@ -125,7 +128,7 @@ namespace GKClient.Host
                         return JsonUtil.ToJson(new ReceiveVerifyLineServerVO {
                             succ = 1, userid = userId, ip = "127.0.0.1", port = GamePort,
                             org_mobile_id = Str(body, "org_mobile_id"), token = Guid.NewGuid().ToString("N"),
-                            current_world = 1, gds_url = HttpUrl, bundle_url = HttpUrl, upgrade_url = HttpUrl,
+                            current_world = World, gds_url = HttpUrl, bundle_url = HttpUrl, upgrade_url = HttpUrl,
                             new_user = isNew ? 1 : 0 });
                     }
                 case NetAPI.SendAPI.VERIFY_GAME_SERVER:
@@ -146,15 +149,38 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new ApiPlayerTroops { troops = new Dictionary<string, int>(), traps = new Dictionary<string, int>() });
                 case NetAPI.SendAPI.INIT_BUILDING_INFO:
                     return JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = new List<ApiBuildingVO>() });
+                case NetAPI.SendAPI.GET_SERVER_LIST:
+                    // The one kingdom this server runs, the world the line server hands out.
+                    return JsonUtil.ToJson(new ReceiveKingDomVO { servers = new List<ReceiveKingDomVO.Kingdom> {
+                        new ReceiveKingDomVO.Kingdom { world_id = World, world_name = World.ToString(), open_status = 1, ip = "127.0.0.1", port = GamePort } } });
+                case NetAPI.SendAPI.INIT_JOB_INFO:
+                    return JsonUtil.ToJson(new ReceiveInitJobListVO { list = new List<ApiJobVO>(), alliance_list = new List<ApiJobVO>() });
+                case NetAPI.SendAPI.INIT_PLAYER_ITEM:
+                    return JsonUtil.ToJson(new ReceiveInitItemVO { inventory = new Dictionary<string, int>() });
+                case NetAPI.SendAPI.INIT_PLAYER_BUFF:
+                    return JsonUtil.ToJson(new ReceiveInitBuffVO { buff_list = new List<ApiBuffVO>() });
+                case NetAPI.SendAPI.INIT_PLAYER_SKILL:
+                    return JsonUtil.ToJson(new ReceiveInitSkillVO { skills = new Dictionary<string, int>() });
+                case NetAPI.SendAPI.RESEARCH_INIT:
+                    return JsonUtil.ToJson(new ReceiveInitResearchVO { techs = new Dictionary<string, int>() });
+                case NetAPI.SendAPI.GET_TASK_LIST:
+                    return JsonUtil.ToJson(new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO>() });
+                case NetAPI.SendAPI.ALLIANCE_QUEST_GET_LIST:
+                    // No time-limited tasks of the asked type, none to refresh.
+                    return JsonUtil.ToJson(new GetAllianceTaskListVO { list = new List<ApiAllianceTaskVO>(), gds_list = new List<GDSAllianceTaskVO>() });
                 default:
                     return "{}";
             }
         }
 
-        /// <summary>The GDS tables in DataFolder, by name, with their versions.</summary>
+        /// <summary>The game data tables by name, with their versions.</summary>
         private Dictionary<string, int> Tables()
         {
             var tables = new Dictionary<string, int>();
+            foreach (System.Reflection.FieldInfo f in typeof(GDS).GetFields())
+                if (f.IsLiteral && f.FieldType == typeof(string)) tables[(string)f.GetValue(null)] = 1;
+            // The localization table of the game's language.
+            tables[GDS.GDS_language] = 1;
             if (DataFolder == null || !Directory.Exists(DataFolder)) return tables;
             foreach (string file in Directory.GetFiles(DataFolder, "*_v*.csv"))
             {
@@ -169,6 +195,10 @@ namespace GKClient.Host
             string path = Uri.UnescapeDataString(Regex.Match(request, @"^GET /([^ ?]*)").Groups[1].Value);
             string file = DataFolder == null || path.Contains("..") ? null : Path.Combine(DataFolder, path);
             byte[] data = file != null && File.Exists(file) ? File.ReadAllBytes(file) : null;
+            Match table = Regex.Match(path, @"^(.+)_v(\d+)\.csv$");
+            int version;
+            if (data == null && table.Success && Tables().TryGetValue(table.Groups[1].Value, out version) && version.ToString() == table.Groups[2].Value)
+                data = new byte[0];
             string status = data != null ? "200 OK" : "404 Not Found";
             if (data == null) data = new byte[0];
             byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n");

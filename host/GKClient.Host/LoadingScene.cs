@@ -1,6 +1,7 @@
 // Part of the program's start (the engine's part; scenes are not written): puts the objects of the
-// "Loading" scene in place, the UI root with StartUp and what StartUp and its components use, their
-// public fields wired as the scene wires them. Built inactive and then switched on, so that every
+// "Loading" scene in place: the UI root with StartUp and what StartUp and its components use, their
+// public fields wired as the scene wires them, and the systems that the game finds in the scene
+// (CoroutineSystem, UploadSystem; they stay across scene loads). Built inactive and then switched on, so that every
 // component is there before the first Awake, as when the engine loads a scene.
 using UnityEngine;
 
@@ -10,6 +11,12 @@ namespace GKClient.Host
     {
         public static StartUp Build()
         {
+            var systems = new GameObject("Systems");
+            systems.SetActive(false);
+            systems.AddComponent<CoroutineSystem>();
+            systems.AddComponent<UploadSystem>();
+            systems.SetActive(true);
+
             var root = new GameObject("UI Root");
             root.SetActive(false);
             root.AddComponent<UIRoot>();

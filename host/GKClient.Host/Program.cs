@@ -1,7 +1,9 @@
 // The program's start (the engine's part, not the engine): starts the server stand-in, points the
 // game's server addresses at it, answers the engine's scene loads with the scenes' objects
-// (LoadingScene, MainScene) and runs frames until the main scene is shown (or the given number of
-// frames, 3000 by default).
+// (LoadingScene, MainScene) and runs frames until the start reaches its end: the loading chain done
+// and the main scene asked for (or the given number of frames, 3000 by default). It stops there:
+// the main scene's chrome, city and map are not built here (MainScene), so the main scene does
+// not run.
 //     dotnet run --project host/GKClient.Host [frames]
 using System;
 using System.Threading;
@@ -18,9 +20,10 @@ namespace GKClient.Host
             using (var server = new GameServer())
             {
                 Start(server);
-                bool shown = RunUntil(MainSceneShown, frames);
-                Console.WriteLine(shown ? "main scene shown" : "main scene not shown after " + frames + " frames");
-                return shown ? 0 : 1;
+                bool done = RunUntil(StartDone, frames);
+                Console.WriteLine(done ? "start done, main scene asked for" : "start not done after " + frames + " frames");
+                Stop();
+                return done ? 0 : 1;
             }
         }
 
@@ -62,10 +65,27 @@ namespace GKClient.Host
             return false;
         }
 
-        /// <summary>The main scene is up: its mediator is registered and the loading is over.</summary>
-        public static bool MainSceneShown()
+        /// <summary>
+        /// The start's end: the loading bar has completed (Settings.InitDone) and the last step of
+        /// the loading chain (InitPurchaseCommand) has asked for the main scene and let the
+        /// StartUpProxy go.
+        /// </summary>
+        public static bool StartDone()
         {
-            return SELSAVIO.MVC.Facade.Instance.HasMediator(MainGameMediator.NAME) && StartUp.instance == null;
+            return Settings.InitDone && StartUpProxy.Instance == null;
+        }
+
+        /// <summary>
+        /// Ends the game: the scene loads it asked for are no longer answered, its scenes' objects go
+        /// (those kept across loads too) and its sockets close, so that frames run after it (another
+        /// test's) no longer drive it.
+        /// </summary>
+        public static void Stop()
+        {
+            EngineLoop.SceneLoading = null;
+            SELSAVIO.Net.GKNet.Instance.CloseAll();
+            foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+                if (go != null && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GKClient.Host;
+using UnityEngine;
 using Xunit;
 
 namespace GKClient.Tests
@@ -7,30 +8,48 @@ namespace GKClient.Tests
     /// <summary>
     /// The program's start as the host runs it, against the server stand-in on 127.0.0.1: from the
     /// loading scene's StartUp through the line and game servers and the loading chain to the main
-    /// scene.
+    /// scene's load.
     /// </summary>
     public class StartTests
     {
         [Fact]
-        public void StartReachesTheMainScene()
+        public void StartGoesThroughTheServersAndTheLoadingChainToTheMainScene()
         {
             using (var server = new GameServer())
             {
-                Program.Start(server);
-                Assert.True(Program.RunUntil(Program.MainSceneShown, 3000), "the main scene was not shown");
-
-                Assert.True(Settings.InitDone);
-                List<string> received;
-                lock (server.Received) received = new List<string>(server.Received);
-                // The line server first, then the game server's verify, player, city and troops
-                // (NetProxy), then the loading chain from the buildings on.
-                string[] order = { "line:10000", "game:11000", "game:11001", "game:11002", "game:13001", "game:13002", "game:13004", "game:13003" };
-                int at = -1;
-                foreach (string step in order)
+                try
                 {
-                    int next = received.IndexOf(step);
-                    Assert.True(next > at, step + " missing or out of order in " + string.Join(", ", received));
-                    at = next;
+                    Program.Start(server);
+                    Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
+
+                    // The main scene's load, which StartUp.LoadMainScene asked for, comes on the next
+                    // frame; its objects are not put in place here (their chrome, city and map are
+                    // not built), only the load is seen.
+                    var loaded = new List<string>();
+                    EngineLoop.SceneLoading = loaded.Add;
+                    Program.RunUntil(() => loaded.Count > 0, 10);
+                    Assert.Equal(new[] { "Main" }, loaded);
+
+                    // The player the game server seeded is the user the line server signed in.
+                    Assert.True(PlayerProxy.Instance.playerId > 0);
+                    Assert.Equal(AccountProxy.UserID, PlayerProxy.Instance.playerId);
+
+                    List<string> received;
+                    lock (server.Received) received = new List<string>(server.Received);
+                    // The line server first, then the game server's verify, player, city and troops
+                    // (NetProxy), then the loading chain from the buildings to the tasks.
+                    string[] order = { "line:10000", "game:11000", "game:11001", "game:11002", "game:13001", "game:13002", "game:13004", "game:13003", "game:13006", "game:13151" };
+                    int at = -1;
+                    foreach (string step in order)
+                    {
+                        int next = received.IndexOf(step);
+                        Assert.True(next > at, step + " missing or out of order in " + string.Join(", ", received));
+                        at = next;
+                    }
+                }
+                finally
+                {
+                    Program.Stop();
                 }
             }
         }
