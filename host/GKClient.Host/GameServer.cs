@@ -2,11 +2,13 @@
 // download (GDS/version/bundle) server, answering on 127.0.0.1 what the program's start asks.
 // Two WebSocket ports, line and game, speak the client's packets: {"header":{"no","cmd","ver"},
 // "body":{...}} in, {"header":{"no","cmd","succ":1},"body":{...}} out, each reply built from the
-// request and the game's own reply types. A command it has no reply for is answered with an empty
-// body, which the client reads as the reply type's defaults. Plain HTTP GET on either port serves
+// request and the game's own reply types, or by the reply a test set for the command (Replies). A
+// command it has no reply for is answered with an empty body, which the client reads as the reply
+// type's defaults. Plain HTTP GET on either port serves
 // the files of DataFolder (GDS tables named <table>_v<version>.csv); the version request (13000)
 // lists those tables.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -31,6 +33,11 @@ namespace GKClient.Host
 
         /// <summary>The commands received, in order, as "line:10000" or "game:13001".</summary>
         public readonly List<string> Received = new List<string>();
+
+        /// <summary>
+        /// Replies a test sets, by command: the body to answer with, built from the request's body.
+        /// </summary>
+        public readonly ConcurrentDictionary<int, Func<JsonElement, string>> Replies = new ConcurrentDictionary<int, Func<JsonElement, string>>();
 
         /// <summary>The folder whose files the HTTP side serves; null serves nothing.</summary>
         public string DataFolder;
@@ -114,6 +121,8 @@ namespace GKClient.Host
         /// <summary>The body of the reply to one request of the given user.</summary>
         private string Reply(int cmd, JsonElement body, int userId)
         {
+            Func<JsonElement, string> set;
+            if (Replies.TryGetValue(cmd, out set)) return set(body);
             switch (cmd)
             {
                 case NetAPI.SendAPI.VERIFY_LINE_SERVER:
