@@ -1,7 +1,7 @@
 /// <summary>
-/// Chat channels that a shared report is sent to, as CHAT_TYPE numbers them.
+/// Where a shared report is sent: the chat command of that channel, as OnSendChatMessage takes it.
 /// </summary>
 public enum MailTypeConstants
 {
-    ALLIANCE = 2,
+    ALLIANCE = NetAPI.SendAPI.CHAT_ALLIANCE,
 }
