@@ -33,6 +33,8 @@ namespace GKClient.Host
         /// </summary>
         public static StartUp Start(GameServer server)
         {
+            // The game starts with its start flag down, in a process where it ran before too.
+            Settings.InitDone = false;
             NetAPI.URL_WS = "ws://";
             NetAPI.LINE_SERVER_IP = "127.0.0.1";
             NetAPI.GAME_SERVER_IP = "127.0.0.1";
@@ -76,6 +78,17 @@ namespace GKClient.Host
         }
 
         /// <summary>
+        /// The main scene is up: its mediator registered and the loading scene gone (MainGame.Start
+        /// has shown the chrome and the city). MainScene doesn't build the chrome's and the city's
+        /// own objects: their first error, logged, goes to MainGame's alert, which can't open its
+        /// window here (no window prefabs), and the alert of that error recurses without end.
+        /// </summary>
+        public static bool MainSceneShown()
+        {
+            return SELSAVIO.MVC.Facade.Instance.HasMediator(MainGameMediator.NAME) && StartUp.instance == null;
+        }
+
+        /// <summary>
         /// Ends the game: the scene loads it asked for are no longer answered, its scenes' objects go
         /// (those kept across loads too) and its sockets close, so that frames run after it (another
         /// test's) no longer drive it.
@@ -83,6 +96,7 @@ namespace GKClient.Host
         public static void Stop()
         {
             EngineLoop.SceneLoading = null;
+            Settings.InitDone = false;
             SELSAVIO.Net.GKNet.Instance.CloseAll();
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
                 if (go != null && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);

@@ -19,6 +19,8 @@ namespace GKClient.Tests
             {
                 try
                 {
+                    // A game another test left running goes first: the engine is one world.
+                    Program.Stop();
                     Program.Start(server);
                     Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
 
