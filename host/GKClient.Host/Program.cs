@@ -16,7 +16,6 @@ namespace GKClient.Host
         public static int Main(string[] args)
         {
             int frames = args.Length > 0 ? int.Parse(args[0]) : 3000;
-            Application.logMessageReceived += (message, stack, type) => Console.WriteLine(type + ": " + message);
             using (var server = new GameServer())
             {
                 Start(server);
