@@ -62,7 +62,7 @@ public class AllianceDialogMediator : GKContentMediator
 
         // Requests the first page of the alliance chat list so the activity feed has entries when
         // the dialog opens.
-        NetProxy.Instance.OnGetChatList((int)ChatDataType.Alliance, 0, null);
+        NetProxy.Instance.OnGetChatList((int)CHAT_TYPE.ALLIANCE, 0, null);
     }
 
     public override void OnRemove()
@@ -351,7 +351,7 @@ public class AllianceDialogMediator : GKContentMediator
             ToasterProxy.Instance.ShowToaster(I18n.T("toaster.joined.alliance"), "common_tanhao", 0);
         }
 
-        NetProxy.Instance.OnGetChatList((int)ChatDataType.Alliance, 0, null);
+        NetProxy.Instance.OnGetChatList((int)CHAT_TYPE.ALLIANCE, 0, null);
     }
 
     private void callBackCancelAllianceApply(CancelAllianceAppliedResponseVO cancelAllianceAppliedResponseVO)

@@ -45,7 +45,7 @@ public class AllianceSettingsMediator : GKContentMediator
 	/// </summary>
 	private void OnChangeNameHandler(string name)
 	{
-		if (AllianceProxy.Instance.alliance.Name != name && !GKClient.PlayerProxy.Instance.CheckIsSilence())
+		if (AllianceProxy.Instance.alliance.Name != name && !PlayerProxy.Instance.CheckIsSilence())
 		{
 			AllianceProxy.Instance.ChangeAllianceName(name);
 		}

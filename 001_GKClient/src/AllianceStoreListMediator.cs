@@ -35,7 +35,7 @@ public class AllianceStoreListMediator : GKContentMediator {
 		// catalog.
 		type = Convert.ToInt32 (data);
 
-        NetIndicatorManager.Instance.ShowIndicator(INDICATOR_KEY.ALLIANCE_STORE, new NetIndicatorVO {
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.ALLIANCE_SHOP_LIST, new NetIndicatorVO {
 			trigger = this.AllianceStoreList.listView.gameObject,
 			POS = INDICATOR_POS.LIST,
 			Mask = true

@@ -35,7 +35,7 @@ public class AllianceStoreRequestWindowMediator : GKContentMediator {
 
 	private void SendApplyStoreRequest (string msg) {
 		// Goes to alliance chat. The toaster comes only from the callback passed here.
-		NetProxy.Instance.OnSendChatMessage (GKClient.ChatType.ALLIANCE, msg, null, () => {
+		NetProxy.Instance.OnSendChatMessage ((int)CHAT_TYPE.ALLIANCE, msg, null, () => {
 			ToasterProxy.Instance.ShowToaster (I18n.T ("toaster.request.alliance.item"), "common_tanhao", 0);
 		}, null);
 

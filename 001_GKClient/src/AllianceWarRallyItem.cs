@@ -222,8 +222,8 @@ public class AllianceWarRallyItem : MonoBehaviour
             // Counted as arrived when there is no end time, the time is past, the march returns,
             // or the march type is past REINFORCE. Then no countdown is shown.
             this.isRallied = member.end_time == 0 || Settings.ServerTime >= member.end_time
-                || member.march_type == (int)MarchType.RETURN
-                || member.march_type > (int)MarchType.REINFORCE;
+                || member.march_type == (int)MarchSubType.RETURN
+                || member.march_type > (int)MarchSubType.REINFORCE;
             if (this.isRallied)
             {
                 joinedRallied.gameObject.SetActive(true);

@@ -942,7 +942,7 @@ public class ChromeMediator : Mediator
 			{
 				LevelupData data = PlayerProxy.Instance.levelups[0];
 				PlayerProxy.Instance.levelups.RemoveAt(0);
-				if (data.type == LevelupType.PLAYER)
+				if (data.type == LevelupData.LEVELUP_TYPE.Player)
 				{
 					PlayerProxy.Instance.playerLevelup((int)data.obj);
 					break;

@@ -2,6 +2,7 @@ using UnityEngine;
 using SELSAVIO;
 using GKClient;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Skill list and fixed talent slots for one dragon.

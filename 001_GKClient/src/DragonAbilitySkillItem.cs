@@ -1,6 +1,7 @@
 using GKClient;
 using SELSAVIO;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 
 public class DragonAbilitySkillItem : ViewListItem

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using GKClient;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// Shows a dragon's unlock requirements and enables hatching only when all are met.

@@ -321,7 +321,7 @@ public class JoinAllianceView : BaseListView
 			GKFrameManager.Instance.Hide(window.id);
 			Utils.PressAllianceButton(false);
 			ToasterProxy.Instance.ShowToaster(I18n.T("toaster.joined.alliance"), "common_tanhao");
-			NetProxy.Instance.OnGetChatList((int)ChatPanelType.Friends, 0);
+			NetProxy.Instance.OnGetChatList((int)CHAT_TYPE.ALLIANCE, 0);
 		}
 	}
 

@@ -21,7 +21,7 @@ public class Left : MonoBehaviour
 	/// </summary>
 	public void SetQuestVisible(bool b) {
 		if (b) {
-			if (MainGame.state == MainGameState.City)
+			if (MainGame.state == SceneState.CITY)
 			{
 				quest.gameObject.SetActive(true);
 			}

@@ -182,6 +182,16 @@ public partial class MapDragLayer : MonoBehaviour
     {}
 
     /// <summary>
+    /// The preview follows the finger; near a screen edge, Update scrolls the map toward it.
+    /// </summary>
+    private void OnDrag(Gesture gesture)
+    {
+        curPos = gesture.position;
+        isEdgeMode = !isInScreen(curPos);
+        SetCellPosition(mapCamera.ScreenToWorldPoint(new Vector3(curPos.x, curPos.y, 0)));
+    }
+
+    /// <summary>
     /// True only when the point is at least Boundary pixels inside every screen edge.
     /// </summary>
     private bool isInScreen(Vector2 pos)

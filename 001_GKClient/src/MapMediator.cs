@@ -1932,7 +1932,7 @@ public class MapMediator : Mediator
                 Worker worker = FindMarchWorkerByMapCell(mapcell);
                 // Recall appears only with troops inside and one of the player's reinforce marches
                 // ending on this cell.
-                if (mapcell.building.HaveTroops && worker != null && worker.sub_type == (int)WorkerState.Reinforce)
+                if (mapcell.building.HaveTroops && worker != null && worker.sub_type == (int)MarchSubType.REINFORCE)
                 {
                    
                     itemvo.Add(new MenuItemVO(I18n.T("common.return"), string.Empty, "ico_troopback", () =>

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 #endregion
 [RequireComponent(typeof(__RegisterMediator))]

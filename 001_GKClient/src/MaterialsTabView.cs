@@ -1,6 +1,7 @@
 using SELSAVIO;
 using SELSAVIO.MVC;
 using UnityEngine;
+using I18N = SELSAVIO.I18N;
 
 [RequireComponent(typeof(__RegisterMediator))]
 [Register(typeof(MaterialsTabViewMediator)), ContentIDAttribute("equip_meterials_tab_content")]

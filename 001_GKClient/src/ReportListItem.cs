@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using SELSAVIO;
+using I18N = SELSAVIO.I18N;
 
 /// <summary>
 /// One expandable report row: title, optional map link, resource or campsite block, and a
@@ -341,7 +342,7 @@ public class ReportListItem : ViewListItem
 
     public void Share()
     {
-        SELSAVIO.GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.share.confirm"),
+        GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.share.confirm"),
             SELSAVIO.I18N.I18n.T("common.notice"),
             GKClient.ALERT_LEVEL.NOTICE,
             6, SELSAVIO.I18N.I18n.T("common.confirm"), ConfirmShare, null, SELSAVIO.I18N.I18n.T("common.cancel"));
@@ -353,8 +354,8 @@ public class ReportListItem : ViewListItem
         // Players without an alliance are sent to the alliance tutorial instead of sharing.
         if (PlayerProxy.Instance.playerVO.allianceID <= 0)
         {
-            SELSAVIO.GKFrameManager.Instance.Show("alliance_tutorial_dialog", "alliance_tutorial_content", null, "popalliancewindow");
-            SELSAVIO.GKFrameManager.Instance.Hide("messagedialog");
+            GKFrameManager.Instance.Show("alliance_tutorial_dialog", "alliance_tutorial_content", null, "popalliancewindow");
+            GKFrameManager.Instance.Hide("messagedialog");
         }
         else
         {

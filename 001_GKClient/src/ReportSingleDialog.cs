@@ -37,7 +37,7 @@ public class ReportSingleDialog : GKContent
         this.isAttacker = isAttacker;
         listView.ReloadData();
 
-        SELSAVIO.GKWindow.UpdateWindowDepth(this.gameObject, window);
+        GKWindow.UpdateWindowDepth(this.gameObject, window);
     }
 
     IListItem GetItems(GKListView listView, int index)

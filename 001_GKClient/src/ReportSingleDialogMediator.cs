@@ -8,6 +8,7 @@ using UnityEngine;
 using GKClient;
 using SELSAVIO;
 using SELSAVIO.MVC;
+using I18N = SELSAVIO.I18N;
 
 public class ReportSingleDialogMediator : GKContentMediator
 {

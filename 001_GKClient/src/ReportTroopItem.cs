@@ -2,6 +2,7 @@ using UnityEngine;
 using SELSAVIO;
 
 using GKClient;
+using I18N = SELSAVIO.I18N;
 public class ReportTroopItem : ViewListItem {
     public UITexture troopIco;
     public UILabel lblWounded;

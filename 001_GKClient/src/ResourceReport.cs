@@ -1,6 +1,7 @@
 using UnityEngine;
 using SELSAVIO;
 using GKClient;
+using I18N = SELSAVIO.I18N;
 /// <summary>
 /// Resource panel in loot, loss or transport style; stone and ore rows appear only when the city
 /// shows those resources.

@@ -3,6 +3,7 @@ using SELSAVIO;
 using System;
 using System.Collections.Generic;
 using GKClient;
+using I18N = SELSAVIO.I18N;
 
 public class ScoutReinforceTroopReportItem : ViewListItem
 {

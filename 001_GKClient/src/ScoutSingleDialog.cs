@@ -32,7 +32,7 @@ public class ScoutSingleDialog : GKContent
         this.vo = vo;
         listView.ReloadData();
 
-        SELSAVIO.GKWindow.UpdateWindowDepth(this.gameObject, window);
+        GKWindow.UpdateWindowDepth(this.gameObject, window);
 
     }
 

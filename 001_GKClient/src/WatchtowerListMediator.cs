@@ -31,7 +31,7 @@ public class WatchtowerListMediator : GKContentMediator
 	protected override void OnCreate(object data)
 	{
 		SetTitle(I18n.T("common.watchtower"));
-		NetIndicatorManager.Instance.ShowIndicator((int)ServiceRequestAction.REQUEST_GET_WATERTOWER_MARCH_INFO, new NetIndicatorVO()
+		NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, new NetIndicatorVO()
 			{
 				POS = INDICATOR_POS.LIST,
 				Mask = true,

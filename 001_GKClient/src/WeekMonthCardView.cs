@@ -632,7 +632,7 @@ public class WeekMonthCardViewItem : MonoBehaviour
 
     void UpdateCardTime(int endTime, int remainDay, bool isCardClaim)
     {
-        int now = GKClient.Settings.ServerTime;
+        int now = Settings.ServerTime;
         if (now < endTime)
         {
             int seconds = PaymentProxy.Instance.getNextSeconds();
