@@ -19,7 +19,7 @@ namespace GKClient.Tests
         {
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
             Program.Start(Server);
-            Assert.True(Program.RunUntil(Program.MainSceneShown, 3000), "the main scene was not shown");
+            Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
         }
 
         /// <summary>The server answers cmd with reply(request body), in the server's JSON form.</summary>
