@@ -20,6 +20,9 @@ namespace GKClient.Tests
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
+            // The main scene stays out: its chrome and city aren't built here, and their first
+            // error would go to MainGame's alert, whose window can't open here, without end.
+            UnityEngine.EngineLoop.SceneLoading = name => { };
         }
 
         /// <summary>The server answers cmd with reply(request body), in the server's JSON form.</summary>
