@@ -6,8 +6,9 @@
 // command it has no reply for is answered with an empty body, which the client reads as the reply
 // type's defaults. Plain HTTP GET on either port serves the game data tables: the version request
 // (13000) lists every table that GDS names (the localization table in the game's language), at
-// version 1 or at the version of the file <table>_v<version>.csv in DataFolder; a table is that
-// file, or empty where DataFolder doesn't hold it (the stand-in holds no game data of its own).
+// the version of the file <table>_v<version>.csv in DataFolder, or empty at version 0 where
+// DataFolder doesn't hold it (the stand-in holds no game data of its own), so that a client that
+// cached the empty table downloads the data once a server holds it.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -186,9 +187,9 @@ namespace GKClient.Host
         {
             var tables = new Dictionary<string, int>();
             foreach (System.Reflection.FieldInfo f in typeof(GDS).GetFields())
-                if (f.IsLiteral && f.FieldType == typeof(string)) tables[(string)f.GetValue(null)] = 1;
+                if (f.IsLiteral && f.FieldType == typeof(string)) tables[(string)f.GetValue(null)] = 0;
             // The localization table of the game's language.
-            tables[GDS.GDS_language] = 1;
+            tables[GDS.GDS_language] = 0;
             if (DataFolder == null || !Directory.Exists(DataFolder)) return tables;
             foreach (string file in Directory.GetFiles(DataFolder, "*_v*.csv"))
             {

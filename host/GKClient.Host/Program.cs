@@ -46,6 +46,8 @@ namespace GKClient.Host
             NetAPI.SetPort("local");
 
             EngineLoop.SceneLoading = name => {
+                // "Loading" is loaded again when the game restarts itself (NetRTS.RestartGame).
+                if (name == "Loading") LoadingScene.Build();
                 if (name == "Main") MainScene.Build();
             };
             return LoadingScene.Build();
@@ -88,13 +90,22 @@ namespace GKClient.Host
         }
 
         /// <summary>
-        /// Ends the game: the scene loads it asked for are no longer answered, its scenes' objects go
-        /// (those kept across loads too) and its sockets close, so that frames run after it (another
-        /// test's) no longer drive it.
+        /// Ends the game as its own restart does (NetRTS.RestartGame: sockets closed, version lists
+        /// and the Facade's commands, mediators and proxies cleared, the start flag down) but with
+        /// the loading scene no longer answered; its scenes' objects go, those kept across loads
+        /// too. Frames run after it (another test's) no longer drive it, and a next Start starts
+        /// afresh.
         /// </summary>
         public static void Stop()
         {
             EngineLoop.SceneLoading = null;
+            // Only a game that ran (ModelCommand registered NetProxy) has a platform to restart.
+            if (NetProxy.Instance != null)
+            {
+                NetRTS.RestartGame();
+                // Its load of the loading scene completes on this frame, unanswered.
+                EngineLoop.RunFrame();
+            }
             Settings.InitDone = false;
             SELSAVIO.Net.GKNet.Instance.CloseAll();
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())

@@ -36,6 +36,8 @@ namespace GKClient.Tests
                     Assert.True(PlayerProxy.Instance.playerId > 0);
                     Assert.Equal(AccountProxy.UserID, PlayerProxy.Instance.playerId);
 
+                    // The last requests went out on the last frame; the server has them a moment later.
+                    Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13151"); }, 100);
                     List<string> received;
                     lock (server.Received) received = new List<string>(server.Received);
                     // The line server first, then the game server's verify, player, city and troops
