@@ -11,7 +11,7 @@ namespace GKClient.Tests
     /// as the program runs it: a request through NetProxy, the server stand-in's reply in the
     /// server's form, the proxy's state that the views read.
     /// </summary>
-    public class ProxyJobTests : IClassFixture<StartedGame>
+    public partial class ProxyJobTests : IClassFixture<StartedGame>
     {
         private readonly StartedGame game;
 

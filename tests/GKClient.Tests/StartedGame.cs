@@ -9,17 +9,35 @@ namespace GKClient.Tests
     /// <summary>
     /// The program started once through the host against the server stand-in on 127.0.0.1, which
     /// serves the GDS tables of Data/: every proxy registered as ModelCommand registers them,
-    /// NetProxy connected to the game server, the main scene shown.
+    /// NetProxy connected to the game server, the loading chain done.
     /// </summary>
     public sealed class StartedGame : IDisposable
     {
         public readonly GameServer Server = new GameServer();
+        private readonly Faults faults = new Faults();
+
+        /// <summary>Keeps the stack traces of the faults that reply callbacks raised.</summary>
+        private sealed class Faults : SELSAVIO.MVC.Mediator
+        {
+            public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
+            public Faults() : base("StartedGameFaults", null) { }
+            public override System.Collections.Generic.IDictionary<string, Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
+            {
+                return new System.Collections.Generic.Dictionary<string, Action<SELSAVIO.MVC.INotification>> {
+                    { GKSystemNotification.SYSTEM_ERROR_MSG, n => Seen.Add(((GKSystemNotification)n).err) } };
+            }
+        }
 
         public StartedGame()
         {
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
             Program.Start(Server);
-            Assert.True(Program.RunUntil(Program.MainSceneShown, 3000), "the main scene was not shown");
+            Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
+            // The main scene it asks for doesn't run here (its chrome, city and map are not built):
+            // only its frame, which the proxies' windows open in, is put in place.
+            UnityEngine.EngineLoop.SceneLoading = null;
+            new UnityEngine.GameObject("Frame").AddComponent<GKFrame>();
+            SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
         }
 
         /// <summary>The server answers cmd with reply(request body), in the server's JSON form.</summary>
@@ -36,11 +54,14 @@ namespace GKClient.Tests
         /// <summary>Runs the engine's frames until done() holds.</summary>
         public void Pump(Func<bool> done)
         {
-            Assert.True(Program.RunUntil(done, 2000), "the reply was not handled");
+            faults.Seen.Clear();
+            Assert.True(Program.RunUntil(done, 2000), "the reply was not handled; faults:\n" + string.Join("\n", faults.Seen));
         }
 
         public void Dispose()
         {
+            SELSAVIO.MVC.Facade.Instance.RemoveMediator(faults.MediatorName);
+            Program.Stop();
             Server.Dispose();
         }
     }
