@@ -83,9 +83,16 @@ namespace GKClient.Host
         public static void Stop()
         {
             EngineLoop.SceneLoading = null;
+            // As the game's own restart (NetRTS.RestartGame) does, here and below, so that the next
+            // start is a start again: its end its own, its data tables listed anew, its own parts.
+            Settings.InitDone = false;
+            VersionSystem.Instance.Clear();
             SELSAVIO.Net.GKNet.Instance.CloseAll();
             foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
                 if (go != null && go.transform.parent == null) UnityEngine.Object.DestroyImmediate(go);
+            SELSAVIO.MVC.Facade.Instance.RemoveAllMediator();
+            SELSAVIO.MVC.Facade.Instance.RemoveAllCommand();
+            SELSAVIO.MVC.Facade.Instance.RemoveAllProxy();
         }
     }
 }

@@ -34,6 +34,9 @@ namespace GKClient.Tests
                     Assert.True(PlayerProxy.Instance.playerId > 0);
                     Assert.Equal(AccountProxy.UserID, PlayerProxy.Instance.playerId);
 
+                    // The chain sends its last requests without waiting for their replies: the server
+                    // may read them a little after the start's end.
+                    Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13151"); }, 200);
                     List<string> received;
                     lock (server.Received) received = new List<string>(server.Received);
                     // The line server first, then the game server's verify, player, city and troops

@@ -31,6 +31,8 @@ namespace GKClient.Tests
         public StartedGame()
         {
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+            // A device of its own: no tables, prefs or mail saved by an earlier start in this process.
+            UnityEngine.EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-test-" + Guid.NewGuid().ToString("N"));
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
             // The main scene it asks for doesn't run here (its chrome, city and map are not built):
