@@ -153,18 +153,24 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void DragonInfoSeedsTheDragonAndItsGiftLinksToIt()
+        public void DragonInfoSeedsTheDragonAndItsSevenDayGift()
         {
             var info = new DragonInfoApi { dragon_type = 1, dragon_id = 8001, power = 500, friendship = 3, max_friendship = 10 };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
-            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info });
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi> {
+                new SummonRewardApi { reward_status = (int)DragonRewardItemStatus.CLAIMED },
+                new SummonRewardApi { reward_status = (int)DragonRewardItemStatus.CANT },
+                new SummonRewardApi { reward_status = (int)DragonRewardItemStatus.WAIT } } });
 
             DragonProxy.Instance.GetDragonInfo();
             game.Pump(() => DragonProxy.Instance.getDragonGiftVOByType(1) != null);
 
             DragonVO dragon = DragonProxy.Instance.getDragonVOByType(1);
             Assert.Equal(new long[] { 8001, 500 }, new long[] { dragon.id, dragon.power });
-            Assert.Same(dragon, DragonProxy.Instance.getDragonGiftVOByType(1).dragon);
+            DragonGiftVO gift = DragonProxy.Instance.getDragonGiftVOByType(1);
+            Assert.Same(dragon, gift.dragon);
+            Assert.Equal(new[] { 3, 1 }, new[] { gift.itemList.Count, gift.day });
+            Assert.True(gift.HasGift);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.Json;
 using GKClient.Host;
+using UnityEngine;
 using Xunit;
 
 namespace GKClient.Tests
@@ -9,7 +10,9 @@ namespace GKClient.Tests
     /// <summary>
     /// The program started once through the host against the server stand-in on 127.0.0.1, which
     /// serves the GDS tables of Data/: every proxy registered as ModelCommand registers them,
-    /// NetProxy connected to the game server, the main scene shown.
+    /// NetProxy connected to the game server, the loading chain done. The main scene it then asks
+    /// for is not put in place (its chrome, city and map are not built here), as in StartTests: only
+    /// its window frame, which the proxies ask for open windows.
     /// </summary>
     public sealed class StartedGame : IDisposable
     {
@@ -18,8 +21,11 @@ namespace GKClient.Tests
         public StartedGame()
         {
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+            End();
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
+            EngineLoop.SceneLoading = null;
+            new GameObject("Frame").AddComponent<GKFrame>();
         }
 
         /// <summary>The server answers cmd with reply(request body), in the server's JSON form.</summary>
@@ -39,8 +45,24 @@ namespace GKClient.Tests
             Assert.True(Program.RunUntil(done, 2000), "the reply was not handled");
         }
 
+        /// <summary>
+        /// Ends the game running in this process (another test's, or this one) as the game's
+        /// restart (NetRTS.RestartGame) ends it: start flag down, its table versions and its
+        /// registrations gone.
+        /// </summary>
+        private static void End()
+        {
+            Program.Stop();
+            Settings.InitDone = false;
+            VersionSystem.Instance.Clear();
+            SELSAVIO.MVC.Facade.Instance.RemoveAllMediator();
+            SELSAVIO.MVC.Facade.Instance.RemoveAllCommand();
+            SELSAVIO.MVC.Facade.Instance.RemoveAllProxy();
+        }
+
         public void Dispose()
         {
+            End();
             Server.Dispose();
         }
     }
