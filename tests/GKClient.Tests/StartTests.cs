@@ -34,6 +34,9 @@ namespace GKClient.Tests
                     Assert.True(PlayerProxy.Instance.playerId > 0);
                     Assert.Equal(AccountProxy.UserID, PlayerProxy.Instance.playerId);
 
+                    // The last steps send their requests without waiting for the replies: the
+                    // frames after the start's end carry the last of them out.
+                    Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13151"); }, 100);
                     List<string> received;
                     lock (server.Received) received = new List<string>(server.Received);
                     // The line server first, then the game server's verify, player, city and troops
