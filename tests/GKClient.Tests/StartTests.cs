@@ -19,6 +19,8 @@ namespace GKClient.Tests
             {
                 try
                 {
+                    // A game another test left running goes first: the engine is one world.
+                    Program.Stop();
                     Program.Start(server);
                     Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
 
@@ -34,9 +36,9 @@ namespace GKClient.Tests
                     Assert.True(PlayerProxy.Instance.playerId > 0);
                     Assert.Equal(AccountProxy.UserID, PlayerProxy.Instance.playerId);
 
-                    // The chain sends its last requests without waiting for their replies: the server
-                    // may read them a little after the start's end.
-                    Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13151"); }, 200);
+                    // The last steps send their requests without waiting for the replies: the
+                    // frames after the start's end carry the last of them out.
+                    Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13151"); }, 100);
                     List<string> received;
                     lock (server.Received) received = new List<string>(server.Received);
                     // The line server first, then the game server's verify, player, city and troops
