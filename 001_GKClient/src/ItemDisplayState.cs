@@ -1,8 +1,8 @@
 /// <summary>
-/// Whether an item shows in the bag (display_attr).
+/// Whether an item shows in the bag (display_attr, the item table's HIDE_PACK: 1 hides it).
 /// </summary>
 public enum ItemDisplayState
 {
-    HIDE = 0,
-    SHOW = 1,
+    SHOW = 0,
+    HIDE = 1,
 }

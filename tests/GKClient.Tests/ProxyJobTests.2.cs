@@ -80,18 +80,20 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void BoughtItemsAreCountedAndOnlyTableItemsKept()
+        public void BoughtItemsAreCountedAndTheBagShowsTheTablesShownItems()
         {
             game.Answer(13040, body => new ReceiveBuyItemVO {
-                item = new Dictionary<string, int> { { "10001", 3 }, { "19999", 1 } },
+                item = new Dictionary<string, int> { { "10001", 3 }, { "10002", 1 }, { "19999", 1 } },
                 player_resource = new ApiResourceVO { gold = 40 } });
             bool bought = false;
 
             NetProxy.Instance.OnBuyItem(10001, 3, () => bought = true);
             game.Pump(() => bought);
 
+            // 10002 is hidden from the bag by its table row (HIDE_PACK); 19999 is in no row.
+            Assert.Equal(new[] { 10001, 10002 }, ItemProxy.Instance.getAllPlayerItems().Keys.OrderBy(id => id));
+            Assert.Equal(new[] { 10001 }, ItemProxy.Instance.getBackPackShowItems().Keys);
             Assert.Equal(3, ItemProxy.Instance.getPlayerItemCount(10001));
-            Assert.Null(ItemProxy.Instance.getPlayerItemVO(19999));
             Assert.Equal(40, PlayerProxy.Instance.Gold);
         }
 
