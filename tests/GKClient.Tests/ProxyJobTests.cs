@@ -25,9 +25,9 @@ namespace GKClient.Tests
             return Settings.ServerTime;
         }
 
-        private static AllianceInfoVO Alliance(int members)
+        private static AllianceInfoVO Alliance(long id, int members)
         {
-            return new AllianceInfoVO { id = 77, name = "Lions", tag = "LIO", icon = "010203", leader_id = PlayerProxy.Instance.playerId, member_count = members, max_member_count = 50 };
+            return new AllianceInfoVO { id = id, name = id == 77 ? "Lions" : "Wolves", tag = "LIO", icon = "010203", member_count = members, max_member_count = 50 };
         }
 
         [Fact]
@@ -35,9 +35,9 @@ namespace GKClient.Tests
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
             game.Answer(16003, body => new CreateAllianceInfoVO {
-                alliance = Alliance(1),
+                alliance = Alliance(77, 1),
                 player_config = new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = 77 } });
-            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(3), apply_count = 2, comment_count = 4 });
+            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(body.GetProperty("alliance_id").GetInt64(), 3), apply_count = 2, comment_count = 4 });
             bool created = false;
 
             NetProxy.Instance.OnCreateAlliance("Lions", "LIO", "en", "010203", () => created = true);
@@ -47,6 +47,14 @@ namespace GKClient.Tests
             Assert.Equal(77, PlayerProxy.Instance.allianceID);
             Assert.Equal(new object[] { 77L, "Lions", "LIO", 3 }, new object[] { alliance.Id, alliance.Name, alliance.tag, alliance.MemberCount });
             Assert.Equal("010203", alliance.badge.Encode());
+
+            // Another alliance's info is the caller's alone: the player's stays.
+            GKClient.AllianceVO other = null;
+            NetProxy.Instance.OnGetAllianceInfo(88, a => other = a);
+            game.Pump(() => other != null);
+            Assert.Equal("Wolves", other.Name);
+            Assert.Same(alliance, AllianceProxy.Instance.alliance);
+            Assert.Equal(new object[] { 77L, "Lions", 2 }, new object[] { alliance.Id, alliance.Name, alliance.apply_count });
         }
 
         [Fact]
@@ -171,6 +179,12 @@ namespace GKClient.Tests
             Assert.Same(dragon, gift.dragon);
             Assert.Equal(new[] { 3, 1 }, new[] { gift.itemList.Count, gift.day });
             Assert.True(gift.HasGift);
+
+            // A full refresh keeps each dragon's object, so what the views hold follows it.
+            info.power = 600;
+            DragonProxy.Instance.GetDragonInfo();
+            game.Pump(() => dragon.power == 600);
+            Assert.Same(dragon, Assert.Single(DragonProxy.Instance.dragonList));
         }
     }
 }
