@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text.Json;
 using GKClient.Host;
+using UnityEngine;
 using Xunit;
 
 namespace GKClient.Tests
@@ -9,7 +10,9 @@ namespace GKClient.Tests
     /// <summary>
     /// The program started once through the host against the server stand-in on 127.0.0.1, which
     /// serves the GDS tables of Data/: every proxy registered as ModelCommand registers them,
-    /// NetProxy connected to the game server, the loading chain done.
+    /// NetProxy connected to the game server, the loading chain done. The main scene it then asks
+    /// for is not put in place (its chrome, city and map are not built here), as in StartTests: only
+    /// its window frame, which the proxies ask for open windows.
     /// </summary>
     public sealed class StartedGame : IDisposable
     {
@@ -33,13 +36,11 @@ namespace GKClient.Tests
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
             End();
             // A device of its own: no tables another game of this process saved.
-            UnityEngine.EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-started-" + Guid.NewGuid().ToString("N"));
+            EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-started-" + Guid.NewGuid().ToString("N"));
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
-            // The main scene it asks for doesn't run here (its chrome, city and map are not built):
-            // only its frame, which the proxies' windows open in, is put in place.
-            UnityEngine.EngineLoop.SceneLoading = null;
-            new UnityEngine.GameObject("Frame").AddComponent<GKFrame>();
+            EngineLoop.SceneLoading = null;
+            new GameObject("Frame").AddComponent<GKFrame>();
             SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
         }
 
