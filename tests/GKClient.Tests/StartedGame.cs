@@ -35,6 +35,8 @@ namespace GKClient.Tests
         {
             Server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
             End();
+            // A device of its own: no tables another game of this process saved.
+            EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-started-" + Guid.NewGuid().ToString("N"));
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
             EngineLoop.SceneLoading = null;
@@ -62,13 +64,11 @@ namespace GKClient.Tests
 
         /// <summary>
         /// Ends the game running in this process (another test's, or this one) as the game's
-        /// restart (NetRTS.RestartGame) ends it: start flag down, its table versions and its
-        /// registrations gone.
+        /// restart (NetRTS.RestartGame) ends it: its table versions and its registrations go too.
         /// </summary>
         private static void End()
         {
             Program.Stop();
-            Settings.InitDone = false;
             VersionSystem.Instance.Clear();
             SELSAVIO.MVC.Facade.Instance.RemoveAllMediator();
             SELSAVIO.MVC.Facade.Instance.RemoveAllCommand();
