@@ -36,7 +36,8 @@ namespace GKClient.Tests
                     Assert.True(PlayerProxy.Instance.playerId > 0);
                     Assert.Equal(AccountProxy.UserID, PlayerProxy.Instance.playerId);
 
-                    // The last requests went out on the last frame; the server has them a moment later.
+                    // The last steps send their requests without waiting for the replies: the
+                    // frames after the start's end carry the last of them out.
                     Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13151"); }, 100);
                     List<string> received;
                     lock (server.Received) received = new List<string>(server.Received);
