@@ -383,7 +383,7 @@ public class AllianceMembersView : GKContent
 	{
         if (OnAppointHandle != null)
 		{
-            OnAppointHandle(allianceMemberVO.id, (int)GKClient.AllianceTitle.MARS);
+            OnAppointHandle(allianceMemberVO.id, (int)GKClient.ALLIANCE_TITLE.MARS);
 		}
 	}
 	
@@ -391,7 +391,7 @@ public class AllianceMembersView : GKContent
 	{
         if (OnAppointHandle != null)
 		{
-            OnAppointHandle(allianceMemberVO.id, (int)GKClient.AllianceTitle.DIPLOMAT);
+            OnAppointHandle(allianceMemberVO.id, (int)GKClient.ALLIANCE_TITLE.DIPLOMAT);
 		}
 	}
 	
@@ -399,7 +399,7 @@ public class AllianceMembersView : GKContent
 	{
         if (OnAppointHandle != null)
 		{
-            OnAppointHandle(allianceMemberVO.id, (int)GKClient.AllianceTitle.TUTOR);
+            OnAppointHandle(allianceMemberVO.id, (int)GKClient.ALLIANCE_TITLE.TUTOR);
 		}
 	}
 	
@@ -407,7 +407,7 @@ public class AllianceMembersView : GKContent
 	{
         if (OnAppointHandle != null)
 		{
-            OnAppointHandle(allianceMemberVO.id, (int)GKClient.AllianceTitle.HROFFICER );
+            OnAppointHandle(allianceMemberVO.id, (int)GKClient.ALLIANCE_TITLE.HROFFICER );
 		}
 	}
 
@@ -564,7 +564,7 @@ public class AllianceMembersView : GKContent
         }
         // Demotion moves the member to i+1, bounded by ALLIANCE_TITLE.MAX rather than
         // ranks.Length. A member who is not re-added has already been removed.
-        if (memberRet != null && (i + 1) < (int)GKClient.AllianceTitle.MAX)
+        if (memberRet != null && (i + 1) < (int)GKClient.ALLIANCE_TITLE.MAX)
         {
             memberRet.alliance_pos--;
             ranks[i + 1].AddMember(memberRet, type);

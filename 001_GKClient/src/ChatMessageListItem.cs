@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using GKClient;
 using GKView;
+using SELSAVIO.I18N;
 
 /// <summary>
 /// A chat bubble: sender icon, name, time and the text, shown translated while the message's

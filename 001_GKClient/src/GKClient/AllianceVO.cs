@@ -192,7 +192,7 @@ namespace GKClient
     /// One comment on an alliance board, with the state the translator needs to show the original
     /// or translated text.
     /// </summary>
-    public class AllianceComment: ITranslator
+    public class AllianceComment: SELSAVIO.I18N.ITranslator
     {
         public int playerid;
         public long allianceid;
