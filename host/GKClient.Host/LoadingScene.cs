@@ -26,7 +26,7 @@ namespace GKClient.Host
             loadingBG.bg = Child<UITexture>(loadingBG.gameObject, "bg");
             loadingBG.logo = Child<UITexture>(loadingBG.gameObject, "logo").gameObject;
             loadingBG.logo1 = Child<UITexture>(loadingBG.gameObject, "logo1").gameObject;
-            loadingBG.logo1.AddComponent<MeshRenderer>();
+            loadingBG.logo1.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Unlit/Texture"));
             startUp.loadingBG = loadingBG;
 
             startUp.loadingTip = Child<UILabel>(root, "LoadingTip");
