@@ -26,8 +26,10 @@ public class SpringPanel : MonoBehaviour
     protected virtual void Update()
     {
         Vector3 before = transform.localPosition;
-        Vector3 after = Vector3.Lerp(before, target, Mathf.Clamp01(strength * Time.deltaTime));
-        if (Vector3.Distance(after, target) < 0.1f)
+        float step = Mathf.Clamp01(strength * Time.deltaTime);
+        Vector3 after = before + (target - before) * step;
+        Vector3 left = target - after;
+        if (Mathf.Abs(left.x) + Mathf.Abs(left.y) + Mathf.Abs(left.z) < 0.1f)
         {
             after = target;
             enabled = false;

@@ -126,20 +126,20 @@ public abstract class UITweener : MonoBehaviour
         mFactor += amountPerDelta * delta;
         if (style == Style.Loop)
         {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-            else if (mFactor < 0f) mFactor += Mathf.Ceil(-mFactor);
+            if (mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
+            else if (mFactor < 0f) mFactor += (float)System.Math.Ceiling(-mFactor);
         }
         else if (style == Style.PingPong)
         {
             if (mFactor > 1f)
             {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
+                mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor));
                 mAmountPerDelta = -mAmountPerDelta;
             }
             else if (mFactor < 0f)
             {
                 mFactor = -mFactor;
-                mFactor -= Mathf.Floor(mFactor);
+                mFactor -= (float)System.Math.Floor(mFactor);
                 mAmountPerDelta = -mAmountPerDelta;
             }
         }
