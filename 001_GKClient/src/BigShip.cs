@@ -1,4 +1,3 @@
-using DG.Tweening;
 using SELSAVIO;
 using SELSAVIO.I18N;
 using SELSAVIO.MVC;

@@ -1,3 +1,4 @@
+using ItemType = ItemTypeConstants;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,7 +6,6 @@ using UnityEngine;
 using SELSAVIO.MVC;
 using SELSAVIO.AssetBundles;
 using SELSAVIO.I18N;
-using SELSAVIO.Utils;
 using GKServer;
 using GKClient;
 
