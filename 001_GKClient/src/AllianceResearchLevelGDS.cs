@@ -22,7 +22,7 @@ public class AllianceResearchLevelGDS
 	/// </summary>
 	public void ParseEffects(out float[][] arr)
 	{
-		arr = ParseFloats(EFFECTS);
+		arr = Utils.ParseCSVFloats(EFFECTS);
 	}
 
 	/// <summary>
@@ -30,7 +30,7 @@ public class AllianceResearchLevelGDS
 	/// </summary>
 	public void ParseDonationResource(out int[][] arr)
 	{
-		arr = ParseInts(DONATION_RESOURCE);
+		arr = Utils.ParseCSVInts(DONATION_RESOURCE);
 	}
 
 	/// <summary>
@@ -38,7 +38,7 @@ public class AllianceResearchLevelGDS
 	/// </summary>
 	public void ParseRewardResource(out int[][] arr)
 	{
-		arr = ParseInts(REWARD_RESOURCE);
+		arr = Utils.ParseCSVInts(REWARD_RESOURCE);
 	}
 
 	/// <summary>
@@ -46,20 +46,6 @@ public class AllianceResearchLevelGDS
 	/// </summary>
 	public void ParseRewardGold(out int[][] arr)
 	{
-		arr = ParseInts(REWARD_GOLD);
-	}
-
-	private static int[][] ParseInts(string text)
-	{
-		if (string.IsNullOrEmpty(text) || text[0] != '[')
-			return new int[0][];
-		return JsonUtil.ToObject<int[][]>(Utils.ParseCSVArray(text));
-	}
-
-	private static float[][] ParseFloats(string text)
-	{
-		if (string.IsNullOrEmpty(text) || text[0] != '[')
-			return new float[0][];
-		return JsonUtil.ToObject<float[][]>(Utils.ParseCSVArray(text));
+		arr = Utils.ParseCSVInts(REWARD_GOLD);
 	}
 }

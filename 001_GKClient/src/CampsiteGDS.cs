@@ -26,7 +26,7 @@ public class CampsiteGDS
 	/// </summary>
 	public int[][] ParseTroops()
 	{
-		return ParseInts(TROOPS_SET);
+		return Utils.ParseCSVInts(TROOPS_SET);
 	}
 
 	/// <summary>
@@ -34,13 +34,6 @@ public class CampsiteGDS
 	/// </summary>
 	public int[][] ParseCommonRewards()
 	{
-		return ParseInts(COMMON_REWARDS_CLIENT);
-	}
-
-	private static int[][] ParseInts(string text)
-	{
-		if (string.IsNullOrEmpty(text) || text[0] != '[')
-			return new int[0][];
-		return JsonUtil.ToObject<int[][]>(Utils.ParseCSVArray(text));
+		return Utils.ParseCSVInts(COMMON_REWARDS_CLIENT);
 	}
 }

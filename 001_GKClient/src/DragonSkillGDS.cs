@@ -16,7 +16,7 @@ public class DragonSkillGDS
 	/// </summary>
 	public void ParseNeedSkillStone(out int[][] arr)
 	{
-		arr = ParseInts(NEED_SKILL_STONE);
+		arr = Utils.ParseCSVInts(NEED_SKILL_STONE);
 	}
 
 	/// <summary>
@@ -24,13 +24,6 @@ public class DragonSkillGDS
 	/// </summary>
 	public void ParseSkillEffect(out int[][] arr)
 	{
-		arr = ParseInts(SKILL_EFFECT);
-	}
-
-	private static int[][] ParseInts(string text)
-	{
-		if (string.IsNullOrEmpty(text) || text[0] != '[')
-			return new int[0][];
-		return JsonUtil.ToObject<int[][]>(Utils.ParseCSVArray(text));
+		arr = Utils.ParseCSVInts(SKILL_EFFECT);
 	}
 }

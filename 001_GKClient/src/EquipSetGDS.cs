@@ -20,7 +20,7 @@ public class EquipSetGDS
 	/// </summary>
 	public void ParseIncludeEquip(out int[][] arr)
 	{
-		arr = ParseInts(INCLUDE_EQUIP);
+		arr = Utils.ParseCSVInts(INCLUDE_EQUIP);
 	}
 
 	/// <summary>
@@ -28,30 +28,16 @@ public class EquipSetGDS
 	/// </summary>
 	public void ParseSetBuff2(out float[][] arr)
 	{
-		arr = ParseFloats(EQUIP_SET_BUFF_2);
+		arr = Utils.ParseCSVFloats(EQUIP_SET_BUFF_2);
 	}
 
 	public void ParseSetBuff4(out float[][] arr)
 	{
-		arr = ParseFloats(EQUIP_SET_BUFF_4);
+		arr = Utils.ParseCSVFloats(EQUIP_SET_BUFF_4);
 	}
 
 	public void ParseSetBuff6(out float[][] arr)
 	{
-		arr = ParseFloats(EQUIP_SET_BUFF_6);
-	}
-
-	private static int[][] ParseInts(string text)
-	{
-		if (string.IsNullOrEmpty(text) || text[0] != '[')
-			return new int[0][];
-		return JsonUtil.ToObject<int[][]>(Utils.ParseCSVArray(text));
-	}
-
-	private static float[][] ParseFloats(string text)
-	{
-		if (string.IsNullOrEmpty(text) || text[0] != '[')
-			return new float[0][];
-		return JsonUtil.ToObject<float[][]>(Utils.ParseCSVArray(text));
+		arr = Utils.ParseCSVFloats(EQUIP_SET_BUFF_6);
 	}
 }

@@ -701,6 +701,23 @@ public static class Utils
 	}
 
 	/// <summary>
+	/// A GDS list as rows of numbers; a field that holds no list gives no rows.
+	/// </summary>
+	public static int[][] ParseCSVInts(string text)
+	{
+		if (string.IsNullOrEmpty(text) || text[0] != '[')
+			return new int[0][];
+		return JsonUtil.ToObject<int[][]>(ParseCSVArray(text));
+	}
+
+	public static float[][] ParseCSVFloats(string text)
+	{
+		if (string.IsNullOrEmpty(text) || text[0] != '[')
+			return new float[0][];
+		return JsonUtil.ToObject<float[][]>(ParseCSVArray(text));
+	}
+
+	/// <summary>
 	/// The length of a name as the server counts it: a character outside ASCII counts twice.
 	/// </summary>
 	public static int GetLength(string text)
