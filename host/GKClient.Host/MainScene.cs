@@ -14,19 +14,33 @@ namespace GKClient.Host
             var root = new GameObject("MainGame");
             root.SetActive(false);
             MainGame main = root.AddComponent<MainGame>();
-            main.frame = LoadingScene.Child<GKFrame>(root, "Frame");
+            main.frame = Frame(root);
             main.chrome = Hidden<Chrome>(root, "Chrome");
             main.chrome.chromeCamera = LoadingScene.Child<Camera>(main.chrome.gameObject, "ChromeCamera");
+            main.chrome.chromeCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
             main.city = Hidden<City>(root, "City");
             main.city.cityCamera = LoadingScene.Child<CityCamera>(main.city.gameObject, "CityCamera");
+            main.city.cityCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
             main.map = Hidden<Map>(root, "Map");
             main.map.mapCamera = LoadingScene.Child<CityCamera>(main.map.gameObject, "MapCamera");
+            main.map.mapCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
             main.worldList = Hidden<WorldList>(root, "WorldList");
             main.currentMenuList = Hidden<MenuList>(root, "MenuList");
             main.hitEffect = Hidden<ParticleSystem>(root, "HitEffect");
             main.questMonitor = Hidden<QuestTutorialMonitor>(root, "QuestMonitor");
             main.smallFteMonitor = Hidden<SmallFTEMonitor>(root, "SmallFteMonitor");
 
+            root.SetActive(true);
+            return main;
+        }
+
+        /// <summary>
+        /// The window frame with its chrome panels, and beside it under root GKScreen with its
+        /// overlays.
+        /// </summary>
+        public static GKFrame Frame(GameObject root)
+        {
+            GKFrame frame = LoadingScene.Child<GKFrame>(root, "Frame");
             GKScreen screen = LoadingScene.Child<GKScreen>(root, "Screen");
             GameObject s = screen.gameObject;
             screen.root = s.AddComponent<UIRoot>();
@@ -38,9 +52,10 @@ namespace GKClient.Host
             screen.transTween = LoadingScene.Child<TweenAlpha>(s, "Transfer");
             screen.indicatorMask = new GameObject("IndicatorMask");
             screen.indicatorMask.transform.SetParent(s.transform, false);
-
-            root.SetActive(true);
-            return main;
+            frame.screen = screen;
+            frame.top = LoadingScene.Child<UIPanel>(frame.gameObject, "Top");
+            frame.topright = LoadingScene.Child<UIPanel>(frame.gameObject, "TopRight");
+            return frame;
         }
 
         private static T Hidden<T>(GameObject parent, string name) where T : Component

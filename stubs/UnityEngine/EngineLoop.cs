@@ -185,6 +185,11 @@ namespace UnityEngine
             s_GameObjects.Add(go);
         }
 
+        internal static void Unregister(GameObject go)
+        {
+            RemoveSame(s_GameObjects, go);
+        }
+
         internal static GameObject[] AllGameObjects()
         {
             return s_GameObjects.ToArray();
@@ -201,7 +206,7 @@ namespace UnityEngine
         internal static void ComponentAwoken(Component c)
         {
             MonoBehaviour b = c as MonoBehaviour;
-            if (b == null || b.m_Destroyed) return;
+            if (b == null || b.m_Destroyed || b.gameObject.m_IsAsset) return;
             if (!b.m_Awoken)
             {
                 b.m_Awoken = true;
@@ -234,7 +239,7 @@ namespace UnityEngine
         // active themselves.
         internal static void HierarchyActiveChanged(GameObject go, bool active)
         {
-            if (active && !go.activeInHierarchy) return;
+            if (active && !go.activeInHierarchy || go.m_IsAsset) return;
             foreach (Component c in go.m_Components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;

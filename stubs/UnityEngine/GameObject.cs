@@ -11,6 +11,8 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroyOnLoad;
+        // Part of a loaded prefab (PrefabFile): outside the scene, never awake.
+        internal bool m_IsAsset;
         internal Transform m_Transform;
         string m_Tag = "Untagged";
 

@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in (not the engine): reads a JSON object into an object's serialized
 // fields (public or [SerializeField]; lists, arrays and [Serializable] classes inside), as the
-// engine restores a saved ScriptableObject. Used by Resources.Load.
+// engine restores a saved ScriptableObject. Used by Resources.Load and PrefabFile, which hands a
+// string in a field of an engine object's type to its resolver (a reference).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,10 +26,15 @@ namespace UnityEngine
             JsonFields reader = new JsonFields(json);
             Dictionary<string, object> values = reader.ReadValue() as Dictionary<string, object>;
             if (values == null) throw new FormatException("JSON object expected");
-            Fill(target, values);
+            Fill(target, values, null);
         }
 
-        static void Fill(object target, Dictionary<string, object> values)
+        internal static object Parse(string json)
+        {
+            return new JsonFields(json).ReadValue();
+        }
+
+        internal static void Fill(object target, Dictionary<string, object> values, Func<string, Type, Object> objects)
         {
             for (Type t = target.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
@@ -36,14 +42,15 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
                     object v;
-                    if (values.TryGetValue(f.Name, out v)) f.SetValue(target, ConvertTo(v, f.FieldType));
+                    if (values.TryGetValue(f.Name, out v)) f.SetValue(target, ConvertTo(v, f.FieldType, objects));
                 }
             }
         }
 
-        static object ConvertTo(object v, Type type)
+        static object ConvertTo(object v, Type type, Func<string, Type, Object> objects)
         {
             if (v == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (objects != null && v is string && typeof(Object).IsAssignableFrom(type)) return objects((string)v, type);
             if (type == typeof(string)) return Convert.ToString(v, CultureInfo.InvariantCulture);
             if (type.IsEnum) return v is string ? Enum.Parse(type, (string)v) : Enum.ToObject(type, Convert.ToInt64(v, CultureInfo.InvariantCulture));
             if (type.IsPrimitive) return Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
@@ -51,20 +58,20 @@ namespace UnityEngine
             if (type.IsArray && list != null)
             {
                 Array a = Array.CreateInstance(type.GetElementType(), list.Count);
-                for (int i = 0; i < list.Count; i++) a.SetValue(ConvertTo(list[i], type.GetElementType()), i);
+                for (int i = 0; i < list.Count; i++) a.SetValue(ConvertTo(list[i], type.GetElementType(), objects), i);
                 return a;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && list != null)
             {
                 IList l = (IList)Activator.CreateInstance(type);
-                foreach (object item in list) l.Add(ConvertTo(item, type.GetGenericArguments()[0]));
+                foreach (object item in list) l.Add(ConvertTo(item, type.GetGenericArguments()[0], objects));
                 return l;
             }
             Dictionary<string, object> obj = v as Dictionary<string, object>;
             if (obj != null && !typeof(Object).IsAssignableFrom(type))
             {
                 object o = Activator.CreateInstance(type, true);
-                Fill(o, obj);
+                Fill(o, obj, objects);
                 return o;
             }
             return null;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Resources (not the engine): loads by path (no extension) from the
 // Resources/ folders in EngineLoop.ResourceFolders. Text and binary files load as TextAsset, a JSON
-// file as a ScriptableObject, .png/.jpg files as Texture2D, .wav files as AudioClip. Art that the
+// file as a ScriptableObject, a .prefab file as a prefab (PrefabFile: a GameObject, or the component
+// asked for on its root), .png/.jpg files as Texture2D, .wav files as AudioClip. Art that the
 // tree doesn't hold (Texture2D, Material, Font, AudioClip, an atlas...) loads as a blank placeholder,
 // never null; a missing prefab (GameObject) or data file is null, as the engine answers.
 using System;
@@ -70,6 +71,13 @@ namespace UnityEngine
                 }
                 so.name = Path.GetFileName(path);
                 return so;
+            }
+            if (type.IsAssignableFrom(typeof(GameObject)) && (file = FindFile(path, e => e == ".prefab")) != null)
+                return PrefabFile.Load(file);
+            if (typeof(Component).IsAssignableFrom(type) && FindFile(path, e => e == ".prefab") != null)
+            {
+                GameObject prefab = (GameObject)Load(path, typeof(GameObject));
+                return prefab != null ? prefab.GetComponent(type) : null;
             }
             if (type == typeof(AudioClip) && (file = FindFile(path, e => e == ".wav")) != null)
                 return new AudioClip { name = Path.GetFileName(path), length = AudioClip.WavLength(File.ReadAllBytes(file)) };

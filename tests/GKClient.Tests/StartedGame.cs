@@ -12,7 +12,8 @@ namespace GKClient.Tests
     /// serves the GDS tables of Data/: every proxy registered as ModelCommand registers them,
     /// NetProxy connected to the game server, the loading chain done. The main scene it then asks
     /// for is not put in place (its chrome, city and map are not built here), as in StartTests: only
-    /// its window frame, which the proxies ask for open windows.
+    /// its window frame and screen, in which the windows open (the tables turn the blur off: the
+    /// main scene's cameras aren't here).
     /// </summary>
     public sealed class StartedGame : IDisposable
     {
@@ -40,7 +41,10 @@ namespace GKClient.Tests
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
             EngineLoop.SceneLoading = null;
-            new GameObject("Frame").AddComponent<GKFrame>();
+            var main = new GameObject("MainGame");
+            main.SetActive(false);
+            MainScene.Frame(main);
+            main.SetActive(true);
             SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
         }
 
