@@ -1,8 +1,9 @@
 // Part of the program's start (the engine's part; scenes are not written): puts the objects of the
-// "Main" scene in place when the game loads it: MainGame with the objects its fields name and the
-// cameras that GKScreen blurs, and GKScreen with its overlays. The chrome, the city, the map and the
-// monitors start hidden (MainGame's Awake hides them too) and come up when the game shows them;
-// their own child objects (the chrome's buttons, the city's buildings...) are not built here.
+// "Main" scene in place when the game loads it: MainGame with the objects its fields name, the
+// window frame with GKScreen and its overlays, and the views that the scene holds as prefab files
+// (Prefabs/Main/: the chrome, the city, the map, the world list, the menu list, the monitors, the
+// quick and top windows). MainGame's Awake hides the chrome, the city, the map and the monitors;
+// they come up when the game shows them.
 using UnityEngine;
 
 namespace GKClient.Host
@@ -15,23 +16,26 @@ namespace GKClient.Host
             root.SetActive(false);
             MainGame main = root.AddComponent<MainGame>();
             main.frame = Frame(root);
-            main.chrome = Hidden<Chrome>(root, "Chrome");
-            main.chrome.chromeCamera = LoadingScene.Child<Camera>(main.chrome.gameObject, "ChromeCamera");
-            main.chrome.chromeCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
-            main.city = Hidden<City>(root, "City");
-            main.city.cityCamera = LoadingScene.Child<CityCamera>(main.city.gameObject, "CityCamera");
-            main.city.cityCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
-            main.map = Hidden<Map>(root, "Map");
-            main.map.mapCamera = LoadingScene.Child<CityCamera>(main.map.gameObject, "MapCamera");
-            main.map.mapCamera.gameObject.AddComponent<UnityStandardAssets.ImageEffects.BlurOptimized>();
-            main.worldList = Hidden<WorldList>(root, "WorldList");
-            main.currentMenuList = Hidden<MenuList>(root, "MenuList");
-            main.hitEffect = Hidden<ParticleSystem>(root, "HitEffect");
-            main.questMonitor = Hidden<QuestTutorialMonitor>(root, "QuestMonitor");
-            main.smallFteMonitor = Hidden<SmallFTEMonitor>(root, "SmallFteMonitor");
-
+            main.chrome = Place<Chrome>(root, "Chrome");
+            main.city = Place<City>(root, "City");
+            main.map = Place<Map>(root, "Map");
+            main.worldList = Place<WorldList>(root, "WorldList");
+            main.currentMenuList = Place<MenuList>(root, "MenuList");
+            main.hitEffect = LoadingScene.Child<ParticleSystem>(root, "HitEffect");
+            main.hitEffect.gameObject.SetActive(false);
+            main.questMonitor = Place<QuestTutorialMonitor>(root, "QuestTutorialMonitor");
+            main.smallFteMonitor = Place<SmallFTEMonitor>(root, "SmallFTEMonitor");
+            Place<QuickWindow>(main.frame.gameObject, "QuickWindow");
+            Place<TopWindow>(main.frame.gameObject, "TopWindow");
             root.SetActive(true);
             return main;
+        }
+
+        /// <summary>The scene's instance of the prefab file Prefabs/Main/name under parent.</summary>
+        private static T Place<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject prefab = Resources.Load<GameObject>("Prefabs/Main/" + name);
+            return EngineLoop.PlacePrefab(prefab, parent.transform).GetComponent<T>();
         }
 
         /// <summary>
@@ -58,11 +62,5 @@ namespace GKClient.Host
             return frame;
         }
 
-        private static T Hidden<T>(GameObject parent, string name) where T : Component
-        {
-            T c = LoadingScene.Child<T>(parent, name);
-            c.gameObject.SetActive(false);
-            return c;
-        }
     }
 }

@@ -33,12 +33,13 @@ namespace UnityEngine
             return copy;
         }
 
-        internal static Dictionary<Object, Object> CloneHierarchy(GameObject root)
+        // parent: a scene's prefab instance (EngineLoop.PlacePrefab), which keeps the prefab's name.
+        internal static Dictionary<Object, Object> CloneHierarchy(GameObject root, Transform parent = null)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceComparer.Instance);
             List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-            GameObject copy = CopyNode(root, null, map, pairs);
-            copy.name = root.name + "(Clone)";
+            GameObject copy = CopyNode(root, parent, map, pairs);
+            if (parent == null) copy.name = root.name + "(Clone)";
             foreach (KeyValuePair<Component, Component> p in pairs) CopyFields(p.Key, p.Value, map);
             if (copy.activeInHierarchy) EngineLoop.HierarchyActiveChanged(copy, true);
             return map;

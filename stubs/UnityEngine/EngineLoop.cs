@@ -16,7 +16,7 @@
 // EngineLoop.ResourceFolders are the Resources/ folders that Resources.Load reads;
 // EngineLoop.SetScreenSize sets the size that Screen reports;
 // EngineLoop.SceneLoading is called with a scene's name when SceneManager loads it (the host puts the
-// scene's objects in place; scenes are not written).
+// scene's objects in place, and prefab files in it with EngineLoop.PlacePrefab; scenes are not written).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,6 +85,13 @@ namespace UnityEngine
         {
             Screen.s_Width = width;
             Screen.s_Height = height;
+        }
+
+        // A prefab's instance in a scene that the host puts in place: copied under parent, keeping
+        // its name, and waking with the parent (at once if the parent is active).
+        public static GameObject PlacePrefab(GameObject prefab, Transform parent)
+        {
+            return (GameObject)Cloner.CloneHierarchy(prefab, parent)[prefab];
         }
 
         // Called with the scene's name when SceneManager loads a scene.
