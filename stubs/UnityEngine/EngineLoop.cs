@@ -313,15 +313,28 @@ namespace UnityEngine
             }
         }
 
+        // Every script of the tree gets OnDestroy while the tree is still whole, then all of it goes.
         static void DestroyTree(GameObject go)
         {
-            foreach (Transform child in go.m_Transform.m_Children.ToArray()) DestroyTree(child.m_GameObject);
-            foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
-            go.m_Destroyed = true;
-            RemoveSame(s_GameObjects, go);
+            List<GameObject> tree = new List<GameObject>();
+            CollectTree(go, tree);
+            foreach (GameObject g in tree)
+                foreach (Component c in g.m_Components.ToArray()) DestroyComponent(c, false);
+            foreach (GameObject g in tree)
+            {
+                foreach (Component c in g.m_Components) c.m_Destroyed = true;
+                g.m_Destroyed = true;
+                RemoveSame(s_GameObjects, g);
+            }
         }
 
-        static void DestroyComponent(Component c)
+        static void CollectTree(GameObject go, List<GameObject> tree)
+        {
+            tree.Add(go);
+            foreach (Transform child in go.m_Transform.m_Children.ToArray()) CollectTree(child.m_GameObject, tree);
+        }
+
+        static void DestroyComponent(Component c, bool mark = true)
         {
             MonoBehaviour b = c as MonoBehaviour;
             if (b != null)
@@ -331,7 +344,7 @@ namespace UnityEngine
                 RemoveSame(s_Behaviours, b);
                 if (b.m_Awoken) Messages.Call(b, "OnDestroy");
             }
-            c.m_Destroyed = true;
+            if (mark) c.m_Destroyed = true;
         }
 
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
