@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GKClient.Host;
+using GKServer;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The city of the main scene that the host starts: the buildings of the city reply, each on its
+    /// slot, and a tap on one that opens its menu list.
+    /// </summary>
+    public class CityTests
+    {
+        [Fact]
+        public void CityShowsTheReplysBuildingsAndATapOpensTheBuildingsMenu()
+        {
+            var reply = new List<ApiBuildingVO> {
+                new ApiBuildingVO { building_id = 1, type_id = 1, level = 1, slot = 0 },
+                new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 },
+                new ApiBuildingVO { building_id = 3, type_id = 5, level = 2, slot = 6 } };
+            using (var server = new GameServer())
+            {
+                try
+                {
+                    Program.Stop();
+                    server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+                    server.Replies[NetAPI.SendAPI.INIT_BUILDING_INFO] = body => JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = reply });
+                    EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-city-" + Guid.NewGuid().ToString("N"));
+                    Program.Start(server);
+                    Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
+                    Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
+                    City city = MainGame.Instance.city;
+                    Assert.True(Program.RunUntil(() => city.buildings.FindBuilding(6) != null, 100), "the city shows no buildings");
+
+                    foreach (ApiBuildingVO b in reply)
+                    {
+                        BaseBuilding building = city.buildings.FindBuilding(b.slot);
+                        Assert.Equal(b.type_id, building.type_id);
+                        UILabel level = building is WallElement ? ((WallElement)building).lblLevel : ((BuildingElement)building).lblLevel;
+                        Assert.Equal(b.level.ToString(), level.text);
+                    }
+                    // The other slots of the city hold the empty ground.
+                    Assert.All(city.Slots.Where(s => reply.All(b => b.slot != s.Id)), s => Assert.True(s.isGround));
+
+                    // A tap on the barracks (EasyTouch's touch up on its collider) opens its menu.
+                    GameObject barracks = city.buildings.FindBuilding(6).GetComponentInChildren<BoxCollider>().gameObject;
+                    EasyTouch.RaiseTouchUp(new Gesture { pickedObject = barracks });
+                    MenuList menu = MainGame.Instance.currentMenuList;
+                    Assert.True(Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100), "the menu did not open");
+                    string[] buttons = menu.GetComponentsInChildren<MenuListItem>().Select(i => i.ico.spriteName).ToArray();
+                    Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_train" }, buttons);
+                }
+                finally
+                {
+                    Program.Stop();
+                }
+            }
+        }
+    }
+}
