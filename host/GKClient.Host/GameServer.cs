@@ -157,11 +157,13 @@ namespace GKClient.Host
                 case NetAPI.SendAPI.INIT_TROOPS_INFO:
                     return JsonUtil.ToJson(new ApiPlayerTroops { troops = new Dictionary<string, int>(), traps = new Dictionary<string, int>() });
                 case NetAPI.SendAPI.INIT_BUILDING_INFO:
-                    // A new player's city, the castle on slot 0 and the walls on slot 1 at level 1, where
-                    // the server serves the game's tables, which buildings need; none without them.
+                    // A new player's city, the castle, the walls and the drill grounds on their slots (0, 1,
+                    // 3) at level 1, where the server serves the game's tables, which buildings need; none
+                    // without them.
                     return JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = DataFolder == null ? new List<ApiBuildingVO>() : new List<ApiBuildingVO> {
                         new ApiBuildingVO { building_id = 1, type_id = 1, level = 1, slot = 0 },
-                        new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 } } });
+                        new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 },
+                        new ApiBuildingVO { building_id = 3, type_id = 13, level = 1, slot = 3 } } });
                 case NetAPI.SendAPI.GET_SERVER_LIST:
                     // The one kingdom this server runs, the world the line server hands out.
                     return JsonUtil.ToJson(new ReceiveKingDomVO { servers = new List<ReceiveKingDomVO.Kingdom> {

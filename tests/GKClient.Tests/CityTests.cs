@@ -21,7 +21,8 @@ namespace GKClient.Tests
             var reply = new List<ApiBuildingVO> {
                 new ApiBuildingVO { building_id = 1, type_id = 1, level = 1, slot = 0 },
                 new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 },
-                new ApiBuildingVO { building_id = 3, type_id = 5, level = 2, slot = 6 } };
+                new ApiBuildingVO { building_id = 3, type_id = 13, level = 1, slot = 3 },
+                new ApiBuildingVO { building_id = 4, type_id = 5, level = 2, slot = 6 } };
             using (var server = new GameServer())
             {
                 try
@@ -46,13 +47,13 @@ namespace GKClient.Tests
                     // The other slots of the city hold the empty ground.
                     Assert.All(city.Slots.Where(s => reply.All(b => b.slot != s.Id)), s => Assert.True(s.isGround));
 
-                    // A tap on the barracks (EasyTouch's touch up on its collider) opens its menu.
-                    GameObject barracks = city.buildings.FindBuilding(6).GetComponentInChildren<BoxCollider>().gameObject;
-                    EasyTouch.RaiseTouchUp(new Gesture { pickedObject = barracks });
+                    // A tap on the drill grounds (EasyTouch's touch up on its collider) opens its menu.
+                    GameObject drillgrounds = city.buildings.FindBuilding(3).GetComponentInChildren<BoxCollider>().gameObject;
+                    EasyTouch.RaiseTouchUp(new Gesture { pickedObject = drillgrounds });
                     MenuList menu = MainGame.Instance.currentMenuList;
                     Assert.True(Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100), "the menu did not open");
                     string[] buttons = menu.GetComponentsInChildren<MenuListItem>().Select(i => i.ico.spriteName).ToArray();
-                    Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_train" }, buttons);
+                    Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_troop_info" }, buttons);
                 }
                 finally
                 {
