@@ -183,6 +183,14 @@ namespace GKClient.Host
                 case NetAPI.SendAPI.ALLIANCE_QUEST_GET_LIST:
                     // No time-limited tasks of the asked type, none to refresh.
                     return JsonUtil.ToJson(new GetAllianceTaskListVO { list = new List<ApiAllianceTaskVO>(), gds_list = new List<GDSAllianceTaskVO>() });
+                case NetAPI.SendAPI.GET_PLAYER_MAP_VIEWS:
+                    return JsonUtil.ToJson(new MapViewPointVO { views = new List<ApiMapViewPoint>() });
+                case NetAPI.SendAPI.REQUEST_MESSAGE_MAX_ID:
+                    // No mail yet in any channel.
+                    return JsonUtil.ToJson(new ReceiveMessageMaxID { channel_max = new Dictionary<string, long>() });
+                case NetAPI.SendAPI.REQUEST_MESSAGE:
+                    // The mail of a channel after the given id: none.
+                    return JsonUtil.ToJson(new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = Int(body, "message_id") });
                 default:
                     return "{}";
             }
