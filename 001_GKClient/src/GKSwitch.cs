@@ -33,6 +33,7 @@ public class GKSwitch : MonoBehaviour
     {
         UIEventListener.Get(btnCity.gameObject).onClick = go => Switch(SceneState.MAP);
         UIEventListener.Get(btnMap.gameObject).onClick = go => Switch(SceneState.CITY);
+        UIEventListener.Get(btnWorldList.gameObject).onClick = go => Switch(SceneState.WORLD);
     }
 
     private void Switch(SceneState state)

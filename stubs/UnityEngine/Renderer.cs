@@ -1,10 +1,11 @@
 // Stand-in for the Unity engine's Renderer (not the engine): what an object is drawn with. As in the
-// engine, `material` and `materials` hand out this renderer's own copies of the shared materials.
+// engine, `material` and `materials` hand out this renderer's own copies of the shared materials,
+// which a prefab file gives in "m_Materials" (materials by their Resources paths).
 namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material[] m_Shared = new Material[0];
+        [SerializeField] Material[] m_Materials = new Material[0];
         bool[] m_Own = new bool[0];
 
         public bool enabled { get; set; } = true;
@@ -19,16 +20,16 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get { return m_Shared.Length > 0 ? m_Shared[0] : null; }
+            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
             set { sharedMaterials = new[] { value }; }
         }
 
         internal Material[] sharedMaterials
         {
-            get { return (Material[])m_Shared.Clone(); }
+            get { return (Material[])m_Materials.Clone(); }
             set
             {
-                m_Shared = (Material[])value.Clone();
+                m_Materials = (Material[])value.Clone();
                 m_Own = new bool[value.Length];
             }
         }
@@ -37,9 +38,9 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Shared.Length == 0) return null;
+                if (m_Materials.Length == 0) return null;
                 MakeOwn(0);
-                return m_Shared[0];
+                return m_Materials[0];
             }
             set
             {
@@ -52,8 +53,8 @@ namespace UnityEngine
         {
             get
             {
-                for (int i = 0; i < m_Shared.Length; i++) MakeOwn(i);
-                return (Material[])m_Shared.Clone();
+                for (int i = 0; i < m_Materials.Length; i++) MakeOwn(i);
+                return (Material[])m_Materials.Clone();
             }
             set
             {
@@ -64,8 +65,9 @@ namespace UnityEngine
 
         void MakeOwn(int i)
         {
-            if (m_Own[i] || m_Shared[i] == null) return;
-            m_Shared[i] = new Material(m_Shared[i]) { name = m_Shared[i].name + " (Instance)" };
+            if (m_Own.Length != m_Materials.Length) System.Array.Resize(ref m_Own, m_Materials.Length);
+            if (m_Own[i] || m_Materials[i] == null) return;
+            m_Materials[i] = new Material(m_Materials[i]) { name = m_Materials[i].name + " (Instance)" };
             m_Own[i] = true;
         }
     }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Transform (not the engine): a GameObject's place in the object tree
-// (parent, children in sibling order, Find by path) and its local and world position, rotation, scale.
+// (parent, children in sibling order, Find by path) and its local and world position, rotation, scale;
+// a prefab file gives its scale in "m_LocalScale".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +13,7 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition = Vector3.zero;
         internal Quaternion m_LocalRotation = Quaternion.identity;
-        internal Vector3 m_LocalScale = Vector3.one;
+        [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
 
         internal Transform()
         {
