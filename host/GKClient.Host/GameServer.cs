@@ -165,9 +165,11 @@ namespace GKClient.Host
                         new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 },
                         new ApiBuildingVO { building_id = 3, type_id = 13, level = 1, slot = 3 } } });
                 case NetAPI.SendAPI.GET_SERVER_LIST:
-                    // The one kingdom this server runs, the world the line server hands out.
+                    // The one kingdom this server runs, the world the line server hands out, over the whole
+                    // 800 by 800 map.
                     return JsonUtil.ToJson(new ReceiveKingDomVO { servers = new List<ReceiveKingDomVO.Kingdom> {
-                        new ReceiveKingDomVO.Kingdom { world_id = World, world_name = World.ToString(), open_status = 1, ip = "127.0.0.1", port = GamePort } } });
+                        new ReceiveKingDomVO.Kingdom { world_id = World, world_name = World.ToString(), open_status = 1, ip = "127.0.0.1", port = GamePort,
+                        x_min = 0, y_min = 0, x_max = 799, y_max = 799 } } });
                 case NetAPI.SendAPI.INIT_JOB_INFO:
                     return JsonUtil.ToJson(new ReceiveInitJobListVO { list = new List<ApiJobVO>(), alliance_list = new List<ApiJobVO>() });
                 case NetAPI.SendAPI.INIT_PLAYER_ITEM:
@@ -191,6 +193,9 @@ namespace GKClient.Host
                 case NetAPI.SendAPI.REQUEST_MESSAGE:
                     // The mail of a channel after the given id: none.
                     return JsonUtil.ToJson(new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = Int(body, "message_id") });
+                case NetAPI.SendAPI.ALLIANCE_MEMBER_LIST_MAP_POS:
+                    // The player's alliance members and merchants on the map: none.
+                    return JsonUtil.ToJson(new AllianceMemberListMapPosVO { member_pos_list = new List<AllianceMemberMapPosVO>(), merchant_xys = new List<ApiMapViewPoint>() });
                 default:
                     return "{}";
             }

@@ -10,10 +10,8 @@ namespace GKClient.Tests
     /// <summary>
     /// The program started once through the host against the server stand-in on 127.0.0.1, which
     /// serves the GDS tables of Data/: every proxy registered as ModelCommand registers them,
-    /// NetProxy connected to the game server, the loading chain done. The main scene it then asks
-    /// for is not put in place (its chrome, city and map are not built here), as in StartTests: only
-    /// its window frame and screen, in which the windows open (the tables turn the blur off: the
-    /// main scene's cameras aren't here).
+    /// NetProxy connected to the game server, the loading chain done, and the main scene that it then
+    /// asks for shown (its chrome, city and map, the window frame in which the windows open).
     /// </summary>
     public sealed class StartedGame : IDisposable
     {
@@ -40,11 +38,7 @@ namespace GKClient.Tests
             EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-started-" + Guid.NewGuid().ToString("N"));
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
-            EngineLoop.SceneLoading = null;
-            var main = new GameObject("MainGame");
-            main.SetActive(false);
-            MainScene.Frame(main);
-            main.SetActive(true);
+            Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
             SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
         }
 
