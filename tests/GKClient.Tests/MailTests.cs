@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.Json;
+using GKServer;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// Mail through its window in the started main scene: the mail the server holds, listed by its
+    /// tab, read through its template, its attachment collected and the mail deleted.
+    /// </summary>
+    public class MailTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public MailTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static GKWindow Window(string id)
+        {
+            return GKFrameManager.Instance.GKFrame.getOpenWindow(id);
+        }
+
+        /// <summary>The server holds these mails: each channel's own, none on the others.</summary>
+        private void ServerHolds(params ApiMessageVO[] mails)
+        {
+            game.Answer(NetAPI.SendAPI.REQUEST_MESSAGE, body =>
+            {
+                int channel = body.GetProperty("channel").GetInt32();
+                long from = body.GetProperty("message_id").GetInt64();
+                List<ApiMessageVO> list = mails.Where(m => m.channel == channel && m.id > from).ToList();
+                return new ReceiveMessageVO { list = list, max_id = mails.Where(m => m.channel == channel).Select(m => m.id).DefaultIfEmpty(from).Max() };
+            });
+        }
+
+        internal static ApiMessageVO Mail(long id, int channel, long type, string title, string content)
+        {
+            return new ApiMessageVO { id = id, channel = channel, type = type, title = title, content = Convert.ToBase64String(Encoding.UTF8.GetBytes(content)),
+                send_time = Settings.ServerTime, from_id = 2, from_name = "Rival", to_id = PlayerProxy.Instance.playerId, to_name = "Me" };
+        }
+
+        private static MessageList OpenMailbox()
+        {
+            UnityEngine.Object.FindObjectOfType<Chrome>().leftLayout.OnMail();
+            return Window(WindowID.MESSAGE_DIALOG).content.GetComponentInChildren<MessageList>();
+        }
+
+        private static List<MessageListItem> Rows(MessageList list)
+        {
+            return list.listView.VisibleItems.OfType<MessageListItem>().ToList();
+        }
+
+        [Fact]
+        public void NewsIsListedReadItsAttachmentCollectedAndDeleted()
+        {
+            ApiMessageVO news = Mail(5, 0, 0, "Welcome", "Hello commander");
+            news.reward_list = new Dictionary<string, object> { { "10001", 2 } };
+            news.life_time = Settings.ServerTime + 3600;
+            ServerHolds(news);
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_sys, 5);
+            game.Pump(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS) == 1);
+
+            MessageList mailbox = OpenMailbox();
+            MessageListItem row = Rows(mailbox).Single();
+            Assert.Equal("Welcome", row.lblSummary.text);
+            Assert.True(row.ico_reward.gameObject.activeSelf);
+            Assert.True(mailbox.newsCountTip.activeSelf);
+
+            // Read: the news template shows the mail's text and its reward.
+            row.gameObject.SendMessage("OnClick");
+            NewsListItem body = mailbox.content.GetComponentInChildren<NewsListItem>();
+            Assert.Equal("[242217]Hello commander", body.lblContent.text);
+            Assert.Single(body.rewardListView.VisibleItems);
+            Assert.True(body.btnCollect.isEnabled);
+            game.Pump(() => game.Asked(NetAPI.SendAPI.MESSAGE_READ));
+
+            // Collect: the server hands the items over.
+            int before = ItemProxy.Instance.getPlayerItemCount(10001);
+            game.Answer(NetAPI.SendAPI.MESSAGE_COLLECT_REWARD, b => new ReceiveInitItemVO { inventory = new Dictionary<string, int> { { "10001", before + 2 } } });
+            body.btnCollect.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(10001) == before + 2);
+            Assert.False(body.btnCollect.isEnabled);
+            Assert.True(MessageProxy.Instance.GetSummaryListByViewTab(MessageViewTab.NEWS, 1, 1, new List<MessageSummaryVO>()).Single().contentList[0].reward_time > 0);
+
+            // Delete it from the list.
+            mailbox.btnBack.gameObject.SendMessage("OnClick");
+            row = Rows(mailbox).Single();
+            row.cbxEdit.gameObject.SendMessage("OnClick");
+            Assert.Single(mailbox.selectIds);
+            mailbox.lblDelete.transform.parent.gameObject.SendMessage("OnClick");
+            GKAlert confirm = Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>();
+            confirm.btnOk.gameObject.SendMessage("OnClick");
+            Assert.Equal(0, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
+            Assert.True(mailbox.noMessage.activeSelf);
+            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+    }
+}
