@@ -101,5 +101,43 @@ namespace GKClient.Tests
             Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
         }
+
+        [Fact]
+        public void AMailFromAPlayerIsReadAndAnsweredButAnEmptyAnswerIsNotSent()
+        {
+            ApiMessageVO mail = Mail(11, 2, 2, "o", "Hi there");
+            ServerHolds(mail);
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_player, 11);
+            game.Pump(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.MAILBOX) == 1);
+
+            MessageList mailbox = OpenMailbox();
+            mailbox.tabMail.gameObject.SendMessage("OnClick");
+            MessageListItem row = Rows(mailbox).Single();
+            Assert.Equal("Rival", row.lblTitle.text);
+            Assert.Equal("Hi there", row.lblSummary.text);
+            row.gameObject.SendMessage("OnClick");
+            PrivateTemplate thread = mailbox.content.GetComponentInChildren<PrivateTemplate>();
+            Assert.Equal("Hi there", thread.listView.VisibleItems.OfType<ChatMessageListItem>().Single().lblContent.text);
+
+            // An empty answer is not sent.
+            thread.txtContent.value = "  ";
+            thread.btnSend.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.False(game.Asked(NetAPI.SendAPI.SEND_MESSAGE));
+
+            // The answer goes to the server, which then holds it as the thread's newest mail.
+            ApiMessageVO answer = Mail(12, 2, 2, "o", "Hello back");
+            answer.from_id = PlayerProxy.Instance.playerId;
+            answer.to_id = 2;
+            answer.to_name = "Rival";
+            ServerHolds(mail, answer);
+            game.Answer(NetAPI.SendAPI.SEND_MESSAGE, b => new ReceiveSendMessageVO { update_message = new ApiUpdateMessage { channel = 2, type = 2, max = 12 } });
+            thread.txtContent.value = "Hello back";
+            thread.btnSend.gameObject.SendMessage("OnClick");
+            game.Pump(() => thread.listView.VisibleItems.OfType<ChatMessageListItem>().Count() == 2);
+            Assert.Contains(thread.listView.VisibleItems.OfType<ChatMessageListItem>(), i => i.side == 1 && i.lblContent.text == "Hello back");
+            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
     }
 }
