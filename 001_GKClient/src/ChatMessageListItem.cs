@@ -24,6 +24,10 @@ public class ChatMessageListItem : ViewListItem
 	public UILabel lblContent;
 	public UISprite bg;
 	public TranslationIcon translationIcon;
+	/// <summary>
+	/// The bubble's menu (copy, block the sender), on the others' prefab.
+	/// </summary>
+	public PrivateMessageTooltipMenu tooltipMenu;
 
 	/// <summary>
 	/// Room above and below the text in a bubble.
@@ -32,6 +36,7 @@ public class ChatMessageListItem : ViewListItem
 
 	private ITranslator translator;
 	private ChatVO chatVO;
+	private PrivateContent content;
 
 	public override string Type
 	{
@@ -47,6 +52,7 @@ public class ChatMessageListItem : ViewListItem
 		set
 		{
 			chatVO = value;
+			content = null;
 			string name = value.player_name;
 			if (!string.IsNullOrEmpty(value.alliance_name))
 				name = "(" + value.alliance_name + ")" + name;
@@ -62,6 +68,7 @@ public class ChatMessageListItem : ViewListItem
 	public void SetData(PrivateContent content)
 	{
 		chatVO = null;
+		this.content = content;
 		lblName.text = content.playerName;
 		lblTime.text = content.formatTime();
 		Show(content, content.playerIco);
@@ -131,5 +138,16 @@ public class ChatMessageListItem : ViewListItem
 				translationIcon.PlayAnimation();
 			SendMessageUpwards("OnChatTranslation", new string[] { chatVO.source_msg, chatVO.chatType.ToString(), chatVO.md5Key, chatVO.from_lang }, SendMessageOptions.DontRequireReceiver);
 		}
+	}
+
+	/// <summary>
+	/// A tap on the bubble opens its menu for the message shown.
+	/// </summary>
+	public void OnClickBubble()
+	{
+		if (tooltipMenu == null)
+			return;
+		tooltipMenu.Init(chatVO != null ? (object)chatVO : content);
+		tooltipMenu.Show();
 	}
 }

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKView;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The chat window opened from the chrome's chat line in the started main scene: the channels'
+    /// messages, a message sent and seen in its channel, an empty one not sent, a player blocked.
+    /// </summary>
+    public class ChatTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public ChatTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static List<string> Lines(ChannelChatView view)
+        {
+            return view.chat.listview.VisibleItems.OfType<ChatMessageListItem>().OrderBy(i => i.ItemIndex).Select(i => i.lblContent.text).ToList();
+        }
+
+        [Fact]
+        public void ChannelsShowTheirMessagesASentOneShowsAndABlockedPlayersAreHidden()
+        {
+            game.Answer(12010, b => new ChatListVO { cross_kingdom = new List<ChatServerVO> {
+                new ChatServerVO { player_id = 3, player_name = "Stranger", msg = "Hi from afar", time = Settings.ServerTime } }, cross_kingdom_max_count = 1 });
+            UnityEngine.Object.FindObjectOfType<Chrome>().bottom.OnChat();
+            ChatNavigation chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+            ChannelChatView kingdom = chat.kingdomView;
+            Assert.True(kingdom.gameObject.activeSelf);
+
+            // A message of the kingdom comes in.
+            ChatProxy.Instance.SeedKingdomMsg(new ChatServerVO { player_id = 2, player_name = "Rival", msg = "Hello kingdom", time = Settings.ServerTime });
+            Assert.Equal(new[] { "Hello kingdom" }, Lines(kingdom));
+
+            // An empty message is not sent; a message is, and shows in its channel.
+            kingdom.chat.inputTxt.value = "   ";
+            kingdom.chat.sendButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.False(game.Asked(12001));
+            kingdom.chat.inputTxt.value = "Hi all";
+            kingdom.chat.sendButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => Lines(kingdom).Count == 2);
+            Assert.Equal("Hi all", Lines(kingdom)[0]);
+            Assert.Equal("", kingdom.chat.inputTxt.value);
+
+            // The cross channel shows what the server holds for it.
+            chat.crossFlag.transform.parent.gameObject.SendMessage("OnClick");
+            Assert.False(kingdom.gameObject.activeSelf);
+            game.Pump(() => Lines(chat.crossView).Count == 1);
+            Assert.Equal("Hi from afar", Lines(chat.crossView)[0]);
+
+            // Block the player through his message's menu: his messages go.
+            chat.kingdomFlag.transform.parent.gameObject.SendMessage("OnClick");
+            ChatMessageListItem rival = kingdom.chat.listview.VisibleItems.OfType<ChatMessageListItem>().Single(i => i.side == 0);
+            PrivateMessageTooltipMenu menu = rival.tooltipMenu;
+            rival.bg.gameObject.SendMessage("OnClick");
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.False(menu.IsSenderBlocked);
+            game.Answer(13140, b => new ApiAddOrDeleteBlackResponse { blockid = 2, player_name = "Rival", channel = 1 });
+            menu.BlockButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => BlockListProxy.Instance.IsPlayerBlocked(2));
+            Assert.Equal(new[] { "Hi all" }, Lines(kingdom));
+            chat.OnClose();
+            EngineLoop.RunFrame();
+        }
+    }
+}
