@@ -100,6 +100,7 @@ public class BaseListView : GKContent
         if (listView != null)
         {
             listView.RemoveAll();
+            listView.ReloadData();
         }
     }
 

@@ -68,6 +68,25 @@ namespace GKClient.Tests
             Assert.Equal(new[] { "Hi all" }, Lines(kingdom));
             chat.OnClose();
             EngineLoop.RunFrame();
+
+            // The settings' blocked players list him; unblocked there, his messages show again.
+            UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+            GKWindow settings = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
+            settings.content.GetComponentInChildren<SettingsDialog>().lblBlockUser.transform.parent.gameObject.SendMessage("OnClick");
+            SettingsBlockedPlayersView blocked = settings.content.GetComponentInChildren<SettingsBlockedPlayersView>();
+            SettingsBlockedPlayersViewListItem row = blocked.listView.VisibleItems.OfType<SettingsBlockedPlayersViewListItem>().Single();
+            Assert.Equal("Rival", row.PlayerNameLabel.text);
+            game.Answer(13142, b => new ApiAddOrDeleteBlackResponse { blockid = 2, channel = 1 });
+            row.transform.Find("unblock").gameObject.SendMessage("OnClick");
+            game.Pump(() => !BlockListProxy.Instance.IsPlayerBlocked(2));
+            Assert.True(blocked.emptyWarning.activeSelf);
+            settings.head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            UnityEngine.Object.FindObjectOfType<Chrome>().bottom.OnChat();
+            chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+            Assert.Equal(new[] { "Hi all", "Hello kingdom" }, Lines(chat.kingdomView));
+            chat.OnClose();
+            EngineLoop.RunFrame();
         }
     }
 }
