@@ -70,13 +70,14 @@ public class BaseListView : GKContent
         listView.focusItem = isFocusItem;
     }
 
-    // 创建或重用一行
+    // 创建或重用一行 (a new row binds its parts once, through initUI)
     public virtual ViewListItem ItemForRowAtIndexPath(GKListView listView, int index)
     {
         ViewListItem item = listView.DequeueReusableItem(listItem.Type) as ViewListItem;
         if (item == null)
         {
             item = listView.CreateNewItem(listItem);
+            item.initUI();
         }
         return item;
     }

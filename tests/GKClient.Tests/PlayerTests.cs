@@ -1,5 +1,6 @@
 using System.Linq;
 using GKServer;
+using SELSAVIO.I18N;
 using UnityEngine;
 using Xunit;
 
@@ -69,6 +70,32 @@ namespace GKClient.Tests
             Profile.head.closeButton.gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
             Assert.Null(Profile);
+        }
+
+        [Fact]
+        public void NameIsChangedWithTheItemButAnEmptyNameIsNotSent()
+        {
+            game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
+            ItemProxy.Instance.ChangePlayerItems(new System.Collections.Generic.Dictionary<string, int> { { "40101", 1 } });
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            PlayerInfoView view = Profile.content.GetComponentInChildren<PlayerInfoView>();
+            view.Title_changename_btn.gameObject.SendMessage("OnClick");
+            ChangePlayerNameWindow rename = QuickWindow.instance.GetComponentInChildren<ChangePlayerNameWindow>();
+            Assert.Equal("1", rename.listView.VisibleItems.OfType<GetAndUseItem>().Single().transform.Find("number").GetComponent<UILabel>().text);
+
+            // An empty name: the code's notice, nothing sent.
+            rename.input.value = "  ";
+            rename.use.gameObject.SendMessage("OnClick");
+            Assert.Equal("alert.notice.input.name.nothing".T(), GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.False(game.Asked(NetAPI.SendAPI.PLAYER_CHANGE_NAME));
+
+            game.Answer(NetAPI.SendAPI.PLAYER_CHANGE_NAME, b => new ReceiveChangePlayerConfigVO { item = new System.Collections.Generic.Dictionary<string, int> { { "40101", 0 } },
+                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = b.GetProperty("name").GetString(), level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar } });
+            rename.input.value = "NewName";
+            rename.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Name == "NewName");
+            Assert.Equal("NewName", Profile.head.title);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(40101));
         }
     }
 }
