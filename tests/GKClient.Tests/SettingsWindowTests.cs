@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKServer;
+using SELSAVIO.I18N;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The settings window of the started main scene: the kingdom's ranks and the account, bound
+    /// through a sign-in stand-in that signs nobody in.
+    /// </summary>
+    public class SettingsWindowTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public SettingsWindowTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static GKWindow OpenSettings()
+        {
+            UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+            return GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
+        }
+
+        private static void Close(GKWindow window)
+        {
+            EngineLoop.RunFrame();
+            window.head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void KingdomRanksShowTheServersBoard()
+        {
+            game.Answer(14001, b => new RankListServerVO { type = b.GetProperty("type").GetInt32(), my_rank = 2, top_list = new List<RankServerVO> {
+                new RankServerVO { rank = 1, player_id = 2, player_name = "Rival", score = 9000 },
+                new RankServerVO { rank = 2, player_id = PlayerProxy.Instance.playerId, player_name = PlayerProxy.Instance.Name, score = 100 } } });
+            GKWindow settings = OpenSettings();
+            settings.content.GetComponentInChildren<SettingsDialog>().lblLeaderBoard.transform.parent.gameObject.SendMessage("OnClick");
+            RankView ranks = settings.content.GetComponentInChildren<RankView>();
+            ranks.btnKingdom.gameObject.SendMessage("OnClick");
+            game.Pump(() => ranks.listView.VisibleItems.Count == 2);
+            Assert.Equal("2", ranks.lblRank.text);
+            RankViewItem first = ranks.listView.VisibleItems.OrderBy(i => i.ItemIndex).OfType<RankViewItem>().First();
+            Assert.Equal("Rival", first.lblName.text);
+            Close(settings);
+        }
+
+        [Fact]
+        public void AccountBoundThroughGoogleStaysUnboundWhenNobodySignsIn()
+        {
+            game.Answer(NetAPI.SendAPI.GET_ACCOUNT_USER, b => new AccountInfoServerVO { account = new AccountsServerVO() });
+            GKWindow settings = OpenSettings();
+            settings.content.GetComponentInChildren<SettingsDialog>().lblAccount.transform.parent.gameObject.SendMessage("OnClick");
+            SettingsAccountView account = settings.content.GetComponentInChildren<SettingsAccountView>();
+            game.Pump(() => account.lblState.text != "");
+            Assert.StartsWith("settings.account.unbind".T(), account.lblState.text);
+
+            account.lblBindAccount.transform.parent.gameObject.SendMessage("OnClick");
+            SettingsAccountBindView bind = settings.content.GetComponentInChildren<SettingsAccountBindView>();
+            Assert.True(bind.btnGoogle.isEnabled);
+            bind.btnGoogle.gameObject.SendMessage("OnClick");
+            // The stand-in signs nobody in: nothing is bound, the button stays to bind.
+            for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
+            Assert.False(game.Asked(NetAPI.SendAPI.BIND_GOOGLE));
+            Assert.False(AccountProxy.isBindGP());
+            Assert.True(bind.btnGoogle.isEnabled);
+            Assert.False(bind.bindGoodleTick.gameObject.activeSelf);
+            Close(settings);
+        }
+    }
+}
