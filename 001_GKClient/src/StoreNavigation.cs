@@ -64,6 +64,10 @@ public class StoreNavigation  : GKContent {
 			
 			// -1 matches no tab, so the first selection always opens a page.
 			currentIndex = -1;
+			// The list opens on the first tab; a jump to another tab follows.
+			if(storeItems != null && tabPage.NumPages > 0){
+				Tab_ToggleSelected(0, storeItems.tab.ToString());
+			}
 			labelHotsale.text = I18n.T("common.hot_sale");
 			labelHotsale.gameObject.SetActive(isFoundHotsaleTabId);
 		}

@@ -14,6 +14,11 @@ public class SwapPage : GKPageViewContainer
     public override void AddPageAt(int index, string id, string title, GameObject content, object data)
     {
         base.AddPageAt(index, id, title, content, data);
+        // A page made apart from the panel goes into the page area.
+        if (content != null && content.transform.parent == null)
+        {
+            content.transform.parent = transform;
+        }
         if (content != null && index != CurrentPageIndex && !IsOpenContent(content))
         {
             content.SetActive(false);

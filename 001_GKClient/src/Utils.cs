@@ -288,7 +288,7 @@ public static class Utils
 	/// </summary>
 	public static void ShowPaymentView(IAPViewTypeConstants type = IAPViewTypeConstants.NORMAL, int iapClass = 0)
 	{
-		GKFrameManager.Instance.Show("iapview_dialog", "iapview", new int[] { (int)type, iapClass }, "popbigwindow");
+		GKFrameManager.Instance.Show(WindowID.PAYMENT_DIALOG, "iapview", new int[] { (int)type, iapClass }, "popbigwindow");
 	}
 
 	/// <summary>

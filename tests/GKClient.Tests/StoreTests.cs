@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKServer;
+using GKClient.Host;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// Items, the store and payment through their windows in the started main scene: the chrome's
+    /// item button opens the bag and the store; the store's buy button the buy window.
+    /// </summary>
+    public class StoreTests : IClassFixture<StartedGame>
+    {
+        private const int WoodChest = 30101;
+        private readonly StartedGame game;
+
+        public StoreTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static GKFrame Frame
+        {
+            get { return GKFrameManager.Instance.GKFrame; }
+        }
+
+        private int Sent(int cmd)
+        {
+            lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
+        }
+
+        /// <summary>Closes the window and runs the frames until it is gone, its mediators with it.</summary>
+        private void Close(string id)
+        {
+            GKWindow window = Frame.getOpenWindow(id);
+            GKFrameManager.Instance.Hide(id);
+            game.Pump(() => window == null);
+        }
+
+        /// <summary>The chrome's item button, then the store's tab: the window and its store item.</summary>
+        private GKWindow OpenStore(out StoreItem item)
+        {
+            MainGame.Instance.chrome.ShowStore();
+            GKWindow window = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG);
+            window.content.GetComponentInChildren<ItemNavigation>().tabPage.tab.GetTabById("1").gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            item = window.content.GetComponentsInChildren<StoreItem>().Single(i => i.Id == WoodChest);
+            return window;
+        }
+
+        [Fact]
+        public void StoreShowsThePriceAndABuyTakesTheGoldAndPutsTheItemInTheBag()
+        {
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000 });
+            game.Answer(NetAPI.SendAPI.ITEM_BUY, body => new ReceiveBuyItemVO {
+                item = new Dictionary<string, int> { { body.GetProperty("item_id").ToString(), body.GetProperty("item_count").GetInt32() } },
+                player_resource = new ApiResourceVO { gold = 1000 - 100 * body.GetProperty("item_count").GetInt32() } });
+            StoreItem item;
+            GKWindow window = OpenStore(out item);
+            Assert.Equal("100", item.transform.Find("body/SELSAVIO-ValueButton/number_label").GetComponent<UILabel>().text);
+
+            item.transform.Find("body/SELSAVIO-ValueButton").gameObject.SendMessage("OnClick");
+            BuyItemWindow buy = QuickWindow.instance.content.GetComponentInChildren<BuyItemWindow>();
+            Assert.Equal("100", buy.priceText.text);
+            buy.onClickAdd();
+            Assert.Equal("200", buy.priceText.text);
+            buy.btnBuy.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 2);
+
+            Assert.Equal(800, PlayerProxy.Instance.Gold);
+            window.content.GetComponentInChildren<ItemNavigation>().tabPage.tab.GetTabById("0").gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            PlayerItem inBag = window.content.GetComponentsInChildren<PlayerItem>().Single(i => i.Id == WoodChest);
+            Assert.Equal("2", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
+
+        [Fact]
+        public void BuyWithTooLittleGoldOpensThePaymentAndSendsNothing()
+        {
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50 });
+            int sent = Sent(NetAPI.SendAPI.ITEM_BUY);
+            StoreItem item;
+            OpenStore(out item);
+            item.transform.Find("body/SELSAVIO-ValueButton").gameObject.SendMessage("OnClick");
+            QuickWindow.instance.content.GetComponentInChildren<BuyItemWindow>().btnBuy.gameObject.SendMessage("OnClick");
+
+            Assert.NotNull(Frame.getOpenWindow(WindowID.PAYMENT_DIALOG));
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_BUY));
+            Close(WindowID.PAYMENT_DIALOG);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
+    }
+}
