@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GKServer;
+using SELSAVIO.I18N;
 using GKClient.Host;
 using UnityEngine;
 using Xunit;
@@ -91,6 +92,38 @@ namespace GKClient.Tests
             Program.RunUntil(() => false, 10);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_BUY));
             Close(WindowID.PAYMENT_DIALOG);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
+            [Fact]
+        public void UseOfAResourceChestAddsItsResourcesAndWithoutItsBuildingShowsTheCodesMessage()
+        {
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 3 } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { wood = 10 });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
+                item = new Dictionary<string, int> { { WoodChest.ToString(), 3 - body.GetProperty("item_count").GetInt32() } },
+                player_resource = new ApiResourceVO { wood = 10 + 1000 * body.GetProperty("item_count").GetInt32() } });
+            int sent = Sent(NetAPI.SendAPI.ITEM_USE);
+            MainGame.Instance.chrome.ShowStore();
+            GKWindow window = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG);
+            PlayerItemListView bag = window.content.GetComponentInChildren<PlayerItemListView>();
+            Assert.Equal(I18n.T("item.wood_1k"), bag.label_name.text);
+
+            // No logging camp in the city: the code's alert, nothing sent.
+            bag.btn_use.gameObject.SendMessage("OnClick");
+            GKWindow alert = Frame.getOpenWindow(WindowID.ALERT);
+            Assert.Equal(I18n.T("alert.notice.up.wood.no.building"), alert.content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
+            Close(WindowID.ALERT);
+
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 100 });
+            bag.onClickAddCount();
+            bag.btn_use.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 1);
+            Assert.Equal(2010, PlayerProxy.Instance.Wood);
+            EngineLoop.RunFrame();
+            PlayerItem inBag = window.content.GetComponentsInChildren<PlayerItem>().Single(i => i.Id == WoodChest);
+            Assert.Equal("1", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
     }
