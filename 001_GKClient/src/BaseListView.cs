@@ -77,6 +77,7 @@ public class BaseListView : GKContent
         if (item == null)
         {
             item = listView.CreateNewItem(listItem);
+            item.initUI();
         }
         return item;
     }

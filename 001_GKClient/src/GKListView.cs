@@ -332,13 +332,14 @@ public class GKListView : MonoBehaviour
     }
 
     /// <summary>
-    /// The row nearest the focus point.
+    /// The row nearest the focus point; the first, 0, while there are no rows (the views read it
+    /// as a page index).
     /// </summary>
     public int FocusedItemIndex
     {
         get
         {
-            int best = -1;
+            int best = 0;
             float bestDistance = float.MaxValue;
             float point = FocusPoint();
             for (int i = 0; i < rowSizes.Count; i++)

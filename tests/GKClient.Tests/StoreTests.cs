@@ -126,5 +126,21 @@ namespace GKClient.Tests
             Assert.Equal("1", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
+            [Fact]
+        public void VipShowsTheLevelThePointsAndTheLevelsPrivileges()
+        {
+            PlayerProxy.Instance.playerVO.vip_exp = 40;
+            // As the VIP tip's button opens it.
+            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
+            GKWindow window = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG);
+            VIPView vip = window.content.GetComponentInChildren<VIPView>();
+
+            Assert.Equal("1\nVIP", vip.vipLevel.text);
+            Assert.Equal("40/100", vip.percentText.text);
+            Assert.Equal("2", vip.nextLevelText.text);
+            VIPItem page = vip.listView.VisibleItems.Cast<VIPItem>().First();
+            Assert.Equal(I18n.T("common.vip") + " 2", page.nextLevel.text);
+            Close(WindowID.VIPVIEW_DIALOG);
+        }
     }
 }
