@@ -191,8 +191,9 @@ namespace GKClient.Host
                     // No mail yet in any channel.
                     return JsonUtil.ToJson(new ReceiveMessageMaxID { channel_max = new Dictionary<string, long>() });
                 case NetAPI.SendAPI.REQUEST_MESSAGE:
-                    // The mail of a channel after the given id: none.
-                    return JsonUtil.ToJson(new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = Int(body, "message_id") });
+                    // The mail of a channel after the given id: none; the channel's newest id is at least 1,
+                    // as the client counts a channel without mail (MessageProxy.CheckNewMessage).
+                    return JsonUtil.ToJson(new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = Math.Max(1, Int(body, "message_id")) });
                 case NetAPI.SendAPI.ALLIANCE_MEMBER_LIST_MAP_POS:
                     // The player's alliance members and merchants on the map: none.
                     return JsonUtil.ToJson(new AllianceMemberListMapPosVO { member_pos_list = new List<AllianceMemberMapPosVO>(), merchant_xys = new List<ApiMapViewPoint>() });

@@ -10,7 +10,8 @@
 // each with the values of its serialized fields (public or [SerializeField]), as JsonFields reads
 // them. In a field of an engine object's type, "@" is the root, "@A/B" the object at that path below
 // it, ":Type" after either names the component (else the field's type chooses: GameObject, or that
-// component); any other string is another asset by its Resources path. "active" is true unless said.
+// component); any other string is another asset by its Resources path. "active" is true unless said,
+// and so is a behaviour's "enabled" among its values.
 // The loaded prefab is an asset: outside the scene, never awake; Object.Instantiate copies it.
 using System;
 using System.Collections.Generic;
@@ -52,6 +53,9 @@ namespace UnityEngine
                     Type type = FindType(c.Key);
                     Component component = go.GetComponent(type);
                     if (component == null || component.GetType() != type) component = go.AddComponent(type);
+                    object enabled;
+                    if (component is Behaviour && ((Dictionary<string, object>)c.Value).TryGetValue("enabled", out enabled))
+                        ((Behaviour)component).m_Enabled = (bool)enabled;
                     filled.Add(new KeyValuePair<Component, Dictionary<string, object>>(component, (Dictionary<string, object>)c.Value));
                 }
             }

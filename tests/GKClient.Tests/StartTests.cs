@@ -8,14 +8,14 @@ namespace GKClient.Tests
     /// <summary>
     /// The program's start as the host runs it, against the server stand-in on 127.0.0.1: from the
     /// loading scene's StartUp through the line and game servers and the loading chain to the main
-    /// scene's load.
+    /// scene, shown.
     /// </summary>
     public class StartTests
     {
         [Fact]
-        public void StartGoesThroughTheServersAndTheLoadingChainToTheMainScene()
+        public void StartGoesThroughTheServersAndTheLoadingChainToTheMainSceneShown()
         {
-            using (var server = new GameServer())
+            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data") })
             {
                 try
                 {
@@ -25,12 +25,30 @@ namespace GKClient.Tests
                     Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
 
                     // The main scene's load, which StartUp.LoadMainScene asked for, comes on the next
-                    // frame; its objects are not put in place here (their chrome, city and map are
-                    // not built), only the load is seen.
+                    // frame: the host puts its objects in place and the main scene is shown, the
+                    // loading scene gone, its frames running with no error logged (the game turns its
+                    // log off outside dev builds; it's on again here to see them).
                     var loaded = new List<string>();
-                    EngineLoop.SceneLoading = loaded.Add;
-                    Program.RunUntil(() => loaded.Count > 0, 10);
+                    var errors = new List<string>();
+                    System.Action<string> placeScene = EngineLoop.SceneLoading;
+                    EngineLoop.SceneLoading = name => { loaded.Add(name); placeScene(name); };
+                    Debug.logger.logEnabled = true;
+                    Application.LogCallback logged = (condition, stackTrace, type) => {
+                        if (type == LogType.Error || type == LogType.Exception) errors.Add(condition + "\n" + stackTrace); };
+                    Application.logMessageReceived += logged;
+                    try
+                    {
+                        Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
+                        Program.RunUntil(() => false, 60);
+                    }
+                    finally
+                    {
+                        Application.logMessageReceived -= logged;
+                        Debug.logger.logEnabled = false;
+                    }
                     Assert.Equal(new[] { "Main" }, loaded);
+                    Assert.True(errors.Count == 0, string.Join("\n", errors));
+                    Assert.False(GKFrameManager.Instance.HaveOpenWindow);
 
                     // The player the game server seeded is the user the line server signed in.
                     Assert.True(PlayerProxy.Instance.playerId > 0);

@@ -42,6 +42,39 @@ namespace GKClient.Tests
             Assert.True(window == null);
         }
 
+        private sealed class Faulty : SELSAVIO.MVC.Mediator
+        {
+            public Faulty() : base("ViewsTestsFaulty", null) { }
+
+            public override System.Collections.Generic.IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
+            {
+                return new System.Collections.Generic.Dictionary<string, System.Action<SELSAVIO.MVC.INotification>> {
+                    { "views_tests_fault", n => { throw new System.InvalidOperationException("fault"); } } };
+            }
+        }
+
+        [Fact]
+        public void FaultInTheMainSceneShowsTheFatalErrorAlertOnce()
+        {
+            SELSAVIO.MVC.Facade.Instance.RegisterMediator(new Faulty());
+            try
+            {
+                SELSAVIO.MVC.Facade.Instance.SendNotification(new DefaultNotication("views_tests_fault"));
+                EngineLoop.RunFrame();
+
+                GKWindow window = Frame.getOpenWindow(WindowID.ALERT);
+                Assert.NotNull(window);
+                Assert.Equal(I18n.T("alert.client.fatalerror"), window.content.GetComponentInChildren<GKAlert>().lblContent.text);
+                window.content.GetComponentInChildren<GKAlert>().btnOk.gameObject.SendMessage("OnClick");
+                EngineLoop.RunFrame();
+                Assert.False(Frame.HaveOpenWindows);
+            }
+            finally
+            {
+                SELSAVIO.MVC.Facade.Instance.RemoveMediator("ViewsTestsFaulty");
+            }
+        }
+
         [Fact]
         public void WindowOpensInTheStyleItIsShownWith()
         {
