@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKServer;
+using SELSAVIO.I18N;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The player's tasks through the chrome's task button in the started main scene: the list with
+    /// each task's progress, and a finished task's prize collected.
+    /// </summary>
+    public class TaskTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public TaskTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static ApiTaskVO Task(int id, int count, int status, int target)
+        {
+            return new ApiTaskVO { id = id, type = id, count = count, status = status,
+                current_gds = new TaskGDS { mission_id = id, mission_type = 5, count = target, end_lv = 99, reward_food = 100 * id } };
+        }
+
+        [Fact]
+        public void TaskListShowsProgressAndAFinishedTasksPrizeIsCollected()
+        {
+            // The player's tasks as the start's task list gives them: one finished, one under way.
+            game.Answer(NetAPI.SendAPI.GET_TASK_LIST, body => new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO> { Task(1, 5, 2, 5), Task(2, 3, 0, 10) } });
+            new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
+            game.Pump(() => TaskProxy.Instance.getPlayerTasks().Count == 2);
+
+            MainGame.Instance.chrome.leftLayout.OnQuest();
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG);
+            TaskView view = window.content.GetComponentInChildren<TaskView>();
+            TaskItem[] items = view.itemBorder.GetComponentsInChildren<TaskItem>();
+            Assert.Equal(new[] { "5/5", "3/10" }, items.Select(i => i.number.text));
+            Assert.Equal(new[] { "common.claim".T(), "common.goto".T() }, items.Select(i => i.buttonText.text));
+
+            // The prize of the finished task: the next task in its place and the food it gave.
+            game.Answer(13152, body => new AcceptTaskVO {
+                mission_list = new List<ApiTaskVO> { Task(3, 0, 0, 7), Task(2, 3, 0, 10) },
+                player_resource = new ApiResourceVO { food = 100 } });
+            items[0].button.gameObject.SendMessage("OnClick");
+            game.Pump(() => items[0].number.text == "0/7");
+
+            Assert.True(game.Asked(13152));
+            Assert.Equal(100, PlayerProxy.Instance.playerVO.food);
+            Assert.Equal(new[] { 3, 2 }, TaskProxy.Instance.getPlayerTasks().Select(t => t.id));
+            Assert.Equal("common.goto".T(), items[0].buttonText.text);
+
+            // A task under way has no prize yet: its button goes to the task's target, closing the
+            // window, and claims nothing.
+            items[1].button.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.True(window == null);
+            lock (game.Server.Received) Assert.Single(game.Server.Received, "game:13152");
+        }
+    }
+}
