@@ -196,6 +196,9 @@ namespace GKClient.Host
                 case NetAPI.SendAPI.ALLIANCE_MEMBER_LIST_MAP_POS:
                     // The player's alliance members and merchants on the map: none.
                     return JsonUtil.ToJson(new AllianceMemberListMapPosVO { member_pos_list = new List<AllianceMemberMapPosVO>(), merchant_xys = new List<ApiMapViewPoint>() });
+                case 13408:
+                    // The player's dragons (DragonProxy.GetDragonInfo at the main scene's load): none yet.
+                    return JsonUtil.ToJson(new DragonInfoList { player_dragons = new List<DragonInfoApi>() });
                 default:
                     return "{}";
             }
