@@ -24,9 +24,9 @@ namespace GKClient.Tests
         }
 
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(int level = 1)
+        private DragonVO Dragon(DragonStageStatus stage = DragonStageStatus.TRANSFER)
         {
-            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = level, power = 500,
+            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = (int)stage,
                 friendship = 30, max_friendship = 100, name = "Smaug", skill = new int[0][], talent = new long[0][] };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
@@ -37,7 +37,9 @@ namespace GKClient.Tests
 
         private static GKWindow TapDragon()
         {
-            Frame.CloseAllWindow();
+            foreach (string id in new[] { WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG })
+                GKFrameManager.Instance.Hide(id);
+            EngineLoop.RunFrame();
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot });
             EngineLoop.RunFrame();
             return Frame.getOpenWindow(WindowID.DRAGON_DIALOG);
@@ -54,6 +56,35 @@ namespace GKClient.Tests
             Assert.Equal("1", dialog.lblLevel.text);
             Assert.EndsWith(": 500", dialog.lblPower.text);
             Assert.True(dialog.dragonGroup.activeSelf);
+
+            // Its upgrade page: a free feed goes to the server, whose dragon (a level up) shows.
+            dialog.lblUpgrade.transform.parent.gameObject.SendMessage("OnClick");
+            DragonPropView prop = window.content.GetComponentInChildren<DragonPropView>();
+            Assert.False(dialog.gameObject.activeSelf);
+            Assert.Equal("1", prop.lblLevel.text);
+            game.Answer(13409, body => new GKServer.DragonVO { item = new Dictionary<string, int>(), player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001,
+                state = (int)DragonStatus.IDLE, level = 2, power = 600, stage_status = 1, skill = new int[0][], talent = new long[0][] } });
+            prop.upgradePage.btnFeedFree.gameObject.SendMessage("OnClick");
+            game.Pump(() => dragon.level == 2);
+            Assert.Equal("2", prop.lblLevel.text);
+        }
+
+        [Fact]
+        public void ADragonWhoseStageWaitsShowsTheNewStageAndItsOkConfirmsIt()
+        {
+            Dragon(DragonStageStatus.WAIT);
+            TapDragon().content.GetComponentInChildren<DragonDialog>().OnClickSkill();
+
+            GKWindow window = Frame.getOpenWindow(WindowID.DRAGON_STAGE_SUCCESS_DIALOG);
+            DragonStageSuccess success = window.content.GetComponentInChildren<DragonStageSuccess>();
+            Assert.EndsWith(": 2", success.lblFromLevel.text);
+            Assert.Equal("3", success.lblToLevel.text);
+
+            game.Answer(13409, body => new GKServer.DragonVO { player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1,
+                stage_status = body.GetProperty("action").GetInt32() == 13 ? 1 : 0, skill = new int[0][], talent = new long[0][] } });
+            success.btnOK.gameObject.SendMessage("OnClick");
+            game.Pump(() => !DragonProxy.Instance.getDragonVOByType(0).IsStagingNeedConfirm);
+            Assert.Null(Frame.getOpenWindow(WindowID.DRAGON_STAGE_SUCCESS_DIALOG));
         }
     }
 }
