@@ -23,10 +23,13 @@ namespace GKClient.Tests
             get { return GKFrameManager.Instance.GKFrame; }
         }
 
+        /// <summary>The server's stage status of a dragon whose last evolution is done and confirmed.</summary>
+        private const int Evolved = 2;
+
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(DragonStageStatus stage = DragonStageStatus.TRANSFER)
+        private DragonVO Dragon(int stageStatus = Evolved)
         {
-            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = (int)stage,
+            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = stageStatus,
                 friendship = 30, max_friendship = 100, name = "Smaug", skill = new int[0][], talent = new long[0][] };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
@@ -37,7 +40,7 @@ namespace GKClient.Tests
 
         private static GKWindow TapDragon()
         {
-            foreach (string id in new[] { WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG })
+            foreach (string id in new[] { WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG })
                 GKFrameManager.Instance.Hide(id);
             EngineLoop.RunFrame();
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot });
@@ -63,7 +66,7 @@ namespace GKClient.Tests
             Assert.False(dialog.gameObject.activeSelf);
             Assert.Equal("1", prop.lblLevel.text);
             game.Answer(13409, body => new GKServer.DragonVO { item = new Dictionary<string, int>(), player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001,
-                state = (int)DragonStatus.IDLE, level = 2, power = 600, stage_status = 1, skill = new int[0][], talent = new long[0][] } });
+                state = (int)DragonStatus.IDLE, level = 2, power = 600, stage_status = Evolved, skill = new int[0][], talent = new long[0][] } });
             prop.upgradePage.btnFeedFree.gameObject.SendMessage("OnClick");
             game.Pump(() => dragon.level == 2);
             Assert.Equal("2", prop.lblLevel.text);
@@ -72,7 +75,7 @@ namespace GKClient.Tests
         [Fact]
         public void ADragonWhoseStageWaitsShowsTheNewStageAndItsOkConfirmsIt()
         {
-            Dragon(DragonStageStatus.WAIT);
+            Dragon((int)DragonStageStatus.WAIT);
             TapDragon().content.GetComponentInChildren<DragonDialog>().OnClickSkill();
 
             GKWindow window = Frame.getOpenWindow(WindowID.DRAGON_STAGE_SUCCESS_DIALOG);
@@ -81,10 +84,33 @@ namespace GKClient.Tests
             Assert.Equal("3", success.lblToLevel.text);
 
             game.Answer(13409, body => new GKServer.DragonVO { player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1,
-                stage_status = body.GetProperty("action").GetInt32() == 13 ? 1 : 0, skill = new int[0][], talent = new long[0][] } });
+                stage_status = body.GetProperty("action").GetInt32() == 13 ? Evolved : 0, skill = new int[0][], talent = new long[0][] } });
             success.btnOK.gameObject.SendMessage("OnClick");
             game.Pump(() => !DragonProxy.Instance.getDragonVOByType(0).IsStagingNeedConfirm);
             Assert.Null(Frame.getOpenWindow(WindowID.DRAGON_STAGE_SUCCESS_DIALOG));
+        }
+    
+        [Fact]
+        public void AStepUpTakesTheSoulStonesItNeedsAndShowsTheNewStep()
+        {
+            Dragon();
+            DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
+            dialog.OnClickTalent();
+            DragonTalentPage page = dialog.window.content.GetComponentInChildren<DragonPropView>().talentPage;
+
+            // Too few soul stones: the step can't be asked for.
+            Assert.True(page.btnStep.gameObject.activeSelf);
+            Assert.False(page.btnStep.isEnabled);
+
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20001", 2 } });
+            dialog.window.ShowContent("dragon_prop_content", new Dictionary<string, object> { { "dragon", dialog.dragon }, { "type", DRAGON_PROP.TALENT } });
+            Assert.True(page.btnStep.isEnabled);
+            game.Answer(13409, body => new GKServer.DragonVO { item = new Dictionary<string, int> { { "20001", 0 } }, player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001,
+                state = (int)DragonStatus.IDLE, level = 1, stage_status = Evolved, stage_step = body.GetProperty("action").GetInt32() == 18 ? 1 : 0, skill = new int[0][], talent = new long[0][] } });
+            page.btnStep.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.DRAGON_STEP_SUCCESS_DIALOG) != null);
+            Assert.Equal(1, dialog.dragon.stage_step);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(20001));
         }
     }
 }
