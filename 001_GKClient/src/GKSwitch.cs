@@ -98,7 +98,7 @@ public class GKSwitch : MonoBehaviour
     public void CheckSmallGame()
     {
         SmallGameProxy game = SmallGameProxy.Instance;
-        bool show = InCity && game != null && game.CaveInfo != null && (game.isFree() || game.isCanClaim());
+        bool show = InCity && game != null && game.CaveInfo.api != null && (game.isFree() || game.isCanClaim());
         btnSmallGame.gameObject.SetActive(show);
     }
 
