@@ -200,6 +200,16 @@ namespace GKClient.Host
                 case 13408:
                     // The player's dragons (DragonProxy.GetDragonInfo at the main scene's load): none yet.
                     return JsonUtil.ToJson(new DragonInfoList { player_dragons = new List<DragonInfoApi>() });
+                case NetAPI.SendAPI.GET_LOGIN_CHEST_LIST:
+                    return JsonUtil.ToJson(new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO>() });
+                case NetAPI.SendAPI.GET_BLACK_LIST:
+                    // Nobody blocked.
+                    return JsonUtil.ToJson(new Dictionary<string, object> { { "player", new List<object>() } });
+                case NetAPI.SendAPI.GET_PEDDLER_ITEMS:
+                    return JsonUtil.ToJson(new GetPeddlerItemsVO { time_limit_shop = new TimeLimitShop { next_refresh_time = Now() + 3600, item_list = new List<PeddlerItem>() } });
+                case NetAPI.SendAPI.MERCHANT_SALE_LIST:
+                    // No merchant in the city or at the asked place, nothing sold.
+                    return JsonUtil.ToJson(new ReceiveMerchantItemListVO { merchant_status_in_city = new ApiMerchantInCityVO(), merchant_saled_list = new List<ApiMerchantItemVO>() });
                 default:
                     return "{}";
             }
