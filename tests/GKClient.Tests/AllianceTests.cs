@@ -94,5 +94,54 @@ namespace GKClient.Tests
             Assert.Equal("[LIO]Lions", dialog.lblName.text);
             Assert.True(dialog.memberButtons.activeSelf);
         }
+
+        [Fact]
+        public void AllianceIsFoundShownAppliedToAndJoinedFromTheList()
+        {
+            SetAlliance(0);
+            game.Answer(16023, body => new PlayerAllianceAppliedResponseVO { list = new Dictionary<string, long>() });
+            var searched = new List<string>();
+            game.Answer(16001, body => {
+                searched.Add(body.GetProperty("search").ToString());
+                return new AllianceRecommentResponseVO { count = 2, list = new List<AllianceInfoVO> { Alliance(77, "Lions", "LIO"), Alliance(88, "Wolves", "WLF") } };
+            });
+            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(body.GetProperty("alliance_id").GetInt64(), "Wolves", "WLF") });
+            Object.FindObjectOfType<LeftButtonList>().OnAlliance();
+            EngineLoop.RunFrame();
+            Click(Content<AllianceTutorialView>(WindowID.ALLIANCE_TUTORIAL_DIALOG).lblJoin.transform.parent);
+            JoinAllianceView view = Content<JoinAllianceView>(WindowID.JOINALLIANCEVIEW_DIALOG);
+            game.Pump(() => view.GetComponentsInChildren<JoinAllianceItem>().Length == 2);
+            JoinAllianceItem[] rows = view.GetComponentsInChildren<JoinAllianceItem>();
+            Assert.Equal(new[] { "(LIO)Lions", "(WLF)Wolves" }, rows.Select(r => r.lblName.text));
+
+            // A name too short to search for: the code's own message, nothing sent.
+            view.searchInput.value = "ab";
+            Click(view.btnSearch);
+            Assert.Equal(I18n.T("alert.notice.alliance.search.range"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+
+            // Its application waits for the alliance: the row offers to withdraw it.
+            game.Answer(NetAPI.SendAPI.ALLIANCE_APPLY_JOIN, body => new AllianceJoinResponseVO { need_check = 1 });
+            game.Answer(16023, body => new PlayerAllianceAppliedResponseVO { list = new Dictionary<string, long> { { "77", 501 } } });
+            Click(rows[0].lblJoin.transform.parent);
+            game.Pump(() => view.GetComponentsInChildren<JoinAllianceItem>().Any(r => r.lblName.text == "(LIO)Lions" && r.lblJoin.text == I18n.T("common.cancel")));
+
+            // Another alliance shown from its row, as a visitor sees it.
+            view.GetComponentsInChildren<JoinAllianceItem>().Single(r => r.lblName.text == "(WLF)Wolves").gameObject.SendMessage("OnClick");
+            game.Pump(() => view.window.content.GetComponentInChildren<AllianceDialog>() != null
+                && view.window.content.GetComponentInChildren<AllianceDialog>().lblName.text == "[WLF]Wolves");
+            AllianceDialog other = view.window.content.GetComponentInChildren<AllianceDialog>();
+            Assert.True(other.visitorButtons.activeSelf);
+            Assert.False(other.memberButtons.activeSelf);
+
+            // One that takes members at once: the player is in it and sees it as a member.
+            game.Answer(NetAPI.SendAPI.ALLIANCE_APPLY_JOIN, body => new AllianceJoinResponseVO { alliance = Alliance(88, "Wolves", "WLF"),
+                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, level = 1, alliance_id = 88 } });
+            Click(other.lblJoin.transform.parent);
+            game.Pump(() => PlayerProxy.Instance.allianceID == 88 && Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) != null
+                && Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG).memberButtons.activeSelf);
+            Assert.Null(Frame.getOpenWindow(WindowID.JOINALLIANCEVIEW_DIALOG));
+            Assert.DoesNotContain("ab", searched);
+        }
     }
 }
