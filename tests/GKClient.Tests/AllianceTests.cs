@@ -45,16 +45,37 @@ namespace GKClient.Tests
             return window == null ? null : window.content.GetComponentInChildren<GKAlert>().lblContent.text;
         }
 
-        private static AllianceInfoVO Alliance(long id, string name, string tag)
+        private static AllianceInfoVO Alliance(long id, string name, string tag, int members = 1)
         {
-            return new AllianceInfoVO { id = id, name = name, tag = tag, icon = "010203", language = "en", member_count = 1, max_member_count = 50, leader_name = "leader" };
+            return new AllianceInfoVO { id = id, name = name, tag = tag, icon = "010203", language = "en", member_count = members, max_member_count = 50, leader_name = "leader" };
         }
 
-        /// <summary>The player as the server tells it: in the alliance allianceId (0: in none).</summary>
-        private static void SetAlliance(long allianceId)
+        /// <summary>The player as the server tells it: in the alliance allianceId (0: in none) at rank pos.</summary>
+        private static void SetAlliance(long allianceId, int pos = 0)
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
-            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId });
+            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos });
+        }
+
+        /// <summary>The player's own alliance of members members, at rank pos, opened by the chrome's alliance button.</summary>
+        private AllianceDialog OpenOwnAlliance(int pos, int members)
+        {
+            SetAlliance(77, pos);
+            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO", members), title_list = new List<ApiAllianceTitleVO>() });
+            Object.FindObjectOfType<LeftButtonList>().OnAlliance();
+            AllianceDialog dialog = Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => dialog.lblMembers.text == members + "/50");
+            return dialog;
+        }
+
+        private static void Confirm()
+        {
+            Click(Content<GKAlert>(WindowID.ALERT).btnOk);
+        }
+
+        private static AllianceMemberVO Member(long id, string name, int pos)
+        {
+            return new AllianceMemberVO { id = id, name = name, alliance_id = 77, alliance_pos = pos, power = 1000 * pos };
         }
 
         [Fact]
@@ -142,6 +163,57 @@ namespace GKClient.Tests
                 && Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG).memberButtons.activeSelf);
             Assert.Null(Frame.getOpenWindow(WindowID.JOINALLIANCEVIEW_DIALOG));
             Assert.DoesNotContain("ab", searched);
+        }
+
+        [Fact]
+        public void LeaderPromotesAndKicksMembersInTheMemberList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            game.Answer(16010, body => new AllianceMemberResponseVO { list = new List<AllianceMemberVO> {
+                Member(PlayerProxy.Instance.playerId, "me", 5), Member(2001, "Ann", 2), Member(2002, "Bob", 1) } });
+            game.Answer(NetAPI.SendAPI.ALLIANCE_APPLY_LIST, body => new AllianceApplyResponseVO { list = new List<AllianceApplyVO>() });
+            Click(dialog.transform.Find("MemberButtons/AllianceMembers"));
+            AllianceMembersView view = Content<AllianceMembersView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.ranks[3].numberLabel.text == "1" && view.ranks[4].numberLabel.text == "1");
+
+            long promoted = 0;
+            game.Answer(16012, body => { promoted = body.GetProperty("target_id").GetInt64(); return new AlliancePromoteMemberResponseVO(); });
+            Click(view.ranks[3].titleSprite);
+            AllianceMembersItem ann = view.ranks[3].grid.GetComponentInChildren<AllianceMembersItem>();
+            Assert.Equal("Ann", ann.playerName.text);
+            Click(ann.menuButton);
+            Click(ann.allianceMemeberEditPage.btnPromote);
+            Confirm();
+            game.Pump(() => view.ranks[2].numberLabel.text == "1");
+            Assert.Equal(2001, promoted);
+            Assert.Equal("0", view.ranks[3].numberLabel.text);
+
+            game.Answer(16011, body => new AllianceKickMemberResponseVO { alliance = Alliance(77, "Lions", "LIO", 2) });
+            Click(view.ranks[4].titleSprite);
+            AllianceMembersItem bob = view.ranks[4].grid.GetComponentInChildren<AllianceMembersItem>();
+            Click(bob.menuButton);
+            Click(bob.allianceMemeberEditPage.btnKick);
+            Confirm();
+            game.Pump(() => view.ranks[4].numberLabel.text == "0");
+            Assert.Equal(2, AllianceProxy.Instance.alliance.MemberCount);
+        }
+
+        [Fact]
+        public void MemberLeavesTheAllianceButALeaderWithMembersMayNot()
+        {
+            // A leader with members: the code's own message, nothing sent.
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            Click(dialog.lblDisbandQuit.transform.parent);
+            Assert.Equal(I18n.T("alert.notice.alliance.disband"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+
+            dialog = OpenOwnAlliance(1, 3);
+            game.Answer(NetAPI.SendAPI.ALLIANCE_EXIT, body => new AllianceInfoResponseVO());
+            Click(dialog.lblDisbandQuit.transform.parent);
+            Confirm();
+            game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
+            Assert.False(AllianceProxy.Instance.HasAlliance);
         }
     }
 }
