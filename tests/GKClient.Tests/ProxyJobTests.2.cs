@@ -105,7 +105,7 @@ namespace GKClient.Tests
                 new List<ApiMessageVO> { new ApiMessageVO { id = 5, channel = 2, type = 1, title = "o", content = "SGk=", from_id = 42, from_name = "Ann", send_time = Now() } } });
 
             NetProxy.Instance.InitMessageMaxId();
-            game.Pump(() => !MessageProxy.Instance.HasNewMessage(MessageProxy.MAX_ID.max_id_player));
+            game.Pump(() => MessageProxy.Instance.GetMessageListByType(2, 1).Count > 0 && !MessageProxy.Instance.HasNewMessage(MessageProxy.MAX_ID.max_id_player));
 
             // Player mail (category 2) reads as a private message: titled with the other party, its
             // content decoded.

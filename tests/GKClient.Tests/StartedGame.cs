@@ -39,6 +39,8 @@ namespace GKClient.Tests
             Program.Start(Server);
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
             Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
+            // Its first two seconds: the requests of its load answered, its delayed steps run.
+            Program.RunUntil(() => false, 60);
             SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
         }
 
