@@ -1,10 +1,11 @@
 // The program's start (the engine's part, not the engine): starts the server stand-in, points the
 // game's server addresses at it, answers the engine's scene loads with the scenes' objects
-// (LoadingScene, MainScene) and runs frames until the start reaches its end: the loading chain done
-// and the main scene asked for (or the given number of frames, 3000 by default). It stops there:
-// the main scene's chrome, city and map are not built here (MainScene), so the main scene does
-// not run.
-//     dotnet run --project host/GKClient.Host [frames]
+// (LoadingScene, MainScene) and runs frames until the start reaches its end (the loading chain done
+// and the main scene asked for; 3000 frames at most by default) and the main scene is shown; it
+// runs the main scene's first two seconds, prints what it shows (the player, the chrome's
+// resources, the city's buildings) and stops. The server serves the game's tables from the folder
+// given (none by default: empty tables).
+//     dotnet run --project host/GKClient.Host [frames] [tables folder]
 using System;
 using System.Threading;
 using UnityEngine;
@@ -18,9 +19,15 @@ namespace GKClient.Host
             int frames = args.Length > 0 ? int.Parse(args[0]) : 3000;
             using (var server = new GameServer())
             {
+                server.DataFolder = args.Length > 1 ? args[1] : null;
                 Start(server);
-                bool done = RunUntil(StartDone, frames);
-                Console.WriteLine(done ? "start done, main scene asked for" : "start not done after " + frames + " frames");
+                bool done = RunUntil(StartDone, frames) && RunUntil(MainSceneShown, 100);
+                if (done)
+                {
+                    RunUntil(() => false, 60);
+                    Console.WriteLine(Shown());
+                }
+                else Console.WriteLine("main scene not shown after " + frames + " frames");
                 Stop();
                 return done ? 0 : 1;
             }
@@ -80,13 +87,33 @@ namespace GKClient.Host
 
         /// <summary>
         /// The main scene is up: its mediator registered and the loading scene gone (MainGame.Start
-        /// has shown the chrome and the city). MainScene doesn't build the chrome's and the city's
-        /// own objects: their first error, logged, goes to MainGame's alert, which can't open its
-        /// window here (no window prefabs), and the alert of that error recurses without end.
+        /// has shown the chrome and the city).
         /// </summary>
         public static bool MainSceneShown()
         {
             return SELSAVIO.MVC.Facade.Instance.HasMediator(MainGameMediator.NAME) && StartUp.instance == null;
+        }
+
+        /// <summary>
+        /// What the main scene shows: the player with the chrome's level and power, the chrome's
+        /// resources and gold, and the buildings of the city by slot.
+        /// </summary>
+        public static string Shown()
+        {
+            Chrome chrome = MainGame.Instance.chrome;
+            var text = new System.Text.StringBuilder();
+            text.AppendLine("player: " + PlayerProxy.Instance.playerVO.name + ", level " + chrome.avatar.lblLevel.text + ", power " + chrome.resource.lblPower.text);
+            text.AppendLine("resources: food " + chrome.resource.lblFood.text + ", wood " + chrome.resource.lblWood.text + ", stone " + chrome.resource.lblStone.text
+                + ", ore " + chrome.resource.lblOre.text + ", gold " + chrome.gold.lblGold.text);
+            text.Append("buildings:");
+            foreach (Slot slot in MainGame.Instance.city.Slots)
+            {
+                BaseBuilding building = slot.isGround ? null : MainGame.Instance.city.buildings.FindBuilding(slot.Id);
+                if (building == null) continue;
+                UILabel level = building is WallElement ? ((WallElement)building).lblLevel : building is BuildingElement ? ((BuildingElement)building).lblLevel : null;
+                text.Append(" " + GDSManager.Instance.FindBuildingType(building.type_id) + " (slot " + slot.Id + (level != null ? ", level " + level.text : "") + ")");
+            }
+            return text.ToString();
         }
 
         /// <summary>
