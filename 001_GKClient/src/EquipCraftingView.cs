@@ -794,9 +794,9 @@ public class EquipCraftingView : GKContent
 	public void stopCaraftingAnimation()
 	{
 		// Tweens are switched to Once rather than stopped, so each finishes its current cycle and
-		// ends.
+		// ends. The effects are hidden first, so the fire's animation is looked up among inactive ones.
 		this.animation.SetActive(false);
-		UI2DSpriteAnimation anim = this.animation.transform.Find("equipment_fire").GetComponentInChildren<UI2DSpriteAnimation>();
+		UI2DSpriteAnimation anim = this.animation.transform.Find("equipment_fire").GetComponentInChildren<UI2DSpriteAnimation>(true);
 		anim.Pause();
 		TweenAlpha[] fgAnimArray = this.animation.GetComponentsInChildren<TweenAlpha>();
 		foreach (TweenAlpha data in fgAnimArray)

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using GKServer;
+using SELSAVIO.I18N;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The equipment's jobs through their windows in the started main scene: the forge's lists and
+    /// crafting, an item's detail, wearing and taking it off, the storage box's materials.
+    /// </summary>
+    public class EquipmentTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public EquipmentTests(StartedGame game)
+        {
+            this.game = game;
+            PlayerProxy.Instance.playerVO.equip_max_slot = 10;
+        }
+
+        private static GKFrame Frame
+        {
+            get { return GKFrameManager.Instance.GKFrame; }
+        }
+
+        private static GKWindow Show(string windowId, string contentId, object data, string style)
+        {
+            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG })
+                GKFrameManager.Instance.Hide(id);
+            UnityEngine.EngineLoop.RunFrame();
+            GKFrameManager.Instance.Show(windowId, contentId, data, style);
+            return Frame.getOpenWindow(windowId);
+        }
+
+        [Fact]
+        public void TheForgeCraftsAWeaponFromItsMaterialsAndShowsIt()
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "30001", 2 } });
+            // The blacksmith's craft button.
+            GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
+            window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
+
+            EquipTypeItem item = window.content.GetComponentInChildren<EquipTypeListView>().listView.GetComponentInChildren<EquipTypeItem>();
+            Assert.Equal(I18n.T("common.lv") + "1\n" + I18n.T("equipment.6"), item.name.text);
+            Assert.Equal(I18n.T("common.craft"), item.lblCraft.text);
+            item.button.SendMessage("OnClick");
+
+            EquipCraftingView craft = window.content.GetComponentInChildren<EquipCraftingView>();
+            Assert.True(craft.craftButtons.activeSelf);
+            Assert.Equal("2/2", craft.lblMaterialNumbers[0].text);
+
+            // Too little silver: the code's own notice, nothing sent.
+            PlayerProxy.Instance.Silver = 0;
+            craft.lblCraft.transform.parent.gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("alert.notice.equipment.silver_not_enough"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.False(game.Asked(13622));
+
+            game.Answer(13623, body => new ApiEquipmentInstantCraftVO { equip_info = new PlayerEqupment { id = 7101, e_type_id = 606, status = 1 },
+                inventory = new Dictionary<string, int> { { body.GetProperty("p0").GetInt32().ToString(), 0 } } });
+            craft.lblInstant.transform.parent.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.EQUIP_DETAIL_DIALOG) != null);
+            EquipmentDetailView detail = Frame.getOpenWindow(WindowID.EQUIP_DETAIL_DIALOG).content.GetComponentInChildren<EquipmentDetailView>();
+            Assert.Equal(I18n.T("common.lv") + "1 " + I18n.T("equipment.6"), detail.lblEquipName.text);
+            Assert.True(detail.collection.activeSelf);
+            Assert.Equal(606, EquipProxy.Instance.getPlayerEquipVO(7101).ID);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(30001));
+        }
+    }
+}
