@@ -66,5 +66,35 @@ namespace GKClient.Tests
             Assert.Equal(606, EquipProxy.Instance.getPlayerEquipVO(7101).ID);
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(30001));
         }
+
+        [Fact]
+        public void TheNewHelmIsWornFromTheListOfHelmsAndTakenOffAgain()
+        {
+            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7201, e_type_id = 808, status = 1 }, new PlayerEqupment { id = 7202, e_type_id = 707, status = 1 } });
+            // The collected helm's detail (the blacksmith's collect), whose "equip now" lists the helms, the highest first.
+            GKWindow detail = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 1, equipVO = EquipProxy.Instance.getPlayerEquipVO(7201) }, "transformwindow");
+            detail.content.GetComponentInChildren<EquipmentDetailView>().lblChangeEquip.transform.parent.gameObject.SendMessage("OnClick");
+
+            PlayerEquipListView list = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<PlayerEquipListView>();
+            Assert.Equal(I18n.T("equipment.player_not_equip"), list.lblPlayerEquipmentStatus.text);
+            Assert.Equal(I18n.T("equipment.7"), list.label_name.text);
+
+            // A helm above the lord's level: the code's notice, nothing sent.
+            list.btn_equip.gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("alert.notice.equipment.not_reach_level"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.False(game.Asked(13626));
+
+            list.clickItem(EquipProxy.Instance.getPlayerEquipVO(7201));
+            Assert.Equal(I18n.T("common.equip"), list.label_equip.text);
+            game.Answer(13626, body => new ApiEquipmentEquipVO { equip_on_list = new Dictionary<string, long> { { "2", body.GetProperty("e_id").GetInt64() } } });
+            list.btn_equip.gameObject.SendMessage("OnClick");
+            game.Pump(() => EquipProxy.Instance.getPlayerEquipVO(7201).isEquiped);
+            Assert.Equal(I18n.T("equipment.player_equiped", new Dictionary<string, object> { { "name", I18n.T("equipment.8") } }), list.lblPlayerEquipmentStatus.text);
+
+            game.Answer(13627, body => new ApiEquipmentUnequipVO { equip_on_list = new Dictionary<string, long>() });
+            list.btn_equip.gameObject.SendMessage("OnClick");
+            game.Pump(() => !EquipProxy.Instance.getPlayerEquipVO(7201).isEquiped);
+            Assert.Equal(I18n.T("equipment.player_not_equip"), list.lblPlayerEquipmentStatus.text);
+        }
     }
 }
