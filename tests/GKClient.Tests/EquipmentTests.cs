@@ -36,7 +36,7 @@ namespace GKClient.Tests
         [Fact]
         public void TheForgeCraftsAWeaponFromItsMaterialsAndShowsIt()
         {
-            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "30001", 2 } });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 } });
             // The blacksmith's craft button.
             GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
             window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
@@ -64,7 +64,7 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("common.lv") + "1 " + I18n.T("equipment.6"), detail.lblEquipName.text);
             Assert.True(detail.collection.activeSelf);
             Assert.Equal(606, EquipProxy.Instance.getPlayerEquipVO(7101).ID);
-            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(30001));
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(11));
         }
 
         [Fact]
@@ -95,6 +95,32 @@ namespace GKClient.Tests
             list.btn_equip.gameObject.SendMessage("OnClick");
             game.Pump(() => !EquipProxy.Instance.getPlayerEquipVO(7201).isEquiped);
             Assert.Equal(I18n.T("equipment.player_not_equip"), list.lblPlayerEquipmentStatus.text);
+        }
+
+        [Fact]
+        public void FourMaterialsOfTheStorageBoxCombineIntoOneOfTheNextQuality()
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "12", 3 }, { "13", 0 } });
+            // The blacksmith's storage box button; its materials tab.
+            GKWindow window = Show(WindowID.EQUIP_MATERIALS_DIALOG, "equip_materials_content", null, "popbigwindow");
+            StorageBoxListView box = window.content.GetComponentInChildren<StorageBoxListView>();
+            box.tabMaterials.value = true;
+            StorageBoxItem item = System.Array.Find(box.listView.GetComponentsInChildren<StorageBoxItem>(), i => i.Id == 12);
+            item.gameObject.SendMessage("OnClick");
+
+            MaterialsCombineView combine = window.content.GetComponentInChildren<MaterialsCombineView>();
+            Assert.Equal("3", combine.gridcells[1].lblNum.text);
+            // Three of four: the code's own message, no combine button.
+            Assert.Equal(I18n.T("equipment.material_not_enough"), combine.notEnough.text);
+            Assert.False(combine.combineButton.gameObject.activeSelf);
+
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "12", 4 } });
+            combine.clickGridCell(1);
+            game.Answer(13628, body => new MaterialCombineVO { inventory = new Dictionary<string, int> { { "12", 0 }, { "13", 1 } } });
+            combine.combineButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => combine.gridcells[2].lblNum.text == "1");
+            Assert.Equal("0", combine.gridcells[1].lblNum.text);
+            Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(13));
         }
     }
 }
