@@ -36,7 +36,7 @@ namespace GKClient.Tests
         [Fact]
         public void TheForgeCraftsAWeaponFromItsMaterialsAndShowsIt()
         {
-            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 } });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 }, { "12", 0 }, { "13", 0 }, { "14", 0 }, { "15", 0 }, { "16", 0 } });
             // The blacksmith's craft button.
             GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
             window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
@@ -121,6 +121,23 @@ namespace GKClient.Tests
             game.Pump(() => combine.gridcells[2].lblNum.text == "1");
             Assert.Equal("0", combine.gridcells[1].lblNum.text);
             Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(13));
+        }
+
+        [Fact]
+        public void AMaterialOfTheHighestQualityOpensOnItsDecomposePageAndBreaksIntoFour()
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "16", 1 }, { "15", 0 } });
+            GKWindow window = Show(WindowID.EQUIP_MATERIALS_DIALOG, "equip_materials_content", 1, "popbigwindow");
+            StorageBoxListView box = window.content.GetComponentInChildren<StorageBoxListView>();
+            System.Array.Find(box.listView.GetComponentsInChildren<StorageBoxItem>(), i => i.Id == 16).gameObject.SendMessage("OnClick");
+
+            MaterialsDecomposeView decompose = window.content.GetComponentInChildren<MaterialsDecomposeView>();
+            Assert.True(decompose.combineButton.gameObject.activeSelf);
+            game.Answer(13640, body => new MaterialCombineVO { inventory = new Dictionary<string, int> { { "16", 0 }, { "15", 4 } } });
+            decompose.combineButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => decompose.gridcells[4].lblNum.text == "4");
+            Assert.Equal("0", decompose.gridcells[5].lblNum.text);
+            Assert.False(decompose.combineButton.gameObject.activeSelf);
         }
     }
 }
