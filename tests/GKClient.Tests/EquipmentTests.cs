@@ -139,5 +139,30 @@ namespace GKClient.Tests
             Assert.Equal("0", decompose.gridcells[5].lblNum.text);
             Assert.False(decompose.combineButton.gameObject.activeSelf);
         }
+
+        [Fact]
+        public void AnItemTakenOffIsBrokenUpFromItsDetailWhileAWornOneIsNot()
+        {
+            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7301, e_type_id = 808, status = 1 } });
+            EquipVO equip = EquipProxy.Instance.getPlayerEquipVO(7301);
+            GKWindow window = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 0, equipVO = equip }, "transformwindow");
+            EquipmentDetailView detail = window.content.GetComponentInChildren<EquipmentDetailView>();
+
+            // A worn item: the code's warning, no disassembly.
+            equip.isEquiped = true;
+            detail.btnBreak.gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("alert.warning.break.equipitem"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.Null(Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG));
+
+            equip.isEquiped = false;
+            detail.btnBreak.gameObject.SendMessage("OnClick");
+            EquipDisassembleView disassemble = Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG).content.GetComponentInChildren<EquipDisassembleView>();
+            Assert.True(disassemble.rewards[0].gameObject.activeSelf);
+            Assert.False(disassemble.rewards[1].gameObject.activeSelf);
+            game.Answer(13625, body => new ApiEquipmentDecomposeVO { equip_info = new PlayerEqupment { id = body.GetProperty("e_id").GetInt64(), e_type_id = 808, status = 0 } });
+            disassemble.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => EquipProxy.Instance.getPlayerEquipVO(7301) == null);
+            Assert.Null(Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG));
+        }
     }
 }
