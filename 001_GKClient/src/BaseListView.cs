@@ -70,7 +70,7 @@ public class BaseListView : GKContent
         listView.focusItem = isFocusItem;
     }
 
-    // 创建或重用一行 (a new row binds its parts once, through initUI)
+    // 创建或重用一行
     public virtual ViewListItem ItemForRowAtIndexPath(GKListView listView, int index)
     {
         ViewListItem item = listView.DequeueReusableItem(listItem.Type) as ViewListItem;
