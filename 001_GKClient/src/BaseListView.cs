@@ -101,7 +101,6 @@ public class BaseListView : GKContent
         if (listView != null)
         {
             listView.RemoveAll();
-            listView.ReloadData();
         }
     }
 

@@ -97,6 +97,8 @@ public class SimpleListView : BaseListView {
 	{
 		if (callClearDataMethod) {
 			clearData();
+			// The rows are laid out again from listData, as the clipping below is sized from the last.
+			listView.ReloadData();
 		}
 		
 		setEmptyWarning();
