@@ -1061,11 +1061,11 @@ public class ChromeMediator : Mediator
 		// the badge.
 		if (tipCount > 99)
 		{
-			this.Chrome.left.tipIco.gameObject.GetComponentInChildren<UILabel>().text = Utils.OverString();
+			this.Chrome.left.tipIco.gameObject.GetComponentInChildren<UILabel>(true).text = Utils.OverString();
 		}
 		else
 		{
-			this.Chrome.left.tipIco.gameObject.GetComponentInChildren<UILabel>().text = tipCount.ToString();
+			this.Chrome.left.tipIco.gameObject.GetComponentInChildren<UILabel>(true).text = tipCount.ToString();
 		}
 		this.Chrome.left.tipIco.gameObject.SetActive(tipCount > 0);
 	}
