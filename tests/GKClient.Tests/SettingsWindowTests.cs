@@ -62,14 +62,38 @@ namespace GKClient.Tests
 
             account.lblBindAccount.transform.parent.gameObject.SendMessage("OnClick");
             SettingsAccountBindView bind = settings.content.GetComponentInChildren<SettingsAccountBindView>();
+            game.Pump(() => bind.lblGoogle.text != "");
             Assert.True(bind.btnGoogle.isEnabled);
+            Assert.False(bind.bindGoodleTick.gameObject.activeSelf);
             bind.btnGoogle.gameObject.SendMessage("OnClick");
             // The stand-in signs nobody in: nothing is bound, the button stays to bind.
             for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
             Assert.False(game.Asked(NetAPI.SendAPI.BIND_GOOGLE));
             Assert.False(AccountProxy.isBindGP());
             Assert.True(bind.btnGoogle.isEnabled);
-            Assert.False(bind.bindGoodleTick.gameObject.activeSelf);
+            Close(settings);
+        }
+
+        [Fact]
+        public void NotificationTurnedOnGoesToTheServerAndShowsWhatItKept()
+        {
+            int sent = -1;
+            game.Answer(NetAPI.SendAPI.SNS_ARNS, b =>
+            {
+                sent = b.GetProperty("worldmap").GetInt32();
+                return new Dictionary<string, int> { { "worldmap", sent } };
+            });
+            GKWindow settings = OpenSettings();
+            settings.content.GetComponentInChildren<SettingsDialog>().lblNotifications.transform.parent.gameObject.SendMessage("OnClick");
+            SettingsNotificationsView notifications = settings.content.GetComponentInChildren<SettingsNotificationsView>();
+            Assert.False(notifications.worldMapToggle.value);
+            Assert.True(notifications.worldMapOff.gameObject.activeSelf);
+
+            notifications.worldMapToggle.gameObject.SendMessage("OnClick");
+            Assert.True(notifications.worldMapOn.gameObject.activeSelf);
+            game.Pump(() => PushNotificationProxy.Instance.snsSwitch[0] == 1);
+            Assert.Equal(1, sent);
+            Assert.True(notifications.worldMapToggle.value);
             Close(settings);
         }
     }
