@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.Json;
 using GKServer;
+using SELSAVIO.I18N;
 using UnityEngine;
 using Xunit;
 
@@ -136,6 +137,29 @@ namespace GKClient.Tests
             thread.btnSend.gameObject.SendMessage("OnClick");
             game.Pump(() => thread.listView.VisibleItems.OfType<ChatMessageListItem>().Count() == 2);
             Assert.Contains(thread.listView.VisibleItems.OfType<ChatMessageListItem>(), i => i.side == 1 && i.lblContent.text == "Hello back");
+            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void ABattleReportIsListedUnderReportsAndReadThroughItsTemplate()
+        {
+            string fight = "{\"succ\":0,\"winner\":1,\"target_objtype\":2,\"x\":10,\"y\":12,\"done_time\":" + Settings.ServerTime
+                + ",\"a_player_id\":[" + PlayerProxy.Instance.playerId + "],\"a_player_name\":[\"Me\"],\"d_player_id\":[2],\"d_player_name\":[\"Rival\"],\"d_alliance_tag\":\"\"}";
+            ServerHolds(Mail(21, 1, 7, "", fight));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, 21);
+            game.Pump(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.REPORTS) == 1);
+
+            MessageList mailbox = OpenMailbox();
+            mailbox.tabReports.gameObject.SendMessage("OnClick");
+            MessageListItem row = Rows(mailbox).Single();
+            row.gameObject.SendMessage("OnClick");
+            ReportListItem report = mailbox.content.GetComponentInChildren<ReportListItem>();
+            Assert.Equal("dialogs.pvpreport.attackcity".T(new Dictionary<string, object> { { "player", "Rival" } }), report.lblTitle.text);
+            Assert.True(report.playerInfo.activeSelf);
+            Assert.Equal("dialogs.pvpreport.haveprotect".T(), report.lblfailDesc.text);
+            Assert.False(report.linkCoord.gameObject.activeSelf);
+            EngineLoop.RunFrame();
             Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
         }
