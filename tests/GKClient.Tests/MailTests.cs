@@ -17,6 +17,8 @@ namespace GKClient.Tests
     public class MailTests : IClassFixture<StartedGame>
     {
         private readonly StartedGame game;
+        // The reports' channel gives each new report a higher id than the ones downloaded.
+        private static long reportId = 20;
 
         public MailTests(StartedGame game)
         {
@@ -50,6 +52,24 @@ namespace GKClient.Tests
         {
             UnityEngine.Object.FindObjectOfType<Chrome>().leftLayout.OnMail();
             return Window(WindowID.MESSAGE_DIALOG).content.GetComponentInChildren<MessageList>();
+        }
+
+        private static void CloseMailbox()
+        {
+            EngineLoop.RunFrame();
+            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.Null(Window(WindowID.MESSAGE_DIALOG));
+        }
+
+        /// <summary>The report of that summary, once the server's mail holds it, clicked in the reports tab.</summary>
+        private MessageList OpenReport(string summary)
+        {
+            game.Pump(() => MessageProxy.Instance.GetSummaryListByViewTab(MessageViewTab.REPORTS, 10, 1, new List<MessageSummaryVO>()).Any(m => m.summary == summary));
+            MessageList mailbox = OpenMailbox();
+            mailbox.tabReports.gameObject.SendMessage("OnClick");
+            Rows(mailbox).Single(r => r.lblSummary.text == summary).gameObject.SendMessage("OnClick");
+            return mailbox;
         }
 
         private static List<MessageListItem> Rows(MessageList list)
@@ -99,8 +119,7 @@ namespace GKClient.Tests
             confirm.btnOk.gameObject.SendMessage("OnClick");
             Assert.Equal(0, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
             Assert.True(mailbox.noMessage.activeSelf);
-            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
-            EngineLoop.RunFrame();
+            CloseMailbox();
         }
 
         [Fact]
@@ -137,8 +156,7 @@ namespace GKClient.Tests
             thread.btnSend.gameObject.SendMessage("OnClick");
             game.Pump(() => thread.listView.VisibleItems.OfType<ChatMessageListItem>().Count() == 2);
             Assert.Contains(thread.listView.VisibleItems.OfType<ChatMessageListItem>(), i => i.side == 1 && i.lblContent.text == "Hello back");
-            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
-            EngineLoop.RunFrame();
+            CloseMailbox();
         }
 
         [Fact]
@@ -146,22 +164,33 @@ namespace GKClient.Tests
         {
             string fight = "{\"succ\":0,\"winner\":1,\"target_objtype\":2,\"x\":10,\"y\":12,\"done_time\":" + Settings.ServerTime
                 + ",\"a_player_id\":[" + PlayerProxy.Instance.playerId + "],\"a_player_name\":[\"Me\"],\"d_player_id\":[2],\"d_player_name\":[\"Rival\"],\"d_alliance_tag\":\"\"}";
-            ServerHolds(Mail(21, 1, 7, "", fight));
-            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, 21);
-            game.Pump(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.REPORTS) == 1);
-
-            MessageList mailbox = OpenMailbox();
-            mailbox.tabReports.gameObject.SendMessage("OnClick");
-            MessageListItem row = Rows(mailbox).Single();
-            row.gameObject.SendMessage("OnClick");
+            ServerHolds(Mail(++reportId, 1, 7, "", fight));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
+            string title = "dialogs.pvpreport.attackcity".T(new Dictionary<string, object> { { "player", "Rival" } });
+            MessageList mailbox = OpenReport(title);
             ReportListItem report = mailbox.content.GetComponentInChildren<ReportListItem>();
-            Assert.Equal("dialogs.pvpreport.attackcity".T(new Dictionary<string, object> { { "player", "Rival" } }), report.lblTitle.text);
+            Assert.Equal(title, report.lblTitle.text);
             Assert.True(report.playerInfo.activeSelf);
             Assert.Equal("dialogs.pvpreport.haveprotect".T(), report.lblfailDesc.text);
             Assert.False(report.linkCoord.gameObject.activeSelf);
-            EngineLoop.RunFrame();
-            Window(WindowID.MESSAGE_DIALOG).head.closeButton.gameObject.SendMessage("OnClick");
-            EngineLoop.RunFrame();
+            CloseMailbox();
+        }
+
+        [Fact]
+        public void AScoutReportIsReadThroughItsTemplate()
+        {
+            string scout = "{\"succ\":1,\"x\":30,\"y\":40,\"done_time\":" + Settings.ServerTime
+                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":1,\"player_name\":\"Rival\",\"alliance_name\":\"\"}}";
+            ServerHolds(Mail(++reportId, 1, 4, "", scout));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
+            string title = "common.scoutsuccess".T(new Dictionary<string, object> { { "player", "Rival" } });
+            MessageList mailbox = OpenReport(title);
+            ScoutListItem report = mailbox.content.GetComponentInChildren<ScoutListItem>();
+            Assert.Equal(title, report.player.lblTitle.text);
+            Assert.Equal("Rival", report.player.lblName.text);
+            Assert.True(report.player.linkCoord.gameObject.activeSelf);
+            Assert.False(report.resource.gameObject.activeSelf);
+            CloseMailbox();
         }
     }
 }
