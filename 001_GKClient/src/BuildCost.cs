@@ -158,17 +158,12 @@ public class BuildCost : MonoBehaviour {
 			}
 			if (key == CostConstants.COST_GOLD) //暂不处理金条
 				continue;
-			UILabel label = null;
-			GameObject group = null;
-			UISprite right = null;
-			// A key outside the four resources leaves group, label and right null, and the next
-			// line would throw.
-			if (groupDic.ContainsKey(key))
-			{
-				label = lblDic[key];
-				group = groupDic[key];
-				right = groupright[key];
-			}
+			// Keys outside the four resources (the time) have no row here.
+			if (!groupDic.ContainsKey(key))
+				continue;
+			UILabel label = lblDic[key];
+			GameObject group = groupDic[key];
+			UISprite right = groupright[key];
 			group.gameObject.SetActive(true);
 			group.gameObject.transform.Reset();
 
