@@ -48,10 +48,47 @@ namespace GKClient.Tests
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = slot.Building.GetComponentInChildren<BoxCollider>().gameObject });
         }
 
+        /// <summary>The builder idle again, as the server's update at the end of its job leaves it.</summary>
+        private static void FreeBuilder()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE });
+        }
+
+        private const long Builder = 500;
+
+        /// <summary>The first field area outside the walls opened as its lock flag opens it.</summary>
+        private void OpenFields()
+        {
+            if (City.Slots.Any(s => s.Id == 100)) return;
+            CityVO city = CityProxy.Instance.City;
+            game.Answer(13085, body => new ApiResourceHelpCheck { city = new ReceiveInitCityVO { city_id = city.id, name = city.name, level = 1,
+                states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int> { { "1", 1 } } } });
+            City.UnLockSlots(1);
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => City.Slots.Any(s => s.Id == 100 && s.isGround));
+        }
+
         private T Open<T>(string windowId, int slotId) where T : GKContent
         {
+            OpenFields();
             game.Pump(() => City.buildings.FindBuilding(0) != null);
             Tap(slotId);
+            game.Pump(() => Window(windowId) != null);
+            return Window(windowId).content.GetComponentInChildren<T>();
+        }
+
+        /// <summary>A tap on the building of the slot, then on its menu's item of the given icon.</summary>
+        private void Menu(int slotId, string ico)
+        {
+            game.Pump(() => City.buildings.FindBuilding(slotId) != null);
+            Tap(slotId);
+            MenuList menu = MainGame.Instance.currentMenuList;
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).OnClick();
+        }
+
+        private T Content<T>(string windowId) where T : GKContent
+        {
             game.Pump(() => Window(windowId) != null);
             return Window(windowId).content.GetComponentInChildren<T>();
         }
@@ -59,10 +96,11 @@ namespace GKClient.Tests
         [Fact]
         public void BuildOnAnEmptySlotShowsItsCostsAndTheConstructionInTheCity()
         {
+            FreeBuilder();
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
             game.Answer(NetAPI.SendAPI.BUILDING_CONSTRUCT, body => new ReceiveBuildingConstructVO {
                 building = new ApiBuildingVO { building_id = 20, type_id = 16, level = 0, slot = 100 },
-                job = new ApiJobVO { id = 500, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.BUSY,
+                job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.BUSY,
                     start_time = Settings.ServerTime, end_time = Settings.ServerTime + 60,
                     content = new Dictionary<string, object> { { "b_id", 20 }, { "b_type", 16 }, { "to_level", 1 }, { "slot", 100 } } },
                 player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
@@ -88,6 +126,7 @@ namespace GKClient.Tests
         [Fact]
         public void TooFewResourcesToBuildShowsTheMessageAndSendsNothing()
         {
+            FreeBuilder();
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
             int sent = Sent(NetAPI.SendAPI.BUILDING_CONSTRUCT);
 
@@ -99,10 +138,68 @@ namespace GKClient.Tests
             // The quick way to get the food opens (the toaster waits for the end of the tutorial).
             ResQuickGetListView quickGet = MainGame.Instance.chrome.floating.resQuickGet;
             Assert.True(quickGet.gameObject.activeSelf);
-            quickGet.Hide();
             EngineLoop.RunFrame();
             Assert.Equal(sent, Sent(NetAPI.SendAPI.BUILDING_CONSTRUCT));
             GKFrameManager.Instance.Hide(WindowID.CREATE_BUILDING);
+        }
+    
+        [Fact]
+        public void UpgradeFromTheMenuSendsTheNextLevelAndTheReplyStartsTheWork()
+        {
+            FreeBuilder();
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000 });
+            int toLevel = 0;
+            game.Answer(NetAPI.SendAPI.BUILDING_CONSTRUCT, body => {
+                toLevel = body.GetProperty("to_level").GetInt32();
+                return new ReceiveBuildingConstructVO { building = new ApiBuildingVO { building_id = 1, type_id = 1, level = 1, slot = 0 },
+                    job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                        start_time = Settings.ServerTime, end_time = Settings.ServerTime + 120,
+                        content = new Dictionary<string, object> { { "b_id", 1 }, { "b_type", 1 }, { "to_level", 2 }, { "slot", 0 } } },
+                    player_resource = new ApiResourceVO { food = 800 } };
+            });
+
+            Menu(0, "ico_upgrade");
+            BuildDetail detail = Content<BuildDetail>(WindowID.UPGRADE_BUILDING);
+            Assert.Equal("200", detail.GetComponentInChildren<BuildCost>().lblFood.text);
+            Click(detail.btnBuild);
+
+            game.Pump(() => CityProxy.Instance.GetWorkerByBuilding(CityProxy.Instance.City.FindBuildingBySlot(0)) != null);
+            Assert.Equal(2, toLevel);
+            Assert.Equal(800, PlayerProxy.Instance.playerVO.food);
+            Assert.Null(Window(WindowID.UPGRADE_BUILDING));
+        }
+
+        [Fact]
+        public void InfoShowsTheLevelsTableAndDemolishingAResourceBuildingAsksThenSendsIt()
+        {
+            FreeBuilder();
+            OpenFields();
+            // A farm that the server's updates brought to level 2.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 30, type_id = 16, level = 1, slot = 102 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 30, type_id = 16, level = 2, slot = 102 });
+            long demolished = 0;
+            game.Answer(NetAPI.SendAPI.BUILDING_DESTRUCT, body => {
+                demolished = body.GetProperty("building_id").GetInt64();
+                return new ReceiveBuildingConstructVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 3, status = (int)WorkerStatus.BUSY,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 30,
+                    content = new Dictionary<string, object> { { "b_id", 30 }, { "b_type", 16 }, { "to_level", 0 }, { "slot", 102 } } } };
+            });
+
+            Menu(102, "ico_building_info");
+            BuildInfo info = Content<BuildInfo>(WindowID.BUILDING_INFO);
+            Assert.Equal("2/21", info.lblLevel.text);
+            Assert.True(info.btnDestory.gameObject.activeSelf);
+            info.GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
+            BuildInfoDetails details = Window(WindowID.BUILDING_INFO).content.GetComponentInChildren<BuildInfoDetails>();
+            Assert.Equal(21, details.listView.ItemList.Count);
+
+            Window(WindowID.BUILDING_INFO).head.backButton.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Click(info.btnDestory);
+            GKAlert alert = Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>();
+            Click(alert.btnOk);
+            game.Pump(() => demolished == 30 && CityProxy.Instance.City.FindWorker(Builder) != null);
+            Assert.Null(Window(WindowID.BUILDING_INFO));
         }
     }
 }
