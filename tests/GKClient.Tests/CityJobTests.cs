@@ -201,5 +201,37 @@ namespace GKClient.Tests
             game.Pump(() => demolished == 30 && CityProxy.Instance.City.FindWorker(Builder) != null);
             Assert.Null(Window(WindowID.BUILDING_INFO));
         }
+    
+        [Fact]
+        public void ConstructionSpedUpWithGoldFinishesAndTooLittleGoldSendsNothing()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } });
+            int gems = 0;
+            game.Answer(13051, body => {
+                gems = body.GetProperty("gems").GetInt32();
+                return new ReceiveInstantJobVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE },
+                    building = new ApiBuildingVO { building_id = 3, type_id = 13, level = 2, slot = 3 }, player_resource = new ApiResourceVO { gold = 1 } };
+            });
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            Menu(3, "ico_speedup");
+            SpeedupItemWindow speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
+            Assert.True(speedup.instantFinish.gameObject.activeSelf);
+            int sent = Sent(13051);
+            Click(speedup.instantFinish);
+            Assert.Equal(sent, Sent(13051));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000 });
+            Menu(3, "ico_speedup");
+            speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
+            string price = speedup.instantFinishGold.text;
+            Click(speedup.instantFinish);
+            game.Pump(() => CityProxy.Instance.City.FindBuildingBySlot(3).level == 2);
+            Assert.Equal(price, gems.ToString());
+            Assert.False(CityProxy.Instance.City.FindWorker(Builder).isBusy);
+            Assert.Equal(1, PlayerProxy.Instance.playerVO.gold);
+        }
     }
 }
