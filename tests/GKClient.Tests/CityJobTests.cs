@@ -233,5 +233,50 @@ namespace GKClient.Tests
             Assert.False(CityProxy.Instance.City.FindWorker(Builder).isBusy);
             Assert.Equal(1, PlayerProxy.Instance.playerVO.gold);
         }
+    
+        [Fact]
+        public void TrainingInTheBarracksSendsTheChosenTroopsAndTooFewResourcesSendNothing()
+        {
+            // A barracks just built on slot 4, the troops the server counts and its idle trainer.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 0, slot = 4 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 1, slot = 4 });
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 }, { "102", 0 } });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.IDLE });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            int troop = 0, count = 0;
+            game.Answer(NetAPI.SendAPI.TROOP_TRAIN, body => {
+                troop = body.GetProperty("troop_type").GetInt32();
+                count = body.GetProperty("troop_count").GetInt32();
+                return new ReceiveTrainVO { player_resource = new ApiResourceVO { food = 900, wood = 900 },
+                    job = new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 50,
+                        content = new Dictionary<string, object> { { "t_type", troop }, { "t_count", count } } } };
+            });
+
+            Menu(4, "ico_train");
+            TroopList list = Content<TroopList>(WindowID.TRAIN_TROOPS);
+            TroopListItem[] items = list.GetComponentsInChildren<TroopListItem>();
+            Assert.Equal(new[] { "5", "0" }, items.Select(i => i.lblTroopCount.text));
+            Assert.False(items[1].TroopVO.CanTrain);
+            items[1].GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
+            TroopInfoPage info = Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfoPage>();
+            Assert.Equal(new[] { "20", "200" }, new[] { info.txtAttack.text, info.txtHp.text });
+            Window(WindowID.TRAIN_TROOPS).head.backButton.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            list.txtTroopNum.value = "5";
+            list.OnSubmit();
+            Click(list.btnTrain);
+            Assert.True(MainGame.Instance.chrome.floating.resQuickGet.gameObject.activeSelf);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            list.OnSubmit();
+            Assert.Equal("100", list.lblFood.text);
+            Click(list.btnTrain);
+            game.Pump(() => CityProxy.Instance.City.FindWorker(600).isBusy);
+            Assert.Equal(new[] { 101, 5 }, new[] { troop, count });
+            Assert.Equal(900, PlayerProxy.Instance.playerVO.food);
+        }
     }
 }
