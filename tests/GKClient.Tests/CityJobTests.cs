@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 using GKServer;
 using UnityEngine;
 using Xunit;
@@ -277,6 +278,45 @@ namespace GKClient.Tests
             game.Pump(() => CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(new[] { 101, 5 }, new[] { troop, count });
             Assert.Equal(900, PlayerProxy.Instance.playerVO.food);
+        }
+    
+        [Fact]
+        public void HealingTheWoundedSendsThemAndNoneChosenShowsTheNotice()
+        {
+            // A hospital just built on slot 5, its idle healer.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 0, slot = 5 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 1, slot = 5 });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 700, type = (int)WorkerType.HOSPITAL, status = (int)WorkerStatus.IDLE });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            JsonElement cured = default(JsonElement);
+            game.Answer(13071, body => {
+                cured = body.GetProperty("cure_troops").Clone();
+                return new ReceiveHealTroopVO { job = new ApiJobVO { id = 700, type = (int)WorkerType.HOSPITAL, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 50 },
+                    hold_troops = new Dictionary<string, int> { { "101", 0 } }, cure_troops = new Dictionary<string, int> { { "101", 4 } }, player_resource = new ApiResourceVO { food = 960, wood = 960 } };
+            });
+
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
+            HospitalProxy.Instance.SeedHospital(new Dictionary<string, int> { { "101", 4 } }, null);
+            Menu(5, "ico_hospital_arabic");
+            HospitalListView hospital = Content<HospitalListView>(WindowID.HOSPITALLISTVIEW_DIALOG);
+            HospitalItem wounded = hospital.GetComponentInChildren<HospitalItem>();
+            Assert.Equal("4", wounded.countInput.value);
+
+            // None of them chosen: the notice, nothing sent.
+            int sent = Sent(13071);
+            wounded.countInput.value = "0";
+            wounded.onInputReturn();
+            Click(hospital.btnHeal);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.Equal(sent, Sent(13071));
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+
+            wounded.countInput.value = "4";
+            wounded.onInputReturn();
+            Click(hospital.btnHeal);
+            game.Pump(() => CityProxy.Instance.City.FindWorker(700).isBusy);
+            Assert.Equal(4, cured.GetProperty("101").GetInt32());
+            Assert.Equal(960, PlayerProxy.Instance.playerVO.food);
         }
     }
 }
