@@ -138,7 +138,7 @@ namespace GKClient.Tests
 
             // The quick way to get the food opens (the toaster waits for the end of the tutorial).
             ResQuickGetListView quickGet = MainGame.Instance.chrome.floating.resQuickGet;
-            Assert.True(quickGet.gameObject.activeSelf);
+            Assert.Equal(ItemTypeConstants.FODDER, quickGet.tab);
             EngineLoop.RunFrame();
             Assert.Equal(sent, Sent(NetAPI.SendAPI.BUILDING_CONSTRUCT));
             GKFrameManager.Instance.Hide(WindowID.CREATE_BUILDING);
@@ -268,7 +268,7 @@ namespace GKClient.Tests
             list.txtTroopNum.value = "5";
             list.OnSubmit();
             Click(list.btnTrain);
-            Assert.True(MainGame.Instance.chrome.floating.resQuickGet.gameObject.activeSelf);
+            Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
@@ -314,9 +314,9 @@ namespace GKClient.Tests
             wounded.countInput.value = "4";
             wounded.onInputReturn();
             Click(hospital.btnHeal);
-            game.Pump(() => CityProxy.Instance.City.FindWorker(700).isBusy);
+            game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
             Assert.Equal(4, cured.GetProperty("101").GetInt32());
-            Assert.Equal(960, PlayerProxy.Instance.playerVO.food);
+            Assert.True(CityProxy.Instance.City.FindWorker(700).isBusy);
         }
     }
 }
