@@ -318,5 +318,50 @@ namespace GKClient.Tests
             Assert.Equal(4, cured.GetProperty("101").GetInt32());
             Assert.True(CityProxy.Instance.City.FindWorker(700).isBusy);
         }
+    
+        [Fact]
+        public void ResearchFromTheCollegesBoardStartsAndShowsOnItsWorkerBar()
+        {
+            // A college just built on slot 6, its idle researcher.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 0, slot = 6 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 1, slot = 6 });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.IDLE });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            long tech = 0;
+            game.Answer(13121, body => {
+                tech = body.GetProperty("tech_id").GetInt64();
+                return new ReceiveStudyResearchVO { player_resource = new ApiResourceVO { wood = 900 },
+                    job = new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 200,
+                        content = new Dictionary<string, object> { { "t_id", 20101 }, { "to_level", 1 } } } };
+            });
+
+            Menu(6, "ico_research");
+            ResearchBoardView board = Content<ResearchBoardView>(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            Assert.False(board.workerGroup.activeSelf);
+            board.GetComponentsInChildren<UIButton>().Single(b => b.name == "military").SendMessage("OnClick");
+            GKWindow window = Window(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            ResearchNode node = window.content.GetComponentInChildren<ResearchMilitaryView>().GetComponentInChildren<ResearchNode>();
+            Assert.Equal("0/10", node.lblLevel.text);
+            Click(node);
+            ResearchInfoView info = window.content.GetComponentInChildren<ResearchInfoView>();
+            Assert.Equal("100", info.GetComponentInChildren<BuildCost>().lblWood.text);
+
+            // Too little wood: the quick get for it, nothing sent.
+            int sent = Sent(13121);
+            Click(info.timeContainer);
+            Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
+            Assert.Equal(sent, Sent(13121));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { wood = 1000 });
+            Click(info.timeContainer);
+            game.Pump(() => CityProxy.Instance.City.FindWorker(800).researchWorker != null);
+            Assert.Equal(20101, tech);
+            GKFrameManager.Instance.Hide(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            EngineLoop.RunFrame();
+            Menu(6, "ico_research");
+            board = Content<ResearchBoardView>(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            Assert.True(board.workerGroup.activeSelf);
+            Assert.Equal(ResearchProxy.Instance.getResearchName("20101"), board.lblDesc.text);
+        }
     }
 }
