@@ -247,24 +247,34 @@ namespace UnityEngine
         internal static void HierarchyActiveChanged(GameObject go, bool active)
         {
             if (active && !go.activeInHierarchy || go.m_IsAsset) return;
+            if (active)
+            {
+                // The scripts of the whole tree that became active wake, in tree order: each gets
+                // Awake, also where one woken before it has switched its object off again, and
+                // OnEnable where it is still active.
+                List<MonoBehaviour> woken = new List<MonoBehaviour>();
+                CollectActive(go, woken);
+                foreach (MonoBehaviour b in woken)
+                    if (!b.m_Destroyed) ComponentAwoken(b);
+                return;
+            }
             foreach (Component c in go.m_Components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b == null || b.m_Destroyed) continue;
-                if (active)
-                {
-                    if (!go.activeInHierarchy) return;
-                    ComponentAwoken(b);
-                }
-                else
-                {
-                    Disabled(b);
-                    b.StopAllCoroutines();
-                }
+                Disabled(b);
+                b.StopAllCoroutines();
             }
-            if (active && !go.activeInHierarchy) return;
             foreach (Transform child in go.m_Transform.m_Children.ToArray())
                 if (child.m_GameObject.m_ActiveSelf) HierarchyActiveChanged(child.m_GameObject, active);
+        }
+
+        static void CollectActive(GameObject go, List<MonoBehaviour> woken)
+        {
+            foreach (Component c in go.m_Components)
+                if (c is MonoBehaviour && !c.m_Destroyed) woken.Add((MonoBehaviour)c);
+            foreach (Transform child in go.m_Transform.m_Children)
+                if (child.m_GameObject.m_ActiveSelf) CollectActive(child.m_GameObject, woken);
         }
 
         internal static void QueueDestroy(Object obj, float t)
