@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using GKClient.Host;
 using GKServer;
 using UnityEngine;
 using Xunit;
@@ -36,19 +37,27 @@ namespace GKClient.Tests
             search.txtX.value = x.ToString();
             search.txtY.value = y.ToString();
             search.transform.Find("btnGoto").gameObject.SendMessage("OnClick");
-            game.Pump(() => objs.All(o => map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.obj_type == o.obj_type));
+            game.Pump(() => objs.All(o => o.obj_type == (int)SceneObjTypeConstants.MARCH_LINE
+                || map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.obj_type == o.obj_type && map.hexLayer.FindCell(o.x, o.y).VO.playerId == o.player_id));
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEARCH_MAP_DIALOG));
             return map;
         }
 
-        /// <summary>A tap on the cell as the map's gesture hands it on: the screen point under it.</summary>
-        private MenuList Tap(Map map, int x, int y)
+        /// <summary>
+        /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
+        /// the item of its circle menu with the given icon.
+        /// </summary>
+        private void Tap(Map map, int x, int y, string ico)
         {
             HexCell cell = map.hexLayer.FindCell(x, y);
             map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position));
             MenuList menu = map.mapUI.circleMenu;
-            game.Pump(() => menu.Visible && menu.GetComponentsInChildren<MenuListItem>().Length > 0);
-            return menu;
+            MenuListItem item = null;
+            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
+            Assert.Equal(CoordUtils.FormatCoord2D(x, y), menu.titleList[0].text);
+            item.SendMessage("OnClick");
+            // The menu closes; the next tap waits for its closing turn to end.
+            game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
         }
 
         [Fact]
@@ -58,22 +67,21 @@ namespace GKClient.Tests
             Map map = GoTo(400, 400,
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 11, x = 402, y = 401, level = 1 },
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 12, x = 401, y = 401, level = 3, player_id = 99, player_name = "neighbour" },
-                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 13, obj_typeid = 1, x = 403, y = 402, level = 1 });
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 13, obj_typeid = 1, x = 403, y = 402, level = 1, hp = 100,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
             // A resource: its details, and the troops to gather it.
-            MenuList menu = Tap(map, 402, 401);
-            Assert.Equal(CoordUtils.FormatCoord2D(402, 401), menu.titleList[0].text);
-            menu.GetMenuItemByIcoName("ico_tile_details").SendMessage("OnClick");
+            Tap(map, 402, 401, "ico_tile_details");
             Assert.False(string.IsNullOrEmpty(Open<FTEMapAlert>(WindowID.FTE_MAP_ALERT_DIALOG).titleLabel.text));
             Close(WindowID.FTE_MAP_ALERT_DIALOG);
-            Tap(map, 402, 401).GetMenuItemByIcoName("ico_occpy").SendMessage("OnClick");
+            Tap(map, 402, 401, "ico_occpy");
             Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Close(WindowID.SELECT_TROOPS);
             // Another city: scouting it costs its level's food (GDS scoutCost).
-            Tap(map, 401, 401).GetMenuItemByIcoName("ico_scout").SendMessage("OnClick");
+            Tap(map, 401, 401, "ico_scout");
             Assert.Equal("300", Open<ScoutView>(WindowID.SCOUT_VIEW_DIALOG).lblCostNum.text);
             Close(WindowID.SCOUT_VIEW_DIALOG);
             // A monster: its attack window names it.
-            Tap(map, 403, 402).GetMenuItemByIcoName("ico_attack").SendMessage("OnClick");
+            Tap(map, 403, 402, "ico_attack");
             Assert.Equal("@@monster.name.goblin", Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).monsterNameLabel.text);
             Close(WindowID.ATTACKMONSTERVIEW_DIALOG);
         }
@@ -98,6 +106,63 @@ namespace GKClient.Tests
             Assert.Equal("camp", saved.name);
             Assert.Equal(BookMarkType.ENEMIES, saved.type);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ADD_BOOK_MARK_DIALOG));
+        }
+
+        [Fact]
+        public void ChosenTroopsMarchToGatherShowOnTheMapAndInTheChromeAndAreCalledBack()
+        {
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            ApiSceneObj food = new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 21, x = 404, y = 402, level = 1 };
+            Map map = GoTo(400, 400, food);
+            Tap(map, 404, 402, "ico_occpy");
+            SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
+            int player = PlayerProxy.Instance.playerId;
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("troops").GetRawText(); return new ReceiveMarchJob { job = new ApiJobVO { id = 31, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                sub_type = body.GetProperty("march_type").GetInt32(), start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 }, { "troops", new Dictionary<string, int> { { "101", 500 } } } } },
+                troops = new Dictionary<string, int> { { "101", 0 } } }; });
+            troops.btnMarch.gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(31) != null);
+            Assert.Equal("{\"101\":500}", sent);
+            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS));
+            Assert.Empty(CityProxy.Instance.City.FindPlayerTroops());
+            game.Pump(() => MainGame.Instance.chrome.workerbarDic.Values.Any(bar => bar.worker.id == 31));
+            // The map's objects show the march on its way.
+            int now = Settings.ServerTime;
+            GoTo(400, 400, food, new ApiSceneObj { obj_type = (int)SceneObjTypeConstants.MARCH_LINE, obj_id = 41, job_id = 31, player_id = player,
+                march_type = (int)MarchSubType.ATTACK, start_x = 0, start_y = 0, corner_x = 404, corner_y = 0, end_x = 404, end_y = 402, start_time = now, end_time = now + 3600 });
+            game.Pump(() => map.hexLayer.marchLine.marchLineDic.ContainsKey(41));
+            // Arrived, the troops gather; called back from the tile's menu.
+            GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
+            long recalled = 0;
+            game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => { recalled = body.GetProperty("jw_id").GetInt64(); return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 31,
+                type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.BACK, start_time = now, end_time = now + 60, status = (int)WorkerStatus.BUSY,
+                content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 } } } }; });
+            Tap(map, 404, 402, "ico_troopback");
+            game.Pump(() => recalled == 31 && CityProxy.Instance.getWorkerByID(31).sub_type == (int)MarchSubType.BACK);
+        }
+
+        [Fact]
+        public void NoTroopsToChooseShowTheCodesMessageAndSendNoMarch()
+        {
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 0 } });
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.WOOD, obj_id = 22, x = 398, y = 401, level = 1 });
+            Tap(map, 398, 401, "ico_occpy");
+            SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            Assert.True(troops.emptyWarning.activeSelf);
+            Assert.Equal("@@dialog.empty.march", troops.lblEmptyWarning.text);
+            int marches = Sent(NetAPI.SendAPI.CREATE_MARCH);
+            troops.btnMarch.gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 30);
+            Assert.Equal(marches, Sent(NetAPI.SendAPI.CREATE_MARCH));
+            Close(WindowID.SELECT_TROOPS);
+        }
+
+        private int Sent(int cmd)
+        {
+            lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
         }
 
         private T Open<T>(string id) where T : Component
