@@ -212,10 +212,8 @@ public class City : MonoBehaviour
                 building = slot.Building;
                 Facade.Instance.SendNotification(new ResBuildingNotication("RES_BUILDING_CHANGE", slot));
             } else {
-                // RemoveBuilding runs before slot.Building.type_id is read on the next line, so
-                // that read depends on what RemoveBuilding leaves in place.
-                slot.RemoveBuilding ();
                 cityUI.RemoveBuildingSleepAni (slot.Building.type_id);
+                slot.RemoveBuilding ();
                 Facade.Instance.SendNotification(new ResBuildingNotication("RES_BUILDING_CHANGE", slot.Id));
             }
         }

@@ -6,7 +6,8 @@ using UnityEngine.Purchasing;
 /// <summary>
 /// The store side of a purchase: it sets the store up with the game's products, starts a purchase,
 /// and hands the store's receipt to the game server, which credits the player; the purchase is
-/// confirmed to the store only once the server has accepted it.
+/// confirmed to the store only once the server has accepted it, and then the purchase is told
+/// (PURCHASE_COMPLETE).
 /// </summary>
 public abstract class IPayment : IStoreListener
 {
@@ -108,6 +109,7 @@ public abstract class IPayment : IStoreListener
 			pendingIapDic.Remove(productID);
 			PaymentProxy.Instance.hideScreenIndicator();
 			controller.ConfirmPendingPurchase(product);
+			SELSAVIO.MVC.Facade.Instance.SendNotification(new IAPCompletedNotication(iap));
 		}, (int error) => {
 			pendingIapDic.Remove(productID);
 			PaymentProxy.Instance.hideScreenIndicator();

@@ -4,6 +4,7 @@ using GKServer;
 using SELSAVIO.I18N;
 using GKClient.Host;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace GKClient.Tests
@@ -94,7 +95,7 @@ namespace GKClient.Tests
             Close(WindowID.PAYMENT_DIALOG);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
-            [Fact]
+        [Fact]
         public void UseOfAResourceChestAddsItsResourcesAndWithoutItsBuildingShowsTheCodesMessage()
         {
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 3 } });
@@ -116,7 +117,7 @@ namespace GKClient.Tests
             Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
             Close(WindowID.ALERT);
 
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 100 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
             bag.onClickAddCount();
             bag.btn_use.gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 1);
@@ -124,9 +125,76 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
             PlayerItem inBag = window.content.GetComponentsInChildren<PlayerItem>().Single(i => i.Id == WoodChest);
             Assert.Equal("1", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALERT));
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
-            [Fact]
+        /// <summary>The server's offers: a special pack (a page of its own) and an advance pack (two a page).</summary>
+        private void AnswerOffers()
+        {
+            var packs = new List<IapGDS> {
+                new IapGDS { iap_id = 2001, iap_name = "iap.pack.1", iap_type = 2, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 1, iap_reward = "[[1,30101,2]]", alliance_gift = "[]", iap_value = 150 },
+                new IapGDS { iap_id = 2002, iap_name = "iap.pack.2", iap_type = 3, iap_demand = "com.elvaza.rok.9.99", iap_gold = 1200, iap_limit = 5, iap_reward = "[]", alliance_gift = "[]", iap_value = 200 } };
+            game.Answer(NetAPI.SendAPI.IAP_LIST, body => new AcceptIAPList { product_ids = new List<int> { 2001, 2002 }, iap_cfg = packs,
+                bought_count = new List<int> { 0, 0 }, extra_gold = new List<int> { 0, 0 } });
+            game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => new ReceivePaymentVO {
+                player_resource = new ApiResourceVO { gold = 100 + packs.Single(p => p.iap_id == body.GetProperty("iap_id").GetInt32()).iap_gold },
+                iap_cfg = packs.Where(p => p.iap_id == body.GetProperty("iap_id").GetInt32()).ToList() });
+        }
+
+        [Fact]
+        public void PaymentListsTheOffersAndOnlyAnApprovedPurchaseIsCredited()
+        {
+            AnswerOffers();
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            // The chrome's gold opens the offers, which the server's list fills.
+            MainGame.Instance.chrome.gold.gameObject.SendMessage("OnClick");
+            GKWindow window = Frame.getOpenWindow(WindowID.PAYMENT_DIALOG);
+            game.Pump(() => window.content.GetComponentsInChildren<IAPSpecialItem>().Any());
+            IAPSpecialItem pack = window.content.GetComponentInChildren<IAPSpecialItem>();
+            Assert.Equal(I18n.T("iap.pack.1"), pack.titleLabel.text);
+            Assert.Equal("500", pack.goldLabel.text);
+            Assert.Equal(I18n.T("common.onlyonce"), pack.onlyone.text);
+            Assert.True(pack.rewards[0].gameObject.activeSelf);
+            Assert.False(pack.rewards[1].gameObject.activeSelf);
+
+            // The store answers unpaid: the purchase fails, nothing is sent or credited.
+            pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.False(game.Asked(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(100, PlayerProxy.Instance.Gold);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALERT));
+
+            // The pack's details: its rewards and its own buy button.
+            pack.transform.Find("More").gameObject.SendMessage("OnClick");
+            IAPRewardView details = Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG).content.GetComponentInChildren<IAPRewardView>();
+            Assert.Equal(I18n.T("iap.pack.1"), details.titleLabel.text);
+            Assert.Equal("500", details.goldLabel.text);
+            Assert.Equal("[242217]2", details.listView.VisibleItems.Cast<IAPRewardItem>().Single().count.text);
+
+            // Approved by this test (the failed one is no longer pending): the receipt goes to the
+            // server, whose gold is credited; the pack shows as received and the offers reload.
+            int asked = Sent(NetAPI.SendAPI.IAP_LIST);
+            UnityPurchasing.testPurchasesApproved = true;
+            try
+            {
+                details.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            }
+            finally
+            {
+                UnityPurchasing.testPurchasesApproved = false;
+            }
+            game.Pump(() => PlayerProxy.Instance.Gold == 600 && Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG) != null);
+            Assert.Equal("600", MainGame.Instance.chrome.gold.lblGold.text);
+            details = Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG).content.GetComponentInChildren<IAPRewardView>();
+            Assert.Equal(I18n.T("common.congratulation"), details.titleLabel.text);
+            Assert.True(details.receivedGroup.activeSelf);
+            game.Pump(() => Sent(NetAPI.SendAPI.IAP_LIST) > asked);
+            details.transform.Find("Received/Confirm").gameObject.SendMessage("OnClick");
+            Assert.Null(Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG));
+            Close(WindowID.PAYMENT_DIALOG);
+        }
+
+        [Fact]
         public void VipShowsTheLevelThePointsAndTheLevelsPrivileges()
         {
             PlayerProxy.Instance.playerVO.vip_exp = 40;
