@@ -210,5 +210,55 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("common.vip") + " 2", page.nextLevel.text);
             Close(WindowID.VIPVIEW_DIALOG);
         }
+        [Fact]
+        public void VipIsActivatedWithAnItemAndPointsAreBoughtAndUsedInOneStep()
+        {
+            const int VipActive = 50201, VipPoints = 50101;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { VipActive.ToString(), 1 } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000 });
+            PlayerProxy.Instance.playerVO.vip_exp = 40;
+            game.Answer(NetAPI.SendAPI.VIP_START, body => new ReceiveVIPStartVO {
+                item = new Dictionary<string, int> { { body.GetProperty("item_id").ToString(), 0 } },
+                job = new ApiJobVO { id = 900, type = (int)WorkerType.VIP, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
+            game.Answer(NetAPI.SendAPI.VIP_POINT_BUY, body => new ReceiveVIPPointVO {
+                player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
+                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
+                    vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
+            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
+            VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
+            Assert.True(vip.activeAnimation.activeSelf);
+
+            // Activate VIP: the owned item is used.
+            vip.activeVIPBtn.gameObject.SendMessage("OnClick");
+            GetAndUseItemWindow use = QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>();
+            Assert.Equal("1", use.listView.VisibleItems.Cast<GetAndUseItem>().Single(i => i.ID == VipActive).transform.Find("number").GetComponent<UILabel>().text);
+            Assert.True(use.use.gameObject.activeSelf);
+            Assert.False(use.getUse.gameObject.activeSelf);
+            use.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => VIPProxy.Instance.isVipActive());
+            Assert.False(vip.activeAnimation.activeSelf);
+            Assert.True(vip.remainTime.transform.parent.gameObject.activeSelf);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(VipActive));
+
+            // Points, not owned: bought and used in one step at the store's price.
+            vip.transform.Find("Add").gameObject.SendMessage("OnClick");
+            use = QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>();
+            Assert.True(use.getUse.gameObject.activeSelf);
+            Assert.Equal("200", use.goldNumber.text);
+            use.getUse.gameObject.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Gold == 800);
+            Assert.Equal("140/" + vip.percentText.text.Split('/')[1], vip.percentText.text);
+
+            // Too little gold: the payment opens, nothing is sent.
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50 });
+            int sent = Sent(NetAPI.SendAPI.VIP_POINT_BUY);
+            vip.transform.Find("Add").gameObject.SendMessage("OnClick");
+            QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>().getUse.gameObject.SendMessage("OnClick");
+            Assert.NotNull(Frame.getOpenWindow(WindowID.PAYMENT_DIALOG));
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VIP_POINT_BUY));
+            Close(WindowID.PAYMENT_DIALOG);
+            Close(WindowID.VIPVIEW_DIALOG);
+        }
     }
 }
