@@ -1,6 +1,7 @@
 // Stand-in for the NGUI UI kit's EventDelegate: a callback kept in the widgets' event lists
 // (UIButton.onClick, UIToggle.onChange, UITweener.onFinished...), given as a delegate or as a
-// target component and the name of one of its methods without parameters.
+// target component and the name of one of its methods (whose parameters, which no data here sets,
+// get their defaults).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -59,7 +60,15 @@ public class EventDelegate
                 return true;
             }
         }
-        return false;
+        // A method with parameters gets each parameter's default, as no parameter values are set.
+        MethodInfo withParameters = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (withParameters == null) return false;
+        ParameterInfo[] parameters = withParameters.GetParameters();
+        object[] args = new object[parameters.Length];
+        for (int i = 0; i < args.Length; i++)
+            args[i] = parameters[i].ParameterType.IsValueType ? System.Activator.CreateInstance(parameters[i].ParameterType) : null;
+        withParameters.Invoke(mTarget, args);
+        return true;
     }
 
     /// <summary>Runs every delegate of the list, in order.</summary>

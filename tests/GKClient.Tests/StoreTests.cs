@@ -260,5 +260,49 @@ namespace GKClient.Tests
             Close(WindowID.PAYMENT_DIALOG);
             Close(WindowID.VIPVIEW_DIALOG);
         }
+        [Fact]
+        public void MissingWoodListsItsItemsToBuyAndUseAndTheQuickShopPricesWhatIsMissing()
+        {
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50, wood = 300 });
+            game.Answer(NetAPI.SendAPI.ITEM_BUY_AND_USE, body => new ReceiveUseItemVO { player_resource = new ApiResourceVO { gold = 900, wood = 1300 } });
+            // Missing wood (as a building's upgrade sends it) opens the chrome's quick-get list of wood items.
+            SELSAVIO.MVC.Facade.Instance.SendNotification(new ResQuickGetNotication(ItemTypeConstants.WOOD));
+            ResQuickGetListView get = MainGame.Instance.chrome.floating.resQuickGet;
+            Assert.True(get.gameObject.activeSelf);
+            Assert.Equal(WoodChest, get.listView.VisibleItems.Cast<ResQuickGetItem>().Single().Id);
+            Assert.EndsWith("300", get.you_own.text);
+            Assert.Equal("100", get.price.text);
+            Assert.False(get.useButton.activeSelf);
+
+            // Too little gold: the payment opens, nothing is sent.
+            get.getuseButton.SendMessage("OnClick");
+            Assert.NotNull(Frame.getOpenWindow(WindowID.PAYMENT_DIALOG));
+            Program.RunUntil(() => false, 10);
+            Assert.False(game.Asked(NetAPI.SendAPI.ITEM_BUY_AND_USE));
+            Close(WindowID.PAYMENT_DIALOG);
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000, wood = 300 });
+            SELSAVIO.MVC.Facade.Instance.SendNotification(new ResQuickGetNotication(ItemTypeConstants.WOOD));
+            get.getuseButton.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Wood == 1300);
+            Assert.Equal(900, PlayerProxy.Instance.Gold);
+            Assert.EndsWith("1,300", get.you_own.text);
+            get.clickClose();
+
+            // The quick shop prices the wood still missing and hands the price to its caller.
+            int paid = -1;
+            QuickWindow.instance.Show("quick_shop", new GKView.QuickShopVO(null, 0, 2300, 0, 0, (vo, gold) => paid = gold));
+            QuickShop shop = QuickWindow.instance.content.GetComponentInChildren<QuickShop>();
+            Assert.Equal("1,000", shop.lblWood.text);
+            Assert.False(shop.food.activeSelf);
+            Assert.Equal("10", shop.lblGold.text);
+            Assert.Equal(I18n.T("quickshop.rss.missing"), shop.lblDesc.text);
+            shop.goldContainer.gameObject.SendMessage("OnClick");
+            Assert.Equal(10, paid);
+            EngineLoop.RunFrame();
+            Assert.Null(QuickWindow.instance.content.GetComponentInChildren<QuickShop>());
+        }
     }
 }
