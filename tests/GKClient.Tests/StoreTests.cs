@@ -304,5 +304,43 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
             Assert.Null(QuickWindow.instance.content.GetComponentInChildren<QuickShop>());
         }
+        [Fact]
+        public void BuffsShowTheirTimeLeftAndABuffItemStartsItsBuff()
+        {
+            const int WoodBoost = 60101, WoodBuff = (int)BuffSubTypeConstants.WOOD;
+            BuffProxy.Instance.SeedPlayerBuffs(new ApiBuffVO { sub_type = WoodBuff, status = 0 });
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodBoost.ToString(), 1 } });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
+                item = new Dictionary<string, int> { { WoodBoost.ToString(), 0 } },
+                player_buff = new ApiBuffVO { sub_type = WoodBuff, buff_id = WoodBoost, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
+            GKFrameManager.Instance.Show(WindowID.PLAYER_BUFF_DIALOG, "player_buff", null, "popbigwindow");
+            GKWindow window = Frame.getOpenWindow(WindowID.PLAYER_BUFF_DIALOG);
+            BuffItem buff = window.content.GetComponentsInChildren<BuffItem>().Single(b => b.Id == WoodBuff);
+            Assert.Equal(I18n.T("buff.wood"), buff.transform.Find("name").GetComponent<UILabel>().text);
+            Assert.False(buff.isPercent());
+
+            // The buff's items: the owned one is used and the buff runs.
+            buff.gameObject.SendMessage("OnClick");
+            BuffSubItemListView sub = QuickWindow.instance.content.GetComponentInChildren<BuffSubItemListView>();
+            Assert.Equal(I18n.T("buff.wood.desc"), sub.buffTitle.text);
+            Assert.Equal("1", sub.listView.VisibleItems.Cast<BuffSubItem>().Single().number.text);
+            Assert.True(sub.use.gameObject.activeSelf);
+            sub.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => buff.isPercent() && sub.buffPercent.gameObject.activeSelf);
+            Assert.Matches(@"^2[34]:\d\d:\d\d$", buff.transform.Find("body/percent/time").GetComponent<UILabel>().text);
+            Assert.Matches(@"^2[34]:\d\d:\d\d$", sub.buffTime.text);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(WoodBoost));
+
+            // Another one while the buff runs: the code asks first and sends nothing yet.
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodBoost.ToString(), 1 } });
+            int sent = Sent(NetAPI.SendAPI.ITEM_USE);
+            sub.use.gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("alert.notice.buff.effect.simu"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
+            Close(WindowID.ALERT);
+            QuickWindow.instance.Hide();
+            Close(WindowID.PLAYER_BUFF_DIALOG);
+        }
     }
 }
