@@ -342,5 +342,28 @@ namespace GKClient.Tests
             QuickWindow.instance.Hide();
             Close(WindowID.PLAYER_BUFF_DIALOG);
         }
+        [Fact]
+        public void AChestUsedFromTheBagShowsWhatItGave()
+        {
+            const int Chest = 70101;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { Chest.ToString(), 1 } });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
+                item = new Dictionary<string, int> { { Chest.ToString(), 0 } },
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 2 } } } });
+            MainGame.Instance.chrome.ShowStore();
+            PlayerItemListView bag = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG).content.GetComponentInChildren<PlayerItemListView>();
+            Assert.Equal(I18n.T("item.chest_1"), bag.label_name.text);
+            bag.btn_use.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) != null);
+            ObtainView obtained = Frame.getOpenWindow(WindowID.OBTAIN_DIALOG).content.GetComponentInChildren<ObtainView>();
+            Assert.Equal(I18n.T("common.congratulation"), obtained.lblTitle.text);
+            ObtainItem row = obtained.listView.VisibleItems.Cast<ObtainItem>().Single();
+            Assert.Equal(I18n.T("item.wood_1k"), row.lblName.text);
+            Assert.Equal("x2", row.lblNumber.text);
+            Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(WoodChest));
+            obtained.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) == null);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
     }
 }
