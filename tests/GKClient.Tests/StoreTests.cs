@@ -365,5 +365,23 @@ namespace GKClient.Tests
             game.Pump(() => Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) == null);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
+        [Fact]
+        public void TheRatingGiftShowsItsItemAndIsClaimed()
+        {
+            EvaGiftProxy.Instance.SeedGift(new EvaGiftServerVO { show_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, int> { { WoodChest.ToString(), 5 } } });
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
+            game.Answer(13138, body => new EvaGiftRewardVO { server_gift = new EvaGiftServerVO { status = 2 },
+                inventory = new Dictionary<string, int> { { WoodChest.ToString(), 5 } } });
+            // As the chrome's gift button opens it.
+            GKFrameManager.Instance.Show("evagift_dialog", "evagift_content", null, "transformwindow");
+            EvaGiftView gift = Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG).content.GetComponentInChildren<EvaGiftView>();
+            Assert.Equal("5", gift.lblItemCount.text);
+            EngineLoop.RunFrame();
+            Assert.StartsWith(I18n.T("common.ending") + ": ", gift.lblExpire.text);
+            gift.transform.Find("Claim").gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 5 && Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG) == null);
+            Assert.Null(EvaGiftProxy.Instance.giftVO);
+        }
     }
 }
