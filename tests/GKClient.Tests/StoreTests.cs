@@ -4,6 +4,7 @@ using GKServer;
 using SELSAVIO.I18N;
 using GKClient.Host;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace GKClient.Tests
@@ -94,7 +95,7 @@ namespace GKClient.Tests
             Close(WindowID.PAYMENT_DIALOG);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
-            [Fact]
+        [Fact]
         public void UseOfAResourceChestAddsItsResourcesAndWithoutItsBuildingShowsTheCodesMessage()
         {
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 3 } });
@@ -116,7 +117,7 @@ namespace GKClient.Tests
             Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
             Close(WindowID.ALERT);
 
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 100 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
             bag.onClickAddCount();
             bag.btn_use.gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 1);
@@ -124,9 +125,76 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
             PlayerItem inBag = window.content.GetComponentsInChildren<PlayerItem>().Single(i => i.Id == WoodChest);
             Assert.Equal("1", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALERT));
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
-            [Fact]
+        /// <summary>The server's offers: a special pack (a page of its own) and an advance pack (two a page).</summary>
+        private void AnswerOffers()
+        {
+            var packs = new List<IapGDS> {
+                new IapGDS { iap_id = 2001, iap_name = "iap.pack.1", iap_type = 2, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 1, iap_reward = "[[1,30101,2]]", alliance_gift = "[]", iap_value = 150 },
+                new IapGDS { iap_id = 2002, iap_name = "iap.pack.2", iap_type = 3, iap_demand = "com.elvaza.rok.9.99", iap_gold = 1200, iap_limit = 5, iap_reward = "[]", alliance_gift = "[]", iap_value = 200 } };
+            game.Answer(NetAPI.SendAPI.IAP_LIST, body => new AcceptIAPList { product_ids = new List<int> { 2001, 2002 }, iap_cfg = packs,
+                bought_count = new List<int> { 0, 0 }, extra_gold = new List<int> { 0, 0 } });
+            game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => new ReceivePaymentVO {
+                player_resource = new ApiResourceVO { gold = 100 + packs.Single(p => p.iap_id == body.GetProperty("iap_id").GetInt32()).iap_gold },
+                iap_cfg = packs.Where(p => p.iap_id == body.GetProperty("iap_id").GetInt32()).ToList() });
+        }
+
+        [Fact]
+        public void PaymentListsTheOffersAndOnlyAnApprovedPurchaseIsCredited()
+        {
+            AnswerOffers();
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            // The chrome's gold opens the offers, which the server's list fills.
+            MainGame.Instance.chrome.gold.gameObject.SendMessage("OnClick");
+            GKWindow window = Frame.getOpenWindow(WindowID.PAYMENT_DIALOG);
+            game.Pump(() => window.content.GetComponentsInChildren<IAPSpecialItem>().Any());
+            IAPSpecialItem pack = window.content.GetComponentInChildren<IAPSpecialItem>();
+            Assert.Equal(I18n.T("iap.pack.1"), pack.titleLabel.text);
+            Assert.Equal("500", pack.goldLabel.text);
+            Assert.Equal(I18n.T("common.onlyonce"), pack.onlyone.text);
+            Assert.True(pack.rewards[0].gameObject.activeSelf);
+            Assert.False(pack.rewards[1].gameObject.activeSelf);
+
+            // The store answers unpaid: the purchase fails, nothing is sent or credited.
+            pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.False(game.Asked(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(100, PlayerProxy.Instance.Gold);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALERT));
+
+            // The pack's details: its rewards and its own buy button.
+            pack.transform.Find("More").gameObject.SendMessage("OnClick");
+            IAPRewardView details = Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG).content.GetComponentInChildren<IAPRewardView>();
+            Assert.Equal(I18n.T("iap.pack.1"), details.titleLabel.text);
+            Assert.Equal("500", details.goldLabel.text);
+            Assert.Equal("[242217]2", details.listView.VisibleItems.Cast<IAPRewardItem>().Single().count.text);
+
+            // Approved by this test (the failed one is no longer pending): the receipt goes to the
+            // server, whose gold is credited; the pack shows as received and the offers reload.
+            int asked = Sent(NetAPI.SendAPI.IAP_LIST);
+            UnityPurchasing.testPurchasesApproved = true;
+            try
+            {
+                details.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            }
+            finally
+            {
+                UnityPurchasing.testPurchasesApproved = false;
+            }
+            game.Pump(() => PlayerProxy.Instance.Gold == 600 && Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG) != null);
+            Assert.Equal("600", MainGame.Instance.chrome.gold.lblGold.text);
+            details = Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG).content.GetComponentInChildren<IAPRewardView>();
+            Assert.Equal(I18n.T("common.congratulation"), details.titleLabel.text);
+            Assert.True(details.receivedGroup.activeSelf);
+            game.Pump(() => Sent(NetAPI.SendAPI.IAP_LIST) > asked);
+            details.transform.Find("Received/Confirm").gameObject.SendMessage("OnClick");
+            Assert.Null(Frame.getOpenWindow(WindowID.IAPREWARDVIEW_DIALOG));
+            Close(WindowID.PAYMENT_DIALOG);
+        }
+
+        [Fact]
         public void VipShowsTheLevelThePointsAndTheLevelsPrivileges()
         {
             PlayerProxy.Instance.playerVO.vip_exp = 40;
@@ -141,6 +209,179 @@ namespace GKClient.Tests
             VIPItem page = vip.listView.VisibleItems.Cast<VIPItem>().First();
             Assert.Equal(I18n.T("common.vip") + " 2", page.nextLevel.text);
             Close(WindowID.VIPVIEW_DIALOG);
+        }
+        [Fact]
+        public void VipIsActivatedWithAnItemAndPointsAreBoughtAndUsedInOneStep()
+        {
+            const int VipActive = 50201, VipPoints = 50101;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { VipActive.ToString(), 1 } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000 });
+            PlayerProxy.Instance.playerVO.vip_exp = 40;
+            game.Answer(NetAPI.SendAPI.VIP_START, body => new ReceiveVIPStartVO {
+                item = new Dictionary<string, int> { { body.GetProperty("item_id").ToString(), 0 } },
+                job = new ApiJobVO { id = 900, type = (int)WorkerType.VIP, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
+            game.Answer(NetAPI.SendAPI.VIP_POINT_BUY, body => new ReceiveVIPPointVO {
+                player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
+                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
+                    vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
+            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
+            VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
+            Assert.True(vip.activeAnimation.activeSelf);
+
+            // Activate VIP: the owned item is used.
+            vip.activeVIPBtn.gameObject.SendMessage("OnClick");
+            GetAndUseItemWindow use = QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>();
+            Assert.Equal("1", use.listView.VisibleItems.Cast<GetAndUseItem>().Single(i => i.ID == VipActive).transform.Find("number").GetComponent<UILabel>().text);
+            Assert.True(use.use.gameObject.activeSelf);
+            Assert.False(use.getUse.gameObject.activeSelf);
+            use.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => VIPProxy.Instance.isVipActive());
+            Assert.False(vip.activeAnimation.activeSelf);
+            Assert.True(vip.remainTime.transform.parent.gameObject.activeSelf);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(VipActive));
+
+            // Points, not owned: bought and used in one step at the store's price.
+            vip.transform.Find("Add").gameObject.SendMessage("OnClick");
+            use = QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>();
+            Assert.True(use.getUse.gameObject.activeSelf);
+            Assert.Equal("200", use.goldNumber.text);
+            use.getUse.gameObject.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Gold == 800);
+            Assert.Equal("140/" + vip.percentText.text.Split('/')[1], vip.percentText.text);
+
+            // Too little gold: the payment opens, nothing is sent.
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50 });
+            int sent = Sent(NetAPI.SendAPI.VIP_POINT_BUY);
+            vip.transform.Find("Add").gameObject.SendMessage("OnClick");
+            QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>().getUse.gameObject.SendMessage("OnClick");
+            Assert.NotNull(Frame.getOpenWindow(WindowID.PAYMENT_DIALOG));
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VIP_POINT_BUY));
+            Close(WindowID.PAYMENT_DIALOG);
+            Close(WindowID.VIPVIEW_DIALOG);
+        }
+        [Fact]
+        public void MissingWoodListsItsItemsToBuyAndUseAndTheQuickShopPricesWhatIsMissing()
+        {
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50, wood = 300 });
+            game.Answer(NetAPI.SendAPI.ITEM_BUY_AND_USE, body => new ReceiveUseItemVO { player_resource = new ApiResourceVO { gold = 900, wood = 1300 } });
+            // Missing wood (as a building's upgrade sends it) opens the chrome's quick-get list of wood items.
+            SELSAVIO.MVC.Facade.Instance.SendNotification(new ResQuickGetNotication(ItemTypeConstants.WOOD));
+            ResQuickGetListView get = MainGame.Instance.chrome.floating.resQuickGet;
+            Assert.True(get.gameObject.activeSelf);
+            Assert.Equal(WoodChest, get.listView.VisibleItems.Cast<ResQuickGetItem>().Single().Id);
+            Assert.EndsWith("300", get.you_own.text);
+            Assert.Equal("100", get.price.text);
+            Assert.False(get.useButton.activeSelf);
+
+            // Too little gold: the payment opens, nothing is sent.
+            get.getuseButton.SendMessage("OnClick");
+            Assert.NotNull(Frame.getOpenWindow(WindowID.PAYMENT_DIALOG));
+            Program.RunUntil(() => false, 10);
+            Assert.False(game.Asked(NetAPI.SendAPI.ITEM_BUY_AND_USE));
+            Close(WindowID.PAYMENT_DIALOG);
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000, wood = 300 });
+            SELSAVIO.MVC.Facade.Instance.SendNotification(new ResQuickGetNotication(ItemTypeConstants.WOOD));
+            get.getuseButton.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Wood == 1300);
+            Assert.Equal(900, PlayerProxy.Instance.Gold);
+            Assert.EndsWith("1,300", get.you_own.text);
+            get.clickClose();
+
+            // The quick shop prices the wood still missing and hands the price to its caller.
+            int paid = -1;
+            QuickWindow.instance.Show("quick_shop", new GKView.QuickShopVO(null, 0, 2300, 0, 0, (vo, gold) => paid = gold));
+            QuickShop shop = QuickWindow.instance.content.GetComponentInChildren<QuickShop>();
+            Assert.Equal("1,000", shop.lblWood.text);
+            Assert.False(shop.food.activeSelf);
+            Assert.Equal("10", shop.lblGold.text);
+            Assert.Equal(I18n.T("quickshop.rss.missing"), shop.lblDesc.text);
+            shop.goldContainer.gameObject.SendMessage("OnClick");
+            Assert.Equal(10, paid);
+            EngineLoop.RunFrame();
+            Assert.Null(QuickWindow.instance.content.GetComponentInChildren<QuickShop>());
+        }
+        [Fact]
+        public void BuffsShowTheirTimeLeftAndABuffItemStartsItsBuff()
+        {
+            const int WoodBoost = 60101, WoodBuff = (int)BuffSubTypeConstants.WOOD;
+            BuffProxy.Instance.SeedPlayerBuffs(new ApiBuffVO { sub_type = WoodBuff, status = 0 });
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodBoost.ToString(), 1 } });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
+                item = new Dictionary<string, int> { { WoodBoost.ToString(), 0 } },
+                player_buff = new ApiBuffVO { sub_type = WoodBuff, buff_id = WoodBoost, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
+            GKFrameManager.Instance.Show(WindowID.PLAYER_BUFF_DIALOG, "player_buff", null, "popbigwindow");
+            GKWindow window = Frame.getOpenWindow(WindowID.PLAYER_BUFF_DIALOG);
+            BuffItem buff = window.content.GetComponentsInChildren<BuffItem>().Single(b => b.Id == WoodBuff);
+            Assert.Equal(I18n.T("buff.wood"), buff.transform.Find("name").GetComponent<UILabel>().text);
+            Assert.False(buff.isPercent());
+
+            // The buff's items: the owned one is used and the buff runs.
+            buff.gameObject.SendMessage("OnClick");
+            BuffSubItemListView sub = QuickWindow.instance.content.GetComponentInChildren<BuffSubItemListView>();
+            Assert.Equal(I18n.T("buff.wood.desc"), sub.buffTitle.text);
+            Assert.Equal("1", sub.listView.VisibleItems.Cast<BuffSubItem>().Single().number.text);
+            Assert.True(sub.use.gameObject.activeSelf);
+            sub.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => buff.isPercent() && sub.buffPercent.gameObject.activeSelf);
+            Assert.Matches(@"^2[34]:\d\d:\d\d$", buff.transform.Find("body/percent/time").GetComponent<UILabel>().text);
+            Assert.Matches(@"^2[34]:\d\d:\d\d$", sub.buffTime.text);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(WoodBoost));
+
+            // Another one while the buff runs: the code asks first and sends nothing yet.
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodBoost.ToString(), 1 } });
+            int sent = Sent(NetAPI.SendAPI.ITEM_USE);
+            sub.use.gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("alert.notice.buff.effect.simu"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
+            Close(WindowID.ALERT);
+            QuickWindow.instance.Hide();
+            Close(WindowID.PLAYER_BUFF_DIALOG);
+        }
+        [Fact]
+        public void AChestUsedFromTheBagShowsWhatItGave()
+        {
+            const int Chest = 70101;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { Chest.ToString(), 1 } });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
+                item = new Dictionary<string, int> { { Chest.ToString(), 0 } },
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 2 } } } });
+            MainGame.Instance.chrome.ShowStore();
+            PlayerItemListView bag = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG).content.GetComponentInChildren<PlayerItemListView>();
+            Assert.Equal(I18n.T("item.chest_1"), bag.label_name.text);
+            bag.btn_use.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) != null);
+            ObtainView obtained = Frame.getOpenWindow(WindowID.OBTAIN_DIALOG).content.GetComponentInChildren<ObtainView>();
+            Assert.Equal(I18n.T("common.congratulation"), obtained.lblTitle.text);
+            ObtainItem row = obtained.listView.VisibleItems.Cast<ObtainItem>().Single();
+            Assert.Equal(I18n.T("item.wood_1k"), row.lblName.text);
+            Assert.Equal("x2", row.lblNumber.text);
+            Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(WoodChest));
+            obtained.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) == null);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
+        [Fact]
+        public void TheRatingGiftShowsItsItemAndIsClaimed()
+        {
+            EvaGiftProxy.Instance.SeedGift(new EvaGiftServerVO { show_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, int> { { WoodChest.ToString(), 5 } } });
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
+            game.Answer(13138, body => new EvaGiftRewardVO { server_gift = new EvaGiftServerVO { status = 2 },
+                inventory = new Dictionary<string, int> { { WoodChest.ToString(), 5 } } });
+            // As the chrome's gift button opens it.
+            GKFrameManager.Instance.Show("evagift_dialog", "evagift_content", null, "transformwindow");
+            EvaGiftView gift = Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG).content.GetComponentInChildren<EvaGiftView>();
+            Assert.Equal("5", gift.lblItemCount.text);
+            EngineLoop.RunFrame();
+            Assert.StartsWith(I18n.T("common.ending") + ": ", gift.lblExpire.text);
+            gift.transform.Find("Claim").gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 5 && Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG) == null);
+            Assert.Null(EvaGiftProxy.Instance.giftVO);
         }
     }
 }
