@@ -19,6 +19,10 @@ namespace GKClient.Tests
         public AllianceTests(StartedGame game)
         {
             this.game = game;
+            // Each test starts with no window open, as another test of the class may have left some.
+            foreach (string id in new[] { WindowID.ALERT, WindowID.CREATE_ALLIANCE_DIALOG, WindowID.JOINALLIANCEVIEW_DIALOG, WindowID.ALLIANCE_TUTORIAL_DIALOG, WindowID.ALLIANCE_DIALOG, WindowID.ALLIANCE_HELP_LIST })
+                GKFrameManager.Instance.Hide(id);
+            EngineLoop.RunFrame();
         }
 
         private static GKFrame Frame
@@ -50,18 +54,28 @@ namespace GKClient.Tests
             return new AllianceInfoVO { id = id, name = name, tag = tag, icon = "010203", language = "en", member_count = members, max_member_count = 50, leader_name = "leader" };
         }
 
-        /// <summary>The player as the server tells it: in the alliance allianceId (0: in none) at rank pos.</summary>
+        /// <summary>
+        /// The player as the server tells it: in the alliance allianceId (0: in none) at rank pos, having
+        /// opened an alliance before (the first open starts the join tutorial, whose overlay the scene holds).
+        /// </summary>
         private static void SetAlliance(long allianceId, int pos = 0)
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
-            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos });
+            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos,
+                states = new List<int> { (int)FIRST_ATTR.OPEN_ALLIANCE } });
+        }
+
+        /// <summary>The player in the alliance Lions of members members at rank pos; the server answers its info.</summary>
+        private void JoinAlliance(int pos, int members)
+        {
+            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO", members), title_list = new List<ApiAllianceTitleVO>() });
+            SetAlliance(77, pos);
         }
 
         /// <summary>The player's own alliance of members members, at rank pos, opened by the chrome's alliance button.</summary>
         private AllianceDialog OpenOwnAlliance(int pos, int members)
         {
-            SetAlliance(77, pos);
-            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO", members), title_list = new List<ApiAllianceTitleVO>() });
+            JoinAlliance(pos, members);
             Object.FindObjectOfType<LeftButtonList>().OnAlliance();
             AllianceDialog dialog = Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG);
             game.Pump(() => dialog.lblMembers.text == members + "/50");
@@ -94,6 +108,7 @@ namespace GKClient.Tests
             Click(button);
             Assert.Equal(I18n.T("alert.notice.input.name.nothing"), Alert());
             Assert.False(game.Asked(16003));
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
 
             JsonElement sent = default(JsonElement);
             game.Answer(16003, body => {
@@ -207,6 +222,7 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("alert.notice.alliance.disband"), Alert());
             GKFrameManager.Instance.Hide(WindowID.ALERT);
             GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+            EngineLoop.RunFrame();
 
             dialog = OpenOwnAlliance(1, 3);
             game.Answer(NetAPI.SendAPI.ALLIANCE_EXIT, body => new AllianceInfoResponseVO());
@@ -214,6 +230,71 @@ namespace GKClient.Tests
             Confirm();
             game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
             Assert.False(AllianceProxy.Instance.HasAlliance);
+        }
+
+        private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
+        {
+            return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
+                jw_content = new Dictionary<string, object> { { "b_type", 1 }, { "to_level", 2 } } };
+        }
+
+        [Fact]
+        public void MemberAsksForHelpOnAConstructionAndHelpsOthersFromTheChromesButton()
+        {
+            JoinAlliance(1, 3);
+            int me = PlayerProxy.Instance.playerId;
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            ApiJobVO job = new ApiJobVO { id = 4101, player_id = me, type = (int)WorkerType.BUILDING, status = 1, start_time = now, end_time = now + 3600,
+                content = new Dictionary<string, object> { { "b_id", 1 }, { "b_type", 1 }, { "to_level", 2 }, { "slot", 0 } } };
+            CityProxy.Instance.SeedWorker(job);
+
+            // The castle's upgrade gets the help flag; a tap on it asks the alliance.
+            CollectionFlag flag = null;
+            game.Pump(() => (flag = Object.FindObjectsOfType<CollectionFlag>().FirstOrDefault(f => f.isHelp && f.worker != null && f.worker.id == 4101)) != null);
+            long asked = 0;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_REQUEST_HELP, body => {
+                asked = body.GetProperty("job_id").GetInt64();
+                job.for_help = 1;
+                return new ReceiveAllianceHelpVO { job = job };
+            });
+            flag.OnCollection();
+            game.Pump(() => CityProxy.Instance.City.FindWorker(4101).forHelp == 1);
+            Assert.Equal(4101, asked);
+            Assert.False(MainGame.Instance.city.cityUI.HaveHelpFlag(CityProxy.Instance.City.FindWorker(4101)));
+
+            // Two requests of others: the chrome's help button shows their count and opens the list.
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_TYPE, body => new Dictionary<string, int> { { "2", 2 } });
+            AllianceTipProxy.Instance.UpdateAllianceTip(AllianceTipConstants.HELP);
+            Chrome chrome = MainGame.Instance.chrome;
+            game.Pump(() => chrome.btnAllianceHelp.gameObject.activeSelf && chrome.lblAllianceHelpNumber.text == "2");
+            var helps = new List<ApiAllianceHelpListVO> { Help(4101, me, "me", 0), Help(5001, 2001, "Ann", 1), Help(5002, 2002, "Bob", 3) };
+            game.Answer(NetAPI.SendAPI.ALLIANCE_HELP_LIST, body => new ReceiveAllianceHelpListVO { cur_point = 20, max_point = 1000, list = helps });
+            Click(chrome.btnAllianceHelp);
+            AllianceHelp view = Content<AllianceHelp>(WindowID.ALLIANCE_HELP_LIST);
+            game.Pump(() => view.GetComponentsInChildren<AllianceHelpListItem>().Length == 3);
+            AllianceHelpListItem[] rows = view.GetComponentsInChildren<AllianceHelpListItem>();
+            Assert.Equal(new[] { "me", "Ann", "Bob" }, rows.Select(r => r.lblName.text));
+            Assert.Equal(new[] { false, true, true }, rows.Select(r => r.btnHelp.gameObject.activeSelf));
+            Assert.True(view.btnHelpAll.gameObject.activeSelf);
+
+            // Ann is helped: the list and the chrome's count come again from the server.
+            long helped = 0;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_HELP_MEMBERS, body => {
+                helped = body.GetProperty("job_id").GetInt64();
+                helps[1].help_count = 2;
+                return new ReceiveAllianceHelpListVO();
+            });
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_LIST, body => new AllianceTipListVO { tip_list = new Dictionary<string, int> { { "2", 1 } } });
+            Click(rows[1].btnHelp);
+            game.Pump(() => chrome.lblAllianceHelpNumber.text == "1" && rows[1].lblProgress.text == "2/5");
+            Assert.Equal(5001, helped);
+
+            // Help all: only the player's own request is left, and nothing more to help.
+            game.Answer(NetAPI.SendAPI.ALLIANCE_HELP_ALL, body => { helps.RemoveRange(1, 2); return new ServerResponseVO(); });
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_LIST, body => new AllianceTipListVO { tip_list = new Dictionary<string, int> { { "2", 0 } } });
+            Click(view.btnHelpAll);
+            game.Pump(() => !view.btnHelpAll.gameObject.activeSelf && !chrome.btnAllianceHelp.gameObject.activeSelf);
+            Assert.Equal(new[] { "me" }, view.GetComponentsInChildren<AllianceHelpListItem>().Select(r => r.lblName.text));
         }
     }
 }
