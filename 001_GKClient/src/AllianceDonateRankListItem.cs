@@ -21,7 +21,7 @@ public class AllianceDonateRankListItem : ViewListItem
 
     public override string Type
     {
-        get { return TypeName; }
+        get { return TypeName + Style; }
     }
 
     public override object Data

@@ -1,5 +1,7 @@
 // Stand-in for the NGUI UI kit's UIInput: a text field. It keeps the typed value (cut to
-// characterLimit) and shows it in its label, or defaultText while it is empty.
+// characterLimit) and shows it in its label, or defaultText while it is empty; each change of
+// value runs the onChange list.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
@@ -13,6 +15,7 @@ public class UIInput : MonoBehaviour
 
     public UILabel label;
     public OnReturnKey onReturnKey = OnReturnKey.Default;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] private string mValue = string.Empty;
     [SerializeField] private string mDefaultText = string.Empty;
@@ -31,9 +34,11 @@ public class UIInput : MonoBehaviour
         get { return mValue; }
         set
         {
+            string old = mValue;
             mValue = value ?? string.Empty;
             if (mCharacterLimit > 0 && mValue.Length > mCharacterLimit) mValue = mValue.Substring(0, mCharacterLimit);
             UpdateLabel();
+            if (mValue != old) EventDelegate.Execute(onChange);
         }
     }
 

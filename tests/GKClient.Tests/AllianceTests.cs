@@ -232,6 +232,181 @@ namespace GKClient.Tests
             Assert.False(AllianceProxy.Instance.HasAlliance);
         }
 
+        [Fact]
+        public void LeaderRenamesTheAllianceInItsSettings()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 800 });
+            Click(dialog.transform.Find("MemberButtons/AllianceSettings"));
+            AllianceSettings settings = Content<AllianceSettings>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal("Lions", settings.txtAllianceName.value);
+
+            // A name too short: the code's own message, nothing sent.
+            settings.txtAllianceName.value = "Li";
+            Click(settings.btnChangeName);
+            Assert.Equal(I18n.T("alert.notice.alliance.search.range"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.False(game.Asked(NetAPI.SendAPI.ALLIANCE_CHANGE_NAME));
+
+            JsonElement sent = default(JsonElement);
+            game.Answer(NetAPI.SendAPI.ALLIANCE_CHANGE_NAME, body => {
+                sent = body.Clone();
+                return new AllianceChangeVO { alliance = Alliance(77, body.GetProperty("name").GetString(), "LIO", 3), player_resource = new ApiResourceVO { gold = 300 } };
+            });
+            settings.txtAllianceName.value = "Tigers";
+            Click(settings.btnChangeName);
+            game.Pump(() => AllianceProxy.Instance.alliance.Name == "Tigers");
+            Assert.Equal(500, sent.GetProperty("gold").GetInt32());
+            Assert.Equal(300, PlayerProxy.Instance.Gold);
+        }
+
+        [Fact]
+        public void LeaderInvitesAFoundPlayerAndAcceptsAnApplication()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 2);
+            Click(dialog.transform.Find("MemberButtons/AllianceSendInvites"));
+            AllianceInvites invites = Content<AllianceInvites>(WindowID.ALLIANCE_DIALOG);
+
+            // A name too short to search for: the code's own message, nothing sent.
+            invites.txtAllianceName.value = "ab";
+            Click(invites.btnSearch);
+            Assert.Equal(I18n.T("alert.notice.input.name.range"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.False(game.Asked(NetAPI.SendAPI.SEARCH_PLAYER));
+
+            game.Answer(NetAPI.SendAPI.SEARCH_PLAYER, body => new SearchPlayerVO { count = 2, list = new List<SearchPlayerVO.Player> {
+                new SearchPlayerVO.Player { id = 3001, na = "Carl", po = 500 }, new SearchPlayerVO.Player { id = 3002, na = "Carla", po = 700 } } });
+            invites.txtAllianceName.value = "Car";
+            Click(invites.btnSearch);
+            game.Pump(() => invites.GetComponentsInChildren<AllianceInvitesItem>().Length == 2);
+            AllianceInvitesItem carla = invites.GetComponentsInChildren<AllianceInvitesItem>().Single(i => i.lblName.text == "Carla");
+            long invited = 0;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_INVITE, body => { invited = body.GetProperty("to_id").GetInt64(); return new ServerResponseVO(); });
+            Click(carla.btnInvite);
+            game.Pump(() => invited == 3002 && invites.playerList.Single(p => p.id == 3002).haveInvite);
+            Assert.False(invites.GetComponentsInChildren<AllianceInvitesItem>().Single(i => i.lblName.text == "Carla").btnInvite.isEnabled);
+
+            // Dan's application, accepted from the member list: he is a member of the lowest rank.
+            GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+            EngineLoop.RunFrame();
+            dialog = OpenOwnAlliance(5, 2);
+            var members = new List<AllianceMemberVO> { Member(PlayerProxy.Instance.playerId, "me", 5), Member(2001, "Ann", 2) };
+            var applications = new List<AllianceApplyVO> { new AllianceApplyVO { id = 601, player_id = 4001, name = "Dan", alliance_id = 77, power = 900 } };
+            game.Answer(16010, body => new AllianceMemberResponseVO { list = members });
+            game.Answer(NetAPI.SendAPI.ALLIANCE_APPLY_LIST, body => new AllianceApplyResponseVO { list = applications });
+            Click(dialog.transform.Find("MemberButtons/AllianceMembers"));
+            AllianceMembersView view = Content<AllianceMembersView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.rankNew.numberLabel.text == "1");
+            long accepted = 0;
+            game.Answer(16022, body => {
+                accepted = body.GetProperty("apply_id").GetInt64();
+                applications.Clear();
+                members.Add(Member(4001, "Dan", 1));
+                return new AllianceApplyReplyResponseVO();
+            });
+            Click(view.rankNew.titleSprite);
+            AllianceMembersItem dan = view.rankNew.grid.GetComponentInChildren<AllianceMembersItem>();
+            Click(dan.menuButton);
+            Click(dan.allianceMemeberEditPage.btnAccept);
+            game.Pump(() => view.ranks[4].numberLabel.text == "1" && view.rankNew.numberLabel.text == "0");
+            Assert.Equal(601, accepted);
+        }
+
+        [Fact]
+        public void LeaderUnblocksAPlayerFromTheBlockList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            game.Answer(13145, body => new ApiBlackListAlliance {
+                player = new List<ApiBlackList_player> { new ApiBlackList_player { blockid = 3001, player_name = "Carl", player_power = 500 } },
+                alliance = new List<ApiBlackList_alliance> { new ApiBlackList_alliance { blockid = 88, alliance_name = "Wolves", alliance_tag = "WLF", alliance_icon = "010203" } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceMessageBlock"));
+            AllianceBlockList view = Content<AllianceBlockList>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.ranks[0].numberLabel.text == "(1)" && view.ranks[1].numberLabel.text == "(1)");
+
+            Click(view.ranks[0].titleSprite);
+            AllianceBlockItem carl = view.ranks[0].grid.GetComponentInChildren<AllianceBlockItem>();
+            Assert.Equal("Carl", carl.UpName.text);
+            JsonElement sent = default(JsonElement);
+            game.Answer(13142, body => {
+                sent = body.Clone();
+                return new ApiAddOrDeleteBlackResponse { blockid = 3001, uid = 77, channel = 2, subchannel = (int)BLACK_LIST_SUBCHANNEL.ALLIANCE_PLAYER };
+            });
+            Click(carl);
+            game.Pump(() => view.ranks[0].numberLabel.text == "(0)");
+            Assert.Equal(new long[] { 3001, 77, 2, 1 }, new[] { "blockid", "pk_id", "channel", "subchannel" }.Select(k => sent.GetProperty(k).GetInt64()));
+            Assert.Equal("(1)", view.ranks[1].numberLabel.text);
+        }
+
+        private static AllianceDonateRankServerVO Donor(int order, int playerId, string name, int points)
+        {
+            return new AllianceDonateRankServerVO { order_id = order, player_id = playerId, name = name, pos = 2, val = points };
+        }
+
+        [Fact]
+        public void MemberSeesTheDonationRanksOfTheDayAndTheWeekAndTheRankPreview()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            int me = PlayerProxy.Instance.playerId;
+            game.Answer(16112, body => new AllianceDonateRankServerListVO { contribute_leaderboard = body.GetProperty("type").GetInt32() == (int)RankListType.Day
+                ? new List<AllianceDonateRankServerVO> { Donor(1, 2001, "Ann", 900), Donor(2, 2002, "Bob", 800), Donor(3, 2003, "Cid", 700), Donor(4, me, "me", 600) }
+                : new List<AllianceDonateRankServerVO> { Donor(1, me, "me", 5000), Donor(2, 2001, "Ann", 4000) } });
+            Click(dialog.transform.Find("MemberButtons/AllianceDonateRank"));
+            AllianceDonateRank ranks = Content<AllianceDonateRank>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => ranks.lblMyRank.text == "4");
+            Assert.Equal(new[] { "Ann", "Bob", "Cid", "me" }, ranks.GetComponentsInChildren<AllianceDonateRankListItem>().Select(r => r.lblName.text));
+            Assert.Equal("4", ranks.GetComponentsInChildren<AllianceDonateRankListItem>().Last().lblRank.text);
+
+            Click(ranks.lblWeek.transform.parent);
+            game.Pump(() => ranks.lblMyRank.text == "1");
+            Assert.Equal(new[] { "5,000", "4,000" }, ranks.GetComponentsInChildren<AllianceDonateRankListItem>().Select(r => r.lblPoint.text));
+
+            // Back in the alliance, the ranks' rights.
+            GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+            EngineLoop.RunFrame();
+            dialog = OpenOwnAlliance(2, 3);
+            Click(dialog.transform.Find("MemberButtons/AllianceViewRank"));
+            AllianceRankPreview preview = Content<AllianceRankPreview>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal(new[] { "R1", "R5" }, new[] { preview.lblr1.text, preview.lblr5.text });
+            Assert.Equal(I18n.T("common.kick.members"), preview.lblKickMembers.text);
+        }
+
+        private static AllianceCommentVO Comment(long id, int playerId, string name, string text)
+        {
+            return new AllianceCommentVO { id = id, allianceid = 77, playerid = playerId, playername = name, content = text, badge = "1", sendtime = 1 };
+        }
+
+        [Fact]
+        public void MemberReadsAndPostsTheAlliancesComments()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            var comments = new List<AllianceCommentVO> { Comment(2, 2001, "Ann", "Welcome"), Comment(1, 2002, "Bob", "Hi all") };
+            game.Answer(16040, body => new ApiAllianceCommentVo { comment_list = comments, commentTotal = comments.Count });
+            Click(dialog.transform.Find("MemberButtons/AllianceComments"));
+            AllianceCommentView view = Content<AllianceCommentView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.GetComponentsInChildren<AllianceCommentViewCell>().Length == 2);
+            Assert.Equal(new[] { "Welcome", "Hi all" }, view.GetComponentsInChildren<AllianceCommentViewCell>().Select(c => c.lblComment.text));
+
+            // An empty comment: the writing window stays, nothing sent.
+            Click(view.postButton);
+            SendMessage write = TopWindow.instance.content.GetComponentInChildren<SendMessage>();
+            Click(write.btnSend);
+            Assert.True(write.gameObject.activeInHierarchy);
+            Assert.False(game.Asked(16041));
+
+            string sent = null;
+            game.Answer(16041, body => {
+                sent = body.GetProperty("content").GetString();
+                comments.Insert(0, Comment(3, PlayerProxy.Instance.playerId, "me", sent));
+                return new ApiAllianceCommentVo { comment_list = comments, commentTotal = comments.Count };
+            });
+            write.txtInput.value = "Glad to be here";
+            Click(write.btnSend);
+            game.Pump(() => view.GetComponentsInChildren<AllianceCommentViewCell>().Length == 3);
+            Assert.Equal("Glad to be here", sent);
+            Assert.Contains("Glad to be here", view.GetComponentsInChildren<AllianceCommentViewCell>().Select(c => c.lblComment.text));
+            Assert.False(write.gameObject.activeInHierarchy);
+        }
+
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
         {
             return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
