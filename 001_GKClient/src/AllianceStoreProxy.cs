@@ -13,6 +13,9 @@ public class AllianceStoreProxy : Proxy
 {
 	public const string NAME = "AllianceStoreProxy";
 
+	/// <summary>A catalog row's title and item grid (AllianceStoreListItem, 1060 wide): four items a line.</summary>
+	private const int TITLE_HEIGHT = 70, ITEM_HEIGHT = 260, ITEMS_PER_LINE = 4;
+
 	/// <summary>
 	/// The shelf as the server last sent it.
 	/// </summary>
@@ -131,6 +134,8 @@ public class AllianceStoreProxy : Proxy
 				}
 				items.Add(new AllianceStoreItemVO {
 					id = gds.ID,
+					Name = ItemProxy.Instance.getItemName(gds.ID),
+					Ico = ItemProxy.Instance.getGdsItemVO(gds.ID).getIcoPath(),
 					number = number,
 					loyalty_price = gds.LOYALTY_PRICE,
 					funds_price = gds.FUNDS_PRICE,
@@ -141,6 +146,7 @@ public class AllianceStoreProxy : Proxy
 			{
 				groups.Add(new AllianceStoreVO {
 					CatalogType = I18n.T("alliancestore.tab" + tab.Key + ".title", null),
+					height = TITLE_HEIGHT + (items.Count + ITEMS_PER_LINE - 1) / ITEMS_PER_LINE * ITEM_HEIGHT,
 					storeItems = items
 				});
 			}

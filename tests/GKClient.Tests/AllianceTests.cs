@@ -58,11 +58,16 @@ namespace GKClient.Tests
         /// The player as the server tells it: in the alliance allianceId (0: in none) at rank pos, having
         /// opened an alliance before (the first open starts the join tutorial, whose overlay the scene holds).
         /// </summary>
-        private static void SetAlliance(long allianceId, int pos = 0)
+        private static void SetAlliance(long allianceId, int pos = 0, int loyalty = 0)
+        {
+            PlayerProxy.Instance.SeedConfig(Config(allianceId, pos, loyalty));
+        }
+
+        private static ApiPlayerConfig Config(long allianceId, int pos, int loyalty)
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
-            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos,
-                states = new List<int> { (int)FIRST_ATTR.OPEN_ALLIANCE } });
+            return new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos, clan_point = loyalty,
+                states = new List<int> { (int)FIRST_ATTR.OPEN_ALLIANCE } };
         }
 
         /// <summary>The player in the alliance Lions of members members at rank pos; the server answers its info.</summary>
@@ -405,6 +410,47 @@ namespace GKClient.Tests
             Assert.Equal("Glad to be here", sent);
             Assert.Contains("Glad to be here", view.GetComponentsInChildren<AllianceCommentViewCell>().Select(c => c.lblComment.text));
             Assert.False(write.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void MemberBuysFromTheAllianceStoreWithLoyaltyAndSeesItsHistory()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            SetAlliance(77, 2, 120);
+            int wood = ItemProxy.Instance.getPlayerItemCount(30101);
+            int stock = 3;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_LIST, body => new ReceiveAllianceStoreListVO { list = new List<ApiShopItemVO> { new ApiShopItemVO { item = 30101, count = stock } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceStore"));
+            AllianceStore store = Content<AllianceStore>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal("120", store.banner.lblNumber.text);
+            Click(store.lblStore.transform.parent);
+            AllianceStoreList list = Content<AllianceStoreList>(WindowID.ALLIANCE_DIALOG);
+            AllianceStoreGridItem chest = null;
+            game.Pump(() => (chest = list.GetComponentsInChildren<AllianceStoreGridItem>().SingleOrDefault()) != null);
+            Assert.Equal(new[] { I18n.T("item.wood_1k"), "50", "3" }, new[] { chest.lblName.text, chest.lblPrice.text, chest.lblNumber.text });
+
+            JsonElement sent = default(JsonElement);
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_BUY, body => {
+                sent = body.Clone();
+                stock--;
+                return new ReceiveAllianceStoreBuyVO { player_config = Config(77, 2, 70), item = new Dictionary<string, int> { { "30101", wood + 1 } } };
+            });
+            Click(chest);
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(30101) == wood + 1 && list.banner.lblNumber.text == "70" && chest.lblNumber.text == "2");
+            Assert.Equal(new[] { 30101, 1, 50 }, new[] { "item", "count", "point" }.Select(k => sent.GetProperty(k).GetInt32()));
+
+            // The store's history: what each member earned for the alliance, then what was bought.
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_POINT_LIST, body => new ReceiveAllianceShopPointListVO { list = new List<ApiAllianceShopVO> {
+                new ApiAllianceShopVO { player_name = "Ann", alliance_point = 100, clan_point = 10 }, new ApiAllianceShopVO { player_name = "me", alliance_point = 300, clan_point = 50 } } });
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_BUY_HISTORY, body => new ReceiveAllianceShopBuyListVO { list = new List<ApiAllianceShopBuyVO> {
+                new ApiAllianceShopBuyVO { player_name = "me", item_count = 1, time = 1 } } });
+            Click(list.lblHistory.transform.parent);
+            AllianceStoreHistory history = Content<AllianceStoreHistory>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => history.GetComponentsInChildren<AllianceStoreHistoryItem>().Length == 2);
+            Assert.Equal(new[] { "me", "Ann" }, history.GetComponentsInChildren<AllianceStoreHistoryItem>().OrderBy(i => i.ItemIndex).Select(i => i.lblTitle0.text));
+            Click(history.tabPage.tab.GetComponentsInChildren<TabButton>()[1]);
+            game.Pump(() => history.GetComponentsInChildren<AllianceStoreHistoryItem>().Length == 1);
+            Assert.Equal("me", history.GetComponentsInChildren<AllianceStoreHistoryItem>()[0].lblTitle0.text);
         }
 
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
