@@ -453,6 +453,34 @@ namespace GKClient.Tests
             Assert.Equal("me", history.GetComponentsInChildren<AllianceStoreHistoryItem>()[0].lblTitle0.text);
         }
 
+        [Fact]
+        public void MemberOpensAnAllianceGift()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            var gift = new ApiAllianceGiftVO { id = 901, player_id = PlayerProxy.Instance.playerId, gift_id = 10001, create_time = now, end_time = now + 3600, status = 1 };
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_GIFT_LIST, body => new ReceiveAllianceGiftVO { list = new List<ApiAllianceGiftVO> { gift } });
+            Click(dialog.transform.Find("MemberButtons/AllianceGift"));
+            AllianceGift view = Content<AllianceGift>(WindowID.ALLIANCE_DIALOG);
+            AllianceGiftListItem row = null;
+            game.Pump(() => (row = view.GetComponentsInChildren<AllianceGiftListItem>().SingleOrDefault()) != null);
+            Assert.Equal(new[] { I18n.T("item.speedup_1m"), I18n.T("common.open") }, new[] { row.lblName.text, row.lblBtn.text });
+            Assert.True(view.btnOpenAll.gameObject.activeSelf);
+
+            long opened = 0;
+            game.Answer(NetAPI.SendAPI.OPEN_ALLIANCE_GIFT, body => {
+                opened = body.GetProperty("id").GetInt64();
+                gift.status = 2;
+                return new ReceiveOpenAllianceGiftVO { alliance_gift = gift, alliance = Alliance(77, "Lions", "LIO", 3), player_config = Config(77, 2, 0),
+                    inventory = new Dictionary<string, int>() };
+            });
+            Click(row.btnOpen);
+            game.Pump(() => row.lblBtn.text == I18n.T("common.clear"));
+            Assert.Equal(901, opened);
+            Assert.True(view.btnClear.gameObject.activeSelf);
+            Assert.False(view.btnOpenAll.gameObject.activeSelf);
+        }
+
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
         {
             return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
