@@ -1,7 +1,7 @@
 /// <summary>
-/// Tabs of the alliance war view.
+/// Tabs of the alliance war view, numbered as its pages (AllianceWarView.WarView, from 1).
 /// </summary>
 public enum WarNavigationTab
 {
-    AllianceWarBattle = 0,
+    AllianceWarBattle = 1,
 }

@@ -481,6 +481,29 @@ namespace GKClient.Tests
             Assert.False(view.btnOpenAll.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void MemberSeesTheAlliancesRalliesInTheWarList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(NetAPI.SendAPI.CITY_HALLOFWAR_MARCH_LIST, body => new HallofwarRallyListResponseVO {
+                rally_attack = new List<RallyAttackVO> { new RallyAttackVO { a_player_id = 2001, a_player_name = "Ann", a_alliance_tag = "LIO", a_member_count = 2, a_rally_start = now, a_rally_end = now + 300,
+                    d_objtype = (int)MapTypeConstants.CITY, d_player_name = "Zed", d_alliance_tag = "WLF", d_city_level = 5, d_x = 10, d_y = 20, d_member_count = 1 } },
+                rally_defend = new List<RallyDefendVO>() });
+            Click(dialog.transform.Find("MemberButtons/AllianceBattles"));
+            AllianceWarNavigation war = Content<AllianceWarNavigation>(WindowID.ALLIANCE_DIALOG);
+            AllianceWarItem rally = null;
+            game.Pump(() => (rally = war.GetComponentsInChildren<AllianceWarItem>().SingleOrDefault()) != null);
+            Assert.Contains("Ann", rally.attackName.text);
+            Assert.Contains("Zed", rally.defenseName.text);
+            Assert.Equal("X:10 Y:20", rally.defensePosition.text);
+
+            // The rallies against the alliance: none.
+            Click(war.tabPage.tab.GetComponentsInChildren<TabButton>()[1]);
+            AllianceWarView view = war.GetComponentInChildren<AllianceWarView>();
+            game.Pump(() => view.empty.gameObject.activeSelf);
+        }
+
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
         {
             return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
