@@ -1,6 +1,7 @@
 // Stand-in for the NGUI UI kit's UIProgressBar: a value from 0 to 1 shown by its foreground
 // widget (the fill of a filled sprite; the widget keeps its full size) and its thumb's place
-// along it.
+// along it. Each change of value runs the onChange list.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIProgressBar : MonoBehaviour
@@ -8,6 +9,7 @@ public class UIProgressBar : MonoBehaviour
     public UIWidget foregroundWidget;
     public UIWidget backgroundWidget;
     public Transform thumb;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] private float mValue = 1f;
 
@@ -16,8 +18,10 @@ public class UIProgressBar : MonoBehaviour
         get { return mValue; }
         set
         {
+            float old = mValue;
             mValue = Mathf.Clamp01(value);
             ForceUpdate();
+            if (mValue != old) EventDelegate.Execute(onChange);
         }
     }
 

@@ -504,6 +504,42 @@ namespace GKClient.Tests
             game.Pump(() => view.empty.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void MemberSendsResourcesToAnotherFromTheMemberList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 19, type_id = (int)BuildingConstants.MARKET, level = 1, slot = 14 });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            game.Answer(16010, body => new AllianceMemberResponseVO { list = new List<AllianceMemberVO> { Member(PlayerProxy.Instance.playerId, "me", 2), Member(2001, "Ann", 2) } });
+            game.Answer(NetAPI.SendAPI.REQUEST_CHECK_MARKET, body => new ApiResourceHelpCheck { city = new ReceiveInitCityVO { city_id = 8001, xCoord = 30, yCoord = 40, level = 10 } });
+            Click(dialog.transform.Find("MemberButtons/OpenMarket"));
+            AllianceMembersView members = Content<AllianceMembersView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => members.ranks[3].numberLabel.text == "2");
+            AllianceMembersItem ann = members.ranks[3].grid.GetComponentsInChildren<AllianceMembersItem>().Single(i => i.playerName.text == "Ann");
+            Click(ann.resButton);
+            MarketView market = null;
+            game.Pump(() => (market = Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).content.GetComponentInChildren<MarketView>()) != null);
+            EngineLoop.RunFrame();
+            Assert.False(market.btnSend.isEnabled);
+
+            // Half the wood, less the market's tax (its level's 10% and the base 1%).
+            market.itemList.Single(i => i.type == (int)ResourceConstants.WOOD).slider.value = 0.5f;
+            Assert.Equal("11%", market.lblRate.text);
+            Assert.Equal("445", market.lblRes[(int)ResourceConstants.WOOD - 1].text);
+            JsonElement sent = default(JsonElement);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { player_resource = new ApiResourceVO { food = 1000, wood = 500 }, player_config = Config(77, 2, 0), troops = new Dictionary<string, int>(),
+                    job = new ApiJobVO { id = 5001, player_id = PlayerProxy.Instance.playerId, type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.RESOURCEHELP, status = 1, start_time = now, end_time = now + 60 } };
+            });
+            Click(market.btnSend);
+            game.Pump(() => PlayerProxy.Instance.Wood == 500 && market.lblRes[(int)ResourceConstants.WOOD - 1].text == "0");
+            Assert.Equal((int)MarchSubType.RESOURCEHELP, sent.GetProperty("march_type").GetInt32());
+            Assert.Equal(500, sent.GetProperty("resources").GetProperty(((int)ResourceConstants.WOOD).ToString()).GetInt64());
+            Assert.Equal(8001, sent.GetProperty("target_objid").GetInt64());
+        }
+
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
         {
             return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
