@@ -540,6 +540,25 @@ namespace GKClient.Tests
             Assert.Equal(8001, sent.GetProperty("target_objid").GetInt64());
         }
 
+        [Fact]
+        public void LeaderSeesTheAlliancesCityInItsTerritory()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(16201, body => new AllianceBuildingResponseVO { unlocked = 1, buildings = new List<AllianceBuildingResultVO> {
+                new AllianceBuildingResultVO { building_id = 701, alliance_id = 77, building_type = (int)AllianceBuildingType.CITY, building_typeid = 1, x = 50, y = 60,
+                    building_value = 100000, place_time = now - 100, create_done_time = now - 50, states = new List<int>(),
+                    slots_special = new Dictionary<string, string>(), join_members = new List<AllianceJoinMemberVO>() } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceTerritory"));
+            AllianceTerritory territory = Content<AllianceTerritory>(WindowID.ALLIANCE_DIALOG);
+            AllianceTerritoryBuilding buildings = territory.GetComponentInChildren<AllianceTerritoryBuilding>();
+            game.Pump(() => buildings.citygroup.lblCoord.text == "X: 50 Y: 60");
+            Assert.True(buildings.citygroup.havaPlace.activeSelf);
+            Assert.False(buildings.citygroup.warning.activeSelf);
+            Assert.Equal(new[] { "common.allianceterriory.building.title", "common.allianceterriory.flag.title", "common.allianceterriory.resource.title" }.Select(k => I18n.T(k)),
+                territory.tabPage.tab.GetComponentsInChildren<TabButton>().Select(t => t.lblTitle.text));
+        }
+
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
         {
             return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
