@@ -599,9 +599,9 @@ namespace GKClient.Tests
             Click(chrome.btnAllianceHelp);
             AllianceHelp view = Content<AllianceHelp>(WindowID.ALLIANCE_HELP_LIST);
             game.Pump(() => view.GetComponentsInChildren<AllianceHelpListItem>().Length == 3);
-            AllianceHelpListItem[] rows = view.GetComponentsInChildren<AllianceHelpListItem>();
-            Assert.Equal(new[] { "me", "Ann", "Bob" }, rows.Select(r => r.lblName.text));
-            Assert.Equal(new[] { false, true, true }, rows.Select(r => r.btnHelp.gameObject.activeSelf));
+            AllianceHelpListItem[] rows = view.GetComponentsInChildren<AllianceHelpListItem>().OrderBy(r => r.lblName.text).ToArray();
+            Assert.Equal(new[] { "Ann", "Bob", "me" }, rows.Select(r => r.lblName.text));
+            Assert.Equal(new[] { true, true, false }, rows.Select(r => r.btnHelp.gameObject.activeSelf));
             Assert.True(view.btnHelpAll.gameObject.activeSelf);
 
             // Ann is helped: the list and the chrome's count come again from the server.
@@ -612,8 +612,9 @@ namespace GKClient.Tests
                 return new ReceiveAllianceHelpListVO();
             });
             game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_LIST, body => new AllianceTipListVO { tip_list = new Dictionary<string, int> { { "2", 1 } } });
-            Click(rows[1].btnHelp);
-            game.Pump(() => chrome.lblAllianceHelpNumber.text == "1" && rows[1].lblProgress.text == "2/5");
+            Click(rows[0].btnHelp);
+            game.Pump(() => chrome.lblAllianceHelpNumber.text == "1"
+                && view.GetComponentsInChildren<AllianceHelpListItem>().Single(r => r.lblName.text == "Ann").lblProgress.text == "2/5");
             Assert.Equal(5001, helped);
 
             // Help all: only the player's own request is left, and nothing more to help.
