@@ -559,6 +559,23 @@ namespace GKClient.Tests
                 territory.tabPage.tab.GetComponentsInChildren<TabButton>().Select(t => t.lblTitle.text));
         }
 
+        [Fact]
+        public void MemberOpensAnAllianceResearchFromTheProductionList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            Click(dialog.transform.Find("MemberButtons/AllianceTech"));
+            AllianceResearchBoardView board = Content<AllianceResearchBoardView>(WindowID.ALLIANCE_DIALOG);
+            Click(board.lblProduction.transform.parent);
+            AllianceResearchListView list = Content<AllianceResearchListView>(WindowID.ALLIANCE_DIALOG);
+            AllianceResearchItem research = list.GetComponentsInChildren<AllianceResearchItem>().Single();
+            Assert.Equal(I18n.T("research.alliance_gather"), research.lbName.text);
+            Click(research);
+            AllianceResearchDetail detail = Content<AllianceResearchDetail>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal(40101, detail.allianceResearchItem.Id);
+            Assert.StartsWith("0", detail.thisRankValue.text);
+            Assert.StartsWith("5", detail.nextRankValue.text);
+        }
+
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
         {
             return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
