@@ -19,6 +19,10 @@ namespace GKClient.Tests
         public AllianceTests(StartedGame game)
         {
             this.game = game;
+            // Each test starts with no window open, as another test of the class may have left some.
+            foreach (string id in new[] { WindowID.ALERT, WindowID.CREATE_ALLIANCE_DIALOG, WindowID.JOINALLIANCEVIEW_DIALOG, WindowID.ALLIANCE_TUTORIAL_DIALOG, WindowID.ALLIANCE_DIALOG, WindowID.ALLIANCE_HELP_LIST })
+                GKFrameManager.Instance.Hide(id);
+            EngineLoop.RunFrame();
         }
 
         private static GKFrame Frame
@@ -50,18 +54,33 @@ namespace GKClient.Tests
             return new AllianceInfoVO { id = id, name = name, tag = tag, icon = "010203", language = "en", member_count = members, max_member_count = 50, leader_name = "leader" };
         }
 
-        /// <summary>The player as the server tells it: in the alliance allianceId (0: in none) at rank pos.</summary>
-        private static void SetAlliance(long allianceId, int pos = 0)
+        /// <summary>
+        /// The player as the server tells it: in the alliance allianceId (0: in none) at rank pos, having
+        /// opened an alliance before (the first open starts the join tutorial, whose overlay the scene holds).
+        /// </summary>
+        private static void SetAlliance(long allianceId, int pos = 0, int loyalty = 0)
+        {
+            PlayerProxy.Instance.SeedConfig(Config(allianceId, pos, loyalty));
+        }
+
+        private static ApiPlayerConfig Config(long allianceId, int pos, int loyalty)
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
-            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos });
+            return new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos, clan_point = loyalty,
+                states = new List<int> { (int)FIRST_ATTR.OPEN_ALLIANCE } };
+        }
+
+        /// <summary>The player in the alliance Lions of members members at rank pos; the server answers its info.</summary>
+        private void JoinAlliance(int pos, int members)
+        {
+            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO", members), title_list = new List<ApiAllianceTitleVO>() });
+            SetAlliance(77, pos);
         }
 
         /// <summary>The player's own alliance of members members, at rank pos, opened by the chrome's alliance button.</summary>
         private AllianceDialog OpenOwnAlliance(int pos, int members)
         {
-            SetAlliance(77, pos);
-            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO", members), title_list = new List<ApiAllianceTitleVO>() });
+            JoinAlliance(pos, members);
             Object.FindObjectOfType<LeftButtonList>().OnAlliance();
             AllianceDialog dialog = Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG);
             game.Pump(() => dialog.lblMembers.text == members + "/50");
@@ -94,6 +113,7 @@ namespace GKClient.Tests
             Click(button);
             Assert.Equal(I18n.T("alert.notice.input.name.nothing"), Alert());
             Assert.False(game.Asked(16003));
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
 
             JsonElement sent = default(JsonElement);
             game.Answer(16003, body => {
@@ -207,6 +227,7 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("alert.notice.alliance.disband"), Alert());
             GKFrameManager.Instance.Hide(WindowID.ALERT);
             GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+            EngineLoop.RunFrame();
 
             dialog = OpenOwnAlliance(1, 3);
             game.Answer(NetAPI.SendAPI.ALLIANCE_EXIT, body => new AllianceInfoResponseVO());
@@ -214,6 +235,411 @@ namespace GKClient.Tests
             Confirm();
             game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
             Assert.False(AllianceProxy.Instance.HasAlliance);
+        }
+
+        [Fact]
+        public void LeaderRenamesTheAllianceInItsSettings()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 800 });
+            Click(dialog.transform.Find("MemberButtons/AllianceSettings"));
+            AllianceSettings settings = Content<AllianceSettings>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal("Lions", settings.txtAllianceName.value);
+
+            // A name too short: the code's own message, nothing sent.
+            settings.txtAllianceName.value = "Li";
+            Click(settings.btnChangeName);
+            Assert.Equal(I18n.T("alert.notice.alliance.search.range"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.False(game.Asked(NetAPI.SendAPI.ALLIANCE_CHANGE_NAME));
+
+            JsonElement sent = default(JsonElement);
+            game.Answer(NetAPI.SendAPI.ALLIANCE_CHANGE_NAME, body => {
+                sent = body.Clone();
+                return new AllianceChangeVO { alliance = Alliance(77, body.GetProperty("name").GetString(), "LIO", 3), player_resource = new ApiResourceVO { gold = 300 } };
+            });
+            settings.txtAllianceName.value = "Tigers";
+            Click(settings.btnChangeName);
+            game.Pump(() => AllianceProxy.Instance.alliance.Name == "Tigers");
+            Assert.Equal(500, sent.GetProperty("gold").GetInt32());
+            Assert.Equal(300, PlayerProxy.Instance.Gold);
+        }
+
+        [Fact]
+        public void LeaderInvitesAFoundPlayerAndAcceptsAnApplication()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 2);
+            Click(dialog.transform.Find("MemberButtons/AllianceSendInvites"));
+            AllianceInvites invites = Content<AllianceInvites>(WindowID.ALLIANCE_DIALOG);
+
+            // A name too short to search for: the code's own message, nothing sent.
+            invites.txtAllianceName.value = "ab";
+            Click(invites.btnSearch);
+            Assert.Equal(I18n.T("alert.notice.input.name.range"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.False(game.Asked(NetAPI.SendAPI.SEARCH_PLAYER));
+
+            game.Answer(NetAPI.SendAPI.SEARCH_PLAYER, body => new SearchPlayerVO { count = 2, list = new List<SearchPlayerVO.Player> {
+                new SearchPlayerVO.Player { id = 3001, na = "Carl", po = 500 }, new SearchPlayerVO.Player { id = 3002, na = "Carla", po = 700 } } });
+            invites.txtAllianceName.value = "Car";
+            Click(invites.btnSearch);
+            game.Pump(() => invites.GetComponentsInChildren<AllianceInvitesItem>().Length == 2);
+            AllianceInvitesItem carla = invites.GetComponentsInChildren<AllianceInvitesItem>().Single(i => i.lblName.text == "Carla");
+            long invited = 0;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_INVITE, body => { invited = body.GetProperty("to_id").GetInt64(); return new ServerResponseVO(); });
+            Click(carla.btnInvite);
+            game.Pump(() => invited == 3002 && invites.playerList.Single(p => p.id == 3002).haveInvite);
+            Assert.False(invites.GetComponentsInChildren<AllianceInvitesItem>().Single(i => i.lblName.text == "Carla").btnInvite.isEnabled);
+
+            // Dan's application, accepted from the member list: he is a member of the lowest rank.
+            GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+            EngineLoop.RunFrame();
+            dialog = OpenOwnAlliance(5, 2);
+            var members = new List<AllianceMemberVO> { Member(PlayerProxy.Instance.playerId, "me", 5), Member(2001, "Ann", 2) };
+            var applications = new List<AllianceApplyVO> { new AllianceApplyVO { id = 601, player_id = 4001, name = "Dan", alliance_id = 77, power = 900 } };
+            game.Answer(16010, body => new AllianceMemberResponseVO { list = members });
+            game.Answer(NetAPI.SendAPI.ALLIANCE_APPLY_LIST, body => new AllianceApplyResponseVO { list = applications });
+            Click(dialog.transform.Find("MemberButtons/AllianceMembers"));
+            AllianceMembersView view = Content<AllianceMembersView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.rankNew.numberLabel.text == "1");
+            long accepted = 0;
+            game.Answer(16022, body => {
+                accepted = body.GetProperty("apply_id").GetInt64();
+                applications.Clear();
+                members.Add(Member(4001, "Dan", 1));
+                return new AllianceApplyReplyResponseVO();
+            });
+            Click(view.rankNew.titleSprite);
+            AllianceMembersItem dan = view.rankNew.grid.GetComponentInChildren<AllianceMembersItem>();
+            Click(dan.menuButton);
+            Click(dan.allianceMemeberEditPage.btnAccept);
+            game.Pump(() => view.ranks[4].numberLabel.text == "1" && view.rankNew.numberLabel.text == "0");
+            Assert.Equal(601, accepted);
+        }
+
+        [Fact]
+        public void LeaderUnblocksAPlayerFromTheBlockList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            game.Answer(13145, body => new ApiBlackListAlliance {
+                player = new List<ApiBlackList_player> { new ApiBlackList_player { blockid = 3001, player_name = "Carl", player_power = 500 } },
+                alliance = new List<ApiBlackList_alliance> { new ApiBlackList_alliance { blockid = 88, alliance_name = "Wolves", alliance_tag = "WLF", alliance_icon = "010203" } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceMessageBlock"));
+            AllianceBlockList view = Content<AllianceBlockList>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.ranks[0].numberLabel.text == "(1)" && view.ranks[1].numberLabel.text == "(1)");
+
+            Click(view.ranks[0].titleSprite);
+            AllianceBlockItem carl = view.ranks[0].grid.GetComponentInChildren<AllianceBlockItem>();
+            Assert.Equal("Carl", carl.UpName.text);
+            JsonElement sent = default(JsonElement);
+            game.Answer(13142, body => {
+                sent = body.Clone();
+                return new ApiAddOrDeleteBlackResponse { blockid = 3001, uid = 77, channel = 2, subchannel = (int)BLACK_LIST_SUBCHANNEL.ALLIANCE_PLAYER };
+            });
+            Click(carl);
+            game.Pump(() => view.ranks[0].numberLabel.text == "(0)");
+            Assert.Equal(new long[] { 3001, 77, 2, 1 }, new[] { "blockid", "pk_id", "channel", "subchannel" }.Select(k => sent.GetProperty(k).GetInt64()));
+            Assert.Equal("(1)", view.ranks[1].numberLabel.text);
+        }
+
+        private static AllianceDonateRankServerVO Donor(int order, int playerId, string name, int points)
+        {
+            return new AllianceDonateRankServerVO { order_id = order, player_id = playerId, name = name, pos = 2, val = points };
+        }
+
+        [Fact]
+        public void MemberSeesTheDonationRanksOfTheDayAndTheWeekAndTheRankPreview()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            int me = PlayerProxy.Instance.playerId;
+            game.Answer(16112, body => new AllianceDonateRankServerListVO { contribute_leaderboard = body.GetProperty("type").GetInt32() == (int)RankListType.Day
+                ? new List<AllianceDonateRankServerVO> { Donor(1, 2001, "Ann", 900), Donor(2, 2002, "Bob", 800), Donor(3, 2003, "Cid", 700), Donor(4, me, "me", 600) }
+                : new List<AllianceDonateRankServerVO> { Donor(1, me, "me", 5000), Donor(2, 2001, "Ann", 4000) } });
+            Click(dialog.transform.Find("MemberButtons/AllianceDonateRank"));
+            AllianceDonateRank ranks = Content<AllianceDonateRank>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => ranks.lblMyRank.text == "4");
+            Assert.Equal(new[] { "Ann", "Bob", "Cid", "me" }, ranks.GetComponentsInChildren<AllianceDonateRankListItem>().Select(r => r.lblName.text));
+            Assert.Equal("4", ranks.GetComponentsInChildren<AllianceDonateRankListItem>().Last().lblRank.text);
+
+            Click(ranks.lblWeek.transform.parent);
+            game.Pump(() => ranks.lblMyRank.text == "1");
+            Assert.Equal(new[] { "5,000", "4,000" }, ranks.GetComponentsInChildren<AllianceDonateRankListItem>().Select(r => r.lblPoint.text));
+
+            // Back in the alliance, the ranks' rights.
+            GKFrameManager.Instance.Hide(WindowID.ALLIANCE_DIALOG);
+            EngineLoop.RunFrame();
+            dialog = OpenOwnAlliance(2, 3);
+            Click(dialog.transform.Find("MemberButtons/AllianceViewRank"));
+            AllianceRankPreview preview = Content<AllianceRankPreview>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal(new[] { "R1", "R5" }, new[] { preview.lblr1.text, preview.lblr5.text });
+            Assert.Equal(I18n.T("common.kick.members"), preview.lblKickMembers.text);
+        }
+
+        private static AllianceCommentVO Comment(long id, int playerId, string name, string text)
+        {
+            return new AllianceCommentVO { id = id, allianceid = 77, playerid = playerId, playername = name, content = text, badge = "1", sendtime = 1 };
+        }
+
+        [Fact]
+        public void MemberReadsAndPostsTheAlliancesComments()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            var comments = new List<AllianceCommentVO> { Comment(2, 2001, "Ann", "Welcome"), Comment(1, 2002, "Bob", "Hi all") };
+            game.Answer(16040, body => new ApiAllianceCommentVo { comment_list = comments, commentTotal = comments.Count });
+            Click(dialog.transform.Find("MemberButtons/AllianceComments"));
+            AllianceCommentView view = Content<AllianceCommentView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.GetComponentsInChildren<AllianceCommentViewCell>().Length == 2);
+            Assert.Equal(new[] { "Welcome", "Hi all" }, view.GetComponentsInChildren<AllianceCommentViewCell>().Select(c => c.lblComment.text));
+
+            // An empty comment: the writing window stays, nothing sent.
+            Click(view.postButton);
+            SendMessage write = TopWindow.instance.content.GetComponentInChildren<SendMessage>();
+            Click(write.btnSend);
+            Assert.True(write.gameObject.activeInHierarchy);
+            Assert.False(game.Asked(16041));
+
+            string sent = null;
+            game.Answer(16041, body => {
+                sent = body.GetProperty("content").GetString();
+                comments.Insert(0, Comment(3, PlayerProxy.Instance.playerId, "me", sent));
+                return new ApiAllianceCommentVo { comment_list = comments, commentTotal = comments.Count };
+            });
+            write.txtInput.value = "Glad to be here";
+            Click(write.btnSend);
+            game.Pump(() => view.GetComponentsInChildren<AllianceCommentViewCell>().Length == 3);
+            Assert.Equal("Glad to be here", sent);
+            Assert.Contains("Glad to be here", view.GetComponentsInChildren<AllianceCommentViewCell>().Select(c => c.lblComment.text));
+            Assert.False(write.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void MemberBuysFromTheAllianceStoreWithLoyaltyAndSeesItsHistory()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            SetAlliance(77, 2, 120);
+            int wood = ItemProxy.Instance.getPlayerItemCount(30101);
+            int stock = 3;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_LIST, body => new ReceiveAllianceStoreListVO { list = new List<ApiShopItemVO> { new ApiShopItemVO { item = 30101, count = stock } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceStore"));
+            AllianceStore store = Content<AllianceStore>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal("120", store.banner.lblNumber.text);
+            Click(store.lblStore.transform.parent);
+            AllianceStoreList list = Content<AllianceStoreList>(WindowID.ALLIANCE_DIALOG);
+            AllianceStoreGridItem chest = null;
+            game.Pump(() => (chest = list.GetComponentsInChildren<AllianceStoreGridItem>().SingleOrDefault()) != null);
+            Assert.Equal(new[] { I18n.T("item.wood_1k"), "50", "3" }, new[] { chest.lblName.text, chest.lblPrice.text, chest.lblNumber.text });
+
+            JsonElement sent = default(JsonElement);
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_BUY, body => {
+                sent = body.Clone();
+                stock--;
+                return new ReceiveAllianceStoreBuyVO { player_config = Config(77, 2, 70), item = new Dictionary<string, int> { { "30101", wood + 1 } } };
+            });
+            Click(chest);
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(30101) == wood + 1 && list.banner.lblNumber.text == "70" && chest.lblNumber.text == "2");
+            Assert.Equal(new[] { 30101, 1, 50 }, new[] { "item", "count", "point" }.Select(k => sent.GetProperty(k).GetInt32()));
+
+            // The store's history: what each member earned for the alliance, then what was bought.
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_POINT_LIST, body => new ReceiveAllianceShopPointListVO { list = new List<ApiAllianceShopVO> {
+                new ApiAllianceShopVO { player_name = "Ann", alliance_point = 100, clan_point = 10 }, new ApiAllianceShopVO { player_name = "me", alliance_point = 300, clan_point = 50 } } });
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_BUY_HISTORY, body => new ReceiveAllianceShopBuyListVO { list = new List<ApiAllianceShopBuyVO> {
+                new ApiAllianceShopBuyVO { player_name = "me", item_count = 1, time = 1 } } });
+            Click(list.lblHistory.transform.parent);
+            AllianceStoreHistory history = Content<AllianceStoreHistory>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => history.GetComponentsInChildren<AllianceStoreHistoryItem>().Length == 2);
+            Assert.Equal(new[] { "me", "Ann" }, history.GetComponentsInChildren<AllianceStoreHistoryItem>().OrderBy(i => i.ItemIndex).Select(i => i.lblTitle0.text));
+            Click(history.tabPage.tab.GetComponentsInChildren<TabButton>()[1]);
+            game.Pump(() => history.GetComponentsInChildren<AllianceStoreHistoryItem>().Length == 1);
+            Assert.Equal("me", history.GetComponentsInChildren<AllianceStoreHistoryItem>()[0].lblTitle0.text);
+        }
+
+        [Fact]
+        public void MemberOpensAnAllianceGift()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            var gift = new ApiAllianceGiftVO { id = 901, player_id = PlayerProxy.Instance.playerId, gift_id = 10001, create_time = now, end_time = now + 3600, status = 1 };
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_GIFT_LIST, body => new ReceiveAllianceGiftVO { list = new List<ApiAllianceGiftVO> { gift } });
+            Click(dialog.transform.Find("MemberButtons/AllianceGift"));
+            AllianceGift view = Content<AllianceGift>(WindowID.ALLIANCE_DIALOG);
+            AllianceGiftListItem row = null;
+            game.Pump(() => (row = view.GetComponentsInChildren<AllianceGiftListItem>().SingleOrDefault()) != null);
+            Assert.Equal(new[] { I18n.T("item.speedup_1m"), I18n.T("common.open") }, new[] { row.lblName.text, row.lblBtn.text });
+            Assert.True(view.btnOpenAll.gameObject.activeSelf);
+
+            long opened = 0;
+            game.Answer(NetAPI.SendAPI.OPEN_ALLIANCE_GIFT, body => {
+                opened = body.GetProperty("id").GetInt64();
+                gift.status = 2;
+                return new ReceiveOpenAllianceGiftVO { alliance_gift = gift, alliance = Alliance(77, "Lions", "LIO", 3), player_config = Config(77, 2, 0),
+                    inventory = new Dictionary<string, int>() };
+            });
+            Click(row.btnOpen);
+            game.Pump(() => row.lblBtn.text == I18n.T("common.clear"));
+            Assert.Equal(901, opened);
+            Assert.True(view.btnClear.gameObject.activeSelf);
+            Assert.False(view.btnOpenAll.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void MemberSeesTheAlliancesRalliesInTheWarList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(NetAPI.SendAPI.CITY_HALLOFWAR_MARCH_LIST, body => new HallofwarRallyListResponseVO {
+                rally_attack = new List<RallyAttackVO> { new RallyAttackVO { a_player_id = 2001, a_player_name = "Ann", a_alliance_tag = "LIO", a_member_count = 2, a_rally_start = now, a_rally_end = now + 300,
+                    d_objtype = (int)MapTypeConstants.CITY, d_player_name = "Zed", d_alliance_tag = "WLF", d_city_level = 5, d_x = 10, d_y = 20, d_member_count = 1 } },
+                rally_defend = new List<RallyDefendVO>() });
+            Click(dialog.transform.Find("MemberButtons/AllianceBattles"));
+            AllianceWarNavigation war = Content<AllianceWarNavigation>(WindowID.ALLIANCE_DIALOG);
+            AllianceWarItem rally = null;
+            game.Pump(() => (rally = war.GetComponentsInChildren<AllianceWarItem>().SingleOrDefault()) != null);
+            Assert.Contains("Ann", rally.attackName.text);
+            Assert.Contains("Zed", rally.defenseName.text);
+            Assert.Equal("X:10 Y:20", rally.defensePosition.text);
+
+            // The rallies against the alliance: none.
+            Click(war.tabPage.tab.GetComponentsInChildren<TabButton>()[1]);
+            AllianceWarView view = war.GetComponentInChildren<AllianceWarView>();
+            game.Pump(() => view.empty.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void MemberSendsResourcesToAnotherFromTheMemberList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 19, type_id = (int)BuildingConstants.MARKET, level = 1, slot = 14 });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            game.Answer(16010, body => new AllianceMemberResponseVO { list = new List<AllianceMemberVO> { Member(PlayerProxy.Instance.playerId, "me", 2), Member(2001, "Ann", 2) } });
+            game.Answer(NetAPI.SendAPI.REQUEST_CHECK_MARKET, body => new ApiResourceHelpCheck { city = new ReceiveInitCityVO { city_id = 8001, xCoord = 30, yCoord = 40, level = 10 } });
+            Click(dialog.transform.Find("MemberButtons/OpenMarket"));
+            AllianceMembersView members = Content<AllianceMembersView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => members.ranks[3].numberLabel.text == "2");
+            AllianceMembersItem ann = members.ranks[3].grid.GetComponentsInChildren<AllianceMembersItem>().Single(i => i.playerName.text == "Ann");
+            Click(ann.resButton);
+            MarketView market = null;
+            game.Pump(() => (market = Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).content.GetComponentInChildren<MarketView>()) != null);
+            EngineLoop.RunFrame();
+            Assert.False(market.btnSend.isEnabled);
+
+            // Half the wood, less the market's tax (its level's 10% and the base 1%).
+            market.itemList.Single(i => i.type == (int)ResourceConstants.WOOD).slider.value = 0.5f;
+            Assert.Equal("11%", market.lblRate.text);
+            Assert.Equal("445", market.lblRes[(int)ResourceConstants.WOOD - 1].text);
+            JsonElement sent = default(JsonElement);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { player_resource = new ApiResourceVO { food = 1000, wood = 500 }, player_config = Config(77, 2, 0), troops = new Dictionary<string, int>(),
+                    job = new ApiJobVO { id = 5001, player_id = PlayerProxy.Instance.playerId, type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.RESOURCEHELP, status = 1, start_time = now, end_time = now + 60 } };
+            });
+            Click(market.btnSend);
+            game.Pump(() => PlayerProxy.Instance.Wood == 500 && market.lblRes[(int)ResourceConstants.WOOD - 1].text == "0");
+            Assert.Equal((int)MarchSubType.RESOURCEHELP, sent.GetProperty("march_type").GetInt32());
+            Assert.Equal(500, sent.GetProperty("resources").GetProperty(((int)ResourceConstants.WOOD).ToString()).GetInt64());
+            Assert.Equal(8001, sent.GetProperty("target_objid").GetInt64());
+        }
+
+        [Fact]
+        public void LeaderSeesTheAlliancesCityInItsTerritory()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(16201, body => new AllianceBuildingResponseVO { unlocked = 1, buildings = new List<AllianceBuildingResultVO> {
+                new AllianceBuildingResultVO { building_id = 701, alliance_id = 77, building_type = (int)AllianceBuildingType.CITY, building_typeid = 1, x = 50, y = 60,
+                    building_value = 100000, place_time = now - 100, create_done_time = now - 50, states = new List<int>(),
+                    slots_special = new Dictionary<string, string>(), join_members = new List<AllianceJoinMemberVO>() } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceTerritory"));
+            AllianceTerritory territory = Content<AllianceTerritory>(WindowID.ALLIANCE_DIALOG);
+            AllianceTerritoryBuilding buildings = territory.GetComponentInChildren<AllianceTerritoryBuilding>();
+            game.Pump(() => buildings.citygroup.lblCoord.text == "X: 50 Y: 60");
+            Assert.True(buildings.citygroup.havaPlace.activeSelf);
+            Assert.False(buildings.citygroup.warning.activeSelf);
+            Assert.Equal(new[] { "common.allianceterriory.building.title", "common.allianceterriory.flag.title", "common.allianceterriory.resource.title" }.Select(k => I18n.T(k)),
+                territory.tabPage.tab.GetComponentsInChildren<TabButton>().Select(t => t.lblTitle.text));
+        }
+
+        [Fact]
+        public void MemberOpensAnAllianceResearchFromTheProductionList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            Click(dialog.transform.Find("MemberButtons/AllianceTech"));
+            AllianceResearchBoardView board = Content<AllianceResearchBoardView>(WindowID.ALLIANCE_DIALOG);
+            Click(board.lblProduction.transform.parent);
+            AllianceResearchListView list = Content<AllianceResearchListView>(WindowID.ALLIANCE_DIALOG);
+            AllianceResearchItem research = list.GetComponentsInChildren<AllianceResearchItem>().Single();
+            Assert.Equal(I18n.T("research.alliance_gather"), research.lbName.text);
+            Click(research);
+            AllianceResearchDetail detail = Content<AllianceResearchDetail>(WindowID.ALLIANCE_DIALOG);
+            Assert.Equal(40101, detail.allianceResearchItem.Id);
+            Assert.StartsWith("0", detail.thisRankValue.text);
+            Assert.StartsWith("5", detail.nextRankValue.text);
+        }
+
+        private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
+        {
+            return new ApiAllianceHelpListVO { id = jobId, player_id = playerId, player_name = name, jw_type = (int)WorkerType.BUILDING, help_count = count, max_help_count = 5,
+                jw_content = new Dictionary<string, object> { { "b_type", 1 }, { "to_level", 2 } } };
+        }
+
+        [Fact]
+        public void MemberAsksForHelpOnAConstructionAndHelpsOthersFromTheChromesButton()
+        {
+            JoinAlliance(1, 3);
+            int me = PlayerProxy.Instance.playerId;
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            ApiJobVO job = new ApiJobVO { id = 4101, player_id = me, type = (int)WorkerType.BUILDING, status = 1, start_time = now, end_time = now + 3600,
+                content = new Dictionary<string, object> { { "b_id", 1 }, { "b_type", 1 }, { "to_level", 2 }, { "slot", 0 } } };
+            CityProxy.Instance.SeedWorker(job);
+
+            // The castle's upgrade gets the help flag; a tap on it asks the alliance.
+            CollectionFlag flag = null;
+            game.Pump(() => (flag = Object.FindObjectsOfType<CollectionFlag>().FirstOrDefault(f => f.isHelp && f.worker != null && f.worker.id == 4101)) != null);
+            long asked = 0;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_REQUEST_HELP, body => {
+                asked = body.GetProperty("job_id").GetInt64();
+                job.for_help = 1;
+                return new ReceiveAllianceHelpVO { job = job };
+            });
+            flag.OnCollection();
+            game.Pump(() => CityProxy.Instance.City.FindWorker(4101).forHelp == 1);
+            Assert.Equal(4101, asked);
+            Assert.False(MainGame.Instance.city.cityUI.HaveHelpFlag(CityProxy.Instance.City.FindWorker(4101)));
+
+            // Two requests of others: the chrome's help button shows their count and opens the list.
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_TYPE, body => new Dictionary<string, int> { { "2", 2 } });
+            AllianceTipProxy.Instance.UpdateAllianceTip(AllianceTipConstants.HELP);
+            Chrome chrome = MainGame.Instance.chrome;
+            game.Pump(() => chrome.btnAllianceHelp.gameObject.activeSelf && chrome.lblAllianceHelpNumber.text == "2");
+            var helps = new List<ApiAllianceHelpListVO> { Help(4101, me, "me", 0), Help(5001, 2001, "Ann", 1), Help(5002, 2002, "Bob", 3) };
+            game.Answer(NetAPI.SendAPI.ALLIANCE_HELP_LIST, body => new ReceiveAllianceHelpListVO { cur_point = 20, max_point = 1000, list = helps });
+            Click(chrome.btnAllianceHelp);
+            AllianceHelp view = Content<AllianceHelp>(WindowID.ALLIANCE_HELP_LIST);
+            game.Pump(() => view.GetComponentsInChildren<AllianceHelpListItem>().Length == 3);
+            AllianceHelpListItem[] rows = view.GetComponentsInChildren<AllianceHelpListItem>().OrderBy(r => r.lblName.text).ToArray();
+            Assert.Equal(new[] { "Ann", "Bob", "me" }, rows.Select(r => r.lblName.text));
+            Assert.Equal(new[] { true, true, false }, rows.Select(r => r.btnHelp.gameObject.activeSelf));
+            Assert.True(view.btnHelpAll.gameObject.activeSelf);
+
+            // Ann is helped: the list and the chrome's count come again from the server.
+            long helped = 0;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_HELP_MEMBERS, body => {
+                helped = body.GetProperty("job_id").GetInt64();
+                helps[1].help_count = 2;
+                return new ReceiveAllianceHelpListVO();
+            });
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_LIST, body => new AllianceTipListVO { tip_list = new Dictionary<string, int> { { "2", 1 } } });
+            Click(rows[0].btnHelp);
+            game.Pump(() => chrome.lblAllianceHelpNumber.text == "1"
+                && view.GetComponentsInChildren<AllianceHelpListItem>().Single(r => r.lblName.text == "Ann").lblProgress.text == "2/5");
+            Assert.Equal(5001, helped);
+
+            // Help all: only the player's own request is left, and nothing more to help.
+            game.Answer(NetAPI.SendAPI.ALLIANCE_HELP_ALL, body => { helps.RemoveRange(1, 2); return new ServerResponseVO(); });
+            game.Answer(NetAPI.SendAPI.GET_ALLIANCE_TIP_LIST, body => new AllianceTipListVO { tip_list = new Dictionary<string, int> { { "2", 0 } } });
+            Click(view.btnHelpAll);
+            game.Pump(() => !view.btnHelpAll.gameObject.activeSelf && !chrome.btnAllianceHelp.gameObject.activeSelf);
+            Assert.Equal(new[] { "me" }, view.GetComponentsInChildren<AllianceHelpListItem>().Select(r => r.lblName.text));
         }
     }
 }
