@@ -26,7 +26,7 @@ namespace GKClient.Tests
 
         private static GKWindow Show(string windowId, string contentId, object data, string style)
         {
-            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG })
+            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG, WindowID.GEM_SELECT_DIALOG, WindowID.GEM_LIST_DIALOG })
                 GKFrameManager.Instance.Hide(id);
             UnityEngine.EngineLoop.RunFrame();
             GKFrameManager.Instance.Show(windowId, contentId, data, style);
@@ -163,6 +163,55 @@ namespace GKClient.Tests
             disassemble.btnConfirm.gameObject.SendMessage("OnClick");
             game.Pump(() => EquipProxy.Instance.getPlayerEquipVO(7301) == null);
             Assert.Null(Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG));
+        }
+    
+
+        [Fact]
+        public void AGemOfTheSocketsShapeIsChosenAndInlaidFromTheWornItemsSockets()
+        {
+            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7401, e_type_id = 808, status = 3, h_1 = 1, h_2 = 100 } });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "4011", 0 } });
+            GKWindow detail = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 1, equipVO = EquipProxy.Instance.getPlayerEquipVO(7401) }, "transformwindow");
+            detail.content.GetComponentInChildren<EquipmentDetailView>().lblChangeEquip.transform.parent.gameObject.SendMessage("OnClick");
+            PlayerEquipListView list = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<PlayerEquipListView>();
+            list.clickItem(EquipProxy.Instance.getPlayerEquipVO(7401));
+            list.btn_view.gameObject.SendMessage("OnClick");
+
+            EquipInlayDetailView inlay = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<EquipInlayDetailView>();
+            EquipInlay sockets = inlay.GetComponentInChildren<EquipInlay>();
+            Assert.Equal("o_1", sockets.hole[0].spriteName);
+            Assert.True(sockets.locks[1].activeSelf);
+            // No gem of the socket's shape: the code's own message and no inlay button.
+            sockets.hole[0].gameObject.SendMessage("OnClick");
+            GemSelectView select = Frame.getOpenWindow(WindowID.GEM_SELECT_DIALOG).content.GetComponentInChildren<GemSelectView>();
+            Assert.Equal(I18n.T("gem.select.empty"), select.lblEmptyWarning.text);
+            Assert.False(select.objButtons.activeSelf);
+            GKFrameManager.Instance.Hide(WindowID.GEM_SELECT_DIALOG);
+
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "4011", 2 } });
+            sockets.hole[0].gameObject.SendMessage("OnClick");
+            select = Frame.getOpenWindow(WindowID.GEM_SELECT_DIALOG).content.GetComponentInChildren<GemSelectView>();
+            Assert.Equal("2", select.listView.GetComponentInChildren<GemSelectItem>().number.text);
+            game.Answer(13631, body => new ApiGemInlay { equip_info = new PlayerEqupment { id = body.GetProperty("equip_id").GetInt64(), e_type_id = 808, status = 3, h_1 = 1, h_2 = 100,
+                g_1 = body.GetProperty("gem_type").GetInt32() }, item = new Dictionary<string, int> { { "4011", 1 } } });
+            select.btnInlay.gameObject.SendMessage("OnClick");
+            game.Pump(() => sockets.gems[0] == 4011);
+            Assert.Null(Frame.getOpenWindow(WindowID.GEM_SELECT_DIALOG));
+            Assert.Equal(4011, EquipProxy.Instance.getPlayerEquipVO(7401).Gems[0]);
+            Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(4011));
+        }
+    
+
+        [Fact]
+        public void TheStorageBoxsGemTabShowsTheShowcaseOfTheHighestGems()
+        {
+            GKWindow window = Show(WindowID.EQUIP_MATERIALS_DIALOG, "equip_materials_content", null, "popbigwindow");
+            StorageBoxListView box = window.content.GetComponentInChildren<StorageBoxListView>();
+            box.tabGem.value = true;
+            box.btnCraft.gameObject.SendMessage("OnClick");
+            GemHelpListView showcase = Frame.getOpenWindow(WindowID.GEM_LIST_DIALOG).content.GetComponentInChildren<GemHelpListView>();
+            Assert.Equal(EquipProxy.Instance.getGemName(4016), showcase.label_name.text);
+            Assert.Equal(4016, showcase.listView.GetComponentInChildren<GemHelpItem>().vo.ID);
         }
     }
 }
