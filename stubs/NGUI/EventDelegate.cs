@@ -1,6 +1,7 @@
 // Stand-in for the NGUI UI kit's EventDelegate: a callback kept in the widgets' event lists
 // (UIButton.onClick, UIToggle.onChange, UITweener.onFinished...), given as a delegate or as a
-// target component and the name of one of its methods without parameters.
+// target component and the name of one of its methods, with the values of its parameters if it has
+// any (each an object given in the editor).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -10,8 +11,16 @@ public class EventDelegate
 {
     public delegate void Callback();
 
+    /// <summary>A value handed to the method: the object given.</summary>
+    [System.Serializable]
+    public class Parameter
+    {
+        public Object obj;
+    }
+
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
+    [SerializeField] private Parameter[] mParameters;
     private Callback mCallback;
 
     public EventDelegate() { }
@@ -48,14 +57,14 @@ public class EventDelegate
             return true;
         }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        object[] args = System.Array.ConvertAll(mParameters ?? new Parameter[0], p => (object)p.obj);
         for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo method = t.GetMethod(mMethodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                null, System.Type.EmptyTypes, null);
+            MethodInfo method = System.Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                m => m.Name == mMethodName && m.GetParameters().Length == args.Length);
             if (method != null)
             {
-                method.Invoke(mTarget, null);
+                method.Invoke(mTarget, args.Length == 0 ? null : args);
                 return true;
             }
         }

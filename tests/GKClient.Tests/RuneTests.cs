@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using GKServer;
+using SELSAVIO.I18N;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The runes through their windows in the started main scene: the goddess's rune spells (the
+    /// sets by level, a set's details, activating it) and the rune box.
+    /// </summary>
+    public class RuneTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public RuneTests(StartedGame game)
+        {
+            this.game = game;
+            // A player past the tutorial, to whom the toasters show.
+            PlayerProxy.Instance.playerVO.fte_step = 100;
+        }
+
+        private static GKFrame Frame
+        {
+            get { return GKFrameManager.Instance.GKFrame; }
+        }
+
+        [Fact]
+        public void ASetWhoseRunesAreAllHeldIsActivatedFromItsDetailsWhileAnIncompleteOneIsNot()
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 1 }, { "90102", 0 } });
+            // The goddess's "rune spells" menu button.
+            RuneProxy.Instance.OpenRuneDialog();
+            GKWindow window = Frame.getOpenWindow(WindowID.RUNE_DIALOG);
+            RuneDialog spells = window.content.GetComponentInChildren<RuneDialog>();
+            Assert.Equal(I18n.T("common.none.active.rune"), spells.lblActiveRune.text);
+            // The sets of a level show when its title is opened.
+            spells.listView.GetComponentInChildren<RuneSetItemList>().GetComponentInChildren<UIButton>().gameObject.SendMessage("OnClick");
+            RuneSetItem set = spells.listView.GetComponentInChildren<RuneSetItem>();
+            Assert.Equal(I18n.T("runeset.1001.name"), set.lblBuffName.text);
+            set.gameObject.SendMessage("OnClick");
+
+            // One of its two runes is missing: the activate button is off and nothing is sent.
+            RuneDialogDetails details = window.content.GetComponentInChildren<RuneDialogDetails>();
+            Assert.Equal("0", details.runeGrid.GetComponentsInChildren<RuneItem>()[1].lblNumber.text);
+            details.btnActive.gameObject.SendMessage("OnClick");
+            Assert.False(game.Asked(13802));
+
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90102", 1 } });
+            window.OnBack();
+            set.gameObject.SendMessage("OnClick");
+            Assert.True(details.btnActive.isEnabled);
+            game.Answer(13802, body => new ActivePlayerRuneServerVO { player_config = new ApiPlayerConfig { active_rune_group_id = body.GetProperty("group_id").GetInt32() } });
+            details.btnActive.gameObject.SendMessage("OnClick");
+            game.Pump(() => details.btnUnActive.gameObject.activeSelf);
+            Assert.Equal(1001, PlayerProxy.Instance.playerVO.activeRuneID);
+            Assert.False(details.btnActive.gameObject.activeSelf);
+        }
+    
+
+        [Fact]
+        public void TwoRunesOfTheBoxFuseIntoOneOfTheNextLevelWhileAnAbsentOneCannotBePicked()
+        {
+            // No set active, which would hold one of each of its runes.
+            PlayerProxy.Instance.playerVO.activeRuneID = 0;
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 2 }, { "90102", 0 } });
+            // The goddess's "rune box" menu button.
+            RuneProxy.Instance.OpenRuneBoxDialog();
+            RuneDialogUse box = Frame.getOpenWindow(WindowID.RUNE_BOX_DIALOG).content.GetComponentInChildren<RuneDialogUse>();
+            RuneItem[] runes = box.grid.GetComponentsInChildren<RuneItem>();
+            Assert.Equal("2", runes[0].lblNumber.text);
+
+            // None held: the code's own toaster, nothing picked.
+            runes[1].gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("toaster.rune.empty"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+            Assert.False(box.btnOp.isEnabled);
+
+            runes[0].gameObject.SendMessage("OnClick");
+            Assert.Equal(runes[1].lblLevel.text, box.lblTopLevel.text);
+            game.Answer(13803, body => new OpPlayerRuneServerVO { inventory = new Dictionary<string, int> { { "90101", 0 }, { "90102", body.GetProperty("count").GetInt32() } } });
+            box.btnOp.gameObject.SendMessage("OnClick");
+            game.Pump(() => runes[1].lblNumber.text == "1");
+            Assert.Equal("0", runes[0].lblNumber.text);
+            Assert.Equal(I18n.T("toaster.fuse.success"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+        }
+    }
+}
