@@ -213,5 +213,23 @@ namespace GKClient.Tests
             Assert.Equal(EquipProxy.Instance.getGemName(4016), showcase.label_name.text);
             Assert.Equal(4016, showcase.listView.GetComponentInChildren<GemHelpItem>().vo.ID);
         }
+    
+
+        [Fact]
+        public void TheForgesEventEquipmentListsTheOpenGroupsItemsWhileAClosedGroupIsComingSoon()
+        {
+            PlayerProxy.Instance.playerVO.fte_step = 100;
+            GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
+            window.content.GetComponentInChildren<EquipTypeBoard>().transform.Find("btnActivity").gameObject.SendMessage("OnClick");
+            EquipActivityItem[] groups = window.content.GetComponentInChildren<EquipActivityBoard>().listView.GetComponentsInChildren<EquipActivityItem>();
+            Assert.Equal(I18n.T("equip.group.1001"), groups[0].lblActivityName.text);
+
+            groups[1].gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("common.comingsoon"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+            groups[0].gameObject.SendMessage("OnClick");
+            EquipTypeListView list = window.content.GetComponentInChildren<EquipTypeListView>();
+            Assert.True(list.btnBuy.gameObject.activeSelf);
+            Assert.Equal(I18n.T("common.lv") + "1\n" + I18n.T("equipment.20"), list.listView.GetComponentInChildren<EquipTypeItem>().name.text);
+        }
     }
 }
