@@ -26,7 +26,7 @@ namespace GKClient.Tests
 
         private static GKWindow Show(string windowId, string contentId, object data, string style)
         {
-            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG, WindowID.GEM_SELECT_DIALOG, WindowID.GEM_LIST_DIALOG })
+            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG, WindowID.GEM_SELECT_DIALOG, WindowID.GEM_LIST_DIALOG, WindowID.EQUIPMATERIALGETVIEW_DIALOG, WindowID.TASKVIEW_DIALOG })
                 GKFrameManager.Instance.Hide(id);
             UnityEngine.EngineLoop.RunFrame();
             GKFrameManager.Instance.Show(windowId, contentId, data, style);
@@ -230,6 +230,26 @@ namespace GKClient.Tests
             EquipTypeListView list = window.content.GetComponentInChildren<EquipTypeListView>();
             Assert.True(list.btnBuy.gameObject.activeSelf);
             Assert.Equal(I18n.T("common.lv") + "1\n" + I18n.T("equipment.20"), list.listView.GetComponentInChildren<EquipTypeItem>().name.text);
+        }
+    
+
+        [Fact]
+        public void TheCraftsMoreButtonTellsWhereMaterialsComeFromAndGoesToTheVipQuests()
+        {
+            // Too few materials: the craft's "more" shows in place of its buttons.
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 0 }, { "12", 0 }, { "13", 0 }, { "14", 0 }, { "15", 0 }, { "16", 0 } });
+            GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
+            window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
+            System.Array.Find(window.content.GetComponentInChildren<EquipTypeListView>().listView.GetComponentsInChildren<EquipTypeItem>(), i => i.name.text.EndsWith(I18n.T("equipment.6"))).button.SendMessage("OnClick");
+            System.Array.Find(window.content.GetComponentInChildren<EquipCraftingView>().GetComponentsInChildren<UIButton>(), b => b.name == "btnMore").gameObject.SendMessage("OnClick");
+            // The window's transition shows its content.
+            game.Pump(() => Frame.getOpenWindow(WindowID.EQUIPMATERIALGETVIEW_DIALOG).content.GetComponentInChildren<EquipMaterialGetView>() != null);
+
+            EquipMaterialGetItem[] sources = Frame.getOpenWindow(WindowID.EQUIPMATERIALGETVIEW_DIALOG).content.GetComponentInChildren<EquipMaterialGetView>().listView.GetComponentsInChildren<EquipMaterialGetItem>();
+            Assert.Equal(I18n.T("common.get_material_from.store"), sources[0].lblText.text);
+            sources[3].spGoto.gameObject.SendMessage("OnClick");
+            Assert.Null(Frame.getOpenWindow(WindowID.EQUIPMATERIALGETVIEW_DIALOG));
+            Assert.NotNull(Frame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>());
         }
     }
 }
