@@ -26,7 +26,7 @@ namespace GKClient.Tests
 
         private static GKWindow Show(string windowId, string contentId, object data, string style)
         {
-            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG, WindowID.GEM_SELECT_DIALOG, WindowID.GEM_LIST_DIALOG, WindowID.EQUIPMATERIALGETVIEW_DIALOG, WindowID.TASKVIEW_DIALOG })
+            foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG, WindowID.GEM_SELECT_DIALOG, WindowID.GEM_LIST_DIALOG, WindowID.EQUIPMATERIALGETVIEW_DIALOG, WindowID.TASKVIEW_DIALOG, WindowID.EQUIP_SET_DETAIL_DIALOG })
                 GKFrameManager.Instance.Hide(id);
             UnityEngine.EngineLoop.RunFrame();
             GKFrameManager.Instance.Show(windowId, contentId, data, style);
@@ -250,6 +250,19 @@ namespace GKClient.Tests
             sources[3].spGoto.gameObject.SendMessage("OnClick");
             Assert.Null(Frame.getOpenWindow(WindowID.EQUIPMATERIALGETVIEW_DIALOG));
             Assert.NotNull(Frame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>());
+        }
+    
+
+        [Fact]
+        public void ASetPiecesDetailShowsItsSetAndItsBonuses()
+        {
+            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7501, e_type_id = 2006, status = 3 } });
+            GKWindow window = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 0, equipVO = EquipProxy.Instance.getPlayerEquipVO(7501) }, "transformwindow");
+            window.content.GetComponentInChildren<EquipmentDetailView>().btnDetail.gameObject.SendMessage("OnClick");
+            EquipSetDetailView set = Frame.getOpenWindow(WindowID.EQUIP_SET_DETAIL_DIALOG).content.GetComponentInChildren<EquipSetDetailView>();
+            Assert.Equal(I18n.T("equip.group.1001"), set.lblName.text);
+            // Two pieces worn: effect 1 by 5.
+            Assert.Contains("5", set.lblBuffs.text);
         }
     }
 }
