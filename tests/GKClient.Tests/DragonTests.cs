@@ -40,7 +40,7 @@ namespace GKClient.Tests
 
         private static GKWindow TapDragon()
         {
-            foreach (string id in new[] { WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG })
+            foreach (string id in new[] { WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG, WindowID.DRAGON_TRVAL_DIALOG, WindowID.ALERT })
                 GKFrameManager.Instance.Hide(id);
             EngineLoop.RunFrame();
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot });
@@ -111,6 +111,29 @@ namespace GKClient.Tests
             game.Pump(() => Frame.getOpenWindow(WindowID.DRAGON_STEP_SUCCESS_DIALOG) != null);
             Assert.Equal(1, dialog.dragon.stage_step);
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(20001));
+        }
+    
+
+        [Fact]
+        public void TheDragonIsSentTravellingFromItsDialogAndEndingItEarlyAsksFirst()
+        {
+            Dragon();
+            TapDragon().content.GetComponentInChildren<DragonDialog>().btnTraval.gameObject.SendMessage("OnClick");
+            DragonTravalConfirm traval = Frame.getOpenWindow(WindowID.DRAGON_TRVAL_DIALOG).content.GetComponentInChildren<DragonTravalConfirm>();
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.dragontraval"), traval.lblBtn.text);
+            Assert.True(traval.empty.activeSelf);
+
+            game.Answer(13409, body => new GKServer.DragonVO { player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, level = 1, stage_status = Evolved, skill = new int[0][], talent = new long[0][],
+                state = (int)(body.GetProperty("action").GetInt32() == 2 ? DragonStatus.TRAVALING : DragonStatus.IDLE), job_end_time = Settings.ServerTime + 3600 } });
+            traval.btnSet.gameObject.SendMessage("OnClick");
+            game.Pump(() => traval.travalingGroup.activeSelf);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.finishdragontraval"), traval.lblBtn.text);
+            Assert.True(DragonProxy.Instance.getDragonVOByType(0).IsTravaling);
+
+            // Ending it early: the code's own question first.
+            traval.btnSet.gameObject.SendMessage("OnClick");
+            Assert.Equal(SELSAVIO.I18N.I18n.T("confirm.notice.dragontraval.cancel"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.True(traval.travalingGroup.activeSelf);
         }
     }
 }
