@@ -27,10 +27,10 @@ namespace GKClient.Tests
         private const int Evolved = 2;
 
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(int stageStatus = Evolved)
+        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0)
         {
             var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = stageStatus,
-                friendship = 30, max_friendship = 100, name = "Smaug", skill = new int[0][], talent = new long[0][] };
+                friendship = 30, max_friendship = 100, job_end_time = jobEnd, name = "Smaug", skill = new int[0][], talent = new long[0][] };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();
@@ -117,6 +117,7 @@ namespace GKClient.Tests
         [Fact]
         public void TheDragonIsSentTravellingFromItsDialogAndEndingItEarlyAsksFirst()
         {
+
             Dragon();
             TapDragon().content.GetComponentInChildren<DragonDialog>().btnTraval.gameObject.SendMessage("OnClick");
             DragonTravalConfirm traval = Frame.getOpenWindow(WindowID.DRAGON_TRVAL_DIALOG).content.GetComponentInChildren<DragonTravalConfirm>();
@@ -134,6 +135,29 @@ namespace GKClient.Tests
             traval.btnSet.gameObject.SendMessage("OnClick");
             Assert.Equal(SELSAVIO.I18N.I18n.T("confirm.notice.dragontraval.cancel"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
             Assert.True(traval.travalingGroup.activeSelf);
+        }
+    
+
+        [Fact]
+        public void TheDragonJoinsAMarchFromItsSelectionOnlyWhenCloseEnough()
+        {
+            int deployed = -2;
+            // The march troops' dragon button.
+            DragonVO dragon = Dragon();
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            QuickWindow.instance.Show("dragon_march_select", (System.Action<int>)(type => deployed = type));
+            DragonMarchSelect select = QuickWindow.instance.content.GetComponentInChildren<DragonMarchSelect>();
+            Assert.Equal(dragon.name, select.listView.GetComponentInChildren<DragonMarchSelectItem>().name.text);
+            // Too little closeness: the code's own notice, no dragon deployed.
+            select.btnDeploy.gameObject.SendMessage("OnClick");
+            Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.dragon.battle.intimacy"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.Equal(-2, deployed);
+
+            // Closeness runs down with the time left: 24000 s at 0.0025 a second is 60 of 100.
+            Dragon(Evolved, Settings.ServerTime + 24000);
+            game.Pump(() => DragonProxy.Instance.getDragonVOByType(0).isMoreIntimacy);
+            select.btnDeploy.gameObject.SendMessage("OnClick");
+            Assert.Equal(0, deployed);
         }
     }
 }
