@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GKServer;
 using UnityEngine;
+using System.Linq;
 using Xunit;
 
 namespace GKClient.Tests
@@ -27,10 +28,10 @@ namespace GKClient.Tests
         private const int Evolved = 2;
 
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0)
+        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0, int paid = 0)
         {
             var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = stageStatus,
-                friendship = 30, max_friendship = 100, job_end_time = jobEnd, name = "Smaug", skill = new int[0][], talent = new long[0][] };
+                friendship = 30, max_friendship = 100, job_end_time = jobEnd, have_summon_rewards = paid, name = "Smaug", skill = new int[0][], talent = new long[0][] };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();
@@ -158,6 +159,34 @@ namespace GKClient.Tests
             game.Pump(() => DragonProxy.Instance.getDragonVOByType(0).isMoreIntimacy);
             select.btnDeploy.gameObject.SendMessage("OnClick");
             Assert.Equal(0, deployed);
+        }
+    
+
+        [Fact]
+        public void TheSevenDayGiftOfACalledDragonClaimsItsDayAndThenShowsItClaimed()
+        {
+            // A dragon whose gift is paid for.
+            Dragon(Evolved, 0, 1);
+            int claimed = 0;
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, stage_status = Evolved,
+                    have_summon_rewards = 1, skill = new int[0][], talent = new long[0][] }, iap_cfg = new List<IapGDS> { new IapGDS { iap_id = 1, iap_value = 499 } },
+                summon_rewards = new List<SummonRewardApi>(System.Linq.Enumerable.Range(0, 7).Select(d => new SummonRewardApi { rewards = new[] { new[] { 0, 20001, 1 } },
+                    reward_status = d > 0 ? 0 : claimed > 0 ? 2 : 1 })) });
+            DragonProxy.Instance.GetDragonGift(0);
+            game.Pump(() => DragonProxy.Instance.getDragonGiftVOByType(0).itemList.Count == 7 && DragonProxy.Instance.getDragonVOByType(0).IsPaymentCall);
+            // The dragon dialog's call button, for a dragon still in its egg.
+            PaymentProxy.Instance.OpenDragonGift(DragonProxy.Instance.getDragonVOByType(0));
+            DragonSevenDaysLoginView gift = Frame.getOpenWindow(WindowID.DRAGON_SEVENDAYS_LOGIN_DIALOG).content.GetComponentInChildren<DragonSevenDaysLoginView>();
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.claim"), gift.lblClaim.text);
+            Assert.True(gift.cells[0].effect.activeSelf);
+
+            game.Answer(13411, body => { claimed = body.GetProperty("index").GetInt32(); return new DragonSevenDaysClaimServerVO { rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "20001", 1 } } } }; });
+            gift.btnClaim.gameObject.SendMessage("OnClick");
+            game.Pump(() => gift.lblClaim.text == SELSAVIO.I18N.I18n.T("common.claimed"));
+            Assert.Equal(1, claimed);
+            Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(20001));
+            // A claimed day can't be claimed again.
+            Assert.False(gift.btnClaim.isEnabled);
         }
     }
 }
