@@ -188,5 +188,23 @@ namespace GKClient.Tests
             // A claimed day can't be claimed again.
             Assert.False(gift.btnClaim.isEnabled);
         }
+    
+
+        [Fact]
+        public void ADragonFoundAtAHigherLevelWithNoDialogOpenShowsItsLevelUp()
+        {
+            Dragon();
+            foreach (string id in new[] { WindowID.DRAGON_DIALOG, WindowID.DRAGON_PROP_DIALOG, WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG })
+                GKFrameManager.Instance.Hide(id);
+            game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 2,
+                stage_status = Evolved, skill = new int[0][], talent = new long[0][] } } });
+            DragonProxy.Instance.GetDragonInfo();
+            game.Pump(() => Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG) != null);
+            DragonUpgradeSuccess success = Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG).content.GetComponentInChildren<DragonUpgradeSuccess>();
+            Assert.Equal("1", success.lblFromLevel.text);
+            Assert.Equal("2", success.lblToLevel.text);
+            success.lblConfirm.transform.parent.gameObject.SendMessage("OnClick");
+            Assert.Null(Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG));
+        }
     }
 }
