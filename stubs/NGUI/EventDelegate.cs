@@ -1,7 +1,7 @@
 // Stand-in for the NGUI UI kit's EventDelegate: a callback kept in the widgets' event lists
 // (UIButton.onClick, UIToggle.onChange, UITweener.onFinished...), given as a delegate or as a
-// target component and the name of one of its methods (whose parameters, which no data here sets,
-// get their defaults).
+// target component and the name of one of its methods, with the values of its parameters if it has
+// any (each an object given in the editor; a parameter given none gets its default).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -11,8 +11,16 @@ public class EventDelegate
 {
     public delegate void Callback();
 
+    /// <summary>A value handed to the method: the object given.</summary>
+    [System.Serializable]
+    public class Parameter
+    {
+        public Object obj;
+    }
+
     [SerializeField] private MonoBehaviour mTarget;
     [SerializeField] private string mMethodName;
+    [SerializeField] private Parameter[] mParameters;
     private Callback mCallback;
 
     public EventDelegate() { }
@@ -49,25 +57,25 @@ public class EventDelegate
             return true;
         }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        object[] args = System.Array.ConvertAll(mParameters ?? new Parameter[0], p => (object)p.obj);
         for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
-            MethodInfo method = t.GetMethod(mMethodName,
-                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                null, System.Type.EmptyTypes, null);
+            MethodInfo method = System.Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                m => m.Name == mMethodName && m.GetParameters().Length == args.Length);
             if (method != null)
             {
-                method.Invoke(mTarget, null);
+                method.Invoke(mTarget, args.Length == 0 ? null : args);
                 return true;
             }
         }
-        // A method with parameters gets each parameter's default, as no parameter values are set.
+        // A method with parameters that no values are given for gets each parameter's default.
         MethodInfo withParameters = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         if (withParameters == null) return false;
         ParameterInfo[] parameters = withParameters.GetParameters();
-        object[] args = new object[parameters.Length];
-        for (int i = 0; i < args.Length; i++)
-            args[i] = parameters[i].ParameterType.IsValueType ? System.Activator.CreateInstance(parameters[i].ParameterType) : null;
-        withParameters.Invoke(mTarget, args);
+        object[] defaults = new object[parameters.Length];
+        for (int k = 0; k < defaults.Length; k++)
+            defaults[k] = parameters[k].ParameterType.IsValueType ? System.Activator.CreateInstance(parameters[k].ParameterType) : null;
+        withParameters.Invoke(mTarget, defaults);
         return true;
     }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GKServer;
 using UnityEngine;
+using System.Linq;
 using Xunit;
 
 namespace GKClient.Tests
@@ -27,10 +28,10 @@ namespace GKClient.Tests
         private const int Evolved = 2;
 
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(int stageStatus = Evolved)
+        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0, int paid = 0)
         {
             var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = stageStatus,
-                friendship = 30, max_friendship = 100, name = "Smaug", skill = new int[0][], talent = new long[0][] };
+                friendship = 30, max_friendship = 100, job_end_time = jobEnd, have_summon_rewards = paid, name = "Smaug", skill = new int[0][], talent = new long[0][] };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();
@@ -40,7 +41,7 @@ namespace GKClient.Tests
 
         private static GKWindow TapDragon()
         {
-            foreach (string id in new[] { WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG })
+            foreach (string id in new[] { WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG, WindowID.DRAGON_TRVAL_DIALOG, WindowID.ALERT })
                 GKFrameManager.Instance.Hide(id);
             EngineLoop.RunFrame();
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot });
@@ -111,6 +112,99 @@ namespace GKClient.Tests
             game.Pump(() => Frame.getOpenWindow(WindowID.DRAGON_STEP_SUCCESS_DIALOG) != null);
             Assert.Equal(1, dialog.dragon.stage_step);
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(20001));
+        }
+    
+
+        [Fact]
+        public void TheDragonIsSentTravellingFromItsDialogAndEndingItEarlyAsksFirst()
+        {
+
+            Dragon();
+            TapDragon().content.GetComponentInChildren<DragonDialog>().btnTraval.gameObject.SendMessage("OnClick");
+            DragonTravalConfirm traval = Frame.getOpenWindow(WindowID.DRAGON_TRVAL_DIALOG).content.GetComponentInChildren<DragonTravalConfirm>();
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.dragontraval"), traval.lblBtn.text);
+            Assert.True(traval.empty.activeSelf);
+
+            game.Answer(13409, body => new GKServer.DragonVO { player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, level = 1, stage_status = Evolved, skill = new int[0][], talent = new long[0][],
+                state = (int)(body.GetProperty("action").GetInt32() == 2 ? DragonStatus.TRAVALING : DragonStatus.IDLE), job_end_time = Settings.ServerTime + 3600 } });
+            traval.btnSet.gameObject.SendMessage("OnClick");
+            game.Pump(() => traval.travalingGroup.activeSelf);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.finishdragontraval"), traval.lblBtn.text);
+            Assert.True(DragonProxy.Instance.getDragonVOByType(0).IsTravaling);
+
+            // Ending it early: the code's own question first.
+            traval.btnSet.gameObject.SendMessage("OnClick");
+            Assert.Equal(SELSAVIO.I18N.I18n.T("confirm.notice.dragontraval.cancel"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.True(traval.travalingGroup.activeSelf);
+        }
+    
+
+        [Fact]
+        public void TheDragonJoinsAMarchFromItsSelectionOnlyWhenCloseEnough()
+        {
+            int deployed = -2;
+            // The march troops' dragon button.
+            DragonVO dragon = Dragon();
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            QuickWindow.instance.Show("dragon_march_select", (System.Action<int>)(type => deployed = type));
+            DragonMarchSelect select = QuickWindow.instance.content.GetComponentInChildren<DragonMarchSelect>();
+            Assert.Equal(dragon.name, select.listView.GetComponentInChildren<DragonMarchSelectItem>().name.text);
+            // Too little closeness: the code's own notice, no dragon deployed.
+            select.btnDeploy.gameObject.SendMessage("OnClick");
+            Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.dragon.battle.intimacy"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.Equal(-2, deployed);
+
+            // Closeness runs down with the time left: 24000 s at 0.0025 a second is 60 of 100.
+            Dragon(Evolved, Settings.ServerTime + 24000);
+            game.Pump(() => DragonProxy.Instance.getDragonVOByType(0).isMoreIntimacy);
+            select.btnDeploy.gameObject.SendMessage("OnClick");
+            Assert.Equal(0, deployed);
+        }
+    
+
+        [Fact]
+        public void TheSevenDayGiftOfACalledDragonClaimsItsDayAndThenShowsItClaimed()
+        {
+            // A dragon whose gift is paid for.
+            Dragon(Evolved, 0, 1);
+            int claimed = 0;
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, stage_status = Evolved,
+                    have_summon_rewards = 1, skill = new int[0][], talent = new long[0][] }, iap_cfg = new List<IapGDS> { new IapGDS { iap_id = 1, iap_value = 499 } },
+                summon_rewards = new List<SummonRewardApi>(System.Linq.Enumerable.Range(0, 7).Select(d => new SummonRewardApi { rewards = new[] { new[] { 0, 20001, 1 } },
+                    reward_status = d > 0 ? 0 : claimed > 0 ? 2 : 1 })) });
+            DragonProxy.Instance.GetDragonGift(0);
+            game.Pump(() => DragonProxy.Instance.getDragonGiftVOByType(0).itemList.Count == 7 && DragonProxy.Instance.getDragonVOByType(0).IsPaymentCall);
+            // The dragon dialog's call button, for a dragon still in its egg.
+            PaymentProxy.Instance.OpenDragonGift(DragonProxy.Instance.getDragonVOByType(0));
+            DragonSevenDaysLoginView gift = Frame.getOpenWindow(WindowID.DRAGON_SEVENDAYS_LOGIN_DIALOG).content.GetComponentInChildren<DragonSevenDaysLoginView>();
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.claim"), gift.lblClaim.text);
+            Assert.True(gift.cells[0].effect.activeSelf);
+
+            game.Answer(13411, body => { claimed = body.GetProperty("index").GetInt32(); return new DragonSevenDaysClaimServerVO { rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "20001", 1 } } } }; });
+            gift.btnClaim.gameObject.SendMessage("OnClick");
+            game.Pump(() => gift.lblClaim.text == SELSAVIO.I18N.I18n.T("common.claimed"));
+            Assert.Equal(1, claimed);
+            Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(20001));
+            // A claimed day can't be claimed again.
+            Assert.False(gift.btnClaim.isEnabled);
+        }
+    
+
+        [Fact]
+        public void ADragonFoundAtAHigherLevelWithNoDialogOpenShowsItsLevelUp()
+        {
+            Dragon();
+            foreach (string id in new[] { WindowID.DRAGON_DIALOG, WindowID.DRAGON_PROP_DIALOG, WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG })
+                GKFrameManager.Instance.Hide(id);
+            game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 2,
+                stage_status = Evolved, skill = new int[0][], talent = new long[0][] } } });
+            DragonProxy.Instance.GetDragonInfo();
+            game.Pump(() => Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG) != null);
+            DragonUpgradeSuccess success = Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG).content.GetComponentInChildren<DragonUpgradeSuccess>();
+            Assert.Equal("1", success.lblFromLevel.text);
+            Assert.Equal("2", success.lblToLevel.text);
+            success.lblConfirm.transform.parent.gameObject.SendMessage("OnClick");
+            Assert.Null(Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG));
         }
     }
 }
