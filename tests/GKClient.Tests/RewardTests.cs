@@ -9,7 +9,7 @@ namespace GKClient.Tests
 {
     /// <summary>
     /// Rewards collected through their windows in the started main scene: the castle-level
-    /// achievements.
+    /// achievements, the daily login chests and the seven-day login.
     /// </summary>
     public class RewardTests : IClassFixture<StartedGame>
     {
@@ -47,6 +47,68 @@ namespace GKClient.Tests
             reached.button.gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(10001) == 2
                 && view.listView.GetComponentsInChildren<CastleLevelAchievementItem>().Any(i => i.lblButton.text == "common.claimed".T()));
+            window.OnClose();
+        }
+
+        private static int Now()
+        {
+            return (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        private static List<ApiLoginChestVO> Chests(int bronzeEnd)
+        {
+            return new List<ApiLoginChestVO> { new ApiLoginChestVO { chest_type = 1, end_time = bronzeEnd, max_count = 5 },
+                new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600 }, new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600, max_count = 1 } };
+        }
+
+        [Fact]
+        public void DailyLoginChestOpensOnceItsTimeHasComeAndNotBefore()
+        {
+            // The bronze chest's time not yet come: its button is off and a click asks nothing.
+            game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = Chests(Now() + 600) });
+            ActivityLoginProxy.Instance.CheckResetTime();
+            game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests[0].LeftTime > 0);
+            MainGame.Instance.chrome.rightLayout.OnOpenChest();
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG);
+            ActivityLoginView view = window.content.GetComponentInChildren<ActivityLoginView>();
+            Assert.Equal("common.bronze.chest".T(), view.bronzeChest.lblName.text);
+            Assert.False(view.bronzeChest.btnOpen.isEnabled);
+            view.bronzeChest.btnOpen.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.False(game.Asked(13311));
+
+            // Its time come: opening it adds the reward and the next chest's time shows.
+            game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = Chests(Now() - 1) });
+            ActivityLoginProxy.Instance.CheckResetTime();
+            game.Pump(() => view.bronzeChest.btnOpen.isEnabled);
+            game.Answer(13311, body => new ReceiveOpenChestVO { chest_list = Chests(Now() + 600),
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10002", 3 } } } });
+            view.bronzeChest.btnOpen.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(10002) == 3 && !view.bronzeChest.btnOpen.isEnabled);
+            window.OnClose();
+        }
+
+        [Fact]
+        public void SevenDayLoginRewardIsClaimedOnceADay()
+        {
+            List<SevenDaysItemVO> items = Enumerable.Range(0, 7).Select(i => new SevenDaysItemVO { id = 10001, count = i + 1 }).ToList();
+            game.Answer(13800, body => new SevenDaysServerVO { day = 2, can_cliam = 1, itemlist = items });
+            GKFrameManager.Instance.Show("sevendays_login_dialog", "sevendays_login_content");
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
+            SevenDaysLoginView view = window.content.GetComponentInChildren<SevenDaysLoginView>();
+            game.Pump(() => view.cells[2].lblCount.text == "3");
+            Assert.True(view.btnClaim.isEnabled);
+            Assert.True(view.cells[1].ClaimTag.gameObject.activeSelf);
+            Assert.False(view.cells[2].ClaimTag.gameObject.activeSelf);
+
+            int day = -1;
+            game.Answer(13801, body => { day = body.GetProperty("day").GetInt32(); return new SevenDaysClaimServerVo {
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10001", 7 } } } }; });
+            view.btnClaim.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(10001) == 7 && view.cells[2].ClaimTag.gameObject.activeSelf);
+            Assert.Equal(2, day);
+            Assert.False(view.btnClaim.isEnabled);
+            Assert.False(SevenDaysLoginProxy.Instance.isSevenDaysLoginClaimed);
             window.OnClose();
         }
     }
