@@ -1,7 +1,8 @@
 /// <summary>
-/// Kinds of activity events: CROSS_SERVER events run across kingdoms.
+/// Kinds of activity events: CROSS_SERVER events (the kingdom-versus-kingdom activity, type 3 of
+/// ACTIVITY_TYPE, which the chrome's KVK button opens) run across kingdoms.
 /// </summary>
 public enum ACTIVITY_EVENT_TYPE
 {
-    CROSS_SERVER = 2,
+    CROSS_SERVER = 3,
 }
