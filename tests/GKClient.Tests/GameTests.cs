@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKServer;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The city's games through their windows in the started main scene: the wishing tree and the wheel.
+    /// </summary>
+    public class GameTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public GameTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static WishTreeResultVO Wish(int free, int exp, long food)
+        {
+            return new WishTreeResultVO { reward_rate = 1, player_resource = food < 0 ? null : new ApiResourceVO { food = food },
+                player_wish = new WishTreeVO { wish_level = 1, wish_exp = exp, free_count = free,
+                    wish_content = Enumerable.Range(1, 5).Select(t => new WishTypeVO { t = t }).ToList() } };
+        }
+
+        [Fact]
+        public void WishOnTheTreeAddsItsResourceAndUsesAFreeWish()
+        {
+            // The city's tree asks for its state as it wakes.
+            game.Answer(13106, body => Wish(3, 10, -1));
+            NetProxy.Instance.OnGetWishInfo();
+            game.Pump(() => WishingTreeProxy.Instance.wishVO.free_count == 3);
+
+            GKFrameManager.Instance.Show("wishing_tree_dialog", "wishing_tree_content", null, "popwishwindow");
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WISHING_TREE_DIALOG);
+            WishingTreeView tree = window.content.GetComponentInChildren<WishingTreeView>();
+            game.Pump(() => tree.lblFreeTimes.text == "3");
+            WishingTreeItem food = tree.itemList.Single(i => i.wishTag == ResourceConstants.FOOD);
+            Assert.Equal("1,000", food.lblNum.text);
+            Assert.False(food.goldObj.activeSelf);
+
+            // A free wish for food: the food the tree gives is added, one free wish fewer.
+            int type = -1;
+            game.Answer(13105, body => { type = body.GetProperty("type").GetInt32(); return Wish(2, 60, PlayerProxy.Instance.Food + 1000); });
+            long before = PlayerProxy.Instance.Food;
+            food.gameObject.SendMessage("OnClick");
+            game.Pump(() => tree.lblFreeTimes.text == "2");
+            Assert.Equal((int)ResourceConstants.FOOD, type);
+            Assert.Equal(before + 1000, PlayerProxy.Instance.Food);
+
+            // Its detail: the table of what each level gives.
+            tree.ClickDetail();
+            WishingTreeDetailView detail = window.content.GetComponentInChildren<WishingTreeDetailView>();
+            Assert.Equal(new[] { "1", "2" }, detail.listView.GetComponentsInChildren<WishingTreeDetailItem>().Select(r => r.lblArray[0].text));
+            window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void SpinOfTheWheelAddsThePrizeItLandsOn()
+        {
+            List<int[]> slots = Enumerable.Range(0, 8).Select(i => i == 0 ? new[] { -1, 0, 0 } : new[] { 1, 10000 + i, i }).ToList();
+            game.Answer(13195, body => new WheelGameInfoVO { chip_balance = 150, player_jackpot = 5000, player_pokers = slots,
+                player_next_free_time = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, jackpot_players = new List<JackpotPlayer>() });
+            GKFrameManager.Instance.Show("wheel_game_dialog", "wheel_game_content", null, "popbigwindow");
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WHEEL_GAME_DIALOG);
+            WheelGame wheel = window.content.GetComponentInChildren<WheelGame>();
+            game.Pump(() => wheel.lblCurrBalance.text == "150" && wheel.rewardListItems[7].gameObject.activeSelf);
+            Assert.True(wheel.jackpots[0].activeSelf);
+            Assert.Equal("7", wheel.rewardListItems[7].lblNumber.text.Trim('x', '+'));
+
+            // A spin for the chips it costs: the wheel stops on the prize, which is added.
+            game.Answer(13196, body => new PlayWheelGameVO { chip_balance = 50, player_jackpot = 5100, player_pokers = slots, poker = new[] { 1, 10002, 2 },
+                player_next_free_time = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, item = new Dictionary<string, int> { { "10002", 2 } } });
+            wheel.lblSpinName.transform.parent.gameObject.SendMessage("OnClick");
+            game.Pump(() => wheel.lblCurrBalance.text == "50");
+            Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(10002));
+            window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+    }
+}
