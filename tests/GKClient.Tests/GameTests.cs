@@ -7,7 +7,7 @@ using Xunit;
 namespace GKClient.Tests
 {
     /// <summary>
-    /// The city's games through their windows in the started main scene: the wishing tree and the wheel.
+    /// The city's games through their windows in the started main scene: the wishing tree, the wheel and the cave monster game.
     /// </summary>
     public class GameTests : IClassFixture<StartedGame>
     {
@@ -77,6 +77,53 @@ namespace GKClient.Tests
             wheel.lblSpinName.transform.parent.gameObject.SendMessage("OnClick");
             game.Pump(() => wheel.lblCurrBalance.text == "50");
             Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(10002));
+            window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        private static ApiCaveMonsterVO Monster(int hp, int claim, params int[] slots)
+        {
+            return new ApiCaveMonsterVO { mon_type_id = 1, mon_hp = hp, can_claim = claim, rewards = slots.Select(slot =>
+                new Dictionary<string, int> { { "no", 1 }, { "slot_id", slot }, { "item_id", 10001 }, { "item_num", 2 } }).ToList() };
+        }
+
+        [Fact]
+        public void CaveMonsterIsFoughtToItsChestWhosePrizeIsClaimed()
+        {
+            List<MonsterGameGDS> games = new List<MonsterGameGDS> {
+                new MonsterGameGDS { monster_type = 1, unlock_level = 1, cost_junior = 10, hp_junior = 100, rewards_display = "{{1,10001,2}}" },
+                new MonsterGameGDS { monster_type = 2, unlock_level = 30, cost_junior = 20, hp_junior = 100, rewards_display = "{{1,10002,1}}" } };
+            game.Answer(13190, body => new ReceiveCaveMonster { cave_mon = Monster(100, 0), cfg_monster_game = games, swords = 50 });
+            NetProxy.Instance.GetCaveMonsterInfo(1, null, null);
+            game.Pump(() => SmallGameProxy.Instance.GameGdsList.Count == 2);
+
+            // The city's cave opens the board of monsters; one above the castle's level stays locked.
+            GKFrameManager.Instance.Show("small_game_board_dialog", "small_game_board_content", null, "popbigwindow");
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SMALL_GAME_BOARD_DIALOG);
+            SmallGameBoardItem[] monsters = window.content.GetComponentInChildren<SmallGameBoard>().listView.GetComponentsInChildren<SmallGameBoardItem>();
+            Assert.Equal(new[] { false, true }, monsters.Select(m => m.itemLock.activeSelf));
+            monsters[1].onItemClick();
+            Assert.Null(window.content.GetComponentInChildren<SmallGame>());
+
+            monsters[0].onItemClick();
+            SmallGame cave = window.content.GetComponentInChildren<SmallGame>();
+            game.Pump(() => cave.lblSwordCount.text == "50");
+            Assert.Equal("100%", cave.lblPercent.text);
+
+            // An attack for its swords kills it: its chests are offered.
+            game.Answer(13191, body => new ReceiveAttackCaveMonster { cave_mon = Monster(0, 0, 0), swords = 40, rewards = new Dictionary<string, int>() });
+            cave.btnAttackMask.gameObject.SendMessage("OnClick");
+            game.Pump(() => cave.goNormalRewards.activeSelf);
+            Assert.Equal("40", cave.lblSwordCount.text);
+
+            // A chest picked shows its prize, which is then claimed into the found list.
+            game.Answer(13193, body => new ReceiveCaveMonster { cave_mon = Monster(0, 1, 1) });
+            cave.normalSmallGameChests[0].gameObject.SendMessage("OnClick");
+            UIButton accept = cave.lblNormalAccept.transform.parent.GetComponent<UIButton>();
+            game.Pump(() => accept.gameObject.activeSelf);
+            game.Answer(13194, body => new ReceiveAttackCaveMonster { cave_mon = Monster(100, 0), rewards = new Dictionary<string, int> { { "10001", 2 } } });
+            accept.gameObject.SendMessage("OnClick");
+            game.Pump(() => cave.listView.GetComponentsInChildren<SmallGameChest>().Any(c => c.itemID == 10001) && !cave.goNormalRewards.activeSelf);
             window.CloseWindow();
             EngineLoop.RunFrame();
         }
