@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKServer;
+using SELSAVIO.I18N;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The throne's windows in the started main scene: the king grants a title to a player.
+    /// </summary>
+    public class ThroneTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public ThroneTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static ThroneTitleGrantItem[] Rows()
+        {
+            return Object.FindObjectOfType<ThroneTitleGrant>().listView.GetComponentsInChildren<ThroneTitleGrantItem>();
+        }
+
+        [Fact]
+        public void KingGrantsATitleOncePerPlayer()
+        {
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(NetAPI.SendAPI.GET_THRONE_TITLES, body => new ReceiveThroneTitlesVO { titles = new List<ApiThroneTitlesVO> {
+                new ApiThroneTitlesVO { title_id = 1, player_id = PlayerProxy.Instance.playerId, end_time = now + 3600 } } });
+
+            // The king's grant on a player's city: the titles fetched, then the grant page.
+            PlayerVO player = new PlayerVO { id = 42, title = 0 };
+            ThroneBattleProxy.Instance.GetThroneTitles(() => GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content",
+                new Dictionary<string, object> { { "index", 0 }, { "type", 1 }, { "playerId", player } }, "popbigwindow"));
+            GKWindow window = null;
+            game.Pump(() => (window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG)) != null && Rows().Length > 0);
+            ThroneTitleGrantItem[] rows = Rows();
+            ThroneTitleGrantItem second = rows.Single(r => r.title.lblTitle.text == "title.2.name".T());
+            Assert.All(rows, r => Assert.True(r.btnGrant.isEnabled));
+
+            int granted = -1;
+            game.Answer(NetAPI.SendAPI.THRONE_GRANT_TITLE, body => { granted = body.GetProperty("title_id").GetInt32();
+                return new ReceiveThroneTitlesVO { titles = new List<ApiThroneTitlesVO> {
+                    new ApiThroneTitlesVO { title_id = 1, player_id = PlayerProxy.Instance.playerId, end_time = now + 3600 },
+                    new ApiThroneTitlesVO { title_id = body.GetProperty("title_id").GetInt32(), player_id = body.GetProperty("player_id").GetInt32(), player_name = "Ann", end_time = now + 3600 } } }; });
+            second.btnGrant.gameObject.SendMessage("OnClick");
+            game.Pump(() => player.title == 2);
+            Assert.Equal(2, granted);
+            Assert.Equal("Ann", ThroneBattleProxy.Instance.GetThroneInfoByKid(GKGameVO.kid).titles.Single(t => t.titleType == ThroneTitleType.QW).playerName);
+
+            // The player now holds a title: no other can be granted.
+            rows = Rows();
+            Assert.All(rows, r => Assert.False(r.btnGrant.isEnabled));
+            Assert.Equal("common.havegranttitle".T(), rows.Single(r => r.title.lblTitle.text == "title.2.name".T()).lblGrantTitle.text);
+            window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+    }
+}
