@@ -8,7 +8,7 @@ using Xunit;
 namespace GKClient.Tests
 {
     /// <summary>
-    /// The throne's windows in the started main scene: the king grants a title to a player.
+    /// The throne's windows in the started main scene: its info and kings, the king grants a title to a player.
     /// </summary>
     public class ThroneTests : IClassFixture<StartedGame>
     {
@@ -56,6 +56,30 @@ namespace GKClient.Tests
             Assert.All(rows, r => Assert.False(r.btnGrant.isEnabled));
             Assert.Equal("common.havegranttitle".T(), rows.Single(r => r.title.lblTitle.text == "title.2.name".T()).lblGrantTitle.text);
             window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void ThroneInfoShowsTheKingAndThePastKings()
+        {
+            game.Answer(NetAPI.SendAPI.GET_THRONE_DETAIL, body => new ReceiveThroneDetailsVO { throne_detail = new ApiThroneDetailsVO {
+                alliance_id = 5, alliance_name = "Lions", alliance_tag = "LN", alliance_icon = "[1,1,1]", alliance_leader_id = 7, alliance_leader_name = "Bob",
+                start_time = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 } });
+            game.Answer(NetAPI.SendAPI.GET_THRONE_KING_LIST, body => new ReceiveThroneKingListVO { king_history = new List<ApiThroneKingVO> {
+                new ApiThroneKingVO { player_id = 7, player_name = "Bob", alliance_tag = "LN" }, new ApiThroneKingVO { player_id = 8, player_name = "Eve" } } });
+
+            // The throne's menu on the map: its info, with the king.
+            GKFrameManager.Instance.Show("throne_info_dialog", "throne_info_content", null, "popbigwindow");
+            ThroneInfo info = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_INFO_DIALOG).content.GetComponentInChildren<ThroneInfo>();
+            game.Pump(() => info.info.bottom.activeSelf);
+            Assert.Equal("Bob", info.info.lblPlayerName.text);
+            Assert.Equal("Lions", info.info.lblAllianceName.text);
+
+            // The kings' tab: the past kings.
+            info.tabKingList.gameObject.SendMessage("OnClick");
+            game.Pump(() => info.kings.listView.GetComponentsInChildren<KingListItem>().Length == 2);
+            Assert.Contains(info.kings.listView.GetComponentsInChildren<KingListItem>(), k => k.lblPlayerName.text.Contains("Eve"));
+            info.window.CloseWindow();
             EngineLoop.RunFrame();
         }
     }
