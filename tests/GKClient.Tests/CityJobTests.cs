@@ -1,0 +1,367 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using GKServer;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The city's jobs through their windows in the started main scene: a tap on a slot or a
+    /// building's menu opens the window, its content shows the proxy's data, its buttons send the
+    /// request through NetProxy and the reply shows in the city.
+    /// </summary>
+    public class CityJobTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public CityJobTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static City City
+        {
+            get { return MainGame.Instance.city; }
+        }
+
+        private static GKWindow Window(string id)
+        {
+            return GKFrameManager.Instance.GKFrame.getOpenWindow(id);
+        }
+
+        private int Sent(int cmd)
+        {
+            lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
+        }
+
+        private static void Click(Component button)
+        {
+            button.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+
+        /// <summary>A tap on what stands on the slot (EasyTouch's touch up on its collider).</summary>
+        private void Tap(int slotId)
+        {
+            Slot slot = City.Slots.Find(s => s.Id == slotId);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = slot.Building.GetComponentInChildren<BoxCollider>().gameObject });
+        }
+
+        /// <summary>The builder idle again, as the server's update at the end of its job leaves it.</summary>
+        private static void FreeBuilder()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE });
+        }
+
+        private const long Builder = 500;
+
+        /// <summary>The first field area outside the walls opened as its lock flag opens it.</summary>
+        private void OpenFields()
+        {
+            if (City.Slots.Any(s => s.Id == 100)) return;
+            CityVO city = CityProxy.Instance.City;
+            game.Answer(13085, body => new ApiResourceHelpCheck { city = new ReceiveInitCityVO { city_id = city.id, name = city.name, level = 1,
+                states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int> { { "1", 1 } } } });
+            City.UnLockSlots(1);
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => City.Slots.Any(s => s.Id == 100 && s.isGround));
+        }
+
+        private T Open<T>(string windowId, int slotId) where T : GKContent
+        {
+            OpenFields();
+            game.Pump(() => City.buildings.FindBuilding(0) != null);
+            Tap(slotId);
+            game.Pump(() => Window(windowId) != null);
+            return Window(windowId).content.GetComponentInChildren<T>();
+        }
+
+        /// <summary>A tap on the building of the slot, then on its menu's item of the given icon.</summary>
+        private void Menu(int slotId, string ico)
+        {
+            game.Pump(() => City.buildings.FindBuilding(slotId) != null);
+            Tap(slotId);
+            MenuList menu = MainGame.Instance.currentMenuList;
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).OnClick();
+        }
+
+        private T Content<T>(string windowId) where T : GKContent
+        {
+            game.Pump(() => Window(windowId) != null);
+            return Window(windowId).content.GetComponentInChildren<T>();
+        }
+
+        [Fact]
+        public void BuildOnAnEmptySlotShowsItsCostsAndTheConstructionInTheCity()
+        {
+            FreeBuilder();
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            game.Answer(NetAPI.SendAPI.BUILDING_CONSTRUCT, body => new ReceiveBuildingConstructVO {
+                building = new ApiBuildingVO { building_id = 20, type_id = 16, level = 0, slot = 100 },
+                job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.BUSY,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 60,
+                    content = new Dictionary<string, object> { { "b_id", 20 }, { "b_type", 16 }, { "to_level", 1 }, { "slot", 100 } } },
+                player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
+
+            BuildList list = Open<BuildList>(WindowID.CREATE_BUILDING, 100);
+            BuildListItem farm = list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 16);
+            Click(farm.group.GetComponentsInChildren<UIButton>().Last());
+
+            BuildDetail detail = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildDetail>();
+            Assert.True(detail.gameObject.activeSelf);
+            BuildCost cost = detail.GetComponentInChildren<BuildCost>();
+            Assert.Equal("100", cost.lblFood.text);
+            Assert.Equal("00:01:00", detail.lblBuildTime.text);
+            Click(detail.btnBuild);
+
+            game.Pump(() => CityProxy.Instance.City.FindBuildingBySlot(100) != null);
+            Assert.Null(Window(WindowID.CREATE_BUILDING));
+            Assert.Equal(900, PlayerProxy.Instance.playerVO.food);
+            game.Pump(() => City.cityUI.GetComponentInChildren<CityWorkerBar>() != null);
+            Assert.Equal(16, City.buildings.FindBuilding(100).type_id);
+        }
+
+        [Fact]
+        public void TooFewResourcesToBuildShowsTheMessageAndSendsNothing()
+        {
+            FreeBuilder();
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            int sent = Sent(NetAPI.SendAPI.BUILDING_CONSTRUCT);
+
+            BuildList list = Open<BuildList>(WindowID.CREATE_BUILDING, 101);
+            Click(list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 16).group.GetComponentsInChildren<UIButton>().Last());
+            BuildDetail detail = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildDetail>();
+            Click(detail.btnBuild);
+
+            // The quick way to get the food opens (the toaster waits for the end of the tutorial).
+            ResQuickGetListView quickGet = MainGame.Instance.chrome.floating.resQuickGet;
+            Assert.Equal(ItemTypeConstants.FODDER, quickGet.tab);
+            EngineLoop.RunFrame();
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.BUILDING_CONSTRUCT));
+            GKFrameManager.Instance.Hide(WindowID.CREATE_BUILDING);
+        }
+    
+        [Fact]
+        public void UpgradeFromTheMenuSendsTheNextLevelAndTheReplyStartsTheWork()
+        {
+            FreeBuilder();
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000 });
+            int toLevel = 0;
+            game.Answer(NetAPI.SendAPI.BUILDING_CONSTRUCT, body => {
+                toLevel = body.GetProperty("to_level").GetInt32();
+                return new ReceiveBuildingConstructVO { building = new ApiBuildingVO { building_id = 1, type_id = 1, level = 1, slot = 0 },
+                    job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                        start_time = Settings.ServerTime, end_time = Settings.ServerTime + 120,
+                        content = new Dictionary<string, object> { { "b_id", 1 }, { "b_type", 1 }, { "to_level", 2 }, { "slot", 0 } } },
+                    player_resource = new ApiResourceVO { food = 800 } };
+            });
+
+            Menu(0, "ico_upgrade");
+            BuildDetail detail = Content<BuildDetail>(WindowID.UPGRADE_BUILDING);
+            Assert.Equal("200", detail.GetComponentInChildren<BuildCost>().lblFood.text);
+            Click(detail.btnBuild);
+
+            game.Pump(() => CityProxy.Instance.GetWorkerByBuilding(CityProxy.Instance.City.FindBuildingBySlot(0)) != null);
+            Assert.Equal(2, toLevel);
+            Assert.Equal(800, PlayerProxy.Instance.playerVO.food);
+            Assert.Null(Window(WindowID.UPGRADE_BUILDING));
+        }
+
+        [Fact]
+        public void InfoShowsTheLevelsTableAndDemolishingAResourceBuildingAsksThenSendsIt()
+        {
+            FreeBuilder();
+            OpenFields();
+            // A farm that the server's updates brought to level 2.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 30, type_id = 16, level = 1, slot = 102 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 30, type_id = 16, level = 2, slot = 102 });
+            long demolished = 0;
+            game.Answer(NetAPI.SendAPI.BUILDING_DESTRUCT, body => {
+                demolished = body.GetProperty("building_id").GetInt64();
+                return new ReceiveBuildingConstructVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 3, status = (int)WorkerStatus.BUSY,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 30,
+                    content = new Dictionary<string, object> { { "b_id", 30 }, { "b_type", 16 }, { "to_level", 0 }, { "slot", 102 } } } };
+            });
+
+            Menu(102, "ico_building_info");
+            BuildInfo info = Content<BuildInfo>(WindowID.BUILDING_INFO);
+            Assert.Equal("2/21", info.lblLevel.text);
+            Assert.True(info.btnDestory.gameObject.activeSelf);
+            info.GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
+            BuildInfoDetails details = Window(WindowID.BUILDING_INFO).content.GetComponentInChildren<BuildInfoDetails>();
+            Assert.Equal(21, details.listView.ItemList.Count);
+
+            Window(WindowID.BUILDING_INFO).head.backButton.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Click(info.btnDestory);
+            GKAlert alert = Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>();
+            Click(alert.btnOk);
+            game.Pump(() => demolished == 30 && CityProxy.Instance.City.FindWorker(Builder) != null);
+            Assert.Null(Window(WindowID.BUILDING_INFO));
+        }
+    
+        [Fact]
+        public void ConstructionSpedUpWithGoldFinishesAndTooLittleGoldSendsNothing()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } });
+            int gems = 0;
+            game.Answer(13051, body => {
+                gems = body.GetProperty("gems").GetInt32();
+                return new ReceiveInstantJobVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE },
+                    building = new ApiBuildingVO { building_id = 3, type_id = 13, level = 2, slot = 3 }, player_resource = new ApiResourceVO { gold = 1 } };
+            });
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            Menu(3, "ico_speedup");
+            SpeedupItemWindow speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
+            Assert.True(speedup.instantFinish.gameObject.activeSelf);
+            int sent = Sent(13051);
+            Click(speedup.instantFinish);
+            Assert.Equal(sent, Sent(13051));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000 });
+            Menu(3, "ico_speedup");
+            speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
+            string price = speedup.instantFinishGold.text;
+            Click(speedup.instantFinish);
+            game.Pump(() => CityProxy.Instance.City.FindBuildingBySlot(3).level == 2);
+            Assert.Equal(price, gems.ToString());
+            Assert.False(CityProxy.Instance.City.FindWorker(Builder).isBusy);
+            Assert.Equal(1, PlayerProxy.Instance.playerVO.gold);
+        }
+    
+        [Fact]
+        public void TrainingInTheBarracksSendsTheChosenTroopsAndTooFewResourcesSendNothing()
+        {
+            // A barracks just built on slot 4, the troops the server counts and its idle trainer.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 0, slot = 4 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 1, slot = 4 });
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 }, { "102", 0 } });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.IDLE });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            int troop = 0, count = 0;
+            game.Answer(NetAPI.SendAPI.TROOP_TRAIN, body => {
+                troop = body.GetProperty("troop_type").GetInt32();
+                count = body.GetProperty("troop_count").GetInt32();
+                return new ReceiveTrainVO { player_resource = new ApiResourceVO { food = 900, wood = 900 },
+                    job = new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 50,
+                        content = new Dictionary<string, object> { { "t_type", troop }, { "t_count", count } } } };
+            });
+
+            Menu(4, "ico_train");
+            TroopList list = Content<TroopList>(WindowID.TRAIN_TROOPS);
+            TroopListItem[] items = list.GetComponentsInChildren<TroopListItem>();
+            Assert.Equal(new[] { "5", "0" }, items.Select(i => i.lblTroopCount.text));
+            Assert.False(items[1].TroopVO.CanTrain);
+            items[1].GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
+            TroopInfoPage info = Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfoPage>();
+            Assert.Equal(new[] { "20", "200" }, new[] { info.txtAttack.text, info.txtHp.text });
+            Window(WindowID.TRAIN_TROOPS).head.backButton.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            list.txtTroopNum.value = "5";
+            list.OnSubmit();
+            Click(list.btnTrain);
+            Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            list.OnSubmit();
+            Assert.Equal("100", list.lblFood.text);
+            Click(list.btnTrain);
+            game.Pump(() => CityProxy.Instance.City.FindWorker(600).isBusy);
+            Assert.Equal(new[] { 101, 5 }, new[] { troop, count });
+            Assert.Equal(900, PlayerProxy.Instance.playerVO.food);
+        }
+    
+        [Fact]
+        public void HealingTheWoundedSendsThemAndNoneChosenShowsTheNotice()
+        {
+            // A hospital just built on slot 5, its idle healer.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 0, slot = 5 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 1, slot = 5 });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 700, type = (int)WorkerType.HOSPITAL, status = (int)WorkerStatus.IDLE });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            JsonElement cured = default(JsonElement);
+            game.Answer(13071, body => {
+                cured = body.GetProperty("cure_troops").Clone();
+                return new ReceiveHealTroopVO { job = new ApiJobVO { id = 700, type = (int)WorkerType.HOSPITAL, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 50 },
+                    hold_troops = new Dictionary<string, int> { { "101", 0 } }, cure_troops = new Dictionary<string, int> { { "101", 4 } }, player_resource = new ApiResourceVO { food = 960, wood = 960 } };
+            });
+
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
+            HospitalProxy.Instance.SeedHospital(new Dictionary<string, int> { { "101", 4 } }, null);
+            Menu(5, "ico_hospital_arabic");
+            HospitalListView hospital = Content<HospitalListView>(WindowID.HOSPITALLISTVIEW_DIALOG);
+            HospitalItem wounded = hospital.GetComponentInChildren<HospitalItem>();
+            Assert.Equal("4", wounded.countInput.value);
+
+            // None of them chosen: the notice, nothing sent.
+            int sent = Sent(13071);
+            wounded.countInput.value = "0";
+            wounded.onInputReturn();
+            Click(hospital.btnHeal);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.Equal(sent, Sent(13071));
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+
+            wounded.countInput.value = "4";
+            wounded.onInputReturn();
+            Click(hospital.btnHeal);
+            game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
+            Assert.Equal(4, cured.GetProperty("101").GetInt32());
+            Assert.True(CityProxy.Instance.City.FindWorker(700).isBusy);
+        }
+    
+        [Fact]
+        public void ResearchFromTheCollegesBoardStartsAndShowsOnItsWorkerBar()
+        {
+            // A college just built on slot 6, its idle researcher.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 0, slot = 6 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 1, slot = 6 });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.IDLE });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            long tech = 0;
+            game.Answer(13121, body => {
+                tech = body.GetProperty("tech_id").GetInt64();
+                return new ReceiveStudyResearchVO { player_resource = new ApiResourceVO { wood = 900 },
+                    job = new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 200,
+                        content = new Dictionary<string, object> { { "t_id", 20101 }, { "to_level", 1 } } } };
+            });
+
+            Menu(6, "ico_research");
+            ResearchBoardView board = Content<ResearchBoardView>(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            Assert.False(board.workerGroup.activeSelf);
+            board.GetComponentsInChildren<UIButton>().Single(b => b.name == "military").SendMessage("OnClick");
+            GKWindow window = Window(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            ResearchNode node = window.content.GetComponentInChildren<ResearchMilitaryView>().GetComponentInChildren<ResearchNode>();
+            Assert.Equal("0/10", node.lblLevel.text);
+            Click(node);
+            ResearchInfoView info = window.content.GetComponentInChildren<ResearchInfoView>();
+            Assert.Equal("100", info.GetComponentInChildren<BuildCost>().lblWood.text);
+
+            // Too little wood: the quick get for it, nothing sent.
+            int sent = Sent(13121);
+            Click(info.timeContainer);
+            Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
+            Assert.Equal(sent, Sent(13121));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { wood = 1000 });
+            Click(info.timeContainer);
+            game.Pump(() => CityProxy.Instance.City.FindWorker(800).researchWorker != null);
+            Assert.Equal(20101, tech);
+            GKFrameManager.Instance.Hide(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            EngineLoop.RunFrame();
+            Menu(6, "ico_research");
+            board = Content<ResearchBoardView>(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            Assert.True(board.workerGroup.activeSelf);
+            Assert.Equal(ResearchProxy.Instance.getResearchName("20101"), board.lblDesc.text);
+        }
+    }
+}
