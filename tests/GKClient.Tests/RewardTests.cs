@@ -67,7 +67,7 @@ namespace GKClient.Tests
             // The bronze chest's time not yet come: its button is off and a click asks nothing.
             game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = Chests(Now() + 600) });
             ActivityLoginProxy.Instance.CheckResetTime();
-            game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests[0].LeftTime > 0);
+            game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests.Count == 3 && ActivityLoginProxy.Instance.LoginChests[0].LeftTime > 0);
             MainGame.Instance.chrome.rightLayout.OnOpenChest();
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG);
             ActivityLoginView view = window.content.GetComponentInChildren<ActivityLoginView>();
