@@ -1,9 +1,10 @@
 /// <summary>
-/// Kinds of the alliance quests' daily rewards.
+/// Kinds of the time-limited (alliance, personal and premium) quests, as the server's type of
+/// their lists (16090) and the quests' main type that CityProxy.GetTimeQuestWorker reads.
 /// </summary>
 public enum AllianceTaskDailyRewardsType
 {
-    PERSONAL = 1,
-    ALLIANCE = 2,
+    ALLIANCE = 1,
+    PERSONAL = 2,
     PREMIUM = 3,
 }

@@ -60,5 +60,39 @@ namespace GKClient.Tests
             Assert.True(window == null);
             lock (game.Server.Received) Assert.Single(game.Server.Received, "game:13152");
         }
+
+        private static GetAllianceTaskListVO TimeTasks(int status, int now)
+        {
+            return new GetAllianceTaskListVO { refresh = now + 3600,
+                list = new List<ApiAllianceTaskVO> { new ApiAllianceTaskVO { pos = 1, mid = 1, status = status, time = 600, reward_list = "{{2,1,500,1}}", alliance_reward = "{}" } },
+                gds_list = new List<GDSAllianceTaskVO> { new GDSAllianceTaskVO { type = 1, main_type = (int)AllianceTaskDailyRewardsType.PERSONAL, reward_list = "{}" } } };
+        }
+
+        [Fact]
+        public void PersonalTimeTaskIsStartedFromItsTab()
+        {
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(16090, body => TimeTasks(0, now));
+            MainGame.Instance.chrome.leftLayout.OnQuest();
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG);
+            TaskView view = window.content.GetComponentInChildren<TaskView>();
+            view.OnClickPersonalButton();
+            AllianceTaskItem task = null;
+            game.Pump(() => (task = view.itemBorder.GetComponentInChildren<AllianceTaskItem>()) != null && task.buttonText.text == "common.begin".T());
+            Assert.Equal("500", task.rewardItems[0].number.text.Trim('+', 'x'));
+
+            // Begin: the task's worker starts and the task shows its time left.
+            int type = -1;
+            game.Answer(16091, body => { type = body.GetProperty("type").GetInt32(); var reply = TimeTasks(1, now);
+                return new StartAllianceTaskVO { refresh = reply.refresh, list = reply.list,
+                    job = new ApiJobVO { id = 77, type = (int)WorkerType.PERSONAL_QUEST, start_time = now, end_time = now + 600, life_time = 600 } }; });
+            task.button.gameObject.SendMessage("OnClick");
+            game.Pump(() => task.leftTime.gameObject.activeSelf);
+            Assert.Equal((int)AllianceTaskDailyRewardsType.PERSONAL, type);
+            Assert.Same(CityProxy.Instance.GetPersonalQuestWorker(), CityProxy.Instance.GetTimeQuestWorker(type));
+            Assert.NotNull(CityProxy.Instance.GetPersonalQuestWorker());
+            window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
     }
 }
