@@ -8,7 +8,7 @@ using Xunit;
 namespace GKClient.Tests
 {
     /// <summary>
-    /// The throne's windows in the started main scene: its info and kings, the king grants a title to a player.
+    /// The throne's windows in the started main scene: its info and kings, the king grants a title and a chest to a player.
     /// </summary>
     public class ThroneTests : IClassFixture<StartedGame>
     {
@@ -80,6 +80,35 @@ namespace GKClient.Tests
             game.Pump(() => info.kings.listView.GetComponentsInChildren<KingListItem>().Length == 2);
             Assert.Contains(info.kings.listView.GetComponentsInChildren<KingListItem>(), k => k.lblPlayerName.text.Contains("Eve"));
             info.window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void KingGrantsAChestOfHisGiftsWhileAnyIsLeft()
+        {
+            game.Answer(NetAPI.SendAPI.GET_THRONE_TITLES, body => new ReceiveThroneTitlesVO { titles = new List<ApiThroneTitlesVO>() });
+            game.Answer(NetAPI.SendAPI.GET_THRONE_GIFTS, body => new ReceiveThroneGiftsVO { king_gifts = new List<ApiThroneGiftVO> { new ApiThroneGiftVO { gift_id = 10002, left_num = 3 } } });
+
+            // The king's grant on a titled player's city opens the chests' page.
+            PlayerVO player = new PlayerVO { id = 42, title = 2 };
+            ThroneBattleProxy.Instance.GetThroneTitles(() => GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content",
+                new Dictionary<string, object> { { "index", 1 }, { "type", 1 }, { "playerId", player } }, "popbigwindow"));
+            ThroneTitleInfoGiftItem chest = null;
+            game.Pump(() => Object.FindObjectOfType<ThroneTitleInfoGift>() != null
+                && (chest = Object.FindObjectOfType<ThroneTitleInfoGift>().listView.GetComponentInChildren<ThroneTitleInfoGiftItem>()) != null);
+            Assert.Equal("(3/3)", chest.lblNumber.text);
+            Assert.Equal("5", chest.grid.GetComponentInChildren<ThroneTitleInfoGiftGridItem>().lblNumber.text);
+            Assert.True(chest.btnGrant.isEnabled);
+
+            int sent = -1;
+            game.Answer(NetAPI.SendAPI.THRONE_GRANT_GIFT, body => { sent = body.GetProperty("chest_id").GetInt32();
+                return new ReceiveThroneGiftsVO { king_gifts = new List<ApiThroneGiftVO> { new ApiThroneGiftVO { gift_id = 10002, left_num = 2, got = 1 } } }; });
+            chest.btnGrant.gameObject.SendMessage("OnClick");
+            game.Pump(() => chest.lblNumber.text == "(2/3)");
+            Assert.Equal(10002, sent);
+            Assert.False(chest.btnGrant.isEnabled);
+            Assert.Equal("common.havegrantgift".T(), chest.lblGrant.text);
+            GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG).CloseWindow();
             EngineLoop.RunFrame();
         }
     }
