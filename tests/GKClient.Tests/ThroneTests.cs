@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using GKServer;
+using SELSAVIO.I18N;
+using UnityEngine;
+using Xunit;
+
+namespace GKClient.Tests
+{
+    /// <summary>
+    /// The throne's windows in the started main scene: its info and kings, the king grants a title and a chest to a player.
+    /// </summary>
+    public class ThroneTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public ThroneTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static ThroneTitleGrantItem[] Rows()
+        {
+            return Object.FindObjectOfType<ThroneTitleGrant>().listView.GetComponentsInChildren<ThroneTitleGrantItem>();
+        }
+
+        [Fact]
+        public void KingGrantsATitleOncePerPlayer()
+        {
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(NetAPI.SendAPI.GET_THRONE_TITLES, body => new ReceiveThroneTitlesVO { titles = new List<ApiThroneTitlesVO> {
+                new ApiThroneTitlesVO { title_id = 1, player_id = PlayerProxy.Instance.playerId, end_time = now + 3600 } } });
+
+            // The king's grant on a player's city: the titles fetched, then the grant page.
+            PlayerVO player = new PlayerVO { id = 42, title = 0 };
+            ThroneBattleProxy.Instance.GetThroneTitles(() => GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content",
+                new Dictionary<string, object> { { "index", 0 }, { "type", 1 }, { "playerId", player } }, "popbigwindow"));
+            GKWindow window = null;
+            game.Pump(() => (window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG)) != null && Rows().Length > 0);
+            ThroneTitleGrantItem[] rows = Rows();
+            ThroneTitleGrantItem second = rows.Single(r => r.title.lblTitle.text == "title.2.name".T());
+            Assert.All(rows, r => Assert.True(r.btnGrant.isEnabled));
+
+            int granted = -1;
+            game.Answer(NetAPI.SendAPI.THRONE_GRANT_TITLE, body => { granted = body.GetProperty("title_id").GetInt32();
+                return new ReceiveThroneTitlesVO { titles = new List<ApiThroneTitlesVO> {
+                    new ApiThroneTitlesVO { title_id = 1, player_id = PlayerProxy.Instance.playerId, end_time = now + 3600 },
+                    new ApiThroneTitlesVO { title_id = body.GetProperty("title_id").GetInt32(), player_id = body.GetProperty("player_id").GetInt32(), player_name = "Ann", end_time = now + 3600 } } }; });
+            second.btnGrant.gameObject.SendMessage("OnClick");
+            game.Pump(() => player.title == 2);
+            Assert.Equal(2, granted);
+            Assert.Equal("Ann", ThroneBattleProxy.Instance.GetThroneInfoByKid(GKGameVO.kid).titles.Single(t => t.titleType == ThroneTitleType.QW).playerName);
+
+            // The player now holds a title: no other can be granted.
+            rows = Rows();
+            Assert.All(rows, r => Assert.False(r.btnGrant.isEnabled));
+            Assert.Equal("common.havegranttitle".T(), rows.Single(r => r.title.lblTitle.text == "title.2.name".T()).lblGrantTitle.text);
+            window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void ThroneInfoShowsTheKingAndThePastKings()
+        {
+            game.Answer(NetAPI.SendAPI.GET_THRONE_DETAIL, body => new ReceiveThroneDetailsVO { throne_detail = new ApiThroneDetailsVO {
+                alliance_id = 5, alliance_name = "Lions", alliance_tag = "LN", alliance_icon = "[1,1,1]", alliance_leader_id = 7, alliance_leader_name = "Bob",
+                start_time = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 } });
+            game.Answer(NetAPI.SendAPI.GET_THRONE_KING_LIST, body => new ReceiveThroneKingListVO { king_history = new List<ApiThroneKingVO> {
+                new ApiThroneKingVO { player_id = 7, player_name = "Bob", alliance_tag = "LN" }, new ApiThroneKingVO { player_id = 8, player_name = "Eve" } } });
+
+            // The throne's menu on the map: its info, with the king.
+            GKFrameManager.Instance.Show("throne_info_dialog", "throne_info_content", null, "popbigwindow");
+            ThroneInfo info = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_INFO_DIALOG).content.GetComponentInChildren<ThroneInfo>();
+            game.Pump(() => info.info.bottom.activeSelf);
+            Assert.Equal("Bob", info.info.lblPlayerName.text);
+            Assert.Equal("Lions", info.info.lblAllianceName.text);
+
+            // The kings' tab: the past kings.
+            info.tabKingList.gameObject.SendMessage("OnClick");
+            game.Pump(() => info.kings.listView.GetComponentsInChildren<KingListItem>().Length == 2);
+            Assert.Contains(info.kings.listView.GetComponentsInChildren<KingListItem>(), k => k.lblPlayerName.text.Contains("Eve"));
+            info.window.CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void KingGrantsAChestOfHisGiftsWhileAnyIsLeft()
+        {
+            game.Answer(NetAPI.SendAPI.GET_THRONE_TITLES, body => new ReceiveThroneTitlesVO { titles = new List<ApiThroneTitlesVO>() });
+            game.Answer(NetAPI.SendAPI.GET_THRONE_GIFTS, body => new ReceiveThroneGiftsVO { king_gifts = new List<ApiThroneGiftVO> { new ApiThroneGiftVO { gift_id = 10002, left_num = 3 } } });
+
+            // The king's grant on a titled player's city opens the chests' page.
+            PlayerVO player = new PlayerVO { id = 42, title = 2 };
+            ThroneBattleProxy.Instance.GetThroneTitles(() => GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content",
+                new Dictionary<string, object> { { "index", 1 }, { "type", 1 }, { "playerId", player } }, "popbigwindow"));
+            ThroneTitleInfoGiftItem chest = null;
+            game.Pump(() => Object.FindObjectOfType<ThroneTitleInfoGift>() != null
+                && (chest = Object.FindObjectOfType<ThroneTitleInfoGift>().listView.GetComponentInChildren<ThroneTitleInfoGiftItem>()) != null);
+            Assert.Equal("(3/3)", chest.lblNumber.text);
+            Assert.Equal("5", chest.grid.GetComponentInChildren<ThroneTitleInfoGiftGridItem>().lblNumber.text);
+            Assert.True(chest.btnGrant.isEnabled);
+
+            int sent = -1;
+            game.Answer(NetAPI.SendAPI.THRONE_GRANT_GIFT, body => { sent = body.GetProperty("chest_id").GetInt32();
+                return new ReceiveThroneGiftsVO { king_gifts = new List<ApiThroneGiftVO> { new ApiThroneGiftVO { gift_id = 10002, left_num = 2, got = 1 } } }; });
+            chest.btnGrant.gameObject.SendMessage("OnClick");
+            game.Pump(() => chest.lblNumber.text == "(2/3)");
+            Assert.Equal(10002, sent);
+            Assert.False(chest.btnGrant.isEnabled);
+            Assert.Equal("common.havegrantgift".T(), chest.lblGrant.text);
+            GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG).CloseWindow();
+            EngineLoop.RunFrame();
+        }
+    }
+}
