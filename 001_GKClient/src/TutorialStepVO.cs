@@ -5,14 +5,14 @@ using SELSAVIO.MVC;
 /// One step of a tutorial task: the speech shown, the targets highlighted and the notes that
 /// start, ready and complete it.
 /// </summary>
-public class TutorialStepVO
+public struct TutorialStepVO
 {
     public int step;
     public string SpeechText;
     public List<HighlightVO> Highlights;
     public NotificationsVO Notifications;
 
-    public class HighlightVO
+    public struct HighlightVO
     {
         public string TargetID;
         public string PrefabID;
@@ -22,7 +22,7 @@ public class TutorialStepVO
         public float Angle;
     }
 
-    public class NotificationsVO
+    public struct NotificationsVO
     {
         public INotification SendOnStepStart;
         public string WaitBeforeStepReady;
