@@ -160,6 +160,32 @@ namespace GKClient.Tests
             Close(WindowID.SELECT_TROOPS);
         }
 
+        [Fact]
+        public void WatchTowerListsTheIncomingMarchesAndShowsOnesDetails()
+        {
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.WATCHTOWER, level = 1, slot = 7 });
+            game.Answer(NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, body => new ReceiveWatcherTowerVO { march_infos = new List<ApiMarchInfo> {
+                new ApiMarchInfo { march_type = (int)MarchSubType.ATTACK, target_objtype = 2, attacker_name = "raider", attacker_x = 5, attacker_y = 6,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 600, troops = new Dictionary<string, int> { { "101", 50 } } } } });
+            // The watchtower's menu in the city.
+            if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
+            City city = MainGame.Instance.city;
+            game.Pump(() => city.gameObject.activeInHierarchy && city.buildings.FindBuilding(7) != null);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 7).Building.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").OnClick();
+            WatchtowerList list = Open<WatchtowerList>(WindowID.WATER_TOWER_DIALOG);
+            WatchtowerItem item = null;
+            game.Pump(() => (item = list.GetComponentsInChildren<WatchtowerItem>().FirstOrDefault(i => i.lblLordName.text == "raider")) != null);
+            Assert.False(list.emptyWarning.activeSelf);
+            item.gameObject.SendMessage("OnClick");
+            WatchtowerDetails details = null;
+            game.Pump(() => (details = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WATER_TOWER_DIALOG).content.GetComponentInChildren<WatchtowerDetails>()) != null && details.lbLordName.text == "raider");
+            Assert.Equal("@@common.attack", details.lblMarchType.text);
+            Close(WindowID.WATER_TOWER_DIALOG);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
