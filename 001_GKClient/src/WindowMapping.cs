@@ -293,6 +293,8 @@ public class WindowMapping{
         // GPS map view
         windows.Add(WindowID.GPS_BOARD_VIEW_DIALOG, new List<string>() { "gps_board_view_content", "bookmark_navigation", "maptower_navigation_content", "map_tower_list" , "find_gps_list_content" });
 
+        // the search window's bookmark list
+        windows.Add(WindowID.BOOKMARK_DIALOG, new List<string>() { "bookmark_navigation" });
         // GPS find FOG cell
         windows.Add(WindowID.GPS_FIND_LIST_DIALOG, new List<string>() { "find_gps_list_content" });
         // maptower navigation

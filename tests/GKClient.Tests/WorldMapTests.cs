@@ -186,6 +186,22 @@ namespace GKClient.Tests
             Close(WindowID.WATER_TOWER_DIALOG);
         }
 
+        [Fact]
+        public void BookmarkListFromTheSearchWindowShowsTheBookmarksAndGoesToOne()
+        {
+            GoTo(400, 400);
+            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
+                new ApiReceiveBookMarkVO { id = 8, world_id = 1, x = 410, y = 405, name = "mine", type = (int)BookMarkType.FAVORITE } } });
+            MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch").gameObject.SendMessage("OnClick");
+            Open<SearchMap>(WindowID.SEARCH_MAP_DIALOG).transform.Find("btnBookmark").gameObject.SendMessage("OnClick");
+            BookMarkNavigation navigation = Open<BookMarkNavigation>(WindowID.BOOKMARK_DIALOG);
+            BookMarkListItem item = null;
+            game.Pump(() => (item = navigation.GetComponentsInChildren<BookMarkListItem>().FirstOrDefault(i => i.lblName.text == "mine")) != null);
+            item.transform.Find("btnGoto").gameObject.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.BOOKMARK_DIALOG) == null);
+            Assert.Equal(CoordUtils.FormatCoord2D(410, 405), MainGame.Instance.chrome.bottom.lblCoord.text);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
