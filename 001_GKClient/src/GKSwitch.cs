@@ -34,6 +34,7 @@ public class GKSwitch : MonoBehaviour
         UIEventListener.Get(btnCity.gameObject).onClick = go => Switch(SceneState.MAP);
         UIEventListener.Get(btnMap.gameObject).onClick = go => Switch(SceneState.CITY);
         UIEventListener.Get(btnWorldList.gameObject).onClick = go => Switch(SceneState.WORLD);
+        UIEventListener.Get(btnGpsList.gameObject).onClick = go => GKFrameManager.Instance.Show(WindowID.GPS_BOARD_VIEW_DIALOG, "gps_board_view_content", null, "popwindow");
     }
 
     private void Switch(SceneState state)

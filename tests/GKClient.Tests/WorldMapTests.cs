@@ -202,6 +202,21 @@ namespace GKClient.Tests
             Assert.Equal(CoordUtils.FormatCoord2D(410, 405), MainGame.Instance.chrome.bottom.lblCoord.text);
         }
 
+        [Fact]
+        public void GpsBoardOnTheMapOpensTheBookmarksInItsWindow()
+        {
+            GoTo(400, 400);
+            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
+                new ApiReceiveBookMarkVO { id = 9, world_id = 1, x = 420, y = 415, name = "lake", type = (int)BookMarkType.FRIEND } } });
+            MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
+            GpsBoardView board = Open<GpsBoardView>(WindowID.GPS_BOARD_VIEW_DIALOG);
+            Assert.Equal("@@common.bookmark", board.lblBookmarks.text);
+            board.transform.Find("btnBookmarks").gameObject.SendMessage("OnClick");
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
+            game.Pump(() => window.content.GetComponentsInChildren<BookMarkListItem>().Any(i => i.lblName.text == "lake"));
+            Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
