@@ -199,11 +199,11 @@ namespace GKClient.Tests
             game.Pump(() => (item = navigation.GetComponentsInChildren<BookMarkListItem>().FirstOrDefault(i => i.lblName.text == "mine")) != null);
             item.transform.Find("btnGoto").gameObject.SendMessage("OnClick");
             game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.BOOKMARK_DIALOG) == null);
-            Assert.Equal(CoordUtils.FormatCoord2D(410, 405), MainGame.Instance.chrome.bottom.lblCoord.text);
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(410, 405));
         }
 
         [Fact]
-        public void GpsBoardOnTheMapOpensTheBookmarksInItsWindow()
+        public void GpsBoardOnTheMapOpensTheBookmarksAndTheResourceSpotsInItsWindow()
         {
             GoTo(400, 400);
             game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
@@ -214,6 +214,17 @@ namespace GKClient.Tests
             board.transform.Find("btnBookmarks").gameObject.SendMessage("OnClick");
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
             game.Pump(() => window.content.GetComponentsInChildren<BookMarkListItem>().Any(i => i.lblName.text == "lake"));
+            Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+            // Its resources: the server's spots.
+            game.Answer(13010, body => new FindGPSListVO { gps_pos = body.GetProperty("obj_main_type").GetInt32() != 1 ? null : new List<GPSResultVO> {
+                new GPSResultVO { x = 430, y = 425, type = (int)MapTypeConstants.FOOD, level = 2 } } });
+            MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
+            Open<GpsBoardView>(WindowID.GPS_BOARD_VIEW_DIALOG).transform.Find("btnResources").gameObject.SendMessage("OnClick");
+            window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
+            MapTowerItem spot = null;
+            game.Pump(() => (spot = window.content.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.item.activeSelf)) != null);
+            Assert.Equal(430, spot.linkCoord.x);
+            Assert.Equal(425, spot.linkCoord.y);
             Close(WindowID.GPS_BOARD_VIEW_DIALOG);
         }
 
