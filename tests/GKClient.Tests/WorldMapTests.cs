@@ -203,7 +203,7 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void GpsBoardOnTheMapOpensTheBookmarksAndTheResourceSpotsInItsWindow()
+        public void GpsBoardOnTheMapOpensTheBookmarksResourceSpotsAndOutpostsInItsWindow()
         {
             GoTo(400, 400);
             game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
@@ -225,6 +225,13 @@ namespace GKClient.Tests
             game.Pump(() => (spot = window.content.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.item.activeSelf)) != null);
             Assert.Equal(430, spot.linkCoord.x);
             Assert.Equal(425, spot.linkCoord.y);
+            Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+            // Its outposts: with no fog tower of the player's, the row's hint to research one.
+            MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
+            Open<GpsBoardView>(WindowID.GPS_BOARD_VIEW_DIALOG).transform.Find("btnOutposts").gameObject.SendMessage("OnClick");
+            window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
+            game.Pump(() => (spot = window.content.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.descGroup.activeSelf)) != null);
+            Assert.Equal("@@common.notechtowerdesc", spot.lblDesc.text);
             Close(WindowID.GPS_BOARD_VIEW_DIALOG);
         }
 
