@@ -235,6 +235,16 @@ namespace GKClient.Tests
             Close(WindowID.GPS_BOARD_VIEW_DIALOG);
         }
 
+        [Fact]
+        public void BuildFogTowerWindowShowsTheTowersOwned()
+        {
+            // As the map menu's build button opens it for an empty cell.
+            GKFrameManager.Instance.Show("build_fog_tower_dialog", "build_fog_tower_content", new int[] { 402, 403 }, "popwindow");
+            BuildFogTower content = Open<BuildFogTower>(WindowID.BUILD_FOG_TOWER_DIALOG);
+            Assert.StartsWith("@@common.youown: 0/", content.lbltowerNumber.text);
+            Close(WindowID.BUILD_FOG_TOWER_DIALOG);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
