@@ -160,6 +160,91 @@ namespace GKClient.Tests
             Close(WindowID.SELECT_TROOPS);
         }
 
+        [Fact]
+        public void WatchTowerListsTheIncomingMarchesAndShowsOnesDetails()
+        {
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.WATCHTOWER, level = 1, slot = 7 });
+            game.Answer(NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, body => new ReceiveWatcherTowerVO { march_infos = new List<ApiMarchInfo> {
+                new ApiMarchInfo { march_type = (int)MarchSubType.ATTACK, target_objtype = 2, attacker_name = "raider", attacker_x = 5, attacker_y = 6,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 600, troops = new Dictionary<string, int> { { "101", 50 } } } } });
+            // The watchtower's menu in the city.
+            if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
+            City city = MainGame.Instance.city;
+            game.Pump(() => city.gameObject.activeInHierarchy && city.buildings.FindBuilding(7) != null);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 7).Building.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").OnClick();
+            WatchtowerList list = Open<WatchtowerList>(WindowID.WATER_TOWER_DIALOG);
+            WatchtowerItem item = null;
+            game.Pump(() => (item = list.GetComponentsInChildren<WatchtowerItem>().FirstOrDefault(i => i.lblLordName.text == "raider")) != null);
+            Assert.False(list.emptyWarning.activeSelf);
+            item.gameObject.SendMessage("OnClick");
+            WatchtowerDetails details = null;
+            game.Pump(() => (details = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WATER_TOWER_DIALOG).content.GetComponentInChildren<WatchtowerDetails>()) != null && details.lbLordName.text == "raider");
+            Assert.Equal("@@common.attack", details.lblMarchType.text);
+            Close(WindowID.WATER_TOWER_DIALOG);
+        }
+
+        [Fact]
+        public void BookmarkListFromTheSearchWindowShowsTheBookmarksAndGoesToOne()
+        {
+            GoTo(400, 400);
+            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
+                new ApiReceiveBookMarkVO { id = 8, world_id = 1, x = 410, y = 405, name = "mine", type = (int)BookMarkType.FAVORITE } } });
+            MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch").gameObject.SendMessage("OnClick");
+            Open<SearchMap>(WindowID.SEARCH_MAP_DIALOG).transform.Find("btnBookmark").gameObject.SendMessage("OnClick");
+            BookMarkNavigation navigation = Open<BookMarkNavigation>(WindowID.BOOKMARK_DIALOG);
+            BookMarkListItem item = null;
+            game.Pump(() => (item = navigation.GetComponentsInChildren<BookMarkListItem>().FirstOrDefault(i => i.lblName.text == "mine")) != null);
+            item.transform.Find("btnGoto").gameObject.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.BOOKMARK_DIALOG) == null);
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(410, 405));
+        }
+
+        [Fact]
+        public void GpsBoardOnTheMapOpensTheBookmarksResourceSpotsAndOutpostsInItsWindow()
+        {
+            GoTo(400, 400);
+            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
+                new ApiReceiveBookMarkVO { id = 9, world_id = 1, x = 420, y = 415, name = "lake", type = (int)BookMarkType.FRIEND } } });
+            MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
+            GpsBoardView board = Open<GpsBoardView>(WindowID.GPS_BOARD_VIEW_DIALOG);
+            Assert.Equal("@@common.bookmark", board.lblBookmarks.text);
+            board.transform.Find("btnBookmarks").gameObject.SendMessage("OnClick");
+            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
+            game.Pump(() => window.content.GetComponentsInChildren<BookMarkListItem>().Any(i => i.lblName.text == "lake"));
+            Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+            // Its resources: the server's spots.
+            game.Answer(13010, body => new FindGPSListVO { gps_pos = body.GetProperty("obj_main_type").GetInt32() != 1 ? null : new List<GPSResultVO> {
+                new GPSResultVO { x = 430, y = 425, type = (int)MapTypeConstants.FOOD, level = 2 } } });
+            MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
+            Open<GpsBoardView>(WindowID.GPS_BOARD_VIEW_DIALOG).transform.Find("btnResources").gameObject.SendMessage("OnClick");
+            window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
+            MapTowerItem spot = null;
+            game.Pump(() => (spot = window.content.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.item.activeSelf)) != null);
+            Assert.Equal(430, spot.linkCoord.x);
+            Assert.Equal(425, spot.linkCoord.y);
+            Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+            // Its outposts: with no fog tower of the player's, the row's hint to research one.
+            MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
+            Open<GpsBoardView>(WindowID.GPS_BOARD_VIEW_DIALOG).transform.Find("btnOutposts").gameObject.SendMessage("OnClick");
+            window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_BOARD_VIEW_DIALOG);
+            game.Pump(() => (spot = window.content.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.descGroup.activeSelf)) != null);
+            Assert.Equal("@@common.notechtowerdesc", spot.lblDesc.text);
+            Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+        }
+
+        [Fact]
+        public void BuildFogTowerWindowShowsTheTowersOwned()
+        {
+            // As the map menu's build button opens it for an empty cell.
+            GKFrameManager.Instance.Show("build_fog_tower_dialog", "build_fog_tower_content", new int[] { 402, 403 }, "popwindow");
+            BuildFogTower content = Open<BuildFogTower>(WindowID.BUILD_FOG_TOWER_DIALOG);
+            Assert.StartsWith("@@common.youown: 0/", content.lbltowerNumber.text);
+            Close(WindowID.BUILD_FOG_TOWER_DIALOG);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
