@@ -182,6 +182,7 @@ public class TroopList : GKContent
         WorkerType workertype = CityProxy.Instance.GetWorkerTypeByTroop(troopType);
         List<Worker> workerList = CityProxy.Instance.GetWorkers(workertype);
         worker = workerList.Find(w => w.status == WorkerStatus.BUSY);
+        isTraningIndex = -1;
         if (worker != null)
         {
             //找出当前训练中的兵种index

@@ -363,5 +363,95 @@ namespace GKClient.Tests
             Assert.True(board.workerGroup.activeSelf);
             Assert.Equal(ResearchProxy.Instance.getResearchName("20101"), board.lblDesc.text);
         }
+            [Fact]
+        public void TrainedTroopsAreCollectedFromTheBarracksFlag()
+        {
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 0, slot = 4 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 1, slot = 4 });
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
+            long collected = 0;
+            game.Answer(13024, body => {
+                collected = body.GetProperty("jw_id").GetInt64();
+                return new ReceiveTrainCollectVO { job = new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.IDLE },
+                    troops = new Dictionary<string, int> { { "101", 9 } } };
+            });
+            // The training the server started has reached its end: the flag shows over the barracks.
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime - 50, end_time = Settings.ServerTime - 1,
+                content = new Dictionary<string, object> { { "t_type", 101 }, { "t_count", 4 } } });
+            game.Pump(() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.buildVO != null && f.buildVO.id == 40));
+
+            Click(City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40));
+            game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
+            Assert.Equal(600, collected);
+            Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);
+            Assert.False(City.cityUI.HaveCollectFlag(CityProxy.Instance.City.FindBuildingBySlot(4)));
+        }
+            [Fact]
+        public void TrainingCancelledFromItsWorkerBarAsksThenGivesTheResourcesBack()
+        {
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 0, slot = 4 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 1, slot = 4 });
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 500,
+                content = new Dictionary<string, object> { { "t_type", 101 }, { "t_count", 4 } } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            long cancelled = 0;
+            game.Answer(13023, body => {
+                cancelled = body.GetProperty("jw_id").GetInt64();
+                return new ReceiveTrainCancelVO { job = new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.IDLE },
+                    player_resource = new ApiResourceVO { food = 80, wood = 80 } };
+            });
+
+            Menu(4, "ico_train");
+            TroopList list = Content<TroopList>(WindowID.TRAIN_TROOPS);
+            WorkerSpeedAndCancelBar bar = list.GetComponentInChildren<WorkerSpeedAndCancelBar>();
+            int sent = Sent(13023);
+            Click(bar.btnCancel);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.cancel_train"), Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Assert.Equal(sent, Sent(13023));
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
+            Assert.Equal(600, cancelled);
+            Assert.Equal(80, PlayerProxy.Instance.playerVO.food);
+            // The list shows its train controls again in place of the bar.
+            game.Pump(() => list.trainGroup.activeSelf);
+            GKFrameManager.Instance.Hide(WindowID.TRAIN_TROOPS);
+        }
+            [Fact]
+        public void ConstructionSpedUpWithAnItemSendsItAndBuyingOneWithoutGoldSendsNothing()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int>());
+            int item = 0, count = 0;
+            game.Answer(13050, body => {
+                item = body.GetProperty("item_id").GetInt32();
+                count = body.GetProperty("item_count").GetInt32();
+                return new ReceiveMarchSpeedupByItems { item = new Dictionary<string, int> { { "10001", 1 } },
+                    job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                        start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3540,
+                        content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } } };
+            });
+
+            // None held and no gold to buy one: nothing sent.
+            int sent = Sent(13050);
+            Menu(3, "ico_speedup");
+            SpeedupItemWindow speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
+            Click(speedup.getUse);
+            Assert.Equal(sent, Sent(13050));
+            QuickWindow.instance.Hide();
+
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { "10001", 2 } });
+            Menu(3, "ico_speedup");
+            speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
+            Click(speedup.use);
+            game.Pump(() => item != 0 && CityProxy.Instance.City.FindWorker(Builder).Lefttime <= 3540);
+            Assert.Equal(new[] { 10001, 1 }, new[] { item, count });
+            Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(10001));
+        }
     }
 }
