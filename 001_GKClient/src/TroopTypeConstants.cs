@@ -1,7 +1,8 @@
 /// <summary>
 /// Troop categories: UnitsGDS.TYPE, one per training building (TroopProxy maps the barracks,
 /// range, stables, chariot workshop and walls to them). They follow the troop families of the
-/// troop ids (id / 100): 1 infantry, 2 archers, 3 cavalry, 4 chariots, 5 and above traps.
+/// troop ids (id / 100): 1 infantry, 2 archers, 3 cavalry, 4 chariots; traps are type 10, as the
+/// trap board and the quests read it.
 /// </summary>
 public enum TroopTypeConstants
 {
@@ -9,5 +10,5 @@ public enum TroopTypeConstants
     RANGE = 2,
     STABLES = 3,
     CHARIOT = 4,
-    TRAP = 5,
+    TRAP = 10,
 }

@@ -275,9 +275,9 @@ namespace GKClient.Tests
             list.OnSubmit();
             Assert.Equal("100", list.lblFood.text);
             Click(list.btnTrain);
-            game.Pump(() => CityProxy.Instance.City.FindWorker(600).isBusy);
+            game.Pump(() => PlayerProxy.Instance.playerVO.food == 900);
             Assert.Equal(new[] { 101, 5 }, new[] { troop, count });
-            Assert.Equal(900, PlayerProxy.Instance.playerVO.food);
+            Assert.True(CityProxy.Instance.City.FindWorker(600).isBusy);
         }
     
         [Fact]
@@ -452,6 +452,44 @@ namespace GKClient.Tests
             game.Pump(() => item != 0 && CityProxy.Instance.City.FindWorker(Builder).Lefttime <= 3540);
             Assert.Equal(new[] { 10001, 1 }, new[] { item, count });
             Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(10001));
+        }
+            [Fact]
+        public void TrapsBuiltFromTheWallsTrapBoardAndTooFewResourcesSendNothing()
+        {
+            // The walls' trap worker idle, the research that unlocks the trap done.
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 900, type = (int)WorkerType.TRAP, status = (int)WorkerStatus.IDLE });
+            ResearchProxy.Instance.SeedPlayerResearch("40101", 1, false);
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            int trap = 0, count = 0;
+            game.Answer(NetAPI.SendAPI.TROOP_TRAIN, body => {
+                trap = body.GetProperty("troop_type").GetInt32();
+                count = body.GetProperty("troop_count").GetInt32();
+                return new ReceiveTrainVO { player_resource = new ApiResourceVO { food = 960, wood = 960 },
+                    job = new ApiJobVO { id = 900, type = (int)WorkerType.TRAP, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 20,
+                        content = new Dictionary<string, object> { { "t_type", trap }, { "t_count", count } } } };
+            });
+
+            Menu(1, "ico_trap_collect");
+            TrapView board = Content<TrapView>(WindowID.TRAP_DIALOG);
+            TrapCellItem cell = board.GetComponentsInChildren<TrapCellItem>().Single();
+            Click(cell);
+            TrapInfoView info = Window(WindowID.TRAP_DIALOG).content.GetComponentInChildren<TrapInfoView>();
+            info.txtTroopNum.value = "1";
+            info.OnSubmit();
+            Assert.Equal("20", info.lblFood.text);
+
+            int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
+            Click(info.btnTrain);
+            Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
+
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            info.OnSubmit();
+            Click(info.btnTrain);
+            game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
+            Assert.Equal(new[] { 1001, 1 }, new[] { trap, count });
+            Assert.True(CityProxy.Instance.City.FindWorker(900).isBusy);
+            GKFrameManager.Instance.Hide(WindowID.TRAP_DIALOG);
         }
     }
 }
