@@ -28,10 +28,10 @@ namespace GKClient.Tests
         private const int Evolved = 2;
 
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0, int paid = 0)
+        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0, int paid = 0, int level = 1, int[][] skill = null)
         {
-            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, power = 500, stage_status = stageStatus,
-                friendship = 30, max_friendship = 100, job_end_time = jobEnd, have_summon_rewards = paid, name = "Smaug", skill = new int[0][], talent = new long[0][] };
+            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = level, power = 500, stage_status = stageStatus,
+                friendship = 30, max_friendship = 100, job_end_time = jobEnd, have_summon_rewards = paid, name = "Smaug", skill = skill ?? new int[0][], talent = new long[0][] };
             game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();
@@ -41,7 +41,7 @@ namespace GKClient.Tests
 
         private static GKWindow TapDragon()
         {
-            foreach (string id in new[] { WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG, WindowID.DRAGON_TRVAL_DIALOG, WindowID.ALERT })
+            foreach (string id in new[] { WindowID.DRAGON_UPGRADE_SKILL_DIALOG, WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG, WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG, WindowID.DRAGON_TRVAL_DIALOG, WindowID.ALERT })
                 GKFrameManager.Instance.Hide(id);
             EngineLoop.RunFrame();
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot });
@@ -66,6 +66,8 @@ namespace GKClient.Tests
             DragonPropView prop = window.content.GetComponentInChildren<DragonPropView>();
             Assert.False(dialog.gameObject.activeSelf);
             Assert.Equal("1", prop.lblLevel.text);
+            // The skill that level 2 unlocks shows locked.
+            Assert.True(prop.upgradePage.skillItem.gameObject.activeSelf);
             game.Answer(13409, body => new GKServer.DragonVO { item = new Dictionary<string, int>(), player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001,
                 state = (int)DragonStatus.IDLE, level = 2, power = 600, stage_status = Evolved, skill = new int[0][], talent = new long[0][] } });
             prop.upgradePage.btnFeedFree.gameObject.SendMessage("OnClick");
@@ -205,6 +207,36 @@ namespace GKClient.Tests
             Assert.Equal("2", success.lblToLevel.text);
             success.lblConfirm.transform.parent.gameObject.SendMessage("OnClick");
             Assert.Null(Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG));
+        }
+    
+        [Fact]
+        public void ASkillStarIsUpgradedWithItsSkillStonesFromTheSkillPage()
+        {
+            DragonVO dragon = Dragon(Evolved, 0, 0, 2, new[] { new[] { 101, 0 } });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20002", 0 } });
+            DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
+            dialog.OnClickSkill();
+            DragonSkillItem item = dialog.window.content.GetComponentInChildren<DragonPropView>().skillPage.GetComponentInChildren<DragonSkillItem>();
+            Assert.True(item.unlockGroup.activeSelf);
+            item.btnUpgrade.gameObject.SendMessage("OnClick");
+            DragonUpgradeSkill upgrade = Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SKILL_DIALOG).content.GetComponentInChildren<DragonUpgradeSkill>();
+            Assert.Equal("5%", upgrade.lblEffectFromValue[0].text);
+            Assert.Equal("10%", upgrade.lblEffectToValue[0].text);
+            // Too few skill stones: the star can't be asked for.
+            Assert.False(upgrade.btnUpgrade.isEnabled);
+
+            GKFrameManager.Instance.Hide(WindowID.DRAGON_UPGRADE_SKILL_DIALOG);
+            EngineLoop.RunFrame();
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20002", 2 } });
+            item.btnUpgrade.gameObject.SendMessage("OnClick");
+            upgrade = Frame.getOpenWindow(WindowID.DRAGON_UPGRADE_SKILL_DIALOG).content.GetComponentInChildren<DragonUpgradeSkill>();
+            Assert.True(upgrade.btnUpgrade.isEnabled);
+            game.Answer(13409, body => new GKServer.DragonVO { item = new Dictionary<string, int> { { "20002", 0 } }, player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001,
+                state = (int)DragonStatus.IDLE, level = 2, stage_status = Evolved, skill = new[] { new[] { body.GetProperty("skill_id").GetInt32(), body.GetProperty("action").GetInt32() == 14 ? 1 : 0 } }, talent = new long[0][] } });
+            upgrade.btnUpgrade.gameObject.SendMessage("OnClick");
+            game.Pump(() => upgrade.lblEffectFromValue[0].text == "10%");
+            Assert.Equal("15%", upgrade.lblEffectToValue[0].text);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(20002));
         }
     }
 }
