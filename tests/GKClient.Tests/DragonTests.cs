@@ -24,18 +24,23 @@ namespace GKClient.Tests
             get { return GKFrameManager.Instance.GKFrame; }
         }
 
+        private static long dragonId = 8001;
+
         /// <summary>The server's stage status of a dragon whose last evolution is done and confirmed.</summary>
         private const int Evolved = 2;
 
         /// <summary>The server's dragon of type 0, hatched (idle) at level 1, and the city shows it.</summary>
-        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0, int paid = 0, int level = 1, int[][] skill = null)
+        private DragonVO Dragon(int stageStatus = Evolved, int jobEnd = 0, int paid = 0, int level = 1, int[][] skill = null, DragonInfoApi second = null)
         {
-            var info = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = level, power = 500, stage_status = stageStatus,
+            var info = new DragonInfoApi { dragon_type = 0, dragon_id = ++dragonId, state = (int)DragonStatus.IDLE, level = level, power = 500, stage_status = stageStatus,
                 friendship = 30, max_friendship = 100, job_end_time = jobEnd, have_summon_rewards = paid, name = "Smaug", skill = skill ?? new int[0][], talent = new long[0][] };
-            game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { info } });
-            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = info, summon_rewards = new List<SummonRewardApi>() });
+            var dragons = new List<DragonInfoApi> { info };
+            if (second != null) dragons.Add(second);
+            game.Answer(13408, body => new DragonInfoList { player_dragons = dragons });
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = dragons[body.GetProperty("dragon_type").GetInt32()], summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();
-            game.Pump(() => MainGame.Instance.city.dragonBuilding.gameObject.activeSelf && DragonProxy.Instance.getDragonGiftVOByType(0) != null);
+            // A new id each time tells this reply's dragon from the one held before.
+            game.Pump(() => DragonProxy.Instance.getDragonVOByType(0)?.id == info.dragon_id && MainGame.Instance.city.dragonBuilding.gameObject.activeSelf && DragonProxy.Instance.getDragonGiftVOByType(0) != null);
             return DragonProxy.Instance.getDragonVOByType(0);
         }
 
@@ -237,6 +242,42 @@ namespace GKClient.Tests
             game.Pump(() => upgrade.lblEffectFromValue[0].text == "10%");
             Assert.Equal("15%", upgrade.lblEffectToValue[0].text);
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(20002));
+        }
+    
+        [Fact]
+        public void AnUnopenedDragonShowsWhatItsHatchNeedsAndItsEggShowsItsAbilities()
+        {
+            var second = new DragonInfoApi { dragon_type = 1, dragon_id = 8002, state = (int)DragonStatus.NONE, level = 1, skill = new int[0][], talent = new long[0][] };
+            Dragon(Evolved, 0, 0, 1, null, second);
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20001", 0 } });
+            DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
+            dialog.rightArrow.SendMessage("OnClick");
+            game.Pump(() => dialog.dragon.DragonType == 1);
+
+            // Its egg: the abilities that it will have, each skill with the level that unlocks it.
+            dialog.GetComponentsInChildren<DragonDialogItem>().First(i => i.dragon.DragonType == 1).eggTexture.gameObject.SendMessage("OnClick");
+            DragonAbility ability = Frame.getOpenWindow(WindowID.DRAGON_ABILITY_DIALOG).content.GetComponentInChildren<DragonAbility>();
+            Assert.Equal(string.Format(SELSAVIO.I18N.I18n.T("common.level.value"), 1), ability.GetComponentInChildren<DragonAbilitySkillItem>().name.text);
+            GKFrameManager.Instance.Hide(WindowID.DRAGON_ABILITY_DIALOG);
+
+            // Its hatch needs the first dragon at level 1 and a soul stone: without the stone it can't be asked for.
+            dialog.lblDragon.transform.parent.gameObject.SendMessage("OnClick");
+            DragonCondition condition = QuickWindow.instance.content.GetComponentInChildren<DragonCondition>();
+            Assert.Equal("[66FF71]1[EBE9E5]/1", condition.dragonLevelNum.text);
+            Assert.Equal("[E12E14]0[EBE9E5]/1", condition.itemNum.text);
+            Assert.False(condition.btnHatch.isEnabled);
+
+            QuickWindow.instance.Hide();
+            EngineLoop.RunFrame();
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20001", 1 } });
+            dialog.lblDragon.transform.parent.gameObject.SendMessage("OnClick");
+            condition = QuickWindow.instance.content.GetComponentInChildren<DragonCondition>();
+            Assert.True(condition.btnHatch.isEnabled);
+            game.Answer(13409, body => new GKServer.DragonVO { player_dragon = new DragonInfoApi { dragon_type = body.GetProperty("dragon_type").GetInt32(), dragon_id = 8002,
+                level = 1, state = (int)(body.GetProperty("action").GetInt32() == 0 ? DragonStatus.EGG : DragonStatus.NONE), skill = new int[0][], talent = new long[0][] } });
+            condition.btnHatch.gameObject.SendMessage("OnClick");
+            game.Pump(() => DragonProxy.Instance.getDragonVOByType(1).IsEgg);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("common.calldragon"), dialog.lblDragon.text);
         }
     }
 }
