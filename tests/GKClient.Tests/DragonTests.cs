@@ -279,5 +279,19 @@ namespace GKClient.Tests
             game.Pump(() => DragonProxy.Instance.getDragonVOByType(1).IsEgg);
             Assert.Equal(SELSAVIO.I18N.I18n.T("common.calldragon"), dialog.lblDragon.text);
         }
+    
+        [Fact]
+        public void TheEvolvePagesHelpListsTheDragonsStepsWithItsOwnMarked()
+        {
+            Dragon();
+            DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
+            dialog.OnClickTalent();
+            dialog.window.content.GetComponentInChildren<DragonPropView>().talentPage.transform.Find("btnHelp").gameObject.SendMessage("OnClick");
+            DragonStepHelp help = Frame.getOpenWindow(WindowID.DRAGON_STEP_HELP_DIALOG).content.GetComponentInChildren<DragonStepHelp>();
+            DragonStepHelpItem[] rows = help.listView.GetComponentsInChildren<DragonStepHelpItem>().OrderBy(r => r.ItemIndex).ToArray();
+            Assert.Equal(new[] { "0", "1", "0" }, rows.Select(r => r.lblData[1].text));
+            Assert.Equal(new[] { DragonStepHelpItem.SELECT, DragonStepHelpItem.DARK, DragonStepHelpItem.LIGHT }, rows.Select(r => r.bg.spriteName));
+            GKFrameManager.Instance.Hide(WindowID.DRAGON_STEP_HELP_DIALOG);
+        }
     }
 }
