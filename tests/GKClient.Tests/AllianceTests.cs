@@ -641,5 +641,74 @@ namespace GKClient.Tests
             game.Pump(() => !view.btnHelpAll.gameObject.activeSelf && !chrome.btnAllianceHelp.gameObject.activeSelf);
             Assert.Equal(new[] { "me" }, view.GetComponentsInChildren<AllianceHelpListItem>().Select(r => r.lblName.text));
         }
+
+        /// <summary>The map gone to (x, y) through the chrome's search window, with the reply's objects there.</summary>
+        private Map GoTo(int x, int y, params ApiSceneObj[] objs)
+        {
+            game.Answer(NetAPI.SendAPI.GETMAP, body => new ReceiveMapVO { scene_objs = objs.ToList() });
+            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO>() });
+            if (MainGame.state != SceneState.MAP) Click(MainGame.Instance.chrome.sceneSwitch.btnCity);
+            Map map = MainGame.Instance.map;
+            game.Pump(() => map.gameObject.activeInHierarchy);
+            Click(MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch"));
+            SearchMap search = Content<SearchMap>(WindowID.SEARCH_MAP_DIALOG);
+            search.txtX.value = x.ToString();
+            search.txtY.value = y.ToString();
+            Click(search.transform.Find("btnGoto"));
+            game.Pump(() => objs.All(o => map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.playerId == o.player_id));
+            return map;
+        }
+
+        /// <summary>A tap on the cell, then a click on its circle menu's item with the given icon.</summary>
+        private void Tap(Map map, int x, int y, string ico)
+        {
+            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position));
+            MenuList menu = map.mapUI.circleMenu;
+            MenuListItem item = null;
+            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
+            item.SendMessage("OnClick");
+            game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
+        }
+
+        [Fact]
+        public void MemberStartsARallyOnAnotherAlliancesCityFromTheMap()
+        {
+            JoinAlliance(2, 3);
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            ApiSceneObj enemy = new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8101, x = 402, y = 401, level = 5, player_id = 2101, player_name = "Zed", alliance_id = 88, alliance_tag = "WLF" };
+            ApiSceneObj loner = new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8102, x = 403, y = 402, level = 5, player_id = 2102, player_name = "Lone" };
+            Map map = GoTo(400, 400, enemy, loner);
+
+            // No hall of war, then a target of no alliance below level 15: the code's own messages.
+            Tap(map, 402, 401, "ico_declare_war");
+            Assert.Equal(I18n.T("alert.notice.nohallofwar"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = (int)BuildingConstants.HALLOFWAR, level = 1, slot = 15 });
+            Tap(map, 403, 402, "ico_declare_war");
+            Assert.Equal(I18n.T("alert.notice.rallycondition"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALLIANCEWARRALLY_CONFIRM));
+
+            // Ten minutes to rally, then the troops.
+            Tap(map, 402, 401, "ico_declare_war");
+            AllianceWarRallyConfirm confirm = Content<AllianceWarRallyConfirm>(WindowID.ALLIANCEWARRALLY_CONFIRM);
+            confirm.toggles[1].value = true;
+            Click(confirm.btnSet);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALLIANCEWARRALLY_CONFIRM));
+            SELSAVIO.SelectTroopList troops = Content<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            JsonElement sent = default(JsonElement);
+            int now = Settings.ServerTime;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { troops = new Dictionary<string, int> { { "101", 0 } }, job = new ApiJobVO { id = 6001, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                    sub_type = (int)MarchSubType.RALLY_STARTUP, start_time = now, end_time = now + 600, content = new Dictionary<string, object> { { "end_x", 402 }, { "end_y", 401 } } } };
+            });
+            Click(troops.btnMarch);
+            game.Pump(() => CityProxy.Instance.getWorkerByID(6001) != null);
+            Assert.Equal(new[] { (int)MarchSubType.RALLY_STARTUP, 10, 8101 }, new[] { "march_type", "rally_time", "target_objid" }.Select(k => sent.GetProperty(k).GetInt32()));
+            Assert.Null(Frame.getOpenWindow(WindowID.SELECT_TROOPS));
+            Click(MainGame.Instance.chrome.sceneSwitch.btnMap);
+            game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
+        }
     }
 }
