@@ -642,6 +642,56 @@ namespace GKClient.Tests
             Assert.Equal(new[] { "me" }, view.GetComponentsInChildren<AllianceHelpListItem>().Select(r => r.lblName.text));
         }
 
+        [Fact]
+        public void MemberJoinsARallyFromTheWarList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            int now = Settings.ServerTime;
+            // Ann's rally of two slots: hers, and one kept for Bob.
+            RallyAttackVO rally = new RallyAttackVO { a_player_id = 2001, a_player_name = "Ann", a_alliance_id = 77, a_alliance_tag = "LIO", a_city_id = 8001, a_x = 30, a_y = 40,
+                a_member_count = 1, a_rally_start = now, a_rally_end = now + 600, a_hallofwar_capacity = 1000, a_slots_num = 2, a_slots_special = new Dictionary<string, string> { { "2002", "Bob" } },
+                d_objtype = (int)MapTypeConstants.CITY, d_obj_id = 8101, d_player_name = "Zed", d_city_level = 5, d_x = 10, d_y = 20,
+                rally_members = new List<RallyMemberVO> { new RallyMemberVO { job_id = 7001, march_id = 7101, player_id = 2001, player_name = "Ann", start_time = now, end_time = now,
+                    dragon_type = -1, troops = new Dictionary<string, int> { { "101", 100 } } } } };
+            game.Answer(NetAPI.SendAPI.CITY_HALLOFWAR_MARCH_LIST, body => new HallofwarRallyListResponseVO { rally_attack = new List<RallyAttackVO> { rally }, rally_defend = new List<RallyDefendVO>() });
+            Click(dialog.transform.Find("MemberButtons/AllianceBattles"));
+            AllianceWarNavigation war = Content<AllianceWarNavigation>(WindowID.ALLIANCE_DIALOG);
+            AllianceWarItem row = null;
+            game.Pump(() => (row = war.GetComponentsInChildren<AllianceWarItem>().SingleOrDefault()) != null);
+            Click(row);
+            AllianceWarRallyView view = Content<AllianceWarRallyView>(WindowID.ALLIANCE_DIALOG);
+            AllianceWarRallyItem[] slots = view.GetComponentsInChildren<AllianceWarRallyItem>();
+            Assert.Equal(new[] { true, false }, slots.Select(i => i.joinedObject.activeSelf));
+            Assert.Equal("Ann", slots[0].joinedName.text);
+
+            // Bob's slot, and none free: the code's own message.
+            Click(slots[1]);
+            Assert.Equal(I18n.T("alert.notice.rally.slot.notforyou"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.Null(Frame.getOpenWindow(WindowID.SELECT_TROOPS));
+
+            // A third slot opened: the rally comes again, and the player joins it in the free slot.
+            rally.a_slots_num = 3;
+            view.refreshRallyList();
+            game.Pump(() => view.GetComponentsInChildren<AllianceWarRallyItem>().Length == 3);
+            Click(view.GetComponentsInChildren<AllianceWarRallyItem>()[2]);
+            SELSAVIO.SelectTroopList troops = Content<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            JsonElement sent = default(JsonElement);
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { troops = new Dictionary<string, int> { { "101", 0 } }, job = new ApiJobVO { id = 6002, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                    sub_type = (int)MarchSubType.RALLY_JOIN, start_time = now, end_time = now + 60, content = new Dictionary<string, object> { { "end_x", 30 }, { "end_y", 40 } } } };
+            });
+            Click(troops.btnMarch);
+            game.Pump(() => CityProxy.Instance.getWorkerByID(6002) != null);
+            Assert.Equal(new long[] { (int)MarchSubType.RALLY_JOIN, 8001, 7001, 500 }, new[] { "march_type", "target_objid", "target_job_id" }.Select(k => sent.GetProperty(k).GetInt64())
+                .Concat(new[] { sent.GetProperty("troops").GetProperty("101").GetInt64() }));
+            game.Pump(() => MainGame.Instance.map.gameObject.activeInHierarchy);
+            Click(MainGame.Instance.chrome.sceneSwitch.btnMap);
+            game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
+        }
+
         /// <summary>The map gone to (x, y) through the chrome's search window, with the reply's objects there.</summary>
         private Map GoTo(int x, int y, params ApiSceneObj[] objs)
         {
