@@ -692,6 +692,43 @@ namespace GKClient.Tests
             game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
         }
 
+        [Fact]
+        public void MemberReinforcesAnAllyFromTheMapUpToTheRoomLeftInItsEmbassy()
+        {
+            JoinAlliance(2, 3);
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8201, x = 399, y = 401, level = 5, player_id = 2001, player_name = "Ann", alliance_id = 77, alliance_tag = "LIO" });
+            long asked = 0;
+            game.Answer(NetAPI.SendAPI.GET_REINFORCE_CAPACITY, body => {
+                asked = body.GetProperty("target_player_id").GetInt64();
+                return new ServerResponseEmbassyCapacityVO { capacity = 1000, used_capacity = 800, x = 399, y = 401, city_id = 8201 };
+            });
+            Tap(map, 399, 401, "ico_reinforce");
+            ReinforceConfirm confirm = null;
+            game.Pump(() => Frame.getOpenWindow(WindowID.REINFORCE_CONFIRM) != null && (confirm = Content<ReinforceConfirm>(WindowID.REINFORCE_CONFIRM)).lblCapacity.text.EndsWith("800/1,000"));
+            Assert.Equal(2001, asked);
+            Assert.Equal(I18n.T("building.castle.name"), confirm.lblTarget.text);
+
+            Click(confirm.transform.Find("Reinforce"));
+            Assert.Null(Frame.getOpenWindow(WindowID.REINFORCE_CONFIRM));
+            SELSAVIO.SelectTroopList troops = Content<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            JsonElement sent = default(JsonElement);
+            int now = Settings.ServerTime;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { troops = new Dictionary<string, int> { { "101", 300 } }, job = new ApiJobVO { id = 6003, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                    sub_type = (int)MarchSubType.REINFORCE, start_time = now, end_time = now + 60, content = new Dictionary<string, object> { { "end_x", 402 }, { "end_y", 401 } } } };
+            });
+            Click(troops.btnMarch);
+            game.Pump(() => CityProxy.Instance.getWorkerByID(6003) != null);
+            // The 200 troops that the embassy still takes.
+            Assert.Equal(new long[] { (int)MarchSubType.REINFORCE, (int)MapTypeConstants.CITY, 8201, 200 }, new[] { "march_type", "target_objtype", "target_objid" }.Select(k => sent.GetProperty(k).GetInt64())
+                .Concat(new[] { sent.GetProperty("troops").GetProperty("101").GetInt64() }));
+            game.Pump(() => MainGame.Instance.map.gameObject.activeInHierarchy);
+            Click(MainGame.Instance.chrome.sceneSwitch.btnMap);
+            game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
+        }
+
         /// <summary>The map gone to (x, y) through the chrome's search window, with the reply's objects there.</summary>
         private Map GoTo(int x, int y, params ApiSceneObj[] objs)
         {
