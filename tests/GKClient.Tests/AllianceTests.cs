@@ -729,6 +729,50 @@ namespace GKClient.Tests
             game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
         }
 
+        private static RallyMemberVO Reinforcement(long jobId, int playerId, string name, Dictionary<string, int> troops)
+        {
+            return new RallyMemberVO { job_id = jobId, player_id = playerId, player_name = name, march_type = (int)MarchSubType.REINFORCE_RESIDE, dragon_type = -1, troops = troops };
+        }
+
+        [Fact]
+        public void MemberSeesTheAlliesReinforcementsInTheEmbassyAndSendsOneHome()
+        {
+            JoinAlliance(2, 3);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 62, type_id = (int)BuildingConstants.EMBASSY, level = 1, slot = 13 });
+            var staying = new List<RallyMemberVO> { Reinforcement(7201, 2001, "Ann", new Dictionary<string, int> { { "101", 300 }, { "102", 200 } }),
+                Reinforcement(7202, 2002, "Bob", new Dictionary<string, int> { { "101", 100 } }) };
+            game.Answer(NetAPI.SendAPI.GET_REINFORCE_MARCH_LIST, body => new ApiEmbassyReinforceList { list = staying });
+            game.Answer(NetAPI.SendAPI.GET_REINFORCE_CAPACITY, body => new ServerResponseEmbassyCapacityVO { capacity = 1000, used_capacity = staying.Sum(r => r.troops.Values.Sum()) });
+            City city = MainGame.Instance.city;
+            game.Pump(() => city.buildings.FindBuilding(13) != null);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").OnClick();
+            EmbassyView view = null;
+            game.Pump(() => Frame.getOpenWindow(WindowID.EMBASSY_DIALOG) != null && (view = Content<EmbassyView>(WindowID.EMBASSY_DIALOG)).GetComponentsInChildren<EmbassyViewItem>().Length == 2
+                && view.lblCapacity.text.EndsWith("600/1,000"));
+            EmbassyViewItem[] rows = view.GetComponentsInChildren<EmbassyViewItem>();
+            Assert.Equal(new[] { "Ann", "Bob" }, rows.Select(r => r.lblName.text));
+            Assert.EndsWith("500", rows[0].lblTroops.text);
+
+            // Ann's troops, a tap away.
+            Click(rows[0]);
+            Assert.Equal(new[] { "300", "200" }, rows[0].GetComponentsInChildren<EmbassyVIewLittleItem>().Select(t => t.lblCount.text));
+
+            // Bob's sent home: the list and the room come again.
+            long recalled = 0;
+            game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => {
+                recalled = body.GetProperty("jw_id").GetInt64();
+                staying.RemoveAt(1);
+                return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 7202, player_id = 2002, type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.BACK, status = (int)WorkerStatus.BUSY } };
+            });
+            Click(rows[1].transform.Find("SendBack"));
+            game.Pump(() => view.GetComponentsInChildren<EmbassyViewItem>().Length == 1 && view.lblCapacity.text.EndsWith("500/1,000"));
+            Assert.Equal(7202, recalled);
+            Assert.Null(CityProxy.Instance.getWorkerByID(7202));
+        }
+
         /// <summary>The map gone to (x, y) through the chrome's search window, with the reply's objects there.</summary>
         private Map GoTo(int x, int y, params ApiSceneObj[] objs)
         {
