@@ -641,5 +641,205 @@ namespace GKClient.Tests
             game.Pump(() => !view.btnHelpAll.gameObject.activeSelf && !chrome.btnAllianceHelp.gameObject.activeSelf);
             Assert.Equal(new[] { "me" }, view.GetComponentsInChildren<AllianceHelpListItem>().Select(r => r.lblName.text));
         }
+
+        [Fact]
+        public void MemberJoinsARallyFromTheWarList()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3);
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            int now = Settings.ServerTime;
+            // Ann's rally of two slots: hers, and one kept for Bob.
+            RallyAttackVO rally = new RallyAttackVO { a_player_id = 2001, a_player_name = "Ann", a_alliance_id = 77, a_alliance_tag = "LIO", a_city_id = 8001, a_x = 30, a_y = 40,
+                a_member_count = 1, a_rally_start = now, a_rally_end = now + 600, a_hallofwar_capacity = 1000, a_slots_num = 2, a_slots_special = new Dictionary<string, string> { { "2002", "Bob" } },
+                d_objtype = (int)MapTypeConstants.CITY, d_obj_id = 8101, d_player_name = "Zed", d_city_level = 5, d_x = 10, d_y = 20,
+                rally_members = new List<RallyMemberVO> { new RallyMemberVO { job_id = 7001, march_id = 7101, player_id = 2001, player_name = "Ann", start_time = now, end_time = now,
+                    dragon_type = -1, troops = new Dictionary<string, int> { { "101", 100 } } } } };
+            game.Answer(NetAPI.SendAPI.CITY_HALLOFWAR_MARCH_LIST, body => new HallofwarRallyListResponseVO { rally_attack = new List<RallyAttackVO> { rally }, rally_defend = new List<RallyDefendVO>() });
+            Click(dialog.transform.Find("MemberButtons/AllianceBattles"));
+            AllianceWarNavigation war = Content<AllianceWarNavigation>(WindowID.ALLIANCE_DIALOG);
+            AllianceWarItem row = null;
+            game.Pump(() => (row = war.GetComponentsInChildren<AllianceWarItem>().SingleOrDefault()) != null);
+            Click(row);
+            AllianceWarRallyView view = Content<AllianceWarRallyView>(WindowID.ALLIANCE_DIALOG);
+            AllianceWarRallyItem[] slots = view.GetComponentsInChildren<AllianceWarRallyItem>();
+            Assert.Equal(new[] { true, false }, slots.Select(i => i.joinedObject.activeSelf));
+            Assert.Equal("Ann", slots[0].joinedName.text);
+
+            // Bob's slot, and none free: the code's own message.
+            Click(slots[1]);
+            Assert.Equal(I18n.T("alert.notice.rally.slot.notforyou"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.Null(Frame.getOpenWindow(WindowID.SELECT_TROOPS));
+
+            // A third slot opened: the rally comes again, and the player joins it in the free slot.
+            rally.a_slots_num = 3;
+            view.refreshRallyList();
+            game.Pump(() => view.GetComponentsInChildren<AllianceWarRallyItem>().Length == 3);
+            Click(view.GetComponentsInChildren<AllianceWarRallyItem>()[2]);
+            SELSAVIO.SelectTroopList troops = Content<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            JsonElement sent = default(JsonElement);
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { troops = new Dictionary<string, int> { { "101", 0 } }, job = new ApiJobVO { id = 6002, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                    sub_type = (int)MarchSubType.RALLY_JOIN, start_time = now, end_time = now + 60, content = new Dictionary<string, object> { { "end_x", 30 }, { "end_y", 40 } } } };
+            });
+            Click(troops.btnMarch);
+            game.Pump(() => CityProxy.Instance.getWorkerByID(6002) != null);
+            Assert.Equal(new long[] { (int)MarchSubType.RALLY_JOIN, 8001, 7001, 500 }, new[] { "march_type", "target_objid", "target_job_id" }.Select(k => sent.GetProperty(k).GetInt64())
+                .Concat(new[] { sent.GetProperty("troops").GetProperty("101").GetInt64() }));
+            game.Pump(() => MainGame.Instance.map.gameObject.activeInHierarchy);
+            Click(MainGame.Instance.chrome.sceneSwitch.btnMap);
+            game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void MemberReinforcesAnAllyFromTheMapUpToTheRoomLeftInItsEmbassy()
+        {
+            JoinAlliance(2, 3);
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8201, x = 399, y = 401, level = 5, player_id = 2001, player_name = "Ann", alliance_id = 77, alliance_tag = "LIO" });
+            long asked = 0;
+            game.Answer(NetAPI.SendAPI.GET_REINFORCE_CAPACITY, body => {
+                asked = body.GetProperty("target_player_id").GetInt64();
+                return new ServerResponseEmbassyCapacityVO { capacity = 1000, used_capacity = 800, x = 399, y = 401, city_id = 8201 };
+            });
+            Tap(map, 399, 401, "ico_reinforce");
+            ReinforceConfirm confirm = null;
+            game.Pump(() => Frame.getOpenWindow(WindowID.REINFORCE_CONFIRM) != null && (confirm = Content<ReinforceConfirm>(WindowID.REINFORCE_CONFIRM)).lblCapacity.text.EndsWith("800/1,000"));
+            Assert.Equal(2001, asked);
+            Assert.Equal(I18n.T("building.castle.name"), confirm.lblTarget.text);
+
+            Click(confirm.transform.Find("Reinforce"));
+            Assert.Null(Frame.getOpenWindow(WindowID.REINFORCE_CONFIRM));
+            SELSAVIO.SelectTroopList troops = Content<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            JsonElement sent = default(JsonElement);
+            int now = Settings.ServerTime;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { troops = new Dictionary<string, int> { { "101", 300 } }, job = new ApiJobVO { id = 6003, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                    sub_type = (int)MarchSubType.REINFORCE, start_time = now, end_time = now + 60, content = new Dictionary<string, object> { { "end_x", 402 }, { "end_y", 401 } } } };
+            });
+            Click(troops.btnMarch);
+            game.Pump(() => CityProxy.Instance.getWorkerByID(6003) != null);
+            // The 200 troops that the embassy still takes.
+            Assert.Equal(new long[] { (int)MarchSubType.REINFORCE, (int)MapTypeConstants.CITY, 8201, 200 }, new[] { "march_type", "target_objtype", "target_objid" }.Select(k => sent.GetProperty(k).GetInt64())
+                .Concat(new[] { sent.GetProperty("troops").GetProperty("101").GetInt64() }));
+            game.Pump(() => MainGame.Instance.map.gameObject.activeInHierarchy);
+            Click(MainGame.Instance.chrome.sceneSwitch.btnMap);
+            game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
+        }
+
+        private static RallyMemberVO Reinforcement(long jobId, int playerId, string name, Dictionary<string, int> troops)
+        {
+            return new RallyMemberVO { job_id = jobId, player_id = playerId, player_name = name, march_type = (int)MarchSubType.REINFORCE_RESIDE, dragon_type = -1, troops = troops };
+        }
+
+        [Fact]
+        public void MemberSeesTheAlliesReinforcementsInTheEmbassyAndSendsOneHome()
+        {
+            JoinAlliance(2, 3);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 62, type_id = (int)BuildingConstants.EMBASSY, level = 1, slot = 13 });
+            var staying = new List<RallyMemberVO> { Reinforcement(7201, 2001, "Ann", new Dictionary<string, int> { { "101", 300 }, { "102", 200 } }),
+                Reinforcement(7202, 2002, "Bob", new Dictionary<string, int> { { "101", 100 } }) };
+            game.Answer(NetAPI.SendAPI.GET_REINFORCE_MARCH_LIST, body => new ApiEmbassyReinforceList { list = staying });
+            game.Answer(NetAPI.SendAPI.GET_REINFORCE_CAPACITY, body => new ServerResponseEmbassyCapacityVO { capacity = 1000, used_capacity = staying.Sum(r => r.troops.Values.Sum()) });
+            City city = MainGame.Instance.city;
+            game.Pump(() => city.buildings.FindBuilding(13) != null);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").OnClick();
+            EmbassyView view = null;
+            game.Pump(() => Frame.getOpenWindow(WindowID.EMBASSY_DIALOG) != null && (view = Content<EmbassyView>(WindowID.EMBASSY_DIALOG)).GetComponentsInChildren<EmbassyViewItem>().Length == 2
+                && view.lblCapacity.text.EndsWith("600/1,000"));
+            EmbassyViewItem[] rows = view.GetComponentsInChildren<EmbassyViewItem>();
+            Assert.Equal(new[] { "Ann", "Bob" }, rows.Select(r => r.lblName.text));
+            Assert.EndsWith("500", rows[0].lblTroops.text);
+
+            // Ann's troops, a tap away.
+            Click(rows[0]);
+            Assert.Equal(new[] { "300", "200" }, rows[0].GetComponentsInChildren<EmbassyVIewLittleItem>().Select(t => t.lblCount.text));
+
+            // Bob's sent home: the list and the room come again.
+            long recalled = 0;
+            game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => {
+                recalled = body.GetProperty("jw_id").GetInt64();
+                staying.RemoveAt(1);
+                return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 7202, player_id = 2002, type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.BACK, status = (int)WorkerStatus.BUSY } };
+            });
+            Click(rows[1].transform.Find("SendBack"));
+            game.Pump(() => view.GetComponentsInChildren<EmbassyViewItem>().Length == 1 && view.lblCapacity.text.EndsWith("500/1,000"));
+            Assert.Equal(7202, recalled);
+            Assert.Null(CityProxy.Instance.getWorkerByID(7202));
+        }
+
+        /// <summary>The map gone to (x, y) through the chrome's search window, with the reply's objects there.</summary>
+        private Map GoTo(int x, int y, params ApiSceneObj[] objs)
+        {
+            game.Answer(NetAPI.SendAPI.GETMAP, body => new ReceiveMapVO { scene_objs = objs.ToList() });
+            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO>() });
+            if (MainGame.state != SceneState.MAP) Click(MainGame.Instance.chrome.sceneSwitch.btnCity);
+            Map map = MainGame.Instance.map;
+            game.Pump(() => map.gameObject.activeInHierarchy);
+            Click(MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch"));
+            SearchMap search = Content<SearchMap>(WindowID.SEARCH_MAP_DIALOG);
+            search.txtX.value = x.ToString();
+            search.txtY.value = y.ToString();
+            Click(search.transform.Find("btnGoto"));
+            game.Pump(() => objs.All(o => map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.playerId == o.player_id));
+            return map;
+        }
+
+        /// <summary>A tap on the cell, then a click on its circle menu's item with the given icon.</summary>
+        private void Tap(Map map, int x, int y, string ico)
+        {
+            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position));
+            MenuList menu = map.mapUI.circleMenu;
+            MenuListItem item = null;
+            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
+            item.SendMessage("OnClick");
+            game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
+        }
+
+        [Fact]
+        public void MemberStartsARallyOnAnotherAlliancesCityFromTheMap()
+        {
+            JoinAlliance(2, 3);
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            ApiSceneObj enemy = new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8101, x = 402, y = 401, level = 5, player_id = 2101, player_name = "Zed", alliance_id = 88, alliance_tag = "WLF" };
+            ApiSceneObj loner = new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8102, x = 403, y = 402, level = 5, player_id = 2102, player_name = "Lone" };
+            Map map = GoTo(400, 400, enemy, loner);
+
+            // No hall of war, then a target of no alliance below level 15: the code's own messages.
+            Tap(map, 402, 401, "ico_declare_war");
+            Assert.Equal(I18n.T("alert.notice.nohallofwar"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = (int)BuildingConstants.HALLOFWAR, level = 1, slot = 15 });
+            Tap(map, 403, 402, "ico_declare_war");
+            Assert.Equal(I18n.T("alert.notice.rallycondition"), Alert());
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALLIANCEWARRALLY_CONFIRM));
+
+            // Ten minutes to rally, then the troops.
+            Tap(map, 402, 401, "ico_declare_war");
+            AllianceWarRallyConfirm confirm = Content<AllianceWarRallyConfirm>(WindowID.ALLIANCEWARRALLY_CONFIRM);
+            confirm.toggles[1].value = true;
+            Click(confirm.btnSet);
+            Assert.Null(Frame.getOpenWindow(WindowID.ALLIANCEWARRALLY_CONFIRM));
+            SELSAVIO.SelectTroopList troops = Content<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            JsonElement sent = default(JsonElement);
+            int now = Settings.ServerTime;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
+                sent = body.Clone();
+                return new ReceiveMarchJob { troops = new Dictionary<string, int> { { "101", 0 } }, job = new ApiJobVO { id = 6001, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
+                    sub_type = (int)MarchSubType.RALLY_STARTUP, start_time = now, end_time = now + 600, content = new Dictionary<string, object> { { "end_x", 402 }, { "end_y", 401 } } } };
+            });
+            Click(troops.btnMarch);
+            game.Pump(() => CityProxy.Instance.getWorkerByID(6001) != null);
+            Assert.Equal(new[] { (int)MarchSubType.RALLY_STARTUP, 10, 8101 }, new[] { "march_type", "rally_time", "target_objid" }.Select(k => sent.GetProperty(k).GetInt32()));
+            Assert.Null(Frame.getOpenWindow(WindowID.SELECT_TROOPS));
+            Click(MainGame.Instance.chrome.sceneSwitch.btnMap);
+            game.Pump(() => MainGame.Instance.city.gameObject.activeInHierarchy);
+        }
     }
 }
