@@ -383,5 +383,45 @@ namespace GKClient.Tests
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 5 && Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG) == null);
             Assert.Null(EvaGiftProxy.Instance.giftVO);
         }
+            [Fact]
+        public void TheWeekCardsDailyGoldIsClaimedAndNoOtherCardIsSoldWhileItRuns()
+        {
+            PlayerProxy.Instance.playerVO.fte_step = 100;
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            int now = Settings.ServerTime, day = 86400;
+            var cards = new List<IapGDS>();
+            for (int type = 4; type <= 7; type++)
+                cards.Add(new IapGDS { iap_id = 3000 + type, iap_name = "iap.card." + type, iap_type = type, iap_demand = "com.elvaza.rok.card" + type, iap_gold = 300, iap_reward = "[[0,1,100]]", alliance_gift = "[]" });
+            // The cards follow the offers in the list's config; the week card runs, a day's gold not yet drawn.
+            game.Answer(NetAPI.SendAPI.IAP_LIST, body => new AcceptIAPList { product_ids = new List<int>(), iap_cfg = cards,
+                weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now - day - 10 });
+            game.Answer(NetAPI.SendAPI.DRAW_GOLD_BY_CARD, body => new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 200 },
+                weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now });
+            // The list as the start loads it, then the big ship's menu opens the cards.
+            NetProxy.Instance.OnIapList(null, null, 0, 0);
+            game.Pump(() => PaymentProxy.Instance.iapTimeCardList.Count == 4);
+            GKFrameManager.Instance.Show("weekmonthcardview_dialog", "weekmonthcardview_content", styleId: "popbigwindow");
+            WeekMonthCardView view = Frame.getOpenWindow(WindowID.WEEKMONTHCARDVIEW_DIALOG).content.GetComponentInChildren<WeekMonthCardView>();
+            WeekMonthCardViewItem[] page = view.listView.VisibleItems.Cast<TimeCardItem>().First().items;
+            WeekMonthCardViewItem week = page[0], month = page[1];
+            Assert.Equal(I18n.T("iap.card.4"), week.titleLabel.text);
+            Assert.Equal("100 x 7", week.goldLabel.text);
+            Assert.Equal("100 x 30", month.goldLabel.text);
+            Assert.True(week.claimButtonGO.activeSelf);
+            Assert.True(month.buyButtonGO.activeSelf);
+
+            week.claimButtonGO.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Gold == 200);
+            Assert.False(week.claimButtonGO.GetComponent<UIButton>().isEnabled);
+            Assert.True(week.timeLabel.gameObject.activeSelf);
+
+            // Another card while the week card runs: the code's toaster, no purchase.
+            int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
+            month.buyButtonGO.SendMessage("OnClick");
+            Assert.Equal(I18n.T("toaster.membercards.onlyone"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Close(WindowID.WEEKMONTHCARDVIEW_DIALOG);
+        }
     }
 }
