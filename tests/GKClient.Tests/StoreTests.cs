@@ -158,9 +158,10 @@ namespace GKClient.Tests
             Assert.False(pack.rewards[1].gameObject.activeSelf);
 
             // The store answers unpaid: the purchase fails, nothing is sent or credited.
+            int receipts = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
             pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
             Program.RunUntil(() => false, 10);
-            Assert.False(game.Asked(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(receipts, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
             Assert.Equal(100, PlayerProxy.Instance.Gold);
             Assert.Null(Frame.getOpenWindow(WindowID.ALERT));
 
@@ -422,6 +423,50 @@ namespace GKClient.Tests
             Program.RunUntil(() => false, 10);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
             Close(WindowID.WEEKMONTHCARDVIEW_DIALOG);
+        }
+            [Fact]
+        public void TheRandomOfferShowsItsGiftsAndOnlyAnApprovedPurchaseIsCredited()
+        {
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            var offer = new IapGDS { iap_id = 2010, iap_name = "iap.pack.1", iap_type = 10, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 1,
+                iap_reward = "[[1,30101,2],[1,50101,1],[1,50201,1],[1,60101,1]]", alliance_gift = "[]", iap_value = 150 };
+            bool bought = false;
+            game.Answer(NetAPI.SendAPI.IAP_RANDOM_LIST, body => bought ? new AcceptIAPRandomList() : new AcceptIAPRandomList {
+                product_ids = new List<int> { 2010 }, iap_cfg = new List<IapGDS> { offer }, next_time = Settings.ServerTime + 3600 });
+            game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought = true; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
+            PaymentProxy.Instance.iapRandomList.Clear();
+            // The chrome's offer button: the offer is asked for and shown.
+            MainGame.Instance.chrome.rightLayout.OnIapRandom();
+            GKWindow window = Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG);
+            IAPRandomItem card = window.content.GetComponentInChildren<IAPRandomItem>();
+            game.Pump(() => card.gkList.VisibleItems.Any());
+            Assert.Equal(I18n.T("iap.pack.1"), card.specialItem.titleLabel.text);
+            Assert.Equal("500", card.specialItem.goldLabel.text);
+            IAPRandomGridItem[] rows = card.gkList.VisibleItems.Cast<IAPRandomGridItem>().ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("2", rows[0].items[0].lblNumber.text);
+            Assert.True(rows[0].items[2].gameObject.activeSelf);
+            Assert.False(rows[1].items[1].gameObject.activeSelf);
+            Assert.Matches(@"^0[01]:\d\d:\d\d$", card.specialItem.timeLabel.text);
+
+            // The store answers unpaid: nothing is sent or credited.
+            int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
+            card.specialItem.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(100, PlayerProxy.Instance.Gold);
+
+            // Approved by this test: credited; the offers reload empty and the window closes.
+            UnityPurchasing.testPurchasesApproved = true;
+            try
+            {
+                card.specialItem.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            }
+            finally
+            {
+                UnityPurchasing.testPurchasesApproved = false;
+            }
+            game.Pump(() => PlayerProxy.Instance.Gold == 600 && Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG) == null);
         }
     }
 }
