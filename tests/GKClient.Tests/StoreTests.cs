@@ -468,5 +468,46 @@ namespace GKClient.Tests
             }
             game.Pump(() => PlayerProxy.Instance.Gold == 600 && Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG) == null);
         }
+            [Fact]
+        public void TheDailyOffersShowWhatIsLeftTodayAndAnApprovedPurchaseAsksForThemAgain()
+        {
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            var offer = new IapGDS { iap_id = 2020, iap_name = "iap.pack.1", iap_type = 2, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 3,
+                iap_reward = "[[1,30101,2]]", alliance_gift = "[]", iap_value = 150 };
+            int bought = 1;
+            game.Answer(NetAPI.SendAPI.DAILY_IAP_LIST, body => new AcceptDailyIAPList { iap_cfg = new List<IapGDS> { offer }, iap_today_counts = new List<int> { bought } });
+            game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought++; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
+            // The chrome's daily offers button: the day's offers are asked for and shown.
+            MainGame.Instance.chrome.rightLayout.OnClickDailyIap();
+            DailyIAPView daily = Frame.getOpenWindow(WindowID.DAILY_IAP_DIALOG).content.GetComponentInChildren<DailyIAPView>();
+            game.Pump(() => daily.listView.VisibleItems.Any());
+            IAPSpecialItem pack = daily.listView.VisibleItems.Cast<IAPItem>().Single().specialItem;
+            Assert.Equal(I18n.T("iap.pack.1"), pack.titleLabel.text);
+            Assert.Equal("500", pack.goldLabel.text);
+            Assert.Equal(I18n.T("common.limited.left", new Dictionary<string, object> { { "num", 2 } }), pack.onlyone.text);
+
+            // The store answers unpaid: nothing is sent or credited.
+            int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
+            pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(100, PlayerProxy.Instance.Gold);
+
+            // Approved by this test: credited, and the day's offers show one buy less.
+            UnityPurchasing.testPurchasesApproved = true;
+            try
+            {
+                pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            }
+            finally
+            {
+                UnityPurchasing.testPurchasesApproved = false;
+            }
+            game.Pump(() => PlayerProxy.Instance.Gold == 600 && PaymentProxy.Instance.iapDailyList.Single().LimitLeft == 1);
+            EngineLoop.RunFrame();
+            pack = daily.listView.VisibleItems.Cast<IAPItem>().Single().specialItem;
+            Assert.Equal(I18n.T("common.onlyonce").Replace(" ", "\n "), pack.onlyone.text);
+            Close(WindowID.DAILY_IAP_DIALOG);
+        }
     }
 }
