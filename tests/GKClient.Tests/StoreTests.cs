@@ -347,7 +347,7 @@ namespace GKClient.Tests
         public void AChestUsedFromTheBagShowsWhatItGave()
         {
             const int Chest = 70101;
-            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { Chest.ToString(), 1 } });
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { "30201", 0 }, { "70201", 0 }, { Chest.ToString(), 1 } });
             game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
                 item = new Dictionary<string, int> { { Chest.ToString(), 0 } },
                 rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 2 } } } });
@@ -508,6 +508,34 @@ namespace GKClient.Tests
             pack = daily.listView.VisibleItems.Cast<IAPItem>().Single().specialItem;
             Assert.Equal(I18n.T("common.onlyonce").Replace(" ", "\n "), pack.onlyone.text);
             Close(WindowID.DAILY_IAP_DIALOG);
+        }
+            [Fact]
+        public void AChooseBoxFromTheBagGivesTheRewardChosen()
+        {
+            const int Box = 70201, Food = 30201;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { "70101", 0 },
+                { Food.ToString(), 0 }, { Box.ToString(), 1 } });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO { item = new Dictionary<string, int> { { Box.ToString(), 0 } },
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { body.GetProperty("index").GetInt32() == 2 ? Food.ToString() : WoodChest.ToString(), 3 } } } });
+            MainGame.Instance.chrome.ShowStore();
+            PlayerItemListView bag = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG).content.GetComponentInChildren<PlayerItemListView>();
+            Assert.Equal(I18n.T("item.choose_1"), bag.label_name.text);
+            bag.btn_use.gameObject.SendMessage("OnClick");
+            ChooseItemView choose = Frame.getOpenWindow(WindowID.CHOOSE_ITEM_DIALOG).content.GetComponentInChildren<ChooseItemView>();
+            ChooseItem[] rewards = choose.listView.VisibleItems.Cast<ChooseItem>().ToArray();
+            Assert.Equal(I18n.T("item.wood_1k"), rewards[0].lblName.text);
+            Assert.Equal("3  x", rewards[1].lblNum.text);
+
+            // The second reward chosen, after the window has lit the first: the server is told which one and it is given.
+            Program.RunUntil(() => false, 20);
+            rewards[1].gameObject.SendMessage("OnClick");
+            Assert.True(rewards[1].selected.activeSelf);
+            Assert.False(rewards[0].selected.activeSelf);
+            choose.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(Food) == 3 && Frame.getOpenWindow(WindowID.CHOOSE_ITEM_DIALOG) == null);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(Box));
+            if (Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) != null) Close(WindowID.OBTAIN_DIALOG);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
     }
 }
