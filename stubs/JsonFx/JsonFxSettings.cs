@@ -17,7 +17,7 @@ namespace JsonFx.Json
 
         /// <summary>
         /// Reads a value whose declared type is object into plain .NET values, so callers can cast
-        /// it: objects to Dictionary&lt;string, object&gt;, arrays to object[], whole numbers to int
+        /// it: objects to Dictionary&lt;string, object&gt;, arrays to typed arrays (object[] when mixed), whole numbers to int
         /// (long when too big), other numbers to double.
         /// </summary>
         private sealed class PlainObjectConverter : JsonConverter
@@ -65,7 +65,15 @@ namespace JsonFx.Json
                                 continue;
                             list.Add(ReadValue(reader));
                         }
-                        return list.ToArray();
+                        // An array whose items are all of one type comes out typed (int[], string[],
+                        // object[][]...), as callers cast it; a mixed or empty one as object[].
+                        Type itemType = list.Count > 0 && list[0] != null ? list[0].GetType() : null;
+                        if (itemType == null || list.Exists(item => item == null || item.GetType() != itemType))
+                            return list.ToArray();
+                        Array typed = Array.CreateInstance(itemType, list.Count);
+                        for (int i = 0; i < list.Count; i++)
+                            typed.SetValue(list[i], i);
+                        return typed;
                     case JsonToken.Integer:
                         if (reader.Value is long)
                         {

@@ -7,7 +7,8 @@ namespace JsonFx.Json
     {
         /// <summary>
         /// Fills public fields and properties by name; members the text lacks keep their defaults.
-        /// Values of type object come out as Dictionary&lt;string, object&gt;, object[], int, long,
+        /// Values of type object come out as Dictionary&lt;string, object&gt;, arrays (typed when their
+        /// items share a type, else object[]), int, long,
         /// double, string, bool or null.
         /// </summary>
         public static T Deserialize<T>(string value)

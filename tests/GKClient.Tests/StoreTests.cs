@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using GKServer;
@@ -536,6 +537,43 @@ namespace GKClient.Tests
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(Box));
             if (Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) != null) Close(WindowID.OBTAIN_DIALOG);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
+            [Fact]
+        public void ASilverChestOpensFreeFromItsRewardsWindowAndNotWithoutKeyOrGold()
+        {
+            int now = Settings.ServerTime;
+            Func<int, List<ApiLoginChestVO>> chests = free => new List<ApiLoginChestVO> {
+                new ApiLoginChestVO { chest_type = 1, end_time = now + 3600, max_count = 5 },
+                new ApiLoginChestVO { chest_type = 2, end_time = now - 1, max_count = 5, free_opend_count = free, reward_data = "[[1,30101,[2,5],100],[1,10001,[1,1],50]]" },
+                new ApiLoginChestVO { chest_type = 3, end_time = now + 3600, max_count = 1 } };
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = chests(1) });
+            game.Answer(13311, body => new ReceiveOpenChestVO { chest_list = chests(0),
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 3 } } } });
+            ActivityLoginProxy.Instance.CheckResetTime();
+            game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests.Count == 3 && ActivityLoginProxy.Instance.LoginChests[1].IsFreeOpen);
+            // The chrome's chest button, then the silver chest's open button: its rewards window.
+            MainGame.Instance.chrome.rightLayout.OnOpenChest();
+            ActivityLoginView login = Frame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG).content.GetComponentInChildren<ActivityLoginView>();
+            login.silverChest.btnOpen.gameObject.SendMessage("OnClick");
+            ObtainChestView chest = Frame.getOpenWindow(WindowID.OBTAIN_CHEST_DIALOG).content.GetComponentInChildren<ObtainChestView>();
+            Assert.Equal(I18n.T("common.silver.chest"), chest.lblTitle.text);
+            Assert.Single(chest.fixListView.VisibleItems);
+            Assert.Single(chest.randListView.VisibleItems);
+            Assert.Equal(I18n.T("common.freeopen"), chest.lblBtn.text);
+
+            chest.btnChest.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 3);
+
+            // No free open left, no key and too little gold: the button shows the price and asks nothing.
+            game.Pump(() => chest.lblBtn.text == string.Empty);
+            int sent = Sent(13311);
+            chest.btnChest.gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(13311));
+            Close(WindowID.OBTAIN_CHEST_DIALOG);
+            Close(WindowID.ACTIVITY_LOGIN_DIALOG);
         }
     }
 }
