@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using GKServer;
@@ -158,9 +159,10 @@ namespace GKClient.Tests
             Assert.False(pack.rewards[1].gameObject.activeSelf);
 
             // The store answers unpaid: the purchase fails, nothing is sent or credited.
+            int receipts = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
             pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
             Program.RunUntil(() => false, 10);
-            Assert.False(game.Asked(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(receipts, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
             Assert.Equal(100, PlayerProxy.Instance.Gold);
             Assert.Null(Frame.getOpenWindow(WindowID.ALERT));
 
@@ -346,7 +348,7 @@ namespace GKClient.Tests
         public void AChestUsedFromTheBagShowsWhatItGave()
         {
             const int Chest = 70101;
-            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { Chest.ToString(), 1 } });
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { "30201", 0 }, { "70201", 0 }, { Chest.ToString(), 1 } });
             game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
                 item = new Dictionary<string, int> { { Chest.ToString(), 0 } },
                 rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 2 } } } });
@@ -382,6 +384,196 @@ namespace GKClient.Tests
             gift.transform.Find("Claim").gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 5 && Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG) == null);
             Assert.Null(EvaGiftProxy.Instance.giftVO);
+        }
+            [Fact]
+        public void TheWeekCardsDailyGoldIsClaimedAndNoOtherCardIsSoldWhileItRuns()
+        {
+            PlayerProxy.Instance.playerVO.fte_step = 100;
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            int now = Settings.ServerTime, day = 86400;
+            var cards = new List<IapGDS>();
+            for (int type = 4; type <= 7; type++)
+                cards.Add(new IapGDS { iap_id = 3000 + type, iap_name = "iap.card." + type, iap_type = type, iap_demand = "com.elvaza.rok.card" + type, iap_gold = 300, iap_reward = "[[0,1,100]]", alliance_gift = "[]" });
+            // The cards follow the offers in the list's config; the week card runs, a day's gold not yet drawn.
+            game.Answer(NetAPI.SendAPI.IAP_LIST, body => new AcceptIAPList { product_ids = new List<int>(), iap_cfg = cards,
+                weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now - day - 10 });
+            game.Answer(NetAPI.SendAPI.DRAW_GOLD_BY_CARD, body => new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 200 },
+                weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now });
+            // The list as the start loads it, then the big ship's menu opens the cards.
+            NetProxy.Instance.OnIapList(null, null, 0, 0);
+            game.Pump(() => PaymentProxy.Instance.iapTimeCardList.Count == 4);
+            GKFrameManager.Instance.Show("weekmonthcardview_dialog", "weekmonthcardview_content", styleId: "popbigwindow");
+            WeekMonthCardView view = Frame.getOpenWindow(WindowID.WEEKMONTHCARDVIEW_DIALOG).content.GetComponentInChildren<WeekMonthCardView>();
+            WeekMonthCardViewItem[] page = view.listView.VisibleItems.Cast<TimeCardItem>().First().items;
+            WeekMonthCardViewItem week = page[0], month = page[1];
+            Assert.Equal(I18n.T("iap.card.4"), week.titleLabel.text);
+            Assert.Equal("100 x 7", week.goldLabel.text);
+            Assert.Equal("100 x 30", month.goldLabel.text);
+            Assert.True(week.claimButtonGO.activeSelf);
+            Assert.True(month.buyButtonGO.activeSelf);
+
+            week.claimButtonGO.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Gold == 200);
+            Assert.False(week.claimButtonGO.GetComponent<UIButton>().isEnabled);
+            Assert.True(week.timeLabel.gameObject.activeSelf);
+
+            // Another card while the week card runs: the code's toaster, no purchase.
+            int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
+            month.buyButtonGO.SendMessage("OnClick");
+            Assert.Equal(I18n.T("toaster.membercards.onlyone"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Close(WindowID.WEEKMONTHCARDVIEW_DIALOG);
+        }
+            [Fact]
+        public void TheRandomOfferShowsItsGiftsAndOnlyAnApprovedPurchaseIsCredited()
+        {
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            var offer = new IapGDS { iap_id = 2010, iap_name = "iap.pack.1", iap_type = 10, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 1,
+                iap_reward = "[[1,30101,2],[1,50101,1],[1,50201,1],[1,60101,1]]", alliance_gift = "[]", iap_value = 150 };
+            bool bought = false;
+            game.Answer(NetAPI.SendAPI.IAP_RANDOM_LIST, body => bought ? new AcceptIAPRandomList() : new AcceptIAPRandomList {
+                product_ids = new List<int> { 2010 }, iap_cfg = new List<IapGDS> { offer }, next_time = Settings.ServerTime + 3600 });
+            game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought = true; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
+            PaymentProxy.Instance.iapRandomList.Clear();
+            // The chrome's offer button: the offer is asked for and shown.
+            MainGame.Instance.chrome.rightLayout.OnIapRandom();
+            GKWindow window = Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG);
+            IAPRandomItem card = window.content.GetComponentInChildren<IAPRandomItem>();
+            game.Pump(() => card.gkList.VisibleItems.Any());
+            Assert.Equal(I18n.T("iap.pack.1"), card.specialItem.titleLabel.text);
+            Assert.Equal("500", card.specialItem.goldLabel.text);
+            IAPRandomGridItem[] rows = card.gkList.VisibleItems.Cast<IAPRandomGridItem>().ToArray();
+            Assert.Equal(2, rows.Length);
+            Assert.Equal("2", rows[0].items[0].lblNumber.text);
+            Assert.True(rows[0].items[2].gameObject.activeSelf);
+            Assert.False(rows[1].items[1].gameObject.activeSelf);
+            Assert.Matches(@"^0[01]:\d\d:\d\d$", card.specialItem.timeLabel.text);
+
+            // The store answers unpaid: nothing is sent or credited.
+            int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
+            card.specialItem.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(100, PlayerProxy.Instance.Gold);
+
+            // Approved by this test: credited; the offers reload empty and the window closes.
+            UnityPurchasing.testPurchasesApproved = true;
+            try
+            {
+                card.specialItem.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            }
+            finally
+            {
+                UnityPurchasing.testPurchasesApproved = false;
+            }
+            game.Pump(() => PlayerProxy.Instance.Gold == 600 && Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG) == null);
+        }
+            [Fact]
+        public void TheDailyOffersShowWhatIsLeftTodayAndAnApprovedPurchaseAsksForThemAgain()
+        {
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            var offer = new IapGDS { iap_id = 2020, iap_name = "iap.pack.1", iap_type = 2, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 3,
+                iap_reward = "[[1,30101,2]]", alliance_gift = "[]", iap_value = 150 };
+            int bought = 1;
+            game.Answer(NetAPI.SendAPI.DAILY_IAP_LIST, body => new AcceptDailyIAPList { iap_cfg = new List<IapGDS> { offer }, iap_today_counts = new List<int> { bought } });
+            game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought++; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
+            // The chrome's daily offers button: the day's offers are asked for and shown.
+            MainGame.Instance.chrome.rightLayout.OnClickDailyIap();
+            DailyIAPView daily = Frame.getOpenWindow(WindowID.DAILY_IAP_DIALOG).content.GetComponentInChildren<DailyIAPView>();
+            game.Pump(() => daily.listView.VisibleItems.Any());
+            IAPSpecialItem pack = daily.listView.VisibleItems.Cast<IAPItem>().Single().specialItem;
+            Assert.Equal(I18n.T("iap.pack.1"), pack.titleLabel.text);
+            Assert.Equal("500", pack.goldLabel.text);
+            Assert.Equal(I18n.T("common.limited.left", new Dictionary<string, object> { { "num", 2 } }), pack.onlyone.text);
+
+            // The store answers unpaid: nothing is sent or credited.
+            int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
+            pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
+            Assert.Equal(100, PlayerProxy.Instance.Gold);
+
+            // Approved by this test: credited, and the day's offers show one buy less.
+            UnityPurchasing.testPurchasesApproved = true;
+            try
+            {
+                pack.transform.Find("Buy").gameObject.SendMessage("OnClick");
+            }
+            finally
+            {
+                UnityPurchasing.testPurchasesApproved = false;
+            }
+            game.Pump(() => PlayerProxy.Instance.Gold == 600 && PaymentProxy.Instance.iapDailyList.Single().LimitLeft == 1);
+            EngineLoop.RunFrame();
+            pack = daily.listView.VisibleItems.Cast<IAPItem>().Single().specialItem;
+            Assert.Equal(I18n.T("common.onlyonce").Replace(" ", "\n "), pack.onlyone.text);
+            Close(WindowID.DAILY_IAP_DIALOG);
+        }
+            [Fact]
+        public void AChooseBoxFromTheBagGivesTheRewardChosen()
+        {
+            const int Box = 70201, Food = 30201;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 }, { "50101", 0 }, { "50201", 0 }, { "60101", 0 }, { "70101", 0 },
+                { Food.ToString(), 0 }, { Box.ToString(), 1 } });
+            game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO { item = new Dictionary<string, int> { { Box.ToString(), 0 } },
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { body.GetProperty("index").GetInt32() == 2 ? Food.ToString() : WoodChest.ToString(), 3 } } } });
+            MainGame.Instance.chrome.ShowStore();
+            PlayerItemListView bag = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG).content.GetComponentInChildren<PlayerItemListView>();
+            Assert.Equal(I18n.T("item.choose_1"), bag.label_name.text);
+            bag.btn_use.gameObject.SendMessage("OnClick");
+            ChooseItemView choose = Frame.getOpenWindow(WindowID.CHOOSE_ITEM_DIALOG).content.GetComponentInChildren<ChooseItemView>();
+            ChooseItem[] rewards = choose.listView.VisibleItems.Cast<ChooseItem>().ToArray();
+            Assert.Equal(I18n.T("item.wood_1k"), rewards[0].lblName.text);
+            Assert.Equal("3  x", rewards[1].lblNum.text);
+
+            // The second reward chosen, after the window has lit the first: the server is told which one and it is given.
+            Program.RunUntil(() => false, 20);
+            rewards[1].gameObject.SendMessage("OnClick");
+            Assert.True(rewards[1].selected.activeSelf);
+            Assert.False(rewards[0].selected.activeSelf);
+            choose.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(Food) == 3 && Frame.getOpenWindow(WindowID.CHOOSE_ITEM_DIALOG) == null);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(Box));
+            if (Frame.getOpenWindow(WindowID.OBTAIN_DIALOG) != null) Close(WindowID.OBTAIN_DIALOG);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+        }
+            [Fact]
+        public void ASilverChestOpensFreeFromItsRewardsWindowAndNotWithoutKeyOrGold()
+        {
+            int now = Settings.ServerTime;
+            Func<int, List<ApiLoginChestVO>> chests = free => new List<ApiLoginChestVO> {
+                new ApiLoginChestVO { chest_type = 1, end_time = now + 3600, max_count = 5 },
+                new ApiLoginChestVO { chest_type = 2, end_time = now - 1, max_count = 5, free_opend_count = free, reward_data = "[[1,30101,[2,5],100],[1,10001,[1,1],50]]" },
+                new ApiLoginChestVO { chest_type = 3, end_time = now + 3600, max_count = 1 } };
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
+            game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = chests(1) });
+            game.Answer(13311, body => new ReceiveOpenChestVO { chest_list = chests(0),
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 3 } } } });
+            ActivityLoginProxy.Instance.CheckResetTime();
+            game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests.Count == 3 && ActivityLoginProxy.Instance.LoginChests[1].IsFreeOpen);
+            // The chrome's chest button, then the silver chest's open button: its rewards window.
+            MainGame.Instance.chrome.rightLayout.OnOpenChest();
+            ActivityLoginView login = Frame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG).content.GetComponentInChildren<ActivityLoginView>();
+            login.silverChest.btnOpen.gameObject.SendMessage("OnClick");
+            ObtainChestView chest = Frame.getOpenWindow(WindowID.OBTAIN_CHEST_DIALOG).content.GetComponentInChildren<ObtainChestView>();
+            Assert.Equal(I18n.T("common.silver.chest"), chest.lblTitle.text);
+            Assert.Single(chest.fixListView.VisibleItems);
+            Assert.Single(chest.randListView.VisibleItems);
+            Assert.Equal(I18n.T("common.freeopen"), chest.lblBtn.text);
+
+            chest.btnChest.gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 3);
+
+            // No free open left, no key and too little gold: the button shows the price and asks nothing.
+            game.Pump(() => chest.lblBtn.text == string.Empty);
+            int sent = Sent(13311);
+            chest.btnChest.gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(13311));
+            Close(WindowID.OBTAIN_CHEST_DIALOG);
+            Close(WindowID.ACTIVITY_LOGIN_DIALOG);
         }
     }
 }
