@@ -51,6 +51,38 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void SearchFindsAPlayerAndAnAllianceButATooShortNameIsNotSent()
+        {
+            GKWindow settings = OpenSettings();
+            settings.content.GetComponentInChildren<SettingsDialog>().lblSearch.transform.parent.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            SettingsSearchPlayerView players = settings.content.GetComponentInChildren<SettingsSearchPlayerView>();
+            players.InputLabel.value = "ab";
+            players.lblSearch.transform.parent.gameObject.SendMessage("OnClick");
+            Assert.Equal("alert.notice.input.name.range".T(), GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            Assert.False(game.Asked(13103));
+
+            game.Answer(13103, b => new Dictionary<string, object> { { "count", 1 }, { "list", new[] {
+                new Dictionary<string, object> { { "id", 2 }, { "na", "Rival" + b.GetProperty("s_name").GetString() }, { "po", 12345 }, { "ic", 1 } } } } });
+            players.InputLabel.value = "Riv";
+            players.lblSearch.transform.parent.gameObject.SendMessage("OnClick");
+            game.Pump(() => players.GetComponentsInChildren<SettingsSearchPlayerListItem>().Length == 1);
+            Assert.Equal("RivalRiv", players.GetComponentInChildren<SettingsSearchPlayerListItem>().PlayerNameLabel.text);
+
+            // The alliance tab: the alliance search of the join list.
+            game.Answer(16001, b => new AllianceRecommentResponseVO { count = 1, list = new List<AllianceInfoVO> {
+                new AllianceInfoVO { id = 77, name = b.GetProperty("search").GetString(), tag = "LIO", icon = "010203", language = "en", member_count = 1, max_member_count = 50 } } });
+            settings.content.GetComponentInChildren<TabPanel>().tab.GetTabById("settings_search_alliance_content").gameObject.SendMessage("OnClick");
+            JoinAllianceView alliances = settings.content.GetComponentInChildren<JoinAllianceView>();
+            alliances.searchInput.value = "Lions";
+            alliances.btnSearch.gameObject.SendMessage("OnClick");
+            game.Pump(() => alliances.GetComponentsInChildren<JoinAllianceItem>().Length == 1);
+            Assert.Equal("(LIO)Lions", alliances.GetComponentInChildren<JoinAllianceItem>().lblName.text);
+            Close(settings);
+        }
+
+        [Fact]
         public void AccountBoundThroughGoogleStaysUnboundWhenNobodySignsIn()
         {
             game.Answer(NetAPI.SendAPI.GET_ACCOUNT_USER, b => new AccountInfoServerVO { account = new AccountsServerVO() });
