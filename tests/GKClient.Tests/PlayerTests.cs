@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GKServer;
 using SELSAVIO.I18N;
@@ -96,6 +97,62 @@ namespace GKClient.Tests
             game.Pump(() => PlayerProxy.Instance.Name == "NewName");
             Assert.Equal("NewName", Profile.head.title);
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(40101));
+        }
+
+        [Fact]
+        public void SkillIsLearnedInItsTreeAndThePointsAreResetWithTheItem()
+        {
+            game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
+            PlayerProxy.Instance.skillPointNormal = 1;
+            System.Func<int, ApiPlayerConfig> config = points => new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name,
+                level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar, hero_skill_point = points };
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            Profile.content.GetComponentInChildren<PlayerInfoView>().avatarView.Avatar_skills_label.transform.parent.gameObject.SendMessage("OnClick");
+            SkillNavigation skills = Profile.content.GetComponentInChildren<SkillNavigation>();
+            Assert.Equal("1", skills.lblDevelopPoints.text);
+
+            skills.transform.Find("Develop").gameObject.SendMessage("OnClick");
+            GKWindow treeWindow = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SKILLTREEVIEWDEVELOP_DIALOG);
+            SkillNode[] tree = treeWindow.content.GetComponentsInChildren<SkillNode>();
+            Assert.Equal(new[] { "1001 0/3 False", "1002 0/3 True" }, tree.Select(n => n.ID + " " + n.lblLevel.text + " " + n.lockObj.activeSelf));
+
+            // Learn the first: its level goes up, the point is spent and the second skill unlocks.
+            int learned = 0;
+            game.Answer(NetAPI.SendAPI.LEVELUP_PLAYER_SKILL, b =>
+            {
+                learned++;
+                return new ReceiveLevelUpSkillVO { player_config = config(0), skills = new Dictionary<string, int> {
+                    { b.GetProperty("skill_id").GetInt64().ToString(), b.GetProperty("to_level").GetInt32() } } };
+            });
+            tree[0].gameObject.SendMessage("OnClick");
+            SkillInfoWindow info = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SKILLINFO_WINDOW_DIALOG).content.GetComponentInChildren<SkillInfoWindow>();
+            Assert.True(info.btnLearn.isEnabled);
+            info.btnLearn.gameObject.SendMessage("OnClick");
+            game.Pump(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 1);
+            Assert.Equal("1/3", info.node.lblLevel.text);
+            Assert.Equal(new[] { "1001 1/3 False", "1002 0/3 False" }, tree.Select(n => n.ID + " " + n.lblLevel.text + " " + n.lockObj.activeSelf));
+            Assert.Equal("0", skills.lblDevelopPoints.text);
+
+            // No point left: the skill can't be learned, nothing is sent.
+            Assert.False(info.btnLearn.isEnabled);
+            info.btnLearn.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.Equal(1, learned);
+            GKFrameManager.Instance.Hide(WindowID.SKILLINFO_WINDOW_DIALOG);
+            GKFrameManager.Instance.Hide(WindowID.SKILLTREEVIEWDEVELOP_DIALOG);
+
+            // Reset with the reset item: the skills are unlearned and the point comes back.
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "22001", 1 } });
+            game.Answer(NetAPI.SendAPI.RESET_PLAYER_SKILL, b => new ReceiveResetSkillVO { player_config = config(1),
+                item = new Dictionary<string, int> { { "22001", 0 } }, skills = new Dictionary<string, int>() });
+            skills.transform.Find("Reset").gameObject.SendMessage("OnClick");
+            QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>().use.gameObject.SendMessage("OnClick");
+            game.Pump(() => SkillProxy.Instance.getPlayerSkillLevel("1001") == 0);
+            Assert.Equal("1", skills.lblDevelopPoints.text);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(22001));
+            EngineLoop.RunFrame();
+            Profile.head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
         }
     }
 }

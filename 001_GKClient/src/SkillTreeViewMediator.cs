@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using SELSAVIO.I18N;
+using SELSAVIO.MVC;
+
+/// <summary>
+/// Fills a skill tree when it shows and again whenever the player's skills change.
+/// </summary>
+public class SkillTreeViewMediator : GKContentMediator
+{
+	public new const string NAME = "SkillTreeViewMediator";
+
+	public SkillTreeViewMediator(object viewComponent) : base(NAME, viewComponent) { }
+
+	protected override void OnCreate(object data)
+	{
+		SetTitle(I18n.T("common.skills"));
+		SkillTreeView.setData();
+	}
+
+	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
+	{
+		IDictionary<string, Action<INotification>> result = new Dictionary<string, Action<INotification>>();
+		result.Add("player_skill_change", note => SkillTreeView.setData());
+		return result;
+	}
+
+	public SkillTreeView SkillTreeView { get { return ViewComponent as SkillTreeView; } }
+}
