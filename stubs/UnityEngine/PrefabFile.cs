@@ -9,9 +9,10 @@
 // "components" are added in order (those that a [RequireComponent] adds are filled, not added again),
 // each with the values of its serialized fields (public or [SerializeField]), as JsonFields reads
 // them. In a field of an engine object's type, "@" is the root, "@A/B" the object at that path below
-// it, ":Type" after either names the component (else the field's type chooses: GameObject, or that
-// component); any other string is another asset by its Resources path. "active" is true unless said,
-// and so is a behaviour's "enabled" among its values.
+// it, ":Type" after either names the component (else the field's type chooses: GameObject, also
+// for a field of type Object such as an EventDelegate parameter's, or that component); any other
+// string is another asset by its Resources path. "active" is true unless said, and so is a
+// behaviour's "enabled" among its values.
 // The loaded prefab is an asset: outside the scene, never awake; Object.Instantiate copies it.
 using System;
 using System.Collections.Generic;
@@ -78,7 +79,7 @@ namespace UnityEngine
             }
             Transform t = path.Length == 0 ? root.m_Transform : root.m_Transform.Find(path);
             if (t == null) throw new FormatException("No object " + value + " in prefab " + root.name);
-            if (type == typeof(GameObject)) return t.m_GameObject;
+            if (type == typeof(GameObject) || type == typeof(Object)) return t.m_GameObject;
             Component c = t.m_GameObject.GetComponent(type);
             if (c == null) throw new FormatException("No " + type.Name + " on " + value + " in prefab " + root.name);
             return c;

@@ -33,6 +33,42 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void AnotherLanguageSavedRestartsTheGameWhichStaysArabic()
+        {
+            using (var server = new GameServer())
+            {
+                try
+                {
+                    server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+                    EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-settings-" + Guid.NewGuid().ToString("N"));
+                    Start(server);
+                    UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+                    GKWindow settings = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
+                    settings.content.GetComponentInChildren<SettingsDialog>().lblLanguage.transform.parent.gameObject.SendMessage("OnClick");
+                    SettingsLanguageView language = settings.content.GetComponentInChildren<SettingsLanguageView>();
+                    Assert.False(language.btnSave.isEnabled);
+
+                    // The current language picked: nothing to save.
+                    language.buttons.transform.Find("ar").gameObject.SendMessage("OnClick");
+                    Assert.False(language.btnSave.isEnabled);
+
+                    language.buttons.transform.Find("fr").gameObject.SendMessage("OnClick");
+                    Assert.True(language.btnSave.isEnabled);
+                    language.btnSave.gameObject.SendMessage("OnClick");
+                    Assert.False(Program.MainSceneShown());
+                    Assert.True(Program.RunUntil(Program.StartDone, 3000), "the restart did not reach its end");
+                    Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown again");
+                    Assert.Equal(LanguageConstants.ar, LanguageManager.currentLanguage);
+                    Assert.Equal("ar", PlayerPrefs.GetString("lan"));
+                }
+                finally
+                {
+                    Program.Stop();
+                }
+            }
+        }
+
+        [Fact]
         public void OptionsAreKeptAcrossARestart()
         {
             using (var server = new GameServer())
