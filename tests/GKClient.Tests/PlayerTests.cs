@@ -100,6 +100,38 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void AvatarIsChangedWithTheItemButTheCurrentOneIsNotSent()
+        {
+            game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            PlayerInfoView view = Profile.content.GetComponentInChildren<PlayerInfoView>();
+            view.avatarView.Avatar_changeavatar_btn.SendMessage("OnClick");
+            Assert.True(view.changeAvatarView.isShow());
+            Transform icos = view.changeAvatarView.icos.transform;
+            Assert.True(icos.Find(PlayerProxy.Instance.Avatar + "/select").gameObject.activeSelf);
+
+            // The current avatar confirmed: nothing to buy or send.
+            view.changeAvatarView.okButton.SendMessage("OnClick");
+            Assert.Null(QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>());
+
+            int chosen = PlayerProxy.Instance.Avatar % 8 + 1;
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "40102", 1 } });
+            game.Answer(13101, b => new ReceiveChangePlayerConfigVO { item = new Dictionary<string, int> { { "40102", 0 } },
+                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level, avatar = b.GetProperty("avatar").GetInt32() } });
+            icos.Find(chosen.ToString()).gameObject.SendMessage("OnClick");
+            Assert.True(icos.Find(chosen + "/select").gameObject.activeSelf);
+            view.changeAvatarView.okButton.SendMessage("OnClick");
+            QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>().use.gameObject.SendMessage("OnClick");
+            game.Pump(() => PlayerProxy.Instance.Avatar == chosen);
+            Assert.False(view.changeAvatarView.isShow());
+            Assert.True(view.avatarView.gameObject.activeSelf);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(ItemProxy.ID_CHANGE_AVATAR));
+            EngineLoop.RunFrame();
+            Profile.head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
         public void SkillIsLearnedInItsTreeAndThePointsAreResetWithTheItem()
         {
             game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
