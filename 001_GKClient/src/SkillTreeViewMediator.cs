@@ -10,7 +10,8 @@ public class SkillTreeViewMediator : GKContentMediator
 {
 	public new const string NAME = "SkillTreeViewMediator";
 
-	public SkillTreeViewMediator(object viewComponent) : base(NAME, viewComponent) { }
+	// Each tree has its own name, so that one tree's window going does not remove the other's.
+	public SkillTreeViewMediator(object viewComponent) : base(NAME + viewComponent.GetType().Name, viewComponent) { }
 
 	protected override void OnCreate(object data)
 	{
