@@ -70,15 +70,17 @@ namespace GKClient.Tests
             game.Pump(() => players.GetComponentsInChildren<SettingsSearchPlayerListItem>().Length == 1);
             Assert.Equal("RivalRiv", players.GetComponentInChildren<SettingsSearchPlayerListItem>().PlayerNameLabel.text);
 
-            // The alliance tab: the alliance search of the join list.
+            // The alliance tab: the join list, its recommended alliances, then those found.
+            game.Answer(16023, b => new PlayerAllianceAppliedResponseVO { list = new Dictionary<string, long>() });
             game.Answer(16001, b => new AllianceRecommentResponseVO { count = 1, list = new List<AllianceInfoVO> {
-                new AllianceInfoVO { id = 77, name = b.GetProperty("search").GetString(), tag = "LIO", icon = "010203", language = "en", member_count = 1, max_member_count = 50 } } });
+                new AllianceInfoVO { id = 77, name = b.GetProperty("search").GetString() ?? "Wolves", tag = "LIO", icon = "010203", language = "en", member_count = 1, max_member_count = 50 } } });
             settings.content.GetComponentInChildren<TabPanel>().tab.GetTabById("settings_search_alliance_content").gameObject.SendMessage("OnClick");
             JoinAllianceView alliances = settings.content.GetComponentInChildren<JoinAllianceView>();
+            game.Pump(() => alliances.GetComponentsInChildren<JoinAllianceItem>().Select(i => i.lblName.text).SequenceEqual(new[] { "(LIO)Wolves" }));
             alliances.searchInput.value = "Lions";
             alliances.btnSearch.gameObject.SendMessage("OnClick");
-            game.Pump(() => alliances.GetComponentsInChildren<JoinAllianceItem>().Length == 1);
-            Assert.Equal("(LIO)Lions", alliances.GetComponentInChildren<JoinAllianceItem>().lblName.text);
+            game.Pump(() => alliances.GetComponentsInChildren<JoinAllianceItem>().Any(i => i.lblName.text == "(LIO)Lions"));
+            Assert.Single(alliances.GetComponentsInChildren<JoinAllianceItem>());
             Close(settings);
         }
 
