@@ -44,6 +44,9 @@ namespace GKClient.Host
         /// <summary>The folder whose files the HTTP side serves; null serves nothing.</summary>
         public string DataFolder;
 
+        /// <summary>The players' tutorial step: 0, new players; 100, the tutorial done.</summary>
+        public int FteStep;
+
         public GameServer()
         {
             line.Start();
@@ -151,7 +154,12 @@ namespace GKClient.Host
                 case NetAPI.SendAPI.REQUEST_VERSION:
                     return JsonUtil.ToJson(new VersionStruct { gds = Tables() });
                 case NetAPI.SendAPI.INIT_PLAYER_INFO:
-                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1 });
+                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep });
+                case NetAPI.SendAPI.SAVE_FTE_COMPLETE:
+                    // The tutorial done: the players' step is 100 from now on.
+                    FteStep = 100;
+                    return JsonUtil.ToJson(new FTEServerVO { inventory = new Dictionary<string, int>(),
+                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep } });
                 case NetAPI.SendAPI.INIT_CITY_INFO:
                     return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() });
                 case NetAPI.SendAPI.INIT_TROOPS_INFO:
@@ -201,7 +209,13 @@ namespace GKClient.Host
                     // The player's dragons (DragonProxy.GetDragonInfo at the main scene's load): none yet.
                     return JsonUtil.ToJson(new DragonInfoList { player_dragons = new List<DragonInfoApi>() });
                 case NetAPI.SendAPI.GET_LOGIN_CHEST_LIST:
-                    return JsonUtil.ToJson(new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO>() });
+                    // The bronze, silver and gold chests, each to open in an hour.
+                    return JsonUtil.ToJson(new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO> {
+                        new ApiLoginChestVO { chest_type = 1, end_time = Now() + 3600 }, new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600 },
+                        new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600 } } });
+                case NetAPI.SendAPI.GET_THRONE_DETAIL:
+                    // The kingdom's throne (asked once the tutorial is done): no king.
+                    return JsonUtil.ToJson(new ReceiveThroneDetailsVO { throne_detail = new ApiThroneDetailsVO() });
                 case NetAPI.SendAPI.GET_BLACK_LIST:
                     // Nobody blocked.
                     return JsonUtil.ToJson(new Dictionary<string, object> { { "player", new List<object>() } });

@@ -381,7 +381,8 @@ namespace GKClient.Tests
                 content = new Dictionary<string, object> { { "t_type", 101 }, { "t_count", 4 } } });
             game.Pump(() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.buildVO != null && f.buildVO.id == 40));
 
-            Click(City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40));
+            // A tap on the flag (the city's touch collects it once the tutorial is done).
+            City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).OnCollection();
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(600, collected);
             Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);

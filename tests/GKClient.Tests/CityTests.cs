@@ -34,6 +34,7 @@ namespace GKClient.Tests
                     Program.Start(server);
                     Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
                     Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
+                    StartedGame.EndTutorial();
                     City city = MainGame.Instance.city;
                     Assert.True(Program.RunUntil(() => city.buildings.FindBuilding(6) != null, 100), "the city shows no buildings");
 

@@ -41,7 +41,19 @@ namespace GKClient.Tests
             Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
             // Its first two seconds: the requests of its load answered, its delayed steps run.
             Program.RunUntil(() => false, 60);
+            EndTutorial();
             SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
+        }
+
+        /// <summary>
+        /// The new player leaves the tutorial: its task stopped, as the game's own windows stop it,
+        /// which the server records as done.
+        /// </summary>
+        public static void EndTutorial()
+        {
+            (SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME) as TutorialProxy).StopCurrentTask();
+            TutorialView.Instance.Clear();
+            Assert.True(Program.RunUntil(() => PlayerProxy.Instance.FTEComplete, 100), "the tutorial was not done");
         }
 
         /// <summary>The server answers cmd with reply(request body), in the server's JSON form.</summary>

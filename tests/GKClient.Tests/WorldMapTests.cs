@@ -50,7 +50,15 @@ namespace GKClient.Tests
         private void Tap(Map map, int x, int y, string ico)
         {
             HexCell cell = map.hexLayer.FindCell(x, y);
-            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position));
+            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
+            map.hexLayer.Hit(point);
+            // The first tap on a kind of cell shows its tip (once a player): closed, the cell is tapped again.
+            EngineLoop.RunFrame();
+            if (GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null)
+            {
+                Close(WindowID.FTE_MAP_ALERT_DIALOG);
+                map.hexLayer.Hit(point);
+            }
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
             game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
@@ -114,6 +122,8 @@ namespace GKClient.Tests
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
             ApiSceneObj food = new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 21, x = 404, y = 402, level = 1 };
             Map map = GoTo(400, 400, food);
+            // The food left there, which the tap asks for.
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, total = 100000 });
             Tap(map, 404, 402, "ico_occpy");
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
