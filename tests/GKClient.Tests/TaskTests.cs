@@ -61,6 +61,39 @@ namespace GKClient.Tests
             lock (game.Server.Received) Assert.Single(game.Server.Received, "game:13152");
         }
 
+        [Fact]
+        public void GotoOfABuildingTaskStartsItsTutorialOnTheGroundToBuildOn()
+        {
+            // A task to build a hospital, under way.
+            game.Answer(NetAPI.SendAPI.GET_TASK_LIST, body => new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO> { new ApiTaskVO { id = 4, type = 4,
+                current_gds = new TaskGDS { mission_id = 4, mission_type = 1, type_target = (int)BuildingConstants.HOSPITAL, count = 1, end_lv = 99 } } } });
+            new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
+            game.Pump(() => TaskProxy.Instance.getPlayerTasks().Any(t => t.id == 4));
+
+            // Its goto in the task list: the quest monitor starts the task's tutorial, which marks the
+            // ground to build on and highlights it once the city's camera is there.
+            MainGame.Instance.chrome.leftLayout.OnQuest();
+            TaskView view = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
+            view.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/1").button.gameObject.SendMessage("OnClick");
+            var tutorial = (TutorialProxy)SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME);
+            game.Pump(() => tutorial.CurrentTask is BuildingQuestTutorialTask && TutorialView.Instance.CurrentStep.Highlights != null);
+            TutorialSlotTargetMarker marker = Object.FindObjectOfType<TutorialSlotTargetMarker>();
+            Assert.Equal("QuestTutorialSlot", TutorialView.Instance.CurrentStep.Highlights.Single().TargetID);
+            Assert.Equal("QuestTutorialSlot", marker.ID);
+            Assert.True(marker.GetComponent<Slot>().isGround);
+
+            // A tap on the highlighted ground: the next step highlights the hospital in its build list.
+            // (the ground's collider: EasyTouch's touch up, NGUI's click).
+            GameObject ground = marker.GetComponent<Slot>().Building.GetComponentInChildren<BoxCollider>().gameObject;
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = ground });
+            ground.SendMessage("OnClick");
+            game.Pump(() => TutorialView.Instance.CurrentStep.Highlights != null && TutorialView.Instance.CurrentStep.Highlights.Single().TargetID == "BuildListItem_hospital");
+            Assert.NotNull(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CREATE_BUILDING));
+            tutorial.StopCurrentTask();
+            TutorialView.Instance.Clear();
+            GKFrameManager.Instance.Hide(WindowID.CREATE_BUILDING);
+        }
+
         private static GetAllianceTaskListVO TimeTasks(int status, int now)
         {
             return new GetAllianceTaskListVO { refresh = now + 3600,
