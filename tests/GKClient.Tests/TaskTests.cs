@@ -94,6 +94,24 @@ namespace GKClient.Tests
             GKFrameManager.Instance.Hide(WindowID.CREATE_BUILDING);
         }
 
+        [Fact]
+        public void ANewHospitalIsIntroducedOnceByTheSmallTutorial()
+        {
+            // A hospital built: the small-tutorial monitor's check on the building's update speaks of it.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 11 });
+            TutorialSpeechBoxQuickWindow box = null;
+            game.Pump(() => (box = QuickWindow.instance.GetComponentInChildren<TutorialSpeechBoxQuickWindow>()) != null && box.Label.text == "fte.unlock.dialogue.hospital".T());
+            var tutorial = (TutorialProxy)SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME);
+            Assert.IsType<HospitalTutorialTask>(tutorial.CurrentTask);
+
+            // A tap on the speech box ends it; the next update of the hospital starts it no more.
+            box.Button.gameObject.SendMessage("OnClick");
+            game.Pump(() => tutorial.CurrentTask == null && !QuickWindow.instance.IsShowUI);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 11 });
+            EngineLoop.RunFrame();
+            Assert.Null(tutorial.CurrentTask);
+        }
+
         private static GetAllianceTaskListVO TimeTasks(int status, int now)
         {
             return new GetAllianceTaskListVO { refresh = now + 3600,
