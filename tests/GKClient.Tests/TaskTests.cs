@@ -9,7 +9,8 @@ namespace GKClient.Tests
 {
     /// <summary>
     /// The player's tasks through the chrome's task button in the started main scene: the list with
-    /// each task's progress, and a finished task's prize collected.
+    /// each task's progress, a finished task's prize collected, and the tutorials that the quest and
+    /// small-tutorial monitors start.
     /// </summary>
     public class TaskTests : IClassFixture<StartedGame>
     {
@@ -82,8 +83,8 @@ namespace GKClient.Tests
             Assert.Equal("QuestTutorialSlot", marker.ID);
             Assert.True(marker.GetComponent<Slot>().isGround);
 
-            // A tap on the highlighted ground: the next step highlights the hospital in its build list.
-            // (the ground's collider: EasyTouch's touch up, NGUI's click).
+            // A tap on the highlighted ground (its collider: EasyTouch's touch up, then NGUI's click):
+            // the next step highlights the hospital in the build list that the tap opens.
             GameObject ground = marker.GetComponent<Slot>().Building.GetComponentInChildren<BoxCollider>().gameObject;
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = ground });
             ground.SendMessage("OnClick");
@@ -97,8 +98,9 @@ namespace GKClient.Tests
         [Fact]
         public void ANewHospitalIsIntroducedOnceByTheSmallTutorial()
         {
-            // A hospital built: the small-tutorial monitor's check on the building's update speaks of it.
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 11 });
+            // A hospital built (off its usual slot, which the goto test builds on): the small-tutorial
+            // monitor's check on the building's update speaks of it.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 14 });
             TutorialSpeechBoxQuickWindow box = null;
             game.Pump(() => (box = QuickWindow.instance.GetComponentInChildren<TutorialSpeechBoxQuickWindow>()) != null && box.Label.text == "fte.unlock.dialogue.hospital".T());
             var tutorial = (TutorialProxy)SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME);
@@ -107,7 +109,7 @@ namespace GKClient.Tests
             // A tap on the speech box ends it; the next update of the hospital starts it no more.
             box.Button.gameObject.SendMessage("OnClick");
             game.Pump(() => tutorial.CurrentTask == null && !QuickWindow.instance.IsShowUI);
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 11 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 14 });
             EngineLoop.RunFrame();
             Assert.Null(tutorial.CurrentTask);
         }
