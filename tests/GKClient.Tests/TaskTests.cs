@@ -9,7 +9,8 @@ namespace GKClient.Tests
 {
     /// <summary>
     /// The player's tasks through the chrome's task button in the started main scene: the list with
-    /// each task's progress, and a finished task's prize collected.
+    /// each task's progress, a finished task's prize collected, and the tutorials that the quest and
+    /// small-tutorial monitors start.
     /// </summary>
     public class TaskTests : IClassFixture<StartedGame>
     {
@@ -59,6 +60,58 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
             Assert.True(window == null);
             lock (game.Server.Received) Assert.Single(game.Server.Received, "game:13152");
+        }
+
+        [Fact]
+        public void GotoOfABuildingTaskStartsItsTutorialOnTheGroundToBuildOn()
+        {
+            // A task to build a hospital, under way.
+            game.Answer(NetAPI.SendAPI.GET_TASK_LIST, body => new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO> { new ApiTaskVO { id = 4, type = 4,
+                current_gds = new TaskGDS { mission_id = 4, mission_type = 1, type_target = (int)BuildingConstants.HOSPITAL, count = 1, end_lv = 99 } } } });
+            new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
+            game.Pump(() => TaskProxy.Instance.getPlayerTasks().Any(t => t.id == 4));
+
+            // Its goto in the task list: the quest monitor starts the task's tutorial, which marks the
+            // ground to build on and highlights it once the city's camera is there.
+            MainGame.Instance.chrome.leftLayout.OnQuest();
+            TaskView view = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
+            view.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/1").button.gameObject.SendMessage("OnClick");
+            var tutorial = (TutorialProxy)SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME);
+            game.Pump(() => tutorial.CurrentTask is BuildingQuestTutorialTask && TutorialView.Instance.CurrentStep.Highlights != null);
+            TutorialSlotTargetMarker marker = Object.FindObjectOfType<TutorialSlotTargetMarker>();
+            Assert.Equal("QuestTutorialSlot", TutorialView.Instance.CurrentStep.Highlights.Single().TargetID);
+            Assert.Equal("QuestTutorialSlot", marker.ID);
+            Assert.True(marker.GetComponent<Slot>().isGround);
+
+            // A tap on the highlighted ground (its collider: EasyTouch's touch up, then NGUI's click):
+            // the next step highlights the hospital in the build list that the tap opens.
+            GameObject ground = marker.GetComponent<Slot>().Building.GetComponentInChildren<BoxCollider>().gameObject;
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = ground });
+            ground.SendMessage("OnClick");
+            game.Pump(() => TutorialView.Instance.CurrentStep.Highlights != null && TutorialView.Instance.CurrentStep.Highlights.Single().TargetID == "BuildListItem_hospital");
+            Assert.NotNull(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CREATE_BUILDING));
+            tutorial.StopCurrentTask();
+            TutorialView.Instance.Clear();
+            GKFrameManager.Instance.Hide(WindowID.CREATE_BUILDING);
+        }
+
+        [Fact]
+        public void ANewHospitalIsIntroducedOnceByTheSmallTutorial()
+        {
+            // A hospital built (off its usual slot, which the goto test builds on): the small-tutorial
+            // monitor's check on the building's update speaks of it.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 14 });
+            TutorialSpeechBoxQuickWindow box = null;
+            game.Pump(() => (box = QuickWindow.instance.GetComponentInChildren<TutorialSpeechBoxQuickWindow>()) != null && box.Label.text == "fte.unlock.dialogue.hospital".T());
+            var tutorial = (TutorialProxy)SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME);
+            Assert.IsType<HospitalTutorialTask>(tutorial.CurrentTask);
+
+            // A tap on the speech box ends it; the next update of the hospital starts it no more.
+            box.Button.gameObject.SendMessage("OnClick");
+            game.Pump(() => tutorial.CurrentTask == null && !QuickWindow.instance.IsShowUI);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = (int)BuildingConstants.HOSPITAL, level = 1, slot = 14 });
+            EngineLoop.RunFrame();
+            Assert.Null(tutorial.CurrentTask);
         }
 
         private static GetAllianceTaskListVO TimeTasks(int status, int now)
