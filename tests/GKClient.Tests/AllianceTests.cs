@@ -793,7 +793,10 @@ namespace GKClient.Tests
         /// <summary>A tap on the cell, then a click on its circle menu's item with the given icon.</summary>
         private void Tap(Map map, int x, int y, string ico)
         {
-            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position));
+            // The map's camera ends its move to the coordinate first.
+            Vector3 point = Vector3.zero;
+            game.Pump(() => point == (point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position)));
+            map.hexLayer.Hit(point);
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
             game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
