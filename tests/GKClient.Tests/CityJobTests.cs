@@ -491,5 +491,28 @@ namespace GKClient.Tests
             Assert.True(CityProxy.Instance.City.FindWorker(900).isBusy);
             GKFrameManager.Instance.Hide(WindowID.TRAP_DIALOG);
         }
+    
+
+        [Fact]
+        public void WallRepairedFromItsDefenseWindowSendsTheCityAndShowsTheNewDefense()
+        {
+            // The walls at level 4, whose defence is 1000; the city's at 0.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 2, type_id = 2, level = 4, slot = 1 });
+            CityProxy.Instance.City.defence = 0;
+            long city = 0;
+            game.Answer(13082, body => {
+                city = body.GetProperty("city_id").GetInt64();
+                return new ReceiveInitCityVO { defence = 500, update_time = Settings.ServerTime };
+            });
+
+            Menu(1, "ico_defense");
+            WallDefenseView wall = Content<WallDefenseView>(WindowID.WALL_DEFENSE_DIALOG);
+            Assert.Equal(0f, wall.slider.value);
+            Click(wall.repairButton);
+            game.Pump(() => CityProxy.Instance.City.defence == 500);
+            Assert.Equal(CityProxy.Instance.City.id, city);
+            game.Pump(() => wall.slider.value == 0.5f);
+            GKFrameManager.Instance.Hide(WindowID.WALL_DEFENSE_DIALOG);
+        }
     }
 }
