@@ -514,5 +514,58 @@ namespace GKClient.Tests
             game.Pump(() => wall.slider.value == 0.5f);
             GKFrameManager.Instance.Hide(WindowID.WALL_DEFENSE_DIALOG);
         }
+    
+
+        [Fact]
+        public void ConstructionAndResearchCancelledFromTheirWorkerBarsAskThenSendTheWorker()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            JsonElement sent = default(JsonElement);
+            game.Answer(13014, body => {
+                sent = body.Clone();
+                return new ReceiveBuildingConstructVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE },
+                    building = new ApiBuildingVO { building_id = 3, type_id = 13, level = 1, slot = 3 }, player_resource = new ApiResourceVO { food = 100 } };
+            });
+
+            Menu(3, "ico_building_info");
+            WorkerSpeedAndCancelBar bar = Content<BuildInfo>(WindowID.BUILDING_INFO).GetComponentInChildren<WorkerSpeedAndCancelBar>();
+            int asked = Sent(13014);
+            Click(bar.btnCancel);
+            Assert.Equal(asked, Sent(13014));
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => !CityProxy.Instance.City.FindWorker(Builder).isBusy);
+            Assert.Equal(new long[] { 3, Builder }, new[] { sent.GetProperty("building_id").GetInt64(), sent.GetProperty("jw_id").GetInt64() });
+            Assert.Equal(100, PlayerProxy.Instance.playerVO.food);
+            GKFrameManager.Instance.Hide(WindowID.BUILDING_INFO);
+
+            // A research of the college on slot 6 under way.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 0, slot = 6 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 1, slot = 6 });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 200,
+                content = new Dictionary<string, object> { { "t_id", 20101 }, { "to_level", 1 } } });
+            long work = 0;
+            game.Answer(13123, body => {
+                work = body.GetProperty("work_id").GetInt64();
+                return new ReceiveCancelResearchVO { job = new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.IDLE },
+                    player_resource = new ApiResourceVO { wood = 100 } };
+            });
+            Menu(6, "ico_research");
+            ResearchBoardView board = Content<ResearchBoardView>(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            board.GetComponentsInChildren<UIButton>().Single(b => b.name == "military").SendMessage("OnClick");
+            GKWindow window = Window(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            Click(window.content.GetComponentInChildren<ResearchMilitaryView>().GetComponentInChildren<ResearchNode>());
+            bar = window.content.GetComponentInChildren<ResearchInfoView>().GetComponentInChildren<WorkerSpeedAndCancelBar>();
+            asked = Sent(13123);
+            Click(bar.btnCancel);
+            Assert.Equal(asked, Sent(13123));
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => !CityProxy.Instance.City.FindWorker(800).isBusy);
+            Assert.Equal(800, work);
+            Assert.Equal(100, PlayerProxy.Instance.playerVO.wood);
+            GKFrameManager.Instance.Hide(WindowID.RESEARCHBOARDVIEW_DIALOG);
+        }
     }
 }
