@@ -567,5 +567,40 @@ namespace GKClient.Tests
             Assert.Equal(100, PlayerProxy.Instance.playerVO.wood);
             GKFrameManager.Instance.Hide(WindowID.RESEARCHBOARDVIEW_DIALOG);
         }
+    
+
+        private static TimeLimitShop Peddler(int bought)
+        {
+            return new TimeLimitShop { next_refresh_time = Settings.ServerTime + 3600, item_list = Enumerable.Range(1, 8).Select(i => new PeddlerItem {
+                iid = i, limit = 1, buy_count = i == 1 ? bought : 0, item_reward = "[[3,10001,2]]", price = "[[2,6,100]]", old_price = 200 }).ToList() };
+        }
+
+        [Fact]
+        public void ThePeddlersOfferBoughtFromTheCityMarketIsSoldOut()
+        {
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int>());
+            game.Answer(13043, body => new GetPeddlerItemsVO { time_limit_shop = Peddler(0) });
+            int bought = 0;
+            game.Answer(13044, body => {
+                bought = body.GetProperty("item_id").GetInt32();
+                return new BuyPeddlerItemVO { time_limit_shop = Peddler(1), rewards = new ApiReceiveRewardsVO {
+                    inventory = new Dictionary<string, int> { { "10001", 2 } }, player_resource = new ApiResourceVO { gold = 900 } } };
+            });
+
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = City.merchantBuilding.GetComponentInChildren<BoxCollider>().gameObject });
+            CityWhiteMarket peddler = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG).GetComponentInChildren<CityWhiteMarket>();
+            game.Pump(() => peddler.grid.gameObject.activeSelf);
+            CityWhiteMarketItem offer = peddler.GetComponentsInChildren<CityWhiteMarketItem>().First();
+            Assert.Equal(8, peddler.GetComponentsInChildren<CityWhiteMarketItem>().Length);
+            Assert.Equal(new[] { "100", "200" }, new[] { offer.lblPrice.text, offer.lblResPrice.text });
+            Assert.False(offer.goSold.activeSelf);
+
+            Click(offer.btnGoldGroup.GetComponentInParent<UIButton>());
+            game.Pump(() => offer.goSold.activeSelf);
+            Assert.Equal(1, bought);
+            Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(10001));
+            Assert.Equal(900, PlayerProxy.Instance.playerVO.gold);
+            GKFrameManager.Instance.Hide(WindowID.CITY_MARKET_DIALOG);
+        }
     }
 }
