@@ -602,5 +602,30 @@ namespace GKClient.Tests
             Assert.Equal(900, PlayerProxy.Instance.playerVO.gold);
             GKFrameManager.Instance.Hide(WindowID.CITY_MARKET_DIALOG);
         }
+    
+
+        [Fact]
+        public void TroopsDismissedFromTheCitysTroopListSendTheTypeAndCount()
+        {
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
+            JsonElement sent = default(JsonElement);
+            game.Answer(13025, body => {
+                sent = body.Clone();
+                return new ReceiveDismissTroopInCityVO { troops = new Dictionary<string, int> { { "101", 2 } }, traps = new Dictionary<string, int>(),
+                    player_resource = new ApiResourceVO() };
+            });
+
+            MainGame.Instance.chrome.ShowTroopInfo();
+            CityTroopInfoView troops = Content<CityTroopInfoView>(WindowID.CITY_TROOP_INFO_VIEW_DIALOG);
+            Click(troops.GetComponentInChildren<CityTroopInfoItem>().dismiss);
+            DismissTroopView dismiss = QuickWindow.instance.GetComponentInChildren<DismissTroopView>();
+            Assert.Equal("5", dismiss.txtNum.value);
+            dismiss.txtNum.value = "3";
+            Click(dismiss.btnDismiss);
+            game.Pump(() => CityProxy.Instance.getAllTroops()[101] == 2);
+            Assert.Equal(new[] { 101, 3 }, new[] { sent.GetProperty("utype").GetInt32(), sent.GetProperty("ucount").GetInt32() });
+            Assert.Null(QuickWindow.instance.GetComponentInChildren<DismissTroopView>());
+            GKFrameManager.Instance.Hide(WindowID.CITY_TROOP_INFO_VIEW_DIALOG);
+        }
     }
 }
