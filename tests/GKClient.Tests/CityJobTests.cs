@@ -627,5 +627,23 @@ namespace GKClient.Tests
             Assert.Null(QuickWindow.instance.GetComponentInChildren<DismissTroopView>());
             GKFrameManager.Instance.Hide(WindowID.CITY_TROOP_INFO_VIEW_DIALOG);
         }
+    
+
+        [Fact]
+        public void ALevelGainedShowsTheLevelUpViewAndItsClaimClosesIt()
+        {
+            // Level 2 shown already; the server's update brings the player to level 3.
+            PlayerProxy player = PlayerProxy.Instance;
+            player.savePlayerLevel(2);
+            player.SeedConfig(new ApiPlayerConfig { id = player.playerVO.id, name = player.playerVO.name, avatar = player.playerVO.avatar,
+                fte_step = player.playerVO.fte_step, level = 3 });
+
+            PlayerLevelupView levelup = MainGame.Instance.chrome.floating.playerLevelup;
+            game.Pump(() => levelup.isShow() && levelup.mask.activeSelf);
+            Assert.Equal(new[] { "3", "+10" }, new[] { levelup.levelLabel.text, levelup.powerValueLabel.text });
+            Click(levelup.lblClaim.GetComponentInParent<UIButton>());
+            game.Pump(() => !levelup.isShow());
+            Assert.Equal(3, player.getSavedPlayerLevel());
+        }
     }
 }
