@@ -645,5 +645,34 @@ namespace GKClient.Tests
             game.Pump(() => !levelup.isShow());
             Assert.Equal(3, player.getSavedPlayerLevel());
         }
+    
+
+        [Fact]
+        public void TheCitysFoodIncomeShowsInItsResourceWindowAndALockedResourceStaysShut()
+        {
+            // The player's dragon (the window adds its skills' bonus), as the server gives it, and a farm at level 1.
+            var dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, skill = new int[0][], talent = new long[0][] };
+            game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { dragon } });
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = dragon, summon_rewards = new List<SummonRewardApi>() });
+            DragonProxy.Instance.GetDragonInfo();
+            game.Pump(() => DragonProxy.Instance.getDragonGiftVOByType(0) != null);
+            OpenFields();
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 31, type_id = 16, level = 1, slot = 103 });
+
+            MainGame.Instance.chrome.ShowCityRss();
+            CityRssNavigation rss = Content<CityRssNavigation>(WindowID.CITYRSS_NAVIGATION_DIALOG);
+            Click(rss.tabPage.tab.GetTabById(ItemTypeConstants.FOOD.ToString()));
+            CityRssInfoList food = Window(WindowID.CITYRSS_NAVIGATION_DIALOG).content.GetComponentInChildren<CityRssInfoList>();
+            List<GKClient.BuildingVO> farms = CityProxy.Instance.City.FindBuildingsByType(16);
+            Assert.Equal(ItemTypeConstants.FOOD, food.tab);
+            Assert.Equal(farms.Count, food.GetComponentsInChildren<CityRssInfoItem>().Length);
+            Assert.Equal(farms.Sum(f => f.level * 100) + "/h", food.baseIncomeValue.text);
+            Assert.True(food.upkeepValue.gameObject.activeInHierarchy);
+
+            // Stone opens at castle level 10: its tab stays shut.
+            Click(rss.tabPage.tab.GetTabById(ItemTypeConstants.STONE.ToString()));
+            Assert.Equal(ItemTypeConstants.FOOD, food.tab);
+            GKFrameManager.Instance.Hide(WindowID.CITYRSS_NAVIGATION_DIALOG);
+        }
     }
 }
