@@ -492,5 +492,188 @@ namespace GKClient.Tests
             Assert.True(CityProxy.Instance.City.FindWorker(900).isBusy);
             GKFrameManager.Instance.Hide(WindowID.TRAP_DIALOG);
         }
+    
+
+        [Fact]
+        public void WallRepairedFromItsDefenseWindowSendsTheCityAndShowsTheNewDefense()
+        {
+            // The walls at level 4, whose defence is 1000; the city's at 0.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 2, type_id = 2, level = 4, slot = 1 });
+            CityProxy.Instance.City.defence = 0;
+            long city = 0;
+            game.Answer(13082, body => {
+                city = body.GetProperty("city_id").GetInt64();
+                return new ReceiveInitCityVO { defence = 500, update_time = Settings.ServerTime };
+            });
+
+            Menu(1, "ico_defense");
+            WallDefenseView wall = Content<WallDefenseView>(WindowID.WALL_DEFENSE_DIALOG);
+            Assert.Equal(0f, wall.slider.value);
+            Click(wall.repairButton);
+            game.Pump(() => CityProxy.Instance.City.defence == 500);
+            Assert.Equal(CityProxy.Instance.City.id, city);
+            game.Pump(() => wall.slider.value == 0.5f);
+            GKFrameManager.Instance.Hide(WindowID.WALL_DEFENSE_DIALOG);
+        }
+    
+
+        [Fact]
+        public void ConstructionAndResearchCancelledFromTheirWorkerBarsAskThenSendTheWorker()
+        {
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 2, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            JsonElement sent = default(JsonElement);
+            game.Answer(13014, body => {
+                sent = body.Clone();
+                return new ReceiveBuildingConstructVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE },
+                    building = new ApiBuildingVO { building_id = 3, type_id = 13, level = 1, slot = 3 }, player_resource = new ApiResourceVO { food = 100 } };
+            });
+
+            Menu(3, "ico_building_info");
+            WorkerSpeedAndCancelBar bar = Content<BuildInfo>(WindowID.BUILDING_INFO).GetComponentInChildren<WorkerSpeedAndCancelBar>();
+            int asked = Sent(13014);
+            Click(bar.btnCancel);
+            Assert.Equal(asked, Sent(13014));
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => !CityProxy.Instance.City.FindWorker(Builder).isBusy);
+            Assert.Equal(new long[] { 3, Builder }, new[] { sent.GetProperty("building_id").GetInt64(), sent.GetProperty("jw_id").GetInt64() });
+            Assert.Equal(100, PlayerProxy.Instance.playerVO.food);
+            GKFrameManager.Instance.Hide(WindowID.BUILDING_INFO);
+
+            // A research of the college on slot 6 under way.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 0, slot = 6 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 1, slot = 6 });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 200,
+                content = new Dictionary<string, object> { { "t_id", 20101 }, { "to_level", 1 } } });
+            long work = 0;
+            game.Answer(13123, body => {
+                work = body.GetProperty("work_id").GetInt64();
+                return new ReceiveCancelResearchVO { job = new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.IDLE },
+                    player_resource = new ApiResourceVO { wood = 100 } };
+            });
+            Menu(6, "ico_research");
+            ResearchBoardView board = Content<ResearchBoardView>(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            board.GetComponentsInChildren<UIButton>().Single(b => b.name == "military").SendMessage("OnClick");
+            GKWindow window = Window(WindowID.RESEARCHBOARDVIEW_DIALOG);
+            Click(window.content.GetComponentInChildren<ResearchMilitaryView>().GetComponentInChildren<ResearchNode>());
+            bar = window.content.GetComponentInChildren<ResearchInfoView>().GetComponentInChildren<WorkerSpeedAndCancelBar>();
+            asked = Sent(13123);
+            Click(bar.btnCancel);
+            Assert.Equal(asked, Sent(13123));
+            Click(Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk);
+            game.Pump(() => !CityProxy.Instance.City.FindWorker(800).isBusy);
+            Assert.Equal(800, work);
+            Assert.Equal(100, PlayerProxy.Instance.playerVO.wood);
+            GKFrameManager.Instance.Hide(WindowID.RESEARCHBOARDVIEW_DIALOG);
+        }
+    
+
+        private static TimeLimitShop Peddler(int bought)
+        {
+            return new TimeLimitShop { next_refresh_time = Settings.ServerTime + 3600, item_list = Enumerable.Range(1, 8).Select(i => new PeddlerItem {
+                iid = i, limit = 1, buy_count = i == 1 ? bought : 0, item_reward = "[[3,10001,2]]", price = "[[2,6,100]]", old_price = 200 }).ToList() };
+        }
+
+        [Fact]
+        public void ThePeddlersOfferBoughtFromTheCityMarketIsSoldOut()
+        {
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int>());
+            game.Answer(13043, body => new GetPeddlerItemsVO { time_limit_shop = Peddler(0) });
+            int bought = 0;
+            game.Answer(13044, body => {
+                bought = body.GetProperty("item_id").GetInt32();
+                return new BuyPeddlerItemVO { time_limit_shop = Peddler(1), rewards = new ApiReceiveRewardsVO {
+                    inventory = new Dictionary<string, int> { { "10001", 2 } }, player_resource = new ApiResourceVO { gold = 900 } } };
+            });
+
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = City.merchantBuilding.GetComponentInChildren<BoxCollider>().gameObject });
+            CityWhiteMarket peddler = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG).GetComponentInChildren<CityWhiteMarket>();
+            game.Pump(() => peddler.grid.gameObject.activeSelf);
+            CityWhiteMarketItem offer = peddler.GetComponentsInChildren<CityWhiteMarketItem>().First();
+            Assert.Equal(8, peddler.GetComponentsInChildren<CityWhiteMarketItem>().Length);
+            Assert.Equal(new[] { "100", "200" }, new[] { offer.lblPrice.text, offer.lblResPrice.text });
+            Assert.False(offer.goSold.activeSelf);
+
+            Click(offer.btnGoldGroup.GetComponentInParent<UIButton>());
+            game.Pump(() => offer.goSold.activeSelf);
+            Assert.Equal(1, bought);
+            Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(10001));
+            Assert.Equal(900, PlayerProxy.Instance.playerVO.gold);
+            GKFrameManager.Instance.Hide(WindowID.CITY_MARKET_DIALOG);
+        }
+    
+
+        [Fact]
+        public void TroopsDismissedFromTheCitysTroopListSendTheTypeAndCount()
+        {
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
+            JsonElement sent = default(JsonElement);
+            game.Answer(13025, body => {
+                sent = body.Clone();
+                return new ReceiveDismissTroopInCityVO { troops = new Dictionary<string, int> { { "101", 2 } }, traps = new Dictionary<string, int>(),
+                    player_resource = new ApiResourceVO() };
+            });
+
+            MainGame.Instance.chrome.ShowTroopInfo();
+            CityTroopInfoView troops = Content<CityTroopInfoView>(WindowID.CITY_TROOP_INFO_VIEW_DIALOG);
+            Click(troops.GetComponentInChildren<CityTroopInfoItem>().dismiss);
+            DismissTroopView dismiss = QuickWindow.instance.GetComponentInChildren<DismissTroopView>();
+            Assert.Equal("5", dismiss.txtNum.value);
+            dismiss.txtNum.value = "3";
+            Click(dismiss.btnDismiss);
+            game.Pump(() => CityProxy.Instance.getAllTroops()[101] == 2);
+            Assert.Equal(new[] { 101, 3 }, new[] { sent.GetProperty("utype").GetInt32(), sent.GetProperty("ucount").GetInt32() });
+            Assert.Null(QuickWindow.instance.GetComponentInChildren<DismissTroopView>());
+            GKFrameManager.Instance.Hide(WindowID.CITY_TROOP_INFO_VIEW_DIALOG);
+        }
+    
+
+        [Fact]
+        public void ALevelGainedShowsTheLevelUpViewAndItsClaimClosesIt()
+        {
+            // Level 2 shown already; the server's update brings the player to level 3.
+            PlayerProxy player = PlayerProxy.Instance;
+            player.savePlayerLevel(2);
+            player.SeedConfig(new ApiPlayerConfig { id = player.playerVO.id, name = player.playerVO.name, avatar = player.playerVO.avatar,
+                fte_step = player.playerVO.fte_step, level = 3 });
+
+            PlayerLevelupView levelup = MainGame.Instance.chrome.floating.playerLevelup;
+            game.Pump(() => levelup.isShow() && levelup.mask.activeSelf);
+            Assert.Equal(new[] { "3", "+10" }, new[] { levelup.levelLabel.text, levelup.powerValueLabel.text });
+            Click(levelup.lblClaim.GetComponentInParent<UIButton>());
+            game.Pump(() => !levelup.isShow());
+            Assert.Equal(3, player.getSavedPlayerLevel());
+        }
+    
+
+        [Fact]
+        public void TheCitysFoodIncomeShowsInItsResourceWindowAndALockedResourceStaysShut()
+        {
+            // The player's dragon (the window adds its skills' bonus), as the server gives it, and a farm at level 1.
+            var dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001, state = (int)DragonStatus.IDLE, level = 1, skill = new int[0][], talent = new long[0][] };
+            game.Answer(13408, body => new DragonInfoList { player_dragons = new List<DragonInfoApi> { dragon } });
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = dragon, summon_rewards = new List<SummonRewardApi>() });
+            DragonProxy.Instance.GetDragonInfo();
+            game.Pump(() => DragonProxy.Instance.getDragonGiftVOByType(0) != null);
+            OpenFields();
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 31, type_id = 16, level = 1, slot = 103 });
+
+            MainGame.Instance.chrome.ShowCityRss();
+            CityRssNavigation rss = Content<CityRssNavigation>(WindowID.CITYRSS_NAVIGATION_DIALOG);
+            Click(rss.tabPage.tab.GetTabById(ItemTypeConstants.FOOD.ToString()));
+            CityRssInfoList food = Window(WindowID.CITYRSS_NAVIGATION_DIALOG).content.GetComponentInChildren<CityRssInfoList>();
+            List<GKClient.BuildingVO> farms = CityProxy.Instance.City.FindBuildingsByType(16);
+            Assert.Equal(ItemTypeConstants.FOOD, food.tab);
+            Assert.Equal(farms.Count, food.GetComponentsInChildren<CityRssInfoItem>().Length);
+            Assert.Equal(farms.Sum(f => f.level * 100) + "/h", food.baseIncomeValue.text);
+            Assert.True(food.upkeepValue.gameObject.activeInHierarchy);
+
+            // Stone opens at castle level 10: its tab stays shut.
+            Click(rss.tabPage.tab.GetTabById(ItemTypeConstants.STONE.ToString()));
+            Assert.Equal(ItemTypeConstants.FOOD, food.tab);
+            GKFrameManager.Instance.Hide(WindowID.CITYRSS_NAVIGATION_DIALOG);
+        }
     }
 }
