@@ -37,7 +37,8 @@ namespace GKClient.Tests
             var dragons = new List<DragonInfoApi> { info };
             if (second != null) dragons.Add(second);
             game.Answer(13408, body => new DragonInfoList { player_dragons = dragons });
-            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = dragons[body.GetProperty("dragon_type").GetInt32()], summon_rewards = new List<SummonRewardApi>() });
+            // A gift asked for another type (a dragon an earlier test hatched) gets this dragon.
+            game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = dragons.Find(d => d.dragon_type == body.GetProperty("dragon_type").GetInt32()) ?? info, summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();
             // A new id each time tells this reply's dragon from the one held before.
             game.Pump(() => DragonProxy.Instance.getDragonVOByType(0)?.id == info.dragon_id && MainGame.Instance.city.dragonBuilding.gameObject.activeSelf && DragonProxy.Instance.getDragonGiftVOByType(0) != null);
