@@ -87,6 +87,22 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void ScoutSentFromACitysMenuMarchesAsASpy()
+        {
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 14, x = 399, y = 402, level = 3, player_id = 98, player_name = "target" });
+            Tap(map, 399, 402, "ico_scout");
+            ScoutView scout = Open<ScoutView>(WindowID.SCOUT_VIEW_DIALOG);
+            int sent = 0;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type").GetInt32(); return new ReceiveMarchJob { job = new ApiJobVO { id = 32,
+                type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = sent, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 60,
+                content = new Dictionary<string, object> { { "end_x", 399 }, { "end_y", 402 } } } }; });
+            scout.transform.Find("btnScout").gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(32) != null);
+            Assert.Equal((int)MarchSubType.SPY, sent);
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SCOUT_VIEW_DIALOG) == null);
+        }
+
+        [Fact]
         public void BookmarkWindowSavesTheCellUnderItsName()
         {
             game.Answer(NetAPI.SendAPI.SAVE_BOOKMARK_INFO, body => new ReceiveBookmarkVO { bookmark_info = new ApiReceiveBookMarkVO {
