@@ -39,7 +39,8 @@ namespace PathologicalGames
         public List<PrefabPool> _perPrefabPoolOptions = new List<PrefabPool>();
         public readonly Dictionary<string, Transform> prefabs = new Dictionary<string, Transform>();
         public readonly Dictionary<string, PrefabPool> prefabPools = new Dictionary<string, PrefabPool>();
-        readonly HashSet<Transform> m_Spawned = new HashSet<Transform>();
+        // Each spawned instance with its pool: the game renames some instances (MapKingCastleObj).
+        readonly Dictionary<Transform, PrefabPool> m_Spawned = new Dictionary<Transform, PrefabPool>();
 
         public void CreatePrefabPool(PrefabPool prefabPool)
         {
@@ -69,15 +70,16 @@ namespace PathologicalGames
             {
                 instance = prefabPool.NewInstance(true);
             }
-            m_Spawned.Add(instance);
+            m_Spawned[instance] = prefabPool;
             return instance;
         }
 
         public void Despawn(Transform instance)
         {
-            if (!m_Spawned.Remove(instance))
+            PrefabPool prefabPool;
+            if (!m_Spawned.TryGetValue(instance, out prefabPool))
                 return;
-            PrefabPool prefabPool = prefabPools[PrefabPool.PrefabName(instance)];
+            m_Spawned.Remove(instance);
             instance.gameObject.SetActive(false);
             instance.SetParent(transform, false);
             if (prefabPool.cullDespawned && prefabPool.despawned.Count >= prefabPool.cullAbove)
@@ -88,7 +90,7 @@ namespace PathologicalGames
 
         public bool IsSpawned(Transform instance)
         {
-            return m_Spawned.Contains(instance);
+            return m_Spawned.ContainsKey(instance);
         }
     }
 
@@ -115,11 +117,6 @@ namespace PathologicalGames
             instance.SetParent(spawnPool.transform, false);
             instance.gameObject.SetActive(active);
             return instance;
-        }
-
-        internal static string PrefabName(Transform instance)
-        {
-            return instance.name.Substring(0, instance.name.Length - "(Clone)".Length);
         }
     }
 }

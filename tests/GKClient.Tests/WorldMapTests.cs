@@ -94,7 +94,7 @@ namespace GKClient.Tests
             ScoutView scout = Open<ScoutView>(WindowID.SCOUT_VIEW_DIALOG);
             int sent = 0;
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type").GetInt32(); return new ReceiveMarchJob { job = new ApiJobVO { id = 32,
-                type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = sent, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 60,
+                type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = sent, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
                 content = new Dictionary<string, object> { { "end_x", 399 }, { "end_y", 402 } } } }; });
             scout.transform.Find("btnScout").gameObject.SendMessage("OnClick");
             game.Pump(() => CityProxy.Instance.getWorkerByID(32) != null);
@@ -249,6 +249,25 @@ namespace GKClient.Tests
             game.Pump(() => (spot = window.content.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.descGroup.activeSelf)) != null);
             Assert.Equal("@@common.notechtowerdesc", spot.lblDesc.text);
             Close(WindowID.GPS_BOARD_VIEW_DIALOG);
+        }
+
+        [Fact]
+        public void FogTowersScanListsTheCitiesInItsRangeAndGoesToOne()
+        {
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 15, obj_typeid = 19001, x = 401, y = 403, level = 1, hp = 100,
+                player_id = PlayerProxy.Instance.playerId, alliance_id = PlayerProxy.Instance.allianceID, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
+            long tower = 0;
+            game.Answer(NetAPI.SendAPI.GET_CITY_LIST_RANGE_MAPTOWER, body => { tower = body.GetProperty("obj_id").GetInt64(); return new CityListRangeMapTower { cities = new List<ApiCityRangeTowerVO> {
+                new ApiCityRangeTowerVO { x = 405, y = 407, player_id = 97, player_name = "nearby", power = 1200, city_level = 4, player_level = 9 } } }; });
+            Tap(map, 401, 403, "ico_scan_maptower");
+            FindGpsList list = Open<FindGpsList>(WindowID.GPS_FIND_LIST_DIALOG);
+            MapTowerItem city = null;
+            game.Pump(() => (city = list.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.item.activeSelf)) != null);
+            Assert.Equal(15, tower);
+            Assert.Equal("nearby @@common.lv9", city.lblName.text);
+            city.btnGoto.gameObject.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_FIND_LIST_DIALOG) == null);
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(405, 407));
         }
 
         [Fact]
