@@ -271,13 +271,22 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void BuildFogTowerWindowShowsTheTowersOwned()
+        public void FogTowerBuiltFromAnEmptyCellsMenuMarchesToBuildIt()
         {
-            // As the map menu's build button opens it for an empty cell.
-            GKFrameManager.Instance.Show("build_fog_tower_dialog", "build_fog_tower_content", new int[] { 402, 403 }, "popwindow");
+            // The research that allows one tower (GDS effect FOG_TOWER_NUMBER).
+            ResearchProxy.Instance.SeedPlayerResearch("60101", 1, false);
+            Map map = GoTo(400, 400);
+            Tap(map, 402, 398, "ico_maptower");
             BuildFogTower content = Open<BuildFogTower>(WindowID.BUILD_FOG_TOWER_DIALOG);
-            Assert.StartsWith("@@common.youown: 0/", content.lbltowerNumber.text);
-            Close(WindowID.BUILD_FOG_TOWER_DIALOG);
+            Assert.Equal("@@common.youown: 0/1", content.lbltowerNumber.text);
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("tower_id") + " " + body.GetProperty("end_x") + "," + body.GetProperty("end_y");
+                return new ReceiveMarchJob { job = new ApiJobVO { id = 33, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.BUILD_FOG_TOWER,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 402 }, { "end_y", 398 } } } }; });
+            content.btnMarch.gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(33) != null);
+            Assert.Equal((int)MarchSubType.BUILD_FOG_TOWER + " 19001 402,398", sent);
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.BUILD_FOG_TOWER_DIALOG) == null);
         }
 
         private int Sent(int cmd)
