@@ -63,6 +63,11 @@ public class MapMarketNavigation : GKContent
             GKWindow.UpdateWindowDepth(this.gameObject, this.window);
             // -1 makes the first selection always open a page, even at index 0.
             currentIndex = -1;
+            // The list opens on the first tab (the tab bar ignores a click on its open tab).
+            if (mapMarketItems != null && tabPage.NumPages > 0)
+            {
+                Tab_ToggleSelected(0, mapMarketItems.tab.ToString());
+            }
             if(labelHotsale!= null)
             {
                 labelHotsale.text = I18N.T("common.hot_sale");

@@ -271,6 +271,31 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void MerchantsMarketListsItsGoodsAndSellsOne()
+        {
+            int now = Settings.ServerTime;
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 16, obj_typeid = 30001, x = 403, y = 399, level = 1, hp = 100,
+                coc_id = 1, gen_id = 2, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 });
+            long merchant = 0;
+            game.Answer(13700, body => { merchant = body.GetProperty("monster_id").GetInt64(); return new ReceiveMerchantItemListVO {
+                merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 0, s = 1 } } }; });
+            Tap(map, 403, 399, "ico_request_gift");
+            MapMarket market = Open<MapMarket>(WindowID.MAP_MARKET_DIALOG);
+            MapMarketListItem good = null;
+            game.Pump(() => (good = market.GetComponentsInChildren<MapMarketListItem>().FirstOrDefault()) != null);
+            Assert.Equal(16, merchant);
+            Assert.Equal("5", good.lblNumber.text);
+            Assert.Equal("10", good.lblPrice.text);
+            int bought = 0;
+            game.Answer(13701, body => { bought = body.GetProperty("merchant_item_id").GetInt32(); return new ReceiveExchangeMerchantItemVO {
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10001", 5 } } },
+                merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 1, s = 0 } } }; });
+            good.btnExchange.gameObject.SendMessage("OnClick");
+            game.Pump(() => bought == 1 && good.lblLeftTime.text == "@@common.havepurchase");
+            Close(WindowID.MAP_MARKET_DIALOG);
+        }
+
+        [Fact]
         public void FogTowerBuiltFromAnEmptyCellsMenuMarchesToBuildIt()
         {
             // The research that allows one tower (GDS effect FOG_TOWER_NUMBER).
