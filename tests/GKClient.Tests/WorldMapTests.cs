@@ -282,7 +282,7 @@ namespace GKClient.Tests
             Tap(map, 403, 399, "ico_request_gift");
             MapMarket market = Open<MapMarket>(WindowID.MAP_MARKET_DIALOG);
             MapMarketListItem good = null;
-            game.Pump(() => (good = market.GetComponentsInChildren<MapMarketListItem>().FirstOrDefault()) != null);
+            game.Pump(() => (good = market.GetComponentsInChildren<MapMarketListItem>().FirstOrDefault(i => i.ItemIndex == 0)) != null);
             Assert.Equal(16, merchant);
             Assert.Equal("5", good.lblNumber.text);
             Assert.Equal("10", good.lblPrice.text);
@@ -292,6 +292,13 @@ namespace GKClient.Tests
                 merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 1, s = 0 } } }; });
             good.btnExchange.gameObject.SendMessage("OnClick");
             game.Pump(() => bought == 1 && good.lblLeftTime.text == "@@common.havepurchase");
+            // A good priced in items: its details window lists them and its confirm buys it.
+            good = market.GetComponentsInChildren<MapMarketListItem>().Single(i => i.ItemIndex == 1);
+            good.btnExchange.gameObject.SendMessage("OnClick");
+            MapMarketDetailsView details = Open<MapMarketDetailsView>(WindowID.MAP_MARKET_DETAILS_DIALOG);
+            Assert.Equal("x2", details.GetComponentInChildren<ObtainItem>().lblNumber.text);
+            details.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => bought == 2 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_MARKET_DETAILS_DIALOG) == null);
             Close(WindowID.MAP_MARKET_DIALOG);
         }
 
