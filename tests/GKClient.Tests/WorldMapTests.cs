@@ -47,13 +47,13 @@ namespace GKClient.Tests
         /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
         /// the item of its circle menu with the given icon.
         /// </summary>
-        private void Tap(Map map, int x, int y, string ico)
+        private void Tap(Map map, int x, int y, string ico, Func<bool> ready = null)
         {
             HexCell cell = map.hexLayer.FindCell(x, y);
             map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position));
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
-            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
+            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
             Assert.Equal(CoordUtils.FormatCoord2D(x, y), menu.titleList[0].text);
             item.SendMessage("OnClick");
             // The menu closes; the next tap waits for its closing turn to end.
@@ -152,6 +152,13 @@ namespace GKClient.Tests
             game.Pump(() => map.hexLayer.marchLine.marchLineDic.ContainsKey(41));
             // Arrived, the troops gather; called back from the tile's menu.
             GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
+            // Their gathering, from the tile's details (the tile's info that the tap asks for).
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, player_id = player,
+                player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 500 } } });
+            Tap(map, 404, 402, "ico_tile_details", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.troops != null);
+            MapGatherInfo gathering = Open<MapGatherInfo>(WindowID.MAP_GAHTER_INFO);
+            Assert.Equal("500", gathering.troopContent.lblDesc.text);
+            Close(WindowID.MAP_GAHTER_INFO);
             long recalled = 0;
             game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => { recalled = body.GetProperty("jw_id").GetInt64(); return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 31,
                 type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.BACK, start_time = now, end_time = now + 60, status = (int)WorkerStatus.BUSY,
