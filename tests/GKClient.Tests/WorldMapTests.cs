@@ -168,6 +168,20 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void OwnOccupiedTilesTroopInfoShowsTheTroopsThere()
+        {
+            int player = PlayerProxy.Instance.playerId;
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.NONE, obj_id = 23, x = 397, y = 399, player_id = player, job_id = 34 });
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 23, x = 397, y = 399, player_id = player, player_name = "me",
+                dragon_type = -1, troops = new Dictionary<string, int> { { "101", 120 } } });
+            Tap(map, 397, 399, "ico_troop_info");
+            MapResideInfo info = Open<MapResideInfo>(WindowID.MAP_RESIZE_INFO);
+            Assert.Equal("@@common.lord: @@common.mycastle", info.troopContent.lblTitle.text);
+            Assert.Equal("@@common.totaltroops: 120", info.troopContent.lblDesc.text);
+            Close(WindowID.MAP_RESIZE_INFO);
+        }
+
+        [Fact]
         public void NoTroopsToChooseShowTheCodesMessageAndSendNoMarch()
         {
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 0 } });
