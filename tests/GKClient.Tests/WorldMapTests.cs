@@ -296,7 +296,9 @@ namespace GKClient.Tests
         {
             int now = Settings.ServerTime;
             Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 16, obj_typeid = 30001, x = 403, y = 399, level = 1, hp = 100,
-                coc_id = 1, gen_id = 2, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 });
+                coc_id = 1, gen_id = 2, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 },
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 17, obj_typeid = 30002, x = 401, y = 399, level = 1, hp = 100,
+                coc_id = 1, gen_id = 3, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 });
             long merchant = 0;
             game.Answer(13700, body => { merchant = body.GetProperty("monster_id").GetInt64(); return new ReceiveMerchantItemListVO {
                 merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 0, s = 1 } } }; });
@@ -321,6 +323,13 @@ namespace GKClient.Tests
             details.btnConfirm.gameObject.SendMessage("OnClick");
             game.Pump(() => bought == 2 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_MARKET_DETAILS_DIALOG) == null);
             Close(WindowID.MAP_MARKET_DIALOG);
+            // A merchant station: its income (GDS guard_reward) and its open time.
+            Tap(map, 401, 399, "ico_request_gift");
+            MerchantStationIncomeView station = Open<MerchantStationIncomeView>(WindowID.MAP_MERCHANT_STATION_INCOME_DIALOG);
+            Assert.Equal("@@common.merchant.station.income.once.time: " + Formatter.FormatTime1(3600), station.simgleTime.text);
+            Assert.True(station.incomes[0].gameObject.activeSelf);
+            Assert.StartsWith("@@common.merchant.open", station.remainTime.text);
+            Close(WindowID.MAP_MERCHANT_STATION_INCOME_DIALOG);
         }
 
         [Fact]
