@@ -50,11 +50,20 @@ namespace GKClient.Tests
         private void Tap(Map map, int x, int y, string ico, Func<bool> ready = null)
         {
             HexCell cell = map.hexLayer.FindCell(x, y);
-            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position));
+            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
+            map.hexLayer.Hit(point);
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
-            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
-            Assert.Equal(CoordUtils.FormatCoord2D(x, y), menu.titleList[0].text);
+            // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
+            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y) || GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null);
+            if (GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null)
+            {
+                Close(WindowID.FTE_MAP_ALERT_DIALOG);
+                map.hexLayer.Hit(point);
+            }
+            // (Past the tutorial a goto leaves its cell's menu open: the tapped cell's menu takes its place.)
+            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
             item.SendMessage("OnClick");
             // The menu closes; the next tap waits for its closing turn to end.
             game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
@@ -130,7 +139,9 @@ namespace GKClient.Tests
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
             ApiSceneObj food = new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 21, x = 404, y = 402, level = 1 };
             Map map = GoTo(400, 400, food);
-            Tap(map, 404, 402, "ico_occpy");
+            // The tile's info that the tap asks for: what is left to gather there.
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, total = 90000 });
+            Tap(map, 404, 402, "ico_occpy", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.total > 0);
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
             int player = PlayerProxy.Instance.playerId;
@@ -330,6 +341,32 @@ namespace GKClient.Tests
             Assert.True(station.incomes[0].gameObject.activeSelf);
             Assert.StartsWith("@@common.merchant.open", station.remainTime.text);
             Close(WindowID.MAP_MERCHANT_STATION_INCOME_DIALOG);
+        }
+
+        [Fact]
+        public void ExploringAFoggedCellCostsItsPointsOrSendsNothingWithTooFew()
+        {
+            // A player past the tutorial (the explore window opens only then) with no explore points.
+            PlayerProxy.Instance.playerVO.fte_step = 100;
+            PlayerProxy.Instance.playerVO.currentViewPoint = 0;
+            Map map = GoTo(50, 50);
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(50, 50));
+            Tap(map, 51, 50, "ico_mapexploer");
+            ExploreView explore = Open<ExploreView>(WindowID.EXPLORE_VIEW_DIALOG);
+            int needed = MapFogProxy.Instance.NeedPoint(51, 50);
+            Assert.Contains("-" + needed, explore.lblExplorePoint.text);
+            int sent = Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG);
+            game.Pump(() => explore.btnAddPoint.gameObject.activeInHierarchy);
+            explore.transform.Find("btnExplore").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 30);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG));
+            // With the points, the cell is explored.
+            PlayerProxy.Instance.playerVO.currentViewPoint = needed;
+            game.Answer(NetAPI.SendAPI.EXPLORE_MAP_FOG, body => new ExploreInfoVO { explore_info = new ApiMapViewPoint { x = body.GetProperty("x").GetInt32(),
+                y = body.GetProperty("y").GetInt32(), radius = 2, end_time = Settings.ServerTime + 1800 }, rewards = new ApiReceiveRewardsVO() });
+            explore.transform.Find("btnExplore").gameObject.SendMessage("OnClick");
+            game.Pump(() => Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG) == sent + 1 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.EXPLORE_VIEW_DIALOG) == null);
+            game.Pump(() => MapFogProxy.Instance.GetAllViewPoints.Any(v => v.x == 51 && v.y == 50));
         }
 
         [Fact]
