@@ -370,6 +370,20 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void BarbarianCampsWindowShowsItsTroopsAndLeadsToTheAttack()
+        {
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CAMPSITE, obj_id = 18, obj_typeid = 1, x = 399, y = 400, level = 1 });
+            Tap(map, 399, 400, "ico_attack");
+            MapBarbarianCampView camp = Open<MapBarbarianCampView>(WindowID.MAP_BARBARIAN_CAMP_DIALOG);
+            Assert.Equal("1", camp.lblLv.text);
+            Assert.Equal("150", camp.lblTroops.text);
+            camp.btnAttack.gameObject.SendMessage("OnClick");
+            Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_BARBARIAN_CAMP_DIALOG));
+            Close(WindowID.SELECT_TROOPS);
+        }
+
+        [Fact]
         public void FogTowerBuiltFromAnEmptyCellsMenuMarchesToBuildIt()
         {
             // The research that allows one tower (GDS effect FOG_TOWER_NUMBER).
