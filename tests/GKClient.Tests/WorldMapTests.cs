@@ -384,6 +384,32 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void AttackFromTheMonstersWindowMarchesOnAFogTowerAndNotAboveTheResearchAllowed()
+        {
+            Map map = GoTo(400, 400,
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 19, obj_typeid = 1, x = 402, y = 400, level = 1, hp = 100,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 },
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 20, obj_typeid = 19001, x = 400, y = 401, level = 1, hp = 100,
+                    player_id = 95, alliance_id = 5, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
+            // A monster above what the player's research allows: the window says so and offers no attack.
+            Tap(map, 402, 400, "ico_attack");
+            AttackMonsterView view = Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG);
+            Assert.True(view.error_info.activeSelf);
+            Assert.Equal("@@attack.monster.level.notenough", view.errorInfoLabel.text);
+            Assert.False(view.transform.Find("march/attackonceBtn").gameObject.activeInHierarchy);
+            Close(WindowID.ATTACKMONSTERVIEW_DIALOG);
+            // Another player's fog tower: attacked once.
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("target_objid");
+                return new ReceiveMarchJob { job = new ApiJobVO { id = 35, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.ATTACK,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 400 }, { "end_y", 401 } } } }; });
+            Tap(map, 400, 401, "ico_attack");
+            Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).transform.Find("march/attackonceBtn").gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(35) != null && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ATTACKMONSTERVIEW_DIALOG) == null);
+            Assert.Equal((int)MarchSubType.ATTACK + " 20", sent);
+        }
+
+        [Fact]
         public void FogTowerBuiltFromAnEmptyCellsMenuMarchesToBuildIt()
         {
             // The research that allows one tower (GDS effect FOG_TOWER_NUMBER).
