@@ -193,6 +193,29 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void AttackOnAFarStrongerCityAsksFirstThenMarches()
+        {
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 24, x = 399, y = 398, level = 3, player_id = 94, player_name = "strong" });
+            game.Answer(NetAPI.SendAPI.OTHER_PLAYER_INFO, body => new ServerResponseOtherPlayerInfo { player_id = 94, player_name = "strong", power = PlayerProxy.Instance.Power * 2 + 1000 });
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("troops").GetRawText();
+                return new ReceiveMarchJob { job = new ApiJobVO { id = 36, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.ATTACK,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 399 }, { "end_y", 398 } } },
+                    troops = new Dictionary<string, int> { { "101", 0 } } }; });
+            int marches = Sent(NetAPI.SendAPI.CREATE_MARCH);
+            Tap(map, 399, 398, "ico_attack");
+            Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS).btnMarch.gameObject.SendMessage("OnClick");
+            // The defender's power is over twice the player's: the code's warning, nothing sent yet.
+            GKAlert alert = Open<GKAlert>(WindowID.ALERT);
+            Assert.Equal("@@redconfirm.warning.power.disparity", alert.lblContent.text);
+            Assert.Equal(marches, Sent(NetAPI.SendAPI.CREATE_MARCH));
+            alert.btnOk.gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(36) != null && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS) == null);
+            Assert.Equal((int)MarchSubType.ATTACK + " {\"101\":500}", sent);
+        }
+
+        [Fact]
         public void NoTroopsToChooseShowTheCodesMessageAndSendNoMarch()
         {
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 0 } });
