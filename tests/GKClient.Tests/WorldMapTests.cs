@@ -55,10 +55,12 @@ namespace GKClient.Tests
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
             // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
-            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y) || GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null);
-            if (GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null)
+            string tip = null;
+            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                || (tip = new[] { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG }.FirstOrDefault(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null)) != null);
+            if (tip != null)
             {
-                Close(WindowID.FTE_MAP_ALERT_DIALOG);
+                Close(tip);
                 map.hexLayer.Hit(point);
             }
             // (Past the tutorial a goto leaves its cell's menu open: the tapped cell's menu takes its place.)
@@ -93,6 +95,12 @@ namespace GKClient.Tests
             Tap(map, 403, 402, "ico_attack");
             Assert.Equal("@@monster.name.goblin", Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).monsterNameLabel.text);
             Close(WindowID.ATTACKMONSTERVIEW_DIALOG);
+            // A resource a monster dropped: what the monster leaves there (GDS resource_levels).
+            GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, kind = (int)ResourceKindConstants.MON_DROP, obj_id = 25, x = 398, y = 400, level = 1 });
+            Tap(map, 398, 400, "ico_tile_details");
+            FTEMonsterResAlert dropped = Open<FTEMonsterResAlert>(WindowID.FTE_MONSTER_RES_DIALOG);
+            game.Pump(() => dropped.GetComponentsInChildren<AttackMonsterItem>().Length == 1);
+            Close(WindowID.FTE_MONSTER_RES_DIALOG);
         }
 
         [Fact]
