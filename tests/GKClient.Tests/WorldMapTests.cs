@@ -101,6 +101,11 @@ namespace GKClient.Tests
             FTEMonsterResAlert dropped = Open<FTEMonsterResAlert>(WindowID.FTE_MONSTER_RES_DIALOG);
             game.Pump(() => dropped.GetComponentsInChildren<AttackMonsterItem>().Length == 1);
             Close(WindowID.FTE_MONSTER_RES_DIALOG);
+            // A throne tower: the bonus it gives (GDS field_building).
+            GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE_TOWER, obj_id = 26, obj_typeid = 1, x = 399, y = 401, throne_detail = new ApiThroneDetailsVO() });
+            Tap(map, 399, 401, "ico_tile_details");
+            Assert.Equal("@@common.attacktower.desc", Open<MapResourceInfo>(WindowID.MAP_RESOURCE_INFO).lblContent.text);
+            Close(WindowID.MAP_RESOURCE_INFO);
         }
 
         [Fact]
