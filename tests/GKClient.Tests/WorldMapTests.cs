@@ -47,22 +47,25 @@ namespace GKClient.Tests
         /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
         /// the item of its circle menu with the given icon.
         /// </summary>
-        private void Tap(Map map, int x, int y, string ico)
+        private void Tap(Map map, int x, int y, string ico, Func<bool> ready = null)
         {
             HexCell cell = map.hexLayer.FindCell(x, y);
             Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
             map.hexLayer.Hit(point);
-            // The first tap on a kind of cell shows its tip (once a player): closed, the cell is tapped again.
-            EngineLoop.RunFrame();
-            if (GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null)
-            {
-                Close(WindowID.FTE_MAP_ALERT_DIALOG);
-                map.hexLayer.Hit(point);
-            }
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
-            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
-            Assert.Equal(CoordUtils.FormatCoord2D(x, y), menu.titleList[0].text);
+            // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
+            string tip = null;
+            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                || (tip = new[] { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG }.FirstOrDefault(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null)) != null);
+            if (tip != null)
+            {
+                Close(tip);
+                map.hexLayer.Hit(point);
+            }
+            // (Past the tutorial a goto leaves its cell's menu open: the tapped cell's menu takes its place.)
+            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
             item.SendMessage("OnClick");
             // The menu closes; the next tap waits for its closing turn to end.
             game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
@@ -92,6 +95,33 @@ namespace GKClient.Tests
             Tap(map, 403, 402, "ico_attack");
             Assert.Equal("@@monster.name.goblin", Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).monsterNameLabel.text);
             Close(WindowID.ATTACKMONSTERVIEW_DIALOG);
+            // A resource a monster dropped: what the monster leaves there (GDS resource_levels).
+            GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, kind = (int)ResourceKindConstants.MON_DROP, obj_id = 25, x = 398, y = 400, level = 1 });
+            Tap(map, 398, 400, "ico_tile_details");
+            FTEMonsterResAlert dropped = Open<FTEMonsterResAlert>(WindowID.FTE_MONSTER_RES_DIALOG);
+            game.Pump(() => dropped.GetComponentsInChildren<AttackMonsterItem>().Length == 1);
+            Close(WindowID.FTE_MONSTER_RES_DIALOG);
+            // A throne tower: the bonus it gives (GDS field_building).
+            GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE_TOWER, obj_id = 26, obj_typeid = 1, x = 399, y = 401, throne_detail = new ApiThroneDetailsVO() });
+            Tap(map, 399, 401, "ico_tile_details");
+            Assert.Equal("@@common.attacktower.desc", Open<MapResourceInfo>(WindowID.MAP_RESOURCE_INFO).lblContent.text);
+            Close(WindowID.MAP_RESOURCE_INFO);
+        }
+
+        [Fact]
+        public void ScoutSentFromACitysMenuMarchesAsASpy()
+        {
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 14, x = 399, y = 402, level = 3, player_id = 98, player_name = "target" });
+            Tap(map, 399, 402, "ico_scout");
+            ScoutView scout = Open<ScoutView>(WindowID.SCOUT_VIEW_DIALOG);
+            int sent = 0;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type").GetInt32(); return new ReceiveMarchJob { job = new ApiJobVO { id = 32,
+                type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = sent, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "end_x", 399 }, { "end_y", 402 } } } }; });
+            scout.transform.Find("btnScout").gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(32) != null);
+            Assert.Equal((int)MarchSubType.SPY, sent);
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SCOUT_VIEW_DIALOG) == null);
         }
 
         [Fact]
@@ -122,9 +152,9 @@ namespace GKClient.Tests
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
             ApiSceneObj food = new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 21, x = 404, y = 402, level = 1 };
             Map map = GoTo(400, 400, food);
-            // The food left there, which the tap asks for.
-            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, total = 100000 });
-            Tap(map, 404, 402, "ico_occpy");
+            // The tile's info that the tap asks for: what is left to gather there.
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, total = 90000 });
+            Tap(map, 404, 402, "ico_occpy", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.total > 0);
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
             int player = PlayerProxy.Instance.playerId;
@@ -146,12 +176,56 @@ namespace GKClient.Tests
             game.Pump(() => map.hexLayer.marchLine.marchLineDic.ContainsKey(41));
             // Arrived, the troops gather; called back from the tile's menu.
             GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
+            // Their gathering, from the tile's details (the tile's info that the tap asks for).
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, player_id = player,
+                player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 500 } } });
+            Tap(map, 404, 402, "ico_tile_details", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.troops != null);
+            MapGatherInfo gathering = Open<MapGatherInfo>(WindowID.MAP_GAHTER_INFO);
+            Assert.Equal("500", gathering.troopContent.lblDesc.text);
+            Close(WindowID.MAP_GAHTER_INFO);
             long recalled = 0;
             game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => { recalled = body.GetProperty("jw_id").GetInt64(); return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 31,
                 type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.BACK, start_time = now, end_time = now + 60, status = (int)WorkerStatus.BUSY,
                 content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 } } } }; });
             Tap(map, 404, 402, "ico_troopback");
             game.Pump(() => recalled == 31 && CityProxy.Instance.getWorkerByID(31).sub_type == (int)MarchSubType.BACK);
+        }
+
+        [Fact]
+        public void OwnOccupiedTilesTroopInfoShowsTheTroopsThere()
+        {
+            int player = PlayerProxy.Instance.playerId;
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.NONE, obj_id = 23, x = 397, y = 399, player_id = player, job_id = 34 });
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 23, x = 397, y = 399, player_id = player, player_name = "me",
+                dragon_type = -1, troops = new Dictionary<string, int> { { "101", 120 } } });
+            Tap(map, 397, 399, "ico_troop_info");
+            MapResideInfo info = Open<MapResideInfo>(WindowID.MAP_RESIZE_INFO);
+            Assert.Equal("@@common.lord: @@common.mycastle", info.troopContent.lblTitle.text);
+            Assert.Equal("@@common.totaltroops: 120", info.troopContent.lblDesc.text);
+            Close(WindowID.MAP_RESIZE_INFO);
+        }
+
+        [Fact]
+        public void AttackOnAFarStrongerCityAsksFirstThenMarches()
+        {
+            CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 24, x = 399, y = 398, level = 3, player_id = 94, player_name = "strong" });
+            game.Answer(NetAPI.SendAPI.OTHER_PLAYER_INFO, body => new ServerResponseOtherPlayerInfo { player_id = 94, player_name = "strong", power = PlayerProxy.Instance.Power * 2 + 1000 });
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("troops").GetRawText();
+                return new ReceiveMarchJob { job = new ApiJobVO { id = 36, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.ATTACK,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 399 }, { "end_y", 398 } } },
+                    troops = new Dictionary<string, int> { { "101", 0 } } }; });
+            int marches = Sent(NetAPI.SendAPI.CREATE_MARCH);
+            Tap(map, 399, 398, "ico_attack");
+            Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS).btnMarch.gameObject.SendMessage("OnClick");
+            // The defender's power is over twice the player's: the code's warning, nothing sent yet.
+            GKAlert alert = Open<GKAlert>(WindowID.ALERT);
+            Assert.Equal("@@redconfirm.warning.power.disparity", alert.lblContent.text);
+            Assert.Equal(marches, Sent(NetAPI.SendAPI.CREATE_MARCH));
+            alert.btnOk.gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(36) != null && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS) == null);
+            Assert.Equal((int)MarchSubType.ATTACK + " {\"101\":500}", sent);
         }
 
         [Fact]
@@ -246,13 +320,148 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void BuildFogTowerWindowShowsTheTowersOwned()
+        public void FogTowersScanListsTheCitiesInItsRangeAndGoesToOne()
         {
-            // As the map menu's build button opens it for an empty cell.
-            GKFrameManager.Instance.Show("build_fog_tower_dialog", "build_fog_tower_content", new int[] { 402, 403 }, "popwindow");
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 15, obj_typeid = 19001, x = 401, y = 403, level = 1, hp = 100,
+                player_id = PlayerProxy.Instance.playerId, alliance_id = PlayerProxy.Instance.allianceID, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
+            long tower = 0;
+            game.Answer(NetAPI.SendAPI.GET_CITY_LIST_RANGE_MAPTOWER, body => { tower = body.GetProperty("obj_id").GetInt64(); return new CityListRangeMapTower { cities = new List<ApiCityRangeTowerVO> {
+                new ApiCityRangeTowerVO { x = 405, y = 407, player_id = 97, player_name = "nearby", power = 1200, city_level = 4, player_level = 9 } } }; });
+            Tap(map, 401, 403, "ico_scan_maptower");
+            FindGpsList list = Open<FindGpsList>(WindowID.GPS_FIND_LIST_DIALOG);
+            MapTowerItem city = null;
+            game.Pump(() => (city = list.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.item.activeSelf)) != null);
+            Assert.Equal(15, tower);
+            Assert.Equal("nearby @@common.lv9", city.lblName.text);
+            city.btnGoto.gameObject.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.GPS_FIND_LIST_DIALOG) == null);
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(405, 407));
+        }
+
+        [Fact]
+        public void MerchantsMarketListsItsGoodsAndSellsOne()
+        {
+            int now = Settings.ServerTime;
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 16, obj_typeid = 30001, x = 403, y = 399, level = 1, hp = 100,
+                coc_id = 1, gen_id = 2, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 },
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 17, obj_typeid = 30002, x = 401, y = 399, level = 1, hp = 100,
+                coc_id = 1, gen_id = 3, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 });
+            long merchant = 0;
+            game.Answer(13700, body => { merchant = body.GetProperty("monster_id").GetInt64(); return new ReceiveMerchantItemListVO {
+                merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 0, s = 1 } } }; });
+            Tap(map, 403, 399, "ico_request_gift");
+            MapMarket market = Open<MapMarket>(WindowID.MAP_MARKET_DIALOG);
+            MapMarketListItem good = null;
+            game.Pump(() => (good = market.GetComponentsInChildren<MapMarketListItem>().FirstOrDefault(i => i.ItemIndex == 0)) != null);
+            Assert.Equal(16, merchant);
+            Assert.Equal("5", good.lblNumber.text);
+            Assert.Equal("10", good.lblPrice.text);
+            int bought = 0;
+            game.Answer(13701, body => { bought = body.GetProperty("merchant_item_id").GetInt32(); return new ReceiveExchangeMerchantItemVO {
+                rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10001", 5 } } },
+                merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 1, s = 0 } } }; });
+            good.btnExchange.gameObject.SendMessage("OnClick");
+            game.Pump(() => bought == 1 && good.lblLeftTime.text == "@@common.havepurchase");
+            // A good priced in items: its details window lists them and its confirm buys it.
+            good = market.GetComponentsInChildren<MapMarketListItem>().Single(i => i.ItemIndex == 1);
+            good.btnExchange.gameObject.SendMessage("OnClick");
+            MapMarketDetailsView details = Open<MapMarketDetailsView>(WindowID.MAP_MARKET_DETAILS_DIALOG);
+            Assert.Equal("x2", details.GetComponentInChildren<ObtainItem>().lblNumber.text);
+            details.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => bought == 2 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_MARKET_DETAILS_DIALOG) == null);
+            Close(WindowID.MAP_MARKET_DIALOG);
+            // A merchant station: its income (GDS guard_reward) and its open time.
+            Tap(map, 401, 399, "ico_request_gift");
+            MerchantStationIncomeView station = Open<MerchantStationIncomeView>(WindowID.MAP_MERCHANT_STATION_INCOME_DIALOG);
+            Assert.Equal("@@common.merchant.station.income.once.time: " + Formatter.FormatTime1(3600), station.simgleTime.text);
+            Assert.True(station.incomes[0].gameObject.activeSelf);
+            Assert.StartsWith("@@common.merchant.open", station.remainTime.text);
+            Close(WindowID.MAP_MERCHANT_STATION_INCOME_DIALOG);
+        }
+
+        [Fact]
+        public void ExploringAFoggedCellCostsItsPointsOrSendsNothingWithTooFew()
+        {
+            // A player past the tutorial (the explore window opens only then) with no explore points.
+            PlayerProxy.Instance.playerVO.fte_step = 100;
+            PlayerProxy.Instance.playerVO.currentViewPoint = 0;
+            Map map = GoTo(50, 50);
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(50, 50));
+            Tap(map, 51, 50, "ico_mapexploer");
+            ExploreView explore = Open<ExploreView>(WindowID.EXPLORE_VIEW_DIALOG);
+            int needed = MapFogProxy.Instance.NeedPoint(51, 50);
+            Assert.Contains("-" + needed, explore.lblExplorePoint.text);
+            int sent = Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG);
+            game.Pump(() => explore.btnAddPoint.gameObject.activeInHierarchy);
+            explore.transform.Find("btnExplore").gameObject.SendMessage("OnClick");
+            Program.RunUntil(() => false, 30);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG));
+            // With the points, the cell is explored.
+            PlayerProxy.Instance.playerVO.currentViewPoint = needed;
+            game.Answer(NetAPI.SendAPI.EXPLORE_MAP_FOG, body => new ExploreInfoVO { explore_info = new ApiMapViewPoint { x = body.GetProperty("x").GetInt32(),
+                y = body.GetProperty("y").GetInt32(), radius = 2, end_time = Settings.ServerTime + 1800 }, rewards = new ApiReceiveRewardsVO() });
+            explore.transform.Find("btnExplore").gameObject.SendMessage("OnClick");
+            game.Pump(() => Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG) == sent + 1 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.EXPLORE_VIEW_DIALOG) == null);
+            game.Pump(() => MapFogProxy.Instance.GetAllViewPoints.Any(v => v.x == 51 && v.y == 50));
+        }
+
+        [Fact]
+        public void BarbarianCampsWindowShowsItsTroopsAndLeadsToTheAttack()
+        {
+            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CAMPSITE, obj_id = 18, obj_typeid = 1, x = 399, y = 400, level = 1 });
+            Tap(map, 399, 400, "ico_attack");
+            MapBarbarianCampView camp = Open<MapBarbarianCampView>(WindowID.MAP_BARBARIAN_CAMP_DIALOG);
+            Assert.Equal("1", camp.lblLv.text);
+            Assert.Equal("150", camp.lblTroops.text);
+            camp.btnAttack.gameObject.SendMessage("OnClick");
+            Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
+            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_BARBARIAN_CAMP_DIALOG));
+            Close(WindowID.SELECT_TROOPS);
+        }
+
+        [Fact]
+        public void AttackFromTheMonstersWindowMarchesOnAFogTowerAndNotAboveTheResearchAllowed()
+        {
+            Map map = GoTo(400, 400,
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 19, obj_typeid = 1, x = 402, y = 400, level = 1, hp = 100,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 },
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 20, obj_typeid = 19001, x = 400, y = 401, level = 1, hp = 100,
+                    player_id = 95, alliance_id = 5, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
+            // A monster above what the player's research allows: the window says so and offers no attack.
+            Tap(map, 402, 400, "ico_attack");
+            AttackMonsterView view = Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG);
+            Assert.True(view.error_info.activeSelf);
+            Assert.Equal("@@attack.monster.level.notenough", view.errorInfoLabel.text);
+            Assert.False(view.transform.Find("march/attackonceBtn").gameObject.activeInHierarchy);
+            Close(WindowID.ATTACKMONSTERVIEW_DIALOG);
+            // Another player's fog tower: attacked once.
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("target_objid");
+                return new ReceiveMarchJob { job = new ApiJobVO { id = 35, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.ATTACK,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 400 }, { "end_y", 401 } } } }; });
+            Tap(map, 400, 401, "ico_attack");
+            Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).transform.Find("march/attackonceBtn").gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(35) != null && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ATTACKMONSTERVIEW_DIALOG) == null);
+            Assert.Equal((int)MarchSubType.ATTACK + " 20", sent);
+        }
+
+        [Fact]
+        public void FogTowerBuiltFromAnEmptyCellsMenuMarchesToBuildIt()
+        {
+            // The research that allows one tower (GDS effect FOG_TOWER_NUMBER).
+            ResearchProxy.Instance.SeedPlayerResearch("60101", 1, false);
+            Map map = GoTo(400, 400);
+            Tap(map, 402, 398, "ico_maptower");
             BuildFogTower content = Open<BuildFogTower>(WindowID.BUILD_FOG_TOWER_DIALOG);
-            Assert.StartsWith("@@common.youown: 0/", content.lbltowerNumber.text);
-            Close(WindowID.BUILD_FOG_TOWER_DIALOG);
+            Assert.Equal("@@common.youown: 0/1", content.lbltowerNumber.text);
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("tower_id") + " " + body.GetProperty("end_x") + "," + body.GetProperty("end_y");
+                return new ReceiveMarchJob { job = new ApiJobVO { id = 33, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.BUILD_FOG_TOWER,
+                    start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 402 }, { "end_y", 398 } } } }; });
+            content.btnMarch.gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.getWorkerByID(33) != null);
+            Assert.Equal((int)MarchSubType.BUILD_FOG_TOWER + " 19001 402,398", sent);
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.BUILD_FOG_TOWER_DIALOG) == null);
         }
 
         private int Sent(int cmd)
