@@ -464,6 +464,46 @@ namespace GKClient.Tests
             game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.BUILD_FOG_TOWER_DIALOG) == null);
         }
 
+        [Fact]
+        public void TeleportFromAnEmptyCellsMenuAsksThenMovesTheCityThere()
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { ItemProxy.ID_ADVANCED_TELEPORT_CITY.ToString(), 1 } });
+            Map map = GoTo(400, 400);
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.RELOCATE_CITY, body => { sent = body.GetProperty("to_x") + "," + body.GetProperty("to_y") + " " + body.GetProperty("item_id");
+                return new ReceiveRelocateCityVO { item = new Dictionary<string, int> { { ItemProxy.ID_ADVANCED_TELEPORT_CITY.ToString(), 0 } },
+                    city = new ReceiveInitCityVO { city_id = CityProxy.Instance.City.id, name = CityProxy.Instance.City.name, level = 1, xCoord = 397, yCoord = 402,
+                        states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() } }; });
+            Tap(map, 397, 402, "ico_relocatecity");
+            QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>().use.gameObject.SendMessage("OnClick");
+            GKAlert alert = Open<GKAlert>(WindowID.ALERT);
+            Assert.Equal("@@alert.notice.use.teleport.within", alert.lblContent.text);
+            Assert.False(game.Asked(NetAPI.SendAPI.RELOCATE_CITY));
+            alert.btnOk.gameObject.SendMessage("OnClick");
+            game.Pump(() => CityProxy.Instance.City.xCoord == 397 && CityProxy.Instance.City.yCoord == 402);
+            Assert.Equal("397,402 " + ItemProxy.ID_ADVANCED_TELEPORT_CITY, sent);
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(ItemProxy.ID_ADVANCED_TELEPORT_CITY));
+            Assert.Equal((int)MapCellTypeConstants.OWN_CITY, map.hexLayer.FindCell(397, 402).VO.obj_type);
+        }
+
+        [Fact]
+        public void TeleportWithNoItemAndTooLittleGoldOpensThePaymentAndSendsNothing()
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { ItemProxy.ID_ADVANCED_TELEPORT_CITY.ToString(), 0 } });
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50 });
+            Map map = GoTo(400, 400);
+            int sent = Sent(NetAPI.SendAPI.RELOCATE_CITY);
+            Tap(map, 396, 400, "ico_relocatecity");
+            GetAndUseItemWindow use = QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>();
+            Assert.Equal("2,000", use.goldNumber.text);
+            use.getUse.gameObject.SendMessage("OnClick");
+            Open<GKAlert>(WindowID.ALERT).btnOk.gameObject.SendMessage("OnClick");
+            Open<Component>(WindowID.PAYMENT_DIALOG);
+            Program.RunUntil(() => false, 10);
+            Assert.Equal(sent, Sent(NetAPI.SendAPI.RELOCATE_CITY));
+            Close(WindowID.PAYMENT_DIALOG);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
