@@ -793,13 +793,20 @@ namespace GKClient.Tests
         /// <summary>A tap on the cell, then a click on its circle menu's item with the given icon.</summary>
         private void Tap(Map map, int x, int y, string ico)
         {
-            // The map's camera ends its move to the coordinate first.
-            Vector3 point = Vector3.zero;
-            game.Pump(() => point == (point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position)));
-            map.hexLayer.Hit(point);
+            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position);
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
-            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
+            // A goto opens its own cell's menu once there, which may come after the tap: tapped again. Past the
+            // tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
+            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)); tap++)
+            {
+                GKFrameManager.Instance.Hide(WindowID.FTE_MAP_ALERT_DIALOG);
+                EngineLoop.RunFrame();
+                map.hexLayer.Hit(point);
+                GKClient.Host.Program.RunUntil(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y) || Frame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null, 100);
+            }
+            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
             item.SendMessage("OnClick");
             game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
         }

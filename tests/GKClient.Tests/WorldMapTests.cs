@@ -51,19 +51,19 @@ namespace GKClient.Tests
         {
             HexCell cell = map.hexLayer.FindCell(x, y);
             Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
-            map.hexLayer.Hit(point);
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
             // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
-            string tip = null;
-            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
-                || (tip = new[] { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG }.FirstOrDefault(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null)) != null);
-            if (tip != null)
+            // A goto opens its own cell's menu once there, which may come after the tap: tapped again.
+            string[] tips = { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG };
+            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)); tap++)
             {
-                Close(tip);
+                foreach (string tip in tips) GKFrameManager.Instance.Hide(tip);
+                EngineLoop.RunFrame();
                 map.hexLayer.Hit(point);
+                GKClient.Host.Program.RunUntil(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                    || tips.Any(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null), 100);
             }
-            // (Past the tutorial a goto leaves its cell's menu open: the tapped cell's menu takes its place.)
             game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
                 && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
             item.SendMessage("OnClick");
