@@ -603,6 +603,43 @@ namespace GKClient.Tests
             Assert.Equal(900, PlayerProxy.Instance.playerVO.gold);
             GKFrameManager.Instance.Hide(WindowID.CITY_MARKET_DIALOG);
         }
+
+        [Fact]
+        public void TheEliteShopListsTheCityMerchantsGoodsSellsOneAndTooFewItemsSendNothing()
+        {
+            // The merchant in the city, open, selling its elite good for two of item 10001, both held.
+            int now = Settings.ServerTime;
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { "10001", 2 } });
+            // (The peddler's page beside it shows its offers.)
+            game.Answer(13043, body => new GetPeddlerItemsVO { time_limit_shop = Peddler(0) });
+            game.Answer(13700, body => new ReceiveMerchantItemListVO { merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 3, s = 1 } },
+                merchant_status_in_city = new ApiMerchantInCityVO { coc_id = 2, gen_id = 5, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 } });
+            JsonElement sent = default(JsonElement);
+            game.Answer(13701, body => {
+                sent = body.Clone();
+                return new ReceiveExchangeMerchantItemVO { merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 3, c = 1, s = 0 } },
+                    rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10001", 0 }, { "10002", 1 } } } };
+            });
+
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = City.merchantBuilding.GetComponentInChildren<BoxCollider>().gameObject });
+            CityMarket market = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG);
+            Click(market.tabPage.tab.GetTabById("2"));
+            CityBlackMarket elite = market.GetComponentInChildren<CityBlackMarket>();
+            CityBlackMarketItem good = null;
+            game.Pump(() => (good = elite.GetComponentInChildren<CityBlackMarketItem>()) != null);
+            Assert.Equal("[242217]2[242217]/2", good.resItem1.lblNumber.text);
+            Click(good.lblStatus.GetComponentInParent<UIButton>());
+            game.Pump(() => good.lblStatus.text == SELSAVIO.I18N.I18n.T("common.havepurchase"));
+            Assert.Equal(new long[] { -1, 3 }, new[] { sent.GetProperty("monster_id").GetInt64(), sent.GetProperty("merchant_item_id").GetInt64() });
+            Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(10002));
+
+            // None of 10001 left: the count shows short and the exchange sends nothing.
+            Assert.Equal("[9D1E00]0[242217]/2", good.resItem1.lblNumber.text);
+            int asked = Sent(13701);
+            Click(good.lblStatus.GetComponentInParent<UIButton>());
+            Assert.Equal(asked, Sent(13701));
+            GKFrameManager.Instance.Hide(WindowID.CITY_MARKET_DIALOG);
+        }
     
 
         [Fact]
