@@ -416,9 +416,9 @@ namespace GKClient.Tests
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(600, cancelled);
             Assert.Equal(80, PlayerProxy.Instance.playerVO.food);
-            // The list shows its train controls again in place of the bar.
-            game.Pump(() => list.trainGroup.activeSelf);
-            GKFrameManager.Instance.Hide(WindowID.TRAIN_TROOPS);
+            // The bar's job is over: its one-second tick closes the list's window (whether or not the
+            // heartbeat's finishworker has shown the train controls in its place first).
+            game.Pump(() => Window(WindowID.TRAIN_TROOPS) == null);
         }
             [Fact]
         public void ConstructionSpedUpWithAnItemSendsItAndBuyingOneWithoutGoldSendsNothing()
