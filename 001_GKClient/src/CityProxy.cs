@@ -540,7 +540,7 @@ public class CityProxy : Proxy
     /// </summary>
     public Worker GetCastleFireWorker()
     {
-        return null;
+        return City.workers.Find((w) => { return w.type == WorkerType.CASTLE_FIRE; });
     }
 
     /// <summary>

@@ -583,6 +583,15 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void TheCastleOnFireShowsItsHelpFlagToAMember()
+        {
+            JoinAlliance(1, 3);
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 7301, type = (int)WorkerType.CASTLE_FIRE, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
+            game.Pump(() => Object.FindObjectsOfType<CollectionFlag>().Any(f => f.isHelp && f.worker != null && f.worker.id == 7301));
+        }
+
+        [Fact]
         public void MemberAsksForHelpOnAConstructionAndHelpsOthersFromTheChromesButton()
         {
             JoinAlliance(1, 3);

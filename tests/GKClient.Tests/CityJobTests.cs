@@ -82,8 +82,14 @@ namespace GKClient.Tests
         private void Menu(int slotId, string ico)
         {
             game.Pump(() => City.buildings.FindBuilding(slotId) != null);
-            Tap(slotId);
             MenuList menu = MainGame.Instance.currentMenuList;
+            // A tap on a building whose menu still stands (an earlier tap's) closes it: tapped again.
+            int tap = 0;
+            do
+            {
+                Tap(slotId);
+                GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
+            } while (++tap < 3 && !(menu.Visible && menu.content.activeSelf));
             game.Pump(() => menu.Visible && menu.content.activeSelf);
             menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).OnClick();
         }
