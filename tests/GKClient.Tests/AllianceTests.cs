@@ -66,7 +66,7 @@ namespace GKClient.Tests
         private static ApiPlayerConfig Config(long allianceId, int pos, int loyalty)
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
-            return new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos, clan_point = loyalty,
+            return new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = me.id, name = me.name, level = me.level, alliance_id = allianceId, alliance_pos = pos, clan_point = loyalty,
                 states = new List<int> { (int)FIRST_ATTR.OPEN_ALLIANCE } };
         }
 
@@ -119,7 +119,7 @@ namespace GKClient.Tests
             game.Answer(16003, body => {
                 sent = body.Clone();
                 return new CreateAllianceInfoVO { alliance = Alliance(77, "Lions", "LIO"),
-                    player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, level = 1, alliance_id = 77 } };
+                    player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, level = 1, alliance_id = 77 } };
             });
             game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO") });
             create.txtAllianceName.value = "Lions";
@@ -177,7 +177,7 @@ namespace GKClient.Tests
 
             // One that takes members at once: the player is in it and sees it as a member.
             game.Answer(NetAPI.SendAPI.ALLIANCE_APPLY_JOIN, body => new AllianceJoinResponseVO { alliance = Alliance(88, "Wolves", "WLF"),
-                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, level = 1, alliance_id = 88 } });
+                player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, level = 1, alliance_id = 88 } });
             Click(other.lblJoin.transform.parent);
             game.Pump(() => PlayerProxy.Instance.allianceID == 88 && Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) != null
                 && Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG).memberButtons.activeSelf);

@@ -91,7 +91,7 @@ namespace GKClient.Tests
             Assert.False(game.Asked(NetAPI.SendAPI.PLAYER_CHANGE_NAME));
 
             game.Answer(NetAPI.SendAPI.PLAYER_CHANGE_NAME, b => new ReceiveChangePlayerConfigVO { item = new System.Collections.Generic.Dictionary<string, int> { { "40101", 0 } },
-                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = b.GetProperty("name").GetString(), level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar } });
+                player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = b.GetProperty("name").GetString(), level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar } });
             rename.input.value = "NewName";
             rename.use.gameObject.SendMessage("OnClick");
             game.Pump(() => PlayerProxy.Instance.Name == "NewName");
@@ -117,7 +117,7 @@ namespace GKClient.Tests
             int chosen = PlayerProxy.Instance.Avatar % 8 + 1;
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "40102", 1 } });
             game.Answer(13101, b => new ReceiveChangePlayerConfigVO { item = new Dictionary<string, int> { { "40102", 0 } },
-                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level, avatar = b.GetProperty("avatar").GetInt32() } });
+                player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level, avatar = b.GetProperty("avatar").GetInt32() } });
             icos.Find(chosen.ToString()).gameObject.SendMessage("OnClick");
             Assert.True(icos.Find(chosen + "/select").gameObject.activeSelf);
             view.changeAvatarView.okButton.SendMessage("OnClick");
@@ -136,7 +136,7 @@ namespace GKClient.Tests
         {
             game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
             PlayerProxy.Instance.skillPointNormal = 1;
-            System.Func<int, ApiPlayerConfig> config = points => new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name,
+            System.Func<int, ApiPlayerConfig> config = points => new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name,
                 level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar, hero_skill_point = points };
             UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
             Profile.content.GetComponentInChildren<PlayerInfoView>().avatarView.Avatar_skills_label.transform.parent.gameObject.SendMessage("OnClick");

@@ -15,7 +15,7 @@ namespace GKClient.Tests
         private static ApiPlayerConfig Config(string name)
         {
             PlayerVO me = PlayerProxy.Instance.playerVO;
-            return new ApiPlayerConfig { id = me.id, name = name, level = me.level, avatar = me.avatar };
+            return new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = me.id, name = name, level = me.level, avatar = me.avatar };
         }
 
         [Fact]

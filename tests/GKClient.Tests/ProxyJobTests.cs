@@ -36,7 +36,7 @@ namespace GKClient.Tests
             PlayerVO me = PlayerProxy.Instance.playerVO;
             game.Answer(16003, body => new CreateAllianceInfoVO {
                 alliance = Alliance(77, 1),
-                player_config = new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, alliance_id = 77 } });
+                player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = me.id, name = me.name, level = me.level, alliance_id = 77 } });
             game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(body.GetProperty("alliance_id").GetInt64(), 3), apply_count = 2, comment_count = 4 });
             bool created = false;
 

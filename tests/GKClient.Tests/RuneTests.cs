@@ -50,7 +50,7 @@ namespace GKClient.Tests
             window.OnBack();
             set.gameObject.SendMessage("OnClick");
             Assert.True(details.btnActive.isEnabled);
-            game.Answer(13802, body => new ActivePlayerRuneServerVO { player_config = new ApiPlayerConfig { active_rune_group_id = body.GetProperty("group_id").GetInt32() } });
+            game.Answer(13802, body => new ActivePlayerRuneServerVO { player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, active_rune_group_id = body.GetProperty("group_id").GetInt32() } });
             details.btnActive.gameObject.SendMessage("OnClick");
             game.Pump(() => details.btnUnActive.gameObject.activeSelf);
             Assert.Equal(1001, PlayerProxy.Instance.playerVO.activeRuneID);

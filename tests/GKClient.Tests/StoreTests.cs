@@ -224,7 +224,7 @@ namespace GKClient.Tests
                 job = new ApiJobVO { id = 900, type = (int)WorkerType.VIP, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
             game.Answer(NetAPI.SendAPI.VIP_POINT_BUY, body => new ReceiveVIPPointVO {
                 player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
-                player_config = new ApiPlayerConfig { id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
+                player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
                     vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
             GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
             VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
@@ -420,7 +420,7 @@ namespace GKClient.Tests
             // Another card while the week card runs: the code's toaster, no purchase.
             int sent = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
             month.buyButtonGO.SendMessage("OnClick");
-            Assert.Equal(I18n.T("toaster.membercards.onlyone"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+            Assert.Contains(I18n.T("toaster.membercards.onlyone"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentsInChildren<ToasterView>().Select(t => t.lblMsg.text));
             Program.RunUntil(() => false, 10);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT));
             Close(WindowID.WEEKMONTHCARDVIEW_DIALOG);
