@@ -706,13 +706,13 @@ namespace GKClient.Tests
         {
             JoinAlliance(2, 3);
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8201, x = 399, y = 401, level = 5, player_id = 2001, player_name = "Ann", alliance_id = 77, alliance_tag = "LIO" });
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8201, x = 399, y = 401, level = 5, player_id = 2001, player_name = "Ann", alliance_id = 77, alliance_tag = "LIO" });
             long asked = 0;
             game.Answer(NetAPI.SendAPI.GET_REINFORCE_CAPACITY, body => {
                 asked = body.GetProperty("target_player_id").GetInt64();
                 return new ServerResponseEmbassyCapacityVO { capacity = 1000, used_capacity = 800, x = 399, y = 401, city_id = 8201 };
             });
-            Tap(map, 399, 401, "ico_reinforce");
+            game.Tap(map, 399, 401, "ico_reinforce");
             ReinforceConfirm confirm = null;
             game.Pump(() => Frame.getOpenWindow(WindowID.REINFORCE_CONFIRM) != null && (confirm = Content<ReinforceConfirm>(WindowID.REINFORCE_CONFIRM)).lblCapacity.text.EndsWith("800/1,000"));
             Assert.Equal(2001, asked);
@@ -782,44 +782,6 @@ namespace GKClient.Tests
             Assert.Null(CityProxy.Instance.getWorkerByID(7202));
         }
 
-        /// <summary>The map gone to (x, y) through the chrome's search window, with the reply's objects there.</summary>
-        private Map GoTo(int x, int y, params ApiSceneObj[] objs)
-        {
-            game.Answer(NetAPI.SendAPI.GETMAP, body => new ReceiveMapVO { scene_objs = objs.ToList() });
-            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO>() });
-            if (MainGame.state != SceneState.MAP) Click(MainGame.Instance.chrome.sceneSwitch.btnCity);
-            Map map = MainGame.Instance.map;
-            game.Pump(() => map.gameObject.activeInHierarchy);
-            Click(MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch"));
-            SearchMap search = Content<SearchMap>(WindowID.SEARCH_MAP_DIALOG);
-            search.txtX.value = x.ToString();
-            search.txtY.value = y.ToString();
-            Click(search.transform.Find("btnGoto"));
-            game.Pump(() => objs.All(o => map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.playerId == o.player_id));
-            return map;
-        }
-
-        /// <summary>A tap on the cell, then a click on its circle menu's item with the given icon.</summary>
-        private void Tap(Map map, int x, int y, string ico)
-        {
-            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position);
-            MenuList menu = map.mapUI.circleMenu;
-            MenuListItem item = null;
-            // A goto opens its own cell's menu once there, which may come after the tap: tapped again. Past the
-            // tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
-            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)); tap++)
-            {
-                GKFrameManager.Instance.Hide(WindowID.FTE_MAP_ALERT_DIALOG);
-                EngineLoop.RunFrame();
-                map.hexLayer.Hit(point);
-                GKClient.Host.Program.RunUntil(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y) || Frame.getOpenWindow(WindowID.FTE_MAP_ALERT_DIALOG) != null, 100);
-            }
-            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
-                && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
-            item.SendMessage("OnClick");
-            game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
-        }
-
         [Fact]
         public void MemberStartsARallyOnAnotherAlliancesCityFromTheMap()
         {
@@ -827,20 +789,20 @@ namespace GKClient.Tests
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
             ApiSceneObj enemy = new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8101, x = 402, y = 401, level = 5, player_id = 2101, player_name = "Zed", alliance_id = 88, alliance_tag = "WLF" };
             ApiSceneObj loner = new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8102, x = 403, y = 402, level = 5, player_id = 2102, player_name = "Lone" };
-            Map map = GoTo(400, 400, enemy, loner);
+            Map map = game.GoTo(400, 400, enemy, loner);
 
             // No hall of war, then a target of no alliance below level 15: the code's own messages.
-            Tap(map, 402, 401, "ico_declare_war");
+            game.Tap(map, 402, 401, "ico_declare_war");
             Assert.Equal(I18n.T("alert.notice.nohallofwar"), Alert());
             GKFrameManager.Instance.Hide(WindowID.ALERT);
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = (int)BuildingConstants.HALLOFWAR, level = 1, slot = 15 });
-            Tap(map, 403, 402, "ico_declare_war");
+            game.Tap(map, 403, 402, "ico_declare_war");
             Assert.Equal(I18n.T("alert.notice.rallycondition"), Alert());
             GKFrameManager.Instance.Hide(WindowID.ALERT);
             Assert.Null(Frame.getOpenWindow(WindowID.ALLIANCEWARRALLY_CONFIRM));
 
             // Ten minutes to rally, then the troops.
-            Tap(map, 402, 401, "ico_declare_war");
+            game.Tap(map, 402, 401, "ico_declare_war");
             AllianceWarRallyConfirm confirm = Content<AllianceWarRallyConfirm>(WindowID.ALLIANCEWARRALLY_CONFIRM);
             confirm.toggles[1].value = true;
             Click(confirm.btnSet);

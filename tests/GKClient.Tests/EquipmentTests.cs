@@ -218,7 +218,6 @@ namespace GKClient.Tests
         [Fact]
         public void TheForgesEventEquipmentListsTheOpenGroupsItemsWhileAClosedGroupIsComingSoon()
         {
-            PlayerProxy.Instance.playerVO.fte_step = 100;
             GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
             window.content.GetComponentInChildren<EquipTypeBoard>().transform.Find("btnActivity").gameObject.SendMessage("OnClick");
             EquipActivityItem[] groups = window.content.GetComponentInChildren<EquipActivityBoard>().listView.GetComponentsInChildren<EquipActivityItem>();

@@ -16,8 +16,6 @@ namespace GKClient.Tests
         public RuneTests(StartedGame game)
         {
             this.game = game;
-            // A player past the tutorial, to whom the toasters show.
-            PlayerProxy.Instance.playerVO.fte_step = 100;
         }
 
         private static GKFrame Frame

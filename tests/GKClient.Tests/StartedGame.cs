@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using GKClient.Host;
+using GKServer;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +75,57 @@ namespace GKClient.Tests
         {
             faults.Seen.Clear();
             Assert.True(Program.RunUntil(done, 2000), "the reply was not handled; faults:\n" + string.Join("\n", faults.Seen));
+        }
+
+        /// <summary>
+        /// The map shown through the chrome's switch and its search window gone to (x, y) with the reply's
+        /// objects there.
+        /// </summary>
+        public Map GoTo(int x, int y, params ApiSceneObj[] objs)
+        {
+            Answer(NetAPI.SendAPI.GETMAP, body => new ReceiveMapVO { scene_objs = objs.ToList() });
+            // A tapped cell's menu offers a bookmark after the player's bookmarks come: none.
+            Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO>() });
+            if (MainGame.state != SceneState.MAP) MainGame.Instance.chrome.sceneSwitch.btnCity.gameObject.SendMessage("OnClick");
+            Map map = MainGame.Instance.map;
+            Pump(() => map.gameObject.activeInHierarchy);
+            MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch").gameObject.SendMessage("OnClick");
+            SearchMap search = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEARCH_MAP_DIALOG).content.GetComponentInChildren<SearchMap>();
+            search.txtX.value = x.ToString();
+            search.txtY.value = y.ToString();
+            search.transform.Find("btnGoto").gameObject.SendMessage("OnClick");
+            Pump(() => objs.All(o => o.obj_type == (int)SceneObjTypeConstants.MARCH_LINE
+                || map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.obj_type == o.obj_type && map.hexLayer.FindCell(o.x, o.y).VO.playerId == o.player_id));
+            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEARCH_MAP_DIALOG));
+            return map;
+        }
+
+        /// <summary>
+        /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
+        /// the item of its circle menu with the given icon.
+        /// </summary>
+        public void Tap(Map map, int x, int y, string ico, Func<bool> ready = null)
+        {
+            HexCell cell = map.hexLayer.FindCell(x, y);
+            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
+            MenuList menu = map.mapUI.circleMenu;
+            MenuListItem item = null;
+            // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
+            // A goto opens its own cell's menu once there, which may come after the tap: tapped again.
+            string[] tips = { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG };
+            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)); tap++)
+            {
+                foreach (string tip in tips) GKFrameManager.Instance.Hide(tip);
+                EngineLoop.RunFrame();
+                map.hexLayer.Hit(point);
+                Program.RunUntil(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                    || tips.Any(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null), 100);
+            }
+            Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
+            item.SendMessage("OnClick");
+            // The menu closes; the next tap waits for its closing turn to end.
+            Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
         }
 
         /// <summary>

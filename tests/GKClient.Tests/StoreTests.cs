@@ -388,7 +388,6 @@ namespace GKClient.Tests
             [Fact]
         public void TheWeekCardsDailyGoldIsClaimedAndNoOtherCardIsSoldWhileItRuns()
         {
-            PlayerProxy.Instance.playerVO.fte_step = 100;
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 100 });
             int now = Settings.ServerTime, day = 86400;
             var cards = new List<IapGDS>();

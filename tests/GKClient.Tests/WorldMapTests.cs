@@ -20,90 +20,39 @@ namespace GKClient.Tests
             this.game = game;
         }
 
-        /// <summary>
-        /// The map shown through the chrome's switch and its search window gone to (x, y) with the reply's
-        /// objects there.
-        /// </summary>
-        private Map GoTo(int x, int y, params ApiSceneObj[] objs)
-        {
-            game.Answer(NetAPI.SendAPI.GETMAP, body => new ReceiveMapVO { scene_objs = objs.ToList() });
-            // A tapped cell's menu offers a bookmark after the player's bookmarks come: none.
-            game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO>() });
-            if (MainGame.state != SceneState.MAP) MainGame.Instance.chrome.sceneSwitch.btnCity.gameObject.SendMessage("OnClick");
-            Map map = MainGame.Instance.map;
-            game.Pump(() => map.gameObject.activeInHierarchy);
-            MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch").gameObject.SendMessage("OnClick");
-            SearchMap search = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEARCH_MAP_DIALOG).content.GetComponentInChildren<SearchMap>();
-            search.txtX.value = x.ToString();
-            search.txtY.value = y.ToString();
-            search.transform.Find("btnGoto").gameObject.SendMessage("OnClick");
-            game.Pump(() => objs.All(o => o.obj_type == (int)SceneObjTypeConstants.MARCH_LINE
-                || map.hexLayer.FindCell(o.x, o.y) != null && map.hexLayer.FindCell(o.x, o.y).VO.obj_type == o.obj_type && map.hexLayer.FindCell(o.x, o.y).VO.playerId == o.player_id));
-            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEARCH_MAP_DIALOG));
-            return map;
-        }
-
-        /// <summary>
-        /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
-        /// the item of its circle menu with the given icon.
-        /// </summary>
-        private void Tap(Map map, int x, int y, string ico, Func<bool> ready = null)
-        {
-            HexCell cell = map.hexLayer.FindCell(x, y);
-            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
-            MenuList menu = map.mapUI.circleMenu;
-            MenuListItem item = null;
-            // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
-            // A goto opens its own cell's menu once there, which may come after the tap: tapped again.
-            string[] tips = { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG };
-            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)); tap++)
-            {
-                foreach (string tip in tips) GKFrameManager.Instance.Hide(tip);
-                EngineLoop.RunFrame();
-                map.hexLayer.Hit(point);
-                GKClient.Host.Program.RunUntil(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
-                    || tips.Any(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null), 100);
-            }
-            game.Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
-                && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
-            item.SendMessage("OnClick");
-            // The menu closes; the next tap waits for its closing turn to end.
-            game.Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
-        }
-
         [Fact]
         public void TappedTilesOpenTheirMenusAndWindows()
         {
             // Around the middle of the map, which is always in view.
-            Map map = GoTo(400, 400,
+            Map map = game.GoTo(400, 400,
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 11, x = 402, y = 401, level = 1 },
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 12, x = 401, y = 401, level = 3, player_id = 99, player_name = "neighbour" },
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 13, obj_typeid = 1, x = 403, y = 402, level = 1, hp = 100,
                     start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
             // A resource: its details, and the troops to gather it.
-            Tap(map, 402, 401, "ico_tile_details");
+            game.Tap(map, 402, 401, "ico_tile_details");
             Assert.False(string.IsNullOrEmpty(Open<FTEMapAlert>(WindowID.FTE_MAP_ALERT_DIALOG).titleLabel.text));
             Close(WindowID.FTE_MAP_ALERT_DIALOG);
-            Tap(map, 402, 401, "ico_occpy");
+            game.Tap(map, 402, 401, "ico_occpy");
             Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Close(WindowID.SELECT_TROOPS);
             // Another city: scouting it costs its level's food (GDS scoutCost).
-            Tap(map, 401, 401, "ico_scout");
+            game.Tap(map, 401, 401, "ico_scout");
             Assert.Equal("300", Open<ScoutView>(WindowID.SCOUT_VIEW_DIALOG).lblCostNum.text);
             Close(WindowID.SCOUT_VIEW_DIALOG);
             // A monster: its attack window names it.
-            Tap(map, 403, 402, "ico_attack");
+            game.Tap(map, 403, 402, "ico_attack");
             Assert.Equal("@@monster.name.goblin", Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).monsterNameLabel.text);
             Close(WindowID.ATTACKMONSTERVIEW_DIALOG);
             // A resource a monster dropped: what the monster leaves there (GDS resource_levels).
-            GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, kind = (int)ResourceKindConstants.MON_DROP, obj_id = 25, x = 398, y = 400, level = 1 });
-            Tap(map, 398, 400, "ico_tile_details");
+            game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, kind = (int)ResourceKindConstants.MON_DROP, obj_id = 25, x = 398, y = 400, level = 1 });
+            game.Tap(map, 398, 400, "ico_tile_details");
             FTEMonsterResAlert dropped = Open<FTEMonsterResAlert>(WindowID.FTE_MONSTER_RES_DIALOG);
             game.Pump(() => dropped.GetComponentsInChildren<AttackMonsterItem>().Length == 1);
             Close(WindowID.FTE_MONSTER_RES_DIALOG);
             // A throne tower: the bonus it gives (GDS field_building).
-            GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE_TOWER, obj_id = 26, obj_typeid = 1, x = 399, y = 401, throne_detail = new ApiThroneDetailsVO() });
-            Tap(map, 399, 401, "ico_tile_details");
+            game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE_TOWER, obj_id = 26, obj_typeid = 1, x = 399, y = 401, throne_detail = new ApiThroneDetailsVO() });
+            game.Tap(map, 399, 401, "ico_tile_details");
             Assert.Equal("@@common.attacktower.desc", Open<MapResourceInfo>(WindowID.MAP_RESOURCE_INFO).lblContent.text);
             Close(WindowID.MAP_RESOURCE_INFO);
         }
@@ -111,8 +60,8 @@ namespace GKClient.Tests
         [Fact]
         public void ScoutSentFromACitysMenuMarchesAsASpy()
         {
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 14, x = 399, y = 402, level = 3, player_id = 98, player_name = "target" });
-            Tap(map, 399, 402, "ico_scout");
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 14, x = 399, y = 402, level = 3, player_id = 98, player_name = "target" });
+            game.Tap(map, 399, 402, "ico_scout");
             ScoutView scout = Open<ScoutView>(WindowID.SCOUT_VIEW_DIALOG);
             int sent = 0;
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type").GetInt32(); return new ReceiveMarchJob { job = new ApiJobVO { id = 32,
@@ -151,10 +100,10 @@ namespace GKClient.Tests
         {
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
             ApiSceneObj food = new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 21, x = 404, y = 402, level = 1 };
-            Map map = GoTo(400, 400, food);
+            Map map = game.GoTo(400, 400, food);
             // The tile's info that the tap asks for: what is left to gather there.
             game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, total = 90000 });
-            Tap(map, 404, 402, "ico_occpy", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.total > 0);
+            game.Tap(map, 404, 402, "ico_occpy", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.total > 0);
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
             int player = PlayerProxy.Instance.playerId;
@@ -171,15 +120,15 @@ namespace GKClient.Tests
             game.Pump(() => MainGame.Instance.chrome.workerbarDic.Values.Any(bar => bar.worker.id == 31));
             // The map's objects show the march on its way.
             int now = Settings.ServerTime;
-            GoTo(400, 400, food, new ApiSceneObj { obj_type = (int)SceneObjTypeConstants.MARCH_LINE, obj_id = 41, job_id = 31, player_id = player,
+            game.GoTo(400, 400, food, new ApiSceneObj { obj_type = (int)SceneObjTypeConstants.MARCH_LINE, obj_id = 41, job_id = 31, player_id = player,
                 march_type = (int)MarchSubType.ATTACK, start_x = 0, start_y = 0, corner_x = 404, corner_y = 0, end_x = 404, end_y = 402, start_time = now, end_time = now + 3600 });
             game.Pump(() => map.hexLayer.marchLine.marchLineDic.ContainsKey(41));
             // Arrived, the troops gather; called back from the tile's menu.
-            GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
+            game.GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
             // Their gathering, from the tile's details (the tile's info that the tap asks for).
             game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, player_id = player,
                 player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 500 } } });
-            Tap(map, 404, 402, "ico_tile_details", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.troops != null);
+            game.Tap(map, 404, 402, "ico_tile_details", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.troops != null);
             MapGatherInfo gathering = Open<MapGatherInfo>(WindowID.MAP_GAHTER_INFO);
             Assert.Equal("500", gathering.troopContent.lblDesc.text);
             Close(WindowID.MAP_GAHTER_INFO);
@@ -187,7 +136,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => { recalled = body.GetProperty("jw_id").GetInt64(); return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 31,
                 type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.BACK, start_time = now, end_time = now + 60, status = (int)WorkerStatus.BUSY,
                 content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 } } } }; });
-            Tap(map, 404, 402, "ico_troopback");
+            game.Tap(map, 404, 402, "ico_troopback");
             game.Pump(() => recalled == 31 && CityProxy.Instance.getWorkerByID(31).sub_type == (int)MarchSubType.BACK);
         }
 
@@ -195,10 +144,10 @@ namespace GKClient.Tests
         public void OwnOccupiedTilesTroopInfoShowsTheTroopsThere()
         {
             int player = PlayerProxy.Instance.playerId;
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.NONE, obj_id = 23, x = 397, y = 399, player_id = player, job_id = 34 });
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.NONE, obj_id = 23, x = 397, y = 399, player_id = player, job_id = 34 });
             game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 23, x = 397, y = 399, player_id = player, player_name = "me",
                 dragon_type = -1, troops = new Dictionary<string, int> { { "101", 120 } } });
-            Tap(map, 397, 399, "ico_troop_info");
+            game.Tap(map, 397, 399, "ico_troop_info");
             MapResideInfo info = Open<MapResideInfo>(WindowID.MAP_RESIZE_INFO);
             Assert.Equal("@@common.lord: @@common.mycastle", info.troopContent.lblTitle.text);
             Assert.Equal("@@common.totaltroops: 120", info.troopContent.lblDesc.text);
@@ -209,7 +158,7 @@ namespace GKClient.Tests
         public void AttackOnAFarStrongerCityAsksFirstThenMarches()
         {
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 500 } });
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 24, x = 399, y = 398, level = 3, player_id = 94, player_name = "strong" });
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 24, x = 399, y = 398, level = 3, player_id = 94, player_name = "strong" });
             game.Answer(NetAPI.SendAPI.OTHER_PLAYER_INFO, body => new ServerResponseOtherPlayerInfo { player_id = 94, player_name = "strong", power = PlayerProxy.Instance.Power * 2 + 1000 });
             string sent = null;
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("troops").GetRawText();
@@ -217,7 +166,7 @@ namespace GKClient.Tests
                     start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 399 }, { "end_y", 398 } } },
                     troops = new Dictionary<string, int> { { "101", 0 } } }; });
             int marches = Sent(NetAPI.SendAPI.CREATE_MARCH);
-            Tap(map, 399, 398, "ico_attack");
+            game.Tap(map, 399, 398, "ico_attack");
             Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS).btnMarch.gameObject.SendMessage("OnClick");
             // The defender's power is over twice the player's: the code's warning, nothing sent yet.
             GKAlert alert = Open<GKAlert>(WindowID.ALERT);
@@ -232,8 +181,8 @@ namespace GKClient.Tests
         public void NoTroopsToChooseShowTheCodesMessageAndSendNoMarch()
         {
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 0 } });
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.WOOD, obj_id = 22, x = 398, y = 401, level = 1 });
-            Tap(map, 398, 401, "ico_occpy");
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.WOOD, obj_id = 22, x = 398, y = 401, level = 1 });
+            game.Tap(map, 398, 401, "ico_occpy");
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.True(troops.emptyWarning.activeSelf);
             Assert.Equal("@@dialog.empty.march", troops.lblEmptyWarning.text);
@@ -273,7 +222,7 @@ namespace GKClient.Tests
         [Fact]
         public void BookmarkListFromTheSearchWindowShowsTheBookmarksAndGoesToOne()
         {
-            GoTo(400, 400);
+            game.GoTo(400, 400);
             game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
                 new ApiReceiveBookMarkVO { id = 8, world_id = 1, x = 410, y = 405, name = "mine", type = (int)BookMarkType.FAVORITE } } });
             MainGame.Instance.chrome.transform.Find("bottom/bookmark/btnSearch").gameObject.SendMessage("OnClick");
@@ -289,7 +238,7 @@ namespace GKClient.Tests
         [Fact]
         public void GpsBoardOnTheMapOpensTheBookmarksResourceSpotsAndOutpostsInItsWindow()
         {
-            GoTo(400, 400);
+            game.GoTo(400, 400);
             game.Answer(NetAPI.SendAPI.GET_BOOKMARK_LIST, body => new ReceiveBookmarkListVO { bookmark_list = new List<ApiReceiveBookMarkVO> {
                 new ApiReceiveBookMarkVO { id = 9, world_id = 1, x = 420, y = 415, name = "lake", type = (int)BookMarkType.FRIEND } } });
             MainGame.Instance.chrome.sceneSwitch.btnGpsList.gameObject.SendMessage("OnClick");
@@ -322,12 +271,12 @@ namespace GKClient.Tests
         [Fact]
         public void FogTowersScanListsTheCitiesInItsRangeAndGoesToOne()
         {
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 15, obj_typeid = 19001, x = 401, y = 403, level = 1, hp = 100,
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 15, obj_typeid = 19001, x = 401, y = 403, level = 1, hp = 100,
                 player_id = PlayerProxy.Instance.playerId, alliance_id = PlayerProxy.Instance.allianceID, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
             long tower = 0;
             game.Answer(NetAPI.SendAPI.GET_CITY_LIST_RANGE_MAPTOWER, body => { tower = body.GetProperty("obj_id").GetInt64(); return new CityListRangeMapTower { cities = new List<ApiCityRangeTowerVO> {
                 new ApiCityRangeTowerVO { x = 405, y = 407, player_id = 97, player_name = "nearby", power = 1200, city_level = 4, player_level = 9 } } }; });
-            Tap(map, 401, 403, "ico_scan_maptower");
+            game.Tap(map, 401, 403, "ico_scan_maptower");
             FindGpsList list = Open<FindGpsList>(WindowID.GPS_FIND_LIST_DIALOG);
             MapTowerItem city = null;
             game.Pump(() => (city = list.GetComponentsInChildren<MapTowerItem>().FirstOrDefault(i => i.item.activeSelf)) != null);
@@ -342,14 +291,14 @@ namespace GKClient.Tests
         public void MerchantsMarketListsItsGoodsAndSellsOne()
         {
             int now = Settings.ServerTime;
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 16, obj_typeid = 30001, x = 403, y = 399, level = 1, hp = 100,
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 16, obj_typeid = 30001, x = 403, y = 399, level = 1, hp = 100,
                 coc_id = 1, gen_id = 2, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 },
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 17, obj_typeid = 30002, x = 401, y = 399, level = 1, hp = 100,
                 coc_id = 1, gen_id = 3, status = (int)MapMerchantStatus.OPEN, start_time = now - 60, end_time = now + 3600 });
             long merchant = 0;
             game.Answer(13700, body => { merchant = body.GetProperty("monster_id").GetInt64(); return new ReceiveMerchantItemListVO {
                 merchant_saled_list = new List<ApiMerchantItemVO> { new ApiMerchantItemVO { id = 1, c = 0, s = 1 } } }; });
-            Tap(map, 403, 399, "ico_request_gift");
+            game.Tap(map, 403, 399, "ico_request_gift");
             MapMarket market = Open<MapMarket>(WindowID.MAP_MARKET_DIALOG);
             MapMarketListItem good = null;
             game.Pump(() => (good = market.GetComponentsInChildren<MapMarketListItem>().FirstOrDefault(i => i.ItemIndex == 0)) != null);
@@ -371,7 +320,7 @@ namespace GKClient.Tests
             game.Pump(() => bought == 2 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_MARKET_DETAILS_DIALOG) == null);
             Close(WindowID.MAP_MARKET_DIALOG);
             // A merchant station: its income (GDS guard_reward) and its open time.
-            Tap(map, 401, 399, "ico_request_gift");
+            game.Tap(map, 401, 399, "ico_request_gift");
             MerchantStationIncomeView station = Open<MerchantStationIncomeView>(WindowID.MAP_MERCHANT_STATION_INCOME_DIALOG);
             Assert.Equal("@@common.merchant.station.income.once.time: " + Formatter.FormatTime1(3600), station.simgleTime.text);
             Assert.True(station.incomes[0].gameObject.activeSelf);
@@ -382,12 +331,11 @@ namespace GKClient.Tests
         [Fact]
         public void ExploringAFoggedCellCostsItsPointsOrSendsNothingWithTooFew()
         {
-            // A player past the tutorial (the explore window opens only then) with no explore points.
-            PlayerProxy.Instance.playerVO.fte_step = 100;
+            // The player, past the tutorial (only then the explore window opens), with no explore points.
             PlayerProxy.Instance.playerVO.currentViewPoint = 0;
-            Map map = GoTo(50, 50);
+            Map map = game.GoTo(50, 50);
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(50, 50));
-            Tap(map, 51, 50, "ico_mapexploer");
+            game.Tap(map, 51, 50, "ico_mapexploer");
             ExploreView explore = Open<ExploreView>(WindowID.EXPLORE_VIEW_DIALOG);
             int needed = MapFogProxy.Instance.NeedPoint(51, 50);
             Assert.Contains("-" + needed, explore.lblExplorePoint.text);
@@ -408,8 +356,8 @@ namespace GKClient.Tests
         [Fact]
         public void BarbarianCampsWindowShowsItsTroopsAndLeadsToTheAttack()
         {
-            Map map = GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CAMPSITE, obj_id = 18, obj_typeid = 1, x = 399, y = 400, level = 1 });
-            Tap(map, 399, 400, "ico_attack");
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CAMPSITE, obj_id = 18, obj_typeid = 1, x = 399, y = 400, level = 1 });
+            game.Tap(map, 399, 400, "ico_attack");
             MapBarbarianCampView camp = Open<MapBarbarianCampView>(WindowID.MAP_BARBARIAN_CAMP_DIALOG);
             Assert.Equal("1", camp.lblLv.text);
             Assert.Equal("150", camp.lblTroops.text);
@@ -422,13 +370,13 @@ namespace GKClient.Tests
         [Fact]
         public void AttackFromTheMonstersWindowMarchesOnAFogTowerAndNotAboveTheResearchAllowed()
         {
-            Map map = GoTo(400, 400,
+            Map map = game.GoTo(400, 400,
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 19, obj_typeid = 1, x = 402, y = 400, level = 1, hp = 100,
                     start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 },
                 new ApiSceneObj { obj_type = (int)MapTypeConstants.MONSTER, obj_id = 20, obj_typeid = 19001, x = 400, y = 401, level = 1, hp = 100,
                     player_id = 95, alliance_id = 5, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600 });
             // A monster above what the player's research allows: the window says so and offers no attack.
-            Tap(map, 402, 400, "ico_attack");
+            game.Tap(map, 402, 400, "ico_attack");
             AttackMonsterView view = Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG);
             Assert.True(view.error_info.activeSelf);
             Assert.Equal("@@attack.monster.level.notenough", view.errorInfoLabel.text);
@@ -439,7 +387,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("march_type") + " " + body.GetProperty("target_objid");
                 return new ReceiveMarchJob { job = new ApiJobVO { id = 35, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY, sub_type = (int)MarchSubType.ATTACK,
                     start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600, content = new Dictionary<string, object> { { "end_x", 400 }, { "end_y", 401 } } } }; });
-            Tap(map, 400, 401, "ico_attack");
+            game.Tap(map, 400, 401, "ico_attack");
             Open<AttackMonsterView>(WindowID.ATTACKMONSTERVIEW_DIALOG).transform.Find("march/attackonceBtn").gameObject.SendMessage("OnClick");
             game.Pump(() => CityProxy.Instance.getWorkerByID(35) != null && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ATTACKMONSTERVIEW_DIALOG) == null);
             Assert.Equal((int)MarchSubType.ATTACK + " 20", sent);
@@ -450,8 +398,8 @@ namespace GKClient.Tests
         {
             // The research that allows one tower (GDS effect FOG_TOWER_NUMBER).
             ResearchProxy.Instance.SeedPlayerResearch("60101", 1, false);
-            Map map = GoTo(400, 400);
-            Tap(map, 402, 398, "ico_maptower");
+            Map map = game.GoTo(400, 400);
+            game.Tap(map, 402, 398, "ico_maptower");
             BuildFogTower content = Open<BuildFogTower>(WindowID.BUILD_FOG_TOWER_DIALOG);
             Assert.Equal("@@common.youown: 0/1", content.lbltowerNumber.text);
             string sent = null;
@@ -468,13 +416,13 @@ namespace GKClient.Tests
         public void TeleportFromAnEmptyCellsMenuAsksThenMovesTheCityThere()
         {
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { ItemProxy.ID_ADVANCED_TELEPORT_CITY.ToString(), 1 } });
-            Map map = GoTo(400, 400);
+            Map map = game.GoTo(400, 400);
             string sent = null;
             game.Answer(NetAPI.SendAPI.RELOCATE_CITY, body => { sent = body.GetProperty("to_x") + "," + body.GetProperty("to_y") + " " + body.GetProperty("item_id");
                 return new ReceiveRelocateCityVO { item = new Dictionary<string, int> { { ItemProxy.ID_ADVANCED_TELEPORT_CITY.ToString(), 0 } },
                     city = new ReceiveInitCityVO { city_id = CityProxy.Instance.City.id, name = CityProxy.Instance.City.name, level = 1, xCoord = 397, yCoord = 402,
                         states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() } }; });
-            Tap(map, 397, 402, "ico_relocatecity");
+            game.Tap(map, 397, 402, "ico_relocatecity");
             QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>().use.gameObject.SendMessage("OnClick");
             GKAlert alert = Open<GKAlert>(WindowID.ALERT);
             Assert.Equal("@@alert.notice.use.teleport.within", alert.lblContent.text);
@@ -491,9 +439,9 @@ namespace GKClient.Tests
         {
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { ItemProxy.ID_ADVANCED_TELEPORT_CITY.ToString(), 0 } });
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50 });
-            Map map = GoTo(400, 400);
+            Map map = game.GoTo(400, 400);
             int sent = Sent(NetAPI.SendAPI.RELOCATE_CITY);
-            Tap(map, 396, 400, "ico_relocatecity");
+            game.Tap(map, 396, 400, "ico_relocatecity");
             GetAndUseItemWindow use = QuickWindow.instance.content.GetComponentInChildren<GetAndUseItemWindow>();
             Assert.Equal("2,000", use.goldNumber.text);
             use.getUse.gameObject.SendMessage("OnClick");
