@@ -65,8 +65,12 @@ public class BuffSubItem : ViewListItem {
     }
     
     public void onItemUse() {
+        onItemClick();
+        transform.parent.SendMessageUpwards("onItemUse");
     }
     
     public void onItemGetUse() {
+        onItemClick();
+        transform.parent.SendMessageUpwards("onItemGetUse");
     }
 }

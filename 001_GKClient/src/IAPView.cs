@@ -266,6 +266,7 @@ public class IAPView : BaseListView
 
     public void OnClickPagePoint(GameObject go)
     {
+        changePage(MOVE_TYPE_DIRECT, go);
     }
 
     private void onDragBegin()
@@ -332,8 +333,8 @@ public class IAPView : BaseListView
                 int num = itemDataList.Count;
                 // For a jump, the duration grows with the distance, from 0.3 up to 2.0 seconds for
                 // the full span.
-                float delta = 0.3f + 1.7f * Math.Abs(currentIndex - oldIndex) / (num - 1);
-                listView.Focus(currentIndex, delta);
+                float delta = 0.3f + 1.7f * Math.Abs(newPageIndex - oldIndex) / (num - 1);
+                listView.Focus(newPageIndex, delta);
                 hideArrows();
             }
             else if (type == MOVE_TYPE_DRAG)

@@ -149,6 +149,7 @@ public class WeekMonthCardView : BaseListView
 
     public void OnClickPagePoint(GameObject go)
     {
+        changePage(MOVE_TYPE_DIRECT, go);
     }
 
     void onDragBegin()
@@ -214,9 +215,9 @@ public class WeekMonthCardView : BaseListView
                 // The duration grows with the page distance. For example, with 2 pages and a
                 // distance of 1 it is 1.7 * 1 / 1 + 0.3 = 2.0 seconds. With only one page the
                 // divisor is zero, so the float result becomes infinite or NaN.
-                float distance = 1.7f * Math.Abs(currentIndex - currentPage) / (pageCount - 1) + 0.3f;
+                float distance = 1.7f * Math.Abs(moveTo - currentPage) / (pageCount - 1) + 0.3f;
 
-                listView.Focus(currentIndex, distance);
+                listView.Focus(moveTo, distance);
                 hideArrows();
             }
             else if (type == MOVE_TYPE_DRAG)

@@ -46,6 +46,8 @@ namespace GKClient.Host
             alert.lblCancel = Child<UILabel>(alert.gameObject, "lblCancel");
             alert.btnOk = Child<UIButton>(alert.gameObject, "btnOk");
             alert.btnCanel = Child<UIButton>(alert.gameObject, "btnCancel");
+            alert.btnOk.onClick.Add(new EventDelegate(alert, "OnOK"));
+            alert.btnCanel.onClick.Add(new EventDelegate(alert, "OnCancel"));
             alert.red = Child<UISprite>(alert.gameObject, "red");
             alert.normal = Child<UISprite>(alert.gameObject, "normal");
             startUp.alert = alert;

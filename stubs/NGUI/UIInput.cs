@@ -1,6 +1,6 @@
 // Stand-in for the NGUI UI kit's UIInput: a text field. It keeps the typed value (cut to
 // characterLimit) and shows it in its label, or defaultText while it is empty; each change of
-// value runs the onChange list.
+// value runs the onChange list; the typing's end (the Return key, Submit) runs the onSubmit list.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,6 +16,10 @@ public class UIInput : MonoBehaviour
     public UILabel label;
     public OnReturnKey onReturnKey = OnReturnKey.Default;
     public List<EventDelegate> onChange = new List<EventDelegate>();
+    public List<EventDelegate> onSubmit = new List<EventDelegate>();
+
+    /// <summary>The input whose onSubmit list runs.</summary>
+    public static UIInput current;
 
     [SerializeField] private string mValue = string.Empty;
     [SerializeField] private string mDefaultText = string.Empty;
@@ -53,6 +57,15 @@ public class UIInput : MonoBehaviour
     {
         get { return mCharacterLimit; }
         set { mCharacterLimit = value; this.value = mValue; }
+    }
+
+    /// <summary>The typed value submitted (the Return key): runs the onSubmit list.</summary>
+    public void Submit()
+    {
+        if (!gameObject.activeInHierarchy || current != null) return;
+        current = this;
+        try { EventDelegate.Execute(onSubmit); }
+        finally { current = null; }
     }
 
     private void UpdateLabel()
