@@ -91,7 +91,7 @@ namespace GKClient.Tests
                 GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
             } while (++tap < 3 && !(menu.Visible && menu.content.activeSelf));
             game.Pump(() => menu.Visible && menu.content.activeSelf);
-            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).OnClick();
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).SendMessage("OnClick");
         }
 
         private T Content<T>(string windowId) where T : GKContent
@@ -244,9 +244,9 @@ namespace GKClient.Tests
         [Fact]
         public void TrainingInTheBarracksSendsTheChosenTroopsAndTooFewResourcesSendNothing()
         {
-            // A barracks just built on slot 4, the troops the server counts and its idle trainer.
+            // A barracks just raised to level 2 on slot 4, the troops the server counts and its idle trainer.
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 0, slot = 4 });
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 1, slot = 4 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 2, slot = 4 });
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 }, { "102", 0 } });
             CityProxy.Instance.SeedWorker(new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.IDLE });
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
@@ -263,22 +263,26 @@ namespace GKClient.Tests
             TroopList list = Content<TroopList>(WindowID.TRAIN_TROOPS);
             TroopListItem[] items = list.GetComponentsInChildren<TroopListItem>();
             Assert.Equal(new[] { "5", "0" }, items.Select(i => i.lblTroopCount.text));
-            Assert.False(items[1].TroopVO.CanTrain);
             items[1].GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
             TroopInfoPage info = Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfoPage>();
             Assert.Equal(new[] { "20", "200" }, new[] { info.txtAttack.text, info.txtHp.text });
             Window(WindowID.TRAIN_TROOPS).head.backButton.SendMessage("OnClick");
             EngineLoop.RunFrame();
+            // The first kind chosen (the list opens on the best one it trains, the second): the panel
+            // turns, shows the kind's train controls and turns back.
+            Click(items[0].btnBuild);
+            TweenRotation turn = list.group.GetComponent<TweenRotation>();
+            game.Pump(() => !turn.enabled && turn.direction == AnimationOrTween.Direction.Reverse);
             int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
             list.txtTroopNum.value = "5";
-            list.OnSubmit();
+            list.txtTroopNum.Submit();
             Click(list.btnTrain);
             Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
-            list.OnSubmit();
+            list.txtTroopNum.Submit();
             Assert.Equal("100", list.lblFood.text);
             Click(list.btnTrain);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 900);
@@ -311,14 +315,14 @@ namespace GKClient.Tests
             // None of them chosen: the notice, nothing sent.
             int sent = Sent(13071);
             wounded.countInput.value = "0";
-            wounded.onInputReturn();
+            wounded.countInput.Submit();
             Click(hospital.btnHeal);
             Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
             Assert.Equal(sent, Sent(13071));
             GKFrameManager.Instance.Hide(WindowID.ALERT);
 
             wounded.countInput.value = "4";
-            wounded.onInputReturn();
+            wounded.countInput.Submit();
             Click(hospital.btnHeal);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
             Assert.Equal(4, cured.GetProperty("101").GetInt32());
@@ -482,7 +486,7 @@ namespace GKClient.Tests
             Click(cell);
             TrapInfoView info = Window(WindowID.TRAP_DIALOG).content.GetComponentInChildren<TrapInfoView>();
             info.txtTroopNum.value = "1";
-            info.OnSubmit();
+            info.txtTroopNum.Submit();
             Assert.Equal("20", info.lblFood.text);
 
             int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
@@ -491,7 +495,7 @@ namespace GKClient.Tests
             Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
-            info.OnSubmit();
+            info.txtTroopNum.Submit();
             Click(info.btnTrain);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
             Assert.Equal(new[] { 1001, 1 }, new[] { trap, count });

@@ -67,16 +67,20 @@ namespace GKClient.Tests
             item.transform.Find("body/SELSAVIO-ValueButton").gameObject.SendMessage("OnClick");
             BuyItemWindow buy = QuickWindow.instance.content.GetComponentInChildren<BuyItemWindow>();
             Assert.Equal("100", buy.priceText.text);
-            buy.onClickAdd();
+            buy.transform.Find("Add").gameObject.SendMessage("OnClick");
             Assert.Equal("200", buy.priceText.text);
+            // 3 typed: the price and the count sent follow.
+            buy.countInput.value = "3";
+            buy.countInput.Submit();
+            Assert.Equal("300", buy.priceText.text);
             buy.btnBuy.gameObject.SendMessage("OnClick");
-            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 2);
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 3);
 
-            Assert.Equal(800, PlayerProxy.Instance.Gold);
+            Assert.Equal(700, PlayerProxy.Instance.Gold);
             window.content.GetComponentInChildren<ItemNavigation>().tabPage.tab.GetTabById("0").gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
             PlayerItem inBag = window.content.GetComponentsInChildren<PlayerItem>().Single(i => i.Id == WoodChest);
-            Assert.Equal("2", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
+            Assert.Equal("3", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
 
@@ -119,7 +123,8 @@ namespace GKClient.Tests
             Close(WindowID.ALERT);
 
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
-            bag.onClickAddCount();
+            bag.transform.Find("Desc/Add").gameObject.SendMessage("OnClick");
+            Assert.Equal("2", bag.countInput.value);
             bag.btn_use.gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 1);
             Assert.Equal(2010, PlayerProxy.Instance.Wood);

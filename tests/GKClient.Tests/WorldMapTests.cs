@@ -106,17 +106,21 @@ namespace GKClient.Tests
             game.Tap(map, 404, 402, "ico_occpy", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.total > 0);
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
+            // 150 of them typed in their row.
+            SelectTroopListItem row = troops.GetComponentsInChildren<SelectTroopListItem>().Single(i => i.troop != null && i.troop.type_id == 101);
+            row.txtNum.value = "150";
+            Assert.StartsWith("150[-]/", troops.lblTroopNum.text);
             int player = PlayerProxy.Instance.playerId;
             string sent = null;
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("troops").GetRawText(); return new ReceiveMarchJob { job = new ApiJobVO { id = 31, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
                 sub_type = body.GetProperty("march_type").GetInt32(), start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
-                content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 }, { "troops", new Dictionary<string, int> { { "101", 500 } } } } },
-                troops = new Dictionary<string, int> { { "101", 0 } } }; });
+                content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 }, { "troops", new Dictionary<string, int> { { "101", 150 } } } } },
+                troops = new Dictionary<string, int> { { "101", 350 } } }; });
             troops.btnMarch.gameObject.SendMessage("OnClick");
             game.Pump(() => CityProxy.Instance.getWorkerByID(31) != null);
-            Assert.Equal("{\"101\":500}", sent);
+            Assert.Equal("{\"101\":150}", sent);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS));
-            Assert.Empty(CityProxy.Instance.City.FindPlayerTroops());
+            Assert.Equal(350, CityProxy.Instance.getAllTroops()[101]);
             game.Pump(() => MainGame.Instance.chrome.workerbarDic.Values.Any(bar => bar.worker.id == 31));
             // The map's objects show the march on its way.
             int now = Settings.ServerTime;
@@ -127,10 +131,10 @@ namespace GKClient.Tests
             game.GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
             // Their gathering, from the tile's details (the tile's info that the tap asks for).
             game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, player_id = player,
-                player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 500 } } });
+                player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 150 } } });
             game.Tap(map, 404, 402, "ico_tile_details", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.troops != null);
             MapGatherInfo gathering = Open<MapGatherInfo>(WindowID.MAP_GAHTER_INFO);
-            Assert.Equal("500", gathering.troopContent.lblDesc.text);
+            Assert.Equal("150", gathering.troopContent.lblDesc.text);
             Close(WindowID.MAP_GAHTER_INFO);
             long recalled = 0;
             game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => { recalled = body.GetProperty("jw_id").GetInt64(); return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 31,
