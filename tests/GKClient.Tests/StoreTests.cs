@@ -403,10 +403,14 @@ namespace GKClient.Tests
                 weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now - day - 10 });
             game.Answer(NetAPI.SendAPI.DRAW_GOLD_BY_CARD, body => new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 200 },
                 weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now });
-            // The list as the start loads it, then the big ship's menu opens the cards.
+            // The list as the start loads it, then the big ship's menu (a tap on the ship in the city) opens the cards.
             NetProxy.Instance.OnIapList(null, null, 0, 0);
             game.Pump(() => PaymentProxy.Instance.iapTimeCardList.Count == 4);
-            GKFrameManager.Instance.Show("weekmonthcardview_dialog", "weekmonthcardview_content", styleId: "popbigwindow");
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.bigShip.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            MenuListItem shipItem = null;
+            game.Pump(() => menu.Visible && (shipItem = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == "ico_monthcard")) != null);
+            shipItem.SendMessage("OnClick");
             WeekMonthCardView view = Frame.getOpenWindow(WindowID.WEEKMONTHCARDVIEW_DIALOG).content.GetComponentInChildren<WeekMonthCardView>();
             WeekMonthCardViewItem[] page = view.listView.VisibleItems.Cast<TimeCardItem>().First().items;
             WeekMonthCardViewItem week = page[0], month = page[1];
