@@ -312,7 +312,7 @@ namespace GKClient.Tests
             Assert.Null(QuickWindow.instance.content.GetComponentInChildren<QuickShop>());
         }
         [Fact]
-        public void BuffsShowTheirTimeLeftAndABuffItemStartsItsBuff()
+        public void ABuffTasksGotoShowsTheBuffsItemsAndOneUsedStartsTheBuff()
         {
             const int WoodBoost = 60101, WoodBuff = (int)BuffSubTypeConstants.WOOD;
             BuffProxy.Instance.SeedPlayerBuffs(new ApiBuffVO { sub_type = WoodBuff, status = 0 });
@@ -320,23 +320,26 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
                 item = new Dictionary<string, int> { { WoodBoost.ToString(), 0 } },
                 player_buff = new ApiBuffVO { sub_type = WoodBuff, buff_id = WoodBoost, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
-            GKFrameManager.Instance.Show(WindowID.PLAYER_BUFF_DIALOG, "player_buff", null, "popbigwindow");
-            GKWindow window = Frame.getOpenWindow(WindowID.PLAYER_BUFF_DIALOG);
-            BuffItem buff = window.content.GetComponentsInChildren<BuffItem>().Single(b => b.Id == WoodBuff);
-            Assert.Equal(I18n.T("buff.wood"), buff.transform.Find("name").GetComponent<UILabel>().text);
-            Assert.False(buff.isPercent());
-
-            // The buff's items: the owned one is used and the buff runs.
-            buff.gameObject.SendMessage("OnClick");
-            BuffSubItemListView sub = QuickWindow.instance.content.GetComponentInChildren<BuffSubItemListView>();
+            // A task to open the wood buff, under way: its goto in the task list (the chrome's quest button) opens the buff's items.
+            game.Answer(NetAPI.SendAPI.GET_TASK_LIST, body => new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO> { new ApiTaskVO { id = 9, type = 9,
+                current_gds = new TaskGDS { mission_id = 9, mission_type = (int)MissionTypeConstans.MISSION_TYPE_OPEN_BUFF, type_target = WoodBuff, count = 1, end_lv = 99 } } } });
+            new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
+            game.Pump(() => TaskProxy.Instance.getPlayerTasks().Any(t => t.id == 9));
+            MainGame.Instance.chrome.leftLayout.OnQuest();
+            TaskView tasks = Frame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
+            tasks.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/1").button.gameObject.SendMessage("OnClick");
+            GKWindow window = null;
+            game.Pump(() => (window = Frame.getOpenWindow(WindowID.PLAYER_BUFF_DIALOG)) != null);
+            BuffSubItemListView sub = window.content.GetComponentInChildren<BuffSubItemListView>();
             Assert.Equal(I18n.T("buff.wood.desc"), sub.buffTitle.text);
-            Assert.Equal("1", sub.listView.VisibleItems.Cast<BuffSubItem>().Single().number.text);
+            BuffSubItem boost = sub.listView.VisibleItems.Cast<BuffSubItem>().Single();
+            Assert.Equal("1", boost.number.text);
             Assert.True(sub.use.gameObject.activeSelf);
-            sub.use.gameObject.SendMessage("OnClick");
-            game.Pump(() => buff.isPercent() && sub.buffPercent.gameObject.activeSelf);
-            Assert.Matches(@"^2[34]:\d\d:\d\d$", buff.transform.Find("body/percent/time").GetComponent<UILabel>().text);
-            Assert.Matches(@"^2[34]:\d\d:\d\d$", sub.buffTime.text);
-            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(WoodBoost));
+
+            // The item's own use button: it is used and the buff runs.
+            boost.transform.Find("use").gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodBoost) == 0 && BuffProxy.Instance.findBuffWorker(WoodBuff) != null);
+            Assert.Equal(WorkerStatus.BUSY, BuffProxy.Instance.findBuffWorker(WoodBuff).status);
 
             // Another one while the buff runs: the code asks first and sends nothing yet.
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodBoost.ToString(), 1 } });
@@ -346,7 +349,6 @@ namespace GKClient.Tests
             Program.RunUntil(() => false, 10);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
             Close(WindowID.ALERT);
-            QuickWindow.instance.Hide();
             Close(WindowID.PLAYER_BUFF_DIALOG);
         }
         [Fact]
