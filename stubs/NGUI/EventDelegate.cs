@@ -1,7 +1,8 @@
 // Stand-in for the NGUI UI kit's EventDelegate: a callback kept in the widgets' event lists
 // (UIButton.onClick, UIToggle.onChange, UITweener.onFinished...), given as a delegate or as a
 // target component and the name of one of its methods, with the values of its parameters if it has
-// any (each an object given in the editor; a parameter given none gets its default).
+// any (each an object given in the editor, or a plain value such as an enum's name; a parameter
+// given none gets its default).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -11,11 +12,12 @@ public class EventDelegate
 {
     public delegate void Callback();
 
-    /// <summary>A value handed to the method: the object given.</summary>
+    /// <summary>A value handed to the method: the object given, else the plain value.</summary>
     [System.Serializable]
     public class Parameter
     {
         public Object obj;
+        public string value;
     }
 
     [SerializeField] private MonoBehaviour mTarget;
@@ -57,13 +59,16 @@ public class EventDelegate
             return true;
         }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-        object[] args = System.Array.ConvertAll(mParameters ?? new Parameter[0], p => (object)p.obj);
+        object[] args = System.Array.ConvertAll(mParameters ?? new Parameter[0], p => p.obj != null ? (object)p.obj : p.value);
         for (System.Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
             MethodInfo method = System.Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
                 m => m.Name == mMethodName && m.GetParameters().Length == args.Length);
             if (method != null)
             {
+                ParameterInfo[] types = method.GetParameters();
+                for (int k = 0; k < args.Length; k++)
+                    if (args[k] is string && types[k].ParameterType.IsEnum) args[k] = System.Enum.Parse(types[k].ParameterType, (string)args[k]);
                 method.Invoke(mTarget, args.Length == 0 ? null : args);
                 return true;
             }

@@ -34,7 +34,7 @@ namespace GKClient.Tests
                 new ActivityServerVO { event_id = 3, event_type = (int)ACTIVITY_TYPE.SOLO, start_time = Now() - 60, end_time = Now() + 3600,
                     ext = new ActivityServerVO.Ext { key_id = 9, point = 40, req_point = new List<int> { 100, 200 } } } } });
 
-            MainGame.Instance.chrome.rightLayout.OnOpenEvent();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.btnEvent.gameObject);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_DIALOG);
             ActivityNavigation list = window.content.GetComponentInChildren<ActivityNavigation>();
             game.Pump(() => list.activity_list != null);
@@ -64,7 +64,7 @@ namespace GKClient.Tests
                 reward_content = new List<string> { "{{1,10001,1}}", "{{1,10001,2}}" },
                 order_reward_range = new List<string> { "{1,1}", "{2,10}" }, order_reward_content = new List<string> { "{{1,10001,30}}", "{{1,10002,5},{1,10001,10}}" } });
 
-            MainGame.Instance.chrome.rightLayout.OnOpenEvent();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.btnEvent.gameObject);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_DIALOG);
             ActivityNavigation list = window.content.GetComponentInChildren<ActivityNavigation>();
             game.Pump(() => list.activity_list != null);
@@ -118,8 +118,9 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.GET_ACTIVITY_GDS, body => Info(body.GetProperty("id").GetInt64(), new List<Activity_kvk_info> {
                 new Activity_kvk_info { id = 1, king_name = "Ann", point = 300 }, new Activity_kvk_info { id = 2, king_name = "Bob", point = 100 } }));
 
-            // The kingdom-versus-kingdom activity: the two kingdoms' points side by side.
-            MainGame.Instance.chrome.rightLayout.OnClickKVK();
+            // The kingdom-versus-kingdom activity, its entry shown while the cross-kingdom war is open: the two kingdoms' points side by side.
+            CrossKVKProxy.Instance.SeedCrossServer(new kvkCrossDataVO { is_open = 1, cross_world_list = new List<int> { GKGameVO.kid }, start_time = Now() - 60, end_time = Now() + 3600 }, false);
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.lblKVKTime.gameObject);
             GKWindow window = null;
             game.Pump(() => (window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_KVK_DIALOG)) != null);
             ActivityTabEventView details = window.content.GetComponentInChildren<ActivityPaymentView>().Activity_tab_event;
@@ -130,7 +131,7 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
 
             // The top-up activity: a tier the purchases reached shows claimed, the next one the buy button.
-            MainGame.Instance.chrome.rightLayout.OnOpenTopUp();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.lblTopUp.gameObject);
             game.Pump(() => (window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_TOPUP_DIALOG)) != null);
             ActivityTopUpView topUp = window.content.GetComponentInChildren<ActivityTopUpView>();
             Assert.Equal("300", topUp.lblPurchasedValue.text);

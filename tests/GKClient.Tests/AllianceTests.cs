@@ -23,6 +23,9 @@ namespace GKClient.Tests
             foreach (string id in new[] { WindowID.ALERT, WindowID.CREATE_ALLIANCE_DIALOG, WindowID.JOINALLIANCEVIEW_DIALOG, WindowID.ALLIANCE_TUTORIAL_DIALOG, WindowID.ALLIANCE_DIALOG, WindowID.ALLIANCE_HELP_LIST })
                 GKFrameManager.Instance.Hide(id);
             EngineLoop.RunFrame();
+            // ... and in the city, which the tests of its buildings need (the chrome's alliance entry is on the map).
+            if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.state == SceneState.CITY);
         }
 
         private static GKFrame Frame
@@ -81,7 +84,7 @@ namespace GKClient.Tests
         private AllianceDialog OpenOwnAlliance(int pos, int members)
         {
             JoinAlliance(pos, members);
-            Object.FindObjectOfType<LeftButtonList>().OnAlliance();
+            game.TapChrome(MainGame.Instance.chrome.left.alliance, SceneState.MAP);
             AllianceDialog dialog = Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG);
             game.Pump(() => dialog.lblMembers.text == members + "/50");
             return dialog;
@@ -101,7 +104,7 @@ namespace GKClient.Tests
         public void AllianceIsCreatedFromTheTutorialAndShown()
         {
             SetAlliance(0);
-            Object.FindObjectOfType<LeftButtonList>().OnAlliance();
+            game.TapChrome(MainGame.Instance.chrome.left.alliance, SceneState.MAP);
             EngineLoop.RunFrame();
             AllianceTutorialView tutorial = Content<AllianceTutorialView>(WindowID.ALLIANCE_TUTORIAL_DIALOG);
             Click(tutorial.lblCreate.transform.parent);
@@ -147,7 +150,7 @@ namespace GKClient.Tests
                 return new AllianceRecommentResponseVO { count = 2, list = new List<AllianceInfoVO> { Alliance(77, "Lions", "LIO"), Alliance(88, "Wolves", "WLF") } };
             });
             game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(body.GetProperty("alliance_id").GetInt64(), "Wolves", "WLF") });
-            Object.FindObjectOfType<LeftButtonList>().OnAlliance();
+            game.TapChrome(MainGame.Instance.chrome.left.alliance, SceneState.MAP);
             EngineLoop.RunFrame();
             Click(Content<AllianceTutorialView>(WindowID.ALLIANCE_TUTORIAL_DIALOG).lblJoin.transform.parent);
             JoinAllianceView view = Content<JoinAllianceView>(WindowID.JOINALLIANCEVIEW_DIALOG);

@@ -29,7 +29,7 @@ namespace GKClient.Tests
         {
             game.Answer(12010, b => new ChatListVO { cross_kingdom = new List<ChatServerVO> {
                 new ChatServerVO { player_id = 3, player_name = "Stranger", msg = "Hi from afar", time = Settings.ServerTime } }, cross_kingdom_max_count = 1 });
-            UnityEngine.Object.FindObjectOfType<Chrome>().bottom.OnChat();
+            game.TapChrome(MainGame.Instance.chrome.bottom.bottemChatView.gameObject);
             ChatNavigation chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
             ChannelChatView kingdom = chat.kingdomView;
             Assert.True(kingdom.gameObject.activeSelf);
@@ -70,7 +70,7 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
 
             // The settings' blocked players list him; unblocked there, his messages show again.
-            UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+            game.TapChrome(MainGame.Instance.chrome.btnSettings.gameObject);
             GKWindow settings = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
             settings.content.GetComponentInChildren<SettingsDialog>().lblBlockUser.transform.parent.gameObject.SendMessage("OnClick");
             SettingsBlockedPlayersView blocked = settings.content.GetComponentInChildren<SettingsBlockedPlayersView>();
@@ -82,7 +82,7 @@ namespace GKClient.Tests
             Assert.True(blocked.emptyWarning.activeSelf);
             settings.head.closeButton.gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
-            UnityEngine.Object.FindObjectOfType<Chrome>().bottom.OnChat();
+            game.TapChrome(MainGame.Instance.chrome.bottom.bottemChatView.gameObject);
             chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
             Assert.Equal(new[] { "Hi all", "Hello kingdom" }, Lines(chat.kingdomView));
             chat.OnClose();

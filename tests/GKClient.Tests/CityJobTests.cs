@@ -659,7 +659,7 @@ namespace GKClient.Tests
                     player_resource = new ApiResourceVO() };
             });
 
-            MainGame.Instance.chrome.ShowTroopInfo();
+            game.TapChrome(MainGame.Instance.chrome.resource.imgSword.gameObject);
             CityTroopInfoView troops = Content<CityTroopInfoView>(WindowID.CITY_TROOP_INFO_VIEW_DIALOG);
             Click(troops.GetComponentInChildren<CityTroopInfoItem>().dismiss);
             DismissTroopView dismiss = QuickWindow.instance.GetComponentInChildren<DismissTroopView>();
@@ -703,7 +703,7 @@ namespace GKClient.Tests
             OpenFields();
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 31, type_id = 16, level = 1, slot = 103 });
 
-            MainGame.Instance.chrome.ShowCityRss();
+            game.TapChrome(MainGame.Instance.chrome.resource.gameObject);
             CityRssNavigation rss = Content<CityRssNavigation>(WindowID.CITYRSS_NAVIGATION_DIALOG);
             Click(rss.tabPage.tab.GetTabById(ItemTypeConstants.FOOD.ToString()));
             CityRssInfoList food = Window(WindowID.CITYRSS_NAVIGATION_DIALOG).content.GetComponentInChildren<CityRssInfoList>();

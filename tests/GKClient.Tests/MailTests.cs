@@ -48,9 +48,9 @@ namespace GKClient.Tests
                 send_time = Settings.ServerTime, from_id = 2, from_name = "Rival", to_id = PlayerProxy.Instance.playerId, to_name = "Me" };
         }
 
-        private static MessageList OpenMailbox()
+        private MessageList OpenMailbox()
         {
-            UnityEngine.Object.FindObjectOfType<Chrome>().leftLayout.OnMail();
+            game.TapChrome(MainGame.Instance.chrome.left.mail, SceneState.MAP);
             return Window(WindowID.MESSAGE_DIALOG).content.GetComponentInChildren<MessageList>();
         }
 

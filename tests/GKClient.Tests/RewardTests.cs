@@ -68,7 +68,7 @@ namespace GKClient.Tests
             game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = Chests(Now() + 600) });
             ActivityLoginProxy.Instance.CheckResetTime();
             game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests.Count == 3 && ActivityLoginProxy.Instance.LoginChests[0].LeftTime > 0);
-            MainGame.Instance.chrome.rightLayout.OnOpenChest();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.btnChest.gameObject);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG);
             ActivityLoginView view = window.content.GetComponentInChildren<ActivityLoginView>();
             Assert.Equal("common.bronze.chest".T(), view.bronzeChest.lblName.text);

@@ -26,7 +26,7 @@ namespace GKClient.Tests
 
         private static SettingsOptionsView OpenOptions()
         {
-            UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+            UnityEngine.Object.FindObjectOfType<Chrome>().btnSettings.gameObject.SendMessage("OnClick");
             GKWindow settings = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
             settings.content.GetComponentInChildren<SettingsDialog>().lblOption.transform.parent.gameObject.SendMessage("OnClick");
             return settings.content.GetComponentInChildren<SettingsOptionsView>();
@@ -42,7 +42,7 @@ namespace GKClient.Tests
                     server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
                     EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-settings-" + Guid.NewGuid().ToString("N"));
                     Start(server);
-                    UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+                    UnityEngine.Object.FindObjectOfType<Chrome>().btnSettings.gameObject.SendMessage("OnClick");
                     GKWindow settings = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
                     settings.content.GetComponentInChildren<SettingsDialog>().lblLanguage.transform.parent.gameObject.SendMessage("OnClick");
                     SettingsLanguageView language = settings.content.GetComponentInChildren<SettingsLanguageView>();

@@ -22,7 +22,7 @@ namespace GKClient.Tests
 
         private static GKWindow OpenSettings()
         {
-            UnityEngine.Object.FindObjectOfType<Chrome>().ShowSettings();
+            UnityEngine.Object.FindObjectOfType<Chrome>().btnSettings.gameObject.SendMessage("OnClick");
             return GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SETTTINGS_DIALOG);
         }
 

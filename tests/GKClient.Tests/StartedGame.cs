@@ -78,6 +78,18 @@ namespace GKClient.Tests
         }
 
         /// <summary>
+        /// A tap on the chrome's object, in the scene (the city or the map) whose chrome shows it, gone to
+        /// through the chrome's switch.
+        /// </summary>
+        public void TapChrome(GameObject o, SceneState scene = SceneState.CITY)
+        {
+            GKSwitch sceneSwitch = MainGame.Instance.chrome.sceneSwitch;
+            if (MainGame.state != scene) (scene == SceneState.MAP ? sceneSwitch.btnCity : sceneSwitch.btnMap).gameObject.SendMessage("OnClick");
+            Pump(() => MainGame.state == scene && o.activeInHierarchy);
+            o.SendMessage("OnClick");
+        }
+
+        /// <summary>
         /// The map shown through the chrome's switch and its search window gone to (x, y) with the reply's
         /// objects there.
         /// </summary>

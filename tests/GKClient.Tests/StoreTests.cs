@@ -45,7 +45,7 @@ namespace GKClient.Tests
         /// <summary>The chrome's item button, then the store's tab: the window and its store item.</summary>
         private GKWindow OpenStore(out StoreItem item)
         {
-            MainGame.Instance.chrome.ShowStore();
+            game.TapChrome(MainGame.Instance.chrome.left.store, SceneState.MAP);
             GKWindow window = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG);
             window.content.GetComponentInChildren<ItemNavigation>().tabPage.tab.GetTabById("1").gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
@@ -105,7 +105,7 @@ namespace GKClient.Tests
                 item = new Dictionary<string, int> { { WoodChest.ToString(), 3 - body.GetProperty("item_count").GetInt32() } },
                 player_resource = new ApiResourceVO { wood = 10 + 1000 * body.GetProperty("item_count").GetInt32() } });
             int sent = Sent(NetAPI.SendAPI.ITEM_USE);
-            MainGame.Instance.chrome.ShowStore();
+            game.TapChrome(MainGame.Instance.chrome.left.store, SceneState.MAP);
             GKWindow window = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG);
             PlayerItemListView bag = window.content.GetComponentInChildren<PlayerItemListView>();
             Assert.Equal(I18n.T("item.wood_1k"), bag.label_name.text);
@@ -269,8 +269,8 @@ namespace GKClient.Tests
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 50, wood = 300 });
             game.Answer(NetAPI.SendAPI.ITEM_BUY_AND_USE, body => new ReceiveUseItemVO { player_resource = new ApiResourceVO { gold = 900, wood = 1300 } });
-            // Missing wood (as a building's upgrade sends it) opens the chrome's quick-get list of wood items.
-            SELSAVIO.MVC.Facade.Instance.SendNotification(new ResQuickGetNotication(ItemTypeConstants.WOOD));
+            // The chrome's wood opens its quick-get list of wood items.
+            game.TapChrome(MainGame.Instance.chrome.resource.toggleWood.gameObject);
             ResQuickGetListView get = MainGame.Instance.chrome.floating.resQuickGet;
             Assert.True(get.gameObject.activeSelf);
             Assert.Equal(WoodChest, get.listView.VisibleItems.Cast<ResQuickGetItem>().Single().Id);
@@ -286,12 +286,12 @@ namespace GKClient.Tests
             Close(WindowID.PAYMENT_DIALOG);
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { gold = 1000, wood = 300 });
-            SELSAVIO.MVC.Facade.Instance.SendNotification(new ResQuickGetNotication(ItemTypeConstants.WOOD));
+            game.TapChrome(MainGame.Instance.chrome.resource.toggleWood.gameObject);
             get.getuseButton.SendMessage("OnClick");
             game.Pump(() => PlayerProxy.Instance.Wood == 1300);
             Assert.Equal(900, PlayerProxy.Instance.Gold);
             Assert.EndsWith("1,300", get.you_own.text);
-            get.clickClose();
+            get.transform.Find("btnClose").gameObject.SendMessage("OnClick");
 
             // The quick shop prices the wood still missing and hands the price to its caller.
             int paid = -1;
@@ -352,7 +352,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
                 item = new Dictionary<string, int> { { Chest.ToString(), 0 } },
                 rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { WoodChest.ToString(), 2 } } } });
-            MainGame.Instance.chrome.ShowStore();
+            game.TapChrome(MainGame.Instance.chrome.left.store, SceneState.MAP);
             PlayerItemListView bag = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG).content.GetComponentInChildren<PlayerItemListView>();
             Assert.Equal(I18n.T("item.chest_1"), bag.label_name.text);
             bag.btn_use.gameObject.SendMessage("OnClick");
@@ -376,7 +376,7 @@ namespace GKClient.Tests
             game.Answer(13138, body => new EvaGiftRewardVO { server_gift = new EvaGiftServerVO { status = 2 },
                 inventory = new Dictionary<string, int> { { WoodChest.ToString(), 5 } } });
             // As the chrome's gift button opens it.
-            GKFrameManager.Instance.Show("evagift_dialog", "evagift_content", null, "transformwindow");
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.btnEvaGift.gameObject);
             EvaGiftView gift = Frame.getOpenWindow(WindowID.EVAGIFT_DIALOG).content.GetComponentInChildren<EvaGiftView>();
             Assert.Equal("5", gift.lblItemCount.text);
             EngineLoop.RunFrame();
@@ -436,7 +436,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought = true; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
             PaymentProxy.Instance.iapRandomList.Clear();
             // The chrome's offer button: the offer is asked for and shown.
-            MainGame.Instance.chrome.rightLayout.OnIapRandom();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.iapRandomTexture.gameObject);
             GKWindow window = Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG);
             IAPRandomItem card = window.content.GetComponentInChildren<IAPRandomItem>();
             game.Pump(() => card.gkList.VisibleItems.Any());
@@ -478,7 +478,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.DAILY_IAP_LIST, body => new AcceptDailyIAPList { iap_cfg = new List<IapGDS> { offer }, iap_today_counts = new List<int> { bought } });
             game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought++; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
             // The chrome's daily offers button: the day's offers are asked for and shown.
-            MainGame.Instance.chrome.rightLayout.OnClickDailyIap();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.lblDailyIapTime.gameObject);
             DailyIAPView daily = Frame.getOpenWindow(WindowID.DAILY_IAP_DIALOG).content.GetComponentInChildren<DailyIAPView>();
             game.Pump(() => daily.listView.VisibleItems.Any());
             IAPSpecialItem pack = daily.listView.VisibleItems.Cast<IAPItem>().Single().specialItem;
@@ -517,7 +517,7 @@ namespace GKClient.Tests
                 { Food.ToString(), 0 }, { Box.ToString(), 1 } });
             game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO { item = new Dictionary<string, int> { { Box.ToString(), 0 } },
                 rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { body.GetProperty("index").GetInt32() == 2 ? Food.ToString() : WoodChest.ToString(), 3 } } } });
-            MainGame.Instance.chrome.ShowStore();
+            game.TapChrome(MainGame.Instance.chrome.left.store, SceneState.MAP);
             PlayerItemListView bag = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG).content.GetComponentInChildren<PlayerItemListView>();
             Assert.Equal(I18n.T("item.choose_1"), bag.label_name.text);
             bag.btn_use.gameObject.SendMessage("OnClick");
@@ -553,7 +553,7 @@ namespace GKClient.Tests
             ActivityLoginProxy.Instance.CheckResetTime();
             game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests.Count == 3 && ActivityLoginProxy.Instance.LoginChests[1].IsFreeOpen);
             // The chrome's chest button, then the silver chest's open button: its rewards window.
-            MainGame.Instance.chrome.rightLayout.OnOpenChest();
+            game.TapChrome(MainGame.Instance.chrome.rightLayout.btnChest.gameObject);
             ActivityLoginView login = Frame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG).content.GetComponentInChildren<ActivityLoginView>();
             login.silverChest.btnOpen.gameObject.SendMessage("OnClick");
             ObtainChestView chest = Frame.getOpenWindow(WindowID.OBTAIN_CHEST_DIALOG).content.GetComponentInChildren<ObtainChestView>();

@@ -35,7 +35,7 @@ namespace GKClient.Tests
             new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
             game.Pump(() => TaskProxy.Instance.getPlayerTasks().Count == 2);
 
-            MainGame.Instance.chrome.leftLayout.OnQuest();
+            game.TapChrome(MainGame.Instance.chrome.left.quest);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG);
             TaskView view = window.content.GetComponentInChildren<TaskView>();
             TaskItem[] items = view.itemBorder.GetComponentsInChildren<TaskItem>();
@@ -73,7 +73,7 @@ namespace GKClient.Tests
 
             // Its goto in the task list: the quest monitor starts the task's tutorial, which marks the
             // ground to build on and highlights it once the city's camera is there.
-            MainGame.Instance.chrome.leftLayout.OnQuest();
+            game.TapChrome(MainGame.Instance.chrome.left.quest);
             TaskView view = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
             view.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/1").button.gameObject.SendMessage("OnClick");
             var tutorial = (TutorialProxy)SELSAVIO.MVC.Facade.Instance.RetrieveProxy(TutorialProxy.NAME);
@@ -126,7 +126,7 @@ namespace GKClient.Tests
         {
             int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
             game.Answer(16090, body => TimeTasks(0, now));
-            MainGame.Instance.chrome.leftLayout.OnQuest();
+            game.TapChrome(MainGame.Instance.chrome.left.quest);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG);
             TaskView view = window.content.GetComponentInChildren<TaskView>();
             view.OnClickPersonalButton();
