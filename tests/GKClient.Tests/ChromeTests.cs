@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GKClient.Host;
 using GKServer;
 using UnityEngine;
@@ -52,6 +53,59 @@ namespace GKClient.Tests
                 {
                     Program.Stop();
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The chrome's floating windows in the main scene that the host starts, shown and hidden by taps.
+    /// </summary>
+    public class ChromeFloatingTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public ChromeFloatingTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        [Fact]
+        public void TheFoodsQuickGetAndALevelUpClaimShowAndHideWithNoError()
+        {
+            List<string> errors = new List<string>();
+            Application.LogCallback logged = (condition, stackTrace, type) => {
+                if (type == LogType.Error || type == LogType.Exception) errors.Add(condition + "\n" + stackTrace); };
+            Application.logMessageReceived += logged;
+            // The game turns its log off outside dev builds: on here to see them.
+            Debug.logger.logEnabled = true;
+            try
+            {
+                // The chrome's food: its quick-get list of food items slides in (its mask on); its close slides it out.
+                Chrome chrome = MainGame.Instance.chrome;
+                ResQuickGetListView quickGet = chrome.floating.resQuickGet;
+                game.TapChrome(chrome.resource.toggleFood.gameObject);
+                game.Pump(() => quickGet.mask.activeSelf);
+                Assert.Equal(ItemTypeConstants.FOOD, quickGet.tab);
+                Assert.Equal(30201, quickGet.listView.VisibleItems.Cast<ResQuickGetItem>().First().Id);
+                quickGet.transform.Find("btnClose").gameObject.SendMessage("OnClick");
+                game.Pump(() => !quickGet.isShow());
+                Assert.False(chrome.resource.toggleFood.value);
+
+                // A level gained (2 shown already, the server's update brings 3): the level-up view; its claim closes it.
+                PlayerProxy player = PlayerProxy.Instance;
+                player.savePlayerLevel(2);
+                player.SeedConfig(new ApiPlayerConfig { id = player.playerVO.id, name = player.playerVO.name, avatar = player.playerVO.avatar,
+                    fte_step = player.playerVO.fte_step, level = 3 });
+                PlayerLevelupView levelup = chrome.floating.playerLevelup;
+                game.Pump(() => levelup.isShow() && levelup.mask.activeSelf);
+                levelup.lblClaim.transform.parent.gameObject.SendMessage("OnClick");
+                game.Pump(() => !levelup.isShow());
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Debug.logger.logEnabled = false;
+                Application.logMessageReceived -= logged;
             }
         }
     }
