@@ -97,15 +97,16 @@ namespace GKClient.Tests
             NetProxy.Instance.GetCaveMonsterInfo(1, null, null);
             game.Pump(() => SmallGameProxy.Instance.GameGdsList.Count == 2);
 
-            // The city's cave opens the board of monsters; one above the castle's level stays locked.
-            GKFrameManager.Instance.Show("small_game_board_dialog", "small_game_board_content", null, "popbigwindow");
+            // The city's cave (its hole) tapped opens the board of monsters; one above the castle's level stays locked.
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.holeSlot.gameObject });
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SMALL_GAME_BOARD_DIALOG) != null);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SMALL_GAME_BOARD_DIALOG);
             SmallGameBoardItem[] monsters = window.content.GetComponentInChildren<SmallGameBoard>().listView.GetComponentsInChildren<SmallGameBoardItem>();
             Assert.Equal(new[] { false, true }, monsters.Select(m => m.itemLock.activeSelf));
-            monsters[1].onItemClick();
+            monsters[1].gameObject.SendMessage("OnClick");
             Assert.Null(window.content.GetComponentInChildren<SmallGame>());
 
-            monsters[0].onItemClick();
+            monsters[0].gameObject.SendMessage("OnClick");
             SmallGame cave = window.content.GetComponentInChildren<SmallGame>();
             game.Pump(() => cave.lblSwordCount.text == "50");
             Assert.Equal("100%", cave.lblPercent.text);

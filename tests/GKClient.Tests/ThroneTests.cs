@@ -24,6 +24,19 @@ namespace GKClient.Tests
             return Object.FindObjectOfType<ThroneTitleGrant>().listView.GetComponentsInChildren<ThroneTitleGrantItem>();
         }
 
+        /// <summary>
+        /// The player, made king, taps the grant on player 42's city (titled: its states' throne title) in its map menu.
+        /// </summary>
+        private int GrantOnCityOf(int title, int x)
+        {
+            int own = PlayerProxy.Instance.playerVO.title;
+            PlayerProxy.Instance.playerVO.title = (int)ThroneTitleType.GW;
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 8300 + x, x = x, y = 401, level = 5,
+                player_id = 42, player_name = "Ann", states = new List<int> { (int)CityStatesConstants.NONE_AREA + title } });
+            game.Tap(map, x, 401, "ico_throne_tile");
+            return own;
+        }
+
         [Fact]
         public void KingGrantsATitleOncePerPlayer()
         {
@@ -32,9 +45,7 @@ namespace GKClient.Tests
                 new ApiThroneTitlesVO { title_id = 1, player_id = PlayerProxy.Instance.playerId, end_time = now + 3600 } } });
 
             // The king's grant on a player's city: the titles fetched, then the grant page.
-            PlayerVO player = new PlayerVO { id = 42, title = 0 };
-            ThroneBattleProxy.Instance.GetThroneTitles(() => GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content",
-                new Dictionary<string, object> { { "index", 0 }, { "type", 1 }, { "playerId", player } }, "popbigwindow"));
+            int own = GrantOnCityOf(0, 399);
             GKWindow window = null;
             game.Pump(() => (window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG)) != null && Rows().Length > 0);
             ThroneTitleGrantItem[] rows = Rows();
@@ -47,9 +58,8 @@ namespace GKClient.Tests
                     new ApiThroneTitlesVO { title_id = 1, player_id = PlayerProxy.Instance.playerId, end_time = now + 3600 },
                     new ApiThroneTitlesVO { title_id = body.GetProperty("title_id").GetInt32(), player_id = body.GetProperty("player_id").GetInt32(), player_name = "Ann", end_time = now + 3600 } } }; });
             second.btnGrant.gameObject.SendMessage("OnClick");
-            game.Pump(() => player.title == 2);
+            game.Pump(() => ThroneBattleProxy.Instance.GetThroneInfoByKid(GKGameVO.kid).titles.Single(t => t.titleType == ThroneTitleType.QW).playerName == "Ann");
             Assert.Equal(2, granted);
-            Assert.Equal("Ann", ThroneBattleProxy.Instance.GetThroneInfoByKid(GKGameVO.kid).titles.Single(t => t.titleType == ThroneTitleType.QW).playerName);
 
             // The player now holds a title: no other can be granted.
             rows = Rows();
@@ -57,6 +67,7 @@ namespace GKClient.Tests
             Assert.Equal("common.havegranttitle".T(), rows.Single(r => r.title.lblTitle.text == "title.2.name".T()).lblGrantTitle.text);
             window.CloseWindow();
             EngineLoop.RunFrame();
+            PlayerProxy.Instance.playerVO.title = own;
         }
 
         [Fact]
@@ -69,7 +80,13 @@ namespace GKClient.Tests
                 new ApiThroneKingVO { player_id = 7, player_name = "Bob", alliance_tag = "LN" }, new ApiThroneKingVO { player_id = 8, player_name = "Eve" } } });
 
             // The throne's menu on the map: its info, with the king.
-            GKFrameManager.Instance.Show("throne_info_dialog", "throne_info_content", null, "popbigwindow");
+            // (Its menu has no coordinates for a title, which StartedGame.Tap waits for.)
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE, obj_id = 8302, x = 400, y = 399, throne_detail = new ApiThroneDetailsVO() });
+            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(400, 399).transform.position));
+            MenuListItem item = null;
+            game.Pump(() => (item = map.mapUI.circleMenu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == "ico_throne_info")) != null);
+            item.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_INFO_DIALOG) != null);
             ThroneInfo info = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_INFO_DIALOG).content.GetComponentInChildren<ThroneInfo>();
             game.Pump(() => info.info.bottom.activeSelf);
             Assert.Equal("Bob", info.info.lblPlayerName.text);
@@ -90,9 +107,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.GET_THRONE_GIFTS, body => new ReceiveThroneGiftsVO { king_gifts = new List<ApiThroneGiftVO> { new ApiThroneGiftVO { gift_id = 10002, left_num = 3 } } });
 
             // The king's grant on a titled player's city opens the chests' page.
-            PlayerVO player = new PlayerVO { id = 42, title = 2 };
-            ThroneBattleProxy.Instance.GetThroneTitles(() => GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content",
-                new Dictionary<string, object> { { "index", 1 }, { "type", 1 }, { "playerId", player } }, "popbigwindow"));
+            int own = GrantOnCityOf(2, 401);
             ThroneTitleInfoGiftItem chest = null;
             game.Pump(() => Object.FindObjectOfType<ThroneTitleInfoGift>() != null
                 && (chest = Object.FindObjectOfType<ThroneTitleInfoGift>().listView.GetComponentInChildren<ThroneTitleInfoGiftItem>()) != null);
@@ -110,6 +125,7 @@ namespace GKClient.Tests
             Assert.Equal("common.havegrantgift".T(), chest.lblGrant.text);
             GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG).CloseWindow();
             EngineLoop.RunFrame();
+            PlayerProxy.Instance.playerVO.title = own;
         }
     }
 }
