@@ -221,6 +221,11 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new Dictionary<string, object> { { "player", new List<object>() } });
                 case NetAPI.SendAPI.GET_PEDDLER_ITEMS:
                     return JsonUtil.ToJson(new GetPeddlerItemsVO { time_limit_shop = new TimeLimitShop { next_refresh_time = Now() + 3600, item_list = new List<PeddlerItem>() } });
+                case 13106:
+                    // The city's wishing tree (NetProxy.OnGetWishInfo as it wakes): a new player's, at level 1
+                    // with its five kinds of wish.
+                    return JsonUtil.ToJson(new WishTreeResultVO { player_wish = new WishTreeVO { wish_level = 1,
+                        wish_content = new List<WishTypeVO> { new WishTypeVO { t = 1 }, new WishTypeVO { t = 2 }, new WishTypeVO { t = 3 }, new WishTypeVO { t = 4 }, new WishTypeVO { t = 5 } } } });
                 case NetAPI.SendAPI.MERCHANT_SALE_LIST:
                     // No merchant in the city or at the asked place, nothing sold.
                     return JsonUtil.ToJson(new ReceiveMerchantItemListVO { merchant_status_in_city = new ApiMerchantInCityVO(), merchant_saled_list = new List<ApiMerchantItemVO>() });

@@ -33,7 +33,16 @@ namespace GKClient.Tests
             NetProxy.Instance.OnGetWishInfo();
             game.Pump(() => WishingTreeProxy.Instance.wishVO.free_count == 3);
 
-            GKFrameManager.Instance.Show("wishing_tree_dialog", "wishing_tree_content", null, "popwishwindow");
+            // A tap on the city's tree: below its unlock level it only warns; at it, its window opens.
+            GameObject wishTree = MainGame.Instance.city.wishTreeRender.gameObject;
+            CityProxy.Instance.City.getCastleBuilding().level = WishingTreeProxy.UnlockLevel() - 1;
+            wishTree.SendMessage("OnClick");
+            GKWindow alert = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ALERT);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("alert.warning.wishtree.limitlevel"), alert.content.GetComponentInChildren<GKAlert>().lblContent.text);
+            alert.CloseWindow();
+            CityProxy.Instance.City.getCastleBuilding().level = WishingTreeProxy.UnlockLevel();
+            wishTree.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WISHING_TREE_DIALOG) != null);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WISHING_TREE_DIALOG);
             WishingTreeView tree = window.content.GetComponentInChildren<WishingTreeView>();
             game.Pump(() => tree.lblFreeTimes.text == "3");
@@ -64,7 +73,11 @@ namespace GKClient.Tests
             List<int[]> slots = Enumerable.Range(0, 8).Select(i => i == 0 ? new[] { -1, 0, 0 } : new[] { 1, 10000 + i, i }).ToList();
             game.Answer(13195, body => new WheelGameInfoVO { chip_balance = 150, player_jackpot = 5000, player_pokers = slots,
                 player_next_free_time = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600, jackpot_players = new List<JackpotPlayer>() });
-            GKFrameManager.Instance.Show("wheel_game_dialog", "wheel_game_content", null, "popbigwindow");
+            // The city's wheel (shown at its unlock level, castle level 1 in the test tables) tapped.
+            WheelGameBuilding building = MainGame.Instance.city.wheelGameBuilding;
+            game.Pump(() => building.gameObject.activeInHierarchy);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = building.GetComponentInChildren<BoxCollider>().gameObject });
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WHEEL_GAME_DIALOG) != null);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WHEEL_GAME_DIALOG);
             WheelGame wheel = window.content.GetComponentInChildren<WheelGame>();
             game.Pump(() => wheel.lblCurrBalance.text == "150" && wheel.rewardListItems[7].gameObject.activeSelf);

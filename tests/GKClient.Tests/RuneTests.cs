@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using GKServer;
 using SELSAVIO.I18N;
 using Xunit;
@@ -23,12 +24,31 @@ namespace GKClient.Tests
             get { return GKFrameManager.Instance.GKFrame; }
         }
 
+        /// <summary>
+        /// A tap on the city's goddess (EasyTouch's touch up on her), with the castle at the level given,
+        /// then on her menu's item of the given icon.
+        /// </summary>
+        private void Goddess(string ico)
+        {
+            MenuList menu = MainGame.Instance.currentMenuList;
+            CityProxy.Instance.City.getCastleBuilding().level = GameConfigGDS.rune_unlock_level;
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.goddess.gameObject });
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).gameObject.SendMessage("OnClick");
+        }
+
         [Fact]
         public void ASetWhoseRunesAreAllHeldIsActivatedFromItsDetailsWhileAnIncompleteOneIsNot()
         {
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 1 }, { "90102", 0 } });
-            // The goddess's "rune spells" menu button.
-            RuneProxy.Instance.OpenRuneDialog();
+            // Below the runes' unlock level the goddess only warns.
+            CityProxy.Instance.City.getCastleBuilding().level = 1;
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.goddess.gameObject });
+            Assert.Equal(I18n.T("alert.warning.rune.limitlevel"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
+            Frame.getOpenWindow(WindowID.ALERT).CloseWindow();
+
+            Goddess("ico_rune_spell");
+            game.Pump(() => Frame.getOpenWindow(WindowID.RUNE_DIALOG) != null);
             GKWindow window = Frame.getOpenWindow(WindowID.RUNE_DIALOG);
             RuneDialog spells = window.content.GetComponentInChildren<RuneDialog>();
             Assert.Equal(I18n.T("common.none.active.rune"), spells.lblActiveRune.text);
@@ -62,8 +82,8 @@ namespace GKClient.Tests
             // No set active, which would hold one of each of its runes.
             PlayerProxy.Instance.playerVO.activeRuneID = 0;
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 2 }, { "90102", 0 } });
-            // The goddess's "rune box" menu button.
-            RuneProxy.Instance.OpenRuneBoxDialog();
+            Goddess("ico_rune_box");
+            game.Pump(() => Frame.getOpenWindow(WindowID.RUNE_BOX_DIALOG) != null);
             RuneDialogUse box = Frame.getOpenWindow(WindowID.RUNE_BOX_DIALOG).content.GetComponentInChildren<RuneDialogUse>();
             RuneItem[] runes = box.grid.GetComponentsInChildren<RuneItem>();
             Assert.Equal("2", runes[0].lblNumber.text);
