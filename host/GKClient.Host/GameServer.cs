@@ -161,7 +161,9 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new FTEServerVO { inventory = new Dictionary<string, int>(),
                         player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep } });
                 case NetAPI.SendAPI.INIT_CITY_INFO:
-                    return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() });
+                    // A new player's city: the six areas outside its walls locked (0).
+                    return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(),
+                        lock_slot = new Dictionary<string, int> { { "1", 0 }, { "2", 0 }, { "3", 0 }, { "4", 0 }, { "5", 0 }, { "6", 0 } } });
                 case NetAPI.SendAPI.INIT_TROOPS_INFO:
                     return JsonUtil.ToJson(new ApiPlayerTroops { troops = new Dictionary<string, int>(), traps = new Dictionary<string, int>() });
                 case NetAPI.SendAPI.INIT_BUILDING_INFO:

@@ -15,6 +15,22 @@ namespace GKClient.Tests
     /// </summary>
     public class CityTests
     {
+        /// <summary>The program started with the server's replies set, past the tutorial, its city's last building shown.</summary>
+        private static City Start(GameServer server, List<ApiBuildingVO> reply)
+        {
+            Program.Stop();
+            server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
+            server.Replies[NetAPI.SendAPI.INIT_BUILDING_INFO] = body => JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = reply });
+            EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-city-" + Guid.NewGuid().ToString("N"));
+            Program.Start(server);
+            Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
+            Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
+            StartedGame.EndTutorial();
+            City city = MainGame.Instance.city;
+            Assert.True(Program.RunUntil(() => city.buildings.FindBuilding(reply.Last().slot) != null, 100), "the city shows no buildings");
+            return city;
+        }
+
         [Fact]
         public void CityShowsTheReplysBuildingsAndATapOpensTheBuildingsMenu()
         {
@@ -27,16 +43,7 @@ namespace GKClient.Tests
             {
                 try
                 {
-                    Program.Stop();
-                    server.DataFolder = Path.Combine(AppContext.BaseDirectory, "Data");
-                    server.Replies[NetAPI.SendAPI.INIT_BUILDING_INFO] = body => JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = reply });
-                    EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-city-" + Guid.NewGuid().ToString("N"));
-                    Program.Start(server);
-                    Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
-                    Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
-                    StartedGame.EndTutorial();
-                    City city = MainGame.Instance.city;
-                    Assert.True(Program.RunUntil(() => city.buildings.FindBuilding(6) != null, 100), "the city shows no buildings");
+                    City city = Start(server, reply);
 
                     foreach (ApiBuildingVO b in reply)
                     {
@@ -55,6 +62,43 @@ namespace GKClient.Tests
                     Assert.True(Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100), "the menu did not open");
                     string[] buttons = menu.GetComponentsInChildren<MenuListItem>().Select(i => i.ico.spriteName).ToArray();
                     Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_troop_info" }, buttons);
+                }
+                finally
+                {
+                    Program.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void ACityWithLockedAreasShowsItsBuildingsAndTheFlagsOfTheAreasItsCastleCanOpen()
+        {
+            // The castle at level 3, which can open area 4 (from level 2) but not 5 (from level 5); areas 4 and 5
+            // locked, 6 open with barracks on its first slot.
+            var reply = new List<ApiBuildingVO> {
+                new ApiBuildingVO { building_id = 1, type_id = 1, level = 3, slot = 0 },
+                new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 },
+                new ApiBuildingVO { building_id = 3, type_id = 5, level = 1, slot = 125 } };
+            using (var server = new GameServer())
+            {
+                try
+                {
+                    server.Replies[NetAPI.SendAPI.INIT_CITY_INFO] = body => JsonUtil.ToJson(new ReceiveInitCityVO { city_id = 1001, name = "city1001", level = 1,
+                        states = new List<int>(), filtered_states = new List<int>(),
+                        lock_slot = new Dictionary<string, int> { { "1", 1 }, { "2", 1 }, { "3", 1 }, { "4", 0 }, { "5", 0 }, { "6", 1 } } });
+                    City city = Start(server, reply);
+                    Assert.Equal(3, CityProxy.Instance.City.getCastleBuilding().level);
+                    Assert.Equal(new[] { true, false, false }, city.unlockFlags.Select(f => f.gameObject.activeSelf));
+                    Assert.Equal(new[] { true, true, false }, city.blockAreas.Select(a => a.gameObject.activeSelf));
+                    Assert.True(city.blockAreas[0].effect.activeSelf);
+                    Assert.DoesNotContain(city.Slots, s => s.Id >= 115 && s.Id < 125);
+
+                    // The flag of area 4 tapped: the code asks first, then asks the server to open it.
+                    city.unlockFlags[0].gameObject.SendMessage("OnClick");
+                    GKWindow confirm = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ALERT);
+                    Assert.Equal(SELSAVIO.I18N.I18n.T("confirm.notice.unlock.slots"), confirm.content.GetComponentInChildren<GKAlert>().lblContent.text);
+                    confirm.content.GetComponentInChildren<GKAlert>().btnOk.gameObject.SendMessage("OnClick");
+                    Assert.True(Program.RunUntil(() => { lock (server.Received) return server.Received.Contains("game:13085"); }, 100), "the area was not asked for");
                 }
                 finally
                 {
