@@ -161,7 +161,9 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new FTEServerVO { inventory = new Dictionary<string, int>(),
                         player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep } });
                 case NetAPI.SendAPI.INIT_CITY_INFO:
-                    return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() });
+                    // A new player's city: the six areas outside its walls locked (0).
+                    return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(),
+                        lock_slot = new Dictionary<string, int> { { "1", 0 }, { "2", 0 }, { "3", 0 }, { "4", 0 }, { "5", 0 }, { "6", 0 } } });
                 case NetAPI.SendAPI.INIT_TROOPS_INFO:
                     return JsonUtil.ToJson(new ApiPlayerTroops { troops = new Dictionary<string, int>(), traps = new Dictionary<string, int>() });
                 case NetAPI.SendAPI.INIT_BUILDING_INFO:
@@ -221,6 +223,11 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new Dictionary<string, object> { { "player", new List<object>() } });
                 case NetAPI.SendAPI.GET_PEDDLER_ITEMS:
                     return JsonUtil.ToJson(new GetPeddlerItemsVO { time_limit_shop = new TimeLimitShop { next_refresh_time = Now() + 3600, item_list = new List<PeddlerItem>() } });
+                case 13106:
+                    // The city's wishing tree (NetProxy.OnGetWishInfo as it wakes): a new player's, at level 1
+                    // with its five kinds of wish.
+                    return JsonUtil.ToJson(new WishTreeResultVO { player_wish = new WishTreeVO { wish_level = 1,
+                        wish_content = new List<WishTypeVO> { new WishTypeVO { t = 1 }, new WishTypeVO { t = 2 }, new WishTypeVO { t = 3 }, new WishTypeVO { t = 4 }, new WishTypeVO { t = 5 } } } });
                 case NetAPI.SendAPI.MERCHANT_SALE_LIST:
                     // No merchant in the city or at the asked place, nothing sold.
                     return JsonUtil.ToJson(new ReceiveMerchantItemListVO { merchant_status_in_city = new ApiMerchantInCityVO(), merchant_saled_list = new List<ApiMerchantItemVO>() });
