@@ -176,6 +176,49 @@ namespace GKClient.Tests
             CloseMailbox();
         }
 
+        /// <summary>
+        /// A mail of each kind that has a template of its own, held by the server on its channel, read from its tab
+        /// (reports, monsters, mailbox) through its template, which shows its data.
+        /// </summary>
+        [Fact]
+        public void AMailOfEachKindIsReadFromItsTabThroughItsTemplate()
+        {
+            string me = PlayerProxy.Instance.playerId.ToString();
+            var kinds = new (int channel, long type, string json, string title, string shown)[] {
+                (1, 1, "{\"x\":5,\"y\":6,\"resource_type\":4,\"gathered_amount\":1234,\"items\":{\"10001\":2}}", "dialogs.message.gathering.title", " +1,234"),
+                (1, 3, "{\"succ\":1,\"target_objtype\":2,\"player_name\":\"Spy\"}", "dialogs.message.bescout.summarytitle", "@@dialogs.message.bescoutcity.desc"),
+                (1, 5, "{\"x\":7,\"y\":8,\"troops_total\":30,\"troops\":{\"101\":30}}", "dialogs.message.residetitle", "@@troops.101.name"),
+                (1, 8, "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"message_type\":9}", "message.invite.summarytile", "@@message.invite.desc"),
+                (1, 14, "{\"sender_id\":2,\"s_name\":\"Rival\",\"receiver_id\":" + me + ",\"wood\":700,\"food\":500}", "common.resourcehelp", "[2A5E2F]700"),
+                (1, 15, "{\"player_name\":\"Rival\"}", "message.content.rallycancel.title", "@@message.content.rallycancel.desc"),
+                (1, 16, "{\"def_player_name\":\"Rival\",\"x\":3,\"y\":4,\"food\":900}", "common.viewtowerattacked", " +900"),
+                (1, 20, "{\"troops_total\":40}", "dialogs.message.troopcapacityreport.summarytitle", "@@dialogs.message.troopcapacityreport.content"),
+                (1, 21, "{\"healed\":10,\"died\":2}", "dialogs.message.healingreport.summarytitle", "@@dialogs.message.healingreport.content"),
+                (1, 22, "{\"building_type\":1}", "dialogs.message.territorydestroyreport.summarytitle", "@@dialogs.message.territoryunlockreport.content"),
+                (1, 23, "{\"building_typeid\":1}", "dialogs.message.territorydestroyreport.summarytitle", "@@dialogs.message.territorydestroyreport.content"),
+                (1, 24, "{\"x\":9,\"y\":9,\"rewards\":{\"10001\":3}}", "dialogs.message.station.title", "X:9 Y:9"),
+                (1, 25, "{\"op_type\":2}", "dialogs.message.allianceofficer.summarytitle", "@@dialogs.message.deposereport.content"),
+                (1, 2, "{\"player_name\":\"Me\",\"typeid\":1,\"monster_level\":3,\"monster_hp_max\":100,\"monster_hp_delta\":40,\"monster_hp_current\":60,\"exp\":50}", "dialogs.message.monster.summarytitle", "+50"),
+                (7, 12, "Rally at the gate", "common.broadcastmessage", "Rally at the gate") };
+            MessageList mailbox = OpenMailbox();
+            foreach (var kind in kinds)
+            {
+                ApiMessageVO mail = Mail(++reportId, kind.channel, kind.type, "", kind.json);
+                mail.send_time = Settings.ServerTime + (int)reportId;
+                ServerHolds(mail);
+                MessageProxy.Instance.CheckNewMessage((MessageProxy.MAX_ID)kind.channel, reportId);
+                UIToggle tab = kind.channel == 7 ? mailbox.tabMail : kind.type == 2 ? mailbox.tabMonster : mailbox.tabReports;
+                tab.gameObject.SendMessage("OnClick");
+                // The newest mail comes first.
+                game.Pump(() => Rows(mailbox).Count > 0 && Rows(mailbox)[0].lblTitle.text == kind.title.T() && MessageProxy.Instance.GetMessageCountByCategoryAndType(kind.channel, kind.type) > 0);
+                Rows(mailbox)[0].gameObject.SendMessage("OnClick");
+                EngineLoop.RunFrame();
+                Assert.Contains(kind.shown, string.Join("|", mailbox.content.GetComponentsInChildren<UILabel>(true).Select(l => l.text)));
+                mailbox.btnBack.gameObject.SendMessage("OnClick");
+            }
+            CloseMailbox();
+        }
+
         [Fact]
         public void AScoutReportIsReadThroughItsTemplate()
         {
