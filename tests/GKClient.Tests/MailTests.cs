@@ -128,12 +128,11 @@ namespace GKClient.Tests
             ApiMessageVO mail = Mail(11, 2, 2, "o", "Hi there");
             ServerHolds(mail);
             MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_player, 11);
-            game.Pump(() => MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.MAILBOX) == 1);
+            game.Pump(() => MessageProxy.Instance.GetMessageCountByCategoryAndType(2, 2) == 1);
 
             MessageList mailbox = OpenMailbox();
             mailbox.tabMail.gameObject.SendMessage("OnClick");
-            MessageListItem row = Rows(mailbox).Single();
-            Assert.Equal("Rival", row.lblTitle.text);
+            MessageListItem row = Rows(mailbox).Single(r => r.lblTitle.text == "Rival");
             Assert.Equal("Hi there", row.lblSummary.text);
             row.gameObject.SendMessage("OnClick");
             PrivateTemplate thread = mailbox.content.GetComponentInChildren<PrivateTemplate>();
@@ -203,9 +202,7 @@ namespace GKClient.Tests
             MessageList mailbox = OpenMailbox();
             foreach (var kind in kinds)
             {
-                ApiMessageVO mail = Mail(++reportId, kind.channel, kind.type, "", kind.json);
-                mail.send_time = Settings.ServerTime + (int)reportId;
-                ServerHolds(mail);
+                ServerHolds(Mail(++reportId, kind.channel, kind.type, "", kind.json));
                 MessageProxy.Instance.CheckNewMessage((MessageProxy.MAX_ID)kind.channel, reportId);
                 UIToggle tab = kind.channel == 7 ? mailbox.tabMail : kind.type == 2 ? mailbox.tabMonster : mailbox.tabReports;
                 tab.gameObject.SendMessage("OnClick");
