@@ -32,6 +32,8 @@ namespace GKClient.Host
         private readonly TcpListener game = new TcpListener(IPAddress.Loopback, 0);
         private readonly CancellationTokenSource stop = new CancellationTokenSource();
         private int nextUserId = 1000;
+        // When the player signed in: its action (campsite_action 0) regenerates from then on.
+        private int actionTime;
 
         /// <summary>The commands received, in order, as "line:10000" or "game:13001".</summary>
         public readonly List<string> Received = new List<string>();
@@ -154,12 +156,13 @@ namespace GKClient.Host
                 case NetAPI.SendAPI.REQUEST_VERSION:
                     return JsonUtil.ToJson(new VersionStruct { gds = Tables() });
                 case NetAPI.SendAPI.INIT_PLAYER_INFO:
-                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep });
+                    actionTime = Now();
+                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime });
                 case NetAPI.SendAPI.SAVE_FTE_COMPLETE:
                     // The tutorial done: the players' step is 100 from now on.
                     FteStep = 100;
                     return JsonUtil.ToJson(new FTEServerVO { inventory = new Dictionary<string, int>(),
-                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep } });
+                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime } });
                 case NetAPI.SendAPI.INIT_CITY_INFO:
                     return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(), lock_slot = new Dictionary<string, int>() });
                 case NetAPI.SendAPI.INIT_TROOPS_INFO:
@@ -213,6 +216,9 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO> {
                         new ApiLoginChestVO { chest_type = 1, end_time = Now() + 3600 }, new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600 },
                         new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600 } } });
+                case NetAPI.SendAPI.GET_SEVENDAYS_LIST:
+                    // The seven-day login (asked at the main scene's load past the tutorial): its first day to claim.
+                    return JsonUtil.ToJson(new SevenDaysServerVO { day = 0, can_cliam = 1, itemlist = new List<SevenDaysItemVO>() });
                 case NetAPI.SendAPI.GET_THRONE_DETAIL:
                     // The kingdom's throne (asked once the tutorial is done): no king.
                     return JsonUtil.ToJson(new ReceiveThroneDetailsVO { throne_detail = new ApiThroneDetailsVO() });

@@ -12,16 +12,22 @@ namespace GKClient.Tests
     /// </summary>
     public class StartTests
     {
-        [Fact]
-        public void StartGoesThroughTheServersAndTheLoadingChainToTheMainSceneShown()
+        /// <summary>A new player (tutorial step 0) and a player who comes back past the tutorial (100).</summary>
+        [Theory]
+        [InlineData(0)]
+        [InlineData(100)]
+        public void StartGoesThroughTheServersAndTheLoadingChainToTheMainSceneShown(int fteStep)
         {
-            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data") })
+            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data"), FteStep = fteStep })
             {
                 try
                 {
                     // A game another test left running goes first: the engine is one world.
                     Program.Stop();
                     Program.Start(server);
+                    // The faults that reply callbacks raise, which the game shows in its fatal-error alert.
+                    var faults = new StartedGame.Faults();
+                    SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
                     Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
 
                     // The main scene's load, which StartUp.LoadMainScene asked for, comes on the next
@@ -47,8 +53,18 @@ namespace GKClient.Tests
                         Debug.logger.logEnabled = false;
                     }
                     Assert.Equal(new[] { "Main" }, loaded);
+                    errors.AddRange(faults.Seen);
                     Assert.True(errors.Count == 0, string.Join("\n", errors));
+                    if (fteStep == 100)
+                    {
+                        // Past the tutorial, a second after the load, the day's seven-day login reward: closed by its button.
+                        GKWindow offer = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
+                        offer.head.closeButton.gameObject.SendMessage("OnClick");
+                        Program.RunUntil(() => offer == null, 30);
+                    }
                     Assert.False(GKFrameManager.Instance.HaveOpenWindow);
+                    // The chrome's action, none yet, regenerating from the sign-in.
+                    Assert.Equal("0/" + PlayerProxy.Instance.TotalAction, MainGame.Instance.chrome.avatar.lblAction.text);
 
                     // The player the game server seeded is the user the line server signed in.
                     Assert.True(PlayerProxy.Instance.playerId > 0);

@@ -22,7 +22,7 @@ namespace GKClient.Tests
         private readonly Faults faults = new Faults();
 
         /// <summary>Keeps the stack traces of the faults that reply callbacks raised.</summary>
-        private sealed class Faults : SELSAVIO.MVC.Mediator
+        internal sealed class Faults : SELSAVIO.MVC.Mediator
         {
             public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
             public Faults() : base("StartedGameFaults", null) { }
