@@ -325,7 +325,7 @@ namespace GKClient.Tests
                 current_gds = new TaskGDS { mission_id = 9, mission_type = (int)MissionTypeConstans.MISSION_TYPE_OPEN_BUFF, type_target = WoodBuff, count = 1, end_lv = 99 } } } });
             new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
             game.Pump(() => TaskProxy.Instance.getPlayerTasks().Any(t => t.id == 9));
-            MainGame.Instance.chrome.leftLayout.OnQuest();
+            game.TapChrome(MainGame.Instance.chrome.left.quest);
             TaskView tasks = Frame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
             tasks.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/1").button.gameObject.SendMessage("OnClick");
             GKWindow window = null;
@@ -408,6 +408,8 @@ namespace GKClient.Tests
             // The list as the start loads it, then the big ship's menu (a tap on the ship in the city) opens the cards.
             NetProxy.Instance.OnIapList(null, null, 0, 0);
             game.Pump(() => PaymentProxy.Instance.iapTimeCardList.Count == 4);
+            if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.state == SceneState.CITY && MainGame.Instance.city.gameObject.activeInHierarchy);
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.bigShip.GetComponentInChildren<BoxCollider>().gameObject });
             MenuList menu = MainGame.Instance.currentMenuList;
             MenuListItem shipItem = null;

@@ -364,6 +364,14 @@ namespace GKClient.Tests
             MapBarbarianCampView camp = Open<MapBarbarianCampView>(WindowID.MAP_BARBARIAN_CAMP_DIALOG);
             Assert.Equal("1", camp.lblLv.text);
             Assert.Equal("150", camp.lblTroops.text);
+            // No action yet (it grows back from the sign-in): the attack pulses the add button and opens nothing.
+            TweenScale pulse = camp.btnAddAction.GetComponent<TweenScale>();
+            camp.btnAttack.gameObject.SendMessage("OnClick");
+            Assert.True(pulse.enabled);
+            game.Pump(() => !pulse.enabled);
+            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS));
+            PlayerProxy.Instance.playerVO.campsite_action = 100;
+            PlayerProxy.Instance.playerVO.campsite_action_time = Settings.ServerTime;
             camp.btnAttack.gameObject.SendMessage("OnClick");
             Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_BARBARIAN_CAMP_DIALOG));
