@@ -202,23 +202,7 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void VipShowsTheLevelThePointsAndTheLevelsPrivileges()
-        {
-            PlayerProxy.Instance.playerVO.vip_exp = 40;
-            // As the VIP tip's button opens it.
-            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
-            GKWindow window = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG);
-            VIPView vip = window.content.GetComponentInChildren<VIPView>();
-
-            Assert.Equal("1\nVIP", vip.vipLevel.text);
-            Assert.Equal("40/100", vip.percentText.text);
-            Assert.Equal("2", vip.nextLevelText.text);
-            VIPItem page = vip.listView.VisibleItems.Cast<VIPItem>().First();
-            Assert.Equal(I18n.T("common.vip") + " 2", page.nextLevel.text);
-            Close(WindowID.VIPVIEW_DIALOG);
-        }
-        [Fact]
-        public void VipIsActivatedWithAnItemAndPointsAreBoughtAndUsedInOneStep()
+        public void TheVipTipOpensTheLevelAndPointsAndVipIsActivatedWithAnItemAndPointsBoughtAndUsedInOneStep()
         {
             const int VipActive = 50201, VipPoints = 50101;
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { VipActive.ToString(), 1 } });
@@ -231,8 +215,15 @@ namespace GKClient.Tests
                 player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
                 player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
                     vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
-            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
+            // The chrome's adviser tip on VIP (shown while VIP is off and no window stands, once an interval), tapped.
+            HelperTip tip = MainGame.Instance.chrome.helperTip;
+            Assert.True(Program.RunUntil(() => tip.tipObj.activeInHierarchy, 4000), "the VIP tip was not shown");
+            game.TapChrome(tip.tipObj);
             VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
+            Assert.Equal("1\nVIP", vip.vipLevel.text);
+            Assert.Equal("40/100", vip.percentText.text);
+            Assert.Equal("2", vip.nextLevelText.text);
+            Assert.Equal(I18n.T("common.vip") + " 2", vip.listView.VisibleItems.Cast<VIPItem>().First().nextLevel.text);
             Assert.True(vip.activeAnimation.activeSelf);
 
             // Activate VIP: the owned item is used.
