@@ -100,7 +100,7 @@ namespace GKClient.Tests
                 game.Pump(() => levelup.isShow() && levelup.mask.activeSelf);
                 levelup.lblClaim.transform.parent.gameObject.SendMessage("OnClick");
                 game.Pump(() => !levelup.isShow());
-                Assert.Empty(errors);
+                Assert.True(errors.Count == 0, string.Join("\n", errors));
             }
             finally
             {
