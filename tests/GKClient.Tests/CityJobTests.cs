@@ -174,6 +174,28 @@ namespace GKClient.Tests
             Assert.Equal(2, toLevel);
             Assert.Equal(800, PlayerProxy.Instance.playerVO.food);
             Assert.Null(Window(WindowID.UPGRADE_BUILDING));
+
+            // Another upgrade while the builder works: the quick shop shows the builder's time left, free under the free time, and its free button sends the upgrade.
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 800, gold = 1000 });
+            JsonElement paid = default(JsonElement);
+            game.Answer(13011, body => {
+                paid = body.GetProperty("resource").Clone();
+                return new ReceiveBuildingConstructVO { building = new ApiBuildingVO { building_id = 32, type_id = 16, level = 1, slot = 104 },
+                    player_resource = new ApiResourceVO { food = 600, gold = 1000 - paid.GetProperty("gold").GetInt32() } };
+            });
+            OpenFields();
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 32, type_id = 16, level = 1, slot = 104 });
+            Menu(104, "ico_upgrade");
+            Click(Content<BuildDetail>(WindowID.UPGRADE_BUILDING).btnBuild);
+            QuickShop shop = QuickWindow.instance.content.GetComponentInChildren<QuickShop>();
+            Assert.True(shop.time.activeSelf);
+            Assert.False(shop.food.activeSelf);
+            Assert.True(shop.btnFree.activeSelf);
+            Click(shop.btnFree.transform);
+            game.Pump(() => PlayerProxy.Instance.playerVO.food == 600);
+            Assert.Equal(0, paid.GetProperty("gold").GetInt32());
+            Assert.Null(Window(WindowID.UPGRADE_BUILDING));
+            FreeBuilder();
         }
 
         [Fact]

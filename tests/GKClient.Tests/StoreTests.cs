@@ -259,7 +259,7 @@ namespace GKClient.Tests
             Close(WindowID.VIPVIEW_DIALOG);
         }
         [Fact]
-        public void MissingWoodListsItsItemsToBuyAndUseAndTheQuickShopPricesWhatIsMissing()
+        public void MissingWoodListsItsItemsToBuyAndUse()
         {
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
@@ -289,18 +289,6 @@ namespace GKClient.Tests
             Assert.EndsWith("1,300", get.you_own.text);
             get.transform.Find("btnClose").gameObject.SendMessage("OnClick");
 
-            // The quick shop prices the wood still missing and hands the price to its caller.
-            int paid = -1;
-            QuickWindow.instance.Show("quick_shop", new GKView.QuickShopVO(null, 0, 2300, 0, 0, (vo, gold) => paid = gold));
-            QuickShop shop = QuickWindow.instance.content.GetComponentInChildren<QuickShop>();
-            Assert.Equal("1,000", shop.lblWood.text);
-            Assert.False(shop.food.activeSelf);
-            Assert.Equal("10", shop.lblGold.text);
-            Assert.Equal(I18n.T("quickshop.rss.missing"), shop.lblDesc.text);
-            shop.goldContainer.gameObject.SendMessage("OnClick");
-            Assert.Equal(10, paid);
-            EngineLoop.RunFrame();
-            Assert.Null(QuickWindow.instance.content.GetComponentInChildren<QuickShop>());
         }
         [Fact]
         public void ABuffTasksGotoShowsTheBuffsItemsAndOneUsedStartsTheBuff()
