@@ -210,7 +210,7 @@ namespace GKClient.Tests
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 7).Building.GetComponentInChildren<BoxCollider>().gameObject });
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
-            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").OnClick();
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").SendMessage("OnClick");
             WatchtowerList list = Open<WatchtowerList>(WindowID.WATER_TOWER_DIALOG);
             WatchtowerItem item = null;
             game.Pump(() => (item = list.GetComponentsInChildren<WatchtowerItem>().FirstOrDefault(i => i.lblLordName.text == "raider")) != null);
