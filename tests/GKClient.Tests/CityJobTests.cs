@@ -245,6 +245,10 @@ namespace GKClient.Tests
             });
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            // The speed-up window closed by a tap beside it (the quick window's mask), then opened again.
+            Menu(3, "ico_speedup");
+            Click(QuickWindow.instance.mask.transform);
+            Assert.Null(QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>());
             Menu(3, "ico_speedup");
             SpeedupItemWindow speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
             Assert.True(speedup.instantFinish.gameObject.activeSelf);
