@@ -336,6 +336,7 @@ public class IAPView : BaseListView
                 float delta = 0.3f + 1.7f * Math.Abs(newPageIndex - oldIndex) / (num - 1);
                 listView.Focus(newPageIndex, delta);
                 hideArrows();
+                Invoke("setPageUI", delta + 0.02f);
             }
             else if (type == MOVE_TYPE_DRAG)
             {

@@ -219,6 +219,7 @@ public class WeekMonthCardView : BaseListView
 
                 listView.Focus(moveTo, distance);
                 hideArrows();
+                Invoke("setPageUI", distance + 0.02f);
             }
             else if (type == MOVE_TYPE_DRAG)
             {

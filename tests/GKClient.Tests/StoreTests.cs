@@ -403,6 +403,13 @@ namespace GKClient.Tests
             Assert.True(week.claimButtonGO.activeSelf);
             Assert.True(month.buyButtonGO.activeSelf);
 
+            // The second page's point: the list goes there and lights its point, and the first one back.
+            Transform points = view.pagePointsParent;
+            points.Find("1").gameObject.SendMessage("OnClick");
+            game.Pump(() => view.listView.FocusedItemIndex == 1 && !points.Find("1/off").gameObject.activeSelf && points.Find("0/off").gameObject.activeSelf);
+            points.Find("0").gameObject.SendMessage("OnClick");
+            game.Pump(() => view.listView.FocusedItemIndex == 0 && !points.Find("0/off").gameObject.activeSelf);
+
             week.claimButtonGO.SendMessage("OnClick");
             game.Pump(() => PlayerProxy.Instance.Gold == 200);
             Assert.False(week.claimButtonGO.GetComponent<UIButton>().isEnabled);
