@@ -162,6 +162,12 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("common.onlyonce"), pack.onlyone.text);
             Assert.True(pack.rewards[0].gameObject.activeSelf);
             Assert.False(pack.rewards[1].gameObject.activeSelf);
+            // The advance pack's page by its point, and back.
+            IAPView offers = window.content.GetComponentInChildren<IAPView>();
+            offers.pagePointsParent.Find("1").gameObject.SendMessage("OnClick");
+            game.Pump(() => offers.listView.FocusedItemIndex == 1 && !offers.pagePointsParent.Find("1/off").gameObject.activeSelf);
+            offers.pagePointsParent.Find("0").gameObject.SendMessage("OnClick");
+            game.Pump(() => offers.listView.FocusedItemIndex == 0 && !offers.pagePointsParent.Find("0/off").gameObject.activeSelf);
 
             // The store answers unpaid: the purchase fails, nothing is sent or credited.
             int receipts = Sent(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT);
