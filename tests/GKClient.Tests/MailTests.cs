@@ -176,6 +176,38 @@ namespace GKClient.Tests
         }
 
         /// <summary>
+        /// A lost defense: the report shows both lords, both sides' troops and the resources taken; its details open
+        /// and close, and the attacker's throne title shows its buffs.
+        /// </summary>
+        [Fact]
+        public void ABattleReportShowsTheLordsBothSidesTroopsAndTheResourcesTaken()
+        {
+            string fight = "{\"succ\":1,\"winner\":0,\"target_objtype\":2,\"a_title_id\":1,\"a_player_id\":[2],\"a_player_name\":[\"Rival\"],\"a_player_avatar\":[0],\"d_player_avatar\":[0],\"d_player_id\":["
+                + PlayerProxy.Instance.playerId + "],\"d_player_name\":[\"Me\"],\"a_troops_before\":{\"101\":100},\"a_troops_after\":{\"101\":90},\"a_troops_wounded\":{},"
+                + "\"d_troops_before\":{\"101\":80},\"d_troops_after\":{\"101\":20},\"d_troops_wounded\":{\"101\":30},\"a_detail_troops_rest\":[{\"101\":90}],"
+                + "\"a_detail_troops_dead\":[{\"101\":10}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{\"101\":20}],\"d_detail_troops_dead\":[{\"101\":30}],"
+                + "\"d_detail_troops_wounded\":[{\"101\":30}],\"wood_looted\":[700],\"food_looted\":[500]}";
+            ServerHolds(Mail(++reportId, 1, 7, "", fight));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
+            MessageList mailbox = OpenReport("dialogs.pvpreport.defensecity".T());
+            ReportListItem report = mailbox.content.GetComponentInChildren<ReportListItem>();
+            Assert.Equal(new[] { "Rival", "Me" }, new[] { report.attacker.lblName.text, report.defender.lblName.text });
+            Assert.Equal(new[] { "100", "80" }, new[] { report.attacker.lblTroopsNumber.text, report.defender.lblTroopsNumber.text });
+            Assert.Equal(new[] { "90", "20" }, new[] { report.attackerTroops, report.defenderTroops }.Select(t => t.GetComponentInChildren<ReportTroopItem>().lblSurviedNumber.text));
+            Assert.Equal(new[] { "[9D1E0C]-700", "[9D1E0C]-500" }, new[] { report.resource.wood.lblNumber.text, report.resource.food.lblNumber.text });
+
+            // The details open; once they have, the next tap closes them.
+            report.btnDetails.gameObject.SendMessage("OnClick");
+            Assert.Equal(-1, report.icoArrow.transform.localScale.y);
+            game.Pump(() => { report.btnDetails.gameObject.SendMessage("OnClick"); return report.icoArrow.transform.localScale.y == 1; });
+            report.attacker.throneico.gameObject.SendMessage("OnClick");
+            ThroneKingBuff buff = mailbox.content.GetComponentInChildren<ReportTemplate>().throneBuff;
+            Assert.True(buff.gameObject.activeSelf);
+            Assert.Equal("Rival", buff.lblPlayerName.text);
+            CloseMailbox();
+        }
+
+        /// <summary>
         /// A mail of each kind that has a template of its own, held by the server on its channel, read from its tab
         /// (reports, monsters, mailbox) through its template, which shows its data.
         /// </summary>
