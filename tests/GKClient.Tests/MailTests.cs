@@ -230,13 +230,14 @@ namespace GKClient.Tests
                 (1, 24, "{\"x\":9,\"y\":9,\"rewards\":{\"10001\":3}}", "dialogs.message.station.title", "X:9 Y:9"),
                 (1, 25, "{\"op_type\":2}", "dialogs.message.allianceofficer.summarytitle", "@@dialogs.message.deposereport.content"),
                 (1, 2, "{\"player_name\":\"Me\",\"typeid\":1,\"monster_level\":3,\"monster_hp_max\":100,\"monster_hp_delta\":40,\"monster_hp_current\":60,\"exp\":50}", "dialogs.message.monster.summarytitle", "+50"),
+                (1, 26, "{\"succ\":1,\"winner\":0,\"target_objtype\":14,\"d_level\":2,\"a_player_id\":[" + me + "],\"a_player_name\":[\"Me\"],\"a_player_avatar\":[0],\"d_player_id\":[0],\"d_player_name\":[\"\"],\"d_player_avatar\":[0],\"a_troops_before\":{\"101\":10},\"a_troops_after\":{\"101\":10},\"a_troops_wounded\":{},\"d_troops_before\":{},\"d_troops_after\":{},\"d_troops_wounded\":{},\"a_detail_troops_rest\":[{\"101\":10}],\"a_detail_troops_dead\":[{}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{}],\"d_detail_troops_dead\":[{}],\"d_detail_troops_wounded\":[],\"looted_items\":{\"10001\":3}}", "dialogs.message.barbariancamp.title", "@@common.barbariancamp @@common.lv2"),
                 (7, 12, "Rally at the gate", "common.broadcastmessage", "Rally at the gate") };
             MessageList mailbox = OpenMailbox();
             foreach (var kind in kinds)
             {
                 ServerHolds(Mail(++reportId, kind.channel, kind.type, "", kind.json));
                 MessageProxy.Instance.CheckNewMessage((MessageProxy.MAX_ID)kind.channel, reportId);
-                UIToggle tab = kind.channel == 7 ? mailbox.tabMail : kind.type == 2 ? mailbox.tabMonster : mailbox.tabReports;
+                UIToggle tab = kind.channel == 7 ? mailbox.tabMail : kind.type == 2 || kind.type == 26 ? mailbox.tabMonster : mailbox.tabReports;
                 tab.gameObject.SendMessage("OnClick");
                 // The newest mail comes first.
                 game.Pump(() => Rows(mailbox).Count > 0 && Rows(mailbox)[0].lblTitle.text == kind.title.T() && MessageProxy.Instance.GetMessageCountByCategoryAndType(kind.channel, kind.type) > 0);
@@ -251,8 +252,9 @@ namespace GKClient.Tests
         [Fact]
         public void AScoutReportIsReadThroughItsTemplate()
         {
+            // A watchtower of level 18 sees the city's resources and its troops' exact counts.
             string scout = "{\"succ\":1,\"x\":30,\"y\":40,\"done_time\":" + Settings.ServerTime
-                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":1,\"player_name\":\"Rival\",\"alliance_name\":\"\"}}";
+                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":18,\"player_name\":\"Rival\",\"alliance_name\":\"\",\"wood\":1500,\"defense_troops\":{\"101\":40}}}";
             ServerHolds(Mail(++reportId, 1, 4, "", scout));
             MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
             string title = "common.scoutsuccess".T(new Dictionary<string, object> { { "player", "Rival" } });
@@ -261,7 +263,8 @@ namespace GKClient.Tests
             Assert.Equal(title, report.player.lblTitle.text);
             Assert.Equal("Rival", report.player.lblName.text);
             Assert.True(report.player.linkCoord.gameObject.activeSelf);
-            Assert.False(report.resource.gameObject.activeSelf);
+            Assert.Equal("1,500+", report.resource.wood.lblHold.text);
+            Assert.Equal("40", report.troop.GetComponentInChildren<ScoutDefenseDoubleTroopItem>().left.lblTroopNumber.text);
             CloseMailbox();
         }
     }
