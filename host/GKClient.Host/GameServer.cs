@@ -207,6 +207,9 @@ namespace GKClient.Host
                     // The mail of a channel after the given id: none; the channel's newest id is at least 1,
                     // as the client counts a channel without mail (MessageProxy.CheckNewMessage).
                     return JsonUtil.ToJson(new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = Math.Max(1, Int(body, "message_id")) });
+                case NetAPI.SendAPI.ALLIANCE_INVITE_REPLY:
+                    // An alliance's invite answered from its mail: its status as the player chose (1 accepted, 2 rejected).
+                    return JsonUtil.ToJson(new AllianceAcceptResponseVO { alliance_invite = new AllianceAcceptResponseVO.AllianceInvite { status = Int(body, "status") } });
                 case NetAPI.SendAPI.ALLIANCE_MEMBER_LIST_MAP_POS:
                     // The player's alliance members and merchants on the map: none.
                     return JsonUtil.ToJson(new AllianceMemberListMapPosVO { member_pos_list = new List<AllianceMemberMapPosVO>(), merchant_xys = new List<ApiMapViewPoint>() });

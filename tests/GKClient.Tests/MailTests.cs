@@ -207,6 +207,21 @@ namespace GKClient.Tests
             CloseMailbox();
         }
 
+        [Fact]
+        public void AnAllianceInviteIsRejectedFromItsMail()
+        {
+            ServerHolds(Mail(++reportId, 1, 8, "", "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"invite_id\":44,\"message_type\":9}"));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
+            MessageList mailbox = OpenReport("message.invite.summary".T());
+            AllianceListItem invite = mailbox.content.GetComponentInChildren<AllianceListItem>();
+            Assert.True(invite.btnAccept.gameObject.activeSelf);
+            invite.btnReject.gameObject.SendMessage("OnClick");
+            game.Pump(() => !invite.btnReject.gameObject.activeSelf);
+            Assert.False(invite.btnAccept.gameObject.activeSelf);
+            Assert.Equal(2, MessageProxy.Instance.GetMessageListByType(1, 8, 1).Single(m => m.id == reportId).reward_time);
+            CloseMailbox();
+        }
+
         /// <summary>
         /// A mail of each kind that has a template of its own, held by the server on its channel, read from its tab
         /// (reports, monsters, mailbox) through its template, which shows its data.
@@ -219,7 +234,7 @@ namespace GKClient.Tests
                 (1, 1, "{\"x\":5,\"y\":6,\"resource_type\":4,\"gathered_amount\":1234,\"items\":{\"10001\":2}}", "dialogs.message.gathering.title", " +1,234"),
                 (1, 3, "{\"succ\":1,\"target_objtype\":2,\"player_name\":\"Spy\"}", "dialogs.message.bescout.summarytitle", "@@dialogs.message.bescoutcity.desc"),
                 (1, 5, "{\"x\":7,\"y\":8,\"troops_total\":30,\"troops\":{\"101\":30}}", "dialogs.message.residetitle", "@@troops.101.name"),
-                (1, 8, "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"message_type\":9}", "message.invite.summarytile", "@@message.invite.desc"),
+                (1, 8, "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"message_type\":10}", "message.reject.summarytitle", "@@message.reject.desc"),
                 (1, 14, "{\"sender_id\":2,\"s_name\":\"Rival\",\"receiver_id\":" + me + ",\"wood\":700,\"food\":500}", "common.resourcehelp", "[2A5E2F]700"),
                 (1, 15, "{\"player_name\":\"Rival\"}", "message.content.rallycancel.title", "@@message.content.rallycancel.desc"),
                 (1, 16, "{\"def_player_name\":\"Rival\",\"x\":3,\"y\":4,\"food\":900}", "common.viewtowerattacked", " +900"),
