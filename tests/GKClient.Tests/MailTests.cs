@@ -245,7 +245,9 @@ namespace GKClient.Tests
                 (1, 24, "{\"x\":9,\"y\":9,\"rewards\":{\"10001\":3}}", "dialogs.message.station.title", "X:9 Y:9"),
                 (1, 25, "{\"op_type\":2}", "dialogs.message.allianceofficer.summarytitle", "@@dialogs.message.deposereport.content"),
                 (1, 2, "{\"player_name\":\"Me\",\"typeid\":1,\"monster_level\":3,\"monster_hp_max\":100,\"monster_hp_delta\":40,\"monster_hp_current\":60,\"exp\":50}", "dialogs.message.monster.summarytitle", "+50"),
-                (1, 26, "{\"succ\":1,\"winner\":0,\"target_objtype\":14,\"d_level\":2,\"a_player_id\":[" + me + "],\"a_player_name\":[\"Me\"],\"a_player_avatar\":[0],\"d_player_id\":[0],\"d_player_name\":[\"\"],\"d_player_avatar\":[0],\"a_troops_before\":{\"101\":10},\"a_troops_after\":{\"101\":10},\"a_troops_wounded\":{},\"d_troops_before\":{},\"d_troops_after\":{},\"d_troops_wounded\":{},\"a_detail_troops_rest\":[{\"101\":10}],\"a_detail_troops_dead\":[{}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{}],\"d_detail_troops_dead\":[{}],\"d_detail_troops_wounded\":[],\"looted_items\":{\"10001\":3}}", "dialogs.message.barbariancamp.title", "@@common.barbariancamp @@common.lv2"),
+                (1, 26, "{\"succ\":1,\"winner\":0,\"target_objtype\":14,\"d_level\":2,\"a_player_id\":[" + me + "],\"a_player_name\":[\"Me\"],\"a_player_avatar\":[0],\"d_player_id\":[0],\"d_player_name\":[\"\"],\"d_player_avatar\":[0],"
+                    + "\"a_troops_before\":{\"101\":10},\"a_troops_after\":{\"101\":10},\"a_troops_wounded\":{},\"d_troops_before\":{},\"d_troops_after\":{},\"d_troops_wounded\":{},"
+                    + "\"a_detail_troops_rest\":[{\"101\":10}],\"a_detail_troops_dead\":[{}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{}],\"d_detail_troops_dead\":[{}],\"d_detail_troops_wounded\":[],\"looted_items\":{\"10001\":3}}", "dialogs.message.barbariancamp.title", "@@common.barbariancamp @@common.lv2"),
                 (7, 12, "Rally at the gate", "common.broadcastmessage", "Rally at the gate") };
             MessageList mailbox = OpenMailbox();
             foreach (var kind in kinds)
