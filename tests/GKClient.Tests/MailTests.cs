@@ -177,7 +177,7 @@ namespace GKClient.Tests
 
         /// <summary>
         /// A lost defense: the report shows both lords, both sides' troops and the resources taken; its details open
-        /// and close, and the attacker's throne title shows its buffs.
+        /// and close, the attacker's throne title shows its buffs, and its share leads a player without an alliance to one.
         /// </summary>
         [Fact]
         public void ABattleReportShowsTheLordsBothSidesTroopsAndTheResourcesTaken()
@@ -204,7 +204,13 @@ namespace GKClient.Tests
             ThroneKingBuff buff = mailbox.content.GetComponentInChildren<ReportTemplate>().throneBuff;
             Assert.True(buff.gameObject.activeSelf);
             Assert.Equal("Rival", buff.lblPlayerName.text);
-            CloseMailbox();
+
+            // Shared by a player without an alliance: the alliance's tutorial opens in the mailbox's place.
+            report.shardBtn.gameObject.SendMessage("OnClick");
+            Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk.gameObject.SendMessage("OnClick");
+            game.Pump(() => Window("alliance_tutorial_dialog") != null && Window(WindowID.MESSAGE_DIALOG) == null);
+            Window("alliance_tutorial_dialog").head.closeButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => Window("alliance_tutorial_dialog") == null);
         }
 
         [Fact]
