@@ -275,9 +275,10 @@ namespace GKClient.Tests
         [Fact]
         public void AScoutReportIsReadThroughItsTemplate()
         {
-            // A watchtower of level 18 sees the city's resources and its troops' exact counts.
+            // A watchtower of level 18 sees the city's resources, its troops' exact counts and its reinforcements' rough ones.
             string scout = "{\"succ\":1,\"x\":30,\"y\":40,\"done_time\":" + Settings.ServerTime
-                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":18,\"player_name\":\"Rival\",\"alliance_name\":\"\",\"wood\":1500,\"defense_troops\":{\"101\":40}}}";
+                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":18,\"player_name\":\"Rival\",\"alliance_name\":\"\",\"wood\":1500,\"defense_troops\":{\"101\":40},"
+                + "\"reinforce_players\":[{\"reinforce_player\":{\"player_id\":3,\"player_level\":5,\"player_name\":\"Ally\"}}],\"reinforce_troops_list\":[{\"101\":25}]}}";
             ServerHolds(Mail(++reportId, 1, 4, "", scout));
             MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
             string title = "common.scoutsuccess".T(new Dictionary<string, object> { { "player", "Rival" } });
@@ -288,6 +289,9 @@ namespace GKClient.Tests
             Assert.True(report.player.linkCoord.gameObject.activeSelf);
             Assert.Equal("1,500+", report.resource.wood.lblHold.text);
             Assert.Equal("40", report.troop.GetComponentInChildren<ScoutDefenseDoubleTroopItem>().left.lblTroopNumber.text);
+            ScoutReinforceTroopReportItem ally = report.reinforce.GetComponentInChildren<ScoutReinforceTroopReportItem>();
+            Assert.Equal("Ally", ally.lblPlayerName.text);
+            Assert.Equal("~25", ally.GetComponentInChildren<ScoutDefenseDoubleTroopItem>().left.lblTroopNumber.text);
             CloseMailbox();
         }
     }
