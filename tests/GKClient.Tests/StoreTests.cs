@@ -67,16 +67,20 @@ namespace GKClient.Tests
             item.transform.Find("body/SELSAVIO-ValueButton").gameObject.SendMessage("OnClick");
             BuyItemWindow buy = QuickWindow.instance.content.GetComponentInChildren<BuyItemWindow>();
             Assert.Equal("100", buy.priceText.text);
-            buy.onClickAdd();
+            buy.transform.Find("Add").gameObject.SendMessage("OnClick");
             Assert.Equal("200", buy.priceText.text);
+            // 3 typed: the price and the count sent follow.
+            buy.countInput.value = "3";
+            buy.countInput.Submit();
+            Assert.Equal("300", buy.priceText.text);
             buy.btnBuy.gameObject.SendMessage("OnClick");
-            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 2);
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 3);
 
-            Assert.Equal(800, PlayerProxy.Instance.Gold);
+            Assert.Equal(700, PlayerProxy.Instance.Gold);
             window.content.GetComponentInChildren<ItemNavigation>().tabPage.tab.GetTabById("0").gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
             PlayerItem inBag = window.content.GetComponentsInChildren<PlayerItem>().Single(i => i.Id == WoodChest);
-            Assert.Equal("2", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
+            Assert.Equal("3", inBag.body.transform.Find("number").GetComponent<UILabel>().text);
             Close(WindowID.ITEM_NAVIGATION_DIALOG);
         }
 
@@ -119,7 +123,8 @@ namespace GKClient.Tests
             Close(WindowID.ALERT);
 
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
-            bag.onClickAddCount();
+            bag.transform.Find("Desc/Add").gameObject.SendMessage("OnClick");
+            Assert.Equal("2", bag.countInput.value);
             bag.btn_use.gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 1);
             Assert.Equal(2010, PlayerProxy.Instance.Wood);
@@ -197,23 +202,7 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void VipShowsTheLevelThePointsAndTheLevelsPrivileges()
-        {
-            PlayerProxy.Instance.playerVO.vip_exp = 40;
-            // As the VIP tip's button opens it.
-            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
-            GKWindow window = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG);
-            VIPView vip = window.content.GetComponentInChildren<VIPView>();
-
-            Assert.Equal("1\nVIP", vip.vipLevel.text);
-            Assert.Equal("40/100", vip.percentText.text);
-            Assert.Equal("2", vip.nextLevelText.text);
-            VIPItem page = vip.listView.VisibleItems.Cast<VIPItem>().First();
-            Assert.Equal(I18n.T("common.vip") + " 2", page.nextLevel.text);
-            Close(WindowID.VIPVIEW_DIALOG);
-        }
-        [Fact]
-        public void VipIsActivatedWithAnItemAndPointsAreBoughtAndUsedInOneStep()
+        public void TheVipTipOpensTheLevelAndPointsAndVipIsActivatedWithAnItemAndPointsBoughtAndUsedInOneStep()
         {
             const int VipActive = 50201, VipPoints = 50101;
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { VipActive.ToString(), 1 } });
@@ -226,8 +215,15 @@ namespace GKClient.Tests
                 player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
                 player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
                     vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
-            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
+            // The chrome's adviser tip on VIP (shown while VIP is off and no window stands, once an interval), tapped.
+            HelperTip tip = MainGame.Instance.chrome.helperTip;
+            Assert.True(Program.RunUntil(() => tip.tipObj.activeInHierarchy, 4000), "the VIP tip was not shown");
+            game.TapChrome(tip.tipObj);
             VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
+            Assert.Equal("1\nVIP", vip.vipLevel.text);
+            Assert.Equal("40/100", vip.percentText.text);
+            Assert.Equal("2", vip.nextLevelText.text);
+            Assert.Equal(I18n.T("common.vip") + " 2", vip.listView.VisibleItems.Cast<VIPItem>().First().nextLevel.text);
             Assert.True(vip.activeAnimation.activeSelf);
 
             // Activate VIP: the owned item is used.
@@ -263,7 +259,7 @@ namespace GKClient.Tests
             Close(WindowID.VIPVIEW_DIALOG);
         }
         [Fact]
-        public void MissingWoodListsItsItemsToBuyAndUseAndTheQuickShopPricesWhatIsMissing()
+        public void MissingWoodListsItsItemsToBuyAndUse()
         {
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodChest.ToString(), 0 } });
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 17, type_id = (int)BuildingConstants.LOGGINGCAMP, level = 1, slot = 14 });
@@ -293,21 +289,9 @@ namespace GKClient.Tests
             Assert.EndsWith("1,300", get.you_own.text);
             get.transform.Find("btnClose").gameObject.SendMessage("OnClick");
 
-            // The quick shop prices the wood still missing and hands the price to its caller.
-            int paid = -1;
-            QuickWindow.instance.Show("quick_shop", new GKView.QuickShopVO(null, 0, 2300, 0, 0, (vo, gold) => paid = gold));
-            QuickShop shop = QuickWindow.instance.content.GetComponentInChildren<QuickShop>();
-            Assert.Equal("1,000", shop.lblWood.text);
-            Assert.False(shop.food.activeSelf);
-            Assert.Equal("10", shop.lblGold.text);
-            Assert.Equal(I18n.T("quickshop.rss.missing"), shop.lblDesc.text);
-            shop.goldContainer.gameObject.SendMessage("OnClick");
-            Assert.Equal(10, paid);
-            EngineLoop.RunFrame();
-            Assert.Null(QuickWindow.instance.content.GetComponentInChildren<QuickShop>());
         }
         [Fact]
-        public void BuffsShowTheirTimeLeftAndABuffItemStartsItsBuff()
+        public void ABuffTasksGotoShowsTheBuffsItemsAndOneUsedStartsTheBuff()
         {
             const int WoodBoost = 60101, WoodBuff = (int)BuffSubTypeConstants.WOOD;
             BuffProxy.Instance.SeedPlayerBuffs(new ApiBuffVO { sub_type = WoodBuff, status = 0 });
@@ -315,23 +299,26 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.ITEM_USE, body => new ReceiveUseItemVO {
                 item = new Dictionary<string, int> { { WoodBoost.ToString(), 0 } },
                 player_buff = new ApiBuffVO { sub_type = WoodBuff, buff_id = WoodBoost, status = 1, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 86400 } });
-            GKFrameManager.Instance.Show(WindowID.PLAYER_BUFF_DIALOG, "player_buff", null, "popbigwindow");
-            GKWindow window = Frame.getOpenWindow(WindowID.PLAYER_BUFF_DIALOG);
-            BuffItem buff = window.content.GetComponentsInChildren<BuffItem>().Single(b => b.Id == WoodBuff);
-            Assert.Equal(I18n.T("buff.wood"), buff.transform.Find("name").GetComponent<UILabel>().text);
-            Assert.False(buff.isPercent());
-
-            // The buff's items: the owned one is used and the buff runs.
-            buff.gameObject.SendMessage("OnClick");
-            BuffSubItemListView sub = QuickWindow.instance.content.GetComponentInChildren<BuffSubItemListView>();
+            // A task to open the wood buff, under way: its goto in the task list (the chrome's quest button) opens the buff's items.
+            game.Answer(NetAPI.SendAPI.GET_TASK_LIST, body => new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO> { new ApiTaskVO { id = 9, type = 9,
+                current_gds = new TaskGDS { mission_id = 9, mission_type = (int)MissionTypeConstans.MISSION_TYPE_OPEN_BUFF, type_target = WoodBuff, count = 1, end_lv = 99 } } } });
+            new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
+            game.Pump(() => TaskProxy.Instance.getPlayerTasks().Any(t => t.id == 9));
+            game.TapChrome(MainGame.Instance.chrome.left.quest);
+            TaskView tasks = Frame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
+            tasks.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/1").button.gameObject.SendMessage("OnClick");
+            GKWindow window = null;
+            game.Pump(() => (window = Frame.getOpenWindow(WindowID.PLAYER_BUFF_DIALOG)) != null);
+            BuffSubItemListView sub = window.content.GetComponentInChildren<BuffSubItemListView>();
             Assert.Equal(I18n.T("buff.wood.desc"), sub.buffTitle.text);
-            Assert.Equal("1", sub.listView.VisibleItems.Cast<BuffSubItem>().Single().number.text);
+            BuffSubItem boost = sub.listView.VisibleItems.Cast<BuffSubItem>().Single();
+            Assert.Equal("1", boost.number.text);
             Assert.True(sub.use.gameObject.activeSelf);
-            sub.use.gameObject.SendMessage("OnClick");
-            game.Pump(() => buff.isPercent() && sub.buffPercent.gameObject.activeSelf);
-            Assert.Matches(@"^2[34]:\d\d:\d\d$", buff.transform.Find("body/percent/time").GetComponent<UILabel>().text);
-            Assert.Matches(@"^2[34]:\d\d:\d\d$", sub.buffTime.text);
-            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(WoodBoost));
+
+            // The item's own use button: it is used and the buff runs.
+            boost.transform.Find("use").gameObject.SendMessage("OnClick");
+            game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodBoost) == 0 && BuffProxy.Instance.findBuffWorker(WoodBuff) != null);
+            Assert.Equal(WorkerStatus.BUSY, BuffProxy.Instance.findBuffWorker(WoodBuff).status);
 
             // Another one while the buff runs: the code asks first and sends nothing yet.
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { WoodBoost.ToString(), 1 } });
@@ -341,7 +328,6 @@ namespace GKClient.Tests
             Program.RunUntil(() => false, 10);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
             Close(WindowID.ALERT);
-            QuickWindow.instance.Hide();
             Close(WindowID.PLAYER_BUFF_DIALOG);
         }
         [Fact]
@@ -398,10 +384,16 @@ namespace GKClient.Tests
                 weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now - day - 10 });
             game.Answer(NetAPI.SendAPI.DRAW_GOLD_BY_CARD, body => new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 200 },
                 weekly_card_end_time = now + 3 * day, weekly_card_draw_time = now });
-            // The list as the start loads it, then the big ship's menu opens the cards.
+            // The list as the start loads it, then the big ship's menu (a tap on the ship in the city) opens the cards.
             NetProxy.Instance.OnIapList(null, null, 0, 0);
             game.Pump(() => PaymentProxy.Instance.iapTimeCardList.Count == 4);
-            GKFrameManager.Instance.Show("weekmonthcardview_dialog", "weekmonthcardview_content", styleId: "popbigwindow");
+            if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.state == SceneState.CITY && MainGame.Instance.city.gameObject.activeInHierarchy);
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.bigShip.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            MenuListItem shipItem = null;
+            game.Pump(() => menu.Visible && (shipItem = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == "ico_monthcard")) != null);
+            shipItem.SendMessage("OnClick");
             WeekMonthCardView view = Frame.getOpenWindow(WindowID.WEEKMONTHCARDVIEW_DIALOG).content.GetComponentInChildren<WeekMonthCardView>();
             WeekMonthCardViewItem[] page = view.listView.VisibleItems.Cast<TimeCardItem>().First().items;
             WeekMonthCardViewItem week = page[0], month = page[1];

@@ -79,17 +79,16 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.SAVE_BOOKMARK_INFO, body => new ReceiveBookmarkVO { bookmark_info = new ApiReceiveBookMarkVO {
                 id = 7, world_id = body.GetProperty("world_id").GetInt32(), x = body.GetProperty("x").GetInt32(), y = body.GetProperty("y").GetInt32(),
                 name = body.GetProperty("name").GetString(), type = body.GetProperty("type").GetInt32() } });
-            // As the map menu's bookmark button opens it for a cell that has none.
-            GKFrameManager.Instance.Show("add_book_mark_dialog", "add_bookmark", new GKView.BookMarkVO(0, 1, 12, 34, "camp", BookMarkType.FAVORITE, true), "popsmallwindow");
-            GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ADD_BOOK_MARK_DIALOG);
-            AddBookMark content = window.content.GetComponentInChildren<AddBookMark>();
+            // The bookmark button of a city's menu, a cell that has none: the city's name offered.
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 15, x = 402, y = 399, level = 3, player_id = 97, player_name = "camp" });
+            game.Tap(map, 402, 399, "ico_bookmark");
+            AddBookMark content = Open<AddBookMark>(WindowID.ADD_BOOK_MARK_DIALOG);
             Assert.Equal("camp", content.txtName.value);
 
             content.toggles[(int)BookMarkType.ENEMIES].value = true;
-            content.OnSelect();
             content.btnOK.gameObject.SendMessage("OnClick");
             game.Pump(() => BookmarkProxy.Instance.BookMarkList.Any(b => b.id == 7));
-            GKView.BookMarkVO saved = BookmarkProxy.Instance.GetBookMarkByXY(1, 12, 34);
+            GKView.BookMarkVO saved = BookmarkProxy.Instance.GetBookMarkByXY(GKGameVO.CurrentKid, 402, 399);
             Assert.Equal("camp", saved.name);
             Assert.Equal(BookMarkType.ENEMIES, saved.type);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ADD_BOOK_MARK_DIALOG));
@@ -106,17 +105,21 @@ namespace GKClient.Tests
             game.Tap(map, 404, 402, "ico_occpy", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.total > 0);
             SELSAVIO.SelectTroopList troops = Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.StartsWith("500[-]/", troops.lblTroopNum.text);
+            // 150 of them typed in their row.
+            SelectTroopListItem row = troops.GetComponentsInChildren<SelectTroopListItem>().Single(i => i.troop != null && i.troop.type_id == 101);
+            row.txtNum.value = "150";
+            Assert.StartsWith("150[-]/", troops.lblTroopNum.text);
             int player = PlayerProxy.Instance.playerId;
             string sent = null;
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => { sent = body.GetProperty("troops").GetRawText(); return new ReceiveMarchJob { job = new ApiJobVO { id = 31, type = (int)WorkerType.MARCH, status = (int)WorkerStatus.BUSY,
                 sub_type = body.GetProperty("march_type").GetInt32(), start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
-                content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 }, { "troops", new Dictionary<string, int> { { "101", 500 } } } } },
-                troops = new Dictionary<string, int> { { "101", 0 } } }; });
+                content = new Dictionary<string, object> { { "end_x", 404 }, { "end_y", 402 }, { "troops", new Dictionary<string, int> { { "101", 150 } } } } },
+                troops = new Dictionary<string, int> { { "101", 350 } } }; });
             troops.btnMarch.gameObject.SendMessage("OnClick");
             game.Pump(() => CityProxy.Instance.getWorkerByID(31) != null);
-            Assert.Equal("{\"101\":500}", sent);
+            Assert.Equal("{\"101\":150}", sent);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS));
-            Assert.Empty(CityProxy.Instance.City.FindPlayerTroops());
+            Assert.Equal(350, CityProxy.Instance.getAllTroops()[101]);
             game.Pump(() => MainGame.Instance.chrome.workerbarDic.Values.Any(bar => bar.worker.id == 31));
             // The map's objects show the march on its way.
             int now = Settings.ServerTime;
@@ -127,10 +130,10 @@ namespace GKClient.Tests
             game.GoTo(400, 400, new ApiSceneObj { obj_type = food.obj_type, obj_id = 21, x = 404, y = 402, level = 1, player_id = player, job_id = 31 });
             // Their gathering, from the tile's details (the tile's info that the tap asks for).
             game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 21, obj_type = food.obj_type, x = 404, y = 402, player_id = player,
-                player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 500 } } });
+                player_name = "me", dragon_type = -1, start_time = now, end_time = now + 3600, total = 9000, res_amount = 1200, troops = new Dictionary<string, int> { { "101", 150 } } });
             game.Tap(map, 404, 402, "ico_tile_details", () => map.hexLayer.FindCell(404, 402).VO.extraInfo.troops != null);
             MapGatherInfo gathering = Open<MapGatherInfo>(WindowID.MAP_GAHTER_INFO);
-            Assert.Equal("500", gathering.troopContent.lblDesc.text);
+            Assert.Equal("150", gathering.troopContent.lblDesc.text);
             Close(WindowID.MAP_GAHTER_INFO);
             long recalled = 0;
             game.Answer(NetAPI.SendAPI.MARCH_CALL_BACK, body => { recalled = body.GetProperty("jw_id").GetInt64(); return new ReceiveMarchRecallByItems { job = new ApiJobVO { id = 31,
@@ -207,7 +210,7 @@ namespace GKClient.Tests
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 7).Building.GetComponentInChildren<BoxCollider>().gameObject });
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
-            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").OnClick();
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").SendMessage("OnClick");
             WatchtowerList list = Open<WatchtowerList>(WindowID.WATER_TOWER_DIALOG);
             WatchtowerItem item = null;
             game.Pump(() => (item = list.GetComponentsInChildren<WatchtowerItem>().FirstOrDefault(i => i.lblLordName.text == "raider")) != null);
@@ -361,6 +364,14 @@ namespace GKClient.Tests
             MapBarbarianCampView camp = Open<MapBarbarianCampView>(WindowID.MAP_BARBARIAN_CAMP_DIALOG);
             Assert.Equal("1", camp.lblLv.text);
             Assert.Equal("150", camp.lblTroops.text);
+            // No action yet (it grows back from the sign-in): the attack pulses the add button and opens nothing.
+            TweenScale pulse = camp.btnAddAction.GetComponent<TweenScale>();
+            camp.btnAttack.gameObject.SendMessage("OnClick");
+            Assert.True(pulse.enabled);
+            game.Pump(() => !pulse.enabled);
+            Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS));
+            PlayerProxy.Instance.playerVO.campsite_action = 100;
+            PlayerProxy.Instance.playerVO.campsite_action_time = Settings.ServerTime;
             camp.btnAttack.gameObject.SendMessage("OnClick");
             Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_BARBARIAN_CAMP_DIALOG));
