@@ -85,7 +85,8 @@ namespace GKClient.Tests
         public void ADragonWhoseStageWaitsShowsTheNewStageAndItsOkConfirmsIt()
         {
             Dragon((int)DragonStageStatus.WAIT);
-            TapDragon().content.GetComponentInChildren<DragonDialog>().OnClickSkill();
+            DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
+            dialog.lblSkill.transform.parent.gameObject.SendMessage("OnClick");
 
             GKWindow window = Frame.getOpenWindow(WindowID.DRAGON_STAGE_SUCCESS_DIALOG);
             DragonStageSuccess success = window.content.GetComponentInChildren<DragonStageSuccess>();
@@ -104,15 +105,18 @@ namespace GKClient.Tests
         {
             Dragon();
             DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
-            dialog.OnClickTalent();
+            dialog.lblTalent.transform.parent.gameObject.SendMessage("OnClick");
             DragonTalentPage page = dialog.window.content.GetComponentInChildren<DragonPropView>().talentPage;
 
             // Too few soul stones: the step can't be asked for.
             Assert.True(page.btnStep.gameObject.activeSelf);
             Assert.False(page.btnStep.isEnabled);
 
+            // With them, the page opened again (from the dialog in the city) asks for it.
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20001", 2 } });
-            dialog.window.ShowContent("dragon_prop_content", new Dictionary<string, object> { { "dragon", dialog.dragon }, { "type", DRAGON_PROP.TALENT } });
+            dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
+            dialog.lblTalent.transform.parent.gameObject.SendMessage("OnClick");
+            page = dialog.window.content.GetComponentInChildren<DragonPropView>().talentPage;
             Assert.True(page.btnStep.isEnabled);
             game.Answer(13409, body => new GKServer.DragonVO { item = new Dictionary<string, int> { { "20001", 0 } }, player_dragon = new DragonInfoApi { dragon_type = 0, dragon_id = 8001,
                 state = (int)DragonStatus.IDLE, level = 1, stage_status = Evolved, stage_step = body.GetProperty("action").GetInt32() == 18 ? 1 : 0, skill = new int[0][], talent = new long[0][] } });
@@ -150,23 +154,32 @@ namespace GKClient.Tests
         [Fact]
         public void TheDragonJoinsAMarchFromItsSelectionOnlyWhenCloseEnough()
         {
-            int deployed = -2;
-            // The march troops' dragon button.
+            // The dragon button of the troops to gather a food tile.
             DragonVO dragon = Dragon();
             GKFrameManager.Instance.Hide(WindowID.ALERT);
-            QuickWindow.instance.Show("dragon_march_select", (System.Action<int>)(type => deployed = type));
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.FOOD, obj_id = 8401, x = 402, y = 399, level = 1 });
+            game.Answer(NetAPI.SendAPI.GETSCENE_INFO, body => new ServerResponseTileInfo { obj_id = 8401, obj_type = (int)MapTypeConstants.FOOD, x = 402, y = 399, total = 90000 });
+            game.Tap(map, 402, 399, "ico_occpy", () => map.hexLayer.FindCell(402, 399).VO.extraInfo.total > 0);
+            SELSAVIO.SelectTroopList troops = null;
+            game.Pump(() => Frame.getOpenWindow(WindowID.SELECT_TROOPS) != null
+                && (troops = Frame.getOpenWindow(WindowID.SELECT_TROOPS).content.GetComponentInChildren<SELSAVIO.SelectTroopList>()) != null);
+            troops.btnDragon.gameObject.SendMessage("OnClick");
             DragonMarchSelect select = QuickWindow.instance.content.GetComponentInChildren<DragonMarchSelect>();
             Assert.Equal(dragon.name, select.listView.GetComponentInChildren<DragonMarchSelectItem>().name.text);
             // Too little closeness: the code's own notice, no dragon deployed.
             select.btnDeploy.gameObject.SendMessage("OnClick");
             Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.dragon.battle.intimacy"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
-            Assert.Equal(-2, deployed);
+            Assert.False(troops.goUndeploy.activeSelf);
 
             // Closeness runs down with the time left: 24000 s at 0.0025 a second is 60 of 100.
             Dragon(Evolved, Settings.ServerTime + 24000);
             game.Pump(() => DragonProxy.Instance.getDragonVOByType(0).isMoreIntimacy);
             select.btnDeploy.gameObject.SendMessage("OnClick");
-            Assert.Equal(0, deployed);
+            game.Pump(() => troops.goUndeploy.activeSelf);
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+            GKFrameManager.Instance.Hide(WindowID.SELECT_TROOPS);
+            MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.state == SceneState.CITY && MainGame.Instance.city.gameObject.activeInHierarchy);
         }
     
 
@@ -182,8 +195,8 @@ namespace GKClient.Tests
                     reward_status = d > 0 ? 0 : claimed > 0 ? 2 : 1 })) });
             DragonProxy.Instance.GetDragonGift(0);
             game.Pump(() => DragonProxy.Instance.getDragonGiftVOByType(0).itemList.Count == 7 && DragonProxy.Instance.getDragonVOByType(0).IsPaymentCall);
-            // The dragon dialog's call button, for a dragon still in its egg.
-            PaymentProxy.Instance.OpenDragonGift(DragonProxy.Instance.getDragonVOByType(0));
+            // The dragon dialog's gift chest, for a dragon whose gift is paid for.
+            TapDragon().content.GetComponentInChildren<DragonDialog>().btnGiftChest.gameObject.SendMessage("OnClick");
             DragonSevenDaysLoginView gift = Frame.getOpenWindow(WindowID.DRAGON_SEVENDAYS_LOGIN_DIALOG).content.GetComponentInChildren<DragonSevenDaysLoginView>();
             Assert.Equal(SELSAVIO.I18N.I18n.T("common.claim"), gift.lblClaim.text);
             Assert.True(gift.cells[0].effect.activeSelf);
@@ -221,7 +234,7 @@ namespace GKClient.Tests
             DragonVO dragon = Dragon(Evolved, 0, 0, 2, new[] { new[] { 101, 0 } });
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "20002", 0 } });
             DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
-            dialog.OnClickSkill();
+            dialog.lblSkill.transform.parent.gameObject.SendMessage("OnClick");
             DragonSkillItem item = dialog.window.content.GetComponentInChildren<DragonPropView>().skillPage.GetComponentInChildren<DragonSkillItem>();
             Assert.True(item.unlockGroup.activeSelf);
             item.btnUpgrade.gameObject.SendMessage("OnClick");
@@ -286,7 +299,7 @@ namespace GKClient.Tests
         {
             Dragon();
             DragonDialog dialog = TapDragon().content.GetComponentInChildren<DragonDialog>();
-            dialog.OnClickTalent();
+            dialog.lblTalent.transform.parent.gameObject.SendMessage("OnClick");
             dialog.window.content.GetComponentInChildren<DragonPropView>().talentPage.transform.Find("btnHelp").gameObject.SendMessage("OnClick");
             DragonStepHelp help = Frame.getOpenWindow(WindowID.DRAGON_STEP_HELP_DIALOG).content.GetComponentInChildren<DragonStepHelp>();
             DragonStepHelpItem[] rows = help.listView.GetComponentsInChildren<DragonStepHelpItem>().OrderBy(r => r.ItemIndex).ToArray();
