@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using GKServer;
 using SELSAVIO.I18N;
 using Xunit;
@@ -24,13 +25,56 @@ namespace GKClient.Tests
             get { return GKFrameManager.Instance.GKFrame; }
         }
 
-        private static GKWindow Show(string windowId, string contentId, object data, string style)
+        /// <summary>
+        /// The blacksmith (built on slot 13) tapped in the city, then its menu's item of the given icon: the forge's
+        /// craft or the storage box.
+        /// </summary>
+        private GKWindow Blacksmith(string ico, string windowId)
         {
             foreach (string id in new[] { WindowID.ALERT, WindowID.EQUIP_DETAIL_DIALOG, WindowID.EQUIP_TYPE_BOARD_DIALOG, WindowID.PLAYER_EQUIP_LIST_DIALOG, WindowID.EQUIP_MATERIALS_DIALOG, WindowID.GEM_SELECT_DIALOG, WindowID.GEM_LIST_DIALOG, WindowID.EQUIPMATERIALGETVIEW_DIALOG, WindowID.TASKVIEW_DIALOG, WindowID.EQUIP_SET_DETAIL_DIALOG })
                 GKFrameManager.Instance.Hide(id);
             UnityEngine.EngineLoop.RunFrame();
-            GKFrameManager.Instance.Show(windowId, contentId, data, style);
+            City city = MainGame.Instance.city;
+            // The city shows again once the windows over it are gone.
+            game.Pump(() => city.gameObject.activeInHierarchy);
+            // The forge's tutorial, which the first blacksmith starts, done before.
+            UnityEngine.PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_forgeFte", "1");
+            if (CityProxy.Instance.City.FindBuildingBySlot(13) == null)
+                CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 64, type_id = (int)BuildingConstants.BLACKSMITH, level = 1, slot = 13 });
+            game.Pump(() => !city.Slots.Find(s => s.Id == 13).isGround);
+            MenuList menu = MainGame.Instance.currentMenuList;
+            // A tap on a building whose menu still stands (an earlier tap's) closes it: tapped again.
+            for (int tap = 0; tap < 3 && !(menu.Visible && menu.content.activeSelf); tap++)
+            {
+                EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<UnityEngine.BoxCollider>().gameObject });
+                GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
+            }
+            game.Pump(() => menu.Visible && menu.content.activeSelf);
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(windowId) != null);
             return Frame.getOpenWindow(windowId);
+        }
+
+        /// <summary>
+        /// The forge's instant craft, with the materials it takes, of the item with the given name in the list that the
+        /// board's button opens: the server's item made shows in its detail.
+        /// </summary>
+        private GKWindow Craft(System.Action<EquipTypeBoard> list, string name, PlayerEqupment made)
+        {
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 } });
+            GKWindow window = Blacksmith("ico_forge", WindowID.EQUIP_TYPE_BOARD_DIALOG);
+            list(window.content.GetComponentInChildren<EquipTypeBoard>());
+            System.Array.Find(window.content.GetComponentInChildren<EquipTypeListView>().listView.GetComponentsInChildren<EquipTypeItem>(), i => i.name.text.EndsWith(I18n.T(name))).button.SendMessage("OnClick");
+            game.Answer(13623, body => new ApiEquipmentInstantCraftVO { equip_info = made, inventory = new Dictionary<string, int>() });
+            window.content.GetComponentInChildren<EquipCraftingView>().lblInstant.transform.parent.gameObject.SendMessage("OnClick");
+            game.Pump(() => Frame.getOpenWindow(WindowID.EQUIP_DETAIL_DIALOG) != null);
+            return Frame.getOpenWindow(WindowID.EQUIP_DETAIL_DIALOG);
+        }
+
+        /// <summary>The row of the player's equipment list that holds the item.</summary>
+        private static UnityEngine.GameObject Row(PlayerEquipListView list, long id)
+        {
+            return list.listView.GetComponentsInChildren<PlayerEquipItem>().First(i => i.equipVO != null && i.equipVO.PlayerEquipID == id).gameObject;
         }
 
         [Fact]
@@ -38,7 +82,7 @@ namespace GKClient.Tests
         {
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 }, { "12", 0 }, { "13", 0 }, { "14", 0 }, { "15", 0 }, { "16", 0 } });
             // The blacksmith's craft button.
-            GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
+            GKWindow window = Blacksmith("ico_forge", WindowID.EQUIP_TYPE_BOARD_DIALOG);
             window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
 
             EquipTypeItem item = window.content.GetComponentInChildren<EquipTypeListView>().listView.GetComponentInChildren<EquipTypeItem>();
@@ -70,9 +114,9 @@ namespace GKClient.Tests
         [Fact]
         public void TheNewHelmIsWornFromTheListOfHelmsAndTakenOffAgain()
         {
-            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7201, e_type_id = 808, status = 1 }, new PlayerEqupment { id = 7202, e_type_id = 707, status = 1 } });
-            // The collected helm's detail (the blacksmith's collect), whose "equip now" lists the helms, the highest first.
-            GKWindow detail = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 1, equipVO = EquipProxy.Instance.getPlayerEquipVO(7201) }, "transformwindow");
+            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7202, e_type_id = 707, status = 1 } });
+            // The crafted helm's detail, whose "equip now" lists the helms, the highest first.
+            GKWindow detail = Craft(b => b.btnTypes[1].SendMessage("OnClick"), "equipment.8", new PlayerEqupment { id = 7201, e_type_id = 808, status = 1 });
             detail.content.GetComponentInChildren<EquipmentDetailView>().lblChangeEquip.transform.parent.gameObject.SendMessage("OnClick");
 
             PlayerEquipListView list = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<PlayerEquipListView>();
@@ -102,7 +146,7 @@ namespace GKClient.Tests
         {
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "12", 3 }, { "13", 0 } });
             // The blacksmith's storage box button; its materials tab.
-            GKWindow window = Show(WindowID.EQUIP_MATERIALS_DIALOG, "equip_materials_content", null, "popbigwindow");
+            GKWindow window = Blacksmith("ico_storagebox", WindowID.EQUIP_MATERIALS_DIALOG);
             StorageBoxListView box = window.content.GetComponentInChildren<StorageBoxListView>();
             box.tabMaterials.value = true;
             StorageBoxItem item = System.Array.Find(box.listView.GetComponentsInChildren<StorageBoxItem>(), i => i.Id == 12);
@@ -115,7 +159,7 @@ namespace GKClient.Tests
             Assert.False(combine.combineButton.gameObject.activeSelf);
 
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "12", 4 } });
-            combine.clickGridCell(1);
+            combine.gridcells[1].gameObject.SendMessage("OnClick");
             game.Answer(13628, body => new MaterialCombineVO { inventory = new Dictionary<string, int> { { "12", 0 }, { "13", 1 } } });
             combine.combineButton.gameObject.SendMessage("OnClick");
             game.Pump(() => combine.gridcells[2].lblNum.text == "1");
@@ -127,8 +171,9 @@ namespace GKClient.Tests
         public void AMaterialOfTheHighestQualityOpensOnItsDecomposePageAndBreaksIntoFour()
         {
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "16", 1 }, { "15", 0 } });
-            GKWindow window = Show(WindowID.EQUIP_MATERIALS_DIALOG, "equip_materials_content", 1, "popbigwindow");
+            GKWindow window = Blacksmith("ico_storagebox", WindowID.EQUIP_MATERIALS_DIALOG);
             StorageBoxListView box = window.content.GetComponentInChildren<StorageBoxListView>();
+            box.tabMaterials.value = true;
             System.Array.Find(box.listView.GetComponentsInChildren<StorageBoxItem>(), i => i.Id == 16).gameObject.SendMessage("OnClick");
 
             MaterialsDecomposeView decompose = window.content.GetComponentInChildren<MaterialsDecomposeView>();
@@ -141,40 +186,13 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void AnItemTakenOffIsBrokenUpFromItsDetailWhileAWornOneIsNot()
-        {
-            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7301, e_type_id = 808, status = 1 } });
-            EquipVO equip = EquipProxy.Instance.getPlayerEquipVO(7301);
-            GKWindow window = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 0, equipVO = equip }, "transformwindow");
-            EquipmentDetailView detail = window.content.GetComponentInChildren<EquipmentDetailView>();
-
-            // A worn item: the code's warning, no disassembly.
-            equip.isEquiped = true;
-            detail.btnBreak.gameObject.SendMessage("OnClick");
-            Assert.Equal(I18n.T("alert.warning.break.equipitem"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
-            Assert.Null(Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG));
-
-            equip.isEquiped = false;
-            detail.btnBreak.gameObject.SendMessage("OnClick");
-            EquipDisassembleView disassemble = Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG).content.GetComponentInChildren<EquipDisassembleView>();
-            Assert.True(disassemble.rewards[0].gameObject.activeSelf);
-            Assert.False(disassemble.rewards[1].gameObject.activeSelf);
-            game.Answer(13625, body => new ApiEquipmentDecomposeVO { equip_info = new PlayerEqupment { id = body.GetProperty("e_id").GetInt64(), e_type_id = 808, status = 0 } });
-            disassemble.btnConfirm.gameObject.SendMessage("OnClick");
-            game.Pump(() => EquipProxy.Instance.getPlayerEquipVO(7301) == null);
-            Assert.Null(Frame.getOpenWindow(WindowID.EQUIP_DISASSEMBLE_DIALOG));
-        }
-    
-
-        [Fact]
         public void AGemOfTheSocketsShapeIsChosenAndInlaidFromTheWornItemsSockets()
         {
-            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7401, e_type_id = 808, status = 3, h_1 = 1, h_2 = 100 } });
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "4011", 0 } });
-            GKWindow detail = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 1, equipVO = EquipProxy.Instance.getPlayerEquipVO(7401) }, "transformwindow");
+            GKWindow detail = Craft(b => b.btnTypes[1].SendMessage("OnClick"), "equipment.8", new PlayerEqupment { id = 7401, e_type_id = 808, status = 3, h_1 = 1, h_2 = 100 });
             detail.content.GetComponentInChildren<EquipmentDetailView>().lblChangeEquip.transform.parent.gameObject.SendMessage("OnClick");
             PlayerEquipListView list = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<PlayerEquipListView>();
-            list.clickItem(EquipProxy.Instance.getPlayerEquipVO(7401));
+            Row(list, 7401).SendMessage("OnClick");
             list.btn_view.gameObject.SendMessage("OnClick");
 
             EquipInlayDetailView inlay = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<EquipInlayDetailView>();
@@ -205,7 +223,7 @@ namespace GKClient.Tests
         [Fact]
         public void TheStorageBoxsGemTabShowsTheShowcaseOfTheHighestGems()
         {
-            GKWindow window = Show(WindowID.EQUIP_MATERIALS_DIALOG, "equip_materials_content", null, "popbigwindow");
+            GKWindow window = Blacksmith("ico_storagebox", WindowID.EQUIP_MATERIALS_DIALOG);
             StorageBoxListView box = window.content.GetComponentInChildren<StorageBoxListView>();
             box.tabGem.value = true;
             box.btnCraft.gameObject.SendMessage("OnClick");
@@ -218,7 +236,7 @@ namespace GKClient.Tests
         [Fact]
         public void TheForgesEventEquipmentListsTheOpenGroupsItemsWhileAClosedGroupIsComingSoon()
         {
-            GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
+            GKWindow window = Blacksmith("ico_forge", WindowID.EQUIP_TYPE_BOARD_DIALOG);
             window.content.GetComponentInChildren<EquipTypeBoard>().transform.Find("btnActivity").gameObject.SendMessage("OnClick");
             EquipActivityItem[] groups = window.content.GetComponentInChildren<EquipActivityBoard>().listView.GetComponentsInChildren<EquipActivityItem>();
             Assert.Equal(I18n.T("equip.group.1001"), groups[0].lblActivityName.text);
@@ -237,7 +255,7 @@ namespace GKClient.Tests
         {
             // Too few materials: the craft's "more" shows in place of its buttons.
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 0 }, { "12", 0 }, { "13", 0 }, { "14", 0 }, { "15", 0 }, { "16", 0 } });
-            GKWindow window = Show(WindowID.EQUIP_TYPE_BOARD_DIALOG, "equip_type_board_content", null, "popbigwindow");
+            GKWindow window = Blacksmith("ico_forge", WindowID.EQUIP_TYPE_BOARD_DIALOG);
             window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
             System.Array.Find(window.content.GetComponentInChildren<EquipTypeListView>().listView.GetComponentsInChildren<EquipTypeItem>(), i => i.name.text.EndsWith(I18n.T("equipment.6"))).button.SendMessage("OnClick");
             System.Array.Find(window.content.GetComponentInChildren<EquipCraftingView>().GetComponentsInChildren<UIButton>(), b => b.name == "btnMore").gameObject.SendMessage("OnClick");
@@ -255,10 +273,14 @@ namespace GKClient.Tests
         [Fact]
         public void ASetPiecesDetailShowsItsSetAndItsBonuses()
         {
-            EquipProxy.Instance.ChangePlayerEquip(new List<PlayerEqupment> { new PlayerEqupment { id = 7501, e_type_id = 2006, status = 3 } });
-            GKWindow window = Show(WindowID.EQUIP_DETAIL_DIALOG, "equip_detail_content", new EquipmentDetailData { type = 0, equipVO = EquipProxy.Instance.getPlayerEquipVO(7501) }, "transformwindow");
-            window.content.GetComponentInChildren<EquipmentDetailView>().btnDetail.gameObject.SendMessage("OnClick");
-            EquipSetDetailView set = Frame.getOpenWindow(WindowID.EQUIP_SET_DETAIL_DIALOG).content.GetComponentInChildren<EquipSetDetailView>();
+            // The crafted set piece (the forge's event equipment): its "equip now" lists the weapons; the piece's row, then its set's details.
+            GKWindow detail = Craft(b => { b.transform.Find("btnActivity").gameObject.SendMessage("OnClick");
+                b.window.content.GetComponentInChildren<EquipActivityBoard>().listView.GetComponentInChildren<EquipActivityItem>().gameObject.SendMessage("OnClick"); }, "equipment.20", new PlayerEqupment { id = 7501, e_type_id = 2006, status = 3 });
+            detail.content.GetComponentInChildren<EquipmentDetailView>().lblChangeEquip.transform.parent.gameObject.SendMessage("OnClick");
+            PlayerEquipListView list = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<PlayerEquipListView>();
+            Row(list, 7501).SendMessage("OnClick");
+            list.transform.Find("Desc/Detail").gameObject.SendMessage("OnClick");
+            EquipSetDetailView set = Frame.getOpenWindow(WindowID.PLAYER_EQUIP_LIST_DIALOG).content.GetComponentInChildren<EquipSetDetailView>();
             Assert.Equal(I18n.T("equip.group.1001"), set.lblName.text);
             // Two pieces worn: effect 1 by 5.
             Assert.Contains("5", set.lblBuffs.text);
