@@ -20,13 +20,24 @@ namespace GKClient.Tests
             this.game = game;
         }
 
+        /// <summary>The city's big ship tapped, then its menu's item of the given icon.</summary>
+        private void BigShip(string ico)
+        {
+            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.bigShip.GetComponentInChildren<BoxCollider>().gameObject });
+            MenuList menu = MainGame.Instance.currentMenuList;
+            MenuListItem item = null;
+            game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);
+            item.SendMessage("OnClick");
+        }
+
         [Fact]
         public void CastleLevelAchievementIsCollectedOnceReachedAndNotBefore()
         {
             // Level 1 reached, level 5 not yet (the GDS rows of Data/GDS_level_achievement).
             game.Answer(13601, body => new CastleAchievementListVO { achievement_list = new List<CastleAchievementVO> {
                 new CastleAchievementVO { aid = 1, status = 1, val = 1, cval = 1 }, new CastleAchievementVO { aid = 2, status = 0, val = 5, cval = 1 } } });
-            GKFrameManager.Instance.Show("castlelevelachievementview_dialog", "castlelevelachievementview_content", styleId: "popbigwindow");
+            // The big ship's growth fund.
+            BigShip("ico_castle_rewards");
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CASTLELEVELACHIEVEMENTVIEW_DIALOG);
             CastleLevelAchievementView view = window.content.GetComponentInChildren<CastleLevelAchievementView>();
             CastleLevelAchievementItem[] items = null;
@@ -93,7 +104,7 @@ namespace GKClient.Tests
         {
             List<SevenDaysItemVO> items = Enumerable.Range(0, 7).Select(i => new SevenDaysItemVO { id = 10001, count = i + 1 }).ToList();
             game.Answer(13800, body => new SevenDaysServerVO { day = 2, can_cliam = 1, itemlist = items });
-            GKFrameManager.Instance.Show("sevendays_login_dialog", "sevendays_login_content");
+            BigShip("ico_sevendays");
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
             SevenDaysLoginView view = window.content.GetComponentInChildren<SevenDaysLoginView>();
             game.Pump(() => view.cells[2].lblCount.text == "3");

@@ -129,7 +129,7 @@ namespace GKClient.Tests
             MainGame.Instance.chrome.leftLayout.OnQuest();
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.TASKVIEW_DIALOG);
             TaskView view = window.content.GetComponentInChildren<TaskView>();
-            view.OnClickPersonalButton();
+            view.personalLabel.transform.parent.gameObject.SendMessage("OnClick");
             AllianceTaskItem task = null;
             game.Pump(() => (task = view.itemBorder.GetComponentInChildren<AllianceTaskItem>()) != null && task.buttonText.text == "common.begin".T());
             Assert.Equal("500", task.rewardItems[0].number.text.Trim('+', 'x'));
