@@ -45,7 +45,7 @@ namespace GKClient.Tests
             Assert.False(list.empty.gameObject.activeSelf);
 
             // The announced activity opens its detail in the same window.
-            items[1].OnClickMenu();
+            items[1].gameObject.SendMessage("OnClick");
             ActivityPreDetailView detail = window.content.GetComponentInChildren<ActivityPreDetailView>();
             Assert.Equal("event.7.name".T(), detail.lblTitle.text);
             window.OnClose();
@@ -68,7 +68,7 @@ namespace GKClient.Tests
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_DIALOG);
             ActivityNavigation list = window.content.GetComponentInChildren<ActivityNavigation>();
             game.Pump(() => list.activity_list != null);
-            list.menuListView.GetComponentInChildren<ActivityMenuItem>().OnClickMenu();
+            list.menuListView.GetComponentInChildren<ActivityMenuItem>().gameObject.SendMessage("OnClick");
             ActivityPaymentView detail = null;
             game.Pump(() => (detail = window.content.GetComponentInChildren<ActivityPaymentView>()) != null);
 
@@ -91,8 +91,8 @@ namespace GKClient.Tests
                 new Activity_PaymentLogServerVO { id = 2, start_time = Now() - 86400, end_time = Now() - 3600, world_rank = new List<int>(),
                     leaderboard = new List<Activity_PaymentPlayerServerVO> { new Activity_PaymentPlayerServerVO { p_id = 5, name = "Ann", order = 1,
                         items = new Dictionary<string, int> { { "10001", 30 } } } } } } });
-            window.OnBack();
-            detail.tabPage.OpenPageAt(1);
+            window.head.backButton.SendMessage("OnClick");
+            detail.tabPage.tab.GetTabById("tab_log").gameObject.SendMessage("OnClick");
             game.Pump(() => detail.Activity_tab_log.listView.GetComponentInChildren<ActivityLogItem>() != null);
             Assert.Contains(detail.Activity_tab_log.listView.GetComponentsInChildren<ActivityLogSubItem>(), i => i.lblName.text.Contains("Ann"));
             window.OnClose();
