@@ -757,7 +757,7 @@ namespace GKClient.Tests
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<BoxCollider>().gameObject });
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
-            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").OnClick();
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").gameObject.SendMessage("OnClick");
             EmbassyView view = null;
             game.Pump(() => Frame.getOpenWindow(WindowID.EMBASSY_DIALOG) != null && (view = Content<EmbassyView>(WindowID.EMBASSY_DIALOG)).GetComponentsInChildren<EmbassyViewItem>().Length == 2
                 && view.lblCapacity.text.EndsWith("600/1,000"));
