@@ -21,6 +21,8 @@ public class UICamera : MonoBehaviour
     /// <summary>The movement of the drag being sent, in screen pixels.</summary>
     public static Vector2 currentDrag;
 
+    /// <summary>The layers whose objects get this camera's events (the engine's LayerMask, its bits here).</summary>
+    public int eventReceiverMask = -1;
     public bool useMouse = true;
     public bool useTouch = true;
 
@@ -52,7 +54,7 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>Casts a screen point through the UI cameras; true where it hit something, which
-    /// becomes hoveredObject and lastHit.</summary>
+    /// becomes hoveredObject and lastHit. Each camera hits the objects of the layers it shows and takes events from.</summary>
     public static bool Raycast(Vector3 inPos)
     {
         foreach (UICamera cam in list)
@@ -60,7 +62,7 @@ public class UICamera : MonoBehaviour
             Camera c = cam.GetComponent<Camera>();
             if (c == null) continue;
             RaycastHit hit;
-            if (Physics.Raycast(c.ScreenPointToRay(inPos), out hit))
+            if (Physics.Raycast(c.ScreenPointToRay(inPos), out hit, float.PositiveInfinity, c.cullingMask & cam.eventReceiverMask))
             {
                 lastHit = hit;
                 hoveredObject = hit.collider.gameObject;

@@ -4,7 +4,8 @@
 //     EngineLoop.RunFrame();          // one frame of 1/30 s
 //     EngineLoop.RunFrame(0.5f);      // one frame that moves Time.time by half a second
 //
-// One frame: Time moves on (time, deltaTime, frameCount, realtimeSinceStartup); operations due
+// One frame: Time moves on (time, deltaTime, frameCount, realtimeSinceStartup); the input raised
+// since the last frame is reported (Input); operations due
 // complete (scene loads); Start for scripts not yet started; Update; Invoke timers; coroutines
 // (yield null, WaitForSeconds, AsyncOperation, WWW, another Coroutine); LateUpdate; OnGUI; coroutines
 // waiting on WaitForEndOfFrame; then what Destroy asked for is destroyed.
@@ -101,6 +102,7 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime = 1f / 30f)
         {
             Time.Advance(deltaTime);
+            Input.NextFrame();
 
             foreach (AsyncOperation op in s_Operations.ToArray())
             {

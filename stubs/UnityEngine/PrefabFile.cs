@@ -12,7 +12,7 @@
 // it, ":Type" after either names the component (else the field's type chooses: GameObject, also
 // for a field of type Object such as an EventDelegate parameter's, or that component); any other
 // string is another asset by its Resources path. "active" is true unless said, and so is a
-// behaviour's "enabled" among its values.
+// behaviour's "enabled" among its values. A node's "layer" (by name) and "tag" are set where said.
 // The loaded prefab is an asset: outside the scene, never awake; Object.Instantiate copies it.
 using System;
 using System.Collections.Generic;
@@ -42,6 +42,8 @@ namespace UnityEngine
             GameObject go = new GameObject(node.TryGetValue("name", out value) ? (string)value : "GameObject");
             EngineLoop.Unregister(go);
             go.m_IsAsset = true;
+            if (node.TryGetValue("layer", out value)) go.layer = LayerMask.NameToLayer((string)value);
+            if (node.TryGetValue("tag", out value)) go.tag = (string)value;
             if (parent != null)
             {
                 go.m_Transform.m_Parent = parent;

@@ -387,8 +387,11 @@ namespace GKClient.Tests
                 content = new Dictionary<string, object> { { "t_type", 101 }, { "t_count", 4 } } });
             game.Pump(() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.buildVO != null && f.buildVO.id == 40));
 
-            // A tap on the flag (the city's touch collects it once the tutorial is done).
-            City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).OnCollection();
+            // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
+            BoxCollider flag = City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).GetComponent<BoxCollider>();
+            Input.RaiseTouch(Camera.main.WorldToScreenPoint(flag.transform.TransformPoint(flag.center)));
+            EngineLoop.RunFrame();
+            Input.RaiseTouch();
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(600, collected);
             Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);

@@ -62,6 +62,13 @@ namespace GKClient.Tests
                     Assert.True(Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100), "the menu did not open");
                     string[] buttons = menu.GetComponentsInChildren<MenuListItem>().Select(i => i.ico.spriteName).ToArray();
                     Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_troop_info" }, buttons);
+
+                    // A tap beside it, on the city's ground (the mouse pressed and released there), closes it.
+                    Vector3 beside = Camera.main.WorldToScreenPoint(drillgrounds.transform.position) + new Vector3(200, 0, 0);
+                    Input.RaiseMouseDown(0, beside);
+                    EngineLoop.RunFrame();
+                    Input.RaiseMouseUp(0, beside);
+                    Assert.True(Program.RunUntil(() => !menu.Visible, 100), "the menu did not close");
                 }
                 finally
                 {
