@@ -58,6 +58,24 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void TheKingsCastleAndATitledLordsCastleShowOnTheMap()
+        {
+            // The throne held by an alliance, whose leader is king; a city whose lord holds the first title
+            // (its state 6 + the title).
+            Map map = game.GoTo(400, 400,
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE, obj_id = 27, x = 396, y = 402,
+                    throne_detail = new ApiThroneDetailsVO { alliance_id = 7, alliance_tag = "KNG", alliance_icon = "010203", alliance_leader_name = "king" } },
+                new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 28, x = 397, y = 403, level = 3, player_id = 93, player_name = "lord", states = new List<int> { 7 } });
+            MapKingCastleObj king = null;
+            MapCastleObj castle = null;
+            game.Pump(() => (king = map.hexLayer.FindCell(396, 402).GetComponentInChildren<MapKingCastleObj>()) != null
+                && (castle = map.hexLayer.FindCell(397, 403).GetComponentInChildren<MapCastleObj>()) != null && castle.titleGroup.activeSelf);
+            Assert.Equal(Utils.AddBrackets("KNG", "king"), king.lblKingName.text);
+            Assert.NotNull(king.badge.ico.mainTexture);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("title.1.name"), castle.title.lblTitle.text);
+        }
+
+        [Fact]
         public void ScoutSentFromACitysMenuMarchesAsASpy()
         {
             Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 14, x = 399, y = 402, level = 3, player_id = 98, player_name = "target" });
