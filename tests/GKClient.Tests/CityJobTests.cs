@@ -389,6 +389,9 @@ namespace GKClient.Tests
 
             // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
             BoxCollider flag = City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).GetComponent<BoxCollider>();
+            // Once the city's camera has stopped (a finger goes where the flag is seen).
+            Vector3 at;
+            do { at = Camera.main.transform.position; EngineLoop.RunFrame(); } while (Camera.main.transform.position != at);
             Input.RaiseTouch(Camera.main.WorldToScreenPoint(flag.transform.TransformPoint(flag.center)));
             EngineLoop.RunFrame();
             Input.RaiseTouch();

@@ -102,10 +102,11 @@ namespace GKClient.Tests
 
         /// <summary>
         /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
-        /// the item of its circle menu with the given icon.
+        /// the item of its circle menu (titled with the cell's place unless another title is given) with the given icon.
         /// </summary>
-        public void Tap(Map map, int x, int y, string ico, Func<bool> ready = null)
+        public void Tap(Map map, int x, int y, string ico, Func<bool> ready = null, string title = null)
         {
+            if (title == null) title = CoordUtils.FormatCoord2D(x, y);
             HexCell cell = map.hexLayer.FindCell(x, y);
             Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
             MenuList menu = map.mapUI.circleMenu;
@@ -113,15 +114,15 @@ namespace GKClient.Tests
             // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
             // A goto opens its own cell's menu once there, which may come after the tap: tapped again.
             string[] tips = { WindowID.FTE_MAP_ALERT_DIALOG, WindowID.FTE_MONSTER_RES_DIALOG };
-            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)); tap++)
+            for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == title); tap++)
             {
                 foreach (string tip in tips) GKFrameManager.Instance.Hide(tip);
                 EngineLoop.RunFrame();
                 map.hexLayer.Hit(point);
-                Program.RunUntil(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+                Program.RunUntil(() => menu.Visible && menu.titleList[0].text == title
                     || tips.Any(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null), 100);
             }
-            Pump(() => menu.Visible && menu.titleList[0].text == CoordUtils.FormatCoord2D(x, y)
+            Pump(() => menu.Visible && menu.titleList[0].text == title
                 && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null && (ready == null || ready()));
             item.SendMessage("OnClick");
             // The menu closes; the next tap waits for its closing turn to end.

@@ -111,5 +111,29 @@ namespace GKClient.Tests
             GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_TITLE_INFO_DIALOG).CloseWindow();
             EngineLoop.RunFrame();
         }
+
+        [Fact]
+        public void TheKingChoosesTheKingdomsFlagFromTheThronesMenuAndSavesIt()
+        {
+            // The player is king; the throne at peace, its menu without a title.
+            PlayerProxy.Instance.playerVO.title = 1;
+            Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE, obj_id = 29, x = 396, y = 402, throne_detail = new ApiThroneDetailsVO() });
+            game.Tap(map, 396, 402, "ico_throne_selectflag", title: string.Empty);
+            GKWindow window = null;
+            game.Pump(() => (window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_SELECT_FLAG_DIAlOG)) != null);
+            ThroneSelectFlag flags = window.content.GetComponentInChildren<ThroneSelectFlag>();
+            // The kingdom's flag (none yet) can't be saved again.
+            flags.buttons.transform.Find("un").gameObject.SendMessage("OnClick");
+            Assert.False(flags.btnSave.isEnabled);
+
+            int chosen = -1;
+            game.Answer(NetAPI.SendAPI.THRONE_CHOOSE_KING_FLAG, body => { chosen = body.GetProperty("flag").GetInt32(); return new ServerResponseVO(); });
+            flags.buttons.transform.Find("1").gameObject.SendMessage("OnClick");
+            Assert.True(flags.btnSave.isEnabled);
+            flags.btnSave.gameObject.SendMessage("OnClick");
+            game.Pump(() => Object.FindObjectsOfType<ToasterView>().Any(t => t.lblMsg.text == I18n.T("toaster.selectkingflag.success")));
+            Assert.Equal(1, chosen);
+            window.CloseWindow();
+        }
     }
 }
