@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Physics (not the engine): rays against the enabled box colliders of
-// active objects (each box in its object's local space), nearest hit first.
+// active objects (each box in its object's local space), nearest hit first; a box the ray starts in
+// is not hit.
 using System;
 
 namespace UnityEngine
@@ -51,10 +52,10 @@ namespace UnityEngine
                 tmin = Math.Max(tmin, Math.Min(t1, t2));
                 tmax = Math.Min(tmax, Math.Max(t1, t2));
             }
-            if (tmax < Math.Max(tmin, 0.0)) return false;
-            double along = tmin >= 0 ? tmin : 0.0;
+            // A box the ray starts inside is not hit, as in the engine.
+            if (tmin < 0 || tmax < tmin) return false;
             // Back to world distance: the local parameter counts whole world direction vectors.
-            distance = (float)along;
+            distance = (float)tmin;
             return true;
         }
     }

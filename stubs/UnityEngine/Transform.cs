@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Transform (not the engine): a GameObject's place in the object tree
 // (parent, children in sibling order, Find by path) and its local and world position, rotation, scale;
-// a prefab file gives its place and scale in "m_LocalPosition" and "m_LocalScale".
+// a prefab file gives its place, rotation and scale in "m_LocalPosition", "m_LocalRotation" and "m_LocalScale".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +12,7 @@ namespace UnityEngine
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
         [SerializeField] internal Vector3 m_LocalPosition = Vector3.zero;
-        internal Quaternion m_LocalRotation = Quaternion.identity;
+        [SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
         [SerializeField] internal Vector3 m_LocalScale = Vector3.one;
 
         internal Transform()

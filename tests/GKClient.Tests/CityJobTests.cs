@@ -390,8 +390,8 @@ namespace GKClient.Tests
             // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
             BoxCollider flag = City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).GetComponent<BoxCollider>();
             // Once the city's camera has stopped (a finger goes where the flag is seen).
-            Vector3 at;
-            do { at = Camera.main.transform.position; EngineLoop.RunFrame(); } while (Camera.main.transform.position != at);
+            Vector3 at = Vector3.zero;
+            game.Pump(() => { bool still = Camera.main.transform.position == at; at = Camera.main.transform.position; return still; });
             Input.RaiseTouch(Camera.main.WorldToScreenPoint(flag.transform.TransformPoint(flag.center)));
             EngineLoop.RunFrame();
             Input.RaiseTouch();

@@ -64,7 +64,7 @@ namespace GKClient.Tests
                     Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_troop_info" }, buttons);
 
                     // A tap beside it, on the city's ground (the mouse pressed and released there), closes it.
-                    Vector3 beside = Camera.main.WorldToScreenPoint(drillgrounds.transform.position) + new Vector3(200, 0, 0);
+                    Vector3 beside = Camera.main.WorldToScreenPoint(drillgrounds.transform.position) + new Vector3(100, 0, 0);
                     Input.RaiseMouseDown(0, beside);
                     EngineLoop.RunFrame();
                     Input.RaiseMouseUp(0, beside);
