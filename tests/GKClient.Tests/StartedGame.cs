@@ -22,7 +22,7 @@ namespace GKClient.Tests
         private readonly Faults faults = new Faults();
 
         /// <summary>Keeps the stack traces of the faults that reply callbacks raised.</summary>
-        private sealed class Faults : SELSAVIO.MVC.Mediator
+        internal sealed class Faults : SELSAVIO.MVC.Mediator
         {
             public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
             public Faults() : base("StartedGameFaults", null) { }
@@ -75,6 +75,18 @@ namespace GKClient.Tests
         {
             faults.Seen.Clear();
             Assert.True(Program.RunUntil(done, 2000), "the reply was not handled; faults:\n" + string.Join("\n", faults.Seen));
+        }
+
+        /// <summary>
+        /// A tap on the chrome's object, in the scene (the city or the map) whose chrome shows it, gone to
+        /// through the chrome's switch.
+        /// </summary>
+        public void TapChrome(GameObject o, SceneState scene = SceneState.CITY)
+        {
+            GKSwitch sceneSwitch = MainGame.Instance.chrome.sceneSwitch;
+            if (MainGame.state != scene) (scene == SceneState.MAP ? sceneSwitch.btnCity : sceneSwitch.btnMap).gameObject.SendMessage("OnClick");
+            Pump(() => MainGame.state == scene && o.activeInHierarchy);
+            o.SendMessage("OnClick");
         }
 
         /// <summary>
