@@ -49,6 +49,9 @@ namespace GKClient.Host
         /// <summary>The players' tutorial step: 0, new players; 100, the tutorial done.</summary>
         public int FteStep;
 
+        /// <summary>The players' level.</summary>
+        public int Level = 1;
+
         public GameServer()
         {
             line.Start();
@@ -157,12 +160,12 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new VersionStruct { gds = Tables() });
                 case NetAPI.SendAPI.INIT_PLAYER_INFO:
                     actionTime = Now();
-                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime });
+                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = Level, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime });
                 case NetAPI.SendAPI.SAVE_FTE_COMPLETE:
                     // The tutorial done: the players' step is 100 from now on.
                     FteStep = 100;
                     return JsonUtil.ToJson(new FTEServerVO { inventory = new Dictionary<string, int>(),
-                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime } });
+                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = Level, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime } });
                 case NetAPI.SendAPI.INIT_CITY_INFO:
                     // A new player's city: the six areas outside its walls locked (0).
                     return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(),

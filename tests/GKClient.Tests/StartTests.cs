@@ -18,12 +18,15 @@ namespace GKClient.Tests
         [InlineData(100)]
         public void StartGoesThroughTheServersAndTheLoadingChainToTheMainSceneShown(int fteStep)
         {
-            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data"), FteStep = fteStep })
+            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data"), FteStep = fteStep, Level = fteStep == 100 ? 2 : 1 })
             {
                 try
                 {
                     // A game another test left running goes first: the engine is one world.
                     Program.Stop();
+                    // A device of its own, which saw its player (the server's first user) at level 1.
+                    EngineLoop.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GKClient-start-" + System.Guid.NewGuid().ToString("N"));
+                    PlayerPrefs.SetInt("1001", 1);
                     Program.Start(server);
                     // The faults that reply callbacks raise, which the game shows in its fatal-error alert.
                     var faults = new StartedGame.Faults();
@@ -46,6 +49,17 @@ namespace GKClient.Tests
                     {
                         Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
                         Program.RunUntil(() => false, 60);
+                        if (fteStep == 100)
+                        {
+                            // Past the tutorial, a second after the load, the day's seven-day login reward, over the
+                            // level-up view (level 2; the device saw level 1): closed by their buttons.
+                            GKWindow offer = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
+                            offer.head.closeButton.gameObject.SendMessage("OnClick");
+                            PlayerLevelupView levelup = MainGame.Instance.chrome.floating.playerLevelup;
+                            Assert.True(Program.RunUntil(() => offer == null && levelup.isShow(), 60), "the level-up view did not show");
+                            levelup.lblClaim.transform.parent.gameObject.SendMessage("OnClick");
+                            Program.RunUntil(() => !levelup.isShow(), 60);
+                        }
                     }
                     finally
                     {
@@ -55,13 +69,6 @@ namespace GKClient.Tests
                     Assert.Equal(new[] { "Main" }, loaded);
                     errors.AddRange(faults.Seen);
                     Assert.True(errors.Count == 0, string.Join("\n", errors));
-                    if (fteStep == 100)
-                    {
-                        // Past the tutorial, a second after the load, the day's seven-day login reward: closed by its button.
-                        GKWindow offer = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
-                        offer.head.closeButton.gameObject.SendMessage("OnClick");
-                        Program.RunUntil(() => offer == null, 30);
-                    }
                     Assert.False(GKFrameManager.Instance.HaveOpenWindow);
                     // The chrome's action, none yet, regenerating from the sign-in.
                     Assert.Equal("0/" + PlayerProxy.Instance.TotalAction, MainGame.Instance.chrome.avatar.lblAction.text);
