@@ -100,6 +100,8 @@ namespace GKClient.Tests
             Assert.True(bind.btnGoogle.isEnabled);
             Assert.False(bind.bindGoodleTick.gameObject.activeSelf);
             bind.btnGoogle.gameObject.SendMessage("OnClick");
+            // The spinner shows at the content's own place while the sign-in runs.
+            game.Pump(() => bind.GetComponentInChildren<Indicator>() != null);
             // The stand-in signs nobody in: nothing is bound, the button stays to bind.
             for (int i = 0; i < 10; i++) EngineLoop.RunFrame();
             Assert.False(game.Asked(NetAPI.SendAPI.BIND_GOOGLE));
