@@ -82,6 +82,8 @@ namespace GKClient.Tests
             PlayerInfoView view = Profile.content.GetComponentInChildren<PlayerInfoView>();
             view.Title_changename_btn.gameObject.SendMessage("OnClick");
             ChangePlayerNameWindow rename = QuickWindow.instance.GetComponentInChildren<ChangePlayerNameWindow>();
+            // The window shown whole, over its mask.
+            Assert.True(QuickWindow.instance.mask.activeSelf);
             Assert.Equal("1", rename.listView.VisibleItems.OfType<GetAndUseItem>().Single().transform.Find("number").GetComponent<UILabel>().text);
 
             // An empty name: the code's notice, nothing sent.
@@ -93,6 +95,7 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.PLAYER_CHANGE_NAME, b => new ReceiveChangePlayerConfigVO { item = new System.Collections.Generic.Dictionary<string, int> { { "40101", 0 } },
                 player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = b.GetProperty("name").GetString(), level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar } });
             rename.input.value = "NewName";
+            rename.input.Submit();
             rename.use.gameObject.SendMessage("OnClick");
             game.Pump(() => PlayerProxy.Instance.Name == "NewName");
             Assert.Equal("NewName", Profile.head.title);
