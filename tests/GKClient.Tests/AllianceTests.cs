@@ -137,6 +137,10 @@ namespace GKClient.Tests
             Assert.Equal(77, PlayerProxy.Instance.allianceID);
             Assert.Equal("[LIO]Lions", dialog.lblName.text);
             Assert.True(dialog.memberButtons.activeSelf);
+            // Its close button closes it.
+            EngineLoop.RunFrame();
+            Click(Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).head.closeButton);
+            game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
         }
 
         [Fact]
@@ -186,6 +190,10 @@ namespace GKClient.Tests
                 && Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG).memberButtons.activeSelf);
             Assert.Null(Frame.getOpenWindow(WindowID.JOINALLIANCEVIEW_DIALOG));
             Assert.DoesNotContain("ab", searched);
+            // Its close button closes it.
+            EngineLoop.RunFrame();
+            Click(Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).head.closeButton);
+            game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
         }
 
         [Fact]
