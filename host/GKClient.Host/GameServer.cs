@@ -217,10 +217,10 @@ namespace GKClient.Host
                     // The player's dragons (DragonProxy.GetDragonInfo at the main scene's load): none yet.
                     return JsonUtil.ToJson(new DragonInfoList { player_dragons = new List<DragonInfoApi>() });
                 case NetAPI.SendAPI.GET_LOGIN_CHEST_LIST:
-                    // The bronze, silver and gold chests, each to open in an hour.
+                    // The bronze, silver and gold chests, each to open in an hour, none opened of the day's five (the gold one's one).
                     return JsonUtil.ToJson(new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO> {
-                        new ApiLoginChestVO { chest_type = 1, end_time = Now() + 3600 }, new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600 },
-                        new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600 } } });
+                        new ApiLoginChestVO { chest_type = 1, end_time = Now() + 3600, max_count = 5 }, new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600, max_count = 5 },
+                        new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600, max_count = 1 } } });
                 case NetAPI.SendAPI.GET_SEVENDAYS_LIST:
                     // The seven-day login (asked at the main scene's load past the tutorial): its first day to claim.
                     return JsonUtil.ToJson(new SevenDaysServerVO { day = 0, can_cliam = 1, itemlist = new List<SevenDaysItemVO>() });

@@ -70,6 +70,8 @@ namespace GKClient.Tests
                     errors.AddRange(faults.Seen);
                     Assert.True(errors.Count == 0, string.Join("\n", errors));
                     Assert.False(GKFrameManager.Instance.HaveOpenWindow);
+                    // The chrome's login chest counts down to the bronze chest's opening.
+                    if (fteStep == 100) Assert.Matches(@"^\d\d:\d\d:\d\d$", MainGame.Instance.chrome.rightLayout.lblChestTime.text);
                     // The chrome's action, none yet, regenerating from the sign-in.
                     Assert.Equal("0/" + PlayerProxy.Instance.TotalAction, MainGame.Instance.chrome.avatar.lblAction.text);
 
