@@ -176,6 +176,59 @@ namespace GKClient.Tests
         }
 
         /// <summary>
+        /// A lost defense: the report shows both lords, both sides' troops and the resources taken; its details open
+        /// and close, the attacker's throne title shows its buffs, and its share leads a player without an alliance to one.
+        /// </summary>
+        [Fact]
+        public void ABattleReportShowsTheLordsBothSidesTroopsAndTheResourcesTaken()
+        {
+            string fight = "{\"succ\":1,\"winner\":0,\"target_objtype\":2,\"a_title_id\":1,\"a_player_id\":[2],\"a_player_name\":[\"Rival\"],\"a_player_avatar\":[0],\"d_player_avatar\":[0],\"d_player_id\":["
+                + PlayerProxy.Instance.playerId + "],\"d_player_name\":[\"Me\"],\"a_troops_before\":{\"101\":100},\"a_troops_after\":{\"101\":90},\"a_troops_wounded\":{},"
+                + "\"d_troops_before\":{\"101\":80},\"d_troops_after\":{\"101\":20},\"d_troops_wounded\":{\"101\":30},\"a_detail_troops_rest\":[{\"101\":90}],"
+                + "\"a_detail_troops_dead\":[{\"101\":10}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{\"101\":20}],\"d_detail_troops_dead\":[{\"101\":30}],"
+                + "\"d_detail_troops_wounded\":[{\"101\":30}],\"wood_looted\":[700],\"food_looted\":[500]}";
+            ServerHolds(Mail(++reportId, 1, 7, "", fight));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
+            MessageList mailbox = OpenReport("dialogs.pvpreport.defensecity".T());
+            ReportListItem report = mailbox.content.GetComponentInChildren<ReportListItem>();
+            Assert.Equal(new[] { "Rival", "Me" }, new[] { report.attacker.lblName.text, report.defender.lblName.text });
+            Assert.Equal(new[] { "100", "80" }, new[] { report.attacker.lblTroopsNumber.text, report.defender.lblTroopsNumber.text });
+            Assert.Equal(new[] { "90", "20" }, new[] { report.attackerTroops, report.defenderTroops }.Select(t => t.GetComponentInChildren<ReportTroopItem>().lblSurviedNumber.text));
+            Assert.Equal(new[] { "[9D1E0C]-700", "[9D1E0C]-500" }, new[] { report.resource.wood.lblNumber.text, report.resource.food.lblNumber.text });
+
+            // The details open; once they have, the next tap closes them.
+            report.btnDetails.gameObject.SendMessage("OnClick");
+            Assert.Equal(-1, report.icoArrow.transform.localScale.y);
+            game.Pump(() => { report.btnDetails.gameObject.SendMessage("OnClick"); return report.icoArrow.transform.localScale.y == 1; });
+            report.attacker.throneico.gameObject.SendMessage("OnClick");
+            ThroneKingBuff buff = mailbox.content.GetComponentInChildren<ReportTemplate>().throneBuff;
+            Assert.True(buff.gameObject.activeSelf);
+            Assert.Equal("Rival", buff.lblPlayerName.text);
+
+            // Shared by a player without an alliance: the alliance's tutorial opens in the mailbox's place.
+            report.shardBtn.gameObject.SendMessage("OnClick");
+            Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().btnOk.gameObject.SendMessage("OnClick");
+            game.Pump(() => Window("alliance_tutorial_dialog") != null && Window(WindowID.MESSAGE_DIALOG) == null);
+            Window("alliance_tutorial_dialog").head.closeButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => Window("alliance_tutorial_dialog") == null);
+        }
+
+        [Fact]
+        public void AnAllianceInviteIsRejectedFromItsMail()
+        {
+            ServerHolds(Mail(++reportId, 1, 8, "", "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"invite_id\":44,\"message_type\":9}"));
+            MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
+            MessageList mailbox = OpenReport("message.invite.summary".T());
+            AllianceListItem invite = mailbox.content.GetComponentInChildren<AllianceListItem>();
+            Assert.True(invite.btnAccept.gameObject.activeSelf);
+            invite.btnReject.gameObject.SendMessage("OnClick");
+            game.Pump(() => !invite.btnReject.gameObject.activeSelf);
+            Assert.False(invite.btnAccept.gameObject.activeSelf);
+            Assert.Equal(2, MessageProxy.Instance.GetMessageListByType(1, 8, 1).Single(m => m.id == reportId).reward_time);
+            CloseMailbox();
+        }
+
+        /// <summary>
         /// A mail of each kind that has a template of its own, held by the server on its channel, read from its tab
         /// (reports, monsters, mailbox) through its template, which shows its data.
         /// </summary>
@@ -187,7 +240,7 @@ namespace GKClient.Tests
                 (1, 1, "{\"x\":5,\"y\":6,\"resource_type\":4,\"gathered_amount\":1234,\"items\":{\"10001\":2}}", "dialogs.message.gathering.title", " +1,234"),
                 (1, 3, "{\"succ\":1,\"target_objtype\":2,\"player_name\":\"Spy\"}", "dialogs.message.bescout.summarytitle", "@@dialogs.message.bescoutcity.desc"),
                 (1, 5, "{\"x\":7,\"y\":8,\"troops_total\":30,\"troops\":{\"101\":30}}", "dialogs.message.residetitle", "@@troops.101.name"),
-                (1, 8, "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"message_type\":9}", "message.invite.summarytile", "@@message.invite.desc"),
+                (1, 8, "{\"alliance_id\":3,\"alliance_name\":\"Club\",\"message_type\":10}", "message.reject.summarytitle", "@@message.reject.desc"),
                 (1, 14, "{\"sender_id\":2,\"s_name\":\"Rival\",\"receiver_id\":" + me + ",\"wood\":700,\"food\":500}", "common.resourcehelp", "[2A5E2F]700"),
                 (1, 15, "{\"player_name\":\"Rival\"}", "message.content.rallycancel.title", "@@message.content.rallycancel.desc"),
                 (1, 16, "{\"def_player_name\":\"Rival\",\"x\":3,\"y\":4,\"food\":900}", "common.viewtowerattacked", " +900"),
@@ -198,13 +251,16 @@ namespace GKClient.Tests
                 (1, 24, "{\"x\":9,\"y\":9,\"rewards\":{\"10001\":3}}", "dialogs.message.station.title", "X:9 Y:9"),
                 (1, 25, "{\"op_type\":2}", "dialogs.message.allianceofficer.summarytitle", "@@dialogs.message.deposereport.content"),
                 (1, 2, "{\"player_name\":\"Me\",\"typeid\":1,\"monster_level\":3,\"monster_hp_max\":100,\"monster_hp_delta\":40,\"monster_hp_current\":60,\"exp\":50}", "dialogs.message.monster.summarytitle", "+50"),
+                (1, 26, "{\"succ\":1,\"winner\":0,\"target_objtype\":14,\"d_level\":2,\"a_player_id\":[" + me + "],\"a_player_name\":[\"Me\"],\"a_player_avatar\":[0],\"d_player_id\":[0],\"d_player_name\":[\"\"],\"d_player_avatar\":[0],"
+                    + "\"a_troops_before\":{\"101\":10},\"a_troops_after\":{\"101\":10},\"a_troops_wounded\":{},\"d_troops_before\":{},\"d_troops_after\":{},\"d_troops_wounded\":{},"
+                    + "\"a_detail_troops_rest\":[{\"101\":10}],\"a_detail_troops_dead\":[{}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{}],\"d_detail_troops_dead\":[{}],\"d_detail_troops_wounded\":[],\"looted_items\":{\"10001\":3}}", "dialogs.message.barbariancamp.title", "@@common.barbariancamp @@common.lv2"),
                 (7, 12, "Rally at the gate", "common.broadcastmessage", "Rally at the gate") };
             MessageList mailbox = OpenMailbox();
             foreach (var kind in kinds)
             {
                 ServerHolds(Mail(++reportId, kind.channel, kind.type, "", kind.json));
                 MessageProxy.Instance.CheckNewMessage((MessageProxy.MAX_ID)kind.channel, reportId);
-                UIToggle tab = kind.channel == 7 ? mailbox.tabMail : kind.type == 2 ? mailbox.tabMonster : mailbox.tabReports;
+                UIToggle tab = kind.channel == 7 ? mailbox.tabMail : kind.type == 2 || kind.type == 26 ? mailbox.tabMonster : mailbox.tabReports;
                 tab.gameObject.SendMessage("OnClick");
                 // The newest mail comes first.
                 game.Pump(() => Rows(mailbox).Count > 0 && Rows(mailbox)[0].lblTitle.text == kind.title.T() && MessageProxy.Instance.GetMessageCountByCategoryAndType(kind.channel, kind.type) > 0);
@@ -219,8 +275,10 @@ namespace GKClient.Tests
         [Fact]
         public void AScoutReportIsReadThroughItsTemplate()
         {
+            // A watchtower of level 18 sees the city's resources, its troops' exact counts and its reinforcements' rough ones.
             string scout = "{\"succ\":1,\"x\":30,\"y\":40,\"done_time\":" + Settings.ServerTime
-                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":1,\"player_name\":\"Rival\",\"alliance_name\":\"\"}}";
+                + ",\"info\":{\"target_objtype\":2,\"self_watch_tower_level\":18,\"player_name\":\"Rival\",\"alliance_name\":\"\",\"wood\":1500,\"defense_troops\":{\"101\":40},"
+                + "\"reinforce_players\":[{\"reinforce_player\":{\"player_id\":3,\"player_level\":5,\"player_name\":\"Ally\"}}],\"reinforce_troops_list\":[{\"101\":25}]}}";
             ServerHolds(Mail(++reportId, 1, 4, "", scout));
             MessageProxy.Instance.CheckNewMessage(MessageProxy.MAX_ID.max_id_report, reportId);
             string title = "common.scoutsuccess".T(new Dictionary<string, object> { { "player", "Rival" } });
@@ -229,7 +287,11 @@ namespace GKClient.Tests
             Assert.Equal(title, report.player.lblTitle.text);
             Assert.Equal("Rival", report.player.lblName.text);
             Assert.True(report.player.linkCoord.gameObject.activeSelf);
-            Assert.False(report.resource.gameObject.activeSelf);
+            Assert.Equal("1,500+", report.resource.wood.lblHold.text);
+            Assert.Equal("40", report.troop.GetComponentInChildren<ScoutDefenseDoubleTroopItem>().left.lblTroopNumber.text);
+            ScoutReinforceTroopReportItem ally = report.reinforce.GetComponentInChildren<ScoutReinforceTroopReportItem>();
+            Assert.Equal("Ally", ally.lblPlayerName.text);
+            Assert.Equal("~25", ally.GetComponentInChildren<ScoutDefenseDoubleTroopItem>().left.lblTroopNumber.text);
             CloseMailbox();
         }
     }
