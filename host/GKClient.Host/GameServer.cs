@@ -49,6 +49,9 @@ namespace GKClient.Host
         /// <summary>The players' tutorial step: 0, new players; 100, the tutorial done.</summary>
         public int FteStep;
 
+        /// <summary>The players' level.</summary>
+        public int Level = 1;
+
         public GameServer()
         {
             line.Start();
@@ -157,12 +160,12 @@ namespace GKClient.Host
                     return JsonUtil.ToJson(new VersionStruct { gds = Tables() });
                 case NetAPI.SendAPI.INIT_PLAYER_INFO:
                     actionTime = Now();
-                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime });
+                    return JsonUtil.ToJson(new ReceiveInitPlayerVO { player_id = userId, player_name = "player" + userId, level = Level, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime });
                 case NetAPI.SendAPI.SAVE_FTE_COMPLETE:
                     // The tutorial done: the players' step is 100 from now on.
                     FteStep = 100;
                     return JsonUtil.ToJson(new FTEServerVO { inventory = new Dictionary<string, int>(),
-                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = 1, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime } });
+                        player_config = new ApiPlayerConfig { id = userId, name = "player" + userId, level = Level, avatar = 1, fte_step = FteStep, campsite_action_time = actionTime } });
                 case NetAPI.SendAPI.INIT_CITY_INFO:
                     // A new player's city: the six areas outside its walls locked (0).
                     return JsonUtil.ToJson(new ReceiveInitCityVO { city_id = userId, name = "city" + userId, level = 1, states = new List<int>(), filtered_states = new List<int>(),
@@ -207,6 +210,9 @@ namespace GKClient.Host
                     // The mail of a channel after the given id: none; the channel's newest id is at least 1,
                     // as the client counts a channel without mail (MessageProxy.CheckNewMessage).
                     return JsonUtil.ToJson(new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = Math.Max(1, Int(body, "message_id")) });
+                case NetAPI.SendAPI.ALLIANCE_INVITE_REPLY:
+                    // An alliance's invite answered from its mail: its status as the player chose (1 accepted, 2 rejected).
+                    return JsonUtil.ToJson(new AllianceAcceptResponseVO { alliance_invite = new AllianceAcceptResponseVO.AllianceInvite { status = Int(body, "status") } });
                 case NetAPI.SendAPI.ALLIANCE_MEMBER_LIST_MAP_POS:
                     // The player's alliance members and merchants on the map: none.
                     return JsonUtil.ToJson(new AllianceMemberListMapPosVO { member_pos_list = new List<AllianceMemberMapPosVO>(), merchant_xys = new List<ApiMapViewPoint>() });
@@ -214,10 +220,10 @@ namespace GKClient.Host
                     // The player's dragons (DragonProxy.GetDragonInfo at the main scene's load): none yet.
                     return JsonUtil.ToJson(new DragonInfoList { player_dragons = new List<DragonInfoApi>() });
                 case NetAPI.SendAPI.GET_LOGIN_CHEST_LIST:
-                    // The bronze, silver and gold chests, each to open in an hour.
+                    // The bronze, silver and gold chests, each to open in an hour, none opened of the day's five (the gold one's one).
                     return JsonUtil.ToJson(new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO> {
-                        new ApiLoginChestVO { chest_type = 1, end_time = Now() + 3600 }, new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600 },
-                        new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600 } } });
+                        new ApiLoginChestVO { chest_type = 1, end_time = Now() + 3600, max_count = 5 }, new ApiLoginChestVO { chest_type = 2, end_time = Now() + 3600, max_count = 5 },
+                        new ApiLoginChestVO { chest_type = 3, end_time = Now() + 3600, max_count = 1 } } });
                 case NetAPI.SendAPI.GET_SEVENDAYS_LIST:
                     // The seven-day login (asked at the main scene's load past the tutorial): its first day to claim.
                     return JsonUtil.ToJson(new SevenDaysServerVO { day = 0, can_cliam = 1, itemlist = new List<SevenDaysItemVO>() });

@@ -137,6 +137,10 @@ namespace GKClient.Tests
             Assert.Equal(77, PlayerProxy.Instance.allianceID);
             Assert.Equal("[LIO]Lions", dialog.lblName.text);
             Assert.True(dialog.memberButtons.activeSelf);
+            // Its close button closes it.
+            EngineLoop.RunFrame();
+            Click(Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).head.closeButton);
+            game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
         }
 
         [Fact]
@@ -186,6 +190,10 @@ namespace GKClient.Tests
                 && Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG).memberButtons.activeSelf);
             Assert.Null(Frame.getOpenWindow(WindowID.JOINALLIANCEVIEW_DIALOG));
             Assert.DoesNotContain("ab", searched);
+            // Its close button closes it.
+            EngineLoop.RunFrame();
+            Click(Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).head.closeButton);
+            game.Pump(() => Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG) == null);
         }
 
         [Fact]
@@ -760,7 +768,7 @@ namespace GKClient.Tests
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<BoxCollider>().gameObject });
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
-            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").OnClick();
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").gameObject.SendMessage("OnClick");
             EmbassyView view = null;
             game.Pump(() => Frame.getOpenWindow(WindowID.EMBASSY_DIALOG) != null && (view = Content<EmbassyView>(WindowID.EMBASSY_DIALOG)).GetComponentsInChildren<EmbassyViewItem>().Length == 2
                 && view.lblCapacity.text.EndsWith("600/1,000"));
