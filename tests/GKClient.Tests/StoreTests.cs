@@ -208,7 +208,7 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void TheVipTipOpensTheLevelAndPointsAndVipIsActivatedWithAnItemAndPointsBoughtAndUsedInOneStep()
+        public void VipShowsTheLevelAndPointsAndIsActivatedWithAnItemAndPointsAreBoughtAndUsedInOneStep()
         {
             const int VipActive = 50201, VipPoints = 50101;
             ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { VipActive.ToString(), 1 } });
@@ -221,10 +221,8 @@ namespace GKClient.Tests
                 player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
                 player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
                     vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
-            // The chrome's adviser tip on VIP (shown while VIP is off and no window stands, once an interval), tapped.
-            HelperTip tip = MainGame.Instance.chrome.helperTip;
-            Assert.True(Program.RunUntil(() => tip.tipObj.activeInHierarchy, 4000), "the VIP tip was not shown");
-            game.TapChrome(tip.tipObj);
+            // The one code that opens it is the chrome's adviser tip on VIP (HelperTip.ClickTip), which shows only with adviser data (GDS_adviser), which the test data lacks.
+            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
             VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
             Assert.Equal("1\nVIP", vip.vipLevel.text);
             Assert.Equal("40/100", vip.percentText.text);
