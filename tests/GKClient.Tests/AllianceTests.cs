@@ -101,6 +101,29 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void TheAlliancesDescriptionIsRewrittenInItsDialogButAnEmptyOneIsNotSent()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(5, 3);
+            string before = dialog.inputDesc.value;
+            // Emptied and submitted: the code's own message, the old text back, nothing sent.
+            dialog.inputDesc.value = "";
+            dialog.inputDesc.Submit();
+            Assert.Equal(I18n.T("alliance.desc.empty"), Alert());
+            Assert.Equal(before, dialog.inputDesc.value);
+            Assert.False(game.Asked(NetAPI.SendAPI.ALLIANCE_CHANGE_DESC));
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
+
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.ALLIANCE_CHANGE_DESC, body => { sent = body.GetProperty("desc").GetString();
+                AllianceInfoVO lions = Alliance(77, "Lions", "LIO", 3); lions.desc = sent; return new AllianceChangeVO { alliance = lions }; });
+            dialog.inputDesc.value = "We hold the river";
+            dialog.inputDesc.Submit();
+            game.Pump(() => AllianceProxy.Instance.alliance.desc == "We hold the river");
+            Assert.Equal("We hold the river", sent);
+            Assert.Equal("We hold the river", dialog.inputDesc.value);
+        }
+
+        [Fact]
         public void AllianceIsCreatedFromTheTutorialAndShown()
         {
             SetAlliance(0);
