@@ -91,7 +91,7 @@ namespace GKClient.Tests
                 GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
             } while (++tap < 3 && !(menu.Visible && menu.content.activeSelf));
             game.Pump(() => menu.Visible && menu.content.activeSelf);
-            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).OnClick();
+            menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).SendMessage("OnClick");
         }
 
         private T Content<T>(string windowId) where T : GKContent
@@ -174,6 +174,28 @@ namespace GKClient.Tests
             Assert.Equal(2, toLevel);
             Assert.Equal(800, PlayerProxy.Instance.playerVO.food);
             Assert.Null(Window(WindowID.UPGRADE_BUILDING));
+
+            // Another upgrade while the builder works: the quick shop shows the builder's time left, free under the free time, and its free button sends the upgrade.
+            PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 800, gold = 1000 });
+            JsonElement paid = default(JsonElement);
+            game.Answer(13011, body => {
+                paid = body.GetProperty("resource").Clone();
+                return new ReceiveBuildingConstructVO { building = new ApiBuildingVO { building_id = 32, type_id = 16, level = 1, slot = 104 },
+                    player_resource = new ApiResourceVO { food = 600, gold = 1000 - paid.GetProperty("gold").GetInt32() } };
+            });
+            OpenFields();
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 32, type_id = 16, level = 1, slot = 104 });
+            Menu(104, "ico_upgrade");
+            Click(Content<BuildDetail>(WindowID.UPGRADE_BUILDING).btnBuild);
+            QuickShop shop = QuickWindow.instance.content.GetComponentInChildren<QuickShop>();
+            Assert.True(shop.time.activeSelf);
+            Assert.False(shop.food.activeSelf);
+            Assert.True(shop.btnFree.activeSelf);
+            Click(shop.btnFree.transform);
+            game.Pump(() => PlayerProxy.Instance.playerVO.food == 600);
+            Assert.Equal(0, paid.GetProperty("gold").GetInt32());
+            Assert.Null(Window(WindowID.UPGRADE_BUILDING));
+            FreeBuilder();
         }
 
         [Fact]
@@ -223,6 +245,10 @@ namespace GKClient.Tests
             });
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
+            // The speed-up window closed by a tap beside it (the quick window's mask), then opened again.
+            Menu(3, "ico_speedup");
+            Click(QuickWindow.instance.mask.transform);
+            Assert.Null(QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>());
             Menu(3, "ico_speedup");
             SpeedupItemWindow speedup = QuickWindow.instance.GetComponentInChildren<SpeedupItemWindow>();
             Assert.True(speedup.instantFinish.gameObject.activeSelf);
@@ -244,9 +270,9 @@ namespace GKClient.Tests
         [Fact]
         public void TrainingInTheBarracksSendsTheChosenTroopsAndTooFewResourcesSendNothing()
         {
-            // A barracks just built on slot 4, the troops the server counts and its idle trainer.
+            // A barracks just raised to level 2 on slot 4, the troops the server counts and its idle trainer.
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 0, slot = 4 });
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 1, slot = 4 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 40, type_id = 5, level = 2, slot = 4 });
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 }, { "102", 0 } });
             CityProxy.Instance.SeedWorker(new ApiJobVO { id = 600, type = (int)WorkerType.BARRACKS, status = (int)WorkerStatus.IDLE });
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
@@ -263,22 +289,26 @@ namespace GKClient.Tests
             TroopList list = Content<TroopList>(WindowID.TRAIN_TROOPS);
             TroopListItem[] items = list.GetComponentsInChildren<TroopListItem>();
             Assert.Equal(new[] { "5", "0" }, items.Select(i => i.lblTroopCount.text));
-            Assert.False(items[1].TroopVO.CanTrain);
             items[1].GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
             TroopInfoPage info = Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfoPage>();
             Assert.Equal(new[] { "20", "200" }, new[] { info.txtAttack.text, info.txtHp.text });
             Window(WindowID.TRAIN_TROOPS).head.backButton.SendMessage("OnClick");
             EngineLoop.RunFrame();
+            // The first kind chosen (the list opens on the best one it trains, the second): the panel
+            // turns, shows the kind's train controls and turns back.
+            Click(items[0].btnBuild);
+            TweenRotation turn = list.group.GetComponent<TweenRotation>();
+            game.Pump(() => !turn.enabled && turn.direction == AnimationOrTween.Direction.Reverse);
             int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
             list.txtTroopNum.value = "5";
-            list.OnSubmit();
+            list.txtTroopNum.Submit();
             Click(list.btnTrain);
             Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
-            list.OnSubmit();
+            list.txtTroopNum.Submit();
             Assert.Equal("100", list.lblFood.text);
             Click(list.btnTrain);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 900);
@@ -311,14 +341,14 @@ namespace GKClient.Tests
             // None of them chosen: the notice, nothing sent.
             int sent = Sent(13071);
             wounded.countInput.value = "0";
-            wounded.onInputReturn();
+            wounded.countInput.Submit();
             Click(hospital.btnHeal);
             Assert.Equal(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
             Assert.Equal(sent, Sent(13071));
             GKFrameManager.Instance.Hide(WindowID.ALERT);
 
             wounded.countInput.value = "4";
-            wounded.onInputReturn();
+            wounded.countInput.Submit();
             Click(hospital.btnHeal);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
             Assert.Equal(4, cured.GetProperty("101").GetInt32());
@@ -387,8 +417,14 @@ namespace GKClient.Tests
                 content = new Dictionary<string, object> { { "t_type", 101 }, { "t_count", 4 } } });
             game.Pump(() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.buildVO != null && f.buildVO.id == 40));
 
-            // A tap on the flag (the city's touch collects it once the tutorial is done).
-            City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).OnCollection();
+            // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
+            BoxCollider flag = City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).GetComponent<BoxCollider>();
+            // Once the city's camera has stopped (a finger goes where the flag is seen).
+            Vector3 at = Vector3.zero;
+            game.Pump(() => { bool still = Camera.main.transform.position == at; at = Camera.main.transform.position; return still; });
+            Input.RaiseTouch(Camera.main.WorldToScreenPoint(flag.transform.TransformPoint(flag.center)));
+            EngineLoop.RunFrame();
+            Input.RaiseTouch();
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(600, collected);
             Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);
@@ -482,7 +518,7 @@ namespace GKClient.Tests
             Click(cell);
             TrapInfoView info = Window(WindowID.TRAP_DIALOG).content.GetComponentInChildren<TrapInfoView>();
             info.txtTroopNum.value = "1";
-            info.OnSubmit();
+            info.txtTroopNum.Submit();
             Assert.Equal("20", info.lblFood.text);
 
             int sent = Sent(NetAPI.SendAPI.TROOP_TRAIN);
@@ -491,7 +527,7 @@ namespace GKClient.Tests
             Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
 
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
-            info.OnSubmit();
+            info.txtTroopNum.Submit();
             Click(info.btnTrain);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
             Assert.Equal(new[] { 1001, 1 }, new[] { trap, count });
