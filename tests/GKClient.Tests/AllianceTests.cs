@@ -787,7 +787,8 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.GET_REINFORCE_MARCH_LIST, body => new ApiEmbassyReinforceList { list = staying });
             game.Answer(NetAPI.SendAPI.GET_REINFORCE_CAPACITY, body => new ServerResponseEmbassyCapacityVO { capacity = 1000, used_capacity = staying.Sum(r => r.troops.Values.Sum()) });
             City city = MainGame.Instance.city;
-            game.Pump(() => city.buildings.FindBuilding(13) != null);
+            // The embassy in place of the slot's ground (which a tap would offer to build on).
+            game.Pump(() => city.buildings.FindBuilding(13) != null && !city.Slots.Find(s => s.Id == 13).isGround);
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<BoxCollider>().gameObject });
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
