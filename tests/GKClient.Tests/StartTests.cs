@@ -18,15 +18,15 @@ namespace GKClient.Tests
         [InlineData(100)]
         public void StartGoesThroughTheServersAndTheLoadingChainToTheMainSceneShown(int fteStep)
         {
-            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data"), FteStep = fteStep, Level = fteStep == 100 ? 2 : 1 })
+            using (var server = new GameServer { DataFolder = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data"), FteStep = fteStep, Level = fteStep == 100 ? 3 : 1 })
             {
                 try
                 {
                     // A game another test left running goes first: the engine is one world.
                     Program.Stop();
-                    // A device of its own, which saw its player (the server's first user) at level 1.
+                    // A device of its own, which saw its player (the server's first user) at level 2.
                     EngineLoop.DataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "GKClient-start-" + System.Guid.NewGuid().ToString("N"));
-                    PlayerPrefs.SetInt("1001", 1);
+                    PlayerPrefs.SetInt("1001", 2);
                     Program.Start(server);
                     // The faults that reply callbacks raise, which the game shows in its fatal-error alert.
                     var faults = new StartedGame.Faults();
@@ -52,7 +52,7 @@ namespace GKClient.Tests
                         if (fteStep == 100)
                         {
                             // Past the tutorial, a second after the load, the day's seven-day login reward, over the
-                            // level-up view (level 2; the device saw level 1): closed by their buttons.
+                            // level-up view (level 3; the device saw level 2): closed by their buttons.
                             GKWindow offer = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
                             offer.head.closeButton.gameObject.SendMessage("OnClick");
                             PlayerLevelupView levelup = MainGame.Instance.chrome.floating.playerLevelup;
