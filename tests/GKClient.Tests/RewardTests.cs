@@ -68,10 +68,13 @@ namespace GKClient.Tests
             game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = Chests(Now() + 600) });
             ActivityLoginProxy.Instance.CheckResetTime();
             game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && ActivityLoginProxy.Instance.LoginChests.Count == 3 && ActivityLoginProxy.Instance.LoginChests[0].LeftTime > 0);
+            // No growth fund to offer: the window's banner is the time cards', shown with its text once its picture came.
+            game.Answer(13601, body => new CastleAchievementListVO { achievement_list = new List<CastleAchievementVO>() });
             game.TapChrome(MainGame.Instance.chrome.rightLayout.btnChest.gameObject);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.ACTIVITY_LOGIN_DIALOG);
             ActivityLoginView view = window.content.GetComponentInChildren<ActivityLoginView>();
             Assert.Equal("common.bronze.chest".T(), view.bronzeChest.lblName.text);
+            game.Pump(() => view.GetComponentsInChildren<ActivityLoginAdvertItem>().Any(banner => banner.lblDesc.gameObject.activeSelf));
             Assert.False(view.bronzeChest.btnOpen.isEnabled);
             view.bronzeChest.btnOpen.gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
