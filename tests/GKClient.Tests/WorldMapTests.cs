@@ -377,10 +377,6 @@ namespace GKClient.Tests
         [Fact]
         public void BarbarianCampsWindowShowsItsTroopsAndLeadsToTheAttack()
         {
-            // The player's action as the server keeps it, the camp's cost of 5 (the stand-in's player has none yet at its sign-in).
-            PlayerVO me = PlayerProxy.Instance.playerVO;
-            PlayerProxy.Instance.SeedConfig(new ApiPlayerConfig { id = me.id, name = me.name, level = me.level, avatar = me.avatar, fte_step = me.fte_step,
-                campsite_action = 5, campsite_action_time = Settings.ServerTime });
             Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CAMPSITE, obj_id = 18, obj_typeid = 1, x = 399, y = 400, level = 1 });
             game.Tap(map, 399, 400, "ico_attack");
             MapBarbarianCampView camp = Open<MapBarbarianCampView>(WindowID.MAP_BARBARIAN_CAMP_DIALOG);
