@@ -78,6 +78,14 @@ namespace GKClient.Tests
             Assert.Equal("+5", details.second_list.GetComponentInChildren<ActivityPointItem>().lblValue.text);
             Assert.Equal("x30", details.fourth_list.GetComponentInChildren<ActivityLeaderRewardItem>().lblCount.text);
 
+            // The second stage's tag on the points bar: the gift it gives.
+            details.m_slider.m_body.transform.Find("1").gameObject.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.OBTAIN_DIALOG) != null);
+            ObtainView gift = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.OBTAIN_DIALOG).content.GetComponentInChildren<ObtainView>();
+            Assert.Equal("x2", gift.listView.VisibleItems.Cast<ObtainItem>().Single().lblNumber.text);
+            gift.btnConfirm.gameObject.SendMessage("OnClick");
+            game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.OBTAIN_DIALOG) == null);
+
             // More rewards: the rankings with their rewards.
             details.fourth_check_more.gameObject.SendMessage("OnClick");
             ActivityRewardDisplayView rewards = window.content.GetComponentInChildren<ActivityRewardDisplayView>();
