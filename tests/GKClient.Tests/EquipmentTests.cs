@@ -80,7 +80,7 @@ namespace GKClient.Tests
         [Fact]
         public void TheForgeCraftsAWeaponFromItsMaterialsAndShowsIt()
         {
-            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 }, { "12", 0 }, { "13", 0 }, { "14", 0 }, { "15", 0 }, { "16", 0 } });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "11", 2 }, { "12", 2 }, { "13", 0 }, { "14", 0 }, { "15", 0 }, { "16", 0 } });
             // The blacksmith's craft button.
             GKWindow window = Blacksmith("ico_forge", WindowID.EQUIP_TYPE_BOARD_DIALOG);
             window.content.GetComponentInChildren<EquipTypeBoard>().btnTypes[0].SendMessage("OnClick");
@@ -100,6 +100,13 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("alert.notice.equipment.silver_not_enough"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
             Assert.False(game.Asked(13622));
 
+            // Its material slot offers the materials of its kind: one held too few can't be put in, one held enough can.
+            craft.transform.Find("materials/0").gameObject.SendMessage("OnClick");
+            Assert.True(craft.selectMaterial.activeSelf);
+            craft.materialItems.Single(m => m.Id == 13).gameObject.SendMessage("OnClick");
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentsInChildren<ToasterView>(), v => v.lblMsg.text == I18n.T("equipment.material_not_enough"));
+            craft.materialItems.Single(m => m.Id == 12).gameObject.SendMessage("OnClick");
+
             game.Answer(13623, body => new ApiEquipmentInstantCraftVO { equip_info = new PlayerEqupment { id = 7101, e_type_id = 606, status = 1 },
                 inventory = new Dictionary<string, int> { { body.GetProperty("p0").GetInt32().ToString(), 0 } } });
             craft.lblInstant.transform.parent.gameObject.SendMessage("OnClick");
@@ -108,7 +115,9 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("common.lv") + "1 " + I18n.T("equipment.6"), detail.lblEquipName.text);
             Assert.True(detail.collection.activeSelf);
             Assert.Equal(606, EquipProxy.Instance.getPlayerEquipVO(7101).ID);
-            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(11));
+            // The material put in is the one sent (and taken).
+            Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(12));
+            Assert.Equal(2, ItemProxy.Instance.getPlayerItemCount(11));
         }
 
         [Fact]
@@ -242,7 +251,7 @@ namespace GKClient.Tests
             Assert.Equal(I18n.T("equip.group.1001"), groups[0].lblActivityName.text);
 
             groups[1].gameObject.SendMessage("OnClick");
-            Assert.Equal(I18n.T("common.comingsoon"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+            Assert.Contains(UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentsInChildren<ToasterView>(), v => v.lblMsg.text == I18n.T("common.comingsoon"));
             groups[0].gameObject.SendMessage("OnClick");
             EquipTypeListView list = window.content.GetComponentInChildren<EquipTypeListView>();
             Assert.True(list.btnBuy.gameObject.activeSelf);
