@@ -481,6 +481,26 @@ namespace GKClient.Tests
             Close(WindowID.PAYMENT_DIALOG);
         }
 
+        [Fact]
+        public void MiniMapExtendedShowsTheResourceLevelsAndGoesToThePlayersCityAndToAMember()
+        {
+            game.GoTo(400, 400);
+            game.Answer(16016, body => new AllianceMemberListMapPosVO { merchant_xys = new List<ApiMapViewPoint>(),
+                member_pos_list = new List<AllianceMemberMapPosVO> { new AllianceMemberMapPosVO { id = 96, alliance_pos = 1, x = 300, y = 200 } } });
+            MiniMapView mini = MainGame.Instance.chrome.floating.miniMapView;
+            game.TapChrome(mini.transform.Find("extend").gameObject, SceneState.MAP);
+            // Extended at its tween's end: the resource toggle, and a marker of the member's.
+            game.Pump(() => mini.showResourceBtn.gameObject.activeSelf && mini.memberPosList.Count == 1);
+            mini.showResourceBtn.gameObject.SendMessage("OnClick");
+            Assert.True(mini.resourceObject.activeSelf);
+            mini.playerPostionBtn.gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(CityProxy.Instance.City.xCoord, CityProxy.Instance.City.yCoord));
+            mini.memberPosList[0].gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(300, 200));
+            mini.transform.Find("extend").gameObject.SendMessage("OnClick");
+            game.Pump(() => !mini.showResourceBtn.gameObject.activeSelf);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
