@@ -221,8 +221,10 @@ namespace GKClient.Tests
                 player_resource = new ApiResourceVO { gold = 1000 - body.GetProperty("gold").GetInt32() },
                 player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name, level = PlayerProxy.Instance.Level,
                     vip_level = 1, vip_exp = 40 + 100 * body.GetProperty("item_count").GetInt32() } });
-            // The one code that opens it is the chrome's adviser tip on VIP (HelperTip.ClickTip), which shows only with adviser data (GDS_adviser), which the test data lacks.
-            GKFrameManager.Instance.Show("vipview_dialog", "vipview_content", null, "popbigwindow");
+            // The chrome's adviser tip on VIP (VIP off, no window open), shown once its interval (120 s) has passed, tapped.
+            HelperTip tip = MainGame.Instance.chrome.helperTip;
+            for (int i = 0; i < 30 && !tip.tipObj.activeInHierarchy; i++) EngineLoop.RunFrame(10f);
+            game.TapChrome(tip.tipObj);
             VIPView vip = Frame.getOpenWindow(WindowID.VIPVIEW_DIALOG).content.GetComponentInChildren<VIPView>();
             Assert.Equal("1\nVIP", vip.vipLevel.text);
             Assert.Equal("40/100", vip.percentText.text);
