@@ -163,6 +163,8 @@ public class MarchLineMenu : MonoBehaviour {
 	{
 		if(vo.player_id == PlayerProxy.Instance.playerId)
 		{
+			// The menu shows while the map follows the march, which would pull the camera back.
+			MainGame.Instance.map.StopFollowMarchLine();
 			MapProxy.Instance.GoToMap(vo.endX,vo.endY);
 		}
 	}

@@ -76,7 +76,7 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void ScoutSentFromACitysMenuMarchesAsASpy()
+        public void ScoutSentFromACitysMenuMarchesAsASpyWhoseMenuGoesToItsEnd()
         {
             Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 14, x = 399, y = 402, level = 3, player_id = 98, player_name = "target" });
             game.Tap(map, 399, 402, "ico_scout");
@@ -89,6 +89,18 @@ namespace GKClient.Tests
             game.Pump(() => CityProxy.Instance.getWorkerByID(32) != null);
             Assert.Equal((int)MarchSubType.SPY, sent);
             game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SCOUT_VIEW_DIALOG) == null);
+            // On its way, its bar in the chrome opens its line's menu, whose coordinate goes to its end.
+            int now = Settings.ServerTime;
+            game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)SceneObjTypeConstants.MARCH_LINE, obj_id = 42, job_id = 32, player_id = PlayerProxy.Instance.playerId,
+                march_type = (int)MarchSubType.SPY, start_x = 300, start_y = 300, corner_x = 399, corner_y = 300, end_x = 399, end_y = 402, start_time = now, end_time = now + 3600 });
+            game.Pump(() => map.hexLayer.marchLine.marchLineDic.ContainsKey(42));
+            WorkerBar bar = null;
+            game.Pump(() => (bar = MainGame.Instance.chrome.workerbarDic.Values.FirstOrDefault(b => b.worker.id == 32)) != null);
+            bar.gameObject.SendMessage("OnClick");
+            MarchLineMenu menu = map.mapUI.circleMenu.marchLineMenu;
+            game.Pump(() => menu.gameObject.activeInHierarchy && menu.lblDesc.text.Contains("[u]"));
+            menu.lblDesc.gameObject.SendMessage("OnClick");
+            game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(399, 402));
         }
 
         [Fact]
