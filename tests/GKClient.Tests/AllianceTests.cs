@@ -73,17 +73,19 @@ namespace GKClient.Tests
                 states = new List<int> { (int)FIRST_ATTR.OPEN_ALLIANCE } };
         }
 
-        /// <summary>The player in the alliance Lions of members members at rank pos; the server answers its info.</summary>
-        private void JoinAlliance(int pos, int members)
+        /// <summary>The player in the alliance Lions of members members at rank pos; the server answers its info (its funds too).</summary>
+        private void JoinAlliance(int pos, int members, int funds = 0)
         {
-            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = Alliance(77, "Lions", "LIO", members), title_list = new List<ApiAllianceTitleVO>() });
+            AllianceInfoVO lions = Alliance(77, "Lions", "LIO", members);
+            lions.alliance_point = funds;
+            game.Answer(16002, body => new AllianceInfoResponseVO { alliance = lions, title_list = new List<ApiAllianceTitleVO>() });
             SetAlliance(77, pos);
         }
 
         /// <summary>The player's own alliance of members members, at rank pos, opened by the chrome's alliance button.</summary>
-        private AllianceDialog OpenOwnAlliance(int pos, int members)
+        private AllianceDialog OpenOwnAlliance(int pos, int members, int funds = 0)
         {
-            JoinAlliance(pos, members);
+            JoinAlliance(pos, members, funds);
             game.TapChrome(MainGame.Instance.chrome.left.alliance, SceneState.MAP);
             AllianceDialog dialog = Content<AllianceDialog>(WindowID.ALLIANCE_DIALOG);
             game.Pump(() => dialog.lblMembers.text == members + "/50");
@@ -591,6 +593,46 @@ namespace GKClient.Tests
             Assert.False(buildings.citygroup.warning.activeSelf);
             Assert.Equal(new[] { "common.allianceterriory.building.title", "common.allianceterriory.flag.title", "common.allianceterriory.resource.title" }.Select(k => I18n.T(k)),
                 territory.tabPage.tab.GetComponentsInChildren<TabButton>().Select(t => t.lblTitle.text));
+        }
+
+        [Fact]
+        public void LeaderPlacesAResourceSiteOnTheMapFromTheTerritorysResourceList()
+        {
+            // The map's cells around the castle, where the map opens, in the tower's reach: empty ground.
+            game.Answer(NetAPI.SendAPI.GETMAP, body => new ReceiveMapVO { scene_objs = new List<ApiSceneObj>() });
+            AllianceDialog dialog = OpenOwnAlliance(5, 3, 1000);
+            int now = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            game.Answer(16201, body => new AllianceBuildingResponseVO { unlocked = 1, buildings = new List<AllianceBuildingResultVO> {
+                new AllianceBuildingResultVO { building_id = 701, alliance_id = 77, building_type = (int)AllianceBuildingType.CITY, building_typeid = 1, x = 50, y = 60,
+                    building_value = 100000, place_time = now - 100, create_done_time = now - 50, states = new List<int>(),
+                    slots_special = new Dictionary<string, string>(), join_members = new List<AllianceJoinMemberVO>() },
+                new AllianceBuildingResultVO { building_id = 702, alliance_id = 77, building_type = 0, building_typeid = (int)AllianceBuildingType.TOWER, x = 1, y = 1,
+                    building_value = 50000, place_time = now - 100, create_done_time = now - 50, states = new List<int>(),
+                    slots_special = new Dictionary<string, string>(), join_members = new List<AllianceJoinMemberVO>() },
+                new AllianceBuildingResultVO { building_type = -1, building_typeid = 4, resource_site_count = 2 } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceTerritory"));
+            AllianceTerritory territory = Content<AllianceTerritory>(WindowID.ALLIANCE_DIALOG);
+            Click(territory.tabPage.tab.GetComponentsInChildren<TabButton>()[2]);
+            AllianceTerritoryResourceListItem site = null;
+            game.Pump(() => (site = territory.GetComponentInChildren<AllianceTerritoryResourceListItem>()) != null && site.lblCount.text == "[242217]2/10" && site.lblLoyalty.text == "[D38D12]300");
+            // One site, placed with the map's layer's ok where the map opens (at the castle's coordinates).
+            Click(site.btnPlace);
+            AllianceResourceMultySiteWindow count = null;
+            game.Pump(() => (count = Object.FindObjectOfType<AllianceResourceMultySiteWindow>()) != null && count.gameObject.activeInHierarchy);
+            Click(count.transform.Find("Add"));
+            Assert.Equal("300", count.lblLoyalty.text);
+            Click(count.transform.Find("Site"));
+            MapDragLayer layer = MainGame.Instance.map.dragLayer;
+            game.Pump(() => layer.gameObject.activeInHierarchy && layer.btnok.isEnabled);
+            string sent = null;
+            game.Answer(16200, body => { sent = body.GetRawText(); return new AllianceBuildingResponseVO { buildings = new List<AllianceBuildingResultVO> {
+                new AllianceBuildingResultVO { building_type = -1, building_typeid = 4, resource_site_count = 3 } } }; });
+            Click(layer.btnok);
+            game.Pump(() => sent != null && AllianceTerritoryProxy.Instance.territory.resource_sites[0].resource_site_count == 3);
+            CityVO city = CityProxy.Instance.City;
+            Assert.Contains("\"x\":" + city.xCoord + ",\"y\":" + city.yCoord, sent);
+            Assert.Contains("\"scene_obj_type\":4", sent);
+            Assert.False(layer.gameObject.activeInHierarchy);
         }
 
         [Fact]
