@@ -429,6 +429,9 @@ namespace GKClient.Tests
             Assert.Equal(600, collected);
             Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);
             Assert.False(City.cityUI.HaveCollectFlag(CityProxy.Instance.City.FindBuildingBySlot(4)));
+            // The city's troops stand on the drill grounds, a figure a thousand, its trail hidden at its walk's end.
+            DrillgroundsTroop[] figures = City.drillgroundsTroops.troops;
+            game.Pump(() => figures[0].gameObject.activeSelf && !figures[1].gameObject.activeSelf && !figures[0].transform.Find("trail").gameObject.activeSelf);
         }
             [Fact]
         public void TrainingCancelledFromItsWorkerBarAsksThenGivesTheResourcesBack()
