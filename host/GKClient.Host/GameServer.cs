@@ -75,6 +75,8 @@ namespace GKClient.Host
             }
         }
 
+        // Reads and writes never block a thread: the start downloads every table at once, and pool
+        // threads held by waiting connections starve the client's own replies (on two cores).
         private async Task Serve(TcpClient tcp, string name)
         {
             using (tcp)
@@ -82,10 +84,10 @@ namespace GKClient.Host
                 try
                 {
                     NetworkStream stream = tcp.GetStream();
-                    string request = ReadHeaders(stream);
+                    string request = await ReadHeaders(stream);
                     Match key = Regex.Match(request, @"Sec-WebSocket-Key:\s*(\S+)", RegexOptions.IgnoreCase);
                     if (key.Success) await ServeSocket(stream, key.Groups[1].Value, name);
-                    else ServeFile(stream, request);
+                    else await ServeFile(stream, request);
                 }
                 catch (Exception) { }
             }
@@ -95,7 +97,7 @@ namespace GKClient.Host
         {
             string accept = Convert.ToBase64String(SHA1.HashData(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
             byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
-            stream.Write(head, 0, head.Length);
+            await stream.WriteAsync(head, 0, head.Length);
             WebSocket ws = WebSocket.CreateFromStream(stream, true, null, TimeSpan.FromSeconds(30));
             var buffer = new byte[1 << 16];
             // The user this connection verified as (game server), who is also the player.
@@ -265,7 +267,7 @@ namespace GKClient.Host
             return tables;
         }
 
-        private void ServeFile(NetworkStream stream, string request)
+        private async Task ServeFile(NetworkStream stream, string request)
         {
             string path = Uri.UnescapeDataString(Regex.Match(request, @"^GET /([^ ?]*)").Groups[1].Value);
             string file = DataFolder == null || path.Contains("..") ? null : Path.Combine(DataFolder, path);
@@ -277,18 +279,18 @@ namespace GKClient.Host
             string status = data != null ? "200 OK" : "404 Not Found";
             if (data == null) data = new byte[0];
             byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: " + data.Length + "\r\nConnection: close\r\n\r\n");
-            stream.Write(head, 0, head.Length);
-            stream.Write(data, 0, data.Length);
+            await stream.WriteAsync(head, 0, head.Length);
+            await stream.WriteAsync(data, 0, data.Length);
         }
 
-        private static string ReadHeaders(Stream stream)
+        private static async Task<string> ReadHeaders(Stream stream)
         {
             var headers = new StringBuilder();
+            var b = new byte[1];
             while (!headers.ToString().EndsWith("\r\n\r\n"))
             {
-                int b = stream.ReadByte();
-                if (b < 0) break;
-                headers.Append((char)b);
+                if (await stream.ReadAsync(b, 0, 1) < 1) break;
+                headers.Append((char)b[0]);
             }
             return headers.ToString();
         }
