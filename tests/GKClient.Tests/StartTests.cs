@@ -53,7 +53,8 @@ namespace GKClient.Tests
                         {
                             // Past the tutorial, a second after the load, the day's seven-day login reward, over the
                             // level-up view (level 3; the device saw level 2): closed by their buttons.
-                            GKWindow offer = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG);
+                            GKWindow offer = null;
+                            Assert.True(Program.RunUntil(() => (offer = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SEVENDAYS_LOGIN_DIALOG)) != null, 600), "the seven-day reward did not show");
                             offer.head.closeButton.gameObject.SendMessage("OnClick");
                             PlayerLevelupView levelup = MainGame.Instance.chrome.floating.playerLevelup;
                             Assert.True(Program.RunUntil(() => offer == null && levelup.isShow(), 60), "the level-up view did not show");
