@@ -60,7 +60,7 @@ namespace GKClient.Tests
             Assert.Equal(before + 1000, PlayerProxy.Instance.Food);
 
             // Its detail: the table of what each level gives.
-            tree.ClickDetail();
+            tree.transform.Find("Detail").gameObject.SendMessage("OnClick");
             WishingTreeDetailView detail = window.content.GetComponentInChildren<WishingTreeDetailView>();
             Assert.Equal(new[] { "1", "2" }, detail.listView.GetComponentsInChildren<WishingTreeDetailItem>().Select(r => r.lblArray[0].text));
             window.CloseWindow();

@@ -29,7 +29,7 @@ namespace GKClient.Tests
         public void OwnProfileShowsNameAndPowerAndAnothersProfileTakesAMail()
         {
             game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
-            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.gameObject.SendMessage("OnClick");
             PlayerInfoView view = Profile.content.GetComponentInChildren<PlayerInfoView>();
             Assert.Equal(PlayerProxy.Instance.Name, Profile.head.title);
             Assert.Equal(PlayerProxy.Instance.GetPower(), view.Info_power_value.text);
@@ -78,7 +78,7 @@ namespace GKClient.Tests
         {
             game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
             ItemProxy.Instance.ChangePlayerItems(new System.Collections.Generic.Dictionary<string, int> { { "40101", 1 } });
-            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.gameObject.SendMessage("OnClick");
             PlayerInfoView view = Profile.content.GetComponentInChildren<PlayerInfoView>();
             view.Title_changename_btn.gameObject.SendMessage("OnClick");
             ChangePlayerNameWindow rename = QuickWindow.instance.GetComponentInChildren<ChangePlayerNameWindow>();
@@ -106,7 +106,7 @@ namespace GKClient.Tests
         public void AvatarIsChangedWithTheItemButTheCurrentOneIsNotSent()
         {
             game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
-            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.gameObject.SendMessage("OnClick");
             PlayerInfoView view = Profile.content.GetComponentInChildren<PlayerInfoView>();
             view.avatarView.Avatar_changeavatar_btn.SendMessage("OnClick");
             Assert.True(view.changeAvatarView.isShow());
@@ -141,7 +141,7 @@ namespace GKClient.Tests
             PlayerProxy.Instance.skillPointNormal = 1;
             System.Func<int, ApiPlayerConfig> config = points => new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, id = PlayerProxy.Instance.playerId, name = PlayerProxy.Instance.Name,
                 level = PlayerProxy.Instance.Level, avatar = PlayerProxy.Instance.Avatar, hero_skill_point = points };
-            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.OnClick();
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.gameObject.SendMessage("OnClick");
             Profile.content.GetComponentInChildren<PlayerInfoView>().avatarView.Avatar_skills_label.transform.parent.gameObject.SendMessage("OnClick");
             SkillNavigation skills = Profile.content.GetComponentInChildren<SkillNavigation>();
             Assert.Equal("1", skills.lblDevelopPoints.text);

@@ -65,7 +65,7 @@ namespace GKClient.Tests
             Assert.False(game.Asked(13802));
 
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90102", 1 } });
-            window.OnBack();
+            window.head.backButton.gameObject.SendMessage("OnClick");
             set.gameObject.SendMessage("OnClick");
             Assert.True(details.btnActive.isEnabled);
             game.Answer(13802, body => new ActivePlayerRuneServerVO { player_config = new ApiPlayerConfig { fte_step = PlayerProxy.Instance.playerVO.fte_step, active_rune_group_id = body.GetProperty("group_id").GetInt32() } });
