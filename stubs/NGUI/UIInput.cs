@@ -18,9 +18,6 @@ public class UIInput : MonoBehaviour
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
 
-    /// <summary>The input whose onSubmit list runs.</summary>
-    public static UIInput current;
-
     [SerializeField] private string mValue = string.Empty;
     [SerializeField] private string mDefaultText = string.Empty;
     [SerializeField] private int mCharacterLimit;
@@ -62,10 +59,7 @@ public class UIInput : MonoBehaviour
     /// <summary>The typed value submitted (the Return key): runs the onSubmit list.</summary>
     public void Submit()
     {
-        if (!gameObject.activeInHierarchy || current != null) return;
-        current = this;
-        try { EventDelegate.Execute(onSubmit); }
-        finally { current = null; }
+        if (gameObject.activeInHierarchy) EventDelegate.Execute(onSubmit);
     }
 
     private void UpdateLabel()
