@@ -35,6 +35,8 @@ public class GKSwitch : MonoBehaviour
         UIEventListener.Get(btnMap.gameObject).onClick = go => Switch(SceneState.CITY);
         UIEventListener.Get(btnWorldList.gameObject).onClick = go => Switch(SceneState.WORLD);
         UIEventListener.Get(btnGpsList.gameObject).onClick = go => GKFrameManager.Instance.Show(WindowID.GPS_BOARD_VIEW_DIALOG, "gps_board_view_content", null, "popwindow");
+        UIEventListener.Get(btnHelper.gameObject).onClick = go => GKFrameManager.Instance.Show(WindowID.HELPER_DIALOG, "help_content", null, "popwindow");
+        UIEventListener.Get(btnSmallGame.gameObject).onClick = go => GKFrameManager.Instance.Show(WindowID.SMALL_GAME_BOARD_DIALOG, "small_game_board_content", null, "popbigwindow");
     }
 
     private void Switch(SceneState state)

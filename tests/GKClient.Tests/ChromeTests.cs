@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using GKClient.Host;
 using GKServer;
+using GKView;
 using UnityEngine;
 using Xunit;
 
@@ -107,6 +108,88 @@ namespace GKClient.Tests
                 Debug.logger.logEnabled = false;
                 Application.logMessageReceived -= logged;
             }
+        }
+    }
+
+    /// <summary>
+    /// The chrome's buttons in the main scene that the host starts, tapped as the user taps them.
+    /// </summary>
+    public class ChromeButtonTests : IClassFixture<StartedGame>
+    {
+        private readonly StartedGame game;
+
+        public ChromeButtonTests(StartedGame game)
+        {
+            this.game = game;
+        }
+
+        private static GKWindow Open(string id)
+        {
+            return GKFrameManager.Instance.GKFrame.getOpenWindow(id);
+        }
+
+        [Fact]
+        public void TheHelperButtonOpensTheHelpersWithTheirCountsAndTheSmallGameButtonTheCaveBoard()
+        {
+            // The castle reaches the helper's opening level (3): the switch shows its helper button.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 1, type_id = 1, level = 3, slot = 0, status = 1 });
+            // Two builders, one of them upgrading the walls.
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 501, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE });
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 502, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.BUSY,
+                start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
+                content = new Dictionary<string, object> { { "b_id", 2 }, { "b_type", 2 }, { "to_level", 2 }, { "slot", 1 } } });
+            GKSwitch sceneSwitch = MainGame.Instance.chrome.sceneSwitch;
+            game.TapChrome(sceneSwitch.btnHelper.gameObject);
+            game.Pump(() => Open(WindowID.HELPER_DIALOG) != null);
+            HelperView helpers = Open(WindowID.HELPER_DIALOG).content.GetComponentInChildren<HelperView>();
+            // The builders, free to send, come first with their count; research, training and equipment are locked without their buildings.
+            Assert.Equal("1/2", helpers.helperRatio.text);
+            HelperViewItem[] rows = helpers.listView.VisibleItems.Cast<HelperViewItem>().ToArray();
+            Assert.Equal(SELSAVIO.I18N.I18n.T("helper.desc.building") + "\n1/2", rows[0].lblBodyDesc.text);
+            Assert.True(rows[0].btnGoto.gameObject.activeSelf);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("helper.desc.research"), rows[1].lblBodyDesc.text);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("dialog.helper.lock"), rows[1].lblTips.text);
+            Open(WindowID.HELPER_DIALOG).CloseWindow();
+
+            // The cave's monster free to attack (as the main scene's load asks for it): the switch shows its small game button.
+            game.Answer(13190, body => new ReceiveCaveMonster { cave_mon = new ApiCaveMonsterVO { mon_type_id = 1, mon_hp = 100 }, free_attack_count = 1,
+                cfg_monster_game = new List<MonsterGameGDS> { new MonsterGameGDS { monster_type = 1, unlock_level = 1, cost_junior = 10, hp_junior = 100, rewards_display = "{{1,10001,2}}" } } });
+            NetProxy.Instance.GetCaveMonsterInfo(0, null, null);
+            game.TapChrome(sceneSwitch.btnSmallGame.gameObject);
+            game.Pump(() => Open(WindowID.SMALL_GAME_BOARD_DIALOG) != null);
+            SmallGameBoard board = Open(WindowID.SMALL_GAME_BOARD_DIALOG).content.GetComponentInChildren<SmallGameBoard>();
+            game.Pump(() => board.listView.GetComponentsInChildren<SmallGameBoardItem>().Length == 1);
+            Open(WindowID.SMALL_GAME_BOARD_DIALOG).CloseWindow();
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
+        public void AfterTheRatingGiftsClaimItsButtonGoesAndTheChestsShowsAndOpensTheChest()
+        {
+            int now = Settings.ServerTime;
+            game.Answer(13310, body => new ReceiveLoginChestVO { chest_list = new List<ApiLoginChestVO> { new ApiLoginChestVO { chest_type = 1, end_time = now + 600, max_count = 5 },
+                new ApiLoginChestVO { chest_type = 2, end_time = now + 3600 }, new ApiLoginChestVO { chest_type = 3, end_time = now + 3600, max_count = 1 } } });
+            ActivityLoginProxy.Instance.CheckResetTime();
+            // The rating gift that the server holds for the player (as the main scene's load asks for it).
+            game.Answer(13137, body => new EvaGiftDataVO { server_gift = new EvaGiftServerVO { show_time = now, end_time = now + 3600, status = 1,
+                content = new Dictionary<string, int> { { "10001", 1 } } } });
+            NetProxy.Instance.GetPlayerEvaGift();
+            RightButtonList right = MainGame.Instance.chrome.rightLayout;
+            // The gift holds the chest's place: the chest's button is hidden.
+            game.Pump(() => ActivityLoginProxy.Instance.LoginChests != null && right.btnEvaGift.gameObject.activeInHierarchy);
+            Assert.False(right.btnChest.gameObject.activeInHierarchy);
+
+            game.Answer(13138, body => new EvaGiftRewardVO { server_gift = new EvaGiftServerVO { status = 2 }, inventory = new Dictionary<string, int> { { "10001", 1 } } });
+            game.TapChrome(right.btnEvaGift.gameObject);
+            Open(WindowID.EVAGIFT_DIALOG).content.GetComponentInChildren<EvaGiftView>().transform.Find("Claim").gameObject.SendMessage("OnClick");
+            game.Pump(() => Open(WindowID.EVAGIFT_DIALOG) == null);
+            // Claimed: its button goes and the chest's shows, which opens the chest.
+            game.Pump(() => !right.btnEvaGift.gameObject.activeInHierarchy && right.btnChest.gameObject.activeInHierarchy);
+            game.Answer(13601, body => new CastleAchievementListVO { achievement_list = new List<CastleAchievementVO>() });
+            game.TapChrome(right.btnChest.gameObject);
+            game.Pump(() => Open(WindowID.ACTIVITY_LOGIN_DIALOG) != null);
+            Open(WindowID.ACTIVITY_LOGIN_DIALOG).OnClose();
+            EngineLoop.RunFrame();
         }
     }
 }

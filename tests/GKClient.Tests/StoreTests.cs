@@ -439,8 +439,8 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.IAP_RANDOM_LIST, body => bought ? new AcceptIAPRandomList() : new AcceptIAPRandomList {
                 product_ids = new List<int> { 2010 }, iap_cfg = new List<IapGDS> { offer }, next_time = Settings.ServerTime + 3600 });
             game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought = true; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
-            PaymentProxy.Instance.iapRandomList.Clear();
-            // The chrome's offer button: the offer is asked for and shown.
+            // The offer as the chrome's refresh asks for it: its button shows with its picture. Tapped, the offer is asked for and shown.
+            MainGame.Instance.chrome.rightLayout.timeRefreshIapRandomList();
             game.TapChrome(MainGame.Instance.chrome.rightLayout.iapRandomTexture.gameObject);
             GKWindow window = Frame.getOpenWindow(WindowID.IAP_RANDOM_DIALOG);
             IAPRandomItem card = window.content.GetComponentInChildren<IAPRandomItem>();
