@@ -103,6 +103,43 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void StaminaIsAddedFromTheProfileWithAStaminaItem()
+        {
+            game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
+            PlayerVO me = PlayerProxy.Instance.playerVO;
+            // The player, as the profile asks the server for him: 10 stamina of 100.
+            game.Answer(NetAPI.SendAPI.INIT_PLAYER_INFO, b => new ReceiveInitPlayerVO { player_id = me.id, player_name = me.name, level = me.level, avatar = me.avatar,
+                fte_step = me.fte_step, campsite_action_time = me.campsite_action_time, stamina = 10, stamina_update = Settings.ServerTime });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "80101", 2 } });
+            UnityEngine.Object.FindObjectOfType<Chrome>().avatar.gameObject.SendMessage("OnClick");
+            PlayerAvatarView avatar = Profile.content.GetComponentInChildren<PlayerInfoView>().avatarView;
+            game.Pump(() => avatar.Avatar_stamina_label.text == "10/100");
+            avatar.Avatar_addstamina_btn.gameObject.SendMessage("OnClick");
+            FastUseItemWindow items = QuickWindow.instance.content.GetComponentInChildren<FastUseItemWindow>();
+            Assert.True(QuickWindow.instance.mask.activeSelf);
+            Assert.Equal("ico_stamina", items.ico.spriteName);
+            Assert.Equal("2", items.listView.VisibleItems.OfType<GetAndUseItem>().Single().transform.Find("number").GetComponent<UILabel>().text);
+            game.Pump(() => items.lblProgress.text.StartsWith("10/100"));
+
+            string sent = null;
+            game.Answer(13041, b =>
+            {
+                sent = b.GetProperty("item_id").GetInt32() + "x" + b.GetProperty("item_count").GetInt32();
+                return new ReceiveUseItemVO { item = new Dictionary<string, int> { { "80101", 1 } }, player_config = new ApiPlayerConfig { id = me.id, name = me.name,
+                    level = me.level, avatar = me.avatar, fte_step = me.fte_step, stamina = 60, stamina_update = Settings.ServerTime } };
+            });
+            items.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => items.lblProgress.text.StartsWith("60/100") && avatar.Avatar_stamina_label.text == "60/100");
+            Assert.Equal("80101x1", sent);
+            Assert.Equal(0.6f, items.slider.value, 2);
+            game.Server.Replies.TryRemove(NetAPI.SendAPI.INIT_PLAYER_INFO, out _);
+            QuickWindow.instance.Hide();
+            EngineLoop.RunFrame();
+            Profile.head.closeButton.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+
+        [Fact]
         public void AvatarIsChangedWithTheItemButTheCurrentOneIsNotSent()
         {
             game.Pump(() => EquipProxy.Instance.currEquipedSetBonus != null);
