@@ -490,6 +490,33 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void MemberBelowR4AsksTheAllianceChatForACatalogItem()
+        {
+            AllianceDialog dialog = OpenOwnAlliance(2, 3, 1000);
+            game.Answer(NetAPI.SendAPI.ALLIANCE_SHOP_LIST, body => new ReceiveAllianceStoreListVO { list = new List<ApiShopItemVO> { new ApiShopItemVO { item = 30101, count = 3 } } });
+            Click(dialog.transform.Find("MemberButtons/AllianceStore"));
+            AllianceStore store = Content<AllianceStore>(WindowID.ALLIANCE_DIALOG);
+            Click(store.lblCatalog.transform.parent);
+            AllianceStoreList list = Content<AllianceStoreList>(WindowID.ALLIANCE_DIALOG);
+            AllianceStoreGridItem wood = null;
+            game.Pump(() => (wood = list.GetComponentsInChildren<AllianceStoreGridItem>().FirstOrDefault(i => i.lblName.text == I18n.T("item.wood_1k"))) != null);
+
+            // Below R4 the funds aren't the member's to spend: the item is asked for in the alliance's chat.
+            Click(wood);
+            AllianceStoreRequestWindow request = QuickWindow.instance.content.GetComponentInChildren<AllianceStoreRequestWindow>();
+            Assert.True(QuickWindow.instance.mask.activeSelf);
+            Assert.Equal(ItemProxy.Instance.getItemDesc(30101), request.descText.text);
+            Assert.Equal(I18n.T("common.alliancestoreitemown") + ": 3", request.lblWarning.text);
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.CHAT_ALLIANCE, body => { sent = body.GetProperty("msg").GetString(); return new EmptyClassVo(); });
+            Click(request.lblRequest.transform.parent);
+            game.Pump(() => sent != null);
+            Assert.Equal(Utils.CreatePushChat(new[] { "system.chat.request.alliance.item", "30101" }), sent);
+            Assert.False(QuickWindow.instance.IsShowUI);
+            Assert.False(game.Asked(NetAPI.SendAPI.ALLIANCE_CATALOG_BUY));
+        }
+
+        [Fact]
         public void MemberOpensAnAllianceGift()
         {
             AllianceDialog dialog = OpenOwnAlliance(2, 3);
