@@ -124,6 +124,14 @@ namespace GKClient.Tests
             game.Pump(() => Frame.getOpenWindow(WindowID.DRAGON_STEP_SUCCESS_DIALOG) != null);
             Assert.Equal(1, dialog.dragon.stage_step);
             Assert.Equal(0, ItemProxy.Instance.getPlayerItemCount(20001));
+
+            // The success window: the step from 0 to 1 and the leadership it adds (5), the step's other effects (none) hidden.
+            DragonStepSuccess success = Frame.getOpenWindow(WindowID.DRAGON_STEP_SUCCESS_DIALOG).content.GetComponentInChildren<DragonStepSuccess>();
+            Assert.Equal(new[] { "0", "1", "+5" }, new[] { success.lblFromLevel.text, success.lblToLevel.text, success.goEffect[0].transform.Find("lblFrom").GetComponent<UILabel>().text });
+            Assert.False(success.goEffect[1].activeSelf);
+            success.btnConfirm.gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+            Assert.Null(Frame.getOpenWindow(WindowID.DRAGON_STEP_SUCCESS_DIALOG));
         }
     
 
@@ -303,8 +311,8 @@ namespace GKClient.Tests
             dialog.window.content.GetComponentInChildren<DragonPropView>().talentPage.transform.Find("btnHelp").gameObject.SendMessage("OnClick");
             DragonStepHelp help = Frame.getOpenWindow(WindowID.DRAGON_STEP_HELP_DIALOG).content.GetComponentInChildren<DragonStepHelp>();
             DragonStepHelpItem[] rows = help.listView.GetComponentsInChildren<DragonStepHelpItem>().OrderBy(r => r.ItemIndex).ToArray();
-            Assert.Equal(new[] { "0", "1", "0" }, rows.Select(r => r.lblData[1].text));
-            Assert.Equal(new[] { DragonStepHelpItem.SELECT, DragonStepHelpItem.DARK, DragonStepHelpItem.LIGHT }, rows.Select(r => r.bg.spriteName));
+            Assert.Equal(new[] { "0", "1", "2", "0" }, rows.Select(r => r.lblData[1].text));
+            Assert.Equal(new[] { DragonStepHelpItem.SELECT, DragonStepHelpItem.DARK, DragonStepHelpItem.LIGHT, DragonStepHelpItem.DARK }, rows.Select(r => r.bg.spriteName));
             GKFrameManager.Instance.Hide(WindowID.DRAGON_STEP_HELP_DIALOG);
         }
     }
