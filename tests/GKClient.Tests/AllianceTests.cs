@@ -646,6 +646,7 @@ namespace GKClient.Tests
             Click(site.btnPlace);
             AllianceResourceMultySiteWindow count = null;
             game.Pump(() => (count = Object.FindObjectOfType<AllianceResourceMultySiteWindow>()) != null && count.gameObject.activeInHierarchy);
+            Assert.True(QuickWindow.instance.mask.activeSelf);
             Click(count.transform.Find("Add"));
             Assert.Equal("300", count.lblLoyalty.text);
             Click(count.transform.Find("Site"));
@@ -677,6 +678,10 @@ namespace GKClient.Tests
             Assert.Equal(40101, detail.allianceResearchItem.Id);
             Assert.StartsWith("0", detail.thisRankValue.text);
             Assert.StartsWith("5", detail.nextRankValue.text);
+            // What a donation of resources and of gold gives: the research's progress, the alliance's funds and the member's loyalty.
+            Assert.True(detail.donateGo.activeSelf);
+            Assert.Equal(new[] { "10", "20", "5" }, detail.resRewards.Select(l => l.text));
+            Assert.Equal(new[] { "10", "40", "10" }, detail.goldRewards.Select(l => l.text));
         }
 
         private static ApiAllianceHelpListVO Help(long jobId, int playerId, string name, int count)
