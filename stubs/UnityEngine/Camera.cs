@@ -7,9 +7,12 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic { get; set; }
+        [SerializeField] internal bool m_Orthographic;
+        [SerializeField] internal float m_OrthographicSize = 5f;
 
-        public float orthographicSize { get; set; } = 5f;
+        public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
+
+        public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
         internal float fieldOfView { get; set; } = 60f;
 

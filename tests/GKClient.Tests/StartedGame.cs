@@ -113,14 +113,13 @@ namespace GKClient.Tests
         }
 
         /// <summary>
-        /// A tap on the cell as the map's gesture hands it on (the screen point under it), then a click on
-        /// the item of its circle menu (titled with the cell's place unless another title is given) with the given icon.
+        /// A finger on the cell (pressed and lifted at its screen point, the map dragged first where it is off
+        /// the screen), then a click on the item of its circle menu (titled with the cell's place unless another
+        /// title is given) with the given icon.
         /// </summary>
         public void Tap(Map map, int x, int y, string ico, Func<bool> ready = null, string title = null)
         {
             if (title == null) title = CoordUtils.FormatCoord2D(x, y);
-            HexCell cell = map.hexLayer.FindCell(x, y);
-            Vector3 point = map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(cell.transform.position);
             MenuList menu = map.mapUI.circleMenu;
             MenuListItem item = null;
             // Past the tutorial, the first tap on a kind of cell shows its tip instead: closed, the next tap opens the menu.
@@ -129,8 +128,10 @@ namespace GKClient.Tests
             for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == title); tap++)
             {
                 foreach (string tip in tips) GKFrameManager.Instance.Hide(tip);
+                Vector2 point = OnScreen(map, x, y);
+                Input.RaiseTouch(point);
                 EngineLoop.RunFrame();
-                map.hexLayer.Hit(point);
+                Input.RaiseTouch();
                 Program.RunUntil(() => menu.Visible && menu.titleList[0].text == title
                     || tips.Any(id => GKFrameManager.Instance.GKFrame.getOpenWindow(id) != null), 100);
             }
@@ -139,6 +140,34 @@ namespace GKClient.Tests
             item.SendMessage("OnClick");
             // The menu closes; the next tap waits for its closing turn to end.
             Pump(() => !menu.Visible && menu.transform.localPosition.y == int.MinValue);
+        }
+
+        /// <summary>
+        /// The screen point of the map's cell (x, y); where it is off the screen (or near its edge), a finger
+        /// drags the map first, from the cell's side of the screen towards the other, until it is on it.
+        /// </summary>
+        public Vector2 OnScreen(Map map, int x, int y)
+        {
+            Camera camera = map.mapCamera.GetComponent<Camera>();
+            Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f), point = Vector2.zero;
+            Func<Vector2> cell = () => camera.WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position);
+            for (int drag = 0; drag < 10; drag++)
+            {
+                // The glide after a drag ends first.
+                Pump(() => { Vector2 last = point; point = cell(); return point == last; });
+                Vector2 off = centre - point;
+                if (Math.Abs(off.x) < centre.x - 100 && Math.Abs(off.y) < centre.y - 100) return point;
+                if (off.magnitude > 400) off = off * (400 / off.magnitude);
+                Vector2 from = centre - off / 2;
+                for (int step = 0; step <= 40; step++)
+                {
+                    Input.RaiseTouch(from + off * step / 40f);
+                    EngineLoop.RunFrame();
+                }
+                Input.RaiseTouch();
+                EngineLoop.RunFrame();
+            }
+            throw new InvalidOperationException("the cell was not dragged onto the screen");
         }
 
         /// <summary>

@@ -80,12 +80,9 @@ namespace GKClient.Tests
                 new ApiThroneKingVO { player_id = 7, player_name = "Bob", alliance_tag = "LN" }, new ApiThroneKingVO { player_id = 8, player_name = "Eve" } } });
 
             // The throne's menu on the map: its info, with the king.
-            // (Its menu has no coordinates for a title, which StartedGame.Tap waits for.)
+            // (Its menu has no coordinates for a title.)
             Map map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE, obj_id = 8302, x = 400, y = 399, throne_detail = new ApiThroneDetailsVO() });
-            map.hexLayer.Hit(map.mapCamera.GetComponent<Camera>().WorldToScreenPoint(map.hexLayer.FindCell(400, 399).transform.position));
-            MenuListItem item = null;
-            game.Pump(() => (item = map.mapUI.circleMenu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == "ico_throne_info")) != null);
-            item.SendMessage("OnClick");
+            game.Tap(map, 400, 399, "ico_throne_info", title: string.Empty);
             game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_INFO_DIALOG) != null);
             ThroneInfo info = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.THRONE_INFO_DIALOG).content.GetComponentInChildren<ThroneInfo>();
             game.Pump(() => info.info.bottom.activeSelf);

@@ -509,6 +509,18 @@ namespace GKClient.Tests
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(CityProxy.Instance.City.xCoord, CityProxy.Instance.City.yCoord));
             mini.memberPosList[0].gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(300, 200));
+            // A finger on two places of its map (its width and height over the kingdom's 800 cells): each goes to the cell under it.
+            foreach (Vector2 cell in new[] { new Vector2(200, 600), new Vector2(650, 150) })
+            {
+                Vector3 spot = new Vector3(cell.x, -cell.y) * (mini.mapCollider.size.x / 799);
+                Vector3 finger = MainGame.Instance.chrome.chromeCamera.WorldToScreenPoint(mini.mapCollider.transform.TransformPoint(spot));
+                Assert.InRange(finger.x, 0, Screen.width);
+                Assert.InRange(finger.y, 0, Screen.height);
+                Input.RaiseTouch(finger);
+                EngineLoop.RunFrame();
+                Input.RaiseTouch();
+                game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D((int)cell.x, (int)cell.y));
+            }
             mini.transform.Find("extend").gameObject.SendMessage("OnClick");
             game.Pump(() => !mini.showResourceBtn.gameObject.activeSelf);
         }
