@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Turns presses on the world map (not on the UI) into HexLayer calls, once a frame from
 /// HexLayer.Update: a drag moves the map (OnMoveBegin, Move, OnMoveEnd, which lets it glide on),
-/// a press released without moving taps the cell under it (Hit).
+/// a press released without moving taps the cell under it (Hit), two fingers zoom it as they come
+/// closer or go apart (Scale).
 /// </summary>
 public class MapViewGesture
 {
@@ -18,6 +19,7 @@ public class MapViewGesture
 	private bool moved;
 	private Vector2 startPos;
 	private Vector2 lastPos;
+	private float pinchDistance;
 
 	public MapViewGesture(HexLayer layer)
 	{
@@ -44,6 +46,19 @@ public class MapViewGesture
 	{
 		if (!isEnabled)
 			return;
+		if (Input.touchCount >= 2)
+		{
+			// A pinch: the press its first finger began is neither a tap nor a drag.
+			if (pressed && moved)
+				layer.OnMoveEnd();
+			pressed = false;
+			float distance = (Input.GetTouch(0).position - Input.GetTouch(1).position).magnitude;
+			if (pinchDistance > 0 && distance > 0)
+				layer.Scale(pinchDistance / distance);
+			pinchDistance = distance;
+			return;
+		}
+		pinchDistance = 0;
 		Vector2 pos = Input.mousePosition;
 		if (Input.GetMouseButtonDown(0))
 		{

@@ -624,13 +624,23 @@ namespace GKClient.Tests
             Click(count.transform.Find("Site"));
             MapDragLayer layer = MainGame.Instance.map.dragLayer;
             game.Pump(() => layer.gameObject.activeInHierarchy && layer.btnok.isEnabled);
+            // A finger drags the marker from the castle to a cell two to its right, still in the tower's reach (once the map
+            // has zoomed out to its nearest).
+            CityVO city = CityProxy.Instance.City;
+            game.Pump(() => MainGame.Instance.map.hexLayer.scale == MainGame.Instance.map.hexLayer.ScaleMin);
+            Camera camera = MainGame.Instance.map.mapCamera.GetComponent<Camera>();
+            System.Func<int, int, Vector2> spot = (x, y) => camera.WorldToScreenPoint(MainGame.Instance.map.hexLayer.FindCell(x, y).transform.position);
+            EasyTouch.RaiseDragStart(new Gesture { position = spot(city.xCoord, city.yCoord) });
+            EasyTouch.RaiseDrag(new Gesture { position = spot(city.xCoord + 1, city.yCoord) });
+            EasyTouch.RaiseDrag(new Gesture { position = spot(city.xCoord + 2, city.yCoord) });
+            EasyTouch.RaiseDragEnd(new Gesture { position = spot(city.xCoord + 2, city.yCoord) });
+            Assert.True(layer.btnok.isEnabled);
             string sent = null;
             game.Answer(16200, body => { sent = body.GetRawText(); return new AllianceBuildingResponseVO { buildings = new List<AllianceBuildingResultVO> {
                 new AllianceBuildingResultVO { building_type = -1, building_typeid = 4, resource_site_count = 3 } } }; });
             Click(layer.btnok);
             game.Pump(() => sent != null && AllianceTerritoryProxy.Instance.territory.resource_sites[0].resource_site_count == 3);
-            CityVO city = CityProxy.Instance.City;
-            Assert.Contains("\"x\":" + city.xCoord + ",\"y\":" + city.yCoord, sent);
+            Assert.Contains("\"x\":" + (city.xCoord + 2) + ",\"y\":" + city.yCoord, sent);
             Assert.Contains("\"scene_obj_type\":4", sent);
             Assert.False(layer.gameObject.activeInHierarchy);
         }

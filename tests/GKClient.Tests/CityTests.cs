@@ -69,6 +69,18 @@ namespace GKClient.Tests
                     EngineLoop.RunFrame();
                     Input.RaiseMouseUp(0, beside);
                     Assert.True(Program.RunUntil(() => !menu.Visible, 100), "the menu did not close");
+
+                    // Two fingers spread apart zoom the city in, as far as its limit: the buildings look further apart.
+                    Camera camera = Camera.main;
+                    TouchCamera touch = camera.GetComponent<TouchCamera>();
+                    Func<float> apart = () => (camera.WorldToScreenPoint(city.buildings.FindBuilding(0).transform.position)
+                        - camera.WorldToScreenPoint(city.buildings.FindBuilding(6).transform.position)).magnitude;
+                    float size = camera.orthographicSize, far = apart();
+                    StartedGame.Pinch(100, 400);
+                    // Let go past the limit, it eases back a little.
+                    Program.RunUntil(() => false, 30);
+                    Assert.InRange(camera.orthographicSize, touch.MinZoom, size * 0.9f);
+                    Assert.Equal(far * size / camera.orthographicSize, apart(), 1);
                 }
                 finally
                 {

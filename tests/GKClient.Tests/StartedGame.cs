@@ -170,6 +170,19 @@ namespace GKClient.Tests
             throw new InvalidOperationException("the cell was not dragged onto the screen");
         }
 
+        /// <summary>Two fingers on the middle of the screen, first this far apart and then that far, then lifted.</summary>
+        public static void Pinch(float from, float to)
+        {
+            Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            foreach (float apart in new[] { from, to })
+            {
+                Input.RaiseTouch(centre - new Vector2(apart / 2, 0), centre + new Vector2(apart / 2, 0));
+                EngineLoop.RunFrame();
+            }
+            Input.RaiseTouch();
+            EngineLoop.RunFrame();
+        }
+
         /// <summary>
         /// Ends the game running in this process (another test's, or this one) as the game's
         /// restart (NetRTS.RestartGame) ends it: its table versions and its registrations go too.

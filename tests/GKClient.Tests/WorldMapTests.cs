@@ -525,6 +525,27 @@ namespace GKClient.Tests
             game.Pump(() => !mini.showResourceBtn.gameObject.activeSelf);
         }
 
+        [Fact]
+        public void TwoFingersZoomTheMapOutAndInWithinItsLimits()
+        {
+            Map map = game.GoTo(400, 400);
+            // Shown, it zooms out to its nearest.
+            game.Pump(() => map.hexLayer.scale == map.hexLayer.ScaleMin);
+            Camera camera = map.mapCamera.GetComponent<Camera>();
+            // How far apart two cells look on the screen.
+            Func<float> apart = () => (camera.WorldToScreenPoint(map.hexLayer.FindCell(398, 400).transform.position)
+                - camera.WorldToScreenPoint(map.hexLayer.FindCell(402, 400).transform.position)).magnitude;
+            float near = apart();
+            // Fingers come together: zoomed out, no further than its limit.
+            StartedGame.Pinch(300, 100);
+            Assert.Equal(map.hexLayer.ScaleMax, map.hexLayer.scale, 3);
+            Assert.Equal(near / map.hexLayer.ScaleMax, apart(), 1);
+            // Fingers go apart: zoomed in as far.
+            StartedGame.Pinch(100, 120);
+            Assert.Equal(map.hexLayer.ScaleMax * 100 / 120, map.hexLayer.scale, 3);
+            Assert.Equal(near / map.hexLayer.scale, apart(), 1);
+        }
+
         private int Sent(int cmd)
         {
             lock (game.Server.Received) return game.Server.Received.Count(r => r == "game:" + cmd);
