@@ -146,7 +146,7 @@ namespace GKClient.Tests
         /// The screen point of the map's cell (x, y); where it is off the screen (or near its edge), a finger
         /// drags the map first, from the cell's side of the screen towards the other, until it is on it.
         /// </summary>
-        public Vector2 OnScreen(Map map, int x, int y)
+        private Vector2 OnScreen(Map map, int x, int y)
         {
             Camera camera = map.mapCamera.GetComponent<Camera>();
             Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f), point = Vector2.zero;
