@@ -509,8 +509,41 @@ namespace GKClient.Tests
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(CityProxy.Instance.City.xCoord, CityProxy.Instance.City.yCoord));
             mini.memberPosList[0].gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(300, 200));
+            // A finger on two places of its map (its width and height over the kingdom's 800 cells): each goes to the cell under it.
+            foreach (Vector2 cell in new[] { new Vector2(200, 600), new Vector2(650, 150) })
+            {
+                Vector3 spot = new Vector3(cell.x, -cell.y) * (mini.mapCollider.size.x / 799);
+                Vector3 finger = MainGame.Instance.chrome.chromeCamera.WorldToScreenPoint(mini.mapCollider.transform.TransformPoint(spot));
+                Assert.InRange(finger.x, 0, Screen.width);
+                Assert.InRange(finger.y, 0, Screen.height);
+                Input.RaiseTouch(finger);
+                EngineLoop.RunFrame();
+                Input.RaiseTouch();
+                game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D((int)cell.x, (int)cell.y));
+            }
             mini.transform.Find("extend").gameObject.SendMessage("OnClick");
             game.Pump(() => !mini.showResourceBtn.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TwoFingersZoomTheMapOutAndInWithinItsLimits()
+        {
+            Map map = game.GoTo(400, 400);
+            // Shown, it zooms out to its nearest.
+            game.Pump(() => map.hexLayer.scale == map.hexLayer.ScaleMin);
+            Camera camera = map.mapCamera.GetComponent<Camera>();
+            // How far apart two cells look on the screen.
+            Func<float> apart = () => (camera.WorldToScreenPoint(map.hexLayer.FindCell(398, 400).transform.position)
+                - camera.WorldToScreenPoint(map.hexLayer.FindCell(402, 400).transform.position)).magnitude;
+            float near = apart();
+            // Fingers come together: zoomed out, no further than its limit.
+            StartedGame.Pinch(300, 100);
+            Assert.Equal(map.hexLayer.ScaleMax, map.hexLayer.scale, 3);
+            Assert.Equal(near / map.hexLayer.ScaleMax, apart(), 1);
+            // Fingers go apart: zoomed in as far.
+            StartedGame.Pinch(100, 120);
+            Assert.Equal(map.hexLayer.ScaleMax * 100 / 120, map.hexLayer.scale, 3);
+            Assert.Equal(near / map.hexLayer.scale, apart(), 1);
         }
 
         private int Sent(int cmd)
