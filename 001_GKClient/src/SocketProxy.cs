@@ -41,7 +41,11 @@ public class SocketProxy : SELSAVIO.MVC.Proxy
     /// </summary>
     public void CheckNetSignal()
     {
-        if (Application.internetReachability == NetworkReachability.NotReachable)
+        // The indicator is the main scene's screen's: none before it (the heartbeat starts in the loading scene).
+        if (GKScreen.Instance == null)
+        {
+        }
+        else if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             if (!GKScreen.Instance.isShowFullIndicator)
             {

@@ -69,7 +69,7 @@ public class EventDelegate
                 ParameterInfo[] types = method.GetParameters();
                 for (int k = 0; k < args.Length; k++)
                     if (args[k] is string && types[k].ParameterType.IsEnum) args[k] = System.Enum.Parse(types[k].ParameterType, (string)args[k]);
-                method.Invoke(mTarget, args.Length == 0 ? null : args);
+                Invoke(method, args.Length == 0 ? null : args);
                 return true;
             }
         }
@@ -80,8 +80,21 @@ public class EventDelegate
         object[] defaults = new object[parameters.Length];
         for (int k = 0; k < defaults.Length; k++)
             defaults[k] = parameters[k].ParameterType.IsValueType ? System.Activator.CreateInstance(parameters[k].ParameterType) : null;
-        withParameters.Invoke(mTarget, defaults);
+        Invoke(withParameters, defaults);
         return true;
+    }
+
+    /// <summary>Calls the method; an exception it throws comes through as itself, as from a direct call.</summary>
+    private void Invoke(MethodInfo method, object[] args)
+    {
+        try
+        {
+            method.Invoke(mTarget, args);
+        }
+        catch (TargetInvocationException e)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
     }
 
     /// <summary>Runs every delegate of the list, in order.</summary>

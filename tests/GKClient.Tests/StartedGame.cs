@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using GKClient.Host;
 using GKServer;
 using UnityEngine;
 using Xunit;
+
+[assembly: GKClient.Tests.StartedGame.NoFault]
 
 namespace GKClient.Tests
 {
@@ -20,8 +23,13 @@ namespace GKClient.Tests
     {
         public readonly GameServer Server = new GameServer();
         private readonly Faults faults = new Faults();
+        // The game started now, whose faults fail the running test.
+        private static StartedGame running;
 
-        /// <summary>Keeps the stack traces of the faults that reply callbacks raised.</summary>
+        /// <summary>
+        /// Keeps the stack traces of the faults that reply callbacks raised, and of the exceptions and
+        /// errors that the game logged.
+        /// </summary>
         internal sealed class Faults : SELSAVIO.MVC.Mediator
         {
             public readonly System.Collections.Generic.List<string> Seen = new System.Collections.Generic.List<string>();
@@ -29,7 +37,32 @@ namespace GKClient.Tests
             public override System.Collections.Generic.IDictionary<string, Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
             {
                 return new System.Collections.Generic.Dictionary<string, Action<SELSAVIO.MVC.INotification>> {
-                    { GKSystemNotification.SYSTEM_ERROR_MSG, n => Seen.Add(((GKSystemNotification)n).err) } };
+                    { GKSystemNotification.SYSTEM_ERROR_MSG, n => { lock (Seen) Seen.Add(((GKSystemNotification)n).err); } } };
+            }
+
+            public void Logged(string condition, string stackTrace, LogType type)
+            {
+                if (type == LogType.Error || type == LogType.Exception) lock (Seen) Seen.Add(condition + "\n" + stackTrace);
+            }
+
+            public void Check(string when)
+            {
+                lock (Seen) Assert.True(Seen.Count == 0, "faults in " + when + ":\n" + string.Join("\n", Seen));
+            }
+        }
+
+        /// <summary>Fails a test in which the started game logs an exception or an error, or a reply callback faults.</summary>
+        [AttributeUsage(AttributeTargets.Assembly)]
+        public sealed class NoFault : Xunit.Sdk.BeforeAfterTestAttribute
+        {
+            public override void Before(MethodInfo test)
+            {
+                if (running != null) lock (running.faults.Seen) running.faults.Seen.Clear();
+            }
+
+            public override void After(MethodInfo test)
+            {
+                if (running != null) running.faults.Check(test.Name);
             }
         }
 
@@ -39,13 +72,19 @@ namespace GKClient.Tests
             End();
             // A device of its own: no tables another game of this process saved.
             EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-started-" + Guid.NewGuid().ToString("N"));
+            Application.logMessageReceived += faults.Logged;
             Program.Start(Server);
+            SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
+            // The game turns its log off outside dev builds as it starts (its first frame): on again, to see its faults.
+            EngineLoop.RunFrame();
+            Debug.logger.logEnabled = true;
             Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
             Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
             // Its first two seconds: the requests of its load answered, its delayed steps run.
             Program.RunUntil(() => false, 60);
             EndTutorial();
-            SELSAVIO.MVC.Facade.Instance.RegisterMediator(faults);
+            faults.Check("the start");
+            running = this;
         }
 
         /// <summary>
@@ -73,7 +112,6 @@ namespace GKClient.Tests
         /// <summary>Runs the engine's frames until done() holds.</summary>
         public void Pump(Func<bool> done)
         {
-            faults.Seen.Clear();
             Assert.True(Program.RunUntil(done, 2000), "the reply was not handled; faults:\n" + string.Join("\n", faults.Seen));
         }
 
@@ -156,6 +194,8 @@ namespace GKClient.Tests
 
         public void Dispose()
         {
+            running = null;
+            Application.logMessageReceived -= faults.Logged;
             End();
             Server.Dispose();
         }
