@@ -391,7 +391,8 @@ public class RuneDialogUse : BaseRuneDialog
             label_useCount.text = string.Format("/{0}",totalCount.FormatWithComma());
         }
 		countInput.value = useCount.FormatWithComma();
-		slider_use.value = (float)useCount/(float)totalCount;
+		// A single copy to fuse gives none to use (its slider hidden): the slider at 0, not 0/0.
+		slider_use.value = totalCount > 0 ? (float)useCount/(float)totalCount : 0f;
 		selectItem = item;
 		foreach (var iter in itemList)
 		{

@@ -2,7 +2,7 @@
 // "Main" scene in place when the game loads it: MainGame with the objects its fields name, the views
 // that the scene holds being prefab files (Prefabs/Main/: the window frame with GKScreen and the
 // quick and top windows, the chrome, the city, the map, the world list, the menu list, the
-// monitors, the tutorial's view). The chrome, the city, the map and the monitors start hidden (MainGame's Awake hides
+// monitors, the tutorial's view under its UI root with its camera). The chrome, the city, the map and the monitors start hidden (MainGame's Awake hides
 // them too); they come up when the game shows them.
 using UnityEngine;
 
@@ -25,7 +25,10 @@ namespace GKClient.Host
             main.hitEffect.gameObject.SetActive(false);
             main.questMonitor = Place<QuestTutorialMonitor>(root, "QuestTutorialMonitor");
             main.smallFteMonitor = Place<SmallFTEMonitor>(root, "SmallFTEMonitor");
-            Place<TutorialView>(root, "TutorialView");
+            // The tutorial's view stands under a UI root of its own with its (orthographic) camera, which its highlights are placed by.
+            GameObject tutorial = LoadingScene.Child<UIRoot>(root, "Tutorial").gameObject;
+            LoadingScene.Child<Camera>(tutorial, "Camera").orthographic = true;
+            Place<TutorialView>(tutorial, "TutorialView");
             // The scene holds these hidden; the game shows them (MainGame's Awake hides them too).
             foreach (Component hidden in new Component[] { main.chrome, main.city, main.map, main.questMonitor, main.smallFteMonitor })
                 hidden.gameObject.SetActive(false);

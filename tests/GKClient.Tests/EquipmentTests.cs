@@ -171,7 +171,9 @@ namespace GKClient.Tests
             combine.gridcells[1].gameObject.SendMessage("OnClick");
             game.Answer(13628, body => new MaterialCombineVO { inventory = new Dictionary<string, int> { { "12", 0 }, { "13", 1 } } });
             combine.combineButton.gameObject.SendMessage("OnClick");
-            game.Pump(() => combine.gridcells[2].lblNum.text == "1");
+            // The window's back is off while the icons fly; their tweens' end refreshes the cells and turns it on again.
+            game.Pump(() => !window.head.backButton.isEnabled);
+            game.Pump(() => combine.gridcells[2].lblNum.text == "1" && window.head.backButton.isEnabled);
             Assert.Equal("0", combine.gridcells[1].lblNum.text);
             Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(13));
         }

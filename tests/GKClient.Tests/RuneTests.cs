@@ -81,12 +81,12 @@ namespace GKClient.Tests
         {
             // No set active, which would hold one of each of its runes.
             PlayerProxy.Instance.playerVO.activeRuneID = 0;
-            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 6 }, { "90102", 0 } });
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 5 }, { "90102", 0 } });
             Goddess("ico_rune_box");
             game.Pump(() => Frame.getOpenWindow(WindowID.RUNE_BOX_DIALOG) != null);
             RuneDialogUse box = Frame.getOpenWindow(WindowID.RUNE_BOX_DIALOG).content.GetComponentInChildren<RuneDialogUse>();
             RuneItem[] runes = box.grid.GetComponentsInChildren<RuneItem>();
-            Assert.Equal("6", runes[0].lblNumber.text);
+            Assert.Equal("5", runes[0].lblNumber.text);
 
             // None held: the code's own toaster, nothing picked.
             runes[1].gameObject.SendMessage("OnClick");
@@ -95,15 +95,17 @@ namespace GKClient.Tests
 
             runes[0].gameObject.SendMessage("OnClick");
             Assert.Equal(runes[1].lblLevel.text, box.lblTopLevel.text);
-            // Six make three at most; one typed (the count's input submitted), then one more by its add button.
+            // Five make two at most; one typed (the count's input submitted), then one more by its add button.
             box.countInput.value = "1";
             box.countInput.Submit();
             box.countInput.transform.parent.Find("btnAdd").gameObject.SendMessage("OnClick");
             Assert.Equal("2", box.countInput.value);
-            game.Answer(13803, body => new OpPlayerRuneServerVO { inventory = new Dictionary<string, int> { { "90101", 6 - 2 * body.GetProperty("count").GetInt32() }, { "90102", body.GetProperty("count").GetInt32() } } });
+            game.Answer(13803, body => new OpPlayerRuneServerVO { inventory = new Dictionary<string, int> { { "90101", 5 - 2 * body.GetProperty("count").GetInt32() }, { "90102", body.GetProperty("count").GetInt32() } } });
             box.btnOp.gameObject.SendMessage("OnClick");
             game.Pump(() => runes[1].lblNumber.text == "2");
-            Assert.Equal("2", runes[0].lblNumber.text);
+            // The one left stays picked, which alone can't be fused.
+            Assert.Equal("1", runes[0].lblNumber.text);
+            Assert.False(box.btnOp.isEnabled);
             Assert.Equal(I18n.T("toaster.fuse.success"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
         }
     }

@@ -82,6 +82,11 @@ namespace GKClient.Tests
             Assert.Equal("QuestTutorialSlot", TutorialView.Instance.CurrentStep.Highlights.Single().TargetID);
             Assert.Equal("QuestTutorialSlot", marker.ID);
             Assert.True(marker.GetComponent<Slot>().isGround);
+            // Its highlight comes to stand, on the tutorial's camera, where the city's camera shows the ground.
+            Camera tutorialCamera = TutorialView.Instance.GetComponentInParent<UIRoot>().GetComponentInChildren<Camera>();
+            Camera cityCamera = MainGame.Instance.city.GetComponentInChildren<Camera>();
+            Transform highlight = TutorialView.Instance.transform.Find("SlotHighlight(Clone)");
+            game.Pump(() => Vector2.Distance(tutorialCamera.WorldToScreenPoint(highlight.position), cityCamera.WorldToScreenPoint(marker.Collider.bounds.center)) < 1);
 
             // A tap on the highlighted ground (its collider: EasyTouch's touch up, then NGUI's click):
             // the next step highlights the hospital in the build list that the tap opens.
