@@ -567,7 +567,8 @@ namespace GKClient.Tests
             game.Answer(NetAPI.SendAPI.CREATE_MARCH, body => {
                 sent = body.Clone();
                 return new ReceiveMarchJob { player_resource = new ApiResourceVO { food = 1000, wood = 500 }, player_config = Config(77, 2, 0), troops = new Dictionary<string, int>(),
-                    job = new ApiJobVO { id = 5001, player_id = PlayerProxy.Instance.playerId, type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.RESOURCEHELP, status = 1, start_time = now, end_time = now + 60 } };
+                    job = new ApiJobVO { id = 5001, player_id = PlayerProxy.Instance.playerId, type = (int)WorkerType.MARCH, sub_type = (int)MarchSubType.RESOURCEHELP, status = 1, start_time = now, end_time = now + 60,
+                        content = new Dictionary<string, object> { { "end_x", 30 }, { "end_y", 40 } } } };
             });
             Click(market.btnSend);
             game.Pump(() => PlayerProxy.Instance.Wood == 500 && market.lblRes[(int)ResourceConstants.WOOD - 1].text == "0");

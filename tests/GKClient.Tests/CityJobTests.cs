@@ -472,7 +472,7 @@ namespace GKClient.Tests
                 start_time = Settings.ServerTime, end_time = Settings.ServerTime + 3600,
                 content = new Dictionary<string, object> { { "b_id", 3 }, { "b_type", 13 }, { "to_level", 2 }, { "slot", 3 } } });
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
-            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int>());
+            ItemProxy.Instance.SeedPlayerItems(new Dictionary<string, int> { { "10001", 0 } });
             int item = 0, count = 0;
             game.Answer(13050, body => {
                 item = body.GetProperty("item_id").GetInt32();

@@ -36,7 +36,9 @@ namespace GKClient.Tests
                 friendship = 30, max_friendship = 100, job_end_time = jobEnd, have_summon_rewards = paid, name = "Smaug", skill = skill ?? new int[0][], talent = new long[0][] };
             var dragons = new List<DragonInfoApi> { info };
             if (second != null) dragons.Add(second);
-            game.Answer(13408, body => new DragonInfoList { player_dragons = dragons });
+            // Asked for one type (a hatch's end), the reply is that dragon alone.
+            game.Answer(13408, body => body.GetProperty("dragon_type").GetInt32() == -1 ? (object)new DragonInfoList { player_dragons = dragons }
+                : new DragonInfo { player_dragon = dragons.Find(d => d.dragon_type == body.GetProperty("dragon_type").GetInt32()) ?? info });
             // A gift asked for another type (a dragon an earlier test hatched) gets this dragon.
             game.Answer(13410, body => new DragonSevenDaysReward { player_dragon = dragons.Find(d => d.dragon_type == body.GetProperty("dragon_type").GetInt32()) ?? info, summon_rewards = new List<SummonRewardApi>() });
             DragonProxy.Instance.GetDragonInfo();

@@ -158,6 +158,9 @@ namespace GKClient.Tests
 
             EquipVO equip = Assert.Single(EquipProxy.Instance.GetPlayerEquipments());
             Assert.Equal(new long[] { 7001, 501, 5 }, new long[] { equip.PlayerEquipID, equip.ID, equip.equipmentGDS.EQUIP_CLASS });
+            // The one the table lacks is the error that the game logs (and shows as its fatal-error alert, closed).
+            Assert.StartsWith("Player Equip: 999 is not exists in gds!", Assert.Single(game.TakeFaults()));
+            GKFrameManager.Instance.Hide(WindowID.ALERT);
         }
 
         [Fact]

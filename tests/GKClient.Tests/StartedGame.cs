@@ -109,6 +109,17 @@ namespace GKClient.Tests
             lock (Server.Received) return Server.Received.Contains("game:" + cmd);
         }
 
+        /// <summary>The faults seen so far in the test, taken out of its check: for a test of a fault's own handling.</summary>
+        public string[] TakeFaults()
+        {
+            lock (faults.Seen)
+            {
+                string[] seen = faults.Seen.ToArray();
+                faults.Seen.Clear();
+                return seen;
+            }
+        }
+
         /// <summary>Runs the engine's frames until done() holds.</summary>
         public void Pump(Func<bool> done)
         {

@@ -10,8 +10,11 @@ namespace GKClient.Tests
     /// </summary>
     public class ViewsTests : IClassFixture<StartedGame>
     {
+        private readonly StartedGame game;
+
         public ViewsTests(StartedGame game)
         {
+            this.game = game;
         }
 
         private static GKFrame Frame
@@ -68,6 +71,7 @@ namespace GKClient.Tests
                 window.content.GetComponentInChildren<GKAlert>().btnOk.gameObject.SendMessage("OnClick");
                 EngineLoop.RunFrame();
                 Assert.False(Frame.HaveOpenWindows);
+                Assert.EndsWith("fault", Assert.Single(game.TakeFaults()));
             }
             finally
             {
