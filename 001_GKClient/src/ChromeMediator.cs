@@ -808,6 +808,10 @@ public class ChromeMediator : Mediator
 				new Action<global::SELSAVIO.MVC.INotification>(this.OnShowBottomChat)
 			},
 			{
+				"ADD_CHAT_MSG",
+				new Action<global::SELSAVIO.MVC.INotification>(this.OnShowBottomChat)
+			},
+			{
 				"vip_worker_update",
 				new Action<global::SELSAVIO.MVC.INotification>(this.VipWorkerUpdate)
 			},

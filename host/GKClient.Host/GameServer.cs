@@ -4,7 +4,9 @@
 // "body":{...}} in, {"header":{"no","cmd","succ":1},"body":{...}} out, each reply built from the
 // request and the game's own reply types, or by the reply a test set for the command (Replies). A
 // command it has no reply for is answered with an empty body, which the client reads as the reply
-// type's defaults. Plain HTTP GET on either port serves the game data tables: the version request
+// type's defaults. A test or the host pushes what the game server sends by itself (Push): a packet with no
+// request number ("no": 0) on the player's open game connection; the stand-in pushes nothing by itself.
+// Plain HTTP GET on either port serves the game data tables: the version request
 // (13000) lists every table that GDS names (the localization table in the game's language), at
 // the version of the file <table>_v<version>.csv in DataFolder, or empty at version 0 where
 // DataFolder doesn't hold it (the stand-in holds no game data of its own), so that a client that
@@ -34,6 +36,9 @@ namespace GKClient.Host
         private int nextUserId = 1000;
         // When the player signed in: its action (campsite_action 0) regenerates from then on.
         private int actionTime;
+        // The player's open game connection, which pushes go to, and the one send at a time on a connection.
+        private WebSocket player;
+        private readonly SemaphoreSlim sending = new SemaphoreSlim(1, 1);
 
         /// <summary>The commands received, in order, as "line:10000" or "game:13001".</summary>
         public readonly List<string> Received = new List<string>();
@@ -121,11 +126,31 @@ namespace GKClient.Host
                     JsonElement body;
                     if (!packet.RootElement.TryGetProperty("body", out body)) body = default(JsonElement);
                     if (cmd != GKPacketHeartBeat) lock (Received) Received.Add(name + ":" + cmd);
-                    if (cmd == NetAPI.SendAPI.VERIFY_GAME_SERVER) userId = Int(body, "user_id");
-                    string reply = "{\"header\":{\"no\":" + no + ",\"cmd\":" + cmd + ",\"succ\":1},\"body\":" + Reply(cmd, body, userId) + "}";
-                    await ws.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(reply)), WebSocketMessageType.Text, true, stop.Token);
+                    if (cmd == NetAPI.SendAPI.VERIFY_GAME_SERVER)
+                    {
+                        userId = Int(body, "user_id");
+                        player = ws;
+                    }
+                    await Send(ws, no, cmd, Reply(cmd, body, userId));
                 }
             }
+        }
+
+        private async Task Send(WebSocket ws, int no, int cmd, string body)
+        {
+            byte[] packet = Encoding.UTF8.GetBytes("{\"header\":{\"no\":" + no + ",\"cmd\":" + cmd + ",\"succ\":1},\"body\":" + body + "}");
+            await sending.WaitAsync();
+            try { await ws.SendAsync(new ArraySegment<byte>(packet), WebSocketMessageType.Text, true, stop.Token); }
+            finally { sending.Release(); }
+        }
+
+        /// <summary>
+        /// Pushes the command with its body (one of the game's reply types) to the player's open game
+        /// connection, as the game server sends what it sends by itself.
+        /// </summary>
+        public void Push(int cmd, object body)
+        {
+            Send(player, 0, cmd, JsonUtil.ToJson(body)).Wait();
         }
 
         private const int GKPacketHeartBeat = 11003;

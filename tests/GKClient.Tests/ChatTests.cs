@@ -24,18 +24,32 @@ namespace GKClient.Tests
             return view.chat.listview.VisibleItems.OfType<ChatMessageListItem>().OrderBy(i => i.ItemIndex).Select(i => i.lblContent.text).ToList();
         }
 
+        private static ChatNavigation OpenChat()
+        {
+            return GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+        }
+
+        private static void Close(ChatNavigation chat)
+        {
+            chat.transform.Find("close").gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
+
         [Fact]
         public void ChannelsShowTheirMessagesASentOneShowsAndABlockedPlayersAreHidden()
         {
             game.Answer(12010, b => new ChatListVO { cross_kingdom = new List<ChatServerVO> {
                 new ChatServerVO { player_id = 3, player_name = "Stranger", msg = "Hi from afar", time = Settings.ServerTime } }, cross_kingdom_max_count = 1 });
-            game.TapChrome(MainGame.Instance.chrome.bottom.bottemChatView.gameObject);
-            ChatNavigation chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+            // Another player's message to the kingdom comes in: the chrome's chat line shows it, and so
+            // does the kingdom's page of the chat that it opens.
+            BottomChatView chromeLine = MainGame.Instance.chrome.bottom.bottemChatView;
+            game.Server.Push(12001, new ChatServerVO { player_id = 2, player_name = "Rival", msg = "Hello kingdom", time = Settings.ServerTime });
+            game.Pump(() => chromeLine.lblMsg.text == "Hello kingdom");
+            Assert.Equal("Rival", chromeLine.lblName.text);
+            game.TapChrome(chromeLine.gameObject);
+            ChatNavigation chat = OpenChat();
             ChannelChatView kingdom = chat.kingdomView;
             Assert.True(kingdom.gameObject.activeSelf);
-
-            // A message of the kingdom comes in.
-            ChatProxy.Instance.SeedKingdomMsg(new ChatServerVO { player_id = 2, player_name = "Rival", msg = "Hello kingdom", time = Settings.ServerTime });
             Assert.Equal(new[] { "Hello kingdom" }, Lines(kingdom));
 
             // An empty message is not sent; a message is, and shows in its channel.
@@ -66,8 +80,7 @@ namespace GKClient.Tests
             menu.BlockButton.gameObject.SendMessage("OnClick");
             game.Pump(() => BlockListProxy.Instance.IsPlayerBlocked(2));
             Assert.Equal(new[] { "Hi all" }, Lines(kingdom));
-            chat.OnClose();
-            EngineLoop.RunFrame();
+            Close(chat);
 
             // The settings' blocked players list him; unblocked there, his messages show again.
             game.TapChrome(MainGame.Instance.chrome.btnSettings.gameObject);
@@ -83,10 +96,44 @@ namespace GKClient.Tests
             settings.head.closeButton.gameObject.SendMessage("OnClick");
             EngineLoop.RunFrame();
             game.TapChrome(MainGame.Instance.chrome.bottom.bottemChatView.gameObject);
-            chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+            chat = OpenChat();
             Assert.Equal(new[] { "Hi all", "Hello kingdom" }, Lines(chat.kingdomView));
-            chat.OnClose();
-            EngineLoop.RunFrame();
+            Close(chat);
+        }
+
+        [Fact]
+        public void AnAllianceMembersLinesShowOnTheChromeAndInTheChatAndTheOwnPushedBackDoesNotComeAgain()
+        {
+            // The chat left on the alliance's page: the chrome's chat line shows a member's line as it comes.
+            BottomChatView chromeLine = MainGame.Instance.chrome.bottom.bottemChatView;
+            game.TapChrome(chromeLine.gameObject);
+            OpenChat().allianceFlag.transform.parent.gameObject.SendMessage("OnClick");
+            Close(OpenChat());
+            game.Server.Push(12002, new ChatServerVO { player_id = 4, player_name = "Ally", msg = "Rally at dawn", time = Settings.ServerTime });
+            game.Pump(() => chromeLine.lblMsg.text == "Rally at dawn");
+            Assert.Equal("Ally", chromeLine.lblName.text);
+
+            // The chat shows it too; the player answers there.
+            game.TapChrome(chromeLine.gameObject);
+            ChatNavigation chat = OpenChat();
+            Assert.Equal(new[] { "Rally at dawn" }, Lines(chat.allianceView));
+            chat.allianceView.chat.inputTxt.value = "On my way";
+            chat.allianceView.chat.sendButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => Lines(chat.allianceView).Count == 2);
+            Close(chat);
+
+            // The server pushes the player's line back among the member's next two: it does not come
+            // again (the chat's newest two rows are the member's).
+            PlayerProxy me = PlayerProxy.Instance;
+            game.Server.Push(12002, new ChatServerVO { player_id = 4, player_name = "Ally", msg = "Good", time = Settings.ServerTime });
+            game.Server.Push(12002, new ChatServerVO { player_id = me.playerId, player_name = me.Name, msg = "On my way", time = Settings.ServerTime });
+            game.Server.Push(12002, new ChatServerVO { player_id = 4, player_name = "Ally", msg = "Bye", time = Settings.ServerTime });
+            game.Pump(() => chromeLine.lblMsg.text == "Bye");
+            game.TapChrome(chromeLine.gameObject);
+            chat = OpenChat();
+            Assert.Equal(new[] { "Bye", "Good" }, Lines(chat.allianceView));
+            chat.kingdomFlag.transform.parent.gameObject.SendMessage("OnClick");
+            Close(chat);
         }
     }
 }
