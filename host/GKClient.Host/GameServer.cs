@@ -4,9 +4,9 @@
 // "body":{...}} in, {"header":{"no","cmd","succ":1},"body":{...}} out, each reply built from the
 // request and the game's own reply types, or by the reply a test set for the command (Replies). A
 // command it has no reply for is answered with an empty body, which the client reads as the reply
-// type's defaults. A test or the host pushes what the game server sends by itself (Push): a packet with no
-// request number ("no": 0) on the player's open game connection; the stand-in pushes nothing by itself.
-// Plain HTTP GET on either port serves the game data tables: the version request
+// type's defaults. A test or the host pushes what the game server sends by itself (Push): a packet
+// with no request number ("no": 0) on the player's open game connection; the stand-in pushes
+// nothing by itself. Plain HTTP GET on either port serves the game data tables: the version request
 // (13000) lists every table that GDS names (the localization table in the game's language), at
 // the version of the file <table>_v<version>.csv in DataFolder, or empty at version 0 where
 // DataFolder doesn't hold it (the stand-in holds no game data of its own), so that a client that
