@@ -47,7 +47,7 @@ public class iTween : MonoBehaviour
     {
         foreach (iTween tween in target.GetComponents<iTween>())
         {
-            if (Equals(tween.m_Args["name"], name))
+            if (tween.m_Args != null && Equals(tween.m_Args["name"], name))
                 Destroy(tween);
         }
     }
