@@ -88,5 +88,27 @@ namespace GKClient.Tests
             chat.OnClose();
             EngineLoop.RunFrame();
         }
+
+        [Fact]
+        public void AChannelsUnreadCountGoesWhenItsScrollBarIsDraggedToTheNewest()
+        {
+            game.TapChrome(MainGame.Instance.chrome.bottom.bottemChatView.gameObject);
+            ChatNavigation chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+            chat.allianceFlag.transform.parent.gameObject.SendMessage("OnClick");
+            Chat alliance = chat.allianceView.chat;
+
+            // A message comes in while the list is away from its newest: the count shows.
+            ChatProxy.Instance.SeedAllianceMsg(new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Look", time = Settings.ServerTime });
+            Assert.True(alliance.lblMsgCount.gameObject.activeSelf);
+
+            // The bar dragged to the newest: the count goes, and the next message adds none.
+            alliance.bar.value = 0f;
+            Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
+            ChatProxy.Instance.SeedAllianceMsg(new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Here", time = Settings.ServerTime });
+            Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
+            chat.kingdomFlag.transform.parent.gameObject.SendMessage("OnClick");
+            chat.transform.Find("close").gameObject.SendMessage("OnClick");
+            EngineLoop.RunFrame();
+        }
     }
 }

@@ -43,7 +43,7 @@ namespace GKClient.Tests
         }
 
         /// <summary>A tap on what stands on the slot (EasyTouch's touch up on its collider).</summary>
-        private void Tap(int slotId)
+        private static void Tap(int slotId)
         {
             Slot slot = City.Slots.Find(s => s.Id == slotId);
             EasyTouch.RaiseTouchUp(new Gesture { pickedObject = slot.Building.GetComponentInChildren<BoxCollider>().gameObject });
@@ -317,18 +317,18 @@ namespace GKClient.Tests
         }
     
         [Fact]
-        public void HealingTheWoundedSendsThemAndNoneChosenShowsTheNotice()
+        public void HealingTheWoundedChosenOnTheirRowSendsThemAndNoneChosenShowsTheNotice()
         {
-            // A hospital just built on slot 5, its idle healer.
+            // A hospital raised to level 2 on slot 5 (past the small tutorial a new one brings over the city), its idle healer.
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 0, slot = 5 });
-            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 1, slot = 5 });
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 2, slot = 5 });
             CityProxy.Instance.SeedWorker(new ApiJobVO { id = 700, type = (int)WorkerType.HOSPITAL, status = (int)WorkerStatus.IDLE });
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
             JsonElement cured = default(JsonElement);
             game.Answer(13071, body => {
                 cured = body.GetProperty("cure_troops").Clone();
                 return new ReceiveHealTroopVO { job = new ApiJobVO { id = 700, type = (int)WorkerType.HOSPITAL, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 50 },
-                    hold_troops = new Dictionary<string, int> { { "101", 0 } }, cure_troops = new Dictionary<string, int> { { "101", 4 } }, player_resource = new ApiResourceVO { food = 960, wood = 960 } };
+                    hold_troops = new Dictionary<string, int> { { "101", 2 } }, cure_troops = new Dictionary<string, int> { { "101", 2 } }, player_resource = new ApiResourceVO { food = 960, wood = 960 } };
             });
 
             CityProxy.Instance.SeedTroops(new Dictionary<string, int> { { "101", 5 } });
@@ -347,11 +347,12 @@ namespace GKClient.Tests
             Assert.Equal(sent, Sent(13071));
             GKFrameManager.Instance.Hide(WindowID.ALERT);
 
-            wounded.countInput.value = "4";
-            wounded.countInput.Submit();
+            // Half of them chosen on the row's slider.
+            wounded.sliderTroopCountSelect.value = 0.5f;
+            Assert.Equal("2", wounded.countInput.value);
             Click(hospital.btnHeal);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
-            Assert.Equal(4, cured.GetProperty("101").GetInt32());
+            Assert.Equal(2, cured.GetProperty("101").GetInt32());
             Assert.True(CityProxy.Instance.City.FindWorker(700).isBusy);
         }
     
@@ -500,9 +501,9 @@ namespace GKClient.Tests
             Assert.Equal(1, ItemProxy.Instance.getPlayerItemCount(10001));
         }
             [Fact]
-        public void TrapsBuiltFromTheWallsTrapBoardAndTooFewResourcesSendNothing()
+        public void TrapsBuiltFromTheWallsTrapBoardWhileTheyHaveRoomAndTooFewResourcesSendNothing()
         {
-            // The walls' trap worker idle, the research that unlocks the trap done.
+            // The walls' trap worker idle, the research that unlocks the trap done; the walls have room.
             CityProxy.Instance.SeedWorker(new ApiJobVO { id = 900, type = (int)WorkerType.TRAP, status = (int)WorkerStatus.IDLE });
             ResearchProxy.Instance.SeedPlayerResearch("40101", 1, false);
             PlayerProxy.Instance.SeedResource(new ApiResourceVO());
@@ -520,6 +521,8 @@ namespace GKClient.Tests
             TrapCellItem cell = board.GetComponentsInChildren<TrapCellItem>().Single();
             Click(cell);
             TrapInfoView info = Window(WindowID.TRAP_DIALOG).content.GetComponentInChildren<TrapInfoView>();
+            Assert.True(info.btnTrain.gameObject.activeInHierarchy);
+            Assert.False(info.warningGroup.activeSelf);
             info.txtTroopNum.value = "1";
             info.txtTroopNum.Submit();
             Assert.Equal("20", info.lblFood.text);
@@ -529,12 +532,32 @@ namespace GKClient.Tests
             Assert.Equal(ItemTypeConstants.WOOD, MainGame.Instance.chrome.floating.resQuickGet.tab);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.TROOP_TRAIN));
 
+            // With the resources, the count offered is what they pay for, up to the walls' build number.
             PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+            Assert.Equal("50", info.txtTroopNum.value);
+            info.txtTroopNum.value = "2";
             info.txtTroopNum.Submit();
+            Assert.Equal("40", info.lblFood.text);
             Click(info.btnTrain);
             game.Pump(() => PlayerProxy.Instance.playerVO.food == 960);
-            Assert.Equal(new[] { 1001, 1 }, new[] { trap, count });
+            Assert.Equal(new[] { 1001, 2 }, new[] { trap, count });
             Assert.True(CityProxy.Instance.City.FindWorker(900).isBusy);
+            // While it builds, its bar stands in Build's place (once the board's turn has ended).
+            TweenRotation turn = info.group.GetComponent<TweenRotation>();
+            game.Pump(() => info.workerGroup.GetComponentInChildren<WorkerSpeedAndCancelBar>() != null && !turn.enabled);
+            Assert.False(info.btnTrain.gameObject.activeInHierarchy);
+
+            // The server's update at the build's end fills the walls (its bar's end closes the board):
+            // opened again, the trap shows the warning that no room is left, and no Build.
+            CityProxy.Instance.SeedWorker(new ApiJobVO { id = 900, type = (int)WorkerType.TRAP, status = (int)WorkerStatus.IDLE });
+            CityProxy.Instance.SeedTraps(new Dictionary<string, int> { { "1001", (int)CityProxy.Instance.getTotalTrapCapacity() } });
+            game.Pump(() => Window(WindowID.TRAP_DIALOG) == null);
+            Menu(1, "ico_trap_collect");
+            Click(Content<TrapView>(WindowID.TRAP_DIALOG).GetComponentsInChildren<TrapCellItem>().Single());
+            info = Window(WindowID.TRAP_DIALOG).content.GetComponentInChildren<TrapInfoView>();
+            Assert.True(info.warningGroup.activeSelf);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("train.trap.max"), info.lblWaringInfo.text);
+            Assert.False(info.btnTrain.gameObject.activeInHierarchy);
             GKFrameManager.Instance.Hide(WindowID.TRAP_DIALOG);
         }
     
@@ -703,6 +726,10 @@ namespace GKClient.Tests
             Click(troops.GetComponentInChildren<CityTroopInfoItem>().dismiss);
             DismissTroopView dismiss = QuickWindow.instance.GetComponentInChildren<DismissTroopView>();
             Assert.Equal("5", dismiss.txtNum.value);
+            // More than the city holds, typed and returned: the count comes back to what it holds.
+            dismiss.txtNum.value = "9";
+            dismiss.txtNum.Submit();
+            Assert.Equal("5", dismiss.txtNum.value);
             dismiss.txtNum.value = "3";
             Click(dismiss.btnDismiss);
             game.Pump(() => CityProxy.Instance.getAllTroops()[101] == 2);
@@ -756,6 +783,50 @@ namespace GKClient.Tests
             Click(rss.tabPage.tab.GetTabById(ItemTypeConstants.STONE.ToString()));
             Assert.Equal(ItemTypeConstants.FOOD, food.tab);
             GKFrameManager.Instance.Hide(WindowID.CITYRSS_NAVIGATION_DIALOG);
+        }
+
+        /// <summary>
+        /// A hospital built in a game of its own: a new building's small tutorial starts only in a city
+        /// with no window open, where the player hasn't seen it yet.
+        /// </summary>
+        public class NewHospital : IClassFixture<StartedGame>
+        {
+            private readonly StartedGame game;
+
+            public NewHospital(StartedGame game)
+            {
+                this.game = game;
+            }
+
+            [Fact]
+            public void AHospitalBuiltOnAnEmptySlotShowsItsCapacityAndBringsItsSmallTutorial()
+            {
+                FreeBuilder();
+                PlayerProxy.Instance.SeedResource(new ApiResourceVO { food = 1000, wood = 1000 });
+                game.Answer(NetAPI.SendAPI.BUILDING_CONSTRUCT, body => new ReceiveBuildingConstructVO {
+                    building = new ApiBuildingVO { building_id = 50, type_id = 15, level = 0, slot = 5 },
+                    job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.BUSY,
+                        start_time = Settings.ServerTime, end_time = Settings.ServerTime + 60,
+                        content = new Dictionary<string, object> { { "b_id", 50 }, { "b_type", 15 }, { "to_level", 1 }, { "slot", 5 } } },
+                    player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
+
+                game.Pump(() => City.buildings.FindBuilding(5) != null);
+                Tap(5);
+                game.Pump(() => Window(WindowID.CREATE_BUILDING) != null);
+                BuildList list = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildList>();
+                Click(list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 15).group.GetComponentsInChildren<UIButton>().Last());
+                BuildDetail detail = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildDetail>();
+                Assert.Equal("+100", detail.effect.GetComponentInChildren<ExtProgressbar>().lblSuffix.text);
+                Click(detail.btnBuild);
+                game.Pump(() => CityProxy.Instance.City.FindBuildingBySlot(5) != null && Window(WindowID.CREATE_BUILDING) == null);
+
+                // The server's update at the job's end brings it to level 1: its small tutorial speaks.
+                CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 50, type_id = 15, level = 1, slot = 5 });
+                FreeBuilder();
+                TutorialSpeechBoxQuickWindow box = null;
+                game.Pump(() => (box = QuickWindow.instance.GetComponentInChildren<TutorialSpeechBoxQuickWindow>()) != null
+                    && box.Label.text == SELSAVIO.I18N.I18n.T("fte.unlock.dialogue.hospital"));
+            }
         }
     }
 }
