@@ -145,13 +145,14 @@ namespace GKClient.Tests
             Chat alliance = chat.allianceView.chat;
 
             // A message comes in while the list is away from its newest: the count shows.
-            ChatProxy.Instance.SeedAllianceMsg(new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Look", time = Settings.ServerTime });
-            Assert.True(alliance.lblMsgCount.gameObject.activeSelf);
+            game.Server.Push(12002, new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Look", time = Settings.ServerTime });
+            game.Pump(() => alliance.lblMsgCount.gameObject.activeSelf);
 
             // The bar dragged to the newest: the count goes, and the next message adds none.
             alliance.bar.value = 0f;
             Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
-            ChatProxy.Instance.SeedAllianceMsg(new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Here", time = Settings.ServerTime });
+            game.Server.Push(12002, new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Here", time = Settings.ServerTime });
+            game.Pump(() => MainGame.Instance.chrome.bottom.bottemChatView.lblMsg.text == "Here");
             Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
             chat.kingdomFlag.transform.parent.gameObject.SendMessage("OnClick");
             chat.transform.Find("close").gameObject.SendMessage("OnClick");

@@ -507,6 +507,8 @@ namespace GKClient.Tests
             Assert.True(mini.resourceObject.activeSelf);
             mini.playerPostionBtn.gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(CityProxy.Instance.City.xCoord, CityProxy.Instance.City.yCoord));
+            // The map's move asks for the markers again: the member's is tapped once it is back.
+            game.Pump(() => mini.memberPosList.Count == 1);
             mini.memberPosList[0].gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(300, 200));
             // A finger on two places of its map (its width and height over the kingdom's 800 cells): each goes to the cell under it.
