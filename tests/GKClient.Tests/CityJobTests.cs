@@ -420,10 +420,8 @@ namespace GKClient.Tests
 
             // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
             BoxCollider flag = City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).GetComponent<BoxCollider>();
-            // Once the city's camera has stopped (a finger goes where the flag is seen).
-            Vector3 at = Vector3.zero;
-            game.Pump(() => { bool still = Camera.main.transform.position == at; at = Camera.main.transform.position; return still; });
-            Input.RaiseTouch(Camera.main.WorldToScreenPoint(flag.transform.TransformPoint(flag.center)));
+            // Where the flag is seen, the city dragged first to bring it on the screen.
+            Input.RaiseTouch(game.OnScreen(Camera.main, () => flag.transform.TransformPoint(flag.center)));
             EngineLoop.RunFrame();
             Input.RaiseTouch();
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);

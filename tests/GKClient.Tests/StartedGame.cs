@@ -186,7 +186,7 @@ namespace GKClient.Tests
             for (int tap = 0; tap < 5 && !(menu.Visible && menu.titleList[0].text == title); tap++)
             {
                 foreach (string tip in tips) GKFrameManager.Instance.Hide(tip);
-                Vector2 point = OnScreen(map, x, y);
+                Vector2 point = OnScreen(map.mapCamera.GetComponent<Camera>(), () => map.hexLayer.FindCell(x, y).transform.position);
                 Input.RaiseTouch(point);
                 EngineLoop.RunFrame();
                 Input.RaiseTouch();
@@ -201,14 +201,14 @@ namespace GKClient.Tests
         }
 
         /// <summary>
-        /// The screen point of the map's cell (x, y); where it is off the screen (or near its edge), a finger
-        /// drags the map first, from the cell's side of the screen towards the other, until it is on it.
+        /// The screen point, through the camera, of what stands at place() (a map's cell, a city's flag); where it
+        /// is off the screen (or near its edge), a finger drags the scene first, from its side of the screen towards
+        /// the other, until it is on it.
         /// </summary>
-        private Vector2 OnScreen(Map map, int x, int y)
+        public Vector2 OnScreen(Camera camera, Func<Vector3> place)
         {
-            Camera camera = map.mapCamera.GetComponent<Camera>();
             Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f), point = Vector2.zero;
-            Func<Vector2> cell = () => camera.WorldToScreenPoint(map.hexLayer.FindCell(x, y).transform.position);
+            Func<Vector2> cell = () => camera.WorldToScreenPoint(place());
             for (int drag = 0; drag < 10; drag++)
             {
                 // The glide after a drag ends first.
@@ -225,7 +225,7 @@ namespace GKClient.Tests
                 Input.RaiseTouch();
                 EngineLoop.RunFrame();
             }
-            throw new InvalidOperationException("the cell was not dragged onto the screen");
+            throw new InvalidOperationException("it was not dragged onto the screen");
         }
 
         /// <summary>Two fingers on the middle of the screen, first this far apart and then that far, then lifted.</summary>
