@@ -359,7 +359,8 @@ namespace GKClient.Tests
         [Fact]
         public void ResearchFromTheCollegesBoardStartsAndShowsOnItsWorkerBar()
         {
-            // A college just built on slot 6, its idle researcher.
+            // A college just built on slot 6, its idle researcher; the college's tutorial, which a first college starts, done before.
+            UnityEngine.PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_collegeFte", "1");
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 0, slot = 6 });
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 1, slot = 6 });
             CityProxy.Instance.SeedWorker(new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.IDLE });
@@ -608,7 +609,8 @@ namespace GKClient.Tests
             Assert.Equal(100, PlayerProxy.Instance.playerVO.food);
             GKFrameManager.Instance.Hide(WindowID.BUILDING_INFO);
 
-            // A research of the college on slot 6 under way.
+            // A research of the college on slot 6 under way (the college's tutorial done before).
+            UnityEngine.PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_collegeFte", "1");
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 0, slot = 6 });
             CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 60, type_id = 14, level = 1, slot = 6 });
             CityProxy.Instance.SeedWorker(new ApiJobVO { id = 800, type = (int)WorkerType.RESEARCH, status = (int)WorkerStatus.BUSY, start_time = Settings.ServerTime, end_time = Settings.ServerTime + 200,
