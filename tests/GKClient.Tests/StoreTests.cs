@@ -482,7 +482,10 @@ namespace GKClient.Tests
             int bought = 1;
             game.Answer(NetAPI.SendAPI.DAILY_IAP_LIST, body => new AcceptDailyIAPList { iap_cfg = new List<IapGDS> { offer }, iap_today_counts = new List<int> { bought } });
             game.Answer(NetAPI.SendAPI.VALIDATE_PAYMENT_RECEIPT, body => { bought++; return new ReceivePaymentVO { player_resource = new ApiResourceVO { gold = 600 } }; });
-            // The chrome's daily offers button: the day's offers are asked for and shown.
+            // The chrome's daily offers button, which it shows past the tutorial once the city comes back from
+            // the map: the day's offers are asked for and shown.
+            game.TapChrome(MainGame.Instance.chrome.sceneSwitch.btnCity.gameObject);
+            game.Pump(() => MainGame.state == SceneState.MAP);
             game.TapChrome(MainGame.Instance.chrome.rightLayout.lblDailyIapTime.gameObject);
             DailyIAPView daily = Frame.getOpenWindow(WindowID.DAILY_IAP_DIALOG).content.GetComponentInChildren<DailyIAPView>();
             game.Pump(() => daily.listView.VisibleItems.Any());
