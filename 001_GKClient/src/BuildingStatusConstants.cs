@@ -1,7 +1,7 @@
 /// <summary>
-/// States of a building as the server sends them: DESTROY for a building being torn down.
+/// States of a building as the server sends them: DESTROY for a building removed from its slot.
 /// </summary>
 public class BuildingStatusConstants
 {
-	public const int DESTROY = 3;
+	public const int DESTROY = -1;
 }

@@ -199,7 +199,7 @@ namespace GKClient.Tests
         }
 
         [Fact]
-        public void InfoShowsTheLevelsTableAndDemolishingAResourceBuildingAsksThenSendsIt()
+        public void InfoShowsTheLevelsTableAndDemolishingAResourceBuildingAsksThenSendsItAndItsEndLeavesGround()
         {
             FreeBuilder();
             OpenFields();
@@ -229,6 +229,12 @@ namespace GKClient.Tests
             Click(alert.btnOk);
             game.Pump(() => demolished == 30 && CityProxy.Instance.City.FindWorker(Builder) != null);
             Assert.Null(Window(WindowID.BUILDING_INFO));
+
+            // The server's push of its end: the builder idle, the farm removed; its slot is ground.
+            game.Server.Push(0, new ServerResponseVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE },
+                building = new ApiBuildingVO { building_id = 30, type_id = 16, level = 2, slot = 102, status = -1 } });
+            game.Pump(() => City.Slots.Single(s => s.Id == 102).isGround);
+            Assert.Null(CityProxy.Instance.City.FindBuildingBySlot(102));
         }
     
         [Fact]
