@@ -166,6 +166,8 @@ namespace GKClient.Tests
             // Three of four: the code's own message, no combine button.
             Assert.Equal(I18n.T("equipment.material_not_enough"), combine.notEnough.text);
             Assert.False(combine.combineButton.gameObject.activeSelf);
+            // The page left open 3 s: its icons fly only when a combine plays them.
+            GKClient.Host.Program.RunUntil(() => false, 90);
 
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "12", 4 } });
             combine.gridcells[1].gameObject.SendMessage("OnClick");
