@@ -233,6 +233,13 @@ public class GKListView : MonoBehaviour
             rowSizes.Add(size);
             start += size;
         }
+        if (dragPanel != null)
+        {
+            // The scroll view's content is every row, not only the rows laid out.
+            float total = TotalSize;
+            dragPanel.bounds = new Bounds(ListOrigin() + (Horizontal ? new Vector3(total * 0.5f, 0, 0) : new Vector3(0, -total * 0.5f, 0)),
+                Horizontal ? new Vector3(total, 0, 0) : new Vector3(0, total, 0));
+        }
         Layout();
     }
 

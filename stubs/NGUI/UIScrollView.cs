@@ -1,6 +1,8 @@
 // Stand-in for the NGUI UI kit's UIScrollView: scrolls the content of its panel. Scrolling moves
 // the panel's transform and the opposite way its clipOffset, so the region shown stays in place;
-// the content is kept within the region (or its top or left edge at the region's).
+// the content is kept within the region (or its top or left edge at the region's). Its vertical
+// scroll bar's value follows where the content lies (0 its top at the region's top, 1 its bottom at
+// the region's bottom), and the bar's value set (dragged) moves the content there.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -20,12 +22,15 @@ public class UIScrollView : MonoBehaviour
     public OnDragNotification onDragFinished;
     /// <summary>Whether content that fits in the region shown can't be dragged.</summary>
     public bool disableDragIfFits;
+    /// <summary>The bar that shows, and dragged sets, how far the content is scrolled along y.</summary>
+    public UIProgressBar verticalScrollBar;
 
     private UIPanel mPanel;
     private bool mBoundsSet;
     private Bounds mBounds;
     private bool mPressed;
     private bool mDragStarted;
+    private bool mIgnoreCallbacks;
 
     /// <summary>Whether the content is being dragged now.</summary>
     public bool isDragging
@@ -46,7 +51,44 @@ public class UIScrollView : MonoBehaviour
     public Bounds bounds
     {
         get { return mBoundsSet ? mBounds : NGUIMath.CalculateRelativeWidgetBounds(transform, transform); }
-        set { mBounds = value; mBoundsSet = true; }
+        set { mBounds = value; mBoundsSet = true; UpdateScrollbars(); }
+    }
+
+    private void Start()
+    {
+        if (verticalScrollBar == null || panel == null) return;
+        panel.onClipMove += OnClipMove;
+        verticalScrollBar.onChange.Add(new EventDelegate(OnScrollBar));
+        UpdateScrollbars();
+    }
+
+    private void OnClipMove(UIPanel clipped)
+    {
+        UpdateScrollbars();
+    }
+
+    /// <summary>Sets the bar's value from where the content lies; not while the bar moves it.</summary>
+    private void UpdateScrollbars()
+    {
+        if (verticalScrollBar == null || panel == null || mIgnoreCallbacks) return;
+        Bounds b = bounds;
+        Vector4 clip = panel.finalClipRegion;
+        float range = b.size.y - clip.w;
+        mIgnoreCallbacks = true;
+        verticalScrollBar.value = range != 0f ? (b.center.y + b.size.y * 0.5f - (clip.y + clip.w * 0.5f)) / range : 0f;
+        mIgnoreCallbacks = false;
+    }
+
+    /// <summary>The bar dragged: moves the content to the place that its value stands for.</summary>
+    private void OnScrollBar()
+    {
+        if (mIgnoreCallbacks) return;
+        mIgnoreCallbacks = true;
+        Bounds b = bounds;
+        Vector4 clip = panel.finalClipRegion;
+        float top = clip.y + clip.w * 0.5f + verticalScrollBar.value * (b.size.y - clip.w);
+        MoveRelative(new Vector3(0f, top - (b.center.y + b.size.y * 0.5f), 0f));
+        mIgnoreCallbacks = false;
     }
 
     /// <summary>Drops bounds that were set: the widgets' bounds are used again.</summary>

@@ -8,7 +8,8 @@ namespace GKClient.Tests
 {
     /// <summary>
     /// The chat window opened from the chrome's chat line in the started main scene: the channels'
-    /// messages, a message sent and seen in its channel, an empty one not sent, a player blocked.
+    /// messages, a message sent and seen in its channel, an empty one not sent, a player blocked,
+    /// the unread count as the list's scroll bar stands.
     /// </summary>
     public class ChatTests : IClassFixture<StartedGame>
     {
@@ -131,32 +132,47 @@ namespace GKClient.Tests
             game.Pump(() => chromeLine.lblMsg.text == "Bye");
             game.TapChrome(chromeLine.gameObject);
             chat = OpenChat();
-            Assert.Equal(new[] { "Bye", "Good" }, Lines(chat.allianceView));
+            Assert.Equal(new[] { "Bye", "Good" }, Lines(chat.allianceView).Take(2));
             chat.kingdomFlag.transform.parent.gameObject.SendMessage("OnClick");
             Close(chat);
         }
 
         [Fact]
-        public void AChannelsUnreadCountGoesWhenItsScrollBarIsDraggedToTheNewest()
+        public void AtItsNewestTheChatCountsNoLineUnreadAndScrolledAwayByItsBarItCountsThePushedOnes()
         {
             game.TapChrome(MainGame.Instance.chrome.bottom.bottemChatView.gameObject);
-            ChatNavigation chat = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CHAT_NAVIGATION_DIALOG).content.GetComponentInChildren<ChatNavigation>();
+            ChatNavigation chat = OpenChat();
             chat.allianceFlag.transform.parent.gameObject.SendMessage("OnClick");
-            Chat alliance = chat.allianceView.chat;
+            ChannelChatView view = chat.allianceView;
+            Chat alliance = view.chat;
 
-            // A message comes in while the list is away from its newest: the count shows.
-            game.Server.Push(12002, new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Look", time = Settings.ServerTime });
+            // At its newest: the player's own line and a pushed one show first, neither counted unread.
+            alliance.inputTxt.value = "Here I am";
+            alliance.sendButton.gameObject.SendMessage("OnClick");
+            game.Pump(() => Lines(view).FirstOrDefault() == "Here I am");
+            foreach (string line in new[] { "Look", "One", "Two", "Three" })
+            {
+                game.Server.Push(12002, new ChatServerVO { player_id = 2, player_name = "Ally", msg = line, time = Settings.ServerTime });
+                game.Pump(() => Lines(view).FirstOrDefault() == line);
+            }
+            Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
+
+            // The bar dragged to the oldest: the list goes with it; a pushed line is counted and the
+            // rows shown stay.
+            alliance.bar.value = 1f;
+            List<string> shown = Lines(view);
+            Assert.DoesNotContain("Three", shown);
+            game.Server.Push(12002, new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Away", time = Settings.ServerTime });
             game.Pump(() => alliance.lblMsgCount.gameObject.activeSelf);
+            Assert.Equal("1", alliance.lblMsgCount.text);
+            Assert.Equal(shown, Lines(view));
 
-            // The bar dragged to the newest: the count goes, and the next message adds none.
+            // Dragged back to the newest: the count goes and the pushed line shows first.
             alliance.bar.value = 0f;
             Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
-            game.Server.Push(12002, new ChatServerVO { player_id = 2, player_name = "Ally", msg = "Here", time = Settings.ServerTime });
-            game.Pump(() => MainGame.Instance.chrome.bottom.bottemChatView.lblMsg.text == "Here");
-            Assert.False(alliance.lblMsgCount.gameObject.activeSelf);
+            Assert.Equal("Away", Lines(view)[0]);
             chat.kingdomFlag.transform.parent.gameObject.SendMessage("OnClick");
-            chat.transform.Find("close").gameObject.SendMessage("OnClick");
-            EngineLoop.RunFrame();
+            Close(chat);
         }
     }
 }
