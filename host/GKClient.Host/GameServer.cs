@@ -4,13 +4,16 @@
 // "body":{...}} in, {"header":{"no","cmd","succ":1},"body":{...}} out, each reply built from the
 // request and the game's own reply types, or by the reply a test set for the command (Replies). A
 // command it has no reply for is answered with an empty body, which the client reads as the reply
-// type's defaults. A test or the host pushes what the game server sends by itself (Push): a packet
-// with no request number ("no": 0) on the player's open game connection; the stand-in pushes
-// nothing by itself. Plain HTTP GET on either port serves the game data tables: the version request
-// (13000) lists every table that GDS names (the localization table in the game's language), at
-// the version of the file <table>_v<version>.csv in DataFolder, or empty at version 0 where
-// DataFolder doesn't hold it (the stand-in holds no game data of its own), so that a client that
-// cached the empty table downloads the data once a server holds it.
+// type's defaults. What the game server sends by itself is pushed: a packet with no request number
+// ("no": 0) on the player's open game connection, by a test or the host (Push), and by the stand-in
+// as the player enters: the throne's towers (ThroneTowers), once on a connection, after its reply
+// to the main scene's first ask for the map's view points (GET_PLAYER_MAP_VIEWS), when the client
+// listens to the state push (it subscribes as the main scene loads). Plain HTTP GET on either port
+// serves the game data tables: the version request (13000) lists every table that GDS names (the
+// localization table in the game's language), at the version of the file <table>_v<version>.csv
+// in DataFolder, or empty at version 0 where DataFolder doesn't hold it (the stand-in holds no
+// game data of its own), so that a client that cached the empty table downloads the data once a
+// server holds it.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -107,6 +110,7 @@ namespace GKClient.Host
             var buffer = new byte[1 << 16];
             // The user this connection verified as (game server), who is also the player.
             int userId = 0;
+            bool towersPushed = false;
             while (!stop.IsCancellationRequested)
             {
                 var message = new MemoryStream();
@@ -132,6 +136,11 @@ namespace GKClient.Host
                         player = ws;
                     }
                     await Send(ws, no, cmd, Reply(cmd, body, userId));
+                    if (cmd == NetAPI.SendAPI.GET_PLAYER_MAP_VIEWS && !towersPushed)
+                    {
+                        towersPushed = true;
+                        await Send(ws, 0, 0, JsonUtil.ToJson(new ServerResponseVO { guard_towers = ThroneTowers }));
+                    }
                 }
             }
         }
@@ -151,6 +160,31 @@ namespace GKClient.Host
         public void Push(int cmd, object body)
         {
             Send(player, 0, cmd, JsonUtil.ToJson(body)).Wait();
+        }
+
+        /// <summary>
+        /// The throne's towers: two of each kind that the table field_building in DataFolder names (none
+        /// where it doesn't hold it), facing each other across the throne (399, 399), six cells from it.
+        /// </summary>
+        public List<ApiThroneTowerVO> ThroneTowers
+        {
+            get
+            {
+                var towers = new List<ApiThroneTowerVO>();
+                int version = Tables()[GDS.GDS_field_building];
+                if (version == 0) return towers;
+                string[] rows = File.ReadAllLines(Path.Combine(DataFolder, GDS.GDS_field_building + "_v" + version + ".csv"));
+                int id = Array.IndexOf(rows[0].Split(','), "FIELD_BUILDING_ID");
+                for (int kind = 1; kind < rows.Length; kind++)
+                {
+                    double angle = Math.PI * kind / (rows.Length - 1);
+                    int x = (int)Math.Round(6 * Math.Cos(angle)), y = (int)Math.Round(6 * Math.Sin(angle));
+                    int type = int.Parse(rows[kind].Split(',')[id]);
+                    towers.Add(new ApiThroneTowerVO { id = 2 * kind - 1, obj_typeid = type, x = 399 + x, y = 399 + y });
+                    towers.Add(new ApiThroneTowerVO { id = 2 * kind, obj_typeid = type, x = 399 - x, y = 399 - y });
+                }
+                return towers;
+            }
         }
 
         private const int GKPacketHeartBeat = 11003;

@@ -33,10 +33,14 @@ namespace GKClient.Tests
                     server.Replies[NetAPI.SendAPI.GETMAP] = body => JsonUtil.ToJson(new ReceiveMapVO { scene_objs = new List<ApiSceneObj> {
                         new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 1, x = 0, y = 0, level = 1, player_name = "home" },
                         new ApiSceneObj { obj_type = (int)MapTypeConstants.CITY, obj_id = 2, x = 1, y = 1, level = 3, player_name = "neighbour" } } });
+                    // The player's castle at level 3, past the tutorial: its view on the map is its level's (GDS view_config).
+                    server.Replies[NetAPI.SendAPI.INIT_BUILDING_INFO] = body => JsonUtil.ToJson(new ReceiveInitBuildingVO { succ = 1, list = new List<ApiBuildingVO> {
+                        new ApiBuildingVO { building_id = 1, type_id = 1, level = 3, slot = 0 }, new ApiBuildingVO { building_id = 2, type_id = 2, level = 1, slot = 1 } } });
                     EngineLoop.DataPath = Path.Combine(Path.GetTempPath(), "GKClient-map-" + Guid.NewGuid().ToString("N"));
                     Program.Start(server);
                     Assert.True(Program.RunUntil(Program.StartDone, 3000), "the start did not reach its end");
                     Assert.True(Program.RunUntil(Program.MainSceneShown, 100), "the main scene was not shown");
+                    StartedGame.EndTutorial();
                     // The game turns engine logging off outside dev builds.
                     Debug.logger.logEnabled = true;
                     Application.logMessageReceived += log;

@@ -65,15 +65,17 @@ namespace GKClient.Tests
         [Fact]
         public void TheThronesTowersPushedShowOnTheMiniMapAndATapGoesToOne()
         {
-            // The server pushed them as the game started (StartedGame).
+            // The server pushed them by itself as the player entered.
             game.GoTo(400, 400);
             MiniMapView mini = MainGame.Instance.chrome.floating.miniMapView;
             game.TapChrome(mini.transform.Find("extend").gameObject, SceneState.MAP);
             // Each marker at its tower's cell of the mini map (840 wide, 20 of it a margin each side).
             float cell = (840 - 40) / 799f;
             game.Pump(() => mini.showResourceBtn.gameObject.activeSelf && mini.towers[5].transform.localPosition.y != 0);
-            ApiThroneTowerVO defense = StartedGame.ThroneTowers[2], life = StartedGame.ThroneTowers[5];
-            Assert.Equal(new Vector3(20 + defense.x * cell + cell / 2, -20 - defense.y * cell - cell / 2).ToString(), mini.towers[2].transform.localPosition.ToString());
+            List<ApiThroneTowerVO> towers = game.Server.ThroneTowers;
+            for (int i = 0; i < 6; i++)
+                Assert.Equal(new Vector3(20 + towers[i].x * cell + cell / 2, -20 - towers[i].y * cell - cell / 2).ToString(), mini.towers[i].transform.localPosition.ToString());
+            ApiThroneTowerVO life = towers[5];
             mini.towers[5].gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(life.x, life.y));
             mini.transform.Find("extend").gameObject.SendMessage("OnClick");

@@ -83,18 +83,11 @@ namespace GKClient.Tests
             // Its first two seconds: the requests of its load answered, its delayed steps run.
             Program.RunUntil(() => false, 60);
             EndTutorial();
-            // The game server's push as the player enters: the throne's towers, which the mini map shows.
-            Server.Push(0, new ServerResponseVO { guard_towers = ThroneTowers });
+            // The game server's push as the player enters (the stand-in's own): the throne's towers, which the mini map shows.
             Assert.True(Program.RunUntil(() => ThroneBattleProxy.Instance.GetThroneInfoByKid(GKGameVO.kid).towerTypes.All(t => t.towers.Count == 2), 100), "the throne's towers were not pushed");
             faults.Check("the start");
             running = this;
         }
-
-        /// <summary>The throne's six towers, two of each kind (GDS field_building 1 to 3), around the throne (399, 399).</summary>
-        public static readonly List<ApiThroneTowerVO> ThroneTowers = new List<ApiThroneTowerVO> {
-            new ApiThroneTowerVO { id = 71, obj_typeid = 1, x = 393, y = 393 }, new ApiThroneTowerVO { id = 72, obj_typeid = 1, x = 405, y = 405 },
-            new ApiThroneTowerVO { id = 73, obj_typeid = 2, x = 405, y = 393 }, new ApiThroneTowerVO { id = 74, obj_typeid = 2, x = 393, y = 405 },
-            new ApiThroneTowerVO { id = 75, obj_typeid = 3, x = 399, y = 390 }, new ApiThroneTowerVO { id = 76, obj_typeid = 3, x = 399, y = 408 } };
 
         /// <summary>
         /// The new player leaves the tutorial: its task stopped, as the game's own windows stop it,

@@ -573,8 +573,9 @@ namespace GKClient.Tests
             chest.btnChest.gameObject.SendMessage("OnClick");
             game.Pump(() => ItemProxy.Instance.getPlayerItemCount(WoodChest) == 3);
 
-            // No free open left, no key and too little gold: the button shows the price and asks nothing.
+            // No free open left, no key and too little gold: the button shows the price (GDS gameconfig) and asks nothing.
             game.Pump(() => chest.lblBtn.text == string.Empty);
+            Assert.Equal("200", chest.lblCount.text);
             int sent = Sent(13311);
             chest.btnChest.gameObject.SendMessage("OnClick");
             Program.RunUntil(() => false, 10);

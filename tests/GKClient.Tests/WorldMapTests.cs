@@ -400,8 +400,20 @@ namespace GKClient.Tests
             Assert.True(pulse.enabled);
             game.Pump(() => !pulse.enabled);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SELECT_TROOPS));
-            PlayerProxy.Instance.playerVO.campsite_action = 100;
-            PlayerProxy.Instance.playerVO.campsite_action_time = Settings.ServerTime;
+            // The add button: an action item (GDS items' type 2031), used; the server's reply gives the action.
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "80201", 1 } });
+            camp.btnAddAction.SendMessage("OnClick");
+            FastUseItemWindow items = QuickWindow.instance.content.GetComponentInChildren<FastUseItemWindow>();
+            Assert.Equal("ico_action", items.ico.spriteName);
+            PlayerVO me = PlayerProxy.Instance.playerVO;
+            string sent = null;
+            game.Answer(NetAPI.SendAPI.ITEM_USE, b => { sent = b.GetProperty("item_id") + "x" + b.GetProperty("item_count");
+                return new ReceiveUseItemVO { item = new Dictionary<string, int> { { "80201", 0 } }, player_config = new ApiPlayerConfig { id = me.id, name = me.name, level = me.level,
+                    avatar = me.avatar, fte_step = me.fte_step, stamina = me.stamina, stamina_update = me.staminaTime, campsite_action = 100, campsite_action_time = Settings.ServerTime } }; });
+            items.use.gameObject.SendMessage("OnClick");
+            game.Pump(() => camp.lblAction.text.StartsWith("100/"));
+            Assert.Equal("80201x1", sent);
+            QuickWindow.instance.Hide();
             camp.btnAttack.gameObject.SendMessage("OnClick");
             Open<SELSAVIO.SelectTroopList>(WindowID.SELECT_TROOPS);
             Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.MAP_BARBARIAN_CAMP_DIALOG));
