@@ -1,8 +1,8 @@
 // Part of the program's start (the engine's part; scenes are not written): puts the objects of the
-// "Main" scene in place when the game loads it: MainGame with the objects its fields name, the views
-// that the scene holds being prefab files (Prefabs/Main/: the window frame with GKScreen and the
-// quick and top windows, the chrome, the city, the map, the world list, the menu list, the
-// monitors, the tutorial's view under its UI root with its camera). The chrome, the city, the map and the monitors start hidden (MainGame's Awake hides
+// "Main" scene in place when the game loads it: MainGame with the objects its fields name (the touch
+// plug-in's object among them), the views that the scene holds being prefab files (Prefabs/Main/: the
+// window frame with GKScreen and the quick and top windows, the chrome, the city, the map, the world
+// list, the menu list, the monitors, the tutorial's view under its UI root with its camera). The chrome, the city, the map and the monitors start hidden (MainGame's Awake hides
 // them too); they come up when the game shows them.
 using UnityEngine;
 
@@ -23,6 +23,7 @@ namespace GKClient.Host
             main.currentMenuList = Place<MenuList>(root, "MenuList");
             main.hitEffect = LoadingScene.Child<ParticleSystem>(root, "HitEffect");
             main.hitEffect.gameObject.SetActive(false);
+            main.touch = LoadingScene.Child<EasyTouch>(root, "EasyTouch");
             main.questMonitor = Place<QuestTutorialMonitor>(root, "QuestTutorialMonitor");
             main.smallFteMonitor = Place<SmallFTEMonitor>(root, "SmallFTEMonitor");
             // The tutorial's view stands under a UI root of its own with its (orthographic) camera, which its highlights are placed by.

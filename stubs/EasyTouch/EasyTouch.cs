@@ -1,6 +1,11 @@
-// Stand-in for the EasyTouch input plug-in, not the plug-in: its touch events, raised by whoever
-// reads the input (the program's start or a test) through the Raise methods.
-public class EasyTouch
+// Stand-in for the EasyTouch input plug-in, not the plug-in: the component that stands in the main
+// scene (MainGame.touch). Each frame it reads the engine's Input, the first finger (or the mouse as
+// one finger), and raises its touch events: On_DragStart once the finger has gone more than 24 pixels
+// from where it came down, then On_Drag as it moves; on its lift On_DragEnd after a drag, else
+// On_SimpleTap, and then On_TouchUp, with the object that a ray through the main camera hits there.
+using UnityEngine;
+
+public class EasyTouch : MonoBehaviour
 {
     public delegate void SimpleTapHandler(Gesture gesture);
     public delegate void TouchUpHandler(Gesture gesture);
@@ -14,11 +19,42 @@ public class EasyTouch
     public static event DragHandler On_Drag;
     public static event DragEndHandler On_DragEnd;
 
-    public static void RaiseSimpleTap(Gesture gesture) { if (On_SimpleTap != null) On_SimpleTap(gesture); }
-    public static void RaiseTouchUp(Gesture gesture) { if (On_TouchUp != null) On_TouchUp(gesture); }
-    public static void RaiseDragStart(Gesture gesture) { if (On_DragStart != null) On_DragStart(gesture); }
-    public static void RaiseDrag(Gesture gesture) { if (On_Drag != null) On_Drag(gesture); }
-    public static void RaiseDragEnd(Gesture gesture) { if (On_DragEnd != null) On_DragEnd(gesture); }
+    private bool down, dragging;
+    private Vector2 start, last;
+
+    void Update()
+    {
+        if (Input.touchCount > 0 || Input.GetMouseButton(0))
+        {
+            Vector2 position = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+            if (!down)
+            {
+                down = true;
+                dragging = false;
+                start = last = position;
+                return;
+            }
+            if (!dragging && Vector2.Distance(position, start) > 24)
+            {
+                dragging = true;
+                if (On_DragStart != null) On_DragStart(new Gesture { position = position, startPosition = start });
+            }
+            if (dragging && position != last && On_Drag != null) On_Drag(new Gesture { position = position, startPosition = start });
+            last = position;
+            return;
+        }
+        if (!down) return;
+        down = false;
+        Gesture up = new Gesture { position = last, startPosition = start };
+        RaycastHit hit;
+        if (Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(last), out hit)) up.pickedObject = hit.collider.gameObject;
+        if (dragging)
+        {
+            if (On_DragEnd != null) On_DragEnd(up);
+        }
+        else if (On_SimpleTap != null) On_SimpleTap(up);
+        if (On_TouchUp != null) On_TouchUp(up);
+    }
 }
 
 /// <summary>

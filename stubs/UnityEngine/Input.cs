@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine's Input (not the engine): there is no mouse, touch screen or keyboard
-// here. A host raises the touches and mouse presses (RaiseTouch, RaiseMouseDown, RaiseMouseUp), as
-// EasyTouch's Raise* do for gestures; from the next frame on they are reported as the engine reports
-// them: a button down or up in that frame only, held in between. The fingers move the mouse as the
-// engine simulates it from touches: the first finger's place, button 0 down while a finger is.
+// here. A host raises the touches and mouse presses (RaiseTouch, RaiseMouseDown, RaiseMouseUp); from
+// the next frame on they are reported as the engine reports them: a button down or up in that frame
+// only, held in between. The fingers move the mouse as the engine simulates it from touches: the
+// first finger's place, button 0 down while a finger is.
 using System.Linq;
 
 namespace UnityEngine

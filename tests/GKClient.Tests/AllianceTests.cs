@@ -659,10 +659,13 @@ namespace GKClient.Tests
             game.Pump(() => MainGame.Instance.map.hexLayer.scale == MainGame.Instance.map.hexLayer.ScaleMin);
             Camera camera = MainGame.Instance.map.mapCamera.GetComponent<Camera>();
             System.Func<int, int, Vector2> spot = (x, y) => camera.WorldToScreenPoint(MainGame.Instance.map.hexLayer.FindCell(x, y).transform.position);
-            EasyTouch.RaiseDragStart(new Gesture { position = spot(city.xCoord, city.yCoord) });
-            EasyTouch.RaiseDrag(new Gesture { position = spot(city.xCoord + 1, city.yCoord) });
-            EasyTouch.RaiseDrag(new Gesture { position = spot(city.xCoord + 2, city.yCoord) });
-            EasyTouch.RaiseDragEnd(new Gesture { position = spot(city.xCoord + 2, city.yCoord) });
+            for (int x = 0; x <= 2; x++)
+            {
+                Input.RaiseTouch(spot(city.xCoord + x, city.yCoord));
+                EngineLoop.RunFrame();
+            }
+            Input.RaiseTouch();
+            EngineLoop.RunFrame();
             Assert.True(layer.btnok.isEnabled);
             string sent = null;
             game.Answer(16200, body => { sent = body.GetRawText(); return new AllianceBuildingResponseVO { buildings = new List<AllianceBuildingResultVO> {
@@ -874,7 +877,7 @@ namespace GKClient.Tests
             City city = MainGame.Instance.city;
             // The embassy in place of the slot's ground (which a tap would offer to build on).
             game.Pump(() => city.buildings.FindBuilding(13) != null && !city.Slots.Find(s => s.Id == 13).isGround);
-            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<BoxCollider>().gameObject });
+            game.TapCity(city.buildings.FindBuilding(13));
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
             menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").gameObject.SendMessage("OnClick");

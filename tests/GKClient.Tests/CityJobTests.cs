@@ -42,13 +42,6 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
         }
 
-        /// <summary>A tap on what stands on the slot (EasyTouch's touch up on its collider).</summary>
-        private static void Tap(int slotId)
-        {
-            Slot slot = City.Slots.Find(s => s.Id == slotId);
-            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = slot.Building.GetComponentInChildren<BoxCollider>().gameObject });
-        }
-
         /// <summary>The builder idle again, as the server's update at the end of its job leaves it.</summary>
         private static void FreeBuilder()
         {
@@ -73,7 +66,7 @@ namespace GKClient.Tests
         {
             OpenFields();
             game.Pump(() => City.buildings.FindBuilding(0) != null);
-            Tap(slotId);
+            game.TapCity(City.buildings.FindBuilding(slotId));
             game.Pump(() => Window(windowId) != null);
             return Window(windowId).content.GetComponentInChildren<T>();
         }
@@ -87,7 +80,7 @@ namespace GKClient.Tests
             int tap = 0;
             do
             {
-                Tap(slotId);
+                game.TapCity(City.buildings.FindBuilding(slotId));
                 GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
             } while (++tap < 3 && !(menu.Visible && menu.content.activeSelf));
             game.Pump(() => menu.Visible && menu.content.activeSelf);
@@ -420,11 +413,7 @@ namespace GKClient.Tests
             game.Pump(() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.buildVO != null && f.buildVO.id == 40));
 
             // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
-            BoxCollider flag = City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40).GetComponent<BoxCollider>();
-            // Where the flag is seen, the city dragged first to bring it on the screen.
-            Input.RaiseTouch(game.OnScreen(Camera.main, () => flag.transform.TransformPoint(flag.center)));
-            EngineLoop.RunFrame();
-            Input.RaiseTouch();
+            game.TapCity(City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40));
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(600, collected);
             Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);
@@ -432,6 +421,31 @@ namespace GKClient.Tests
             // The city's troops stand on the drill grounds, a figure a thousand, its trail hidden at its walk's end.
             DrillgroundsTroop[] figures = City.drillgroundsTroops.troops;
             game.Pump(() => figures[0].gameObject.activeSelf && !figures[1].gameObject.activeSelf && !figures[0].transform.Find("trail").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AFingerDraggedAcrossTheCityMovesItAndShowsTheBuildingsNamesWhileItLastsButOpensNoMenu()
+        {
+            MenuList menu = MainGame.Instance.currentMenuList;
+            if (menu.Visible) CircleMenuProxy.Instance.HideMenu();
+            // The finger comes down on the castle, whose menu a tap would open, and goes 200 pixels across, the city moving towards its middle.
+            BaseBuilding castle = City.buildings.FindBuilding(0);
+            BoxCollider box = castle.GetComponentInChildren<BoxCollider>();
+            Camera camera = City.cityCamera.GetComponent<Camera>();
+            Vector2 from = game.OnScreen(camera, () => box.transform.TransformPoint(box.center));
+            Vector3 place = camera.transform.position;
+            Vector2 way = new Vector2(place.x > 0 ? 20 : -20, 0);
+            for (int step = 0; step <= 10; step++)
+            {
+                Input.RaiseTouch(from + way * step);
+                EngineLoop.RunFrame();
+            }
+            Assert.True(castle.nameplate.activeSelf);
+            Input.RaiseTouch();
+            GKClient.Host.Program.RunUntil(() => false, 30);
+            Assert.False(castle.nameplate.activeSelf);
+            Assert.NotEqual(place.x, camera.transform.position.x);
+            Assert.False(menu.Visible);
         }
             [Fact]
         public void TrainingCancelledFromItsWorkerBarAsksThenGivesTheResourcesBack()
@@ -656,7 +670,7 @@ namespace GKClient.Tests
                     inventory = new Dictionary<string, int> { { "10001", 2 } }, player_resource = new ApiResourceVO { gold = 900 } } };
             });
 
-            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = City.merchantBuilding.GetComponentInChildren<BoxCollider>().gameObject });
+            game.TapCity(City.merchantBuilding);
             CityWhiteMarket peddler = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG).GetComponentInChildren<CityWhiteMarket>();
             game.Pump(() => peddler.grid.gameObject.activeSelf);
             CityWhiteMarketItem offer = peddler.GetComponentsInChildren<CityWhiteMarketItem>().First();
@@ -689,7 +703,7 @@ namespace GKClient.Tests
                     rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10001", 0 }, { "10002", 1 } } } };
             });
 
-            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = City.merchantBuilding.GetComponentInChildren<BoxCollider>().gameObject });
+            game.TapCity(City.merchantBuilding);
             CityMarket market = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG);
             Click(market.tabPage.tab.GetTabById("2"));
             CityBlackMarket elite = market.GetComponentInChildren<CityBlackMarket>();
@@ -811,7 +825,7 @@ namespace GKClient.Tests
                     player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
 
                 game.Pump(() => City.buildings.FindBuilding(5) != null);
-                Tap(5);
+                game.TapCity(City.buildings.FindBuilding(5));
                 game.Pump(() => Window(WindowID.CREATE_BUILDING) != null);
                 BuildList list = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildList>();
                 Click(list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 15).group.GetComponentsInChildren<UIButton>().Last());

@@ -46,7 +46,7 @@ namespace GKClient.Tests
             // A tap on a building whose menu still stands (an earlier tap's) closes it: tapped again.
             for (int tap = 0; tap < 3 && !(menu.Visible && menu.content.activeSelf); tap++)
             {
-                EasyTouch.RaiseTouchUp(new Gesture { pickedObject = city.Slots.Find(s => s.Id == 13).Building.GetComponentInChildren<UnityEngine.BoxCollider>().gameObject });
+                game.TapCity(city.buildings.FindBuilding(13));
                 GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
             }
             game.Pump(() => menu.Visible && menu.content.activeSelf);

@@ -228,6 +228,19 @@ namespace GKClient.Tests
             throw new InvalidOperationException("it was not dragged onto the screen");
         }
 
+        /// <summary>
+        /// A finger on the city's object, pressed and lifted where the city's camera shows the middle of its tap box (the
+        /// city dragged first where it is off the screen).
+        /// </summary>
+        public void TapCity(Component o)
+        {
+            BoxCollider box = o.GetComponentInChildren<BoxCollider>();
+            Input.RaiseTouch(OnScreen(MainGame.Instance.city.cityCamera.GetComponent<Camera>(), () => box.transform.TransformPoint(box.center)));
+            EngineLoop.RunFrame();
+            Input.RaiseTouch();
+            EngineLoop.RunFrame();
+        }
+
         /// <summary>Two fingers on the middle of the screen, first this far apart and then that far, then lifted.</summary>
         public static void Pinch(float from, float to)
         {

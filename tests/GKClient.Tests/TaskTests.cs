@@ -88,11 +88,8 @@ namespace GKClient.Tests
             Transform highlight = TutorialView.Instance.transform.Find("SlotHighlight(Clone)");
             game.Pump(() => Vector2.Distance(tutorialCamera.WorldToScreenPoint(highlight.position), cityCamera.WorldToScreenPoint(marker.Collider.bounds.center)) < 1);
 
-            // A tap on the highlighted ground (its collider: EasyTouch's touch up, then NGUI's click):
-            // the next step highlights the hospital in the build list that the tap opens.
-            GameObject ground = marker.GetComponent<Slot>().Building.GetComponentInChildren<BoxCollider>().gameObject;
-            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = ground });
-            ground.SendMessage("OnClick");
+            // A finger on the highlighted ground: the next step highlights the hospital in the build list that the tap opens.
+            game.TapCity(marker.GetComponent<Slot>().Building);
             game.Pump(() => TutorialView.Instance.CurrentStep.Highlights != null && TutorialView.Instance.CurrentStep.Highlights.Single().TargetID == "BuildListItem_hospital");
             Assert.NotNull(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CREATE_BUILDING));
             tutorial.StopCurrentTask();
