@@ -877,7 +877,7 @@ namespace GKClient.Tests
             City city = MainGame.Instance.city;
             // The embassy in place of the slot's ground (which a tap would offer to build on).
             game.Pump(() => city.buildings.FindBuilding(13) != null && !city.Slots.Find(s => s.Id == 13).isGround);
-            game.TapCity(city.buildings.FindBuilding(13));
+            StartedGame.TapCity(city.buildings.FindBuilding(13));
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
             menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_reinforce").gameObject.SendMessage("OnClick");

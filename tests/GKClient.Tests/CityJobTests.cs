@@ -66,7 +66,7 @@ namespace GKClient.Tests
         {
             OpenFields();
             game.Pump(() => City.buildings.FindBuilding(0) != null);
-            game.TapCity(City.buildings.FindBuilding(slotId));
+            StartedGame.TapCity(City.buildings.FindBuilding(slotId));
             game.Pump(() => Window(windowId) != null);
             return Window(windowId).content.GetComponentInChildren<T>();
         }
@@ -80,7 +80,7 @@ namespace GKClient.Tests
             int tap = 0;
             do
             {
-                game.TapCity(City.buildings.FindBuilding(slotId));
+                StartedGame.TapCity(City.buildings.FindBuilding(slotId));
                 GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
             } while (++tap < 3 && !(menu.Visible && menu.content.activeSelf));
             game.Pump(() => menu.Visible && menu.content.activeSelf);
@@ -413,7 +413,7 @@ namespace GKClient.Tests
             game.Pump(() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.buildVO != null && f.buildVO.id == 40));
 
             // A finger on the flag and lifted (the city's touch collects it once the tutorial is done).
-            game.TapCity(City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40));
+            StartedGame.TapCity(City.cityUI.GetComponentsInChildren<CollectionFlag>().Single(f => f.buildVO != null && f.buildVO.id == 40));
             game.Pump(() => !CityProxy.Instance.City.FindWorker(600).isBusy);
             Assert.Equal(600, collected);
             Assert.Equal(9, CityProxy.Instance.getAllTroops()[101]);
@@ -428,13 +428,13 @@ namespace GKClient.Tests
         {
             MenuList menu = MainGame.Instance.currentMenuList;
             if (menu.Visible) CircleMenuProxy.Instance.HideMenu();
-            // The finger comes down on the castle, whose menu a tap would open, and goes 200 pixels across, the city moving towards its middle.
+            // The finger comes down on the castle, whose menu a tap would open, and goes 100 pixels across, the city moving towards its middle.
             BaseBuilding castle = City.buildings.FindBuilding(0);
             BoxCollider box = castle.GetComponentInChildren<BoxCollider>();
             Camera camera = City.cityCamera.GetComponent<Camera>();
-            Vector2 from = game.OnScreen(camera, () => box.transform.TransformPoint(box.center));
+            Vector2 from = StartedGame.OnScreen(camera, () => box.transform.TransformPoint(box.center));
             Vector3 place = camera.transform.position;
-            Vector2 way = new Vector2(place.x > 0 ? 20 : -20, 0);
+            Vector2 way = new Vector2(place.x > 0 ? 10 : -10, 0);
             for (int step = 0; step <= 10; step++)
             {
                 Input.RaiseTouch(from + way * step);
@@ -670,7 +670,7 @@ namespace GKClient.Tests
                     inventory = new Dictionary<string, int> { { "10001", 2 } }, player_resource = new ApiResourceVO { gold = 900 } } };
             });
 
-            game.TapCity(City.merchantBuilding);
+            StartedGame.TapCity(City.merchantBuilding);
             CityWhiteMarket peddler = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG).GetComponentInChildren<CityWhiteMarket>();
             game.Pump(() => peddler.grid.gameObject.activeSelf);
             CityWhiteMarketItem offer = peddler.GetComponentsInChildren<CityWhiteMarketItem>().First();
@@ -703,7 +703,7 @@ namespace GKClient.Tests
                     rewards = new ApiReceiveRewardsVO { inventory = new Dictionary<string, int> { { "10001", 0 }, { "10002", 1 } } } };
             });
 
-            game.TapCity(City.merchantBuilding);
+            StartedGame.TapCity(City.merchantBuilding);
             CityMarket market = Content<CityMarket>(WindowID.CITY_MARKET_DIALOG);
             Click(market.tabPage.tab.GetTabById("2"));
             CityBlackMarket elite = market.GetComponentInChildren<CityBlackMarket>();
@@ -825,7 +825,7 @@ namespace GKClient.Tests
                     player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
 
                 game.Pump(() => City.buildings.FindBuilding(5) != null);
-                game.TapCity(City.buildings.FindBuilding(5));
+                StartedGame.TapCity(City.buildings.FindBuilding(5));
                 game.Pump(() => Window(WindowID.CREATE_BUILDING) != null);
                 BuildList list = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildList>();
                 Click(list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 15).group.GetComponentsInChildren<UIButton>().Last());

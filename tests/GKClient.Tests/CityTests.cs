@@ -55,27 +55,18 @@ namespace GKClient.Tests
                     // The other slots of the city hold the empty ground.
                     Assert.All(city.Slots.Where(s => reply.All(b => b.slot != s.Id)), s => Assert.True(s.isGround));
 
-                    // A finger on a building, pressed and lifted where the city's camera shows its tap box.
-                    Vector3 Tap(BaseBuilding building)
-                    {
-                        BoxCollider box = building.GetComponentInChildren<BoxCollider>();
-                        Vector3 point = Camera.main.WorldToScreenPoint(box.transform.TransformPoint(box.center));
-                        Input.RaiseTouch(point);
-                        EngineLoop.RunFrame();
-                        Input.RaiseTouch();
-                        return point;
-                    }
+                    // A finger on the drill grounds opens their menu, then on the barracks the barracks'.
                     MenuList menu = MainGame.Instance.currentMenuList;
                     Func<string[]> buttons = () => menu.GetComponentsInChildren<MenuListItem>().Select(i => i.ico.spriteName).ToArray();
-                    // On the drill grounds it opens their menu, then on the barracks the barracks'.
-                    Vector3 at = Tap(city.buildings.FindBuilding(3));
+                    BoxCollider drillgrounds = city.buildings.FindBuilding(3).GetComponentInChildren<BoxCollider>();
+                    StartedGame.TapCity(drillgrounds);
                     Assert.True(Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100), "the menu did not open");
                     Assert.Equal(new[] { "ico_building_info", "ico_upgrade", "ico_troop_info" }, buttons());
-                    Tap(city.buildings.FindBuilding(6));
+                    StartedGame.TapCity(city.buildings.FindBuilding(6));
                     Assert.True(Program.RunUntil(() => menu.Visible && buttons().Contains("ico_train"), 100), "the barracks' menu did not open");
 
-                    // A tap beside it, on the city's ground (the mouse pressed and released there), closes it.
-                    Vector3 beside = at + new Vector3(100, 0, 0);
+                    // A tap beside the drill grounds, on the city's ground between its rows (the mouse pressed and released there), closes it.
+                    Vector3 beside = StartedGame.OnScreen(Camera.main, () => drillgrounds.transform.TransformPoint(drillgrounds.center + new Vector3(0, 0, drillgrounds.size.z)));
                     Input.RaiseMouseDown(0, beside);
                     EngineLoop.RunFrame();
                     Input.RaiseMouseUp(0, beside);

@@ -47,14 +47,14 @@ namespace GKClient.Tests
             return DragonProxy.Instance.getDragonVOByType(0);
         }
 
-        private GKWindow TapDragon()
+        private static GKWindow TapDragon()
         {
             foreach (string id in new[] { WindowID.DRAGON_UPGRADE_SKILL_DIALOG, WindowID.DRAGON_UPGRADE_SUCCESS_DIALOG, WindowID.DRAGON_STEP_SUCCESS_DIALOG, WindowID.DRAGON_STAGE_SUCCESS_DIALOG, WindowID.DRAGON_DIALOG, WindowID.DRAGON_TRVAL_DIALOG, WindowID.ALERT })
                 GKFrameManager.Instance.Hide(id);
             EngineLoop.RunFrame();
             // The dragon's tutorial, which its dialog starts the first time, done before.
             UnityEngine.PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_smallDragonFte", "1");
-            game.TapCity(MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot.transform);
+            StartedGame.TapCity(MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot.transform);
             return Frame.getOpenWindow(WindowID.DRAGON_DIALOG);
         }
 

@@ -46,7 +46,7 @@ namespace GKClient.Tests
             // A tap on a building whose menu still stands (an earlier tap's) closes it: tapped again.
             for (int tap = 0; tap < 3 && !(menu.Visible && menu.content.activeSelf); tap++)
             {
-                game.TapCity(city.buildings.FindBuilding(13));
+                StartedGame.TapCity(city.buildings.FindBuilding(13));
                 GKClient.Host.Program.RunUntil(() => menu.Visible && menu.content.activeSelf, 100);
             }
             game.Pump(() => menu.Visible && menu.content.activeSelf);

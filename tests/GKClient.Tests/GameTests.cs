@@ -76,7 +76,7 @@ namespace GKClient.Tests
             // The city's wheel (shown at its unlock level, castle level 1 in the test tables) tapped.
             WheelGameBuilding building = MainGame.Instance.city.wheelGameBuilding;
             game.Pump(() => building.gameObject.activeInHierarchy);
-            game.TapCity(building);
+            StartedGame.TapCity(building);
             game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WHEEL_GAME_DIALOG) != null);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WHEEL_GAME_DIALOG);
             WheelGame wheel = window.content.GetComponentInChildren<WheelGame>();
@@ -111,7 +111,7 @@ namespace GKClient.Tests
             game.Pump(() => SmallGameProxy.Instance.GameGdsList.Count == 2);
 
             // The city's cave (its hole) tapped opens the board of monsters; one above the castle's level stays locked.
-            game.TapCity(MainGame.Instance.city.holeSlot);
+            StartedGame.TapCity(MainGame.Instance.city.holeSlot);
             game.Pump(() => GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SMALL_GAME_BOARD_DIALOG) != null);
             GKWindow window = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.SMALL_GAME_BOARD_DIALOG);
             SmallGameBoardItem[] monsters = window.content.GetComponentInChildren<SmallGameBoard>().listView.GetComponentsInChildren<SmallGameBoardItem>();

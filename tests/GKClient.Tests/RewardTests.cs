@@ -23,7 +23,7 @@ namespace GKClient.Tests
         /// <summary>The city's big ship tapped, then its menu's item of the given icon.</summary>
         private void BigShip(string ico)
         {
-            game.TapCity(MainGame.Instance.city.bigShip);
+            StartedGame.TapCity(MainGame.Instance.city.bigShip);
             MenuList menu = MainGame.Instance.currentMenuList;
             MenuListItem item = null;
             game.Pump(() => menu.Visible && (item = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == ico)) != null);

@@ -32,7 +32,7 @@ namespace GKClient.Tests
         {
             MenuList menu = MainGame.Instance.currentMenuList;
             CityProxy.Instance.City.getCastleBuilding().level = GameConfigGDS.rune_unlock_level;
-            game.TapCity(MainGame.Instance.city.goddess);
+            StartedGame.TapCity(MainGame.Instance.city.goddess);
             game.Pump(() => menu.Visible && menu.content.activeSelf);
             menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == ico).gameObject.SendMessage("OnClick");
         }
@@ -43,7 +43,7 @@ namespace GKClient.Tests
             ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 1 }, { "90102", 0 } });
             // Below the runes' unlock level the goddess only warns.
             CityProxy.Instance.City.getCastleBuilding().level = 1;
-            game.TapCity(MainGame.Instance.city.goddess);
+            StartedGame.TapCity(MainGame.Instance.city.goddess);
             Assert.Equal(I18n.T("alert.warning.rune.limitlevel"), Frame.getOpenWindow(WindowID.ALERT).content.GetComponentInChildren<GKAlert>().lblContent.text);
             Frame.getOpenWindow(WindowID.ALERT).CloseWindow();
 

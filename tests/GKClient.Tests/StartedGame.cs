@@ -205,14 +205,14 @@ namespace GKClient.Tests
         /// is off the screen (or near its edge), a finger drags the scene first, from its side of the screen towards
         /// the other, until it is on it.
         /// </summary>
-        public Vector2 OnScreen(Camera camera, Func<Vector3> place)
+        public static Vector2 OnScreen(Camera camera, Func<Vector3> place)
         {
             Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f), point = Vector2.zero;
             Func<Vector2> cell = () => camera.WorldToScreenPoint(place());
             for (int drag = 0; drag < 10; drag++)
             {
                 // The glide after a drag ends first.
-                Pump(() => { Vector2 last = point; point = cell(); return point == last; });
+                Assert.True(Program.RunUntil(() => { Vector2 last = point; point = cell(); return point == last; }, 2000), "the scene did not stop");
                 Vector2 off = centre - point;
                 if (Math.Abs(off.x) < centre.x - 100 && Math.Abs(off.y) < centre.y - 100) return point;
                 if (off.magnitude > 400) off = off * (400 / off.magnitude);
@@ -229,13 +229,13 @@ namespace GKClient.Tests
         }
 
         /// <summary>
-        /// A finger on the city's object, pressed and lifted where the city's camera shows the middle of its tap box (the
-        /// city dragged first where it is off the screen).
+        /// A finger on the city's object, pressed and lifted where the city's camera shows its tap box, a third of its depth
+        /// below its middle, under a flag that stands over a building (the city dragged first where it is off the screen).
         /// </summary>
-        public void TapCity(Component o)
+        public static void TapCity(Component o)
         {
             BoxCollider box = o.GetComponentInChildren<BoxCollider>();
-            Input.RaiseTouch(OnScreen(MainGame.Instance.city.cityCamera.GetComponent<Camera>(), () => box.transform.TransformPoint(box.center)));
+            Input.RaiseTouch(OnScreen(MainGame.Instance.city.cityCamera.GetComponent<Camera>(), () => box.transform.TransformPoint(box.center - new Vector3(0, 0, box.size.z / 3))));
             EngineLoop.RunFrame();
             Input.RaiseTouch();
             EngineLoop.RunFrame();

@@ -395,7 +395,7 @@ namespace GKClient.Tests
             game.Pump(() => PaymentProxy.Instance.iapTimeCardList.Count == 4);
             if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.state == SceneState.CITY && MainGame.Instance.city.gameObject.activeInHierarchy);
-            game.TapCity(MainGame.Instance.city.bigShip);
+            StartedGame.TapCity(MainGame.Instance.city.bigShip);
             MenuList menu = MainGame.Instance.currentMenuList;
             MenuListItem shipItem = null;
             game.Pump(() => menu.Visible && (shipItem = menu.GetComponentsInChildren<MenuListItem>().FirstOrDefault(i => i.ico.spriteName == "ico_monthcard")) != null);

@@ -237,7 +237,7 @@ namespace GKClient.Tests
             if (MainGame.state != SceneState.CITY) MainGame.Instance.chrome.sceneSwitch.btnMap.gameObject.SendMessage("OnClick");
             City city = MainGame.Instance.city;
             game.Pump(() => city.gameObject.activeInHierarchy && city.buildings.FindBuilding(7) != null);
-            game.TapCity(city.buildings.FindBuilding(7));
+            StartedGame.TapCity(city.buildings.FindBuilding(7));
             MenuList menu = MainGame.Instance.currentMenuList;
             game.Pump(() => menu.Visible && menu.content.activeSelf);
             menu.GetComponentsInChildren<MenuListItem>().Single(i => i.ico.spriteName == "ico_watchtower").SendMessage("OnClick");
