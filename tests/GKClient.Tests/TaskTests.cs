@@ -88,10 +88,9 @@ namespace GKClient.Tests
             Transform highlight = TutorialView.Instance.transform.Find("SlotHighlight(Clone)");
             game.Pump(() => Vector2.Distance(tutorialCamera.WorldToScreenPoint(highlight.position), cityCamera.WorldToScreenPoint(marker.Collider.bounds.center)) < 1);
 
-            // A finger on the highlighted ground, then NGUI's click on its collider (which the city's UI camera doesn't
-            // take from the finger here): the next step highlights the hospital in the build list that the tap opens.
+            // A finger on the highlighted ground (the touch plug-in's tap, and NGUI's click on its collider): the next step
+            // highlights the hospital in the build list that the tap opens.
             StartedGame.TapCity(marker.GetComponent<Slot>().Building);
-            marker.Collider.SendMessage("OnClick");
             game.Pump(() => TutorialView.Instance.CurrentStep.Highlights != null && TutorialView.Instance.CurrentStep.Highlights.Single().TargetID == "BuildListItem_hospital");
             Assert.NotNull(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CREATE_BUILDING));
             tutorial.StopCurrentTask();
