@@ -54,8 +54,7 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
             // The dragon's tutorial, which its dialog starts the first time, done before.
             UnityEngine.PlayerPrefs.SetString(PlayerProxy.Instance.playerId + "_smallDragonFte", "1");
-            EasyTouch.RaiseTouchUp(new Gesture { pickedObject = MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot });
-            EngineLoop.RunFrame();
+            StartedGame.TapCity(MainGame.Instance.city.dragonPoint.GetComponent<DragonPoint>().dragonSlot.transform);
             return Frame.getOpenWindow(WindowID.DRAGON_DIALOG);
         }
 
