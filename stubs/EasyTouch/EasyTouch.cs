@@ -1,6 +1,6 @@
 // Stand-in for the EasyTouch input plug-in, not the plug-in: the component that stands in the main
-// scene (MainGame.touch). Each frame it reads the engine's Input, the first finger (or the mouse as
-// one finger), and raises its touch events: On_DragStart once the finger has gone more than 24 pixels
+// scene (MainGame.touch). Each frame it reads the engine's Input, the mouse (which the first finger
+// moves, as the engine simulates it from touches), and raises its touch events: On_DragStart once the finger has gone more than 24 pixels
 // from where it came down, then On_Drag as it moves; on its lift On_DragEnd after a drag, else
 // On_SimpleTap, and then On_TouchUp, with the object that a ray through the main camera hits there.
 using UnityEngine;
@@ -24,9 +24,9 @@ public class EasyTouch : MonoBehaviour
 
     void Update()
     {
-        if (Input.touchCount > 0 || Input.GetMouseButton(0))
+        if (Input.GetMouseButton(0))
         {
-            Vector2 position = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
+            Vector2 position = Input.mousePosition;
             if (!down)
             {
                 down = true;

@@ -57,13 +57,8 @@ public class UIScrollView : MonoBehaviour
     private void Start()
     {
         if (verticalScrollBar == null || panel == null) return;
-        panel.onClipMove += OnClipMove;
+        panel.onClipMove += clipped => UpdateScrollbars();
         verticalScrollBar.onChange.Add(new EventDelegate(OnScrollBar));
-        UpdateScrollbars();
-    }
-
-    private void OnClipMove(UIPanel clipped)
-    {
         UpdateScrollbars();
     }
 
