@@ -604,11 +604,11 @@ public class CityMediator : Mediator
 			if ((buildWorker) != null)
 			{
 				Slot slot = City.Slots.Find(delegate(Slot s) { return s.Id == buildWorker.slot; });
-                // building may be null here. The bar removal on the next line and the else branch
-                // below both read its members without a null check.
+                // building is null when the job demolished it: the bar goes by the job's b_id and the
+                // slot stays as UpdateBuilding left it, ground.
                 GKClient.BuildingVO building = CityProxy.City.FindBuildingById(buildWorker.b_id);
 
-                City.cityUI.RemoveProgressBar(buildWorker.b_type, slot.transform.position,building.id,true);
+                City.cityUI.RemoveProgressBar(buildWorker.b_type, slot.transform.position,buildWorker.b_id,true);
                 RemoveAllianceHelp(notification.worker);
                 City.cityUI.RemoveFree(notification.worker.id);
 
@@ -618,7 +618,7 @@ public class CityMediator : Mediator
                 {
                     City.UpdateSlot(buildWorker.slot, buildWorker.b_type, buildWorker.to_level, BuildingState.NORMAL, building.CheckRequirements());
                 }
-                else
+                else if (building != null)
                 {
                     City.UpdateSlot(buildWorker.slot, buildWorker.b_type, building.level, BuildingState.NORMAL, building.CheckRequirements());
                 }

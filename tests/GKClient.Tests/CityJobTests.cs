@@ -220,13 +220,21 @@ namespace GKClient.Tests
             Click(info.btnDestory);
             GKAlert alert = Window(WindowID.ALERT).content.GetComponentInChildren<GKAlert>();
             Click(alert.btnOk);
-            game.Pump(() => demolished == 30 && CityProxy.Instance.City.FindWorker(Builder) != null);
+            // The job's worker bar over the farm (InCityUI puts it 1.66 below the slot) and its free mark.
+            Vector3 under = City.cityUI.transform.InverseTransformPoint(City.Slots.Single(s => s.Id == 102).transform.position) - new Vector3(0, 1.66f, 0);
+            bool Bar() => City.cityUI.GetComponentsInChildren<CityWorkerBar>().Any(b => Vector3.Distance(b.transform.localPosition, under) < 0.01f);
+            bool Marks() => City.cityUI.GetComponentsInChildren<CollectionFlag>().Any(f => f.worker != null && f.worker.id == Builder);
+            game.Pump(() => demolished == 30 && Bar() && Marks());
             Assert.Null(Window(WindowID.BUILDING_INFO));
 
-            // The server's push of its end: the builder idle, the farm removed; its slot is ground.
-            game.Server.Push(0, new ServerResponseVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, status = (int)WorkerStatus.IDLE },
+            // The server's push of its end: the builder idle with the job's content, the farm removed;
+            // the bar and the marks go, the builder is idled and the slot is ground.
+            game.Server.Push(0, new ServerResponseVO { job = new ApiJobVO { id = Builder, type = (int)WorkerType.BUILDING, sub_type = 3, status = (int)WorkerStatus.IDLE,
+                    content = new Dictionary<string, object> { { "b_id", 30 }, { "b_type", 16 }, { "to_level", 0 }, { "slot", 102 } } },
                 building = new ApiBuildingVO { building_id = 30, type_id = 16, level = 2, slot = 102, status = -1 } });
-            game.Pump(() => City.Slots.Single(s => s.Id == 102).isGround);
+            game.Pump(() => CityProxy.Instance.City.FindWorker(Builder).buildingWorker == null);
+            Assert.False(Bar() || Marks());
+            Assert.True(City.Slots.Single(s => s.Id == 102).isGround);
             Assert.Null(CityProxy.Instance.City.FindBuildingBySlot(102));
         }
     
