@@ -1,8 +1,11 @@
 // Stand-in for the EasyTouch input plug-in, not the plug-in: the component that stands in the main
 // scene (MainGame.touch). Each frame it reads the engine's Input, the mouse (which the first finger
-// moves, as the engine simulates it from touches), and raises its touch events: On_DragStart once the finger has gone more than 24 pixels
-// from where it came down, then On_Drag as it moves; on its lift On_DragEnd after a drag, else
-// On_SimpleTap, and then On_TouchUp, with the object that a ray through the main camera hits there.
+// moves, as the engine simulates it from touches), and raises its one-finger events, for a lone finger:
+// On_DragStart once the finger has gone more than 24 pixels from where it came down, then On_Drag as it
+// moves; on its lift On_DragEnd after a drag, else On_SimpleTap, and then On_TouchUp, with the object
+// that a ray through the main camera hits there. Once a second finger comes down (Input.touchCount), the
+// touch is a pinch, which the game's cameras take: a drag begun ends there (On_DragEnd), and the touch
+// raises no more events, no tap and no touch-up at its lift.
 using UnityEngine;
 
 public class EasyTouch : MonoBehaviour
@@ -19,7 +22,7 @@ public class EasyTouch : MonoBehaviour
     public static event DragHandler On_Drag;
     public static event DragEndHandler On_DragEnd;
 
-    private bool down, dragging;
+    private bool down, dragging, pinched;
     private Vector2 start, last;
 
     void Update()
@@ -30,10 +33,15 @@ public class EasyTouch : MonoBehaviour
             if (!down)
             {
                 down = true;
-                dragging = false;
+                dragging = pinched = false;
                 start = last = position;
-                return;
             }
+            if (Input.touchCount > 1 && !pinched)
+            {
+                pinched = true;
+                if (dragging && On_DragEnd != null) On_DragEnd(new Gesture { position = last, startPosition = start });
+            }
+            if (pinched) return;
             if (!dragging && Vector2.Distance(position, start) > 24)
             {
                 dragging = true;
@@ -45,6 +53,7 @@ public class EasyTouch : MonoBehaviour
         }
         if (!down) return;
         down = false;
+        if (pinched) return;
         Gesture up = new Gesture { position = last, startPosition = start };
         RaycastHit hit;
         if (Camera.main != null && Physics.Raycast(Camera.main.ScreenPointToRay(last), out hit)) up.pickedObject = hit.collider.gameObject;

@@ -92,6 +92,21 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void ASmallPinchOverTheGroundOpensNoBuildList()
+        {
+            using (var game = new StartedGame())
+            {
+                // Two fingers 200 pixels apart, then 240, the first coming 20 pixels across the ground where a finger's tap opens the build list.
+                BoxCollider box = MainGame.Instance.city.Slots.First(s => s.isGround).Building.GetComponentInChildren<BoxCollider>();
+                Vector2 ground = StartedGame.OnScreen(Camera.main, () => box.transform.TransformPoint(box.center - new Vector3(0, 0, box.size.z / 3)));
+                StartedGame.Pinch(200, 240, ground + new Vector2(110, 0));
+                Program.RunUntil(() => false, 10);
+                Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CREATE_BUILDING));
+                Assert.Empty(game.TakeFaults());
+            }
+        }
+
+        [Fact]
         public void ACityWithLockedAreasShowsItsBuildingsAndTheFlagsOfTheAreasItsCastleCanOpen()
         {
             // The castle at level 3, which can open area 4 (from level 2) but not 5 (from level 5); areas 4 and 5

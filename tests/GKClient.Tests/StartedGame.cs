@@ -234,10 +234,10 @@ namespace GKClient.Tests
             EngineLoop.RunFrame();
         }
 
-        /// <summary>Two fingers on the middle of the screen, first this far apart and then that far, then lifted.</summary>
-        public static void Pinch(float from, float to)
+        /// <summary>Two fingers on the middle of the screen (or around a point), first this far apart and then that far, then lifted.</summary>
+        public static void Pinch(float from, float to, Vector2? around = null)
         {
-            Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            Vector2 centre = around ?? new Vector2(Screen.width / 2f, Screen.height / 2f);
             foreach (float apart in new[] { from, to })
             {
                 Input.RaiseTouch(centre - new Vector2(apart / 2, 0), centre + new Vector2(apart / 2, 0));
