@@ -604,8 +604,6 @@ public class CityMediator : Mediator
 			if ((buildWorker) != null)
 			{
 				Slot slot = City.Slots.Find(delegate(Slot s) { return s.Id == buildWorker.slot; });
-                // building is null when the job demolished it: the bar goes by the job's b_id and the
-                // slot stays as UpdateBuilding left it, ground.
                 GKClient.BuildingVO building = CityProxy.City.FindBuildingById(buildWorker.b_id);
 
                 City.cityUI.RemoveProgressBar(buildWorker.b_type, slot.transform.position,buildWorker.b_id,true);

@@ -83,26 +83,23 @@ namespace GKClient.Tests
                     Program.RunUntil(() => false, 30);
                     Assert.InRange(camera.orthographicSize, touch.MinZoom, size * 0.9f);
                     Assert.Equal(far * size / camera.orthographicSize, apart(), 1);
+
+                    // A small pinch over the drill grounds (each finger moving 20 pixels) zooms the city out and opens no menu and no window; a finger's tap there still opens the menu.
+                    Func<int> windows = () => GKFrameManager.Instance.GKFrame.GetComponentsInChildren<GKWindow>().Length;
+                    size = camera.orthographicSize;
+                    int open = windows();
+                    StartedGame.Pinch(240, 200, StartedGame.OnScreen(camera, () => drillgrounds.transform.TransformPoint(drillgrounds.center - new Vector3(0, 0, drillgrounds.size.z / 3))) + new Vector2(120, 0));
+                    Program.RunUntil(() => false, 10);
+                    Assert.True(camera.orthographicSize > size, "the pinch did not zoom");
+                    Assert.False(menu.Visible);
+                    Assert.Equal(open, windows());
+                    StartedGame.TapCity(drillgrounds);
+                    Assert.True(Program.RunUntil(() => menu.Visible, 100), "the menu did not open");
                 }
                 finally
                 {
                     Program.Stop();
                 }
-            }
-        }
-
-        [Fact]
-        public void ASmallPinchOverTheGroundOpensNoBuildList()
-        {
-            using (var game = new StartedGame())
-            {
-                // Two fingers 200 pixels apart, then 240, the first coming 20 pixels across the ground where a finger's tap opens the build list.
-                BoxCollider box = MainGame.Instance.city.Slots.First(s => s.isGround).Building.GetComponentInChildren<BoxCollider>();
-                Vector2 ground = StartedGame.OnScreen(Camera.main, () => box.transform.TransformPoint(box.center - new Vector3(0, 0, box.size.z / 3)));
-                StartedGame.Pinch(200, 240, ground + new Vector2(110, 0));
-                Program.RunUntil(() => false, 10);
-                Assert.Null(GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.CREATE_BUILDING));
-                Assert.Empty(game.TakeFaults());
             }
         }
 
