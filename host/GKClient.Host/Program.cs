@@ -129,6 +129,10 @@ namespace GKClient.Host
             // Only a game that ran (ModelCommand registered NetProxy) has a platform to restart.
             if (NetProxy.Instance != null)
             {
+                // Its connections dropped at once, as at a process's end: a reply they still carry
+                // reaches no next start.
+                SELSAVIO.Net.GKNet.Instance.Close(NetAPI.GAME_SERVER, false, true);
+                SELSAVIO.Net.GKNet.Instance.Close(NetAPI.LINE_SERVER, false, true);
                 NetRTS.RestartGame();
                 // Its load of the loading scene completes on this frame, unanswered.
                 EngineLoop.RunFrame();
