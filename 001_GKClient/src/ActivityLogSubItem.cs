@@ -42,6 +42,7 @@ public class ActivityLogSubItem : UnityEngine.MonoBehaviour
 			lblTitle.text = string.Empty;
 			titleBg.gameObject.SetActive(false);
 			lblRank.gameObject.SetActive(false);
+			rank.gameObject.SetActive(true);
 			if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)
 			{
 				rank.transform.localScale = new UnityEngine.Vector3(-1, 1, 1); 
