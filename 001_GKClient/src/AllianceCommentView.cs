@@ -147,12 +147,12 @@ public class AllianceCommentView : GKContent
     }
 
     /// <summary>
-    /// The page is counted from the unloaded remainder in pages of 10, rounded up: with 35 total
-    /// and 10 loaded, ceil(25 / 10) = 3.
+    /// The page is counted from the loaded comments in pages of 10: with 35 total and 10 loaded,
+    /// 10 / 10 = 1.
     /// </summary>
     private int getPage()
     {
-        return Mathf.CeilToInt((CommentTotal - CommentList.Count) / 10f);
+        return CommentList.Count / Limit;
     }
 
     private int getPage(int count)
