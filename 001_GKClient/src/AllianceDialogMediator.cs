@@ -69,6 +69,7 @@ public class AllianceDialogMediator : GKContentMediator
     {
         base.OnRemove();
         AllianceDialog.OnSendMessageHandler -= OnSendMessageHandler;
+        AllianceDialog.OnMassMessageHandler -= OnMassMessageHandler;
         AllianceDialog.OnAllianceGiftHandler -= OnAllianceGiftHandler;
         AllianceDialog.OnEditNoticeHandler -= OnEditNoticeHandler;
         AllianceDialog.OnAllianceBattlesHandler -= OnAllianceBattlesHandler;
@@ -84,6 +85,7 @@ public class AllianceDialogMediator : GKContentMediator
         AllianceDialog.OnAllianceEditDescHandler -= OnAllianceEditDescHandler;
         AllianceDialog.OnAllianceCommentsHandler -= OnAllianceCommentsHandler;
         AllianceDialog.OnAllianceMembersHandler -= OnAllianceMembersHandler;
+        AllianceDialog.OnAllianceJoinHandler -= OnAllianceJoinHandler;
         AllianceDialog.OnOpenMarketHandler -= OnOpenMarketHandler;
         AllianceDialog.OnOpenReinforceHandler -= OnOpenReinforceHandler;
         AllianceDialog.OnGetDynamicMsgListHandler -= OnGetDynamicMsgListHandler;
