@@ -116,6 +116,7 @@ public class AllianceGift : GKContent
 		giftVO.items = items;
 		if(giftVO.items.Count > 0)
 		{
+			listView.gameObject.SetActive(true);
 			listView.ReloadData();
 			empty.gameObject.SetActive(false);
 			btnClear.gameObject.SetActive(giftVO.haveClear);
@@ -123,8 +124,7 @@ public class AllianceGift : GKContent
 		}
 		else
 		{
-			// The list view is hidden when empty, but the non-empty branch never turns it back on.
-			// A refill after an empty state relies on it being active some other way.
+			// The list view is hidden when empty, and the non-empty branch turns it back on.
 			listView.gameObject.SetActive(false);
 			empty.gameObject.SetActive(true);
 			btnClear.gameObject.SetActive(false);
