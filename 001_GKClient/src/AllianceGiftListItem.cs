@@ -157,9 +157,9 @@ public class AllianceGiftListItem : ViewListItem
 	{
 		if (mat != null && mat.HasProperty("_isGray"))
 		{
-			// Sets _isGray to 0 for expired gifts and 1 otherwise. Materials without the property
+			// Sets _isGray to 1 for expired gifts and 0 otherwise. Materials without the property
 			// are left alone.
-			mat.SetInt("_isGray", item != null && item.IsExpired ? 0 : 1);
+			mat.SetInt("_isGray", item != null && item.IsExpired ? 1 : 0);
 		}
 	}
 
