@@ -64,7 +64,9 @@ public class AlliancePageTwoItem : ViewListItem
             btnQuit.gameObject.SetActive(true);
 
             // R5 shows every button, so buttons moved by a lower rank are put back in their own
-            // slots. Settings, invites and block are never moved, so they need no reset.
+            // slots. Settings is never moved, so it needs no reset.
+            btnInvites.transform.localPosition = sendPos;
+            btnBlock.transform.localPosition = blockPos;
             btnRank.transform.localPosition = rankPos;
             btnDonateRank.transform.localPosition = donateRankPos;
             btnQuit.transform.localPosition = quitPos;
