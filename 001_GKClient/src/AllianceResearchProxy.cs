@@ -156,7 +156,7 @@ public class AllianceResearchProxy : Proxy
         {
             if (preRecommendID != id)
             {
-                setRecommend(preRecommendID, type, false);
+                setRecommend(preRecommendID, getResearchType(preRecommendID), false);
             }
             preRecommendID = id;
         }
