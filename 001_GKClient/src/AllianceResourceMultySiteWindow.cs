@@ -42,8 +42,10 @@ public class AllianceResourceMultySiteWindow : GKContent
 	
 	public void onSliderChange()
 	{
-		// The count never goes below 1, so the slider is snapped back to the position for 1. If
-		// total_count is zero, that division gives a non-finite value.
+		// The count never goes below 1, so the slider is snapped back to the position for 1. When
+		// no site is allowed, nothing changes.
+		if (total_count < 1)
+			return;
 		cur_count = System.Convert.ToInt32(countSlider.value * total_count);
 		if (cur_count < 1)
 		{
@@ -57,6 +59,8 @@ public class AllianceResourceMultySiteWindow : GKContent
 	public void onInputReturn()
 	{
 		if(countInput.value == null || countInput.value.Length == 0)
+			return;
+		if (total_count < 1)
 			return;
 		// The input is parsed as a plain integer and clamped to 1..total_count. Text with
 		// separators or letters makes Convert throw.
@@ -77,6 +81,8 @@ public class AllianceResourceMultySiteWindow : GKContent
 	
 	public void onClickSub()
 	{
+		if (total_count < 1)
+			return;
 		--cur_count;
 		if (cur_count < 1)
 		{
@@ -89,6 +95,8 @@ public class AllianceResourceMultySiteWindow : GKContent
 	
 	public void onClickAdd()
 	{
+		if (total_count < 1)
+			return;
 		++cur_count;
 		if (cur_count > total_count)
 		{
