@@ -95,7 +95,6 @@ public class AllianceWarRallyItem : MonoBehaviour
             joinedIco.mainTexture = PlayerProxy.Instance.loadIcoTexture(this.member.player_icon);
             joinedName.text = this.member.player_name;
             joinedTroops.text = I18n.T("common.troops") + ": " + getTroopCount().FormatWithComma();
-            setExtends();
 
             // A negative dragon_type means no dragon.
             if (member.dragon_type >= 0)
@@ -139,6 +138,10 @@ public class AllianceWarRallyItem : MonoBehaviour
         }
 
         setRally();
+        if (this.isJoined)
+        {
+            setExtends();
+        }
     }
 
     public void OnDestroy()
