@@ -110,9 +110,6 @@ public class AmazonSNSProxy
 	private void enableEndpoint(string _endpointArn){
 		var attr = new Dictionary<string, string> ();
 		attr ["Enabled"] = "true";
-		attr ["Enabled"] = "True";
-		attr ["enabled"] = "true";
-		attr ["enabled"] = "True";
 
 		SnsClient.SetEndpointAttributesAsync (new SetEndpointAttributesRequest () {
 			Attributes = attr,
@@ -226,7 +223,11 @@ public class AmazonSNSProxy
 							}
 							
 							if(!isSubscribed) {
-			                   subscribeAsync (resp.TopicArn, deviceToken);
+			                   if (_endpointArn != null) {
+			                       subscribeAsync (resp.TopicArn, _endpointArn);
+			                   } else {
+			                       subscribeAsyncWithDeviceToken (resp.TopicArn, deviceToken);
+			                   }
                         }
 						});
 					}
