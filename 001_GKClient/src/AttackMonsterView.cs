@@ -267,6 +267,14 @@ public class AttackMonsterView : BaseListView
             }
             listviewBGSprite.width = Convert.ToInt32(cw);
         }
+        else
+        {
+            this.listView.transform.localPosition = clipPosition;
+            this.listView.dragPanel.panel.baseClipRegion = clipRegion;
+            BoxCollider boxCollider3 = this.listView.GetComponent<BoxCollider>();
+            boxCollider3.center = new Vector3(clipRegion.z * 0.5f, clipRegion.y, 0f);
+            boxCollider3.size = new Vector3(clipRegion.z, clipRegion.w, 1f);
+        }
 
         //设置行军时间
         heroMarchtimeLabel.text = Formatter.FormatTime(MarchProxy.Instance.GetAttackMonsterTime(cell));
