@@ -85,18 +85,21 @@ public class BuildDetail : GKContent
 	private int needBuildType;
 
 	/// <summary>
-	/// Cost, effect, reward and requirement panels are only filled below max level; labels are set
-	/// in every case.
+	/// Cost, effect and reward panels are only filled below max level; labels are set and
+	/// requirements checked in every case.
 	/// </summary>
 	public void SetData(BuildingVO buildVO, BuildingVO nextBuildVO) {
 		this.buildVO = buildVO;
+		this.nextBuildVO = nextBuildVO;
 		if (this.buildVO.level < this.buildVO.maxLevel) {
-			this.nextBuildVO = nextBuildVO;
 			InitUI ();
 			SetIco ();
 			SetCost ();
 			SetEffect ();
 			SetReward ();
+			CheckRequiremnts ();
+		} else {
+			btnGoTo.gameObject.SetActive (false);
 			CheckRequiremnts ();
 		}
 
