@@ -44,6 +44,7 @@ public class BuildEffect : MonoBehaviour {
 			// than any earlier call; unused ones stay hidden.
 			if (sliderList.Count < index + 1) {
 				progressbar =  Instantiate (sliderPrefab);
+				progressbar.gameObject.SetActive (true);
 				sliderList.Add (progressbar);
 			} else {
 				progressbar = sliderList [index];
