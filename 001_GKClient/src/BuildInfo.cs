@@ -64,12 +64,17 @@ public class BuildInfo : GKContent
         }
         lblDesc.text = buildVO.Desc;
         lblTips.text = buildVO.Tips;
-        // Tips and their caption hide when empty; nothing here reshows them, so a reused panel
-        // keeps them hidden for later buildings.
+        // Tips and their caption hide when empty and show again otherwise, so a reused panel
+        // follows each building.
         if (string.IsNullOrEmpty(buildVO.Tips))
         {
             lblTips.gameObject.SetActive(false);
             lblTipsName.gameObject.SetActive(false);
+        }
+        else
+        {
+            lblTips.gameObject.SetActive(true);
+            lblTipsName.gameObject.SetActive(true);
         }
         effect.SetData(buildVO);
 
