@@ -217,13 +217,12 @@ public class BuildInfoEffect : MonoBehaviour {
 
 		var lblTemp = Utils.getPropertyName (property);
 		var temp = 0f;
-		// Matches on the digits of the enum's numeric value inside the key's name, so the first
-		// key whose name contains those digits wins, not necessarily an exact match.
+		// Takes the entry whose key is exactly the given property; a missing effect shows as 0.
 		foreach (var item in buildVO.effects)
 		{
 			string key = item.Key.ToString ();
 			string value = ((int)property).ToString ();
-			if (key.Contains (value)) 
+			if (item.Key == property) 
 			{
 				temp = item.Value;
 				break;
