@@ -92,9 +92,9 @@ public class BuildListItem : ViewListItem
     private void HandleOnRenderCallback (Material mat)
     {
         if (mat.HasProperty("_isGray")) {
-            // The gray flag is 1 when CanBuild is true, so set CanBuild in CheckRequirements
+            // The gray flag is 1 when CanBuild is false, so set CanBuild in CheckRequirements
             // before the material renders.
-            mat.SetInt ("_isGray", buildingVO.CanBuild ? 1 : 0);
+            mat.SetInt ("_isGray", buildingVO.CanBuild ? 0 : 1);
         }
     }
     
