@@ -96,8 +96,9 @@ public class BuildingLayer : MonoBehaviour
 
     private void Start()
     {
-        // OnEnable also subscribes, so an object active at startup has the handler attached twice
-        // and a single tap reaches OnClickSlot twice.
+        // OnEnable also subscribes, so the handler is removed first to keep a single subscription
+        // and a single tap reaches OnClickSlot once.
+        EasyTouch.On_TouchUp -= new EasyTouch.TouchUpHandler(OnClickSlot);
         EasyTouch.On_TouchUp += new EasyTouch.TouchUpHandler(OnClickSlot);
     }
 
