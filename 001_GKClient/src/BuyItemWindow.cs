@@ -99,9 +99,9 @@ public class BuyItemWindow : GKContent {
     public void onInputReturn() {
         if (countInput.value == null || countInput.value.Length == 0)
             return;
-        // Throws on input with thousands separators or any non-numeric text. Values are clamped to
+        // Comma separators are ignored; throws on any other non-numeric text. Values are clamped to
         // 1..totalCount.
-        currCount = Convert.ToInt32(countInput.value);
+        currCount = Convert.ToInt32(countInput.value.Replace(",", ""));
         if (currCount > totalCount) {
             currCount = totalCount;
             countInput.value = currCount.FormatWithComma();
