@@ -224,6 +224,10 @@ public class CityProxy : Proxy
         // Unlike the building overload, a worker whose job has finished also counts as free, so a
         // finished queue can be reused without waiting for it to go idle.
         Worker worker = workers.Find((w) => { return w.status == WorkerStatus.IDLE || w.IsFinish; });
+        if (worker == null)
+        {
+            return null;
+        }
         worker.type = workerType;
         worker.sub_type = 0;
         worker.start_time = Settings.ServerTime;
