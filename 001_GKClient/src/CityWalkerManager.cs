@@ -67,9 +67,10 @@ public class CityWalkerManager: MonoBehaviour
 			CancelInvoke("ShowPathMoving3Ds");
 			return;
 		}
-		// A disabled name returns without advancing index3D, so every later tick hits the same
-		// entry and no walker after it in the array is ever spawned.
+		// A disabled name advances index3D and returns, so that entry is skipped and the next tick
+		// moves on to the following walker.
 		if (isDisable(PathMoving3Ds[index3D].gameObject.name)) {
+			index3D++;
 			return;
 		}
 		GameObject moveGameObject = PathMoving3Ds[index3D].gameObject;
@@ -90,9 +91,9 @@ public class CityWalkerManager: MonoBehaviour
 			CancelInvoke("ShowPathMoving2Ds");
 			return;
 		}
-		// As with the 3D walkers, a disabled entry stalls index2D and blocks the rest of the
-		// array.
+		// As with the 3D walkers, a disabled entry advances index2D and is skipped.
 		if (isDisable(PathMoving2Ds[index2D].gameObject.name)) {
+			index2D++;
 			return;
 		}
 		GameObject moveGameObject = PathMoving2Ds[index2D].gameObject;
@@ -121,9 +122,15 @@ public class CityWalkerManager: MonoBehaviour
 			CancelInvoke("ShowGuardGroups");
 			return;
 		}
-		// A disabled guard is never instantiated, so childCount stays put and this same index is
-		// retried on every tick.
+		// A disabled guard is never instantiated; an empty stand-in child keeps childCount moving
+		// past it.
 		if (isDisable(GuardGroups[index].gameObject.name)) {
+			new GameObject().transform.parent = guardsParent;
+			if (index + 1 == GuardGroups.Length) {
+				for (int i = 0; i <= index; i++) {
+					guardsParent.GetChild(i).gameObject.SetActive(true);
+				}
+			}
 			return;
 		}
 		GameObject moveGameObject = GuardGroups[index].gameObject;
@@ -158,6 +165,12 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		if (isDisable(SoldierGroups[index].gameObject.name)) {
+			new GameObject().transform.parent = soldiersParent;
+			if (index + 1 == SoldierGroups.Length) {
+				for (int i = 0; i <= index; i++) {
+					soldiersParent.GetChild(i).gameObject.SetActive(true);
+				}
+			}
 			return;
 		}
 		GameObject moveGameObject = SoldierGroups[index].gameObject;
