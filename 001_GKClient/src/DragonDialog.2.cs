@@ -78,11 +78,10 @@ public class DragonMarchSelect : BaseListView
 		emptyWarning.SetActive(dragonList.Count == 0);
 		// Only the first load selects row 0; later reloads from status updates keep the player's
 		// choice.
-		if(!isInit)
-		{
-			isInit = true;
-			selectDragon(0);
-		}
+		int index = isInit ? selectIndex : 0;
+		isInit = true;
+		selectIndex = -1;
+		selectDragon(index);
 	}
 
 	public override ViewListItem ItemForRowAtIndexPath(GKListView listView, int index)
