@@ -45,7 +45,7 @@ public class DragonStepHelp : BaseListView
             float[][] effects;
             // Effect columns come from this one entry, so effectCount and percent apply to every
             // row.
-            stepList[1].ParseEffects(out effects);
+            stepList[Mathf.Min(1, stepList.Count - 1)].ParseEffects(out effects);
             if (null != effects)
             {
                 effectCount = effects.Length;
