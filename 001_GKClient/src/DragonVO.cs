@@ -154,6 +154,7 @@ public class DragonVO : GKClientVO
 
         // Limit levels, max-stage flag and talent id all depend on stage, so the caches are reset
         // here. This runs before the step block, which reads the new stage.
+        int oldStage = stage;
         if (stage != info.stage) {
             stage = info.stage;
             _nextLimitLevel = -1;
@@ -164,12 +165,12 @@ public class DragonVO : GKClientVO
         }
 
         // The step effect key is stage*10 + step. For example, stage 2 step 3 gives 23, so step
-        // must stay below 10. The removal uses the stage field, which the block above has already
-        // set to the new stage; the add uses info.stage.
+        // must stay below 10. The removal uses the stage saved before the block above set the new
+        // stage; the add uses info.stage.
         if (stage_step != info.stage_step) {
             if (IsDragon) {
                 if (stage_step >= 0) {
-                    PropertyProxy.Instance.removeEffect(DragonType, stage*10 + stage_step, PropertySourceConstants.DRAGON_STEP);
+                    PropertyProxy.Instance.removeEffect(DragonType, oldStage*10 + stage_step, PropertySourceConstants.DRAGON_STEP);
                 }
                 if (info.stage_step >= 0) {
                     PropertyProxy.Instance.addUpdateEffect(DragonType, info.stage*10 + info.stage_step, PropertySourceConstants.DRAGON_STEP);
