@@ -35,6 +35,7 @@ public class EquipActivityBoardMediator : GKContentMediator
 	protected override void OnCreate(object data)
 	{
 		SetTitle(I18n.T("common.event.equipment"));
+		isDoingWork = false;
 		View.clearData();
 		View.initData();
 	}
@@ -75,7 +76,7 @@ public class EquipActivityBoardMediator : GKContentMediator
 	}
 
 	/// <summary>
-	/// isDoingWork lets only the first busy notification per mediator refresh the view; later ones
+	/// isDoingWork lets only the first busy notification per job refresh the view; later ones
 	/// are ignored.
 	/// </summary>
 	private void DoingWork(INotification obj)
@@ -104,6 +105,7 @@ public class EquipActivityBoardMediator : GKContentMediator
 		{
 			return;
 		}
+		isDoingWork = false;
 		// When crafting finishes, the window closes and the camera moves to the blacksmith slot
 		// over 0.5 seconds.
 		if (workerNotication.Name == "finishworker" || workerNotication.Name == WorkerNotication.WORKER_REACH_ENDTIME)
