@@ -225,8 +225,9 @@ public class EquipProxy : Proxy
             {
                 if (!equip_on_list.ContainsValue(id))
                 {
-                    unequip = id;
-                    break;
+                    if (unequip == 0) unequip = id;
+                    if (getPlayerEquipVO(id) != null)
+                        PropertyProxy.Instance.removeEffect(id, 1, PropertySourceConstants.EQUITMENT);
                 }
             }
             // A playerEquipID of 0 means no item was taken off.
@@ -236,7 +237,6 @@ public class EquipProxy : Proxy
                 EquipVO equip = getPlayerEquipVO(unequip);
                 if (equip != null)
                 {
-                    PropertyProxy.Instance.removeEffect(equip.PlayerEquipID, 1, PropertySourceConstants.EQUITMENT);
                     param["name"] = equip.Name;
                     ToasterProxy.Instance.ShowToaster(I18n.T("toaster.equipment.unequip_equipment", param), "common_tanhao");
                 }
@@ -247,8 +247,9 @@ public class EquipProxy : Proxy
             {
                 if (!this.resEquipList.Contains(item.Value))
                 {
-                    equip_id = item.Value;
-                    break;
+                    if (equip_id == 0) equip_id = item.Value;
+                    if (getPlayerEquipVO(item.Value) != null)
+                        PropertyProxy.Instance.addUpdateEffect(item.Value, 1, PropertySourceConstants.EQUITMENT);
                 }
             }
             if (equip_id != 0)
@@ -257,7 +258,6 @@ public class EquipProxy : Proxy
                 EquipVO equip = getPlayerEquipVO(equip_id);
                 if (equip != null)
                 {
-                    PropertyProxy.Instance.addUpdateEffect(equip.PlayerEquipID, 1, PropertySourceConstants.EQUITMENT);
                     param["name"] = equip.Name;
                     // The last argument is 1 when an unequip toast was already shown in this call,
                     // and 0 otherwise.
@@ -835,14 +835,13 @@ public class EquipProxy : Proxy
     #region 装备套装处理
     
     /// <summary>
-    /// Matches by substring on INCLUDE_EQUIP, so an ID such as 12 also matches a list that contains
-    /// 123.
+    /// Matches the ID exactly against the parsed INCLUDE_EQUIP list.
     /// </summary>
     public EquipSetGDS getEquipSetGDS(int equip_id)
     {
         return GDSManager.Instance.equipSetGDS.Find(delegate(EquipSetGDS e)
         {
-            return e.INCLUDE_EQUIP.Contains(equip_id.ToString());
+            return Array.IndexOf(getIncludeEquip(e), equip_id) >= 0;
         });
     }
 
