@@ -648,7 +648,7 @@ public class EquipTypeListView : BaseListView
 					}
 				}
 			}
-			else if( i==count - 3)
+			else if( i==Math.Max(count - 3, 0))
 			{
 				index = Math.Max(i - 1,0);
 			}
