@@ -87,8 +87,12 @@ public class EvaGiftView : GKContent
 
 	private void PlayAnimation()
 	{
-		// A new TweenScale is added each time; the first finish marks the intro as done, and the
+		// The TweenScale is added once per window; the first finish marks the intro as done, and the
 		// reverse play after that disposes the window.
+		if (base.window.gameObject.GetComponent<TweenScale>() != null)
+		{
+			return;
+		}
 		TweenScale tweenScale = base.window.gameObject.AddComponent<TweenScale>();
 		tweenScale.duration = 0.15f;
 		tweenScale.from = new Vector3(0.25f, 0.25f, 0.25f);
