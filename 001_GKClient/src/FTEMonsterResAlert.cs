@@ -26,7 +26,7 @@ public class FTEMonsterResAlert : GKContent
     private Vector4 clipPosition = Vector4.zero;
 
     /// <summary>
-    /// Appends one reward row per item id of the matching level entry, then lays out the list.
+    /// Fills the list with one reward row per item id of the matching level entry, then lays it out.
     /// </summary>
     public void SetData(MapCellVO mapCell)
     {
@@ -40,6 +40,7 @@ public class FTEMonsterResAlert : GKContent
 
         // The entry must match ID (obj_type offset by 3), resource type and level together.
         ResourcesLevelGDS gds = GDSManager.Instance.resourceLevelGDS.Find(r => r.ID == (mapCell.obj_type - 3) && r.RESOURCE_TYPE == (int)(mapCell.kind) && r.LEVEL == mapCell.level);
+        items.Clear();
         foreach (int itemID in gds.itemIds)
         {
             ItemVO itemVO = ItemProxy.Instance.getGdsItemVO(itemID);
