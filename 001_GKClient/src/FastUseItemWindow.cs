@@ -186,12 +186,12 @@ public class FastUseItemWindow : GKContent
 	/// </summary>
 	public void GetAndUse()
 	{
-		// Disables and re-enables the Use button, not getUse; the callbacks check the window still
+		// Disables and re-enables the Buy and Use button; the callbacks check the window still
 		// exists.
-		Utils.disabledButton(use);
+		Utils.disabledButton(getUse);
 		ItemProxy.Instance.getAndUseItem(preItemID, 1, null, true,
-		                                 () => { if (this && this.use.gameObject) Utils.enabledButton(this.use); },
-		                                 () => { if (this && this.use.gameObject) Utils.enabledButton(this.use); }
+		                                 () => { if (this && this.getUse.gameObject) Utils.enabledButton(this.getUse); },
+		                                 () => { if (this && this.getUse.gameObject) Utils.enabledButton(this.getUse); }
 		                                 );
 		setWindowHide();
 	}
