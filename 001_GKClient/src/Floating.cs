@@ -20,7 +20,7 @@ public class Floating : MonoBehaviour {
 			}
 			if(playerLevelup.gameObject.activeSelf){
 				j = playerLevelup.GetComponent<UIPanel>().depth;
-				if(j < i){
+				if(j < i || !resQuickGet.gameObject.activeSelf){
 					i = j;
 				}
 			}
