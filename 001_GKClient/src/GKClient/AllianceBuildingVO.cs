@@ -873,6 +873,7 @@ namespace GKClient
         //当前位置是否禁用集合，目前只用于资源区
         public bool cantRally()
         {
+            if (joinMembers == null) return false;
             foreach (var v in joinMembers)
             {
                 if (v.player_id == PlayerProxy.Instance.playerId)
@@ -886,14 +887,17 @@ namespace GKClient
         //如果已有自己的部队，就返回它，用于撤军
         public long rallyJobID
         {
-            // Returns the job id of the last member in the list, not necessarily the player's own;
-            // 0 when there are none.
+            // Returns the job id of the player's own member in the list; 0 when there is none.
             get
             {
                 var ret = 0L;
                 foreach (var v in joinMembers)
                 {
-                    ret = v.job_id;
+                    if (v.player_id == PlayerProxy.Instance.playerId)
+                    {
+                        ret = v.job_id;
+                        break;
+                    }
                 }
                 return ret;
             }
