@@ -31,9 +31,8 @@ namespace GKClient
 
         private void setGDS(int id)
         {
-            // Reseeding with the current id skips the lookup. Id starts at 0, so an id of 0 never
-            // loads its GDS row.
-            if (this.Id == id)
+            // Reseeding with the current id skips the lookup once its GDS row is loaded.
+            if (this.Id == id && _levelAchievementGDS != null)
                 return;
 
             // No matching row leaves the GDS null, and Level or Rewards then throw.
@@ -45,7 +44,7 @@ namespace GKClient
 
         private void setGDS(int id, LevelAchievementGDS gds)
         {
-            if (this.Id == id)
+            if (this.Id == id && _levelAchievementGDS == gds)
                 return;
             _levelAchievementGDS = gds;
             clearArray();
