@@ -339,7 +339,7 @@ namespace GKClient{
 				});
 				// Reads the effect of the first building of type 13 and passes it through the
 				// player's property modifiers.
-				int add = building.effects[PropertyConstants.MARCH_CAPACITY];
+				int add = (building != null && building.effects.ContainsKey(PropertyConstants.MARCH_CAPACITY)) ? building.effects[PropertyConstants.MARCH_CAPACITY] : 0;
 				return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.MARCH_CAPACITY,add);
 			}
 		}
