@@ -22,13 +22,17 @@ namespace GKClient
                 return _id;
             }
             // Setting the same ID again keeps every cache. A new ID reloads the config and clears
-            // the reward cache, but the name, description and icon caches stay as they were. When
-            // no config is found, the old material data is also kept.
+            // the name, description and icon caches, and the reward cache when a config is found.
+            // When no config is found, the old material data is kept.
             set
             {
                 if (_id != value)
                 {
                     _id = value;
+                    _name = null;
+                    _desc = null;
+                    _iconName = null;
+                    _icoPath = null;
                     _itemgds = GDSManager.Instance.GetItemGDS(_id);
                     if (_itemgds != null)
                     {
