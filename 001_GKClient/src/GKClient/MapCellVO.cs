@@ -250,9 +250,8 @@ namespace GKClient
             localX = obj.localX;
             localY = obj.localY;
             playerId = obj.playerId;
-            // This goes through the playerName getter, so for the player's own castle or a fog
-            // tower it copies the decorated display text, not the raw stored name.
-            playerName = obj.playerName;
+            // Copies the raw stored name, not the decorated display text from the getter.
+            playerName = obj._playerName;
             level = obj.level;
             kind = obj.kind;
             city_level = obj.city_level;
@@ -623,9 +622,9 @@ namespace GKClient
         /// </summary>
         public bool isTile
         {
-            // MAPTILE only has keys 1 to 5. On an empty cell whose type is outside that range, the
-            // indexer throws KeyNotFoundException.
-            get { return obj_type == -1 && MAPTILE[type] == 0; }
+            // MAPTILE only has keys 1 to 5. An empty cell whose type is outside that range is not
+            // a tile.
+            get { return obj_type == -1 && MAPTILE.ContainsKey(type) && MAPTILE[type] == 0; }
         }
 
         /// <summary>
