@@ -1218,7 +1218,10 @@ namespace GKClient
                 this.details.d_player_avatar.RemoveAt(0);
                 this.details.d_detail_troops_rest.RemoveAt(0);
                 this.details.d_detail_troops_dead.RemoveAt(0);
-                this.details.d_detail_troops_wounded.RemoveAt(0);
+                if ((this.details.d_detail_troops_wounded != null) && (this.details.d_detail_troops_wounded.Count > 0))
+                {
+                    this.details.d_detail_troops_wounded.RemoveAt(0);
+                }
             }
         }
 
