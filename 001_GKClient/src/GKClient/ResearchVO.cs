@@ -23,13 +23,16 @@ namespace GKClient
         }
 
         /// <summary>
-        /// Reuses this object for another id or level. The cached cost, name and desc are not
-        /// reset, so they keep the values built for the earlier seed.
+        /// Reuses this object for another id or level. The cached cost, name and desc are
+        /// reset, so they are rebuilt for the new seed.
         /// </summary>
         public void Seed(string id, int level)
         {
             this.id = id;
             this.level = level;
+            _cost = null;
+            _name = null;
+            _desc = null;
 
             setGDS();
         }
@@ -48,8 +51,7 @@ namespace GKClient
             {
                 if (_cost == null)
                 {
-                    // Parsed on first access and kept for the life of this object, across later
-                    // Seed calls too.
+                    // Parsed on first access and kept until the next Seed call.
                     _researchLevelGDS.ParseCost(out _cost);
                 }
                 return _cost;
