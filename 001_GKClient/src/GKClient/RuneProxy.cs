@@ -80,9 +80,9 @@ namespace GKClient
                     {
                         string[] keys = match.ToString().Replace("{", string.Empty).Replace("}", string.Empty).Split(',');
                         int keyid = System.Convert.ToInt32(keys[0]);
-                        // Convert.ToSingle uses the current culture. A locale whose decimal
-                        // separator is a comma would misread ".5" values.
-                        float value = System.Convert.ToSingle(keys[1]);
+                        // Convert.ToSingle uses the invariant culture, so "." is always the
+                        // decimal separator regardless of locale.
+                        float value = System.Convert.ToSingle(keys[1], System.Globalization.CultureInfo.InvariantCulture);
                         _effectDic[keyid] = value;
                     }
                 }
@@ -110,7 +110,7 @@ namespace GKClient
                     {
                         string[] keys = match.ToString().Replace("{", string.Empty).Replace("}", string.Empty).Split(',');
                         int keyid = System.Convert.ToInt32(keys[0]);
-                        float value = System.Convert.ToSingle(keys[1]);
+                        float value = System.Convert.ToSingle(keys[1], System.Globalization.CultureInfo.InvariantCulture);
                         _buffDic[keyid] = value;
                     }
                 }
