@@ -3,8 +3,8 @@ using GKServer;
 namespace GKClient
 {
     /// <summary>
-    /// Wraps one skill at one level. It has the same shape as ResearchVO, and Seed also leaves the
-    /// cached name and desc unchanged.
+    /// Wraps one skill at one level. It has the same shape as ResearchVO, and Seed also clears the
+    /// cached name and desc.
     /// </summary>
     public class SkillVO : GKClientVO
     {
@@ -23,6 +23,8 @@ namespace GKClient
         {
             this.id = id;
             this.level = level;
+            _name = null;
+            _desc = null;
 
             setGDS();
         }
