@@ -23,6 +23,7 @@ namespace GKClient
                 // Find returns null when no row matches, and MissionName would then fail on first
                 // use.
                 _taskGDS = TaskProxy.Instance.taskGDS.Find(t => t.mission_id == this.id);
+                _missionName = null;
             }
             if (this.prizeId != task.prize_id)
             {
