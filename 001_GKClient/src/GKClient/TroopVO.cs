@@ -289,10 +289,10 @@ namespace GKClient
         /// </summary>
         public int getAttackStars()
         {
-            List<UnitsGDS> unitGds = GDSManager.Instance.unitsGDS.FindAll(u => u.TYPE == _unitGDS.TYPE);
+            List<UnitsGDS> unitGds = GDSManager.Instance.unitsGDS.FindAll(u => u.TYPE == unitGDS.TYPE);
             float minValue = float.MaxValue;
             float maxValue = float.MinValue;
-            float curValue = _unitGDS.ATTACK;
+            float curValue = unitGDS.ATTACK;
             foreach (UnitsGDS u in unitGds)
             {
                 if (u.ATTACK <= minValue) minValue = u.ATTACK;
@@ -300,7 +300,8 @@ namespace GKClient
             }
             // Splits the min to max range into 9 steps and returns 1 to 10. With min 10, max 100
             // and a current value of 55, (45/10) rounds up to 5, giving 6 stars. If every unit of
-            // the type has the same value, the divide is 0/0.
+            // the type has the same value, the current value is the minimum and gets 1 star.
+            if (maxValue <= minValue) return 1;
             return Mathf.CeilToInt((curValue - minValue) / ((maxValue - minValue) / 9)) + 1;
         }
 
@@ -309,15 +310,16 @@ namespace GKClient
         /// </summary>
         public int getDefenseStars()
         {
-            List<UnitsGDS> unitGds = GDSManager.Instance.unitsGDS.FindAll(u => u.TYPE == _unitGDS.TYPE);
+            List<UnitsGDS> unitGds = GDSManager.Instance.unitsGDS.FindAll(u => u.TYPE == unitGDS.TYPE);
             float minValue = float.MaxValue;
             float maxValue = float.MinValue;
-            float curValue = _unitGDS.DEFENSE;
+            float curValue = unitGDS.DEFENSE;
             foreach (UnitsGDS u in unitGds)
             {
                 if (u.DEFENSE <= minValue) minValue = u.DEFENSE;
                 if (u.DEFENSE >= maxValue) maxValue = u.DEFENSE;
             }
+            if (maxValue <= minValue) return 1;
             return Mathf.CeilToInt((curValue - minValue) / ((maxValue - minValue) / 9)) + 1;
         }
 
@@ -326,15 +328,16 @@ namespace GKClient
         /// </summary>
         public int getHPStars()
         {
-            List<UnitsGDS> unitGds = GDSManager.Instance.unitsGDS.FindAll(u => u.TYPE == _unitGDS.TYPE);
+            List<UnitsGDS> unitGds = GDSManager.Instance.unitsGDS.FindAll(u => u.TYPE == unitGDS.TYPE);
             float minValue = float.MaxValue;
             float maxValue = float.MinValue;
-            float curValue = _unitGDS.HP;
+            float curValue = unitGDS.HP;
             foreach (UnitsGDS u in unitGds)
             {
                 if (u.HP <= minValue) minValue = u.HP;
                 if (u.HP >= maxValue) maxValue = u.HP;
             }
+            if (maxValue <= minValue) return 1;
             return Mathf.CeilToInt((curValue - minValue) / ((maxValue - minValue) / 9)) + 1;
         }
     }
