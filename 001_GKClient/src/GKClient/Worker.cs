@@ -275,7 +275,7 @@ namespace GKClient
         {
             get
             {
-                if (IsFinish) return 1.0f;
+                if (IsFinish) return 100f;
                 // Returns 0 to 100, where percent returns 0 to 1. For example, with resDuration
                 // 100 and 30 s left, the result is 70. It is not clamped and goes above 100 after
                 // end_time until the status becomes IDLE.
