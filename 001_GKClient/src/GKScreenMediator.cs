@@ -94,6 +94,7 @@ public class GKScreenMediator:Mediator
 
     void ShowCloud(INotification obj)
     {
+        GKScreen.cloud.Show(null);
         sound = SoundManager.Instance.PlaySound("sfx_switch", "switch", 0, true);
     }
     
