@@ -47,6 +47,7 @@ namespace GKView
         {
             helpVO = vo;
             lblBodyDesc.text = helpVO.desc;
+            lblDesc.text = helpVO.detail;
             // Resources.Load returns null when nothing exists at icoPath, leaving the icon empty.
             ico.mainTexture = Resources.Load<Texture2D>(helpVO.icoPath);
             // The goto button is hidden when the worker is limited or locked. When both apply, the
@@ -108,7 +109,7 @@ namespace GKView
         {
             body.SetActive(false);
             desc.gameObject.SetActive(true);
-            // The collapsed label gets its detail text only on collapse.
+            // The collapsed label gets its detail text in SetData and on collapse.
             lblDesc.text = helpVO.detail;
         }
 
