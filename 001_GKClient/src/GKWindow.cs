@@ -44,7 +44,7 @@ public class GKWindow : GKUI
     {
         // b is the height a 750:1334 view takes at this screen width; for a 750x1334 screen the
         // gap c is 0, so the offset is applied.
-        float b = Screen.width * 750 * 1.0f / 1334f;
+        float b = Screen.width * 1334 * 1.0f / 750f;
         float c = (Screen.height - b) * 0.5f;
         if (c <= CHROME_HEAD_HEIGHT)
         {
