@@ -420,10 +420,9 @@ public class GameConfigGDS
         get
         {
 			if(GDSManager.Instance.gameconfigGDS.ContainsKey(GOLD_FORMULA_SECOND)){
-                // This parse uses the current culture, unlike the InvariantCulture parses above.
-                // Under a locale with a comma decimal separator, "-0.16" is read differently or
-                // fails.
-                return float.Parse(GDSManager.Instance.gameconfigGDS[GOLD_FORMULA_SECOND]);
+                // InvariantCulture, like the parses above, so "-0.16" reads the same on every
+                // device locale.
+                return float.Parse(GDSManager.Instance.gameconfigGDS[GOLD_FORMULA_SECOND], System.Globalization.CultureInfo.InvariantCulture);
 			}else{
 				return -0.16f;
 			}
@@ -435,8 +434,8 @@ public class GameConfigGDS
         get
         {
 			if(GDSManager.Instance.gameconfigGDS.ContainsKey(STAMINA_RECOVERY)){
-                // Culture-dependent float parse, the same concern as gold_formula_second.
-                return float.Parse(GDSManager.Instance.gameconfigGDS[STAMINA_RECOVERY]);
+                // InvariantCulture float parse, the same as gold_formula_second.
+                return float.Parse(GDSManager.Instance.gameconfigGDS[STAMINA_RECOVERY], System.Globalization.CultureInfo.InvariantCulture);
 			}else{
                 // Missing-entry default. A rate of 0.0694 per second comes to about 250 points per
                 // hour (0.0694 * 3600 ≈ 249.8).
@@ -748,8 +747,8 @@ public class GameConfigGDS
         get
         {
             if(GDSManager.Instance.gameconfigGDS.ContainsKey(CITY_FIRE_LOSS_DEFENSE_TIME)){
-                // Culture-dependent Single.Parse; decimal values follow the device locale.
-                return System.Single.Parse(GDSManager.Instance.gameconfigGDS[CITY_FIRE_LOSS_DEFENSE_TIME]);
+                // InvariantCulture Single.Parse; decimal values read the same on every locale.
+                return System.Single.Parse(GDSManager.Instance.gameconfigGDS[CITY_FIRE_LOSS_DEFENSE_TIME], System.Globalization.CultureInfo.InvariantCulture);
             }else{
                 return 10.0f;
             }
@@ -851,10 +850,10 @@ public class GameConfigGDS
         {
             string value = System.String.Empty;
             // TryGetValue does the lookup once. An entry that is present but unparsable still
-            // throws from float.Parse, which is culture-dependent.
+            // throws from float.Parse, which uses InvariantCulture.
             if (GDSManager.Instance.gameconfigGDS.TryGetValue(ATK_CAMPSITE_RATE,out value))
             {
-                return float.Parse(value);
+                return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // Default returned as the int literal 3, implicitly converted to 3.0f.
@@ -868,8 +867,8 @@ public class GameConfigGDS
         {
             if (GDSManager.Instance.gameconfigGDS.ContainsKey(ACTION_RECOVERY))
             {
-                // Culture-dependent parse, the same as attack_campsite_rate.
-                return float.Parse(GDSManager.Instance.gameconfigGDS[ACTION_RECOVERY]);
+                // InvariantCulture parse, the same as attack_campsite_rate.
+                return float.Parse(GDSManager.Instance.gameconfigGDS[ACTION_RECOVERY], System.Globalization.CultureInfo.InvariantCulture);
             }
             else
             {
