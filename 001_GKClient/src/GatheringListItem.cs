@@ -44,6 +44,7 @@ public class GatheringListItem : ViewListItem {
         this.content = content;
         lblResType.text = content.title;
         linkCoord.SetLinkText(content.x, content.y);
+        linkCoord.OnLinkHandler -= OnLinkHandler;
         linkCoord.OnLinkHandler += OnLinkHandler;
         lblTime.text = content.formatTime();
         newFlag.text = I18n.T("common.new");
