@@ -263,8 +263,8 @@ public class HospitalListView : GridItemListView
                 if (isCheckRes) {
                     int troop_count = retVo.hold_count;
                     // Capacity mode. Troops go in list order until the running total reaches
-                    // this.wounded. Later types get only what is left, and the first type that
-                    // gets nothing ends the loop.
+                    // this.wounded. Later types get only what is left, and a type that gets
+                    // nothing is still listed with none selected.
                     if (allTroopCount + troop_count > this.wounded) {
                         troop_count = this.wounded - allTroopCount;
                     }
@@ -277,7 +277,9 @@ public class HospitalListView : GridItemListView
                         stone -= troop_count * vo.cost_stone_heal;
                         ore -= troop_count * vo.cost_ore_heal;
                         item -= troop_count * vo.cost_training_stone_heal;
-                    } else break;
+                    } else {
+                        retVo.cure_count = 0;
+                    }
 
                 } else {                    
                     //最大数量
