@@ -217,12 +217,11 @@ public class IAPItem : ViewListItem {
             }
 
             IAPAdvanceItem iapAdvanceItem = null;
-            // Type 2 finds its slot from this component's own name parsed as an int, not from the
-            // clicked object's name.
-            if (itemData.type == 1 || itemData.type == 11) {
+            // The advance layout finds its slot from the clicked object's name parsed as an int.
+            if (itemData.type == (int)IAPTypeConstants.SPECIAL || itemData.type == (int)IAPTypeConstants.FUNCTION || itemData.type == (int)IAPTypeConstants.RANDOM) {
                 iapAdvanceItem = specialItem;
-            } else if (itemData.type == 2) {
-                iapAdvanceItem = advanceItems[Convert.ToInt32(name)];
+            } else if (itemData.type == (int)IAPTypeConstants.ADVANCE) {
+                iapAdvanceItem = advanceItems[Convert.ToInt32(gameObject.name)];
             }
             if (iapAdvanceItem != null) {
                 setOptions(iapVO, iapAdvanceItem);
@@ -317,6 +316,7 @@ public class IAPItem : ViewListItem {
         switch(itemData.type) {
             case (int)IAPTypeConstants.SPECIAL:
             case (int)IAPTypeConstants.FUNCTION:
+            case (int)IAPTypeConstants.RANDOM:
                 iapVO = itemData.voList[0];
                 break;
             case (int)IAPTypeConstants.ADVANCE:
