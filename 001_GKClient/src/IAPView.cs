@@ -89,8 +89,8 @@ public class IAPView : BaseListView
     }
 
     /// <summary>
-    /// Groups offers by type in list order, so offers of one type that are not next to each other
-    /// form separate groups. A type that appears again would be added twice to the dictionary.
+    /// Groups offers by type in list order; offers of a type that appears again after another type
+    /// are appended to that type's existing group.
     /// </summary>
     public void initData(IAPViewTypeConstants type, int iapClass)
     {
@@ -125,7 +125,8 @@ public class IAPView : BaseListView
             {
                 if (typeVoList != null)
                 {
-                    typeToList.Add((int)preType, typeVoList);
+                    if (typeToList.ContainsKey((int)preType)) typeToList[(int)preType].AddRange(typeVoList);
+                    else typeToList.Add((int)preType, typeVoList);
                 }
                 typeVoList = new List<GKClient.IapVO>();
                 preType = vo.IapGDS.iap_type;
@@ -134,7 +135,8 @@ public class IAPView : BaseListView
         }
         if (typeVoList != null && typeVoList.Count > 0)
         {
-            typeToList.Add((int)preType, typeVoList);
+            if (typeToList.ContainsKey((int)preType)) typeToList[(int)preType].AddRange(typeVoList);
+            else typeToList.Add((int)preType, typeVoList);
         }
 
         foreach (int key in typeToList.Keys)
