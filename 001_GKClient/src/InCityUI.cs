@@ -107,8 +107,10 @@ public class InCityUI : MonoBehaviour {
 					break;
 			}
 			// flag is only assigned for the four worker types listed above.
-			flag.worker=worker;
-			helpFlag[worker.id]=flag;
+			if (flag != null) {
+				flag.worker=worker;
+				helpFlag[worker.id]=flag;
+			}
 		}
 		if (flag != null) {
 			flag.transform.parent = this.flag.transform.parent ;
@@ -210,6 +212,8 @@ public class InCityUI : MonoBehaviour {
 				break;
 			}
 
+			if (c == null)
+				return;
 			c.buildVO=build;
 			collectionFlag[build.id]=c;
 			c.transform.parent =flag.transform.parent;
