@@ -569,7 +569,7 @@ public class ItemProxy : Proxy
                         }
                         // The dominion item, used against an alliance building, unlocks a slot on
                         // that building. Other rally uses need both a job ID and a march ID.
-                        if (rallyAttackLockedItem.rallyVO.d_objtype == (int)CellType.ALLIANCE_BUILDING && currentItemID == ID_RALLY_ALLIANCE_DOMINION)  // 占领联盟领地。
+                        if (rallyAttackLockedItem.rallyVO != null && rallyAttackLockedItem.rallyVO.d_objtype == (int)CellType.ALLIANCE_BUILDING && currentItemID == ID_RALLY_ALLIANCE_DOMINION)  // 占领联盟领地。
                         {
                             NetProxy.Instance.OnAllianceBuildingUnlockSlot(currentItemID, currCount, rallyAttackLockedItem.rallyVO.d_obj_id, 0, price, 
                             rallyAttackLockedItem.callback, () =>
@@ -1441,9 +1441,9 @@ public class ItemProxy : Proxy
 	
 	/// <summary>
 	/// Without a list, picks from the general speed-ups sorted by value from low to high. It takes
-	/// the largest item whose value is below Lefttime, or the smallest item when none is. For
-	/// example, with values 1, 5 and 60 and Lefttime 30, the item worth 5 is chosen; a Lefttime of
-	/// exactly 5 gives the item worth 1.
+	/// the largest item whose converted time (value × 60) is below Lefttime, or the smallest item
+	/// when none is. For example, with values 1, 5 and 60 and Lefttime 1800, the item worth 5 is
+	/// chosen; a Lefttime of exactly 300 gives the item worth 1.
 	/// </summary>
 	public int getNearSpeedupItemID(int Lefttime, List<GKClientVO> datas = null)
     {
@@ -1453,7 +1453,7 @@ public class ItemProxy : Proxy
             int[] speedupArray = getSpeedupItem();
             for (int i = speedupArray.Length - 1; i >= 0; i--)
             {
-                if (Lefttime > getItemValue(speedupArray[i]))
+                if (Lefttime > getSpeedupItemConvertTime(speedupArray[i], 1))
                 {
                     speedupID = speedupArray[i];
                     break;
