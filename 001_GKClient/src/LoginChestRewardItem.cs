@@ -43,7 +43,7 @@ public class LoginChestRewardItem : MonoBehaviour
 
     public void ShowTooltip()
     {
-        Vector3 pos = bg.transform.localPosition;
+        Vector3 pos = Vector3.zero;
         // The tooltip is anchored at the right edge of the background, half its width from the
         // centre.
         pos.x += bg.width / 2f;
