@@ -103,13 +103,13 @@ public class MainGame : MonoBehaviour
     public void OnEnable()
     {
         EasyTouch.On_SimpleTap += On_SimpleTap;
-        // The threaded callback can run on a thread other than the main one.
-        Application.logMessageReceivedThreaded += HandleLogCallback;
+        // This callback runs on the main thread, so it may show UI.
+        Application.logMessageReceived += HandleLogCallback;
     }
 
     public void OnDisable()
     {
-        Application.logMessageReceivedThreaded -= HandleLogCallback;
+        Application.logMessageReceived -= HandleLogCallback;
     }
 
     public void OnDestroy()
@@ -128,7 +128,7 @@ public class MainGame : MonoBehaviour
                 if(GKVersion.IsDev)
                 {
                     GKAlert.Show(stackTrace, "Fatal Error", GKClient.ALERT_LEVEL.ERROR, alignment: NGUIText.Alignment.Center);
-                    Debug.LogError(stackTrace);
+                    Debug.LogWarning(stackTrace);
                 }
                 else
                 {
