@@ -529,8 +529,8 @@ public class MapFogProxy : Proxy
     #region ViewPointPool
 
     /// <summary>
-    /// Pooled objects keep their old field values; every caller overwrites them, and callers that
-    /// set only some fields keep stale leftovers.
+    /// Pooled objects are reset to the values of a new object before reuse; callers then set the
+    /// fields they need.
     /// </summary>
     private MapViewPoint getMapViewPoint()
     {
@@ -540,6 +540,11 @@ public class MapFogProxy : Proxy
             if (viewPointPool.Count > 0)
             {
                 viewPoint = viewPointPool.Pop();
+                viewPoint.id = 0; viewPoint.obj_id = 0; viewPoint.playerId = 0; viewPoint.playerName = string.Empty;
+                viewPoint.hp = 0; viewPoint.type = default(MapViewPointType); viewPoint.typeid = 0;
+                viewPoint.x = 0; viewPoint.y = 0; viewPoint.r = 0; viewPoint.startTime = 0; viewPoint.endTime = 0;
+                viewPoint.processExpired = false; viewPoint.enymy_count = 0; viewPoint.alliance_count = 0;
+                viewPoint.city_count = 0; viewPoint.tag = null;
             }
             else
             {
