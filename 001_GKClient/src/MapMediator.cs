@@ -173,6 +173,7 @@ public class MapMediator : Mediator
         currentSearchX = notification.localX;
         currentSearchY = notification.localY;
 		currentKid = notification.kid;
+        isShowMenu = notification.isShowMenu;
 		JumpShowMenu(notification.isShowMenu);
 
         MapFogProxy.Instance.UpdateMerchantViewPoint();
@@ -263,9 +264,8 @@ public class MapMediator : Mediator
     }
 
     /// <summary>
-    /// Does nothing unless a search position is pending. The pending position is cleared at the end
-    /// even when the cell is not yet loaded. Only the first map update after a jump can therefore
-    /// select it.
+    /// Does nothing unless a search position is pending. The pending position is cleared only once
+    /// the cell is loaded and selected, so a later map update can still select it.
     /// </summary>
     private void JumpShowMenu(bool isShowMenu)
     {
@@ -287,9 +287,9 @@ public class MapMediator : Mediator
                 {
 					ShowMapMenu (mapCell, hc.transform.position, false);                  
                 }
+				currentSearchX = currentSearchY = -1;
             }
         }
-		currentSearchX = currentSearchY = -1;
     }
     
     private void UpdateCityInMap(INotification obj)
@@ -639,7 +639,7 @@ public class MapMediator : Mediator
             }
         }
         // A jump target is kept until map data arrives. When a search asked for no menu, the flag
-        // is restored to true after that one update, so later jumps show menus again.
+        // is restored to true once the target is selected, so later jumps show menus again.
         if(currentSearchX != -1 && currentSearchY != -1)
         {
             if(isShowMenu)
@@ -649,7 +649,8 @@ public class MapMediator : Mediator
             else
             {
                 JumpShowMenu(false);
-                isShowMenu = true;
+                if (currentSearchX == -1)
+                    isShowMenu = true;
             }
         }
     }
