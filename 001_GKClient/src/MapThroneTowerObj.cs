@@ -109,9 +109,9 @@ public class MapThroneTowerObj : MapRenderObj
 
     private void UpdateBattleStatus()
     {
-        if (!peace.activeSelf)
+        if (peace.activeSelf)
         {
-            peace.SetActive(true);
+            peace.SetActive(false);
         }
         if (safeMask.gameObject.activeSelf)
         {
