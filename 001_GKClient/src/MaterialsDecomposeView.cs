@@ -184,11 +184,11 @@ public class MaterialsDecomposeView : GKContent
             name = ItemProxy.Instance.getItemIconName(itemVO.DecomposeID);
             if (!string.IsNullOrEmpty(name))
             {
+                int cellIndex = i;
                 ItemProxy.Instance.loadItemIconTexture2D(ItemProxy.Instance.getItemIconPath(name), delegate(Texture2D receive)
                 {
-                    // This callback reads the loop variable i; under Mono it may see the value
-                    // after the loop has finished.
-                    cellIco[i].mainTexture = receive;
+                    // This callback reads a per-pass copy of the loop variable i.
+                    cellIco[cellIndex].mainTexture = receive;
                 },cellIco[i].gameObject);
             }
             cellBg[i].mainTexture = ItemProxy.Instance.loadIcoBGTexture(itemVO.DecomposeID);
