@@ -367,16 +367,16 @@ public class MessageProxy : Proxy
 			NetProxy.Instance.OnRequestMessage ((int)channel, requestMaxId, (message) => {
 
 				lastRequestTimestamp = ExtraMethods.ToUnixTime (DateTime.Now);
-				// An empty answer on a channel that never downloaded anything saves the server's
-				// max_id. Without this, HasNewMessage would stay true and the loop below would
-				// keep asking.
+				// An empty answer saves the server's max_id when it is above the saved id.
+				// Without this, HasNewMessage would stay true and the loop below would keep
+				// asking.
 				if (message.list.Count > 0) {
 					InsertMessages (channel, message.list);
 					SendNotification (new DefaultNotication ("message_dowload"));
 				}else{
                     maxId = PlayerPrefs.GetString(MessageIdNameInPlayerPrefs(channel.ToString()));
                     if(string.IsNullOrEmpty(maxId)) maxId = "0";
-                    if(Convert.ToInt64(maxId) == 0) {
+                    if(message.max_id > Convert.ToInt64(maxId)) {
                         PlayerPrefs.SetString(MessageIdNameInPlayerPrefs(channel.ToString()), message.max_id.ToString());
                     }
                 }
@@ -429,7 +429,7 @@ public class MessageProxy : Proxy
 
 	/// <summary>
 	/// Stores downloaded messages and advances the channel's saved download id to the highest id
-	/// actually inserted.
+	/// now stored.
 	/// </summary>
 	public void InsertMessages (MAX_ID channel, List<ApiMessageVO> messages)
 	{
@@ -494,10 +494,10 @@ public class MessageProxy : Proxy
                 keys[17] = "status";
                 values[17] = message.status + "";
 
-                // Only a row reported as inserted can raise maxid. A message already present
-                // clashes with the unique (id, category) index and does not move progress.
+                // A message already present clashes with the unique (id, category) index, but it
+                // is stored, so it still moves progress.
                 int nrow = DB.InsertIntoSpecific(messageTableName, keys, values);
-                if(nrow == 1) {
+                {
                     if(message.id > maxid)
                         maxid = message.id;
                 }
@@ -508,8 +508,7 @@ public class MessageProxy : Proxy
 
             string downloaded_maxid = PlayerPrefs.GetString(MessageIdNameInPlayerPrefs(channel.ToString()));
             if(string.IsNullOrEmpty(downloaded_maxid)) downloaded_maxid = "0";
-            // The saved id only moves forward. A batch made up entirely of duplicates leaves it
-            // unchanged.
+            // The saved id only moves forward.
             if(maxid > Convert.ToInt64(downloaded_maxid)) {
                 PlayerPrefs.SetString(MessageIdNameInPlayerPrefs(channel.ToString()), maxid + "");
             }
