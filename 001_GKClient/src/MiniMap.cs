@@ -38,6 +38,8 @@ public class MiniMap : MonoBehaviour {
     public void Show()
     {
         List<MapViewPoint> views = MapFogProxy.Instance.GetAllViewPoints;
+        i = 0;
+        showTower = false;
         ShowViews(views);
     }
 
@@ -45,9 +47,10 @@ public class MiniMap : MonoBehaviour {
     {
         if (showTower)
         {
-            // Turning towers off only rewinds i by the number of towers that were shown. Their
-            // slots and flags stay as they are.
+            // Turning towers off rewinds i by the number of towers that were shown and ends the
+            // views there. Their flags stay as they are.
             i = i-towerCount;
+            fog.material.SetVector("_View" + i, new Vector4(0, 0, 0, 1));
             showTower = false;
         }
         else
