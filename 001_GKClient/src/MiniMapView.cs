@@ -560,13 +560,12 @@ public class MiniMapView : MonoBehaviour
 	{
 		Vector3 locPos = viewPostionTrans.localPosition;
 		Vector3 mapColliderSize = mapCollider.size;
-		// Divides the full collider size, margins included, by 799, unlike the cell size set up in
-		// Awake.
-		float lengthPerCellX = mapColliderSize.x / 799;
-		float lengthPerCellY = mapColliderSize.y / 799;
+		// Uses the same margin, cell size and half-cell offset as setViewPositionbyCell.
+		float lengthPerCellX = cellSize.x;
+		float lengthPerCellY = cellSize.y;
 		
 		
-		return new Vector2(locPos.x / lengthPerCellX,  locPos.y / lengthPerCellY * (-1));
+		return new Vector2((locPos.x - SIDE_BLANK - halfCellSize.x) / lengthPerCellX,  (-locPos.y - SIDE_BLANK - halfCellSize.y) / lengthPerCellY);
 	}
 	
 	private void setResourceView()
