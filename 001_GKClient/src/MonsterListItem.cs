@@ -107,6 +107,10 @@ public class MonsterListItem : ViewListItem
              
              if (go != null)
              {
+                 while (monsterAvatar.childCount > 0)
+                 {
+                     Object.DestroyImmediate(monsterAvatar.GetChild(0).gameObject);
+                 }
                  go = Object.Instantiate(go) as GameObject;
                  go.transform.parent = monsterAvatar;
                  // The sprite is set to the UI layer here, but the SetLayer call below then moves
@@ -145,8 +149,16 @@ public class MonsterListItem : ViewListItem
         {
             lblNoLoot.gameObject.SetActive(false);
             grid.gameObject.SetActive(true);
-            // Each call instantiates fresh reward items into the grid and removes none.
+            // Each call removes the previous reward items and instantiates fresh ones into the grid.
             rewardList = content.rewardList;
+            for (int i = grid.transform.childCount - 1; i >= 0; i--)
+            {
+                Transform child = grid.transform.GetChild(i);
+                if (child != itemTemplate.transform)
+                {
+                    Object.DestroyImmediate(child.gameObject);
+                }
+            }
 
             foreach (RewardVO reVo in rewardList)
             {
