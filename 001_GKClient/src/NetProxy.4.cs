@@ -187,7 +187,7 @@ public partial class NetProxy : Proxy
             // A negative obj_id marks the merchant shown in the city, not one on the map. Its
             // status fields are copied from the response before SeedMerchant below, so the seeded
             // merchant already carries them.
-            if (vo.merchant.obj_id < 0)
+            if (vo != null && vo.merchant.obj_id < 0)
             {
                 vo.merchant.id = receive.merchant_status_in_city.gen_id;
                 vo.merchant.coc_id = receive.merchant_status_in_city.coc_id;
@@ -196,14 +196,15 @@ public partial class NetProxy : Proxy
                 vo.merchant.endTime = receive.merchant_status_in_city.end_time;
                 MapMerchantProxy.Instance.SeedMerchantVOInCity(receive.merchant_status_in_city);
             }
-            MapMerchantProxy.Instance.SeedMerchant(vo.merchant, receive.merchant_saled_list);
+            if (vo != null)
+                MapMerchantProxy.Instance.SeedMerchant(vo.merchant, receive.merchant_saled_list);
             callBack();
         }, error =>
         {
             // Server error codes are shown only for a map merchant, and only when this is not the
             // initial load. Failures for the city merchant or during init stay silent, and only
             // errorCallback runs.
-            if (!init && vo.merchant.obj_id >= 0)
+            if (!init && vo != null && vo.merchant.obj_id >= 0)
                 NetRTS.HandleSvrCode(error.error_no, error.errStr);
 
             if (errorCallback != null) errorCallback();
