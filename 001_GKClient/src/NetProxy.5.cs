@@ -619,7 +619,7 @@ public partial class NetProxy : Proxy
         dic["number"] = number;
         dic["attr"] = Attr;
         dic["page"] = Page;
-        NetIndicatorManager.Instance.ShowIndicator(16041, vo);
+        NetIndicatorManager.Instance.ShowIndicator(16042, vo);
 
         // The reply is a single comment, not a list, so only that entry is re-seeded.
         GKNet.Instance.Send<AllianceCommentVO>(NetAPI.GAME_SERVER, 16042, dic, (AllianceCommentVO receive) =>
