@@ -88,9 +88,9 @@ public partial class NetProxy : SELSAVIO.MVC.Proxy
             , null, false);
         };
 
-        // vEquipVO is read here even when the lookup above returned null, in which case the level
-        // check is also skipped.
-        if (vEquipVO.isSpecialEquip)
+        // When the lookup above returned null, the level check is skipped and the request is sent
+        // as for a normal piece.
+        if (vEquipVO != null && vEquipVO.isSpecialEquip)
         {
             // A special piece with JobID 0 asks the player to confirm in a red warning first; the
             // request goes out only from the confirm button, and cancel sends nothing. Any
