@@ -258,7 +258,7 @@ public class PlayerItemListView : GridItemListView
         {
             return;
         }
-        useCount = Convert.ToInt32(countInput.value);
+        useCount = Convert.ToInt32(countInput.value.Replace(",", ""));
         if (useCount > totalCount)
         {
             useCount = totalCount;
