@@ -92,9 +92,8 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 			if (isActionRecovery)
             {
 				// Same snapshot scheme as stamina: stored action plus elapsed seconds times
-				// ActionRecovery, floored. There is no upper clamp here, so the result can pass
-				// action_total between server updates.
-				tmpCur = Mathf.FloorToInt((Settings.ServerTime - playerVO.campsite_action_time) * ActionRecovery + playerVO.campsite_action);
+				// ActionRecovery, floored, then capped at action_total.
+				tmpCur = Mathf.Min(Mathf.FloorToInt((Settings.ServerTime - playerVO.campsite_action_time) * ActionRecovery + playerVO.campsite_action), TotalAction);
 			}
 			else
             {
@@ -147,9 +146,8 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public float StaminaRecovery{
 		get{
-			// The property multiplier is rounded to a whole number before it scales the base rate,
-			// so only whole-number multipliers take effect.
-			return Mathf.Round(PropertyProxy.Instance.GetProperty1(PropertyConstants.HERO_STAMINA_RECOVERY, 1)) * getBaseStaminaRecovery();
+			// The property multiplier scales the base rate, so fractional multipliers take effect.
+			return PropertyProxy.Instance.GetProperty1(PropertyConstants.HERO_STAMINA_RECOVERY, 1) * getBaseStaminaRecovery();
 		}
 	}
 
@@ -629,8 +627,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	}
 
 	/// <summary>
-	/// A single instance is reused by both info builders, so each call overwrites what an earlier
-	/// caller still holds.
+	/// Each info builder replaces this with a new instance, so earlier callers keep their own data.
 	/// </summary>
 	private GKServer.ApiPlayerInfoVO apivo = new GKServer.ApiPlayerInfoVO();
 	
@@ -673,6 +670,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public ApiPlayerInfoVO getApiPlayerInfoVO()
 	{
+		apivo = new GKServer.ApiPlayerInfoVO();
 		apivo.id = playerId;
 		apivo.name = Name;
 		apivo.level = Level;
@@ -716,14 +714,14 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public ApiPlayerInfoVO getOtherPlayerInfo(ServerResponseOtherPlayerInfo other)
 	{
+		apivo = new GKServer.ApiPlayerInfoVO();
 		apivo.id = other.player_id;
 		apivo.alliance_id = other.alliance_id;
 		apivo.name = other.player_name;
 		apivo.level = other.level;
 		apivo.title = other.title;
 		// Only level, experience and stamina of the other player come from the server. The totals
-		// come from this client's hero table, and power breakdown fields keep whatever the last
-		// build left in the shared instance.
+		// come from this client's hero table, and power breakdown fields keep their defaults.
 		apivo.totalEXP = GetTotalExpByLevel(other.level);
 		apivo.currentEXP = other.exp;
 		apivo.totalStamina = GetTotalStaminaByLevel(other.level);
