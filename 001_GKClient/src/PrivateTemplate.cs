@@ -272,11 +272,14 @@ public class PrivateTemplate : BaseMessageContentTemplate {
 	private void OnClear() {
 		this.txtContent.value = string.Empty;
 		
-		// When the native text field is on, it is cleared and closed too, so iosNativeInput must
-		// be set by then.
+		// When the native text field is on, it is cleared and closed too, once iosNativeInput is
+		// found on the input.
 		if (TextField.enable == true) {
 			TextField.setText(string.Empty);
-			this.iosNativeInput.CloseNativeInput();
+			this.InitIOSInput();
+			if (this.iosNativeInput != null) {
+				this.iosNativeInput.CloseNativeInput();
+			}
 		}
 	}
 	
