@@ -167,8 +167,8 @@ public class QuickShop : GKContent
     }
 
     /// <summary>
-    /// Toggles only on a state change. The check uses activeInHierarchy, so a row whose parent is
-    /// inactive is still set active here.
+    /// Toggles only on a state change. The show check uses activeInHierarchy, so a row whose parent is
+    /// inactive is still set active here; the hide check uses activeSelf.
     /// </summary>
     private void UpdateUI(bool show, GameObject go)
     {
@@ -181,7 +181,7 @@ public class QuickShop : GKContent
         }
         else
         {
-            if (go.gameObject.activeInHierarchy)
+            if (go.activeSelf)
             {
                 go.SetActive(false);
             }
