@@ -94,8 +94,8 @@ public class RankProxy : Proxy
         else
         {
             // Needs a gap of more than one hour, e.g. requested at 14, refetch allowed from 16.
-            // The hour wraps at midnight, so 23 to 1 gives -22 and no refetch.
-            if (DateTime.UtcNow.Hour - m_RequestHour > 1)
+            // The hour wraps at midnight, so 23 to 1 counts as a gap of two.
+            if ((DateTime.UtcNow.Hour - m_RequestHour + 24) % 24 > 1)
             {
                 m_RequestHour = DateTime.UtcNow.Hour;
                 RankDict.Remove(type);
@@ -130,8 +130,8 @@ public class RankProxy : Proxy
             
             SendNotification(new RankNotification("update_rank_time", Formatter.FormatTime(showTime,false)));
             // Exactly one hour after the request hour every cached list is dropped and the
-            // countdown restarts; at midnight, 0 minus 23 never matches.
-            if (DateTime.UtcNow.Hour - m_RequestHour == 1 && RankDict.Count > 0)
+            // countdown restarts; the hour wraps at midnight, so 23 to 0 counts as one.
+            if ((DateTime.UtcNow.Hour - m_RequestHour + 24) % 24 == 1 && RankDict.Count > 0)
             {
                 RankDict.Clear();
                 m_RequestHour = DateTime.UtcNow.Hour;
