@@ -586,6 +586,11 @@ public class ResearchInfoView : GKContent
 			if (PlayerProxy.Instance.HasEnoughGold(gold))
 			{
 				GKClient.Worker worker = CityProxy.Instance.FindIdleWorkers(nextResearchVO);
+				if (worker == null)
+				{
+					GKAlert.Show(I18n.T("warnning.research.queue.full"));
+					return;
+				}
 				Dictionary<string, long> resources = new Dictionary<string, long>();
 				resources.Add("food", vo.DiffFood);
 				resources.Add("wood", vo.DiffWood);
