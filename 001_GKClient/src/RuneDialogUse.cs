@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using SELSAVIO.MVC;
 using UnityEngine;
 using SELSAVIO.APP_VERSION;
@@ -228,8 +229,9 @@ public class RuneDialogUse : BaseRuneDialog
 		}
 		var tween1 = TweenPosition.Begin (this.leftRune.gameObject, 0.5f, to1);
 		var tween2 = TweenPosition.Begin (this.rightRune.gameObject, 0.5f, to2);
+		tween1.onFinished.Clear ();
 		tween1.AddOnFinished (TweenPositionComplete);
-		tween2.AddOnFinished (TweenPositionComplete);
+		tween2.onFinished.Clear ();
 		tween1.PlayForward ();
 		tween2.PlayForward ();
 	}
@@ -250,6 +252,7 @@ public class RuneDialogUse : BaseRuneDialog
 		sliderGroup.SetActive (false);
 		useCount = 0;
 		totalCount = 1;
+		Utils.disabledButton (btnOp);
 		if (item.vo.count == 0)
 		{
 			if (isClick)
@@ -450,7 +453,7 @@ public class RuneDialogUse : BaseRuneDialog
 			return;
 		}
 		// The typed value is clamped to the range 1 to totalCount.
-		useCount = Convert.ToInt32(countInput.value);
+		int.TryParse(countInput.value, NumberStyles.Integer | NumberStyles.AllowThousands, CultureInfo.CurrentCulture, out useCount);
 		if (useCount > totalCount)
 		{
 			useCount = totalCount;
