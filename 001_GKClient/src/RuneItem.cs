@@ -84,11 +84,11 @@ public class RuneItem : ViewListItem
 	//渲染时根据符文数量设置材质的_isGray参数
 	void HandleOnRenderCallback(Material mat)
 	{
-		// Materials without _isGray are left alone. The value is 1 while the count is above zero
-		// and 0 at zero.
+		// Materials without _isGray are left alone. The value is 0 while the count is above zero
+		// and 1 at zero.
 		if (mat.HasProperty("_isGray"))
 		{
-			mat.SetInt("_isGray", vo.count > 0 ? 1 : 0);
+			mat.SetInt("_isGray", vo.count > 0 ? 0 : 1);
 		}
 	}
 
