@@ -328,7 +328,7 @@ public class LocalData
 
 		var start = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		// Whole seconds since the Unix epoch, truncated to int by Convert.ToInt32.
-		int timestamp = Convert.ToInt32((DateTime.Now - start).TotalSeconds);
+		int timestamp = Convert.ToInt32((DateTime.UtcNow - start).TotalSeconds);
 		returnVO.server_time = timestamp;
 
 		return JsonUtil.ToJson (returnVO);
