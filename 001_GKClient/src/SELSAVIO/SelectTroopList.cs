@@ -122,8 +122,8 @@ namespace SELSAVIO
                 total = troops.Sum(t => t.settingCount);
             }
            
-            // This runs after UpdateTroopInfo, which enables the button whenever anything is
-            // selected, so the over-capacity disable has to come last.
+            // This runs after UpdateTroopInfo, which applies the same over-capacity check whenever
+            // the selection changes; the not-enough disable holds for the selection as loaded.
             if (!isEnough || total > maxCapacity)
             {
                 Utils.disabledButton(btnMarch);
@@ -287,8 +287,8 @@ namespace SELSAVIO
             selectTotal = GetSelectTotal();
             string prefix = string.Empty;
 
-            // The total turns red when it exceeds capacity but still counts as a selection; the
-            // march button is enabled whenever the total is above zero.
+            // The total turns red when it exceeds capacity; the march button is enabled only
+            // when the total is above zero and within capacity.
             if (selectTotal > maxCapacity)
             {
                 prefix = "[9D1E00]";
@@ -305,7 +305,7 @@ namespace SELSAVIO
             lblPowerNum.text = GetMarchLoad();
             lblTime.text = Formatter.FormatTime(GetMarchTime(), false);
             Utils.ConnectLabelAndIco(timeContainer.width,icoTime,lblTime, 5);
-            if (selectTotal > 0)
+            if (selectTotal > 0 && selectTotal <= maxCapacity)
             {
                 Utils.enabledButton(btnMarch);
             }
