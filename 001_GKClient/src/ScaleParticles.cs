@@ -36,15 +36,15 @@ public class ScaleParticles : MonoBehaviour
 		ParticleSystem[] emitters = gameObject.GetComponentsInChildren<ParticleSystem>();
 		foreach(var emitter in emitters)
 		{
-			// The factor is the length of the scale vector, so ScaleSize 1 gives about 1.732 and
-			// ScaleSize 2 about 3.464.
-			emitter.startSize = initialSizes[curSize++] * gameObject.transform.localScale.magnitude;
+			// The factor is ScaleSize itself, so ScaleSize 1 keeps the original sizes and
+			// ScaleSize 2 doubles them.
+			emitter.startSize = initialSizes[curSize++] * ScaleSize;
 			
 			ParticleSystemRenderer psr = emitter.GetComponent<ParticleSystemRenderer>();
 			if(psr)
 			{
-				psr.lengthScale = initialSizes[curSize++] * gameObject.transform.localScale.magnitude;
-				psr.velocityScale = initialSizes[curSize++] * gameObject.transform.localScale.magnitude;
+				psr.lengthScale = initialSizes[curSize++] * ScaleSize;
+				psr.velocityScale = initialSizes[curSize++] * ScaleSize;
 			}
 		}
 	}
