@@ -147,7 +147,7 @@ public class SelectTroopListItem : ViewListItem
 		}
 		
 		int num = 0;
-		int.TryParse(txtNum.value, out num);
+		int.TryParse(txtNum.value.Replace(",", ""), out num);
 		// Unreadable text parses as 0, and the value is held between 0 and the troops on hand
 		// before the list cap applies.
 		int temp = Mathf.Clamp(num, 0, troop.count );
