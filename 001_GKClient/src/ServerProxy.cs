@@ -170,11 +170,11 @@ public class ServerProxy : SELSAVIO.MVC.Proxy
                     if (currentKingDom != null && currentKingDom.world_id != GKGameVO.kid)
                     {
                         quitKingDomSocket(currentKingDom.world_id); 
+                        currentKingDom = null;
                     }
 
-                    // currentKingDom only changes once the socket has opened. If the open fails,
-                    // it still points at the old kingdom, even though that kingdom's socket was
-                    // closed above.
+                    // currentKingDom is only set once the socket has opened. If the open fails,
+                    // it stays null, because the old kingdom's socket was closed above.
                     NetProxy.Instance.OpenGuestSocket(kingdom.Address, kid, () =>
                     {
                         currentKingDom = kingdom;
