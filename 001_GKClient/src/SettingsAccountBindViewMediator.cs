@@ -134,7 +134,8 @@ public class SettingsAccountBindViewMediator : GKContentMediator
 					Utils.disabledButton(View.btnFacebook);
 					NetProxy.Instance.OnUnbindAccount("fb_id",AccountProxy.FacebookID,()=>{
 						ToasterProxy.Instance.ShowToaster (I18n.T ("toaster.account.unbind.success"), "facebook_logo", 0.0f);
-						Utils.enabledButton(View.btnFacebook);
+						if(null != View)
+							Utils.enabledButton(View.btnFacebook);
 						if(null != View)
 							View.UpdateUI();
 					}, null);
@@ -186,7 +187,8 @@ public class SettingsAccountBindViewMediator : GKContentMediator
 					Utils.disabledButton(View.btnGoogle);
 					NetProxy.Instance.OnUnbindAccount("gg_id",AccountProxy.GooglePlusID,()=>{
 						ToasterProxy.Instance.ShowToaster (I18n.T ("toaster.account.unbind.success"), "google_games_controller", 0.0f);
-						Utils.enabledButton(View.btnGoogle);
+						if(null != View)
+							Utils.enabledButton(View.btnGoogle);
 						if(null != View)
 							View.UpdateUI();
 					}, null);
