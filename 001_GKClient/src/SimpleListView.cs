@@ -144,13 +144,13 @@ public class SimpleListView : BaseListView {
 			}
 			//当一行是多个
 			if (result is SimpleListItemsRow) {
-				// Two columns only: a row holds item i and, if there is one, item i + 1.
+				// A row holds item i and the items after it, up to NumColumns items in all.
 				obj = new List<object>
 				{
 					obj
 				};
-				if (i < this.listData.Count - 1) {
-					(obj as List<object>).Add (this.listData [i + 1]);
+				for (int j = i + 1; j < i + this.NumColumns && j < this.listData.Count; j++) {
+					(obj as List<object>).Add (this.listData [j]);
 				}
 			}
 			result.Data = obj;
