@@ -179,10 +179,10 @@ public class SkillProxy : SELSAVIO.MVC.Proxy
     {
         // Removals are gathered and applied after both loops, because SeedPlayerSkill would remove
         // entries from a dictionary while it is being enumerated. A changed level is written back
-        // during the loop, which the dictionary enumerator also rejects.
+        // during the loop, so each loop walks a copy of its dictionary.
         List<string> removelist = new List<string>();
 
-        foreach (KeyValuePair<string, int> myskill in _playerNormalSkills)
+        foreach (KeyValuePair<string, int> myskill in new List<KeyValuePair<string, int>>(_playerNormalSkills))
         {
             if (skills.ContainsKey(myskill.Key))
             {
@@ -198,7 +198,7 @@ public class SkillProxy : SELSAVIO.MVC.Proxy
             }
         }
 
-        foreach (KeyValuePair<string, int> myskill in _playerMonsterSkills)
+        foreach (KeyValuePair<string, int> myskill in new List<KeyValuePair<string, int>>(_playerMonsterSkills))
         {
             if (skills.ContainsKey(myskill.Key))
             {
@@ -217,6 +217,11 @@ public class SkillProxy : SELSAVIO.MVC.Proxy
         foreach (string removeId in removelist)
         {
             SeedPlayerSkill(removeId, 0);
+        }
+
+        foreach (KeyValuePair<string, int> skill in skills)
+        {
+            SeedPlayerSkill(skill.Key, skill.Value);
         }
 
         normalSkillPoints = 0;
