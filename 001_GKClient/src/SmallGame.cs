@@ -278,7 +278,7 @@ public class SmallGame : GKContent
 			// later.
 			if (nextDaySeconds <= 1) {
 				CancelInvoke("UpdateCostSwordCount");
-				Invoke("GetMonsterInfo", 1.2f);
+				Invoke("delayGetMonsterInfo", 1.2f);
 			}
 		}
 	}
@@ -348,6 +348,11 @@ public class SmallGame : GKContent
 	{
 		// Opening is delayed 0.1 seconds so the toaster is shown first.
 		Invoke("delayShowBuySword", 0.1f);
+	}
+
+	private void delayGetMonsterInfo ()
+	{
+		GetMonsterInfo();
 	}
 
 	protected void delayShowBuySword ()
@@ -945,8 +950,10 @@ public class SmallGame : GKContent
 				}
 			}
 		} else {
-			// An attack reward has no chest, so it flies from the world origin.
-			itemPosList.Add(Vector3.zero);
+			// An attack reward has no chest, so each one flies from the world origin.
+			foreach (KeyValuePair<string, int> element in receive) {
+				itemPosList.Add(Vector3.zero);
+			}
 		}
 
 		float OrthographicSize = 7;
