@@ -44,14 +44,15 @@ public class SmallGameBoard: BaseListView
 	}
 
     /// <summary>
-    /// Appends to datas without clearing it; the board mediator calls clearData first on create,
-    /// but the info-update path calls this directly.
+    /// Clears datas and refills it; the board mediator calls clearData first on create,
+    /// and the info-update path calls this directly.
     /// </summary>
     public void initData()
     {
         initUI();        
         setEnergyValue();
         List<MonsterGameGDS> gdsList = SmallGameProxy.Instance.GameGdsList;
+        datas.Clear();
         foreach (MonsterGameGDS gds in gdsList)
         {
             datas.Add(gds);

@@ -23,7 +23,6 @@ public class SmallGameBoardMediator : GKContentMediator
 
     protected override void OnCreate(object data) {
         SetTitle(SELSAVIO.I18N.I18n.T("dialogs.cavemonster.title"));
-        // Clears before initData because initData only appends to the list.
         View.clearData();
         View.initData();
     }
@@ -53,7 +52,6 @@ public class SmallGameBoardMediator : GKContentMediator
     {
         if (View != null)
         {
-            // Reloads without clearing first, so datas keeps the earlier entries.
             View.initData();
         }
     }
