@@ -77,6 +77,10 @@ public class SmallGameProxy : SELSAVIO.MVC.Proxy
             // merged above.
             currentMonster.Seed(caveInfo,gdsList);
         }
+        else if (cfg_monster_game != null && currentMonster.api != null)
+        {
+            currentMonster.Seed(currentMonster.api, gdsList);
+        }
 
         if (swords != int.MinValue)
         {
@@ -212,6 +216,10 @@ public class CaveMonsterInfo
     {
         get
         {
+            if (this.gds == null)
+            {
+                return 0f;
+            }
             if (SmallGameProxy.Instance.isAdvanceMode())
             {
                 return this.api.mon_hp * 1f / this.gds.hp_advanced;
