@@ -159,7 +159,7 @@ public class StorageBoxItem : GridItem
         {
             if (this.isEquip)
             {
-                if (this.isEmpty)
+                if (this.isEmpty || this.isLocked)
                 {
                     this.specialTimer.gameObject.SetActive(false);
                 }
