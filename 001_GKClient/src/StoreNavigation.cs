@@ -86,8 +86,22 @@ public class StoreNavigation  : GKContent {
 	}
 	
 	public void jumpStoreTargetPoint(object tatget_index){
-		// The index is also used as the tab id, so this only holds where they coincide.
-		Tab_ToggleSelected((int)tatget_index, Convert.ToString((int)tatget_index));
+		// The target is a tab id; its page is at the tab's position among the shown tabs.
+		Tab_ToggleSelected(getTabIndex((int)tatget_index), Convert.ToString((int)tatget_index));
+	}
+	
+	private int getTabIndex(int tabId){
+		int i = 0;
+		foreach(int id in StoreProxy.Instance.storeMap.Keys){
+			if(id < 0){
+				continue;
+			}
+			if(id == tabId){
+				return i;
+			}
+			i++;
+		}
+		return tabId;
 	}
 	
 	public void OnDestroy(){
