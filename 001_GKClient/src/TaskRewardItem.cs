@@ -80,12 +80,16 @@ public class TaskRewardItem : MonoBehaviour
                 }, this.gameObject);
                 icoRes.gameObject.SetActive(false);
                 icoResBg.SetActive(false);
-                // The quality overlay is only turned on here. It is hidden only on the resource
-                // path, so an item slot reused after a material or gem keeps its overlay.
+                // The quality overlay is shown only for a material or gem, and hidden for any
+                // other item.
                 if (itemVO.IsMaterial || itemVO.IsGem)
                 {
                     quality.gameObject.SetActive(true);
                     quality.color = Utils.getQualityColor(itemVO.quality);
+                }
+                else
+                {
+                    quality.gameObject.SetActive(false);
                 }
                 break;
             default:
