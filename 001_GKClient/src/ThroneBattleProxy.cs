@@ -46,12 +46,15 @@ public class ThroneBattleProxy : Proxy
 	}
 
 	/// <summary>
-	/// Towers are appended, never cleared, so seeding the same kid twice keeps the earlier towers
-	/// alongside the new ones.
+	/// Existing towers are cleared first, so seeding the same kid twice replaces the earlier towers
+	/// with the new ones.
 	/// </summary>
 	public void SeedThroneTower(List<GKServer.ApiThroneTowerVO> guard_towers, int kid)
 	{
 		ThroneVO throne = GetThroneInfoByKid(kid);
+		foreach (ThroneTowerType towerType in throne.towerTypes){
+			towerType.towers.Clear();
+		}
 		foreach (GKServer.ApiThroneTowerVO vo in guard_towers){
 			ThroneTower towerData = new ThroneTower(vo);
 			// A tower whose buff type matches none of the three tower types is dropped silently.
