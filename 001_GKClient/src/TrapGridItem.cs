@@ -47,8 +47,8 @@ public class TrapGridItem : ViewListItem {
     {
         if(_trapsList == null) return;
         int index = 0;
-        // Cells are created once, on the first bind; later binds reuse them by index and assume
-        // the list is no longer than the cells already made.
+        // Cells are created on the first bind; later binds reuse them by index, add cells when
+        // the list is longer and hide the cells left over when it is shorter.
         if (_cellList.Count == 0)
         {
             foreach (var trap in _trapsList)
@@ -67,9 +67,26 @@ public class TrapGridItem : ViewListItem {
         {
             foreach (var trap in _trapsList)
             {
-                var gridCell = _cellList[index];
+                TrapCellItem gridCell;
+                if (index < _cellList.Count)
+                {
+                    gridCell = _cellList[index];
+                }
+                else
+                {
+                    gridCell = (GameObject.Instantiate(trapCellItemPrefabs) as TrapCellItem);
+                    gridCell.transform.parent = transform;
+                    gridCell.transform.localScale = Vector3.one;
+                    gridCell.transform.localPosition = new Vector3(index % 4 * _CellWidth + _CellWidth / 2 + 40, -(index / 4) * _CellHeight - _CellHeight / 2-50, 0);
+                    _cellList.Add(gridCell);
+                }
+                gridCell.gameObject.SetActive(true);
                 gridCell.SetData(worker, trap);
                 index++;
+            }
+            for (int i = index; i < _cellList.Count; i++)
+            {
+                _cellList[i].gameObject.SetActive(false);
             }
         }
     }
