@@ -590,6 +590,10 @@ public class TrapInfoView : GKContent
             Tweenin.PlayForward();
             isTweenRotationPlay = true;
         }
+        else if (!group.activeSelf || group.GetComponent<TweenRotation>().direction != AnimationOrTween.Direction.Forward)
+        {
+            checkTrapTrain();
+        }
     }
 
     //动画结束后的回调
