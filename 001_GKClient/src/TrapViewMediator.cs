@@ -26,10 +26,12 @@ public class TrapViewMediator : GKContentMediator
 		base.OnRegister ();	
 		// Runs before OnCreate so placeholder traps exist before the list is built.
 		this.verifyData ();
+		TrapView.OnRepairHandler += onRepairWallHandler;
 	}
 
 	public override void OnRemove ()
 	{
+		TrapView.OnRepairHandler -= onRepairWallHandler;
 		base.OnRemove ();
 	}
 
@@ -155,11 +157,13 @@ public class TrapViewMediator : GKContentMediator
 
 	private void UpdateTraps (INotification obj)
 	{
+		refreshWorker ();
 		updateTrapList ();
 	}
 
 	private void StartTrain (INotification obj)
 	{
+		refreshWorker ();
 		updateTrapList ();
 	}
 
@@ -169,7 +173,13 @@ public class TrapViewMediator : GKContentMediator
 
 	private void FinishTrain (INotification obj)
 	{
+		refreshWorker ();
 		updateTrapList ();
+	}
+
+	private void refreshWorker ()
+	{
+		this.worker = CityProxy.Instance.GetWorkers (WorkerType.TRAP).Find (delegate(Worker w) { return w.status == WorkerStatus.BUSY; });
 	}
 
 	void updateRepairTime (INotification obj)
