@@ -178,8 +178,10 @@ public class TroopInfo : GKContent
 			listView.Focus(index, 0.5f, false);
 			currentIndex = index;
 			UpdateLight();
-			// Updates only the avatar group; the stats page and title stay on the previous troop.
+			// Updates the avatar group, the stats page and the title for the chosen troop.
 			group.SetData(troops[currentIndex]);
+			troopInfo.SetData(troops[currentIndex]);
+			window.head.title = troops[currentIndex].name;
 		}
 	}
 }
