@@ -88,9 +88,8 @@ public class TroopProxy : Proxy
 			int index = result.FindIndex(t=>t.type_id == troop.type_id);
 			if(index >= 0)
 			{
-				// Computed from count rather than adding to totalCount, so two marches with the
-				// same type_id do not add up; the later one overwrites.
-				result[index].totalCount = result[index].count + troop.count;
+				// Added to totalCount, so several marches with the same type_id add up.
+				result[index].totalCount += troop.count;
 			}
 			else
 			{
