@@ -208,11 +208,12 @@ public class TutorialHighlightsHandler : MonoBehaviour
                     if (collider != null && !highlight.UseWidgetBounds) 
                     {
                         // A disabled collider reports empty bounds, so it is enabled just long
-                        // enough to read them. It is then disabled again so it still takes no
-                        // input.
+                        // enough to read them. It is then set back to its prior state so a
+                        // blocked collider still takes no input.
+                        var wasColliderEnabled = collider.enabled;
                         collider.enabled = true;
                         position = collider.bounds.center;
-                        collider.enabled = false;
+                        collider.enabled = wasColliderEnabled;
                     }
                     else
                     {
@@ -229,8 +230,8 @@ public class TutorialHighlightsHandler : MonoBehaviour
                 // Here we handle the special highlights activity
                 if (highlight.Clickable)
                 {
-                    // Comes after the bounds read, which leaves the collider disabled; clickable
-                    // targets are re-enabled every tick so they can still be tapped.
+                    // Comes after the bounds read; clickable targets are re-enabled every tick
+                    // so they can still be tapped.
                     if (collider != null)
                     {
                         collider.enabled = true;
