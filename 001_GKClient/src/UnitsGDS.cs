@@ -167,21 +167,21 @@ public class UnitsGDS
 	{
 		_advantage = new Dictionary<TroopAdvantageType, List<int>>();
 		List<int> arr;
-		if (ADVANTAGE_TYPE_1[0] == '[') {
+		if (!string.IsNullOrEmpty(ADVANTAGE_TYPE_1) && ADVANTAGE_TYPE_1[0] == '[') {
        		 arr = new List<int>(JsonUtil.ToObject<int[]>(ADVANTAGE_TYPE_1));
         } else {
             arr = new List<int>();
         }
         _advantage.Add(TroopAdvantageType.FIRST, arr);
 
-        if (ADV_SECONDTYPE_2[0] == '[') {
+        if (!string.IsNullOrEmpty(ADV_SECONDTYPE_2) && ADV_SECONDTYPE_2[0] == '[') {
             arr = new List<int>(JsonUtil.ToObject<int[]>(ADV_SECONDTYPE_2));
         } else {
             arr = new List<int>();
         }
         _advantage.Add(TroopAdvantageType.SECOND, arr);
 
-        if (ADV_SECONDTYPE_3[0] == '[') {
+        if (!string.IsNullOrEmpty(ADV_SECONDTYPE_3) && ADV_SECONDTYPE_3[0] == '[') {
             arr = new List<int>(JsonUtil.ToObject<int[]>(ADV_SECONDTYPE_3));
         } else {
             arr = new List<int>();
