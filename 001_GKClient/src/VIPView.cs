@@ -83,9 +83,12 @@ public class VIPView : BaseListView
         // and an exclusive end. loginPoint is null when no range matches.
         VIPLoginPointGDS loginPoint = GDSManager.Instance.vipLoginPointGDS.Find(v => ((v.CWLOGIN <= PlayerProxy.Instance.playerVO.vip_continu_day + 1) && (v.CWLOGIN_END > PlayerProxy.Instance.playerVO.vip_continu_day+1)));
         
-		Dictionary<string,object> para = new Dictionary<string,object>();
-		para.Add("point" , loginPoint.REWARD.FormatWithComma());
-		loginTomorrow.text = I18n.T("common.next_day_vip_points",para);
+		if (loginPoint != null)
+		{
+			Dictionary<string,object> para = new Dictionary<string,object>();
+			para.Add("point" , loginPoint.REWARD.FormatWithComma());
+			loginTomorrow.text = I18n.T("common.next_day_vip_points",para);
+		}
 		
 		initPagePoints();
 		
@@ -180,7 +183,7 @@ public class VIPView : BaseListView
 				// A swipe counts only after more than 100 pixels horizontally, and only when it is
 				// at least twice the vertical movement, so vertical scrolling of the list is left
 				// alone.
-				if(Mathf.Abs(dx) > 100f && Mathf.Abs(dx) > Mathf.Abs(dy) * 2)
+				if(!isPageMoving && Mathf.Abs(dx) > 100f && Mathf.Abs(dx) > Mathf.Abs(dy) * 2)
 				{
 					// Swipe directions are mirrored in the Arabic build.
 					if((SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION  ? dx < 0f : dx > 0f)  && listView.FocusedItemIndex > 0)
@@ -197,6 +200,7 @@ public class VIPView : BaseListView
 					// One page change per gesture: the touch is cleared shortly after, while the
 					// focus animation of 0.4 s is still running.
 					Invoke("resetTouch", 0.32f);
+					isPageMoving = true;
 				}
 			}
 			// A touch held for more than 3 seconds of server time is dropped.
@@ -268,6 +272,7 @@ public class VIPView : BaseListView
 	protected void resetTouch()
 	{
 		touchfirst = Vector2.zero;
+		isPageMoving = false;
 	}
 	
 	private void setVipLevelView()
