@@ -110,6 +110,7 @@ public class WatchtowerItem : ViewListItem {
 		else
 		{
 			resIco.gameObject.SetActive(false);
+			slot.gameObject.SetActive(true);
 			slot.ShowLevel(CityProxy.Instance.City.getCastleBuilding().level);
 		}
 
