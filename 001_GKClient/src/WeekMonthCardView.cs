@@ -89,11 +89,12 @@ public class WeekMonthCardView : BaseListView
             }
             );
 
-            // Pages are built as fixed pairs of the sorted cards, ordered by iap_id. The four
-            // indexes assume all four card types were found; with one to three cards this throws,
-            // and a fifth card would never be shown.
-            itemDataList.Add(new IapGDS[] { gdsList[0], gdsList[1] });
-            itemDataList.Add(new IapGDS[] { gdsList[2], gdsList[3] });
+            // Pages are built as pairs of the sorted cards, ordered by iap_id. With an odd count
+            // the last page holds a single card.
+            for (int i = 0; i < gdsList.Count; i += 2)
+            {
+                itemDataList.Add(i + 1 < gdsList.Count ? new IapGDS[] { gdsList[i], gdsList[i + 1] } : new IapGDS[] { gdsList[i] });
+            }
         }
 
         listView.ResetPosition();
@@ -252,10 +253,13 @@ public class WeekMonthCardView : BaseListView
             page.Find("off").gameObject.SetActive(true);
         }
         // The dots are found by their names, "0".."n-1", set in initPagePoints. An empty list or a
-        // missing dot makes Find return null, and the next line throws.
+        // missing dot makes Find return null, and then no dot is lit.
         Transform current = pagePointsParent.Find(index.ToString());
-        current.Find("off").gameObject.SetActive(false);
-        currentIndex = index;
+        if (current != null)
+        {
+            current.Find("off").gameObject.SetActive(false);
+            currentIndex = index;
+        }
     }
 
     void hideArrows()
