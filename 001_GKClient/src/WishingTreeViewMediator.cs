@@ -11,7 +11,7 @@ public class WishingTreeViewMediator : GKContentMediator
 	public override void OnRegister ()
 	{
 		base.OnRegister ();
-		// OnWish is added here but never removed in OnRemove.
+		// Each handler added here is removed in OnRemove.
 		WishingTreeView.OnClickDetail += OnClickDetail;
 		WishingTreeView.OnRequestData += OnRequestData;
 		WishingTreeView.OnWish += OnWish;
@@ -24,6 +24,7 @@ public class WishingTreeViewMediator : GKContentMediator
 		base.OnRemove ();
 		WishingTreeView.OnClickDetail -= OnClickDetail;
 		WishingTreeView.OnRequestData -= OnRequestData;
+		WishingTreeView.OnWish -= OnWish;
 		// Pairs with the subscription added in OnCreate.
 		WishingTreeView.window.OnCustomCloseHandler -= WishingTreeView.OnCloseWin;
 		WishingTreeView.OnInitData -= OnInitData;
