@@ -95,9 +95,9 @@ public class WordFilterSystem
 
             foreach (string str in subWords)
             {
-                // Every word filed under this first character is searched in the whole string, not
-                // just at this position, and Replace masks every occurrence.
-                bool b = str.Length > words.Length ? false : words.Contains(str);
+                // Every word filed under this first character is matched at this position, and
+                // Replace masks every occurrence.
+                bool b = str.Length > words.Length - orignIndex ? false : string.CompareOrdinal(words, orignIndex, str, 0, str.Length) == 0;
                 if (b)
                 {
                     words = words.Replace(str, make_sensitive(str.Length));
