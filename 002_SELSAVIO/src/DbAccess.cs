@@ -154,8 +154,7 @@ public class DbAccess
     public int ExecuteNonQuery(string sqlQuery, SqliteParameter[] parameters = null)
     {
         queryCommand = new SqliteCommand(dbConnection);
-        // The result is 1 whether the statement succeeds or throws, so callers cannot tell success
-        // from failure by it; errors are swallowed silently.
+        // The result is 1 when the statement succeeds and 0 when it throws; errors are logged.
         int result = 1;
         try
         {
@@ -164,9 +163,10 @@ public class DbAccess
                 queryCommand.Parameters.AddRange(parameters);
             queryCommand.ExecuteNonQuery();
         }
-        catch (Exception)
+        catch (Exception e)
         {
-            result = 1;
+            Debug.Log("error " + e.Message);
+            result = 0;
         }
         return result;
     }
