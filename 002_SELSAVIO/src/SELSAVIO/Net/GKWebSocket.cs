@@ -90,6 +90,11 @@ namespace SELSAVIO.Net
 
         private void InitSocket()
         {
+            if (Implementation != null)
+            {
+                UnSubscribe();
+                Implementation.InternalRequest.Abort();
+            }
             Implementation = new BestHTTP.WebSocket.WebSocket(Uri);
             // Handlers are attached before Open so the first open or error callback is not lost.
             Subscribe();
@@ -507,6 +512,7 @@ namespace SELSAVIO.Net
 
         private void Destory()
         {
+            UnSubscribe();
             this.Close(true);
             CallNetErrorHandler(6);
             Dispose();
