@@ -70,10 +70,15 @@ namespace SELSAVIO.Net
         {
             // Re-inserting a nickname replaces the entry. The -= keeps OnDestory from being
             // attached twice when the same socket is inserted again.
-            if (Sockets.ContainsKey(socket.Nickname))
+            GKWebSocket old = null;
+            if (Sockets.TryGetValue(socket.Nickname, out old))
             {
                 socket.OnDestoryHandler -= OnDestory;
                 Sockets.Remove(socket.Nickname);
+                if (!ReferenceEquals(old, socket))
+                {
+                    old.Close();
+                }
             }
             socket.OnDestoryHandler += OnDestory;
             Sockets.Add(socket.Nickname, socket);
@@ -166,7 +171,8 @@ namespace SELSAVIO.Net
         {
             if (socket != null)
             {
-                if (Sockets.ContainsKey(socket.Nickname))
+                GKWebSocket registered = null;
+                if (Sockets.TryGetValue(socket.Nickname, out registered) && ReferenceEquals(registered, socket))
                 {
                     Sockets.Remove(socket.Nickname);
                 }
