@@ -12,6 +12,7 @@ public class __RegisterMediator : MonoBehaviour
     public bool IsDestroyOnDisable;
     private MonoBehaviour target;
     private IMediator mediator;
+    private static readonly Dictionary<string, __RegisterMediator> owners = new Dictionary<string, __RegisterMediator>();
 
     private void Awake()
     {
@@ -42,7 +43,12 @@ public class __RegisterMediator : MonoBehaviour
     {
         if (mediator != null)
         {
-            Facade.Instance.RemoveMediator(mediator.MediatorName);
+            __RegisterMediator owner;
+            if (owners.TryGetValue(mediator.MediatorName, out owner) && ReferenceEquals(owner, this))
+            {
+                Facade.Instance.RemoveMediator(mediator.MediatorName);
+                owners.Remove(mediator.MediatorName);
+            }
             target = null;
             mediator = null;
         }
@@ -61,6 +67,7 @@ public class __RegisterMediator : MonoBehaviour
                 Facade.Instance.RemoveMediator(mediator.MediatorName);
             }
             Facade.Instance.RegisterMediator(mediator);
+            owners[mediator.MediatorName] = this;
         }
     }
 
