@@ -446,6 +446,18 @@ namespace GKClient.Tests
             Assert.Equal("Glad to be here", sent);
             Assert.Contains("Glad to be here", view.GetComponentsInChildren<AllianceCommentViewCell>().Select(c => c.lblComment.text));
             Assert.False(write.gameObject.activeInHierarchy);
+
+            // Thirty comments, ten a page: load more asks for the page after the ten loaded.
+            var pages = new List<int>();
+            game.Answer(16040, body => { pages.Add(body.GetProperty("page").GetInt32());
+                return new ApiAllianceCommentVo { comment_list = Enumerable.Range(0, 10).Select(i => Comment(10 + i, 2001, "Ann", "More")).ToList(), commentTotal = 30 }; });
+            Click(Frame.getOpenWindow(WindowID.ALLIANCE_DIALOG).head.backButton);
+            Click(dialog.transform.Find("MemberButtons/AllianceComments"));
+            view = Content<AllianceCommentView>(WindowID.ALLIANCE_DIALOG);
+            game.Pump(() => view.listView.GetComponentInChildren<ListViewItemMore>() != null);
+            Click(view.listView.GetComponentInChildren<ListViewItemMore>());
+            game.Pump(() => view.CommentList.Count == 20);
+            Assert.Equal(new[] { 0, 1 }, pages);
         }
 
         [Fact]
