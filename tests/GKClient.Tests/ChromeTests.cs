@@ -146,6 +146,7 @@ namespace GKClient.Tests
             Assert.Equal("1/2", helpers.helperRatio.text);
             HelperViewItem[] rows = helpers.listView.VisibleItems.Cast<HelperViewItem>().ToArray();
             Assert.Equal(SELSAVIO.I18N.I18n.T("helper.desc.building") + "\n1/2", rows[0].lblBodyDesc.text);
+            Assert.Equal(SELSAVIO.I18N.I18n.T("helper.detail.building"), rows[0].lblDesc.text);
             Assert.True(rows[0].btnGoto.gameObject.activeSelf);
             Assert.Equal(SELSAVIO.I18N.I18n.T("helper.desc.research"), rows[1].lblBodyDesc.text);
             Assert.Equal(SELSAVIO.I18N.I18n.T("dialog.helper.lock"), rows[1].lblTips.text);
