@@ -106,11 +106,16 @@ namespace GKClient.Tests
                 player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
 
             BuildList list = Open<BuildList>(WindowID.CREATE_BUILDING, 100);
+            // The medical tent's detail first, which has no effect bars, and back to the list.
+            Click(list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 22).group.GetComponentsInChildren<UIButton>().Last());
+            Click(Window(WindowID.CREATE_BUILDING).head.backButton);
             BuildListItem farm = list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 16);
             Click(farm.group.GetComponentsInChildren<UIButton>().Last());
 
             BuildDetail detail = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildDetail>();
             Assert.True(detail.gameObject.activeSelf);
+            // The farm's two effects (food income and capacity) each show their bar.
+            Assert.Equal(2, detail.effect.GetComponentsInChildren<ExtProgressbar>().Length);
             BuildCost cost = detail.GetComponentInChildren<BuildCost>();
             Assert.Equal("100", cost.lblFood.text);
             Assert.Equal("00:01:00", detail.lblBuildTime.text);
