@@ -241,6 +241,13 @@ namespace GKClient.Tests
             Assert.False(Bar() || Marks());
             Assert.True(City.Slots.Single(s => s.Id == 102).isGround);
             Assert.Null(CityProxy.Instance.City.FindBuildingBySlot(102));
+
+            // A military tent built there: its info shows its own training speed.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 33, type_id = 20, level = 1, slot = 102 });
+            Menu(102, "ico_building_info");
+            Assert.EndsWith(": 5%", Content<BuildInfo>(WindowID.BUILDING_INFO).effect.template0Titles[2].text);
+            Click(Window(WindowID.BUILDING_INFO).head.closeButton);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 33, type_id = 20, level = 1, slot = 102, status = -1 });
         }
     
         [Fact]
