@@ -78,7 +78,7 @@ public class TrapCellItem : MonoBehaviour
     {
         if (mat.HasProperty("_isGray"))
         {
-            mat.SetInt("_isGray", _trapVO.CanTrain ? 1 : 0);
+            mat.SetInt("_isGray", _trapVO.CanTrain ? 0 : 1);
         }
     }
 
