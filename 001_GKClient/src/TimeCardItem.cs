@@ -22,7 +22,7 @@ public class TimeCardItem : ViewListItem
 	}
 
 	/// <summary>
-	/// gds needs at least as many entries as items; nothing is set up when no payment proxy exists.
+	/// A slot with no entry in gds is hidden; nothing is set up when no payment proxy exists.
 	/// </summary>
 	public void initData(IapGDS[] gds, int depth)
 	{
@@ -32,8 +32,12 @@ public class TimeCardItem : ViewListItem
 		}
 		for(int i = 0; i < items.Length; i++)
 		{
-			items[i].initUI(gds[i]);
-			items[i].setData(depth);
+			items[i].gameObject.SetActive(i < gds.Length);
+			if(i < gds.Length)
+			{
+				items[i].initUI(gds[i]);
+				items[i].setData(depth);
+			}
 		}
 	}
 
