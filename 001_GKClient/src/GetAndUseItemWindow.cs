@@ -246,9 +246,8 @@ public class GetAndUseItemWindow:BaseListView {
         if (this.countInput.value == null || this.countInput.value.Length == 0) {
             return;
         }
-        // Convert.ToInt32 throws on text it cannot parse, including comma-grouped text such as
-        // "1,000".
-        this.currCount = Convert.ToInt32(this.countInput.value);
+        // Comma separators are ignored; Convert.ToInt32 throws on any other text it cannot parse.
+        this.currCount = Convert.ToInt32(this.countInput.value.Replace(",", ""));
 
         if (this.currCount > this.totalCount) {
             this.currCount = this.totalCount;
