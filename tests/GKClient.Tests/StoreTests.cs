@@ -69,6 +69,10 @@ namespace GKClient.Tests
             Assert.Equal("100", buy.priceText.text);
             buy.transform.Find("Add").gameObject.SendMessage("OnClick");
             Assert.Equal("200", buy.priceText.text);
+            // A count with the thousands' comma that the window writes: read as 1000, cut to the 10 the gold buys.
+            buy.countInput.value = "1,000";
+            buy.countInput.Submit();
+            Assert.Equal("1,000", buy.priceText.text);
             // 3 typed: the price and the count sent follow.
             buy.countInput.value = "3";
             buy.countInput.Submit();
@@ -208,6 +212,25 @@ namespace GKClient.Tests
         }
 
         [Fact]
+        public void ASpecialPacksOptionShowsTheNextPackOfItsGroup()
+        {
+            var packs = new List<IapGDS> {
+                new IapGDS { iap_id = 2005, iap_name = "iap.pack.1", iap_type = 2, iap_demand = "com.elvaza.rok.4.99", iap_gold = 500, iap_limit = 1, iap_reward = "[[1,30101,2]]", alliance_gift = "[]", iap_value = 150, group_id = 7 },
+                new IapGDS { iap_id = 2006, iap_name = "iap.pack.2", iap_type = 2, iap_demand = "com.elvaza.rok.9.99", iap_gold = 1200, iap_limit = 1, iap_reward = "[[1,30101,5]]", alliance_gift = "[]", iap_value = 150, group_id = 7 } };
+            game.Answer(NetAPI.SendAPI.IAP_LIST, body => new AcceptIAPList { product_ids = new List<int> { 2005, 2006 }, iap_cfg = packs,
+                bought_count = new List<int> { 0, 0 }, extra_gold = new List<int> { 0, 0 } });
+            MainGame.Instance.chrome.gold.gameObject.SendMessage("OnClick");
+            GKWindow window = Frame.getOpenWindow(WindowID.PAYMENT_DIALOG);
+            game.Pump(() => window.content.GetComponentsInChildren<IAPSpecialItem>().Any());
+            IAPSpecialItem pack = window.content.GetComponentInChildren<IAPSpecialItem>();
+            Assert.Equal(I18n.T("iap.optional.pack") + " 1/2", pack.optionLabel.text);
+            // The pack's option button: the card shows the group's second pack.
+            pack.transform.Find("Option").gameObject.SendMessage("OnClick");
+            Assert.Equal(I18n.T("iap.optional.pack") + " 2/2", pack.optionLabel.text);
+            Close(WindowID.PAYMENT_DIALOG);
+        }
+
+        [Fact]
         public void VipShowsTheLevelAndPointsAndIsActivatedWithAnItemAndPointsAreBoughtAndUsedInOneStep()
         {
             const int VipActive = 50201, VipPoints = 50101;
@@ -335,6 +358,26 @@ namespace GKClient.Tests
             Assert.Equal(sent, Sent(NetAPI.SendAPI.ITEM_USE));
             Close(WindowID.ALERT);
             Close(WindowID.PLAYER_BUFF_DIALOG);
+        }
+        [Fact]
+        public void ABuyTasksGotoOpensTheStoreOnItsItemsTab()
+        {
+            // A task to buy three wood chests: its goto in the task list opens the store on the chest's tab, 1, the
+            // first tab shown (the store has no hot-sale tab 0).
+            game.Answer(NetAPI.SendAPI.GET_TASK_LIST, body => new ReceiveInitTaskVO { mission_list = new List<ApiTaskVO> { new ApiTaskVO { id = 8, type = 8,
+                current_gds = new TaskGDS { mission_id = 8, mission_type = (int)MissionTypeConstans.MISSION_TYPE_BUY_PRODUCT, type_target = WoodChest, count = 3, end_lv = 99 } } } });
+            new InitTaskCommand().Execute(new DefaultNotication("initTaskNotification"));
+            game.Pump(() => TaskProxy.Instance.getPlayerTasks().Any(t => t.id == 8));
+            game.TapChrome(MainGame.Instance.chrome.left.quest);
+            TaskView tasks = Frame.getOpenWindow(WindowID.TASKVIEW_DIALOG).content.GetComponentInChildren<TaskView>();
+            tasks.itemBorder.GetComponentsInChildren<TaskItem>().Single(i => i.number.text == "0/3").button.gameObject.SendMessage("OnClick");
+            GKWindow window = null;
+            game.Pump(() => (window = Frame.getOpenWindow(WindowID.ITEM_NAVIGATION_DIALOG)) != null);
+            EngineLoop.RunFrame();
+            Assert.True(window.content.GetComponentInChildren<StoreNavigation>().tabPage.tab.GetTabById("1").toggle.value);
+            Assert.Contains(window.content.GetComponentsInChildren<StoreItem>(), i => i.Id == WoodChest);
+            Close(WindowID.ITEM_NAVIGATION_DIALOG);
+            Close(WindowID.TASKVIEW_DIALOG);
         }
         [Fact]
         public void AChestUsedFromTheBagShowsWhatItGave()
