@@ -807,6 +807,7 @@ public class EquipTypeListViewMediator : GKContentMediator
 	{
 		EquipTypeListData equipType = (EquipTypeListData)data;
 		setTitles(equipType);
+		isDoingWork = false;
 	}
 
 	private void setTitles(EquipTypeListData equipType)
@@ -843,8 +844,8 @@ public class EquipTypeListViewMediator : GKContentMediator
 	{
 		if(this.EquipTypeListView == null || !this.EquipTypeListView.gameObject.activeSelf)	return;
 
-		// isDoingWork is never cleared here, so only the first busy craft worker triggers a reload
-		// for this mediator.
+		// isDoingWork is cleared on going back to the list, so the first busy craft worker after
+		// that triggers a reload.
 		if(this.EquipTypeListView.type == EquipMainTypeConstants.NORMAL && !isDoingWork)
 		{
 			Worker work = CityProxy.Instance.getEquipCraftWorker();
