@@ -483,7 +483,7 @@ public class GDSManager : Proxy
                 obj.REWARD_XP = int.Parse(csvReader[18]);
                 obj.REWARD_POWER = int.Parse(csvReader[19]);
                 obj.EFFECT_1 = int.Parse(csvReader[20]);
-                obj.EFFECT_1_VALUE = float.Parse(csvReader[21]);
+                obj.EFFECT_1_VALUE = float.Parse(csvReader[21], System.Globalization.CultureInfo.InvariantCulture);
                 obj.EFFECTS = csvReader[22];
                 obj.UNLOCK = csvReader[23];
                 // Groups the rows into runs that share the same ID, keyed by that ID as a string.
@@ -654,7 +654,7 @@ public class GDSManager : Proxy
                 obj.REQ_SKILL2 = int.Parse(csvReader[7]);
                 obj.REQ_REQ_SKILL2_LV = int.Parse(csvReader[8]);
                 obj.EFFECT_1 = int.Parse(csvReader[9]);
-                obj.EFFECT_1_VALUE = float.Parse(csvReader[10]);
+                obj.EFFECT_1_VALUE = float.Parse(csvReader[10], System.Globalization.CultureInfo.InvariantCulture);
                 obj.EFFECTS = csvReader[11];
                 obj.UNLOCK = csvReader[12];
                 // Same grouping as the research levels: consecutive rows with one ID become one
