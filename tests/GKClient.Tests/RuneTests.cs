@@ -95,6 +95,11 @@ namespace GKClient.Tests
 
             runes[0].gameObject.SendMessage("OnClick");
             Assert.Equal(runes[1].lblLevel.text, box.lblTopLevel.text);
+            // The absent one tapped after it: the fuse button goes off and sends nothing.
+            runes[1].gameObject.SendMessage("OnClick");
+            box.btnOp.gameObject.SendMessage("OnClick");
+            Assert.False(GKClient.Host.Program.RunUntil(() => game.Asked(13803), 20));
+            runes[0].gameObject.SendMessage("OnClick");
             // Five make two at most; one typed (the count's input submitted), then one more by its add button.
             box.countInput.value = "1";
             box.countInput.Submit();
@@ -107,6 +112,12 @@ namespace GKClient.Tests
             Assert.Equal("1", runes[0].lblNumber.text);
             Assert.False(box.btnOp.isEnabled);
             Assert.Equal(I18n.T("toaster.fuse.success"), UnityEngine.Object.FindObjectOfType<ToasterFactory>().GetComponentInChildren<ToasterView>().lblMsg.text);
+
+            // Two thousand held: the count shown with its comma ("1,000") submitted as it stands.
+            ItemProxy.Instance.ChangePlayerItems(new Dictionary<string, int> { { "90101", 2000 } });
+            runes[0].gameObject.SendMessage("OnClick");
+            box.countInput.Submit();
+            Assert.Equal(1000.FormatWithComma(), box.countInput.value);
         }
     }
 }
