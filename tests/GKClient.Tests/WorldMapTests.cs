@@ -523,10 +523,12 @@ namespace GKClient.Tests
             game.Pump(() => mini.memberPosList.Count == 1);
             mini.memberPosList[0].gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(300, 200));
-            // A finger on two places of its map (its width and height over the kingdom's 800 cells): each goes to the cell under it.
+            // A finger on two cells of its map (where its markers show them: within its margin of 20, 799 steps of the rest to a cell,
+            // at the cell's middle): each goes to the cell under it.
+            float step = (mini.mapCollider.size.x - 40) / 799;
             foreach (Vector2 cell in new[] { new Vector2(200, 600), new Vector2(650, 150) })
             {
-                Vector3 spot = new Vector3(cell.x, -cell.y) * (mini.mapCollider.size.x / 799);
+                Vector3 spot = new Vector3(20 + (cell.x + 0.5f) * step, -20 - (cell.y + 0.5f) * step);
                 Vector3 finger = MainGame.Instance.chrome.chromeCamera.WorldToScreenPoint(mini.mapCollider.transform.TransformPoint(spot));
                 Assert.InRange(finger.x, 0, Screen.width);
                 Assert.InRange(finger.y, 0, Screen.height);
