@@ -64,9 +64,8 @@ public class MonsterListItem : ViewListItem
     {
         this.content = content;
         lblResType.text = content.title;
-        // Each call adds another handler; rebinding the same row would fire SafeGoToMap more than
-        // once per tap.
         linkCoord.SetLinkText(content.x, content.y, -1);
+        linkCoord.OnLinkHandler -= OnLinkHandler;
         linkCoord.OnLinkHandler += OnLinkHandler;
         //把linkCoord定位放到monsterName后面
         Vector3 pos = linkCoord.transform.localPosition;
@@ -87,6 +86,7 @@ public class MonsterListItem : ViewListItem
         int x = CityProxy.Instance.City.xCoord;
         int y = CityProxy.Instance.City.yCoord;
         heroCoord.SetLinkText(x, y, -1);
+        heroCoord.OnLinkHandler -= OnLinkHandler;
         heroCoord.OnLinkHandler += OnLinkHandler;
 
 
