@@ -61,7 +61,7 @@ public class NoMonsterListItem : ViewListItem
         pos.x = lblResType.transform.localPosition.x + lblResType.width + 10;
         linkCoord.transform.localPosition = pos;
         linkCoord.SetLinkText(x, y, -1);
-        // Adds a handler on every call, so a reused row gains duplicate map jumps.
+        linkCoord.OnLinkHandler -= OnLinkHandler;
         linkCoord.OnLinkHandler += OnLinkHandler;
     }
 
