@@ -36,6 +36,7 @@ public class MapTowerListItem : ViewListItem {
         lblNewFlag.text = I18n.T("common.new");
         newFlag.gameObject.SetActive(content.isNew);
         linkCoord.SetLinkText(content.x, content.y);
+        linkCoord.OnLinkHandler -= OnLinkHandler;
         linkCoord.OnLinkHandler += OnLinkHandler;
         lblTime.text = content.formatTime();
         SetResource();
