@@ -243,6 +243,7 @@ public class WatchtowerDetails : GKContent
 		else
 		{
 			resIco.gameObject.SetActive(false);
+			slot.gameObject.SetActive(true);
 			slot.ShowLevel(CityProxy.Instance.City.getCastleBuilding().level);
 		}
         lblResName.gameObject.SetActive(false);
