@@ -73,6 +73,11 @@ namespace GKClient.Tests
             Assert.Equal(Utils.AddBrackets("KNG", "king"), king.lblKingName.text);
             Assert.NotNull(king.badge.ico.mainTexture);
             Assert.Equal(SELSAVIO.I18N.I18n.T("title.1.name"), castle.title.lblTitle.text);
+            // A throne tower in battle: no peace marker.
+            map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE_TOWER, obj_id = 26, x = 398, y = 403, throne_detail = new ApiThroneDetailsVO { state = 1 } });
+            MapThroneTowerObj tower = null;
+            game.Pump(() => (tower = map.hexLayer.FindCell(398, 403).GetComponentInChildren<MapThroneTowerObj>()) != null);
+            Assert.False(tower.peace.activeSelf);
         }
 
         [Fact]
