@@ -254,6 +254,19 @@ namespace GKClient.Tests
             WatchtowerDetails details = null;
             game.Pump(() => (details = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WATER_TOWER_DIALOG).content.GetComponentInChildren<WatchtowerDetails>()) != null && details.lbLordName.text == "raider");
             Assert.Equal("@@common.attack", details.lblMarchType.text);
+            // Back in the list, a march on a food tile and then one on the castle again: the reused row and page show the castle's slot only for it.
+            foreach (int target in new[] { (int)MapTypeConstants.FOOD, 2 })
+            {
+                game.Answer(NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, body => new ReceiveWatcherTowerVO { march_infos = new List<ApiMarchInfo> {
+                    new ApiMarchInfo { march_type = (int)MarchSubType.ATTACK, target_objtype = target, attacker_name = "raider" + target, attacker_x = 5, attacker_y = 6,
+                        start_time = Settings.ServerTime, end_time = Settings.ServerTime + 600, troops = new Dictionary<string, int> { { "101", 50 } } } } });
+                GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WATER_TOWER_DIALOG).head.backButton.SendMessage("OnClick");
+                game.Pump(() => (item = list.GetComponentsInChildren<WatchtowerItem>().FirstOrDefault(i => i.lblLordName.text == "raider" + target)) != null);
+                Assert.Equal(target == 2, item.slot.gameObject.activeSelf);
+                item.gameObject.SendMessage("OnClick");
+                game.Pump(() => details.gameObject.activeInHierarchy && details.lbLordName.text == "raider" + target);
+                Assert.Equal(target == 2, details.slot.gameObject.activeSelf);
+            }
             Close(WindowID.WATER_TOWER_DIALOG);
         }
 
