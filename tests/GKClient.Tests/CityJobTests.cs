@@ -621,6 +621,14 @@ namespace GKClient.Tests
             Assert.Equal(CityProxy.Instance.City.id, city);
             game.Pump(() => wall.slider.value == 0.5f);
             GKFrameManager.Instance.Hide(WindowID.WALL_DEFENSE_DIALOG);
+            // The trap board's repair sends it too.
+            CityProxy.Instance.City.defence = 0;
+            city = 0;
+            Menu(1, "ico_trap_collect");
+            Click(Content<TrapView>(WindowID.TRAP_DIALOG).repairButton);
+            game.Pump(() => CityProxy.Instance.City.defence == 500);
+            Assert.Equal(CityProxy.Instance.City.id, city);
+            GKFrameManager.Instance.Hide(WindowID.TRAP_DIALOG);
         }
     
 
