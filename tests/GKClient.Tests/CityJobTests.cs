@@ -311,6 +311,10 @@ namespace GKClient.Tests
             items[1].GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
             TroopInfoPage info = Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfoPage>();
             Assert.Equal(new[] { "20", "200" }, new[] { info.txtAttack.text, info.txtHp.text });
+            // The first page's dot shows the first kind's stats and name.
+            Click(Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfo>().points[0]);
+            Assert.Equal(new[] { "10", "100" }, new[] { info.txtAttack.text, info.txtHp.text });
+            Assert.Equal(items[0].TroopVO.name, Window(WindowID.TRAIN_TROOPS).head.title);
             Window(WindowID.TRAIN_TROOPS).head.backButton.SendMessage("OnClick");
             EngineLoop.RunFrame();
             // The first kind chosen (the list opens on the best one it trains, the second): the panel
