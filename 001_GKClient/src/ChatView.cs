@@ -173,6 +173,7 @@ public abstract class ChatView : GKContent
         {
             TextField.setText(string.Empty);
 
+            InitIOSInput();
             iosNativeInput.CloseNativeInput();
         }
     }
