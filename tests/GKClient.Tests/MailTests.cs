@@ -119,6 +119,11 @@ namespace GKClient.Tests
             confirm.btnOk.gameObject.SendMessage("OnClick");
             Assert.Equal(0, MessageProxy.Instance.GetMessageCountByViewTab(MessageViewTab.NEWS));
             Assert.True(mailbox.noMessage.activeSelf);
+
+            // Newer news that the server no longer holds: its empty answer ends the download.
+            game.Answer(NetAPI.SendAPI.REQUEST_MESSAGE, b => new ReceiveMessageVO { list = new List<ApiMessageVO>(), max_id = 9 });
+            game.Server.Push(0, new ServerResponseVO { update_message = new ApiUpdateMessage { channel = 0, max = 9 } });
+            game.Pump(() => !MessageProxy.Instance.HasNewMessage(MessageProxy.MAX_ID.max_id_sys));
             CloseMailbox();
         }
 
@@ -254,6 +259,10 @@ namespace GKClient.Tests
                 (1, 26, "{\"succ\":1,\"winner\":0,\"target_objtype\":14,\"d_level\":2,\"a_player_id\":[" + me + "],\"a_player_name\":[\"Me\"],\"a_player_avatar\":[0],\"d_player_id\":[0],\"d_player_name\":[\"\"],\"d_player_avatar\":[0],"
                     + "\"a_troops_before\":{\"101\":10},\"a_troops_after\":{\"101\":10},\"a_troops_wounded\":{},\"d_troops_before\":{},\"d_troops_after\":{},\"d_troops_wounded\":{},"
                     + "\"a_detail_troops_rest\":[{\"101\":10}],\"a_detail_troops_dead\":[{}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{}],\"d_detail_troops_dead\":[{}],\"d_detail_troops_wounded\":[],\"looted_items\":{\"10001\":3}}", "dialogs.message.barbariancamp.title", "@@common.barbariancamp @@common.lv2"),
+                // The throne's defenders, after its leading entry, with no wounded list.
+                (1, 7, "{\"succ\":1,\"winner\":0,\"target_objtype\":11,\"a_player_id\":[" + me + "],\"a_player_name\":[\"Me\"],\"a_player_avatar\":[0],\"d_player_id\":[0,2],\"d_player_name\":[\"\",\"Rival\"],\"d_player_avatar\":[0,0],"
+                    + "\"a_troops_before\":{\"101\":10},\"a_troops_after\":{\"101\":10},\"a_troops_wounded\":{},\"d_troops_before\":{\"101\":5},\"d_troops_after\":{},\"d_troops_wounded\":{},"
+                    + "\"a_detail_troops_rest\":[{\"101\":10}],\"a_detail_troops_dead\":[{}],\"a_detail_troops_wounded\":[],\"d_detail_troops_rest\":[{},{}],\"d_detail_troops_dead\":[{},{\"101\":5}],\"d_detail_troops_wounded\":[]}", "dialogs.pvpreport.battlesucceed", "Rival"),
                 (7, 12, "Rally at the gate", "common.broadcastmessage", "Rally at the gate") };
             MessageList mailbox = OpenMailbox();
             foreach (var kind in kinds)
