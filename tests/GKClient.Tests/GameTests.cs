@@ -124,6 +124,11 @@ namespace GKClient.Tests
             game.Pump(() => cave.lblSwordCount.text == "50");
             Assert.Equal("100%", cave.lblPercent.text);
 
+            // An attack that leaves it alive brings two prizes: both fly into the found list, and it can attack again.
+            game.Answer(13191, body => new ReceiveAttackCaveMonster { cave_mon = Monster(50, 0), swords = 45, rewards = new Dictionary<string, int> { { "10002", 1 }, { "20001", 1 } } });
+            cave.btnAttackMask.gameObject.SendMessage("OnClick");
+            game.Pump(() => cave.listView.GetComponentsInChildren<SmallGameChest>().Count(c => c.itemID == 10002 || c.itemID == 20001) == 2 && cave.btnAttackMask.isEnabled);
+
             // An attack for its swords kills it: its chests are offered.
             game.Answer(13191, body => new ReceiveAttackCaveMonster { cave_mon = Monster(0, 0, 0), swords = 40, rewards = new Dictionary<string, int>() });
             cave.btnAttackMask.gameObject.SendMessage("OnClick");
