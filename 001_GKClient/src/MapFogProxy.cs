@@ -355,7 +355,7 @@ public class MapFogProxy : Proxy
         }
         // Recomputed from last_update_time each call rather than added up. For example a rate of
         // 0.5 over 30 s gives 15.
-        _currentPoint = Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002]) * (Settings.ServerTime - last_update_time);
+        _currentPoint = Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002], System.Globalization.CultureInfo.InvariantCulture) * (Settings.ServerTime - last_update_time);
         SendNotification (new DefaultNotication ("update_mapexplore_point"));
     }
 
@@ -365,7 +365,7 @@ public class MapFogProxy : Proxy
             int remain_point = Mathf.Max(MaxPoint - PlayerProxy.Instance.playerVO.currentViewPoint, 0);
             // Seconds until the cap. For example max 100, stored 40, rate 0.5 gives
             // last_update_time + 120 - now. Local accrual is ignored.
-            int end_time = last_update_time + Mathf.CeilToInt(remain_point*1.0f / Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002]));
+            int end_time = last_update_time + Mathf.CeilToInt(remain_point*1.0f / Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002], System.Globalization.CultureInfo.InvariantCulture));
             return end_time - Settings.ServerTime;
         }
     }
