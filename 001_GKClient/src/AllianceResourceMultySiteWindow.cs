@@ -62,9 +62,9 @@ public class AllianceResourceMultySiteWindow : GKContent
 			return;
 		if (total_count < 1)
 			return;
-		// The input is parsed as a plain integer and clamped to 1..total_count. Text with
-		// separators or letters makes Convert throw.
-		cur_count = System.Convert.ToInt32(countInput.value);
+		// The input is parsed as an integer, its comma separators taken out, and clamped to
+		// 1..total_count. Letters make Convert throw.
+		cur_count = System.Convert.ToInt32(countInput.value.Replace(",", ""));
 		if (cur_count > total_count)
 		{
 			cur_count = total_count;
