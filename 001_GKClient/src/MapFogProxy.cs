@@ -355,7 +355,7 @@ public class MapFogProxy : Proxy
         }
         // Recomputed from last_update_time each call rather than added up. For example a rate of
         // 0.5 over 30 s gives 15.
-        _currentPoint = Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002]) * (Settings.ServerTime - last_update_time);
+        _currentPoint = Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002], System.Globalization.CultureInfo.InvariantCulture) * (Settings.ServerTime - last_update_time);
         SendNotification (new DefaultNotication ("update_mapexplore_point"));
     }
 
@@ -365,7 +365,7 @@ public class MapFogProxy : Proxy
             int remain_point = Mathf.Max(MaxPoint - PlayerProxy.Instance.playerVO.currentViewPoint, 0);
             // Seconds until the cap. For example max 100, stored 40, rate 0.5 gives
             // last_update_time + 120 - now. Local accrual is ignored.
-            int end_time = last_update_time + Mathf.CeilToInt(remain_point*1.0f / Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002]));
+            int end_time = last_update_time + Mathf.CeilToInt(remain_point*1.0f / Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002], System.Globalization.CultureInfo.InvariantCulture));
             return end_time - Settings.ServerTime;
         }
     }
@@ -529,8 +529,8 @@ public class MapFogProxy : Proxy
     #region ViewPointPool
 
     /// <summary>
-    /// Pooled objects keep their old field values; every caller overwrites them, and callers that
-    /// set only some fields keep stale leftovers.
+    /// Pooled objects are reset to the values of a new object before reuse; callers then set the
+    /// fields they need.
     /// </summary>
     private MapViewPoint getMapViewPoint()
     {
@@ -540,6 +540,11 @@ public class MapFogProxy : Proxy
             if (viewPointPool.Count > 0)
             {
                 viewPoint = viewPointPool.Pop();
+                viewPoint.id = 0; viewPoint.obj_id = 0; viewPoint.playerId = 0; viewPoint.playerName = string.Empty;
+                viewPoint.hp = 0; viewPoint.type = default(MapViewPointType); viewPoint.typeid = 0;
+                viewPoint.x = 0; viewPoint.y = 0; viewPoint.r = 0; viewPoint.startTime = 0; viewPoint.endTime = 0;
+                viewPoint.processExpired = false; viewPoint.enymy_count = 0; viewPoint.alliance_count = 0;
+                viewPoint.city_count = 0; viewPoint.tag = null;
             }
             else
             {

@@ -106,11 +106,16 @@ namespace GKClient.Tests
                 player_resource = new ApiResourceVO { food = 900, wood = 1000 } });
 
             BuildList list = Open<BuildList>(WindowID.CREATE_BUILDING, 100);
+            // The medical tent's detail first, which has no effect bars, and back to the list.
+            Click(list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 22).group.GetComponentsInChildren<UIButton>().Last());
+            Click(Window(WindowID.CREATE_BUILDING).head.backButton);
             BuildListItem farm = list.GetComponentsInChildren<BuildListItem>().Single(i => i._BuildingVO.type_id == 16);
             Click(farm.group.GetComponentsInChildren<UIButton>().Last());
 
             BuildDetail detail = Window(WindowID.CREATE_BUILDING).content.GetComponentInChildren<BuildDetail>();
             Assert.True(detail.gameObject.activeSelf);
+            // The farm's two effects (food income and capacity) each show their bar.
+            Assert.Equal(2, detail.effect.GetComponentsInChildren<ExtProgressbar>().Length);
             BuildCost cost = detail.GetComponentInChildren<BuildCost>();
             Assert.Equal("100", cost.lblFood.text);
             Assert.Equal("00:01:00", detail.lblBuildTime.text);
@@ -236,6 +241,13 @@ namespace GKClient.Tests
             Assert.False(Bar() || Marks());
             Assert.True(City.Slots.Single(s => s.Id == 102).isGround);
             Assert.Null(CityProxy.Instance.City.FindBuildingBySlot(102));
+
+            // A military tent built there: its info shows its own training speed.
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 33, type_id = 20, level = 1, slot = 102 });
+            Menu(102, "ico_building_info");
+            Assert.EndsWith(": 5%", Content<BuildInfo>(WindowID.BUILDING_INFO).effect.template0Titles[2].text);
+            Click(Window(WindowID.BUILDING_INFO).head.closeButton);
+            CityProxy.Instance.SeedBuilding(new ApiBuildingVO { building_id = 33, type_id = 20, level = 1, slot = 102, status = -1 });
         }
     
         [Fact]
@@ -299,6 +311,10 @@ namespace GKClient.Tests
             items[1].GetComponentsInChildren<UIButton>().Single(b => b.name == "btnInfo").SendMessage("OnClick");
             TroopInfoPage info = Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfoPage>();
             Assert.Equal(new[] { "20", "200" }, new[] { info.txtAttack.text, info.txtHp.text });
+            // The first page's dot shows the first kind's stats and name.
+            Click(Window(WindowID.TRAIN_TROOPS).content.GetComponentInChildren<TroopInfo>().points[0]);
+            Assert.Equal(new[] { "10", "100" }, new[] { info.txtAttack.text, info.txtHp.text });
+            Assert.Equal(items[0].TroopVO.name, Window(WindowID.TRAIN_TROOPS).head.title);
             Window(WindowID.TRAIN_TROOPS).head.backButton.SendMessage("OnClick");
             EngineLoop.RunFrame();
             // The first kind chosen (the list opens on the best one it trains, the second): the panel
@@ -609,6 +625,14 @@ namespace GKClient.Tests
             Assert.Equal(CityProxy.Instance.City.id, city);
             game.Pump(() => wall.slider.value == 0.5f);
             GKFrameManager.Instance.Hide(WindowID.WALL_DEFENSE_DIALOG);
+            // The trap board's repair sends it too.
+            CityProxy.Instance.City.defence = 0;
+            city = 0;
+            Menu(1, "ico_trap_collect");
+            Click(Content<TrapView>(WindowID.TRAP_DIALOG).repairButton);
+            game.Pump(() => CityProxy.Instance.City.defence == 500);
+            Assert.Equal(CityProxy.Instance.City.id, city);
+            GKFrameManager.Instance.Hide(WindowID.TRAP_DIALOG);
         }
     
 

@@ -73,6 +73,11 @@ namespace GKClient.Tests
             Assert.Equal(Utils.AddBrackets("KNG", "king"), king.lblKingName.text);
             Assert.NotNull(king.badge.ico.mainTexture);
             Assert.Equal(SELSAVIO.I18N.I18n.T("title.1.name"), castle.title.lblTitle.text);
+            // A throne tower in battle: no peace marker.
+            map = game.GoTo(400, 400, new ApiSceneObj { obj_type = (int)MapTypeConstants.THRONE_TOWER, obj_id = 26, x = 398, y = 403, throne_detail = new ApiThroneDetailsVO { state = 1 } });
+            MapThroneTowerObj tower = null;
+            game.Pump(() => (tower = map.hexLayer.FindCell(398, 403).GetComponentInChildren<MapThroneTowerObj>()) != null);
+            Assert.False(tower.peace.activeSelf);
         }
 
         [Fact]
@@ -249,6 +254,19 @@ namespace GKClient.Tests
             WatchtowerDetails details = null;
             game.Pump(() => (details = GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WATER_TOWER_DIALOG).content.GetComponentInChildren<WatchtowerDetails>()) != null && details.lbLordName.text == "raider");
             Assert.Equal("@@common.attack", details.lblMarchType.text);
+            // Back in the list, a march on a food tile and then one on the castle again: the reused row and page show the castle's slot only for it.
+            foreach (int target in new[] { (int)MapTypeConstants.FOOD, 2 })
+            {
+                game.Answer(NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, body => new ReceiveWatcherTowerVO { march_infos = new List<ApiMarchInfo> {
+                    new ApiMarchInfo { march_type = (int)MarchSubType.ATTACK, target_objtype = target, attacker_name = "raider" + target, attacker_x = 5, attacker_y = 6,
+                        start_time = Settings.ServerTime, end_time = Settings.ServerTime + 600, troops = new Dictionary<string, int> { { "101", 50 } } } } });
+                GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.WATER_TOWER_DIALOG).head.backButton.SendMessage("OnClick");
+                game.Pump(() => (item = list.GetComponentsInChildren<WatchtowerItem>().FirstOrDefault(i => i.lblLordName.text == "raider" + target)) != null);
+                Assert.Equal(target == 2, item.slot.gameObject.activeSelf);
+                item.gameObject.SendMessage("OnClick");
+                game.Pump(() => details.gameObject.activeInHierarchy && details.lbLordName.text == "raider" + target);
+                Assert.Equal(target == 2, details.slot.gameObject.activeSelf);
+            }
             Close(WindowID.WATER_TOWER_DIALOG);
         }
 
@@ -523,10 +541,12 @@ namespace GKClient.Tests
             game.Pump(() => mini.memberPosList.Count == 1);
             mini.memberPosList[0].gameObject.SendMessage("OnClick");
             game.Pump(() => MainGame.Instance.chrome.bottom.lblCoord.text == CoordUtils.FormatCoord2D(300, 200));
-            // A finger on two places of its map (its width and height over the kingdom's 800 cells): each goes to the cell under it.
+            // A finger on two cells of its map (where its markers show them: within its margin of 20, 799 steps of the rest to a cell,
+            // at the cell's middle): each goes to the cell under it.
+            float step = (mini.mapCollider.size.x - 40) / 799;
             foreach (Vector2 cell in new[] { new Vector2(200, 600), new Vector2(650, 150) })
             {
-                Vector3 spot = new Vector3(cell.x, -cell.y) * (mini.mapCollider.size.x / 799);
+                Vector3 spot = new Vector3(20 + (cell.x + 0.5f) * step, -20 - (cell.y + 0.5f) * step);
                 Vector3 finger = MainGame.Instance.chrome.chromeCamera.WorldToScreenPoint(mini.mapCollider.transform.TransformPoint(spot));
                 Assert.InRange(finger.x, 0, Screen.width);
                 Assert.InRange(finger.y, 0, Screen.height);
