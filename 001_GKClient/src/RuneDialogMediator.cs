@@ -1,64 +1,56 @@
 using System;
-using System.Collections.Generic;
-
-using UnityEngine;
-
 using SELSAVIO.MVC;
-using SELSAVIO;
-using GKClient;
+using UnityEngine;
 
 public class RuneDialogMediator : GKContentMediator
 {
-    public const string NAME = "RuneDialogMediator";
+	public const string NAME = "RuneDialogMediator";
 
-    public RuneDialogMediator(object viewComponent)
-        : base(NAME, viewComponent)
-    {
+	public RuneDialog RuneDialog {
+		get {
+			return ViewComponent as RuneDialog;
+		}
+	}
 
-    }
+	public RuneDialogMediator(object viewComponent) : base(NAME, viewComponent)
+	{
+	}
 
-    public override void OnRegister()
-    {
-        base.OnRegister();
-    }
+	//Run after Instantiate, it register on mediatorMap
+	public override void OnRegister()
+	{
+		base.OnRegister();
+	}
 
-    public override void OnRemove()
-    {
-        // Closes the parent window's content when this one is removed.
-        Window.parent.HideContent();
-        base.OnRemove();
-    }
+	//Run after dialog remove from mediatorMap
+	public override void OnRemove()
+	{
+		base.OnRemove();
+	}
 
-    /// <summary>
-    /// Data arrives asynchronously; the list stays empty, since GetTotal returns 0, until the
-    /// callback runs.
-    /// </summary>
-    protected override void OnCreate(object data)
-    {
-        RuneProxy.Instance.GetPlayerRunes((List<RuneSet> runeSets) =>
-        {
-            RuneDialog.SetData(runeSets);
-        });
-    }
+	protected override void OnCreate (object data)
+	{
+		this.SetTitle (SELSAVIO.I18N.I18n.T ("common.rune.spells"));
+		RuneDialog.SetData(RuneProxy.Instance.runeSetList);
+	}
 
-    public override IDictionary<string, Action<INotification>> ListNotificationInterests()
-    {
-        return new Dictionary<string, Action<INotification>>() 
-        {
-            {NotiConst.PLAYER_STATUS_CHANGE, UpdateData}
-        };
-    }
+	/// <summary>
+	/// Coming back from a child screen sets the title again and reloads the list in place instead
+	/// of calling SetData.
+	/// </summary>
+	protected override void OnBack (object data)
+	{
+		this.SetTitle (SELSAVIO.I18N.I18n.T ("common.rune.spells"));
+		RuneDialog.SetActiveRunInfo();
+		RuneDialog.listView.ReloadData ();
+	}
 
-    void UpdateData(INotification noti)
-    {
-        RuneDialog.SetActiveRunInfo();
-    }
-
-    public RuneDialog RuneDialog
-    {
-        get
-        {
-            return ViewComponent as RuneDialog;
-        }
-    }
+	/// <summary>
+	/// Returns an empty map, so this mediator reacts to no notifications.
+	/// </summary>
+	public override System.Collections.Generic.IDictionary<string, Action<INotification> > ListNotificationInterests ()
+	{
+		var _newControllerCommands = new System.Collections.Generic.Dictionary<string, Action<INotification>> ();
+		return _newControllerCommands;
+	}
 }
