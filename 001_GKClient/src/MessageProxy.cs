@@ -496,11 +496,9 @@ public class MessageProxy : Proxy
 
                 // A message already present clashes with the unique (id, category) index, but it
                 // is stored, so it still moves progress.
-                int nrow = DB.InsertIntoSpecific(messageTableName, keys, values);
-                {
-                    if(message.id > maxid)
-                        maxid = message.id;
-                }
+                DB.InsertIntoSpecific(messageTableName, keys, values);
+                if(message.id > maxid)
+                    maxid = message.id;
 
 				// Closed after every row, so each insert opens its own connection.
 				DB.CloseSqlConnection ();
