@@ -559,13 +559,10 @@ public class MiniMapView : MonoBehaviour
 	private Vector2 getCellPositionbyViewPos()
 	{
 		Vector3 locPos = viewPostionTrans.localPosition;
-		Vector3 mapColliderSize = mapCollider.size;
 		// Uses the same margin, cell size and half-cell offset as setViewPositionbyCell.
-		float lengthPerCellX = cellSize.x;
-		float lengthPerCellY = cellSize.y;
 		
 		
-		return new Vector2((locPos.x - SIDE_BLANK - halfCellSize.x) / lengthPerCellX,  (-locPos.y - SIDE_BLANK - halfCellSize.y) / lengthPerCellY);
+		return new Vector2((locPos.x - SIDE_BLANK - halfCellSize.x) / cellSize.x,  (-locPos.y - SIDE_BLANK - halfCellSize.y) / cellSize.y);
 	}
 	
 	private void setResourceView()
