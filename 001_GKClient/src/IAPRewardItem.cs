@@ -72,13 +72,13 @@ public class IAPRewardItem : ViewListItem
         // an extra-gold caption in the count label.
         if (rewardType == 2 && rewardDatas[1] == 6)
         {
-            name.text = ((int)rewardDatas[2]).FormatWithComma();
+            name.text = rewardDatas[2].FormatWithComma();
             count.text = "[9D1E0C]" + SELSAVIO.I18N.I18n.T("common.extragold");
         }
         else
         {
             name.text = (string)data[1];
-            count.text = "[242217]" + ((int)rewardDatas[2]).FormatWithComma();
+            count.text = "[242217]" + rewardDatas[2].FormatWithComma();
         }
 
         if (this.bg != null)

@@ -125,8 +125,8 @@ public class IAPView : BaseListView
             {
                 if (typeVoList != null)
                 {
-                    if (typeToList.ContainsKey((int)preType)) typeToList[(int)preType].AddRange(typeVoList);
-                    else typeToList.Add((int)preType, typeVoList);
+                    if (typeToList.ContainsKey(preType)) typeToList[preType].AddRange(typeVoList);
+                    else typeToList.Add(preType, typeVoList);
                 }
                 typeVoList = new List<GKClient.IapVO>();
                 preType = vo.IapGDS.iap_type;
@@ -135,8 +135,8 @@ public class IAPView : BaseListView
         }
         if (typeVoList != null && typeVoList.Count > 0)
         {
-            if (typeToList.ContainsKey((int)preType)) typeToList[(int)preType].AddRange(typeVoList);
-            else typeToList.Add((int)preType, typeVoList);
+            if (typeToList.ContainsKey(preType)) typeToList[preType].AddRange(typeVoList);
+            else typeToList.Add(preType, typeVoList);
         }
 
         foreach (int key in typeToList.Keys)
@@ -152,7 +152,7 @@ public class IAPView : BaseListView
                         {
                             List<GKClient.IapVO> eachVoList = new List<GKClient.IapVO>();
                             eachVoList.Add(vo);
-                            this.itemDataList.Add(new IAPItemData((int)key, eachVoList));
+                            this.itemDataList.Add(new IAPItemData(key, eachVoList));
                         }
                     }
                     break;
@@ -168,7 +168,7 @@ public class IAPView : BaseListView
                                     eachVoList.Add(curTypeVoList[indexInList + indexInRow]);
                                 }
                             }
-                            this.itemDataList.Add(new IAPItemData((int)key, eachVoList));
+                            this.itemDataList.Add(new IAPItemData(key, eachVoList));
                         }
                     }
                     break;
@@ -184,7 +184,7 @@ public class IAPView : BaseListView
                                     eachVoList.Add(curTypeVoList[indexInList + indexInRow]);
                                 }
                             }
-                            this.itemDataList.Add(new IAPItemData((int)key, eachVoList));
+                            this.itemDataList.Add(new IAPItemData(key, eachVoList));
                         }
                     }
                     break;

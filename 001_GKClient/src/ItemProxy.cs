@@ -411,7 +411,7 @@ public class ItemProxy : Proxy
                     // A chest key used without a chest index opens chest 3.
                     if (obj == null)
                     {
-                        obj = (int)3;
+                        obj = 3;
                     }
                     ActivityLoginProxy.Instance.UnLockChest((int)obj, currentItemID, () => 
                     {

@@ -34,8 +34,8 @@ public class MapCampsiteObj : MapRenderObj
         }
         // Background is 50 wider than the name text; the flag and level label are then placed from
         // its half-width.
-        this.monsterNameBg.width = (int)this.name.width + 50;
-        this.flag.transform.localPosition = new Vector3 (-this.monsterNameBg.width/2 +(int)this.flag.width + 5, this.flag.transform.localPosition.y, this.flag.transform.localPosition.z);
+        this.monsterNameBg.width = this.name.width + 50;
+        this.flag.transform.localPosition = new Vector3 (-this.monsterNameBg.width/2 +this.flag.width + 5, this.flag.transform.localPosition.y, this.flag.transform.localPosition.z);
         this.level.transform.localPosition = new Vector3(this.monsterNameBg.width/2 - 25 - 14,this.level.transform.localPosition.y, this.name.transform.localPosition.z + this.monsterNameBg.height/2 + 15.7f);
         this.vo = vo;
         if (!vo.IsView &&  !vo.HaveDragonView) {

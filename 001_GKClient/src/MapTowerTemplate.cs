@@ -37,7 +37,7 @@ public class MapTowerTemplate : BaseMessageContentTemplate
         contents = message.contentList;
         currentPage = 1;
         // Same category as the paging call in ListEndHandler, so count and pages stay consistent.
-        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, (long)type);
+        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, type);
         if (contents != null && contents.Count > 0)
         {
             listView.ResetPosition();
@@ -92,8 +92,8 @@ public class MapTowerTemplate : BaseMessageContentTemplate
     void ListEndHandler(object sender, ViewListItem.ItemEventArgs e)
     {
         currentPage++;
-        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, (long)type);
-        List<MessageContentVO> addContents = MessageProxy.Instance.GetMessageListByType((int)MsgCategory.Gathering, (long)type, currentPage);
+        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, type);
+        List<MessageContentVO> addContents = MessageProxy.Instance.GetMessageListByType((int)MsgCategory.Gathering, type, currentPage);
         contents.AddRange(addContents);
         listView.ReloadData();
     }

@@ -368,13 +368,13 @@ public class MaterialsCombineView : GKContent {
                 foreach (KeyValuePair<int, GKClient.ItemVO> pair in dic) {
                     if (pair.Value.id == itemid) {
                         hashad = true;
-                        itemlist.Add((GKClientVO)pair.Value);
+                        itemlist.Add(pair.Value);
                         break;
                     }
                 }
             }
             if (!hashad) {
-                itemlist.Add((GKClientVO)new GKClient.ItemVO(itemid, 0));
+                itemlist.Add(new GKClient.ItemVO(itemid, 0));
             }
         }
         return itemlist;
@@ -763,9 +763,9 @@ public class MaterialsCombineView : GKContent {
             GKClient.EquipGemVO gemvo = elist != null ? elist.Find(g => g.GemLevel == i) : null;
             if (gemvo == null) {
                 var itemID = GDSManager.Instance.equipGemGDS.Find(g => (g.GemType == gemType && g.GEM_LEVEL == i)).GEM_ID;
-                itemlist.Add((GKClientVO)new GKClient.EquipGemVO(itemID, 0));
+                itemlist.Add(new GKClient.EquipGemVO(itemID, 0));
             } else {
-                itemlist.Add((GKClientVO)gemvo);
+                itemlist.Add(gemvo);
             }
 
         }

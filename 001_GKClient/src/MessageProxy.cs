@@ -831,7 +831,7 @@ public class MessageProxy : Proxy
         if (verify(message))
         {
             ResetRequestParm();
-			NetProxy.Instance.OnSendMessage ((int)playerId, message, hasToaster, btnSend == null ? null : new NetIndicatorVO { trigger = btnSend });
+			NetProxy.Instance.OnSendMessage (playerId, message, hasToaster, btnSend == null ? null : new NetIndicatorVO { trigger = btnSend });
         }
         }
         else {
@@ -861,7 +861,7 @@ public class MessageProxy : Proxy
     public void SendRallyNotification(string rally) {
         if(rally.StartsWith("rally")) {
             if(rally.IndexOf(',') < 0) {
-                SendNotification(new RallyStatusNotication(rally + "Notification", (string[])null, (string)null));
+                SendNotification(new RallyStatusNotication(rally + "Notification", null, null));
             } else {
                 string[] vs = rally.Split(',');
                 SendNotification(new RallyStatusNotication(vs[0] + "Notification", vs, rally));
