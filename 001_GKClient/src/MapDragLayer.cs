@@ -317,7 +317,6 @@ public partial class MapDragLayer : MonoBehaviour
     {
         if (vo.isResourceSite)
         {
-            MapCoord mapCoord = new MapCoord(cell.worldx, cell.worldy);
             MapCellVO cityCellVo = new MapCellVO(AllianceTerritoryProxy.Instance.territory.city.x,
                                                 AllianceTerritoryProxy.Instance.territory.city.y, GKGameVO.kid);
 
@@ -352,8 +351,6 @@ public partial class MapDragLayer : MonoBehaviour
                         {
                             if (mapCell.building != null)
                             {
-                                MapCoord singleCoord = new MapCoord(target.worldx, target.worldy);
-
                                 isInter = IsIntersect(new List<MapCoord>() { coord }, mapCell.obj_id);
                                 if (isInter)
                                 {
@@ -408,7 +405,6 @@ public partial class MapDragLayer : MonoBehaviour
                             {
                                 if (mapCell.building != null)
                                 {
-                                    MapCoord singleCoord = new MapCoord(target.worldx, target.worldy);
                                     if (mapCell.building.IsCity)
                                     {
                                         sameIsInter = IsIntersect(MapCoord.GetCenterCoord(coord.x, coord.y, vo.r + 1, false), mapCell.obj_id) &&
@@ -525,7 +521,6 @@ public partial class MapDragLayer : MonoBehaviour
         }
 
         {
-            bool isResourceSitesValid = false;
             int vaildCount = 0;
 
             cnt = voList.Count;
@@ -542,17 +537,8 @@ public partial class MapDragLayer : MonoBehaviour
                         !soloVo.IsFire &&
                         !IsInOtherBuilding(soloVo))
                     {
-                        isResourceSitesValid = true;
                         vaildCount++;
                     }
-                    else
-                    {
-                        isResourceSitesValid = false;
-                    }
-                }
-                else
-                {
-                    isResourceSitesValid = false;
                 }
             }
 

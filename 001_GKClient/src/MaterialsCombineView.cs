@@ -239,7 +239,6 @@ public class MaterialsCombineView : GKContent {
             
             var ggem = (GKClient.EquipGemVO)item;
             int originalCount = 2;
-            int originalMaxCount = 4;
             int curCount = 0;
             // At least two gems are needed to merge; below that the merge buttons hide and only
             // the owned gems fill slots.
