@@ -367,8 +367,7 @@ public class IAPView : BaseListView
         {
             return;
         }
-        int index = 0;
-        index = listView.FocusedItemIndex;
+        int index = listView.FocusedItemIndex;
         setArrows(index);
         isPageMoving = false;
 

@@ -41,8 +41,7 @@ public class MerchantEffect : MonoBehaviour
         if (isScale)
         {
             Vector3 scale = transform.localScale;
-            float s = scale.x;
-            s = Mathf.Lerp(0.1f, 1, lerpTime);
+            float s = Mathf.Lerp(0.1f, 1, lerpTime);
 
             if (lerpTime == 0) s = 0.1f;
 
