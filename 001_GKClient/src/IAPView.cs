@@ -332,10 +332,10 @@ public class IAPView : BaseListView
             isPageMoving = true;
             if (type == MOVE_TYPE_DIRECT)
             {
-                int num = itemDataList.Count;
+                int pageCount = itemDataList.Count;
                 // For a jump, the duration grows with the distance, from 0.3 up to 2.0 seconds for
                 // the full span.
-                float delta = 0.3f + 1.7f * Math.Abs(newPageIndex - oldIndex) / (num - 1);
+                float delta = 0.3f + 1.7f * Math.Abs(newPageIndex - oldIndex) / (pageCount - 1);
                 listView.Focus(newPageIndex, delta);
                 hideArrows();
                 Invoke("setPageUI", delta + 0.02f);
