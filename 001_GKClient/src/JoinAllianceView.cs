@@ -84,16 +84,16 @@ public class JoinAllianceView : BaseListView
 			return item;
 		}
 
-		ListViewItemMore item2 = listView.DequeueReusableItem(ListViewItemMore.TypeName) as ListViewItemMore;
-		if (item2 == null)
+		ListViewItemMore moreItem = listView.DequeueReusableItem(ListViewItemMore.TypeName) as ListViewItemMore;
+		if (moreItem == null)
 		{
-			item2 = listView.CreateNewItem(itemMoreTemplate) as ListViewItemMore;
+			moreItem = listView.CreateNewItem(itemMoreTemplate) as ListViewItemMore;
 			// The handler is attached only when the item is first created, so a reused item is
 			// never subscribed twice.
-			item2.clickItemHandler += OnListEndHandler;
+			moreItem.clickItemHandler += OnListEndHandler;
 		}
-		item2.state = ListViewItemMore.State.Normal;
-		return item2;
+		moreItem.state = ListViewItemMore.State.Normal;
+		return moreItem;
 	}
 	
 	#region ON_EVENT
