@@ -153,20 +153,20 @@ public class MapBuildingObj : MapRenderObj
         lblName.text = Utils.AddBrackets(vo.alliance_tag,vo.building.buildingName);
 		lblStatusName.text = vo.building.statusDesc;
 
-        Vector3 temp = lblStatusName.transform.localPosition;
+        Vector3 statusPos = lblStatusName.transform.localPosition;
         // Shifts the status label left by half the width difference, e.g. name 200 and status 120
         // gives x = -40.
-        temp.x = -(lblName.width - lblStatusName.width) * 0.5f;
-        lblStatusName.transform.localPosition = temp;
+        statusPos.x = -(lblName.width - lblStatusName.width) * 0.5f;
+        lblStatusName.transform.localPosition = statusPos;
 
-        Vector3 temp1 = lblName.transform.localPosition;
+        Vector3 namePos = lblName.transform.localPosition;
         // Cities get a further z offset for the name than other buildings; Hide resets it to -100.
         if(vo.building.IsCity){
-            temp1.z = -130f;
+            namePos.z = -130f;
         }else{
-            temp1.z = -110f;
+            namePos.z = -110f;
         }
-        lblName.transform.localPosition = temp1;
+        lblName.transform.localPosition = namePos;
 
 
         badge.SetBadge(new AllianceBadgeVO(vo.alliance_icon));
@@ -217,9 +217,9 @@ public class MapBuildingObj : MapRenderObj
 		
 		// Restores the default name depth so a pooled object reused for another building starts
 		// from a known value.
-		Vector3 temp = lblName.transform.localPosition;
-		temp.z = -100;
-		lblName.transform.localPosition = temp;
+		Vector3 namePos = lblName.transform.localPosition;
+		namePos.z = -100;
+		lblName.transform.localPosition = namePos;
 		
 		if(lblName.gameObject.activeSelf)
 		{
