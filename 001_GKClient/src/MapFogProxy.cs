@@ -110,13 +110,13 @@ public class MapFogProxy : Proxy
     public void SeedViewPoint(Worker worker)
     {
         if (GDSManager.Instance.viewPointsGDS != null && GDSManager.Instance.viewPointsGDS.Count > 0 && worker.marchWorker != null) {
-            MarchSubType type1 = (MarchSubType)worker.marchWorker.march_type;
-            MarchSubType type2 = (MarchSubType)worker.marchWorker.last_march_type;
+            MarchSubType marchType = (MarchSubType)worker.marchWorker.march_type;
+            MarchSubType lastMarchType = (MarchSubType)worker.marchWorker.last_march_type;
 
             if(!worker.IsFinish) {
                  // A gathering or residing march reveals its end tile with a level 1 "Troops"
                  // radius until the worker's end time.
-                 if (type1 == MarchSubType.GATHER || type1 == MarchSubType.RESIDE) {
+                 if (marchType == MarchSubType.GATHER || marchType == MarchSubType.RESIDE) {
                     lock (viewPoint)
                     {
                         viewPoint.x = worker.marchWorker.end_x;
@@ -132,8 +132,8 @@ public class MapFogProxy : Proxy
 
                 // On return from gathering or residing, the start tile is removed only when no
                 // point sits there.
-                if (type1 == MarchSubType.BACK) {
-                    if (type2 == MarchSubType.GATHER || type2 == MarchSubType.RESIDE) {
+                if (marchType == MarchSubType.BACK) {
+                    if (lastMarchType == MarchSubType.GATHER || lastMarchType == MarchSubType.RESIDE) {
                         int viewX = worker.marchWorker.start_x;
                         int viewY = worker.marchWorker.start_y;
                         if (viewpoints.FindIndex (v => v.x == viewX && v.y == viewY) < 0) {
