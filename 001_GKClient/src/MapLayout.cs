@@ -31,28 +31,28 @@ public class MapLayout {
 	}
 
 	public Vector2 MapCoordToPixel(int x, int y) {
-		Vector2 vector2 = layout.OffsetToPixel (x, y);
+		Vector2 pixel = layout.OffsetToPixel (x, y);
 		// Y is negated so layout rows grow downward in world space; PixelToMapCoord negates it
 		// back.
-		return new Vector2 (vector2.x, -vector2.y);
+		return new Vector2 (pixel.x, -pixel.y);
 	}
 
 	public Vector3 MapCoordToPixel1(int x, int y) {
-		Vector2 vector2 = layout.OffsetToPixel (x, y);
-		return new Vector3 (vector2.x, 0, -vector2.y);
+		Vector2 pixel = layout.OffsetToPixel (x, y);
+		return new Vector3 (pixel.x, 0, -pixel.y);
 	}
 	
 	public MapCoord PixelToMapCoord(Vector2 point) {
 		// The rounded cube hex is converted to odd-r offset coordinates to match MapCoordToPixel's
 		// input.
 		Hex.Hex hex = layout.PixelToHex (new Vector2(point.x, -point.y)).HexRound ();
-		Vector2 vector2 = Hex.OffsetCoord.CubeToOdd_r (hex.q, hex.r);
-		return new MapCoord((int)vector2.x, (int)vector2.y);
+		Vector2 offset = Hex.OffsetCoord.CubeToOdd_r (hex.q, hex.r);
+		return new MapCoord((int)offset.x, (int)offset.y);
 	}
 
 	public int[] PixelToMapCoord(Vector3 point) {
 		Hex.Hex hex = layout.PixelToHex (new Vector2(point.x, -point.z)).HexRound ();
-		Vector2 vector2 = Hex.OffsetCoord.CubeToOdd_r (hex.q, hex.r);
-		return new int[] {(int)vector2.x, (int)vector2.y};
+		Vector2 offset = Hex.OffsetCoord.CubeToOdd_r (hex.q, hex.r);
+		return new int[] {(int)offset.x, (int)offset.y};
 	}
 }
