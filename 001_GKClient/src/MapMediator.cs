@@ -323,29 +323,29 @@ public class MapMediator : Mediator
 
         MapCoord mapCoord = new MapCoord(realX, realY);
 
-        bool flag = true;
+        bool cityOffScreen = true;
 
         // The off-screen arrow shows only when the city's hex is not among the visible cells.
         if (notification.screenDic.ContainsKey(mapCoord.HexCoord))
         {
-            flag = false;
+            cityOffScreen = false;
         }
 
-        if (flag)
+        if (cityOffScreen)
         {
             MainGame.Instance.chrome.arrowVisible = true;
-            MapCoord cc1 = new MapCoord(notification.worldX, notification.worldY);
-            Vector3 worldPos1 = MapView.hexLayer.Layout.MapCoordToPixel1(cc1.x, cc1.y);
-            Vector3 worldPos2 = MapView.hexLayer.Layout.MapCoordToPixel1(mapCoord.x, mapCoord.y);
+            MapCoord centerCoord = new MapCoord(notification.worldX, notification.worldY);
+            Vector3 centerPos = MapView.hexLayer.Layout.MapCoordToPixel1(centerCoord.x, centerCoord.y);
+            Vector3 cityPos = MapView.hexLayer.Layout.MapCoordToPixel1(mapCoord.x, mapCoord.y);
             // The angle uses the x and z of the pixel positions, because the map lies in the x-z
             // plane. A city straight along +x gives 0 degrees, and one along +z gives 90 degrees.
-            float deltaY = worldPos2.z - worldPos1.z;
-            float deltaX = worldPos2.x - worldPos1.x;
+            float deltaY = cityPos.z - centerPos.z;
+            float deltaX = cityPos.x - centerPos.x;
             float radian = Mathf.Atan2(deltaY, deltaX);
             float angle = radian * Mathf.Rad2Deg;
 
-            int distance = cc1.Distance(mapCoord);
-            MainGame.Instance.chrome.UpdateArrow(angle, distance, worldPos2);
+            int distance = centerCoord.Distance(mapCoord);
+            MainGame.Instance.chrome.UpdateArrow(angle, distance, cityPos);
         }
         else
         {
@@ -2005,30 +2005,30 @@ public class MapMediator : Mediator
             ToasterProxy.Instance.ShowToaster(I18n.T("common.comingsoon"), "common_tanhao");
             return;
         }
-        MenuListItemVO itemvo1 = new MenuListItemVO();
+        MenuListItemVO throneItems = new MenuListItemVO();
         
         bool peace = mapcell.throne.IsPeace;
         
-        itemvo1.Add(new MenuItemVO(I18n.T("dialogs.throneinfo.title"), string.Empty, "ico_throne_info", ()=> { GKFrameManager.Instance.Show("throne_info_dialog", "throne_info_content",null, "popbigwindow"); }));
+        throneItems.Add(new MenuItemVO(I18n.T("dialogs.throneinfo.title"), string.Empty, "ico_throne_info", ()=> { GKFrameManager.Instance.Show("throne_info_dialog", "throne_info_content",null, "popbigwindow"); }));
         // In peace, or from another server, only the info, title details and, for a king at home,
         // flag entries are shown.
         if (peace || !currentServer)
         {
             //君王专賞
-            itemvo1.Add(new MenuItemVO(I18n.T("common.thronetitledetail"), string.Empty, "ico_throne_tile", ()=> { GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content", 0, "popbigwindow"); }));
+            throneItems.Add(new MenuItemVO(I18n.T("common.thronetitledetail"), string.Empty, "ico_throne_tile", ()=> { GKFrameManager.Instance.Show("throne_title_info_dialog", "throne_title_info_content", 0, "popbigwindow"); }));
             if (PlayerProxy.Instance.playerVO.IsKing && GKGameVO.CurrentKid == GKGameVO.kid)
             {
                 //设置旗帜
-                itemvo1.Add(new MenuItemVO(I18n.T("common.throneselectflag"), string.Empty, "ico_throne_selectflag", () => { GKFrameManager.Instance.Show("throne_select_flag_dialog", "throne_select_flag", null, "popbigwindow"); }));
+                throneItems.Add(new MenuItemVO(I18n.T("common.throneselectflag"), string.Empty, "ico_throne_selectflag", () => { GKFrameManager.Instance.Show("throne_select_flag_dialog", "throne_select_flag", null, "popbigwindow"); }));
             }
         }
         else
         {
-            AddThroneMenu(itemvo1, mapcell);
+            AddThroneMenu(throneItems, mapcell);
         }
         
         MapProxy.Instance.ShowMapMenu(mapcell.localX, mapcell.localY);
-        CircleMenuProxy.Instance.ShowMenu(itemvo1, worldPos, null);
+        CircleMenuProxy.Instance.ShowMenu(throneItems, worldPos, null);
     }
     
     private void AddThroneMenu(MenuListItemVO itemvo, GKClient.MapCellVO mapcell)
