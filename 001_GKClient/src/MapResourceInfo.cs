@@ -58,11 +58,11 @@ public class MapResourceInfo : GKContent
                 break;
             case MapTypeConstants.THRONE_TOWER:
                     window.head.title = I18n.T("dialogs.thronetowerdetails.title");
-                    var effet1 = GDSManager.Instance.fieldBuildingGDS[mapCell.obj_typeid].EFFECT_1;
+                    var effect = GDSManager.Instance.fieldBuildingGDS[mapCell.obj_typeid].EFFECT_1;
                     var value = GDSManager.Instance.fieldBuildingGDS[mapCell.obj_typeid].EFFECT_1_VALUE;
                     // Only attack, defense and HP effects have a text; any other effect leaves the
                     // label empty. Example: EFFECT_1_VALUE 10 is shown as "10%".
-                    var p = PropertyProxy.Instance.GetProperyEnum(effet1);
+                    var p = PropertyProxy.Instance.GetProperyEnum(effect);
                 var desc = string.Empty;
                 switch (p)
                 {       
