@@ -56,12 +56,12 @@ public class MarchProxy : SELSAVIO.MVC.Proxy
         else
         {
             // Check number.
-            int num = 0;
+            int troopCount = 0;
 			foreach(KeyValuePair<int, int> kv in troops)
 			{
-				num += kv.Value;
+				troopCount += kv.Value;
 			}
-            result = (num > 0);
+            result = (troopCount > 0);
         }
 
         return result;
