@@ -122,54 +122,54 @@ public class NetIndicator : MonoBehaviour
 	/// the height down, so a 400×300 dialog moves it by (+200, −150). SCREEN always uses 2000×2000.
 	/// </summary>
 	private void adjustPivot() {
-		int tempWidth = 0;
-		int tempHeight = 0;
-		Vector3 tempV3 = indicator.indiCollider.size;
-		Vector3 tempCenter = indicator.indiCollider.center;
-		tempCenter.y = tempCenter.x = 0;
+		int maskWidth = 0;
+		int maskHeight = 0;
+		Vector3 colliderSize = indicator.indiCollider.size;
+		Vector3 colliderCenter = indicator.indiCollider.center;
+		colliderCenter.y = colliderCenter.x = 0;
 		switch(indicatorVO.POS) {
 		case INDICATOR_POS.DIALOG:
 			ReportLayout panel = this.gameObject.GetComponent<ReportLayout>();
 			if(null != panel) {
-				tempV3.y = panel.height;
-				tempV3.x = panel.width;
+				colliderSize.y = panel.height;
+				colliderSize.x = panel.width;
 				
-				tempWidth = panel.width;
-				tempHeight = panel.height;
+				maskWidth = panel.width;
+				maskHeight = panel.height;
 				indicator.transform.localPosition = new Vector3(indicator.transform.localPosition.x + panel.width * 0.5f, indicator.transform.localPosition.y - panel.height * 0.5f, indicator.transform.localPosition.z);
 
 			}
 			break;
 		case INDICATOR_POS.LIST:
 			UIPanel listPanel = this.gameObject.GetComponentInChildren<UIPanel>();
-			tempWidth = (int)listPanel.baseClipRegion.z;
-			tempHeight = (int)listPanel.baseClipRegion.w;
-			tempV3.x = tempWidth;
-			tempV3.y = tempHeight;
+			maskWidth = (int)listPanel.baseClipRegion.z;
+			maskHeight = (int)listPanel.baseClipRegion.w;
+			colliderSize.x = maskWidth;
+			colliderSize.y = maskHeight;
 			indicator.transform.localPosition = new Vector3(indicator.transform.localPosition.x + listPanel.baseClipRegion.z * 0.5f, indicator.transform.localPosition.y - listPanel.baseClipRegion.w * 0.5f, indicator.transform.localPosition.z);
 			break;
 		case INDICATOR_POS.CUSTOM:
 			UIWidget widget = this.gameObject.GetComponent<UIWidget>();
-			tempWidth = widget.width;
-			tempHeight = widget.height;
-			tempV3.y = widget.height;
-			tempV3.x = widget.width;
+			maskWidth = widget.width;
+			maskHeight = widget.height;
+			colliderSize.y = widget.height;
+			colliderSize.x = widget.width;
 			indicator.transform.localPosition = new Vector3(indicator.transform.localPosition.x + widget.width * 0.5f, indicator.transform.localPosition.y - widget.height * 0.5f, indicator.transform.localPosition.z);
 			break;
 		case INDICATOR_POS.SCREEN:
 			UIWidget widgetScreen = this.gameObject.GetComponent<UIWidget>();
-			tempWidth = 2000;
-			tempHeight = 2000;
-			tempV3.y = 2000;
-			tempV3.x = 2000;
+			maskWidth = 2000;
+			maskHeight = 2000;
+			colliderSize.y = 2000;
+			colliderSize.x = 2000;
 			indicator.transform.localPosition = new Vector3(indicator.transform.localPosition.x + widgetScreen.width * 0.5f, indicator.transform.localPosition.y - widgetScreen.height * 0.5f, indicator.transform.localPosition.z);
 			break;
 		}
-		indicator.mask.width = tempWidth;
-		indicator.mask.height = tempHeight;
+		indicator.mask.width = maskWidth;
+		indicator.mask.height = maskHeight;
 		
-		indicator.indiCollider.size = tempV3;
-		indicator.indiCollider.center = tempCenter;
+		indicator.indiCollider.size = colliderSize;
+		indicator.indiCollider.center = colliderCenter;
 		
 	}
 	
