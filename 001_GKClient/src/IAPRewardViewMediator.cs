@@ -41,7 +41,6 @@ public class IAPRewardViewMediator : GKContentMediator
 
     public override System.Collections.Generic.IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        var noti = new Dictionary<string, Action<INotification>>();
-        return noti;
+        return new Dictionary<string, Action<INotification>>();
     }
 }

@@ -146,8 +146,7 @@ public class ItemNavigationMediator : GKContentMediator
     /// </summary>
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        IDictionary<string, Action<INotification>> dictionary = new Dictionary<string, Action<INotification>>();
-        return dictionary;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     public ItemNavigation ItemNavigation

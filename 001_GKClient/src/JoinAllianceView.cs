@@ -361,8 +361,7 @@ public class JoinAllianceViewMediator : GKContentMediator
 	#region interface
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dict = new Dictionary<string, Action<INotification>>();
-		return dict;
+		return new Dictionary<string, Action<INotification>>();
 	}
 	#endregion
 	

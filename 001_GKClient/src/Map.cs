@@ -314,8 +314,7 @@ public class Map : MonoBehaviour {
         var camera3D = hexLayer.curCamera;
         var pos = camera3D.WorldToScreenPoint(icoPos);
         pos.z = 0;
-        pos = UICamera.mainCamera.ScreenToWorldPoint(pos);
-        return pos;
+        return UICamera.mainCamera.ScreenToWorldPoint(pos);
 	}
 
 

@@ -25,8 +25,7 @@ public class MapMarketDetailsViewMediator : GKContentMediator {
 	}
 	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests() 
 	{
-		Dictionary<string, System.Action<INotification>> dic = new Dictionary<string, System.Action<INotification>>();
-		return dic;
+		return new Dictionary<string, System.Action<INotification>>();
 	}
 	public MapMarketDetailsView MapMarketDetailsView {
 		get {

@@ -53,8 +53,7 @@ public class MapTowerListMediator : GKContentMediator {
 	}
 	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests() 
 	{
-		Dictionary<string, System.Action<INotification>> dic = new Dictionary<string, System.Action<INotification>>();
-		return dic;
+		return new Dictionary<string, System.Action<INotification>>();
 	}
 	public MapTowerList MapTowerList {
 		get {

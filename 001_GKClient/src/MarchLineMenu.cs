@@ -120,8 +120,7 @@ public class MarchLineMenu : MonoBehaviour {
 	string GetMonsterName(int typeid)
     {
         MonsterVO vo = MonsterProxy.Instance.getMonster(0,typeid);
-        string name = (string.Format(I18n.T("common.level.value"), vo.level) + " " + vo.name);
-		return name;
+        return (string.Format(I18n.T("common.level.value"), vo.level) + " " + vo.name);
 	}
 
     bool IsAllianceCampsite(int id)

@@ -47,7 +47,6 @@ public class MaterialsTabViewMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        var tab = new Dictionary<string, Action<INotification>>();
-        return tab;
+        return new Dictionary<string, Action<INotification>>();
     }
 }

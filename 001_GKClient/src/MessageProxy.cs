@@ -1154,8 +1154,7 @@ public class MessageProxy : Proxy
                 query = "SELECT COUNT(1) as cnt FROM (SELECT * FROM messages where category in (" + MessageCategorysToStrings(categorys) + ") group by category,type)";
                 break;
         }
-        int total = GetMessageCountByQuery(query) + count;
-        return total;
+        return GetMessageCountByQuery(query) + count;
     }
 
     /// <summary>
@@ -1218,8 +1217,7 @@ public class MessageProxy : Proxy
                 query = "SELECT COUNT(1) as cnt FROM messages WHERE category in (" + MessageCategorysToStrings(categorys) + ") AND status=0 AND from_id !=" + PlayerProxy.Instance.playerId;
                 break;
         }
-        int total = GetMessageCountByQuery(query);
-        return total;
+        return GetMessageCountByQuery(query);
     }
 
     private int[] GetCategorysByViewTab(MessageViewTab tab)
