@@ -233,14 +233,14 @@ public partial class MapDragLayer : MonoBehaviour
     {
         MapVO mapVo = MapProxy.Instance.MapVO;
         List<MapCoord> centerCoord = MapCoord.GetCenterCoord(coord[0], coord[1], vo.r, false);
-        foreach (var temp in hexLayer.displayList)
+        foreach (var hexCell in hexLayer.displayList)
         {
-            var cellVo = mapVo.GetCell(temp.worldx, temp.worldy);
+            var cellVo = mapVo.GetCell(hexCell.worldx, hexCell.worldy);
 
-            temp.Seed(cellVo,
-                (centerCoord.FindIndex((c) => { return c.x == temp.worldx && c.y == temp.worldy; })) >= 0);
+            hexCell.Seed(cellVo,
+                (centerCoord.FindIndex((c) => { return c.x == hexCell.worldx && c.y == hexCell.worldy; })) >= 0);
 
-            MapProxy.Instance.AddUpdateQueue(temp);
+            MapProxy.Instance.AddUpdateQueue(hexCell);
         }
 
         MapProxy.Instance.setUpdateQueueCount();
@@ -250,12 +250,12 @@ public partial class MapDragLayer : MonoBehaviour
     {
         MapVO mapVo = MapProxy.Instance.MapVO;
 
-        foreach (var temp in hexLayer.displayList)
+        foreach (var hexCell in hexLayer.displayList)
         {
-            var cellVo = mapVo.GetCell(temp.worldx, temp.worldy);
-            temp.Seed(cellVo, false);
+            var cellVo = mapVo.GetCell(hexCell.worldx, hexCell.worldy);
+            hexCell.Seed(cellVo, false);
 
-            MapProxy.Instance.AddUpdateQueue(temp);
+            MapProxy.Instance.AddUpdateQueue(hexCell);
         }
 
         MapProxy.Instance.setUpdateQueueCount();
