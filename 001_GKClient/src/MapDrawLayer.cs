@@ -76,17 +76,17 @@ public class MapDrawLayer : MonoBehaviour
     {
         // 获取非主城建筑领地的联盟领土数组
         List<DrawLineVO> singleList = new List<DrawLineVO>();
-        foreach (var temp in territoryLib)
+        foreach (var entry in territoryLib)
         {
-            if(!temp.Value.vo.building.IsCity && temp.Value.vo.alliance_id == vo.vo.alliance_id)
+            if(!entry.Value.vo.building.IsCity && entry.Value.vo.alliance_id == vo.vo.alliance_id)
             {
-                if (IsIntersect(vo.mergeList, temp.Value.mergeList))
+                if (IsIntersect(vo.mergeList, entry.Value.mergeList))
                 {
-                    vo.mergeList.AddRange(temp.Value.mergeList);
+                    vo.mergeList.AddRange(entry.Value.mergeList);
                 }
                 else
                 {
-                    singleList.Add(temp.Value);
+                    singleList.Add(entry.Value);
                 }
             }
         }
