@@ -26,7 +26,7 @@ public class MapMediator : Mediator
     private GKClient.MapCellVO jumpCoord = new GKClient.MapCellVO();
     private List<GKClient.MapCellVO> updateList = new List<GKClient.MapCellVO>();
     private List<int[]> cells = new List<int[]>();
-    private List<int[]> cells1 = new List<int[]>();
+    private List<int[]> wholeGridCells = new List<int[]>();
     /// <summary>
     /// This sentinel means no cell's menu is open. ShowLocalMapMenu compares a tapped cell against
     /// it, and no real local coordinate equals it, so the next tap always opens a menu.
@@ -578,18 +578,18 @@ public class MapMediator : Mediator
     private void GetWholdGrid(MapProxy.VectorInt2 center, bool isThread)
     {
 
-        // The single-grid request uses its own list (cells1). A full reload therefore never
+        // The single-grid request uses its own list (wholeGridCells). A full reload therefore never
         // disturbs the four-entry slice list.
-        if (cells1.Count == 1)
+        if (wholeGridCells.Count == 1)
         {
-            cells1[0][0] = getGrid(center.x);
-            cells1[0][1] = getGrid(center.y);
+            wholeGridCells[0][0] = getGrid(center.x);
+            wholeGridCells[0][1] = getGrid(center.y);
         }
         else
         {
-            cells1.Add(new int[] { getGrid(center.x), getGrid(center.y) });
+            wholeGridCells.Add(new int[] { getGrid(center.x), getGrid(center.y) });
         }
-		MapProxy.Instance.OnGetMapData(cells1, isThread);
+		MapProxy.Instance.OnGetMapData(wholeGridCells, isThread);
     }
 
     /// <summary>
