@@ -95,9 +95,9 @@ public class MapResideInfo : GKContent
 
     private void UpdateTroopInfo(int playerId)
     {
-        var tmp = vo.GetTroopInfoByPlayerId(playerId);
-        var birthPoint = I18n.T("common.lord") + ": " + tmp.loadname;
-        var troopCount = I18n.T("common.totaltroops") + ": " + ExtraMethods.FormatWithComma(tmp.totalTroops);
+        var troopInfo = vo.GetTroopInfoByPlayerId(playerId);
+        var birthPoint = I18n.T("common.lord") + ": " + troopInfo.loadname;
+        var troopCount = I18n.T("common.totaltroops") + ": " + ExtraMethods.FormatWithComma(troopInfo.totalTroops);
 
         var dragons = vo.GetDragonByPlayerId(playerId);
         var dragonType = -1;
@@ -121,6 +121,6 @@ public class MapResideInfo : GKContent
             }
         }
 
-        troopContent.setData(tmp.troops, birthPoint, troopCount, dragonType, dragonLevel, dragonName);
+        troopContent.setData(troopInfo.troops, birthPoint, troopCount, dragonType, dragonLevel, dragonName);
     }
 }
