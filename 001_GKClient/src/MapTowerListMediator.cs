@@ -34,15 +34,15 @@ public class MapTowerListMediator : GKContentMediator {
 				points = new List<MapViewPoint>();
 				// Towers are grouped by owner so each player's towers sort together and stay
 				// contiguous.
-				Dictionary<int, List<MapViewPoint>> tempList = new Dictionary<int,List<MapViewPoint>>();
+				Dictionary<int, List<MapViewPoint>> towersByPlayer = new Dictionary<int,List<MapViewPoint>>();
 				List<MapViewPoint> list = vos.FindAll(v=>v.playerId != PlayerProxy.Instance.playerId);
 				foreach(MapViewPoint vo in list) {
-					if(!tempList.ContainsKey(vo.playerId)) {
-						tempList[vo.playerId] = new List<MapViewPoint>();
+					if(!towersByPlayer.ContainsKey(vo.playerId)) {
+						towersByPlayer[vo.playerId] = new List<MapViewPoint>();
 					}
-					tempList[vo.playerId].Add(vo);
+					towersByPlayer[vo.playerId].Add(vo);
 				}
-				foreach(KeyValuePair<int, List<MapViewPoint>> kv in tempList) {
+				foreach(KeyValuePair<int, List<MapViewPoint>> kv in towersByPlayer) {
 					MapProxy.Instance.sortMapViewList(kv.Value);
 					points.AddRange(kv.Value);
 				}
