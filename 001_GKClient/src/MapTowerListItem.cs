@@ -49,7 +49,7 @@ public class MapTowerListItem : ViewListItem {
     private void SetResource() {
         // msgType 17 uses a text-only layout: the resource group is hidden and the left
         // description is shown instead.
-        if (content.msgType == 17) {
+        if (content.msgType == MessageTypeConstants.MAP_TOWER_DESTORYED) {
             resGroup.SetActive(false);
             lblLeftDesc.gameObject.SetActive(true);
             lblLeftDesc.text = content.resDesc;

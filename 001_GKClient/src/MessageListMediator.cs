@@ -73,10 +73,10 @@ public class MessageListMediator : GKContentMediator
 				BaseMessageContentTemplate template = null;
 				// Categories 2 and 7 are routed to fixed template types 6 and 12 rather than to
 				// the message's own type.
-				if (obj.category == 2) {
-						template = MessageList.GetTemplate (6);
-				} else if (obj.category == 7) {
-						template = MessageList.GetTemplate (12);
+				if (obj.category == MessageCategory.PRIVATE) {
+						template = MessageList.GetTemplate (MessageContentType.PRIVATE);
+				} else if (obj.category == MessageCategory.ALLIANCE_TOALL) {
+						template = MessageList.GetTemplate (MessageContentType.ALLIANCE_TOALL);
 				} else {
 						template = MessageList.GetTemplate (obj.type);
 				}

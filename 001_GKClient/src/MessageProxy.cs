@@ -525,9 +525,9 @@ public class MessageProxy : Proxy
             MessageContentVO value = null;
             // Category 2 always uses factory type 6 whatever its stored type. Other categories
             // pick a class by type.
-            if (category == 2)
+            if (category == MessageCategory.PRIVATE)
             {
-                value = MessageContentFactory.Create(6);
+                value = MessageContentFactory.Create(MessageContentType.PRIVATE);
             }
             else
             {
@@ -566,9 +566,9 @@ public class MessageProxy : Proxy
     {
         int category = message.channel;
         MessageContentVO value = null;
-        if (category == 2)
+        if (category == MessageCategory.PRIVATE)
         {
-            value = MessageContentFactory.Create(6);
+            value = MessageContentFactory.Create(MessageContentType.PRIVATE);
         }
         else
         {
@@ -882,12 +882,12 @@ public class MessageProxy : Proxy
         MessageSummaryVO message = new MessageSummaryVO();
         message.SetContent(list);
 
-        if(message.category == 1){
-          if(message.type == 1 || message.type == 24){
+        if(message.category == MessageCategory.REPORTS){
+          if(message.type == MessageContentType.GATHERING || message.type == MessageContentType.MERCHANT_STATION_INCOME){
                 message.headbg = "msg_2";
           }
 
-          if(message.type == 16 || message.type == 17){
+          if(message.type == MessageContentType.VIEWTOWER_ATTACKED || message.type == MessageContentType.VIEWTOWER_DESTROYED){
                 message.headbg="msg_13";
           }
         }
@@ -1178,7 +1178,7 @@ public class MessageProxy : Proxy
     {
         string query = string.Empty;
         // In categories 2 and 7, the player's own sent mail is never counted as unread.
-        if (category == 2 || category==7)
+        if (category == MessageCategory.PRIVATE || category==MessageCategory.ALLIANCE_TOALL)
         {
             query = "SELECT COUNT(1) as cnt FROM messages WHERE category=" + category + " AND type=" + type + " AND status=0 AND from_id !=" + PlayerProxy.Instance.playerId;
         }
