@@ -55,7 +55,7 @@ public class MapResObj : MapDataObj
             scale.x = scale.y = scale.z = 180;
             levelgroup.transform.localScale = new Vector3(0.006f, 0.006f, 0.006f);
         }
-        else if (vo.obj_type == 8)
+        else if (vo.obj_type == (int)MapTypeConstants.GOLD)
         {
             scale.x = scale.z = 256;
             levelgroup.transform.localScale = new Vector3(0.0044f, 0.0044f, 0.0044f);
@@ -111,7 +111,7 @@ public class MapResObj : MapDataObj
             alliance_site.ShowSite(vo.obj_type);
 
         }
-        else if (vo.isMonsterDropRes || vo.obj_type == 8) 
+        else if (vo.isMonsterDropRes || vo.obj_type == (int)MapTypeConstants.GOLD) 
         {
             MapProxy.Instance.setMainTexture(tile.material, tilePath);
             tile.material.mainTextureOffset = new Vector2(0,0);

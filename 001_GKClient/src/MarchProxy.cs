@@ -75,7 +75,7 @@ public class MarchProxy : SELSAVIO.MVC.Proxy
     {
         // Warns only while a shield is up and the target is held by another player or has obj_type
         // 11, and never for a target in the player's own alliance.
-        if (checkProtect && CityProxy.Instance.HaveProtection() && (mapCell.IsByOtherPlayerOccupy || mapCell.obj_type == 11) && !mapCell.IsSameAlliance)
+        if (checkProtect && CityProxy.Instance.HaveProtection() && (mapCell.IsByOtherPlayerOccupy || mapCell.obj_type == (int)MapTypeConstants.THRONE) && !mapCell.IsSameAlliance)
         {
             GKAlert.Show("redconfirm.warning.break.protection".T(), "common.warning".T(), ALERT_LEVEL.WARNING, 6, "common.continue".T(), delegate ()
             {

@@ -226,7 +226,7 @@ public class MonsterProxy: Proxy
 	public bool isMonsterDeath(int obj_type, int hp)
 	{
 		// Only obj_type 3 with exactly zero hp counts as dead.
-		return obj_type == 3 && hp == 0;
+		return obj_type == (int)MapTypeConstants.MONSTER && hp == 0;
 	}
 	
     public string GetMonsterNameByResourceLevel(int type, int kind, int level){
