@@ -265,7 +265,7 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
             flag.gameObject.SetActive(true);
             flagWidth = flag.width;
         }
-        else if(monsterVO.type == 1)
+        else if(monsterVO.type == MonsterConstants.COMMON_MONSTER)
         {
             flag.gameObject.SetActive(false);
             flagWidth = 0;
@@ -359,7 +359,7 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
         bool isReady = false;
         if (!isForce)
         {
-            if (vo.obj_type == 3)
+            if (vo.obj_type == (int)MapTypeConstants.MONSTER)
             {
                 if (MonsterProxy.Instance.isMonsterDeath(vo.obj_type, vo.extraInfo.hp))
                 {
@@ -418,7 +418,7 @@ public class MapMonsterObj : MonoBehaviour, IMapBaseObj, IMoveObj
         // The flag is cleared after destruction so initAddMonster can load the next type 3
         // monster.
         isDelayRemoveMonster = false;
-        if (vo.obj_type == 3 && gameObject.activeInHierarchy)
+        if (vo.obj_type == (int)MapTypeConstants.MONSTER && gameObject.activeInHierarchy)
         {
             initAddMonster();
         }
