@@ -70,7 +70,7 @@ public class IAPRewardItem : ViewListItem
 
         // Resource subtype 6 swaps the roles of the labels: the amount goes in the name label and
         // an extra-gold caption in the count label.
-        if (rewardType == 2 && rewardDatas[1] == 6)
+        if (rewardType == (int)RewardTypeConstants.RESOURCE && rewardDatas[1] == (int)ResourceConstants.GOLD)
         {
             name.text = rewardDatas[2].FormatWithComma();
             count.text = "[9D1E0C]" + SELSAVIO.I18N.I18n.T("common.extragold");
@@ -89,12 +89,12 @@ public class IAPRewardItem : ViewListItem
         // Only equipment, and items that are materials or gems, get a quality frame; equipment and
         // item references are kept for the click tip.
         bool isQualityIcon = false;
-        if (rewardType == 6)
+        if (rewardType == (int)RewardTypeConstants.EQUIP)
         {
             isQualityIcon = true;
             equipVO = (GKClient.EquipVO)data[4];
         }
-        else if (rewardType == 1)
+        else if (rewardType == (int)RewardTypeConstants.ITEM)
         {
             this.itemVO = (GKClient.ItemVO)data[6];
             if (itemVO != null)
@@ -114,12 +114,12 @@ public class IAPRewardItem : ViewListItem
         if (isQualityIcon)
         {
             quality.gameObject.SetActive(true);
-            if (rewardType == 6)
+            if (rewardType == (int)RewardTypeConstants.EQUIP)
             {
                 quality.mainTexture = EquipProxy.Instance.loadIcoBGTexture();
                 quality.color = Utils.getQualityColor(equipVO.equipmentBuffGDS.EQUIP_QUALITY);
             }
-            else if (rewardType == 1)
+            else if (rewardType == (int)RewardTypeConstants.ITEM)
             {
                 quality.mainTexture = ItemProxy.Instance.loadIcoBGTexture(itemVO);
                 quality.color = Utils.getQualityColor(itemVO.quality);
@@ -135,7 +135,7 @@ public class IAPRewardItem : ViewListItem
         }
         // Gems show their level in their own label; it is hidden first so a reused row never keeps
         // an old level.
-        if (rewardType == 1 && EquipProxy.Instance.isGem(rewardDatas[1]) && gemLevel != null)
+        if (rewardType == (int)RewardTypeConstants.ITEM && EquipProxy.Instance.isGem(rewardDatas[1]) && gemLevel != null)
         {
             gemLevel.gameObject.SetActive(true);
             gemLevel.text = "+" + EquipProxy.Instance.getGemLevel(rewardDatas[1]);
@@ -152,14 +152,14 @@ public class IAPRewardItem : ViewListItem
     /// </summary>
     public void OnClickRewardItem()
     {
-        if (rewardType == 6 && equipVO != null)
+        if (rewardType == (int)RewardTypeConstants.EQUIP && equipVO != null)
         {
             EquipmentDetailData data = new EquipmentDetailData();
             data.equipVO = equipVO;
             data.type = 2;
             GKFrameManager.Instance.Show("equip_detail_dialog", "equip_detail_content", data, "transformwindow");
         }
-        else if (rewardType == 1 && itemVO != null)
+        else if (rewardType == (int)RewardTypeConstants.ITEM && itemVO != null)
         {
             if (EquipProxy.Instance.isGem(itemVO.id))
             {
