@@ -83,7 +83,7 @@ public class InCityUI : MonoBehaviour {
 		// Building workers with b_type 1 going to to_level 3 never get a help marker.
 		if (worker.type == WorkerType.BUILDING) {
 			if (worker.buildingWorker != null) {
-				if (worker.buildingWorker.b_type == 1) {
+				if (worker.buildingWorker.b_type == (int)BuildingConstants.CASTLE) {
 					if (worker.buildingWorker.to_level == 3) {
 						return;
 					}
@@ -125,7 +125,7 @@ public class InCityUI : MonoBehaviour {
 			BoxCollider b=(BoxCollider)flag.GetComponent(typeof(BoxCollider));
 			// Castle fire markers and b_type 1 buildings use a higher hit box center, 108 against
 			// 10. The 150x150 box is in the same 0.03-scaled local space as the marker.
-			if (worker.type == WorkerType.CASTLE_FIRE || (worker.type == WorkerType.BUILDING && worker.buildingWorker != null && worker.buildingWorker.b_type == 1))
+			if (worker.type == WorkerType.CASTLE_FIRE || (worker.type == WorkerType.BUILDING && worker.buildingWorker != null && worker.buildingWorker.b_type == (int)BuildingConstants.CASTLE))
 			{
 				b.center =new Vector3(0,108,0);
 			}
@@ -326,7 +326,7 @@ public class InCityUI : MonoBehaviour {
 			v.y+=1.5f;
 			flag.transform.localPosition=v;
 			BoxCollider b=(BoxCollider)flag.GetComponent(typeof(BoxCollider));
-			b.center =new Vector3(0,worker.buildingWorker.b_type == 1 ? 108:10,0);
+			b.center =new Vector3(0,worker.buildingWorker.b_type == (int)BuildingConstants.CASTLE ? 108:10,0);
 			b.size = new Vector3(150,150,1);
 			flag.gameObject.SetActive(true);
 			((INotifier)Facade.Instance).SendNotification(new DefaultNotication("show_free_noti"));
