@@ -160,7 +160,7 @@ public class MerchantStationIncomeView : GKContent
                     var worker = wb.worker;
                     // A march of type 7 whose end point lies within the merchant's buyRadius of
                     // this cell counts as camping there.
-                    if (worker.marchWorker != null && worker.marchWorker.march_type == 7 && Utils.IsInViewPoint(vo.localX, vo.localY, worker.marchWorker.end_x, worker.marchWorker.end_y, vo.merchant.buyRadius))
+                    if (worker.marchWorker != null && worker.marchWorker.march_type == (int)MarchSubType.RESIDE && Utils.IsInViewPoint(vo.localX, vo.localY, worker.marchWorker.end_x, worker.marchWorker.end_y, vo.merchant.buyRadius))
                     {
                         robbing = true;
                         break;
