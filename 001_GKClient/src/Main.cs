@@ -195,9 +195,9 @@ public class MainGame : MonoBehaviour
         {
             if (GDSManager.Instance != null)
             {
-                if (GDSManager.Instance.gameconfigGDS.ContainsKey(104012) )
+                if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.RESTART_GAME_TIME) )
                 {
-                    return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104012]);
+                    return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.RESTART_GAME_TIME]);
                 }
 
                 return 10;

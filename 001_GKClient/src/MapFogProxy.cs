@@ -344,7 +344,7 @@ public class MapFogProxy : Proxy
     public int MaxPoint
     {
         get {
-            return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[103001]);
+            return Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_MAX]);
         }
     }
 
@@ -355,7 +355,7 @@ public class MapFogProxy : Proxy
         }
         // Recomputed from last_update_time each call rather than added up. For example a rate of
         // 0.5 over 30 s gives 15.
-        _currentPoint = Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002], System.Globalization.CultureInfo.InvariantCulture) * (Settings.ServerTime - last_update_time);
+        _currentPoint = Convert.ToSingle(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_RECOVERY_PER_SECOUND], System.Globalization.CultureInfo.InvariantCulture) * (Settings.ServerTime - last_update_time);
         SendNotification (new DefaultNotication ("update_mapexplore_point"));
     }
 
@@ -365,7 +365,7 @@ public class MapFogProxy : Proxy
             int remain_point = Mathf.Max(MaxPoint - PlayerProxy.Instance.playerVO.currentViewPoint, 0);
             // Seconds until the cap. For example max 100, stored 40, rate 0.5 gives
             // last_update_time + 120 - now. Local accrual is ignored.
-            int end_time = last_update_time + Mathf.CeilToInt(remain_point*1.0f / Convert.ToSingle(GDSManager.Instance.gameconfigGDS[103002], System.Globalization.CultureInfo.InvariantCulture));
+            int end_time = last_update_time + Mathf.CeilToInt(remain_point*1.0f / Convert.ToSingle(GDSManager.Instance.gameconfigGDS[GameConfigGDS.EXPLORE_POINTS_RECOVERY_PER_SECOUND], System.Globalization.CultureInfo.InvariantCulture));
             return end_time - Settings.ServerTime;
         }
     }
@@ -405,7 +405,7 @@ public class MapFogProxy : Proxy
         // tile costs 35.
         int range = new MapCoord (localX, localY).Distance (new MapCoord (x, y));
 
-        return range * Convert.ToInt32 (GDSManager.Instance.gameconfigGDS [103003]);
+        return range * Convert.ToInt32 (GDSManager.Instance.gameconfigGDS [GameConfigGDS.EXPLORE_POINTS_COST_PER_TILE]);
     }
 
     public void Explore(int localX, int localY)

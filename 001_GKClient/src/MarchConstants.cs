@@ -15,8 +15,8 @@ public class MarchConstants
     {
         get
         {
-            if (GDSManager.Instance.gameconfigGDS.ContainsKey(101007))
-                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[101007]) ;
+            if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.OUTPOST_MARCH_SPEED_MULTIPLER))
+                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.OUTPOST_MARCH_SPEED_MULTIPLER]) ;
             else
                     return 24;
         }
@@ -29,8 +29,8 @@ public class MarchConstants
     {
         get
         {
-            if (GDSManager.Instance.gameconfigGDS.ContainsKey(101005))
-                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[101005]);
+            if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.BASE_MARCH_SPEED))
+                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.BASE_MARCH_SPEED]);
             else
                 return 120;
         }
@@ -42,8 +42,8 @@ public class MarchConstants
 	/// </summary>
 	public static int GET_THRONE_BASE_PER_TILE(int basetile)
 	{
-			if (GDSManager.Instance.gameconfigGDS.ContainsKey(109007))
-					return basetile * System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[109007]);
+			if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.THRONE_MARCH_SPEED))
+					return basetile * System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.THRONE_MARCH_SPEED]);
 			else
 					return basetile * 5;
 	}
@@ -55,8 +55,8 @@ public class MarchConstants
     {
         get
         {
-            if (GDSManager.Instance.gameconfigGDS.ContainsKey(101006))
-                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[101006]) ;
+            if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.SPY_MARCH_SPEED_MULTIPLER))
+                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.SPY_MARCH_SPEED_MULTIPLER]) ;
             else
                 return 24;
         }
@@ -70,8 +70,8 @@ public class MarchConstants
     {
         get
         {
-            if (GDSManager.Instance.gameconfigGDS.ContainsKey(101011))
-                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[101011]);
+            if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.RESOURCEHELP_MARCH_SPEED_MULTIPLIER))
+                    return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.RESOURCEHELP_MARCH_SPEED_MULTIPLIER]);
             else
                 return 20;
 
