@@ -28,11 +28,11 @@ public partial class NetProxy : Proxy
                 CityProxy.Instance.SeedWorker(receive.job, false);
                 // Job type 70 also raises "vip_worker_update" after the worker is seeded; type 303
                 // is a dragon stage job and looks up its dragon by job id.
-                if (receive.job.type == 70)
+                if (receive.job.type == (int)WorkerType.VIP)
                 {
                     CityProxy.Instance.SendNotification(new DefaultNotication("vip_worker_update"));
                 }
-                else if (receive.job.type == 303)
+                else if (receive.job.type == (int)WorkerType.DRAGON_STAGE)
                 {
                     // The worker is seeded before this lookup, so the dragon is found by the job
                     // id just stored; if none matches, only a log line is written and no
