@@ -654,10 +654,10 @@ public partial class MapDragLayer : MonoBehaviour
                                 ()=>
                                 {
                                     int price= 0;
-                                    if( ItemProxy.Instance.getPlayerItemVO(20006) == null)
-                                    price = StoreProxy.Instance.getStorePrice(20006);
+                                    if( ItemProxy.Instance.getPlayerItemVO(ItemProxy.ID_ALLIANCE_CITY_TELEPORT) == null)
+                                    price = StoreProxy.Instance.getStorePrice(ItemProxy.ID_ALLIANCE_CITY_TELEPORT);
                                     MapProxy.Instance.ExitPlaceMode(vo, localX, localY);
-                                    NetProxy.Instance.RePlaceAllianceBuilding(vo, vo.id, 20006,1,price,localX,localY,()=>
+                                    NetProxy.Instance.RePlaceAllianceBuilding(vo, vo.id, ItemProxy.ID_ALLIANCE_CITY_TELEPORT,1,price,localX,localY,()=>
                                     {
                                         hexLayer.PlayBuildingAnimation(vo, localX, localY);
                                     });

@@ -1179,7 +1179,7 @@ public class MapMediator : Mediator
                 itemvo.Add(new MenuItemVO(I18n.T("common.kvk.teleport"), string.Empty, "ico_relocatecity", () =>
                 {
                     //必须是个传送卡
-                    GetAndUseItemData data = new GetAndUseItemData(new int[] { 20005 }, null, string.Empty, null, null, null, false, null);
+                    GetAndUseItemData data = new GetAndUseItemData(new int[] { ItemProxy.ID_CROSS_TELEPORT }, null, string.Empty, null, null, null, false, null);
                     QuickWindow.instance.Show("getanduse_item_content", data);
                 }));
             }
@@ -1195,13 +1195,13 @@ public class MapMediator : Mediator
                 itemvo.Add(new MenuItemVO(I18n.T("commom.join.kingdom"), string.Empty, "ico_relocatecity", () =>
                 {
                     //必须是个传送卡
-                    if (ItemProxy.Instance.getPlayerItemVO(20003) == null)
+                    if (ItemProxy.Instance.getPlayerItemVO(ItemProxy.ID_BEGINNER_TELEPORT_CITY) == null)
                     {
                         GKAlert.Show(I18n.T("alert.notice.server.24025"), string.Empty, ALERT_LEVEL.NOTICE, 2, string.Empty, null);
                     }
                     else
                     {
-                        GetAndUseItemData data = new GetAndUseItemData(new int[] { 20003 }, new int[] { mapcell.localX, mapcell.localY, GKGameVO.CurrentKid });
+                        GetAndUseItemData data = new GetAndUseItemData(new int[] { ItemProxy.ID_BEGINNER_TELEPORT_CITY }, new int[] { mapcell.localX, mapcell.localY, GKGameVO.CurrentKid });
                         QuickWindow.instance.Show("getanduse_item_content", data);
                     }
                 }));

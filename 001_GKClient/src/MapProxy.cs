@@ -666,7 +666,7 @@ public class MapProxy : Proxy
     public void RelocateCityRules(GKClient.MapCellVO mapcell, bool showWarning = true, int itemID = -1)
     {
         // When no item id is passed, the default item 20002 is used.
-        int ItemID = itemID == -1 ? 20002 : itemID;
+        int ItemID = itemID == -1 ? ItemProxy.ID_ADVANCED_TELEPORT_CITY : itemID;
         Action callback = () =>
             {
                 if (mapcell.IsBlock || mapcell.IsInAllianceCityRange)

@@ -622,11 +622,11 @@ public class MaterialsCombineView : GKContent {
         GetAndUseItemData gd = null;
         // The safe-merge item depends on the resulting level: below 4, below 6, or 6 and up.
         if (nextLv < 4) {
-            gd = new GetAndUseItemData(new int[] { 44001 }, null, string.Empty);
+            gd = new GetAndUseItemData(new int[] { ItemProxy.ID_PRIMARY_LUCKY }, null, string.Empty);
         } else if (nextLv < 6) {
-            gd = new GetAndUseItemData(new int[] { 44002 }, null, string.Empty);
+            gd = new GetAndUseItemData(new int[] { ItemProxy.ID_MIDDLE_LUCKY }, null, string.Empty);
         } else {
-            gd = new GetAndUseItemData(new int[] { 44003 }, null, string.Empty);
+            gd = new GetAndUseItemData(new int[] { ItemProxy.ID_HIGH_LUCKY }, null, string.Empty);
         }
         int curFillCellCount = getFillCellCount();
         // The gem ID and the chosen count travel with the use-item request, so the safe merge uses
