@@ -252,12 +252,12 @@ public partial class NetProxy : Proxy
         });
 
         // 15002 adds or updates one scene object by wrapping it in a single-item list for SeedMap.
-        GKNet.Instance.Reveive<ServerResponseMap>(svrAddress, 15002, delegate(ServerResponseMap receive)
+        GKNet.Instance.Reveive<ServerResponseMap>(svrAddress, NetAPI.ReceiveAPI.ADD_MAP_OBJ_BROADCAST, delegate(ServerResponseMap receive)
         {
             MapProxy.Instance.SeedMap(new List<ApiSceneObj>(new ApiSceneObj[] { receive.scene_obj }), GKGameVO.kid);
         });
 
-        GKNet.Instance.Reveive<ServerResponseMap>(svrAddress, 15003, delegate(ServerResponseMap receive)
+        GKNet.Instance.Reveive<ServerResponseMap>(svrAddress, NetAPI.ReceiveAPI.DELETE_MAP_OBJ_BROADCAST, delegate(ServerResponseMap receive)
         {
             MapProxy.Instance.SeedDeleteObj(receive.scene_obj);
         });
@@ -268,7 +268,7 @@ public partial class NetProxy : Proxy
             MapProxy.Instance.SeedSceneObjStates(receive);
         });
 
-        GKNet.Instance.Reveive<ServerResponseWatcherTowerObjVO>(svrAddress, 13060, delegate(ServerResponseWatcherTowerObjVO receive)
+        GKNet.Instance.Reveive<ServerResponseWatcherTowerObjVO>(svrAddress, NetAPI.ReceiveAPI.WATER_TOWER_BROADCAST, delegate(ServerResponseWatcherTowerObjVO receive)
         {
             WatcherTowerProxy.Instapnce.Seed(receive);
         });
@@ -279,17 +279,17 @@ public partial class NetProxy : Proxy
             NetRTS.HandleSvrCode(11004, string.Empty);
         });
         
-        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, 12000, delegate(ChatServerVO receive)
+        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, NetAPI.ReceiveAPI.CHAT_SYSTEM, delegate(ChatServerVO receive)
         {
             ChatProxy.Instance.SeedSystemMsg(receive);
         });
 
-        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, 12001, delegate(ChatServerVO receive)
+        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, NetAPI.ReceiveAPI.CHAT_KINGDOM, delegate(ChatServerVO receive)
         {
             ChatProxy.Instance.SeedKingdomMsg(receive);
         });
 
-        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, 12002, delegate(ChatServerVO receive)
+        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, NetAPI.ReceiveAPI.CHAT_ALLIANCE, delegate(ChatServerVO receive)
         {
             // Alliance messages sent by the local player are dropped here, since OnSendChatMessage
             // has already cached them locally.
@@ -301,7 +301,7 @@ public partial class NetProxy : Proxy
         });
 
         #region 游戏服推送：跨服聊天
-        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, 12004, delegate(ChatServerVO receive)
+        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, NetAPI.ReceiveAPI.CHAT_CROSS, delegate(ChatServerVO receive)
         {
             // The same rule holds for cross-server chat: the player's own messages arrive through
             // the local cache.
@@ -313,7 +313,7 @@ public partial class NetProxy : Proxy
         });
         #endregion
 
-        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, 12003, delegate(ChatServerVO receive)
+        GKNet.Instance.Reveive<ChatServerVO>(svrAddress, NetAPI.ReceiveAPI.CHAT_ALLIANCE_DYN, delegate(ChatServerVO receive)
         {
             // 12003 is stored both as an alliance dynamic entry and as an alliance chat message,
             // with no sender filter.
@@ -331,7 +331,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
 
-        GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, 13001, param, delegate(ReceiveInitPlayerVO obj)
+        GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, param, delegate(ReceiveInitPlayerVO obj)
         {            
             Debug.Log("---- #7 init player. ");
             if (obj.player_id > 0)
@@ -359,7 +359,7 @@ public partial class NetProxy : Proxy
         param.Add("gold", price);
 
         if (PlayerProxy.Instance.HasEnoughGold(price))
-            GKNet.Instance.Send<ReceiveChangePlayerConfigVO>(NetAPI.GAME_SERVER, 13101, param, delegate(ReceiveChangePlayerConfigVO obj)
+            GKNet.Instance.Send<ReceiveChangePlayerConfigVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAYER_CHANGE_AVATAR, param, delegate(ReceiveChangePlayerConfigVO obj)
             {
                 if (obj.player_config != null)
                 {
@@ -397,7 +397,7 @@ public partial class NetProxy : Proxy
         param.Add("gold", price);
 
         if (PlayerProxy.Instance.HasEnoughGold(price))
-            GKNet.Instance.Send<ReceiveChangePlayerConfigVO>(NetAPI.GAME_SERVER, 13100, param, delegate(ReceiveChangePlayerConfigVO obj)
+            GKNet.Instance.Send<ReceiveChangePlayerConfigVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAYER_CHANGE_NAME, param, delegate(ReceiveChangePlayerConfigVO obj)
             {
                 if (obj.player_config != null)
                     PlayerProxy.Instance.SeedConfig(obj.player_config);
@@ -424,7 +424,7 @@ public partial class NetProxy : Proxy
         // level 3 requests to_level 4.
         param.Add("to_level", level+1);
 
-        GKNet.Instance.Send<ReceiveLevelUpSkillVO>(NetAPI.GAME_SERVER, 13111, param, delegate(ReceiveLevelUpSkillVO obj)
+        GKNet.Instance.Send<ReceiveLevelUpSkillVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.LEVELUP_PLAYER_SKILL, param, delegate(ReceiveLevelUpSkillVO obj)
         {
             // Config and skills are seeded without null checks.
             PlayerProxy.Instance.SeedConfig(obj.player_config);
@@ -446,7 +446,7 @@ public partial class NetProxy : Proxy
         param.Add("type",type);
         param.Add("gold", gold);
         if(PlayerProxy.Instance.HasEnoughGold(gold))
-            GKNet.Instance.Send<ReceiveResetSkillVO>(NetAPI.GAME_SERVER, 13112, param, delegate(ReceiveResetSkillVO obj)
+            GKNet.Instance.Send<ReceiveResetSkillVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RESET_PLAYER_SKILL, param, delegate(ReceiveResetSkillVO obj)
             {
                 if (obj.player_config != null)
                 {
@@ -488,7 +488,7 @@ public partial class NetProxy : Proxy
         param.Add("to_level", level+1);
         param.Add("resource", WrapResources(ref resources));
         if( PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"])))
-            GKNet.Instance.Send<ReceiveStudyResearchVO>(NetAPI.GAME_SERVER, 13121, param, delegate(ReceiveStudyResearchVO receive)
+            GKNet.Instance.Send<ReceiveStudyResearchVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RESEARCH_STUDY, param, delegate(ReceiveStudyResearchVO receive)
             {
                 CityProxy.Instance.SeedWorker(receive.job, false);
                 PlayerProxy.Instance.SeedResource(receive.player_resource);
@@ -517,7 +517,7 @@ public partial class NetProxy : Proxy
         param.Add("to_level", level + 1);
         param.Add("gold", gold);
         if (PlayerProxy.Instance.HasEnoughGold(gold))
-            GKNet.Instance.Send<ReceiveInstantStudyResearchVO>(NetAPI.GAME_SERVER, 13122, param, delegate(ReceiveInstantStudyResearchVO receive)
+            GKNet.Instance.Send<ReceiveInstantStudyResearchVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RESEARCH_INSTANT_STUDY, param, delegate(ReceiveInstantStudyResearchVO receive)
             {
                 if (receive.player_config != null)
                 {
@@ -552,7 +552,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("work_id", workerID);
-        GKNet.Instance.Send<ReceiveCancelResearchVO>(NetAPI.GAME_SERVER, 13123, param, delegate(ReceiveCancelResearchVO receive)
+        GKNet.Instance.Send<ReceiveCancelResearchVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RESEARCH_CANCEL, param, delegate(ReceiveCancelResearchVO receive)
         {
             if (receive.player_config != null)
             {
@@ -583,7 +583,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("message_id", maxId);
         param.Add("channel", channel);
-        GKNet.Instance.Send<ReceiveMessageVO>(NetAPI.GAME_SERVER, 13131, param, delegate(ReceiveMessageVO receive)
+        GKNet.Instance.Send<ReceiveMessageVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_MESSAGE, param, delegate(ReceiveMessageVO receive)
         {
             if (callBack != null)
             {
@@ -598,7 +598,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("city_id", cityID);
-        GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, 13082, param, delegate(ReceiveInitCityVO obj)
+        GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ZPROTO_CITY_RECOVER_DEFENCE, param, delegate(ReceiveInitCityVO obj)
         {
             CityProxy.Instance.SeedWall(obj);
             if (callBack != null)
@@ -613,7 +613,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("city_id", cityID);
-        GKNet.Instance.Send<WallOutFireVO>(NetAPI.GAME_SERVER, 13086, param, delegate(WallOutFireVO obj)
+        GKNet.Instance.Send<WallOutFireVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ZPROTO_CITY_OUTFIRE, param, delegate(WallOutFireVO obj)
         {
             PlayerProxy.Instance.SeedResource(obj.player_resource);
             CityProxy.Instance.SeedWorker(obj.job, false);
@@ -646,7 +646,7 @@ public partial class NetProxy : Proxy
         }
 
         NetIndicatorManager.Instance.ShowIndicator(13132, vo);
-        GKNet.Instance.Send<ReceiveSendMessageVO>(NetAPI.GAME_SERVER, 13132, param, delegate(ReceiveSendMessageVO receive) 
+        GKNet.Instance.Send<ReceiveSendMessageVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SEND_MESSAGE, param, delegate(ReceiveSendMessageVO receive) 
         {
             // update_message is read with no null check, so a reply without it throws here.
             MessageProxy.Instance.CheckNewMessage((MessageProxy.MAX_ID)receive.update_message.channel, receive.update_message.max, false);
@@ -663,7 +663,7 @@ public partial class NetProxy : Proxy
         param.Add("to_player", to_player);
         param.Add("item_id", item_id);
         param.Add("item_count", item_count);
-        GKNet.Instance.Send<ReceiveSendGiftVO>(NetAPI.GAME_SERVER, 13139, param, delegate(ReceiveSendGiftVO receive)
+        GKNet.Instance.Send<ReceiveSendGiftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SEND_GIFT, param, delegate(ReceiveSendGiftVO receive)
         {
             // The callback runs before the inventory is applied, so it sees the item counts from
             // before the gift.
@@ -682,7 +682,7 @@ public partial class NetProxy : Proxy
         // The player's alliance id is sent as chat_id so the server can return that alliance's
         // chat.
         param["chat_id"] = PlayerProxy.Instance.allianceID;
-        GKNet.Instance.Send<ChatListVO>(NetAPI.GAME_SERVER, 12010, param, delegate(ChatListVO receive)
+        GKNet.Instance.Send<ChatListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CHAT_HISTORY, param, delegate(ChatListVO receive)
         {
             ChatProxy.Instance.SeedKingdomList(receive.world, receive.world_max_count);
             ChatProxy.Instance.SeedAllianceList(receive.alliance, receive.alliance_max_count);
@@ -701,7 +701,7 @@ public partial class NetProxy : Proxy
         param["chat_type"] = 0;
         param["page"] = 0;
         param["chat_id"] = PlayerProxy.Instance.allianceID;
-        GKNet.Instance.Send<ChatListVO>(NetAPI.GAME_SERVER, 12010, param, delegate(ChatListVO receive)
+        GKNet.Instance.Send<ChatListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CHAT_HISTORY, param, delegate(ChatListVO receive)
         {
             if (type == 6)
             {
@@ -765,7 +765,7 @@ public partial class NetProxy : Proxy
         
         // "v" is the MD5 of the message plus a fixed salt string, sent along with the message.
         param["v"] = Utils.Md5Sum(msg + "TRANSLATION_SALT_PLACEHOLDER");
-        GKNet.Instance.Send<TranslationServerVO>(NetAPI.GAME_SERVER, 12100, param, delegate(TranslationServerVO receive)
+        GKNet.Instance.Send<TranslationServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_TRANSLATION, param, delegate(TranslationServerVO receive)
         {
             if (callback != null)
             {
@@ -783,7 +783,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("mission_id",mission_id);
-        GKNet.Instance.Send1<AcceptTaskVO>(NetAPI.GAME_SERVER, 13152, param, delegate(AcceptTaskVO receive)
+        GKNet.Instance.Send1<AcceptTaskVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ACCEPT_TASK, param, delegate(AcceptTaskVO receive)
         {
             // The callback runs before the task, resource, item and config updates, so it sees the
             // old state.
@@ -818,7 +818,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("type", type);
-        GKNet.Instance.Send<GetAllianceTaskListVO>(NetAPI.GAME_SERVER, 16090, param, delegate(GetAllianceTaskListVO receive)
+        GKNet.Instance.Send<GetAllianceTaskListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_QUEST_GET_LIST, param, delegate(GetAllianceTaskListVO receive)
         {
             // The refresh time is saved for this type even when the list is null.
             TaskProxy.Instance.updateTimeTaskRefreshTime(receive.refresh, type);
@@ -840,7 +840,7 @@ public partial class NetProxy : Proxy
         param.Add("type", type);
         param.Add("pos_id", pos);
         param.Add("jw_id", workerID);
-        GKNet.Instance.Send<AcceptAllianceTaskVO>(NetAPI.GAME_SERVER, 16092, param, delegate(AcceptAllianceTaskVO receive)
+        GKNet.Instance.Send<AcceptAllianceTaskVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_QUEST_ACCEPT_QUEST, param, delegate(AcceptAllianceTaskVO receive)
         {
             // As in OnAcceptTask, the callback fires before state is applied.
             if (callBack != null)
@@ -887,7 +887,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("type", type);
         param.Add("pos_id", pos_id);
-        GKNet.Instance.Send<StartAllianceTaskVO>(NetAPI.GAME_SERVER, 16091, param, delegate(StartAllianceTaskVO receive)
+        GKNet.Instance.Send<StartAllianceTaskVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_QUEST_BEGIN_QUEST, param, delegate(StartAllianceTaskVO receive)
         {
             if (receive.job != null)
             {

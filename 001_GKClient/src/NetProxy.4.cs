@@ -17,7 +17,7 @@ public partial class NetProxy : Proxy
         param["mid"] = AccountProxy.MobileID;
         // On success the account info is reset and the new-game flag set before restart_game is
         // sent, so the restart sees the cleared account.
-        GKNet.Instance.Send1<BindIAccountServerVO>(NetAPI.GAME_SERVER, 13508, param, (BindIAccountServerVO receive) =>
+        GKNet.Instance.Send1<BindIAccountServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.START_NEW_GAME, param, (BindIAccountServerVO receive) =>
         {
             AccountProxy.ResetAccountInfo();
             GKPrefs.SetNewGameFlag(1);
@@ -37,7 +37,7 @@ public partial class NetProxy : Proxy
         param["type"] = type;
         param["t"] = time;
         param["v"] = vHash;
-        GKNet.Instance.Send1<BindIAccountServerVO>(NetAPI.GAME_SERVER, 13509, param, (BindIAccountServerVO receive) =>
+        GKNet.Instance.Send1<BindIAccountServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UNBIND_ACCOUNT, param, (BindIAccountServerVO receive) =>
         {
             // When the response is null, the stored ids stay as they were, but callback still
             // runs.
@@ -60,7 +60,7 @@ public partial class NetProxy : Proxy
     public void OnGetLoginChestList(System.Action callBack)
     {
         // On failure the error is only logged and callBack is not called.
-        GKNet.Instance.Send<ReceiveLoginChestVO>(NetAPI.GAME_SERVER, 13310, new Dictionary<string, object>(), (receive) =>
+        GKNet.Instance.Send<ReceiveLoginChestVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_LOGIN_CHEST_LIST, new Dictionary<string, object>(), (receive) =>
         {
             ActivityLoginProxy.Instance.SeedChests(receive.chest_list);
             if (callBack != null) callBack();
@@ -74,7 +74,7 @@ public partial class NetProxy : Proxy
     {
         var param = new Dictionary<string, object>();
         param["chest_type"] = chestType;
-        GKNet.Instance.Send<ReceiveOpenChestVO>(NetAPI.GAME_SERVER, 13311, param, (receive) =>
+        GKNet.Instance.Send<ReceiveOpenChestVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.OPEN_LOGIN_CHEST, param, (receive) =>
         {
             // The caller gets the rewards before they and the chest list are seeded locally.
             callBack(receive.rewards);
@@ -88,7 +88,7 @@ public partial class NetProxy : Proxy
         var param = new Dictionary<string, object>();
         param["chest_type"] = chestType;
         param["item_id"] = itemId;
-        GKNet.Instance.Send<ReceiveUnLockChestVO>(NetAPI.GAME_SERVER, 13312, param, (receive) =>
+        GKNet.Instance.Send<ReceiveUnLockChestVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UNLOCK_LOGIN_CHEST, param, (receive) =>
         {
             ItemProxy.Instance.ChangePlayerItems(receive.inventory);
             ActivityLoginProxy.Instance.SeedChests(receive.chest_list);
@@ -104,7 +104,7 @@ public partial class NetProxy : Proxy
     {
         var param = new Dictionary<string, object>();
         param["chest_id"] = chestId;
-        GKNet.Instance.Send<ReceiveLoginRewardsVO>(NetAPI.GAME_SERVER, 13313, param, (receive) =>
+        GKNet.Instance.Send<ReceiveLoginRewardsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_CHEST_REWARDS, param, (receive) =>
         {
             if (callBack != null) callBack(receive);
         }, error =>
@@ -120,7 +120,7 @@ public partial class NetProxy : Proxy
     {
         var param = new Dictionary<string, object>();
         param.Add("message_id", messageId);
-        GKNet.Instance.Send<SingleMessageVO>(NetAPI.GAME_SERVER, 13135, param, (receive) =>
+        GKNet.Instance.Send<SingleMessageVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ZPROTO_MESSAGE_GET_MESSAGE_BY_ID, param, (receive) =>
         {
             var vo = MessageProxy.Instance.GenerateData(receive.message);
             callBack(vo);
@@ -136,7 +136,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         // This shares command 13800 with OnGetSevenDaysList, but it shows no indicator, seeds
         // nothing and only hands the parsed view to the caller.
-        GKNet.Instance.Send<SevenDaysServerVO>(NetAPI.GAME_SERVER, 13800, param, delegate (SevenDaysServerVO receive)
+        GKNet.Instance.Send<SevenDaysServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_SEVENDAYS_LIST, param, delegate (SevenDaysServerVO receive)
         {
             if (callback != null)
             {
@@ -150,7 +150,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         // The indicator is keyed by the command id.
         NetIndicatorManager.Instance.ShowIndicator(13800, vo);
-        GKNet.Instance.Send<SevenDaysServerVO>(NetAPI.GAME_SERVER, 13800, param, delegate (SevenDaysServerVO receive)
+        GKNet.Instance.Send<SevenDaysServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_SEVENDAYS_LIST, param, delegate (SevenDaysServerVO receive)
         {
             SevenDaysLoginProxy.Instance.Seed7Days(receive);
         });
@@ -161,7 +161,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("day", day);
         NetIndicatorManager.Instance.ShowIndicator(13801, vo);
-        GKNet.Instance.Send<SevenDaysClaimServerVo>(NetAPI.GAME_SERVER, 13801, param, delegate (SevenDaysClaimServerVo receive)
+        GKNet.Instance.Send<SevenDaysClaimServerVo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CLAIM_SEVENDAYS_ITEM, param, delegate (SevenDaysClaimServerVo receive)
         {
             // The callback runs before the reward inventory is applied to the player's items.
             if (callback != null)
@@ -182,7 +182,7 @@ public partial class NetProxy : Proxy
             param["monster_id"] = vo.obj_id;
         }
         NetIndicatorManager.Instance.ShowIndicator(13700, VO);
-        GKNet.Instance.Send<ReceiveMerchantItemListVO>(NetAPI.GAME_SERVER, 13700, param, (receive) =>
+        GKNet.Instance.Send<ReceiveMerchantItemListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MERCHANT_SALE_LIST, param, (receive) =>
         {
             // A negative obj_id marks the merchant shown in the city, not one on the map. Its
             // status fields are copied from the response before SeedMerchant below, so the seeded
@@ -217,7 +217,7 @@ public partial class NetProxy : Proxy
         // This reuses the list command with only the id and replaces the items; merchant status is
         // left untouched.
         param["monster_id"] = obj_id;
-        GKNet.Instance.Send<ReceiveMerchantItemListVO>(NetAPI.GAME_SERVER, 13700, param, (receive) =>
+        GKNet.Instance.Send<ReceiveMerchantItemListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MERCHANT_SALE_LIST, param, (receive) =>
         {
             MapMerchantProxy.Instance.SeedMerchantItems(receive.merchant_saled_list, true);
             callBack();
@@ -229,7 +229,7 @@ public partial class NetProxy : Proxy
         var param = new Dictionary<string, object>();
         param["monster_id"] = monsterId;
         param["merchant_item_id"] = id;
-        GKNet.Instance.Send<ReceiveExchangeMerchantItemVO>(NetAPI.GAME_SERVER, 13701, param, (receive) =>
+        GKNet.Instance.Send<ReceiveExchangeMerchantItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MERCHANT_EXCHANGE_ITEM, param, (receive) =>
         {
             ItemProxy.Instance.ChangePlayerItems(receive.rewards.inventory);
             PlayerProxy.Instance.SeedConfig(receive.rewards.player_config);
@@ -262,7 +262,7 @@ public partial class NetProxy : Proxy
 
     public void OnGetAllianceLeaderPos(System.Action callBack)
     {
-        GKNet.Instance.Send<ReceiveAllianceLeaderPOS>(NetAPI.GAME_SERVER, 16105, new Dictionary<string, object>(), (receive) =>
+        GKNet.Instance.Send<ReceiveAllianceLeaderPOS>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ALLIANCE_LEADER_POS, new Dictionary<string, object>(), (receive) =>
         {
             PlayerProxy.Instance.SeedConfig(receive.player_config);
             // The positions come back as untyped dictionary values, hence Convert.ToInt32. A
@@ -283,7 +283,7 @@ public partial class NetProxy : Proxy
         // nothing is sent and callBack never runs.
         if (GKGameVO.kid == GKGameVO.CurrentKid)
         {
-            GKNet.Instance.Send<AllianceMemberListMapPosVO>(NetAPI.GAME_SERVER, 16016, new Dictionary<string, object>(), (receive) =>
+            GKNet.Instance.Send<AllianceMemberListMapPosVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_MEMBER_LIST_MAP_POS, new Dictionary<string, object>(), (receive) =>
             {
                 if (callBack != null)
                 {
@@ -304,7 +304,7 @@ public partial class NetProxy : Proxy
         param["y"] = vo.y;
         param["name"] = vo.name;
         param["type"] = (int)vo.type;
-        GKNet.Instance.Send<ReceiveBookmarkVO>(NetAPI.GAME_SERVER, 13404, param, delegate (ReceiveBookmarkVO receive)
+        GKNet.Instance.Send<ReceiveBookmarkVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SAVE_BOOKMARK_INFO, param, delegate (ReceiveBookmarkVO receive)
         {
             BookmarkProxy.Instance.SeedBookmark(receive.bookmark_info);
         });
@@ -317,7 +317,7 @@ public partial class NetProxy : Proxy
         param["y"] = vo.y;
         param["name"] = vo.name;
         param["type"] = (int)vo.type;
-        GKNet.Instance.Send<ReceiveBookmarkVO>(NetAPI.GAME_SERVER, 13405, param, delegate (ReceiveBookmarkVO receive)
+        GKNet.Instance.Send<ReceiveBookmarkVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UPDATE_BOOKMARK_INFO, param, delegate (ReceiveBookmarkVO receive)
         {
             BookmarkProxy.Instance.SeedBookmark(receive.bookmark_info);
             this.SendNotification(new DefaultNotication("updatebookmarklist"));
@@ -327,7 +327,7 @@ public partial class NetProxy : Proxy
     public void GetBookMarkInfoList(Action callback)
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveBookmarkListVO>(NetAPI.GAME_SERVER, 13403, param, delegate (ReceiveBookmarkListVO receive)
+        GKNet.Instance.Send<ReceiveBookmarkListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_BOOKMARK_LIST, param, delegate (ReceiveBookmarkListVO receive)
         {
             foreach (ApiReceiveBookMarkVO bookMark in receive.bookmark_list)
             {
@@ -352,7 +352,7 @@ public partial class NetProxy : Proxy
             longIntList.Add(list[i].id);
         }
         param["id"] = longIntList;
-        GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 13406, param, delegate (ServerResponseVO receive)
+        GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DELETE_BOOKMARK_INFO, param, delegate (ServerResponseVO receive)
         {
             for (int i = 0; i < list.Count; i++)
             {
@@ -370,7 +370,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["flag"] = flag;
-        GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 17009, param, delegate (ServerResponseVO receive)
+        GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.THRONE_CHOOSE_KING_FLAG, param, delegate (ServerResponseVO receive)
         {
             // The toaster is shown with 0f as its last argument, unlike the other toasters in this
             // file, which pass none.
@@ -392,7 +392,7 @@ public partial class NetProxy : Proxy
         param["type"] = type;
         // hideIndicator is also passed as the error handler, so the indicator closes on failure as
         // well as on success.
-        GKNet.Instance.Send1<ReceiveCaveMonster>(NetAPI.GAME_SERVER, 13190, param, delegate (ReceiveCaveMonster receive)
+        GKNet.Instance.Send1<ReceiveCaveMonster>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_CAVE_MONSTER_INFO, param, delegate (ReceiveCaveMonster receive)
         {
             SmallGameProxy.Instance.SeedMonsterInfo(receive.cave_mon, receive.cfg_monster_game, receive.swords, receive.free_attack_count);
             this.SendNotification(new DefaultNotication("update_cave_monster_info"));
@@ -408,7 +408,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["type"] = type;
-        GKNet.Instance.Send<ReceiveAttackCaveMonster>(NetAPI.GAME_SERVER, 13191, param, delegate (ReceiveAttackCaveMonster receive)
+        GKNet.Instance.Send<ReceiveAttackCaveMonster>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ATTACK_CAVE_MONSTER, param, delegate (ReceiveAttackCaveMonster receive)
         {
             SmallGameProxy.Instance.SeedMonsterInfo(receive.cave_mon, null, receive.swords, receive.free_attack_count);
             if (callback != null)
@@ -423,7 +423,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["to_mode"] = mode;
         param["type"] = type;
-        GKNet.Instance.Send<ReceiveCaveMonster>(NetAPI.GAME_SERVER, 13192, param, delegate (ReceiveCaveMonster receive)
+        GKNet.Instance.Send<ReceiveCaveMonster>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SWITCH_ATTACK_CAVE_MODE, param, delegate (ReceiveCaveMonster receive)
         {
             // This response's swords field is not read, and int.MinValue is passed in its place.
             SmallGameProxy.Instance.SeedMonsterInfo(receive.cave_mon, receive.cfg_monster_game, int.MinValue, receive.free_attack_count);
@@ -442,7 +442,7 @@ public partial class NetProxy : Proxy
         param["no"] = no;
         param["slot_id"] = slot_id;
         param["type"] = type;
-        GKNet.Instance.Send<ReceiveCaveMonster>(NetAPI.GAME_SERVER, 13193, param, delegate (ReceiveCaveMonster receive)
+        GKNet.Instance.Send<ReceiveCaveMonster>(NetAPI.GAME_SERVER, NetAPI.SendAPI.OPEN_CAVE_MONSTER_CHEST, param, delegate (ReceiveCaveMonster receive)
         {
             // Config is refreshed along with the monster, but swords and the free-attack count are
             // not passed.
@@ -458,7 +458,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["type"] = type;
-        GKNet.Instance.Send<ReceiveAttackCaveMonster>(NetAPI.GAME_SERVER, 13194, param, delegate (ReceiveAttackCaveMonster receive)
+        GKNet.Instance.Send<ReceiveAttackCaveMonster>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CLAIM_CAVE_MONSTER_REWARD, param, delegate (ReceiveAttackCaveMonster receive)
         {
             // Only the monster state is refreshed here, with no config, swords or free-attack
             // count.
@@ -486,7 +486,7 @@ public partial class NetProxy : Proxy
     public void GetPlayerEvaGift()
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
-        GKNet.Instance.Send<EvaGiftDataVO>(NetAPI.GAME_SERVER, 13137, param, delegate (EvaGiftDataVO receive)
+        GKNet.Instance.Send<EvaGiftDataVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_EVA_GIFT, param, delegate (EvaGiftDataVO receive)
         {
             EvaGiftProxy.Instance.SeedGift(receive.server_gift);
         });
@@ -496,7 +496,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         NetIndicatorManager.Instance.ShowIndicator(13138, vo);
-        GKNet.Instance.Send<EvaGiftRewardVO>(NetAPI.GAME_SERVER, 13138, param, delegate (EvaGiftRewardVO receive)
+        GKNet.Instance.Send<EvaGiftRewardVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CLAIM_EVA_GIFT, param, delegate (EvaGiftRewardVO receive)
         {
             if (receive.server_gift != null)
             {
@@ -533,7 +533,7 @@ public partial class NetProxy : Proxy
         param["group"] = types;
         // The reply carries nothing that is used here, and local message state is not changed by
         // this call.
-        GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, 13136, param, delegate (ServerResponseVO receive)
+        GKNet.Instance.Send<ServerResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.MESSAGE_READ, param, delegate (ServerResponseVO receive)
         {
 
         });
@@ -575,7 +575,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["building_type"] = types;
         NetIndicatorManager.Instance.ShowIndicator(16201, vo);
-        GKNet.Instance.Send<AllianceBuildingResponseVO>(NetAPI.GAME_SERVER, 16201, param, delegate (AllianceBuildingResponseVO receive)
+        GKNet.Instance.Send<AllianceBuildingResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ALLIANCE_BUILDING_INFO, param, delegate (AllianceBuildingResponseVO receive)
         {
             // The requested types are passed along with the response, so the proxy knows which
             // building types this reply covers.
@@ -589,7 +589,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["building_objid"] = objId;
         NetIndicatorManager.Instance.ShowIndicator(16202, vo);
-        GKNet.Instance.Send<AllianceBuildingDetailsResponeVO>(NetAPI.GAME_SERVER, 16202, param, delegate (AllianceBuildingDetailsResponeVO receive)
+        GKNet.Instance.Send<AllianceBuildingDetailsResponeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_ALLIANCE_BUILDING_DETAILS, param, delegate (AllianceBuildingDetailsResponeVO receive)
         {
             if (callBack != null)
             {
@@ -611,7 +611,7 @@ public partial class NetProxy : Proxy
         {
             param["scene_obj_type"] = scene_obj_type;
         }
-        GKNet.Instance.Send<AllianceBuildingResponseVO>(NetAPI.GAME_SERVER, 16200, param, delegate (AllianceBuildingResponseVO receive)
+        GKNet.Instance.Send<AllianceBuildingResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLACE_ALLIANCE_BUILDING, param, delegate (AllianceBuildingResponseVO receive)
         {
             // Territory is seeded with the placed type id before config and resources are applied.
             AllianceTerritoryProxy.Instance.SeedTerritoryInfo(receive, typeId);
@@ -628,7 +628,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param["building_objid"] = objId;
-        GKNet.Instance.Send<AllianceBuildingDetailsResponeVO>(NetAPI.GAME_SERVER, 16203, param, delegate (AllianceBuildingDetailsResponeVO receive)
+        GKNet.Instance.Send<AllianceBuildingDetailsResponeVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_BUILDING_RETRACT, param, delegate (AllianceBuildingDetailsResponeVO receive)
         {
             AllianceBuildingResponseVO vo = new AllianceBuildingResponseVO();
             vo.buildings = new List<AllianceBuildingResultVO>();
@@ -659,7 +659,7 @@ public partial class NetProxy : Proxy
         // never runs.
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<AddAllianceBuildingValueVO>(NetAPI.GAME_SERVER, 16205, param, delegate (AddAllianceBuildingValueVO receive)
+            GKNet.Instance.Send<AddAllianceBuildingValueVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_BUILDING_MOVE, param, delegate (AddAllianceBuildingValueVO receive)
         {
             PlayerProxy.Instance.SeedResource(receive.player_resource);
             // Resources, items and the building detail are all updated from the one reply before
