@@ -16,7 +16,7 @@ public partial class NetProxy : Proxy
     {
         // Code 0 is the combined state push: any field may be null, and each block applies only
         // the parts present, so one push can update many subsystems at once.
-        GKNet.Instance.Reveive<ServerResponseVO>(svrAddress, 0 , delegate(ServerResponseVO receive) 
+        GKNet.Instance.Reveive<ServerResponseVO>(svrAddress, NetAPI.ReceiveAPI.COMMON_BROADCAST , delegate(ServerResponseVO receive) 
         {
             if(receive.player_dragon != null)
             {
@@ -263,7 +263,7 @@ public partial class NetProxy : Proxy
         });
 
         // 15004 passes the raw dictionary straight to the map proxy with no typed parsing here.
-        GKNet.Instance.Reveive<Dictionary<string, object>>(svrAddress, 15004, delegate(Dictionary<string, object> receive)
+        GKNet.Instance.Reveive<Dictionary<string, object>>(svrAddress, NetAPI.ReceiveAPI.UPDATE_MAP_OBJ_BROADCAST, delegate(Dictionary<string, object> receive)
         {
             MapProxy.Instance.SeedSceneObjStates(receive);
         });
@@ -274,7 +274,7 @@ public partial class NetProxy : Proxy
         });
 
         // The payload of 11004 is not read; only the code itself is handled.
-        GKNet.Instance.Reveive<Dictionary<string, string>>(svrAddress, 11004, delegate(Dictionary<string, string> receive)
+        GKNet.Instance.Reveive<Dictionary<string, string>>(svrAddress, NetAPI.ReceiveAPI.OTHER_LOGIN_IN, delegate(Dictionary<string, string> receive)
         {
             NetRTS.HandleSvrCode(11004, string.Empty);
         });
