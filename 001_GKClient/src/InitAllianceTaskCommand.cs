@@ -21,7 +21,7 @@ public class InitAllianceTaskCommand : SimpleCommand
         int type = 1;
         var data = new Dictionary<string, object>();
         data.Add("type", type);
-        GKNet.Instance.Send<GetAllianceTaskListVO>(NetAPI.GAME_SERVER, 16090, data, receive => {
+        GKNet.Instance.Send<GetAllianceTaskListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_QUEST_GET_LIST, data, receive => {
             // The refresh time is updated even when the lists are null. The tasks are seeded only
             // when both lists are present.
             TaskProxy.Instance.updateTimeTaskRefreshTime(receive.refresh, type);

@@ -19,7 +19,7 @@ public class InitBuildingCommand : SimpleCommand
         var data = new Dictionary<string, object>();
         // This is the only step that waits for its reply before going on. If succ is not 1,
         // mainGameNotification is never sent and loading stops here.
-        GKNet.Instance.Send<ReceiveInitBuildingVO>(NetAPI.GAME_SERVER, 13003, data, obj => {
+        GKNet.Instance.Send<ReceiveInitBuildingVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_BUILDING_INFO, data, obj => {
             if (obj.succ == 1) {
                 CityProxy.Instance.SeedBuildings(obj.list);
                 CoroutineSystem.Instance.DelaySendNotification("mainGameNotification");

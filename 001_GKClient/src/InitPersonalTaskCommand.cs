@@ -20,7 +20,7 @@ public class InitPersonalTaskCommand : SimpleCommand
         int type = 2;
         var data = new Dictionary<string, object>();
         data.Add("type", type);
-        GKNet.Instance.Send<GetAllianceTaskListVO>(NetAPI.GAME_SERVER, 16090, data, receive => {
+        GKNet.Instance.Send<GetAllianceTaskListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_QUEST_GET_LIST, data, receive => {
             TaskProxy.Instance.updateTimeTaskRefreshTime(receive.refresh, type);
             if (receive.list != null && receive.gds_list != null) {
                 TaskProxy.Instance.initPlayerTimeTasks(receive.list, receive.gds_list, type);

@@ -19,7 +19,7 @@ public class InitResearchCommand : SimpleCommand
         var data = new Dictionary<string, object>();
         // Player research is requested after the definitions were seeded. The hospital step is
         // sent without waiting for the reply.
-        GKNet.Instance.Send<ReceiveInitResearchVO>(NetAPI.GAME_SERVER, 13120, data, obj => {
+        GKNet.Instance.Send<ReceiveInitResearchVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RESEARCH_INIT, data, obj => {
             ResearchProxy.Instance.SeedPlayerResearchs(obj.techs, true);
         }, null, false);
 

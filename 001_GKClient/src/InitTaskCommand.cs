@@ -19,7 +19,7 @@ public class InitTaskCommand : SimpleCommand
         var data = new Dictionary<string, object>();
         // Player tasks are seeded when the reply arrives, which may be after the alliance task
         // step has already started.
-        GKNet.Instance.Send<ReceiveInitTaskVO>(NetAPI.GAME_SERVER, 13151, data, receive => {
+        GKNet.Instance.Send<ReceiveInitTaskVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_TASK_LIST, data, receive => {
             TaskProxy.Instance.initPlayerTasks(receive.mission_list);
         }, null, false);
 
