@@ -83,13 +83,13 @@ public class MarchLineContainer : MonoBehaviour
             marchLineDic[marchline.obj_id].transform.Reset();
             marchLineDic[marchline.obj_id].Create(marchline, layout);
             marchLineDic[marchline.obj_id].gameObject.SetActive(true);
-            MarchSubType empm = (MarchSubType)marchline.last_march_type;
+            MarchSubType lastMarchType = (MarchSubType)marchline.last_march_type;
             MarchSubType march_type = (MarchSubType)marchline.march_type;
-            MapTypeConstants mtc = (MapTypeConstants)marchline.target_objtype;
+            MapTypeConstants targetType = (MapTypeConstants)marchline.target_objtype;
             // A return march from an attack on a city, monster or campsite starts hidden if its
             // start point is still in fightingMarch. The attack callback in RemoveMarch shows it
             // again later.
-            if (empm == MarchSubType.ATTACK && march_type == MarchSubType.BACK && (mtc == MapTypeConstants.CITY || mtc == MapTypeConstants.MONSTER || mtc == MapTypeConstants.CAMPSITE || mtc == MapTypeConstants.ALLIANCE_CAMPSITE))
+            if (lastMarchType == MarchSubType.ATTACK && march_type == MarchSubType.BACK && (targetType == MapTypeConstants.CITY || targetType == MapTypeConstants.MONSTER || targetType == MapTypeConstants.CAMPSITE || targetType == MapTypeConstants.ALLIANCE_CAMPSITE))
             {
                 Vector2 fightingArea = new Vector2(marchline.startWorldX, marchline.startWorldY);
                 if (fightingMarch.Contains(fightingArea))
