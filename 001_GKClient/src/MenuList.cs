@@ -506,11 +506,11 @@ public class MenuList : MonoBehaviour
             Vector3 p = items[menuIndex].transform.position;
             titleList[titleIndex].transform.position = p;
 
-            Vector3 ponball = titleList[titleIndex].transform.localPosition;
+            Vector3 titlePos = titleList[titleIndex].transform.localPosition;
             //新UI标题的处理
-            ponball.x += (55 + offsetX);
-            ponball.y += (24 * (i + 1));
-            titleList[titleIndex].transform.localPosition = ponball;
+            titlePos.x += (55 + offsetX);
+            titlePos.y += (24 * (i + 1));
+            titleList[titleIndex].transform.localPosition = titlePos;
         }
         else
         {
@@ -528,9 +528,9 @@ public class MenuList : MonoBehaviour
         {
             UISprite sprite = icoTransform.GetComponent<UISprite>();
             sprite.spriteName = Utils.getResourceSpriteName(mapTypeConstants);
-            Vector3 ps = titleList[titleIndex].transform.localPosition;
-            ps.x += 24;
-            titleList[titleIndex].transform.localPosition = ps;
+            Vector3 titlePos = titleList[titleIndex].transform.localPosition;
+            titlePos.x += 24;
+            titleList[titleIndex].transform.localPosition = titlePos;
         }
     }
 }
