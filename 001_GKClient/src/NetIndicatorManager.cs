@@ -67,13 +67,13 @@ public class NetIndicatorManager
 			}
             IndicatorList.Remove(mutexKey);
         }
-        NetIndicator scp = vo.trigger.GetComponent<NetIndicator>();
-        if (null == scp)
+        NetIndicator netIndicator = vo.trigger.GetComponent<NetIndicator>();
+        if (null == netIndicator)
         {
-            scp = vo.trigger.AddComponent<NetIndicator>();
+            netIndicator = vo.trigger.AddComponent<NetIndicator>();
         }
-        IndicatorList.Add(mutexKey, scp);
-        scp.Show(mutexKey,vo);
+        IndicatorList.Add(mutexKey, netIndicator);
+        netIndicator.Show(mutexKey,vo);
 
     }
 	
