@@ -125,8 +125,8 @@ public class IAPView : BaseListView
             {
                 if (typeVoList != null)
                 {
-                    if (typeToList.ContainsKey((int)preType)) typeToList[(int)preType].AddRange(typeVoList);
-                    else typeToList.Add((int)preType, typeVoList);
+                    if (typeToList.ContainsKey(preType)) typeToList[preType].AddRange(typeVoList);
+                    else typeToList.Add(preType, typeVoList);
                 }
                 typeVoList = new List<GKClient.IapVO>();
                 preType = vo.IapGDS.iap_type;
@@ -135,8 +135,8 @@ public class IAPView : BaseListView
         }
         if (typeVoList != null && typeVoList.Count > 0)
         {
-            if (typeToList.ContainsKey((int)preType)) typeToList[(int)preType].AddRange(typeVoList);
-            else typeToList.Add((int)preType, typeVoList);
+            if (typeToList.ContainsKey(preType)) typeToList[preType].AddRange(typeVoList);
+            else typeToList.Add(preType, typeVoList);
         }
 
         foreach (int key in typeToList.Keys)
@@ -152,7 +152,7 @@ public class IAPView : BaseListView
                         {
                             List<GKClient.IapVO> eachVoList = new List<GKClient.IapVO>();
                             eachVoList.Add(vo);
-                            this.itemDataList.Add(new IAPItemData((int)key, eachVoList));
+                            this.itemDataList.Add(new IAPItemData(key, eachVoList));
                         }
                     }
                     break;
@@ -168,7 +168,7 @@ public class IAPView : BaseListView
                                     eachVoList.Add(curTypeVoList[indexInList + indexInRow]);
                                 }
                             }
-                            this.itemDataList.Add(new IAPItemData((int)key, eachVoList));
+                            this.itemDataList.Add(new IAPItemData(key, eachVoList));
                         }
                     }
                     break;
@@ -184,7 +184,7 @@ public class IAPView : BaseListView
                                     eachVoList.Add(curTypeVoList[indexInList + indexInRow]);
                                 }
                             }
-                            this.itemDataList.Add(new IAPItemData((int)key, eachVoList));
+                            this.itemDataList.Add(new IAPItemData(key, eachVoList));
                         }
                     }
                     break;
@@ -332,10 +332,10 @@ public class IAPView : BaseListView
             isPageMoving = true;
             if (type == MOVE_TYPE_DIRECT)
             {
-                int num = itemDataList.Count;
+                int pageCount = itemDataList.Count;
                 // For a jump, the duration grows with the distance, from 0.3 up to 2.0 seconds for
                 // the full span.
-                float delta = 0.3f + 1.7f * Math.Abs(newPageIndex - oldIndex) / (num - 1);
+                float delta = 0.3f + 1.7f * Math.Abs(newPageIndex - oldIndex) / (pageCount - 1);
                 listView.Focus(newPageIndex, delta);
                 hideArrows();
                 Invoke("setPageUI", delta + 0.02f);
@@ -367,8 +367,7 @@ public class IAPView : BaseListView
         {
             return;
         }
-        int index = 0;
-        index = listView.FocusedItemIndex;
+        int index = listView.FocusedItemIndex;
         setArrows(index);
         isPageMoving = false;
 

@@ -233,14 +233,14 @@ public partial class MapDragLayer : MonoBehaviour
     {
         MapVO mapVo = MapProxy.Instance.MapVO;
         List<MapCoord> centerCoord = MapCoord.GetCenterCoord(coord[0], coord[1], vo.r, false);
-        foreach (var temp in hexLayer.displayList)
+        foreach (var hexCell in hexLayer.displayList)
         {
-            var cellVo = mapVo.GetCell(temp.worldx, temp.worldy);
+            var cellVo = mapVo.GetCell(hexCell.worldx, hexCell.worldy);
 
-            temp.Seed(cellVo,
-                (centerCoord.FindIndex((c) => { return c.x == temp.worldx && c.y == temp.worldy; })) >= 0);
+            hexCell.Seed(cellVo,
+                (centerCoord.FindIndex((c) => { return c.x == hexCell.worldx && c.y == hexCell.worldy; })) >= 0);
 
-            MapProxy.Instance.AddUpdateQueue(temp);
+            MapProxy.Instance.AddUpdateQueue(hexCell);
         }
 
         MapProxy.Instance.setUpdateQueueCount();
@@ -250,12 +250,12 @@ public partial class MapDragLayer : MonoBehaviour
     {
         MapVO mapVo = MapProxy.Instance.MapVO;
 
-        foreach (var temp in hexLayer.displayList)
+        foreach (var hexCell in hexLayer.displayList)
         {
-            var cellVo = mapVo.GetCell(temp.worldx, temp.worldy);
-            temp.Seed(cellVo, false);
+            var cellVo = mapVo.GetCell(hexCell.worldx, hexCell.worldy);
+            hexCell.Seed(cellVo, false);
 
-            MapProxy.Instance.AddUpdateQueue(temp);
+            MapProxy.Instance.AddUpdateQueue(hexCell);
         }
 
         MapProxy.Instance.setUpdateQueueCount();
@@ -317,7 +317,6 @@ public partial class MapDragLayer : MonoBehaviour
     {
         if (vo.isResourceSite)
         {
-            MapCoord mapCoord = new MapCoord(cell.worldx, cell.worldy);
             MapCellVO cityCellVo = new MapCellVO(AllianceTerritoryProxy.Instance.territory.city.x,
                                                 AllianceTerritoryProxy.Instance.territory.city.y, GKGameVO.kid);
 
@@ -352,8 +351,6 @@ public partial class MapDragLayer : MonoBehaviour
                         {
                             if (mapCell.building != null)
                             {
-                                MapCoord singleCoord = new MapCoord(target.worldx, target.worldy);
-
                                 isInter = IsIntersect(new List<MapCoord>() { coord }, mapCell.obj_id);
                                 if (isInter)
                                 {
@@ -408,7 +405,6 @@ public partial class MapDragLayer : MonoBehaviour
                             {
                                 if (mapCell.building != null)
                                 {
-                                    MapCoord singleCoord = new MapCoord(target.worldx, target.worldy);
                                     if (mapCell.building.IsCity)
                                     {
                                         sameIsInter = IsIntersect(MapCoord.GetCenterCoord(coord.x, coord.y, vo.r + 1, false), mapCell.obj_id) &&
@@ -525,7 +521,6 @@ public partial class MapDragLayer : MonoBehaviour
         }
 
         {
-            bool isResourceSitesValid = false;
             int vaildCount = 0;
 
             cnt = voList.Count;
@@ -542,17 +537,8 @@ public partial class MapDragLayer : MonoBehaviour
                         !soloVo.IsFire &&
                         !IsInOtherBuilding(soloVo))
                     {
-                        isResourceSitesValid = true;
                         vaildCount++;
                     }
-                    else
-                    {
-                        isResourceSitesValid = false;
-                    }
-                }
-                else
-                {
-                    isResourceSitesValid = false;
                 }
             }
 
@@ -668,10 +654,10 @@ public partial class MapDragLayer : MonoBehaviour
                                 ()=>
                                 {
                                     int price= 0;
-                                    if( ItemProxy.Instance.getPlayerItemVO(20006) == null)
-                                    price = StoreProxy.Instance.getStorePrice(20006);
+                                    if( ItemProxy.Instance.getPlayerItemVO(ItemProxy.ID_ALLIANCE_CITY_TELEPORT) == null)
+                                    price = StoreProxy.Instance.getStorePrice(ItemProxy.ID_ALLIANCE_CITY_TELEPORT);
                                     MapProxy.Instance.ExitPlaceMode(vo, localX, localY);
-                                    NetProxy.Instance.RePlaceAllianceBuilding(vo, vo.id, 20006,1,price,localX,localY,()=>
+                                    NetProxy.Instance.RePlaceAllianceBuilding(vo, vo.id, ItemProxy.ID_ALLIANCE_CITY_TELEPORT,1,price,localX,localY,()=>
                                     {
                                         hexLayer.PlayBuildingAnimation(vo, localX, localY);
                                     });

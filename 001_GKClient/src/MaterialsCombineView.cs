@@ -239,7 +239,6 @@ public class MaterialsCombineView : GKContent {
             
             var ggem = (GKClient.EquipGemVO)item;
             int originalCount = 2;
-            int originalMaxCount = 4;
             int curCount = 0;
             // At least two gems are needed to merge; below that the merge buttons hide and only
             // the owned gems fill slots.
@@ -368,13 +367,13 @@ public class MaterialsCombineView : GKContent {
                 foreach (KeyValuePair<int, GKClient.ItemVO> pair in dic) {
                     if (pair.Value.id == itemid) {
                         hashad = true;
-                        itemlist.Add((GKClientVO)pair.Value);
+                        itemlist.Add(pair.Value);
                         break;
                     }
                 }
             }
             if (!hashad) {
-                itemlist.Add((GKClientVO)new GKClient.ItemVO(itemid, 0));
+                itemlist.Add(new GKClient.ItemVO(itemid, 0));
             }
         }
         return itemlist;
@@ -623,11 +622,11 @@ public class MaterialsCombineView : GKContent {
         GetAndUseItemData gd = null;
         // The safe-merge item depends on the resulting level: below 4, below 6, or 6 and up.
         if (nextLv < 4) {
-            gd = new GetAndUseItemData(new int[] { 44001 }, null, string.Empty);
+            gd = new GetAndUseItemData(new int[] { ItemProxy.ID_PRIMARY_LUCKY }, null, string.Empty);
         } else if (nextLv < 6) {
-            gd = new GetAndUseItemData(new int[] { 44002 }, null, string.Empty);
+            gd = new GetAndUseItemData(new int[] { ItemProxy.ID_MIDDLE_LUCKY }, null, string.Empty);
         } else {
-            gd = new GetAndUseItemData(new int[] { 44003 }, null, string.Empty);
+            gd = new GetAndUseItemData(new int[] { ItemProxy.ID_HIGH_LUCKY }, null, string.Empty);
         }
         int curFillCellCount = getFillCellCount();
         // The gem ID and the chosen count travel with the use-item request, so the safe merge uses
@@ -763,9 +762,9 @@ public class MaterialsCombineView : GKContent {
             GKClient.EquipGemVO gemvo = elist != null ? elist.Find(g => g.GemLevel == i) : null;
             if (gemvo == null) {
                 var itemID = GDSManager.Instance.equipGemGDS.Find(g => (g.GemType == gemType && g.GEM_LEVEL == i)).GEM_ID;
-                itemlist.Add((GKClientVO)new GKClient.EquipGemVO(itemID, 0));
+                itemlist.Add(new GKClient.EquipGemVO(itemID, 0));
             } else {
-                itemlist.Add((GKClientVO)gemvo);
+                itemlist.Add(gemvo);
             }
 
         }

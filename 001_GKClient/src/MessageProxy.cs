@@ -496,11 +496,9 @@ public class MessageProxy : Proxy
 
                 // A message already present clashes with the unique (id, category) index, but it
                 // is stored, so it still moves progress.
-                int nrow = DB.InsertIntoSpecific(messageTableName, keys, values);
-                {
-                    if(message.id > maxid)
-                        maxid = message.id;
-                }
+                DB.InsertIntoSpecific(messageTableName, keys, values);
+                if(message.id > maxid)
+                    maxid = message.id;
 
 				// Closed after every row, so each insert opens its own connection.
 				DB.CloseSqlConnection ();
@@ -527,9 +525,9 @@ public class MessageProxy : Proxy
             MessageContentVO value = null;
             // Category 2 always uses factory type 6 whatever its stored type. Other categories
             // pick a class by type.
-            if (category == 2)
+            if (category == MessageCategory.PRIVATE)
             {
-                value = MessageContentFactory.Create(6);
+                value = MessageContentFactory.Create(MessageContentType.PRIVATE);
             }
             else
             {
@@ -568,9 +566,9 @@ public class MessageProxy : Proxy
     {
         int category = message.channel;
         MessageContentVO value = null;
-        if (category == 2)
+        if (category == MessageCategory.PRIVATE)
         {
-            value = MessageContentFactory.Create(6);
+            value = MessageContentFactory.Create(MessageContentType.PRIVATE);
         }
         else
         {
@@ -833,7 +831,7 @@ public class MessageProxy : Proxy
         if (verify(message))
         {
             ResetRequestParm();
-			NetProxy.Instance.OnSendMessage ((int)playerId, message, hasToaster, btnSend == null ? null : new NetIndicatorVO { trigger = btnSend });
+			NetProxy.Instance.OnSendMessage (playerId, message, hasToaster, btnSend == null ? null : new NetIndicatorVO { trigger = btnSend });
         }
         }
         else {
@@ -863,7 +861,7 @@ public class MessageProxy : Proxy
     public void SendRallyNotification(string rally) {
         if(rally.StartsWith("rally")) {
             if(rally.IndexOf(',') < 0) {
-                SendNotification(new RallyStatusNotication(rally + "Notification", (string[])null, (string)null));
+                SendNotification(new RallyStatusNotication(rally + "Notification", null, null));
             } else {
                 string[] vs = rally.Split(',');
                 SendNotification(new RallyStatusNotication(vs[0] + "Notification", vs, rally));
@@ -884,12 +882,12 @@ public class MessageProxy : Proxy
         MessageSummaryVO message = new MessageSummaryVO();
         message.SetContent(list);
 
-        if(message.category == 1){
-          if(message.type == 1 || message.type == 24){
+        if(message.category == MessageCategory.REPORTS){
+          if(message.type == MessageContentType.GATHERING || message.type == MessageContentType.MERCHANT_STATION_INCOME){
                 message.headbg = "msg_2";
           }
 
-          if(message.type == 16 || message.type == 17){
+          if(message.type == MessageContentType.VIEWTOWER_ATTACKED || message.type == MessageContentType.VIEWTOWER_DESTROYED){
                 message.headbg="msg_13";
           }
         }
@@ -1156,8 +1154,7 @@ public class MessageProxy : Proxy
                 query = "SELECT COUNT(1) as cnt FROM (SELECT * FROM messages where category in (" + MessageCategorysToStrings(categorys) + ") group by category,type)";
                 break;
         }
-        int total = GetMessageCountByQuery(query) + count;
-        return total;
+        return GetMessageCountByQuery(query) + count;
     }
 
     /// <summary>
@@ -1181,7 +1178,7 @@ public class MessageProxy : Proxy
     {
         string query = string.Empty;
         // In categories 2 and 7, the player's own sent mail is never counted as unread.
-        if (category == 2 || category==7)
+        if (category == MessageCategory.PRIVATE || category==MessageCategory.ALLIANCE_TOALL)
         {
             query = "SELECT COUNT(1) as cnt FROM messages WHERE category=" + category + " AND type=" + type + " AND status=0 AND from_id !=" + PlayerProxy.Instance.playerId;
         }
@@ -1220,8 +1217,7 @@ public class MessageProxy : Proxy
                 query = "SELECT COUNT(1) as cnt FROM messages WHERE category in (" + MessageCategorysToStrings(categorys) + ") AND status=0 AND from_id !=" + PlayerProxy.Instance.playerId;
                 break;
         }
-        int total = GetMessageCountByQuery(query);
-        return total;
+        return GetMessageCountByQuery(query);
     }
 
     private int[] GetCategorysByViewTab(MessageViewTab tab)
