@@ -35,26 +35,26 @@ namespace GKClient
         /// </summary>
         private string getSubTitle(bool haveCoord, PvPReportTypeConstants type)
         {
-            string language = string.Empty;
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
+            string text = string.Empty;
+            Dictionary<string, object> args = new Dictionary<string, object>();
             MapTypeConstants target_objtype = (MapTypeConstants) this.details.target_objtype;
             if ((target_objtype == MapTypeConstants.CAMPSITE) || (target_objtype == MapTypeConstants.ALLIANCE_CAMPSITE))
             {
                 switch (type)
                 {
                     case PvPReportTypeConstants.ATTACK_SUCCEED:
-                        dictionary["level"] = this.details.d_level;
-                        return I18n.T("dialogs.barbariancamp.battlesucceed", dictionary);
+                        args["level"] = this.details.d_level;
+                        return I18n.T("dialogs.barbariancamp.battlesucceed", args);
 
                     case PvPReportTypeConstants.ATTACK_FAILED:
                     case PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY:
-                        dictionary["level"] = this.details.d_level;
-                        return I18n.T("dialogs.barbariancamp.battlefailed", dictionary);
+                        args["level"] = this.details.d_level;
+                        return I18n.T("dialogs.barbariancamp.battlefailed", args);
 
                     case PvPReportTypeConstants.CAMPSITE_DISAPPEAR:
                         return I18n.T("dialogs.message.monster.invalidattack", null);
                 }
-                return language;
+                return text;
             }
             switch (type)
             {
@@ -62,32 +62,32 @@ namespace GKClient
                 case PvPReportTypeConstants.DEFENSE_FAILED:
                     // The defender sees the attacker's name; only the first attacker name is used,
                     // so a list with no names throws here.
-                    dictionary["player"] = Utils.AddBrackets(this.details.a_alliance_tag, this.details.a_player_name[0]);
+                    args["player"] = Utils.AddBrackets(this.details.a_alliance_tag, this.details.a_player_name[0]);
                     if (target_objtype == MapTypeConstants.CITY)
                     {
-                        return I18n.T("dialogs.pvpreport.defensecity", dictionary);
+                        return I18n.T("dialogs.pvpreport.defensecity", args);
                     }
-                    dictionary["coord"] = haveCoord ? $"x:{this.details.x} y:{this.details.y}" : string.Empty;
-                    return I18n.T("dialogs.pvpreport.defenseres", dictionary);
+                    args["coord"] = haveCoord ? $"x:{this.details.x} y:{this.details.y}" : string.Empty;
+                    return I18n.T("dialogs.pvpreport.defenseres", args);
 
                 case PvPReportTypeConstants.ATTACK_SUCCEED:
                 case PvPReportTypeConstants.ATTACK_FAILED:
                 case PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY:
                     // The attacker sees the defender's first name with the defender alliance tag.
-                    dictionary["player"] = Utils.AddBrackets(this.details.d_alliance_tag, this.details.d_player_name[0]);
+                    args["player"] = Utils.AddBrackets(this.details.d_alliance_tag, this.details.d_player_name[0]);
                     if (target_objtype == MapTypeConstants.CITY)
                     {
-                        return I18n.T("dialogs.pvpreport.attackcity", dictionary);
+                        return I18n.T("dialogs.pvpreport.attackcity", args);
                     }
-                    dictionary["coord"] = haveCoord ? $"x:{this.details.x} y:{this.details.y}" : string.Empty;
-                    return I18n.T("dialogs.pvpreport.attackres", dictionary);
+                    args["coord"] = haveCoord ? $"x:{this.details.x} y:{this.details.y}" : string.Empty;
+                    return I18n.T("dialogs.pvpreport.attackres", args);
 
                 case PvPReportTypeConstants.PROTECTION_FAILED:
-                    dictionary["player"] = Utils.AddBrackets(this.details.d_alliance_tag, this.details.d_player_name[0]);
-                    return I18n.T("dialogs.pvpreport.attackcity", dictionary);
+                    args["player"] = Utils.AddBrackets(this.details.d_alliance_tag, this.details.d_player_name[0]);
+                    return I18n.T("dialogs.pvpreport.attackcity", args);
 
                 default:
-                    return language;
+                    return text;
             }
         }
 
@@ -100,7 +100,7 @@ namespace GKClient
         {
             get
             {
-                string language = string.Empty;
+                string text = string.Empty;
                 MapTypeConstants target_objtype = (MapTypeConstants) this.details.target_objtype;
                 if ((target_objtype == MapTypeConstants.CAMPSITE) || (target_objtype == MapTypeConstants.ALLIANCE_CAMPSITE))
                 {
@@ -111,63 +111,63 @@ namespace GKClient
                     case PvPReportTypeConstants.ATTACK_FAILED:
                         if (target_objtype == MapTypeConstants.CITY)
                         {
-                            language = I18n.T("dialogs.pvpreport.siegefailed", null);
+                            text = I18n.T("dialogs.pvpreport.siegefailed", null);
                         }
                         else
                         {
-                            language = I18n.T("dialogs.pvpreport.battlefailed", null);
+                            text = I18n.T("dialogs.pvpreport.battlefailed", null);
                         }
                         break;
 
                     case PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY:
                         if (target_objtype == MapTypeConstants.CITY)
                         {
-                            language = I18n.T("dialogs.pvpreport.siegefailedcompletely", null);
+                            text = I18n.T("dialogs.pvpreport.siegefailedcompletely", null);
                         }
                         else
                         {
-                            language = I18n.T("dialogs.pvpreport.battlefailedcompletely", null);
+                            text = I18n.T("dialogs.pvpreport.battlefailedcompletely", null);
                         }
                         break;
 
                     case PvPReportTypeConstants.ATTACK_SUCCEED:
                         if (target_objtype == MapTypeConstants.CITY)
                         {
-                            language = I18n.T("dialogs.pvpreport.siegesucceed", null);
+                            text = I18n.T("dialogs.pvpreport.siegesucceed", null);
                         }
                         else
                         {
-                            language = I18n.T("dialogs.pvpreport.battlesucceed", null);
+                            text = I18n.T("dialogs.pvpreport.battlesucceed", null);
                         }
                         break;
 
                     case PvPReportTypeConstants.DEFENSE_FAILED:
                         if (target_objtype == MapTypeConstants.CITY)
                         {
-                            language = I18n.T("dialogs.pvpreport.defensefailed", null);
+                            text = I18n.T("dialogs.pvpreport.defensefailed", null);
                         }
                         else
                         {
-                            language = I18n.T("dialogs.pvpreport.battlefailed", null);
+                            text = I18n.T("dialogs.pvpreport.battlefailed", null);
                         }
                         break;
 
                     case PvPReportTypeConstants.DEFENSE_SUCCEED:
                         if (target_objtype == MapTypeConstants.CITY)
                         {
-                            language = I18n.T("dialogs.pvpreport.defensesucceed", null);
+                            text = I18n.T("dialogs.pvpreport.defensesucceed", null);
                         }
                         else
                         {
-                            language = I18n.T("dialogs.pvpreport.battlesucceed", null);
+                            text = I18n.T("dialogs.pvpreport.battlesucceed", null);
                         }
                         break;
 
                     case PvPReportTypeConstants.PROTECTION_FAILED:
-                        language = I18n.T("dialogs.pvpreport.siegefailed", null);
+                        text = I18n.T("dialogs.pvpreport.siegefailed", null);
                         break;
                 }
-                return language;
+                return text;
             }
             set
             {
@@ -212,35 +212,35 @@ namespace GKClient
         /// </summary>
         public PvPReportTypeConstants GetSinglePVPReportType(bool isAttacker)
         {
-            PvPReportTypeConstants tYPE = PvPReportTypeConstants.ATTACK_FAILED;
+            PvPReportTypeConstants reportType = PvPReportTypeConstants.ATTACK_FAILED;
             if (isAttacker)
             {
                 if (this.details.succ == 0)
                 {
-                    tYPE = PvPReportTypeConstants.PROTECTION_FAILED;
+                    reportType = PvPReportTypeConstants.PROTECTION_FAILED;
                 }
                 else if (this.details.winner == 0)
                 {
-                    tYPE = PvPReportTypeConstants.ATTACK_SUCCEED;
+                    reportType = PvPReportTypeConstants.ATTACK_SUCCEED;
                 }
                 else if (this.hideFullPvPReport2Attacker)
                 {
-                    tYPE = PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY;
+                    reportType = PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY;
                 }
                 else
                 {
-                    tYPE = PvPReportTypeConstants.ATTACK_FAILED;
+                    reportType = PvPReportTypeConstants.ATTACK_FAILED;
                 }
             }
             else if (this.details.winner == 1)
             {
-                tYPE = PvPReportTypeConstants.DEFENSE_SUCCEED;
+                reportType = PvPReportTypeConstants.DEFENSE_SUCCEED;
             }
             else
             {
-                tYPE = PvPReportTypeConstants.DEFENSE_FAILED;
+                reportType = PvPReportTypeConstants.DEFENSE_FAILED;
             }
-            return tYPE;
+            return reportType;
         }
 
         /// <summary>
@@ -254,37 +254,37 @@ namespace GKClient
             {
                 return PvPReportTypeConstants.CAMPSITE_DISAPPEAR;
             }
-            PvPReportTypeConstants tYPE = PvPReportTypeConstants.ATTACK_FAILED;
+            PvPReportTypeConstants reportType = PvPReportTypeConstants.ATTACK_FAILED;
             // Only the attacker id list decides the side here; a player not in it is treated as
             // the defender.
             if (this.details.a_player_id.Contains(PlayerProxy.Instance.playerId))
             {
                 if (this.details.succ == 0)
                 {
-                    tYPE = PvPReportTypeConstants.PROTECTION_FAILED;
+                    reportType = PvPReportTypeConstants.PROTECTION_FAILED;
                 }
                 else if (this.details.winner == 0)
                 {
-                    tYPE = PvPReportTypeConstants.ATTACK_SUCCEED;
+                    reportType = PvPReportTypeConstants.ATTACK_SUCCEED;
                 }
                 else if (this.hideFullPvPReport2Attacker)
                 {
-                    tYPE = PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY;
+                    reportType = PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY;
                 }
                 else
                 {
-                    tYPE = PvPReportTypeConstants.ATTACK_FAILED;
+                    reportType = PvPReportTypeConstants.ATTACK_FAILED;
                 }
             }
             else if (this.details.winner == 1)
             {
-                tYPE = PvPReportTypeConstants.DEFENSE_SUCCEED;
+                reportType = PvPReportTypeConstants.DEFENSE_SUCCEED;
             }
             else
             {
-                tYPE = PvPReportTypeConstants.DEFENSE_FAILED;
+                reportType = PvPReportTypeConstants.DEFENSE_FAILED;
             }
-            return tYPE;
+            return reportType;
         }
 
         public bool isAttacker
@@ -344,29 +344,29 @@ namespace GKClient
                 {
                     return "ico_mail_alliance_campsite";
                 }
-                string str = string.Empty;
+                string icon = string.Empty;
                 switch (this.GetPvPReportType())
                 {
                     case PvPReportTypeConstants.ATTACK_SUCCEED:
                     case PvPReportTypeConstants.ATTACK_FAILED:
                     case PvPReportTypeConstants.ATTACK_FAILED_COMPLETELY:
-                        str = "ico_mail_attack";
+                        icon = "ico_mail_attack";
                         break;
 
                     case PvPReportTypeConstants.DEFENSE_SUCCEED:
                     case PvPReportTypeConstants.DEFENSE_FAILED:
-                        str = "ico_mail_defend";
+                        icon = "ico_mail_defend";
                         break;
 
                     case PvPReportTypeConstants.PROTECTION_FAILED:
-                        str = "ico_mail_attack";
+                        icon = "ico_mail_attack";
                         break;
 
                     default:
-                        str = "ico_mail_attack";
+                        icon = "ico_mail_attack";
                         break;
                 }
-                return str;
+                return icon;
             }
         }
 
@@ -679,12 +679,12 @@ namespace GKClient
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> pair in this.details.a_troops_before)
                 {
-                    num += pair.Value;
+                    total += pair.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -692,12 +692,12 @@ namespace GKClient
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> pair in this.details.d_troops_before)
                 {
-                    num += pair.Value;
+                    total += pair.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -705,12 +705,12 @@ namespace GKClient
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> pair in this.details.a_troops_wounded)
                 {
-                    num += pair.Value;
+                    total += pair.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -718,12 +718,12 @@ namespace GKClient
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> pair in this.details.d_troops_wounded)
                 {
-                    num += pair.Value;
+                    total += pair.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -731,12 +731,12 @@ namespace GKClient
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> pair in this.details.a_troops_after)
                 {
-                    num += pair.Value;
+                    total += pair.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -744,12 +744,12 @@ namespace GKClient
         {
             get
             {
-                int num = 0;
+                int total = 0;
                 foreach (KeyValuePair<string, int> pair in this.details.d_troops_after)
                 {
-                    num += pair.Value;
+                    total += pair.Value;
                 }
-                return num;
+                return total;
             }
         }
 
@@ -847,29 +847,29 @@ namespace GKClient
         /// </summary>
         private Texture2D GetBuffFromBoost(PropertyConstants property, Dictionary<string, int> boost)
         {
-            Texture2D textured = null;
+            Texture2D buffIcon = null;
             if (boost == null)
             {
-                return textured;
+                return buffIcon;
             }
             string key = ((int) property * 10).ToString();
             if (boost.ContainsKey(key))
             {
-                int num2 = 0;
+                int buffSubType = 0;
                 if (property == PropertyConstants.TROOP_ATTACK)
                 {
-                    num2 = 0x191;
+                    buffSubType = 0x191;
                 }
                 else if (property == PropertyConstants.TROOP_DEFENSE)
                 {
-                    num2 = 0x192;
+                    buffSubType = 0x192;
                 }
-                if (num2 != 0)
+                if (buffSubType != 0)
                 {
-                    textured = Resources.Load<Texture2D>("Textures/buff/" + BuffProxy.Instance.getBuffKey(BuffProxy.Instance.getMixType(num2)));
+                    buffIcon = Resources.Load<Texture2D>("Textures/buff/" + BuffProxy.Instance.getBuffKey(BuffProxy.Instance.getMixType(buffSubType)));
                 }
             }
-            return textured;
+            return buffIcon;
         }
 
         /// <summary>
@@ -960,20 +960,20 @@ namespace GKClient
 
         public List<string> GetPlayerNames(bool isAttacker)
         {
-            List<string> list = new List<string>();
-            List<string> list2 = isAttacker ? this.details.a_player_name : this.details.d_player_name;
-            foreach (string str in list2)
+            List<string> names = new List<string>();
+            List<string> playerNames = isAttacker ? this.details.a_player_name : this.details.d_player_name;
+            foreach (string name in playerNames)
             {
                 if (isAttacker)
                 {
-                    list.Add(Utils.AddBrackets(this.details.a_alliance_tag, str));
+                    names.Add(Utils.AddBrackets(this.details.a_alliance_tag, name));
                 }
                 else
                 {
-                    list.Add(Utils.AddBrackets(this.details.d_alliance_tag, str));
+                    names.Add(Utils.AddBrackets(this.details.d_alliance_tag, name));
                 }
             }
-            return list;
+            return names;
         }
 
         public List<int> GetPlayerAvatars(bool isAttacker)
@@ -983,40 +983,40 @@ namespace GKClient
 
         public Dictionary<int, List<ReportTroop>> GetReportTroops(bool isAttacker)
         {
-            Dictionary<int, List<ReportTroop>> dictionary = new Dictionary<int, List<ReportTroop>>();
+            Dictionary<int, List<ReportTroop>> troopsByPlayer = new Dictionary<int, List<ReportTroop>>();
             Dictionary<string, int> dictionary2 = isAttacker ? this.details.a_troops_before : this.details.d_troops_before;
             Dictionary<string, int> dictionary3 = isAttacker ? this.details.a_troops_after : this.details.d_troops_after;
             Dictionary<string, int> dictionary4 = isAttacker ? this.details.a_troops_wounded : this.details.d_troops_wounded;
-            List<Dictionary<string, int>> list = isAttacker ? this.details.A_detail_troops_rest : this.details.D_detail_troops_rest;
-            List<Dictionary<string, int>> list2 = isAttacker ? this.details.A_detail_troops_dead : this.details.D_detail_troops_dead;
-            List<Dictionary<string, int>> list3 = isAttacker ? this.details.A_detail_troops_wounded : this.details.D_detail_troops_wounded;
-            List<int> list4 = isAttacker ? this.details.a_player_id : this.details.d_player_id;
-            for (int i = 0; i < list4.Count; i++)
+            List<Dictionary<string, int>> restDetails = isAttacker ? this.details.A_detail_troops_rest : this.details.D_detail_troops_rest;
+            List<Dictionary<string, int>> deadDetails = isAttacker ? this.details.A_detail_troops_dead : this.details.D_detail_troops_dead;
+            List<Dictionary<string, int>> woundedDetails = isAttacker ? this.details.A_detail_troops_wounded : this.details.D_detail_troops_wounded;
+            List<int> playerIds = isAttacker ? this.details.a_player_id : this.details.d_player_id;
+            for (int i = 0; i < playerIds.Count; i++)
             {
                 // When the first two ids are equal, entry 0 is skipped and only entry 1 is kept
                 // for that player. The dictionary key is the player id, so later duplicates
                 // overwrite earlier ones anyway (see the assignment at the end of the loop).
-                if ((i == 0) && ((list4.Count > 1) && (list4[0] == list4[1])))
+                if ((i == 0) && ((playerIds.Count > 1) && (playerIds[0] == playerIds[1])))
                 {
                     continue;
                 }
-                // flag marks index 0, the slot that gets the defender's traps; if index 0 was
+                // isFirstPlayer marks index 0, the slot that gets the defender's traps; if index 0 was
                 // skipped above, no traps are added for this side.
-                bool flag = i == 0;
+                bool isFirstPlayer = i == 0;
                 // rest, dead and wounded detail lists are indexed by the same position as the
-                // player id list, so each must have at least list4.Count entries or this indexing
+                // player id list, so each must have at least playerIds.Count entries or this indexing
                 // throws.
-                Dictionary<string, int> dictionary5 = list[i];
-                Dictionary<string, int> dictionary6 = list2[i];
-                List<ReportTroop> list5 = new List<ReportTroop>();
-                foreach (KeyValuePair<string, int> pair in dictionary5)
+                Dictionary<string, int> restCounts = restDetails[i];
+                Dictionary<string, int> deadCounts = deadDetails[i];
+                List<ReportTroop> troops = new List<ReportTroop>();
+                foreach (KeyValuePair<string, int> pair in restCounts)
                 {
                     string key = pair.Key;
                     // Key "0" is never a troop type; entries under it are ignored here, as the
                     // JSON setters do for the summary maps.
                     if (key != "0")
                     {
-                        ReportTroop item = list5.Find(delegate (ReportTroop t) {
+                        ReportTroop item = troops.Find(delegate (ReportTroop t) {
                                           return t.type == Convert.ToInt32(key);
                                          });
                         if (item == null)
@@ -1025,73 +1025,73 @@ namespace GKClient
                             item.type = Convert.ToInt32(key);
                             item.before = 0;
                             item.after = 0;
-                            list5.Add(item);
+                            troops.Add(item);
                         }
                         // "survied" is the field name as ReportTroop defines it; rest counts go
                         // there, dead counts into killed, wounded counts into wounded, all merged
                         // per troop type.
-                        item.survied = dictionary5[key];
+                        item.survied = restCounts[key];
                     }
                 }
-                foreach (KeyValuePair<string, int> pair3 in dictionary6)
+                foreach (KeyValuePair<string, int> pair in deadCounts)
                 {
-                    string str2 = pair3.Key;
-                    if (str2 != "0")
+                    string key = pair.Key;
+                    if (key != "0")
                     {
-                        ReportTroop item = list5.Find(delegate (ReportTroop t) {
-                                          return t.type == Convert.ToInt32(str2);
+                        ReportTroop item = troops.Find(delegate (ReportTroop t) {
+                                          return t.type == Convert.ToInt32(key);
                                          });
                         if (item == null)
                         {
                             item = new ReportTroop();
-                            item.type = Convert.ToInt32(str2);
+                            item.type = Convert.ToInt32(key);
                             item.before = 0;
                             item.after = 0;
-                            list5.Add(item);
+                            troops.Add(item);
                         }
-                        item.killed = dictionary6[str2];
+                        item.killed = deadCounts[key];
                     }
                 }
                 // Wounded detail is optional: an empty list means no wounded data, and troops keep
                 // the default wounded value.
-                if (list3.Count > 0)
+                if (woundedDetails.Count > 0)
                 {
-                    Dictionary<string, int> dictionary7 = list3[i];
-                    foreach (KeyValuePair<string, int> pair5 in dictionary7)
+                    Dictionary<string, int> woundedCounts = woundedDetails[i];
+                    foreach (KeyValuePair<string, int> pair in woundedCounts)
                     {
-                        string str3 = pair5.Key;
-                        if (str3 != "0")
+                        string key = pair.Key;
+                        if (key != "0")
                         {
-                            ReportTroop item = list5.Find(delegate (ReportTroop t) {
-                                              return t.type == Convert.ToInt32(str3);
+                            ReportTroop item = troops.Find(delegate (ReportTroop t) {
+                                              return t.type == Convert.ToInt32(key);
                                              });
                             if (item == null)
                             {
                                 item = new ReportTroop();
-                                item.type = Convert.ToInt32(str3);
+                                item.type = Convert.ToInt32(key);
                                 item.before = 0;
                                 item.after = 0;
-                                list5.Add(item);
+                                troops.Add(item);
                             }
-                            item.wounded = dictionary7[str3];
+                            item.wounded = woundedCounts[key];
                         }
                     }
                 }
-                if (!isAttacker && flag)
+                if (!isAttacker && isFirstPlayer)
                 {
                     Dictionary<string, int> d_traps_before = this.details.d_traps_before;
                     Dictionary<string, int> d_traps_after = this.details.d_traps_after;
                     if ((d_traps_before != null) && (d_traps_after != null))
                     {
-                        foreach (KeyValuePair<string, int> pair7 in d_traps_before)
+                        foreach (KeyValuePair<string, int> pair in d_traps_before)
                         {
-                            string str4 = pair7.Key;
-                            if (str4 != "0")
+                            string key = pair.Key;
+                            if (key != "0")
                             {
                                 ReportTroop item = new ReportTroop();
-                                item.type = Convert.ToInt32(str4);
-                                item.before = pair7.Value;
-                                item.after = d_traps_after.ContainsKey(str4) ? d_traps_after[str4] : 0;
+                                item.type = Convert.ToInt32(key);
+                                item.before = pair.Value;
+                                item.after = d_traps_after.ContainsKey(key) ? d_traps_after[key] : 0;
                                 // Traps cannot be wounded; -1 marks the row as a trap row. killed
                                 // is before minus after, e.g. 120 before and 90 after gives 30
                                 // killed and 90 survived. A trap type missing from the after map
@@ -1099,20 +1099,20 @@ namespace GKClient
                                 item.wounded = -1;
                                 item.killed = item.before - item.after;
                                 item.survied = item.after;
-                                list5.Add(item);
+                                troops.Add(item);
                             }
                         }
                     }
                 }
                 // The last entry for a repeated player id wins.
-                if (!dictionary.ContainsKey(list4[i]))
+                if (!troopsByPlayer.ContainsKey(playerIds[i]))
                 {
-                    dictionary.Add(list4[i], list5);
+                    troopsByPlayer.Add(playerIds[i], troops);
                     continue;
                 }
-                dictionary[list4[i]] = list5;
+                troopsByPlayer[playerIds[i]] = troops;
             }
-            return dictionary;
+            return troopsByPlayer;
         }
 
         public List<ReportBonus> GetReportBonus(bool isAttacker)
@@ -1160,18 +1160,18 @@ namespace GKClient
         {
             get
             {
-                bool flag = false;
+                bool haveResource = false;
                 switch (this.GetPvPReportType())
                 {
                     case PvPReportTypeConstants.DEFENSE_FAILED:
                     case PvPReportTypeConstants.ATTACK_SUCCEED:
                         if (this.details.target_objtype == 2)
                         {
-                            flag = true;
+                            haveResource = true;
                         }
                         break;
                 }
-                return flag;
+                return haveResource;
             }
         }
 
@@ -1277,9 +1277,9 @@ namespace GKClient
                         this.addCampsiteRewards(pair.Key, pair.Value, list, true);
                     }
                 }
-                foreach (KeyValuePair<string, int> pair2 in this.details.looted_items)
+                foreach (KeyValuePair<string, int> pair in this.details.looted_items)
                 {
-                    this.addCampsiteRewards(pair2.Key, pair2.Value, list, false);
+                    this.addCampsiteRewards(pair.Key, pair.Value, list, false);
                 }
                 return list;
             }
@@ -1289,29 +1289,29 @@ namespace GKClient
         {
             // The key must parse as an int or this throws. Ids not in the item table fall back to
             // two currency ids, 2 and 1; any other unknown id is dropped.
-            int mID = int.Parse(key);
-            ItemVO gdsItemVO = ItemProxy.Instance.getGdsItemVO(mID);
+            int itemId = int.Parse(key);
+            ItemVO gdsItemVO = ItemProxy.Instance.getGdsItemVO(itemId);
             if (gdsItemVO != null)
             {
                 list.Add(new RewardVO { item = gdsItemVO, itemCount = value, itemDesc = gdsItemVO.desc, itemName = gdsItemVO.name, isFirst = isFirst });
             }
             else
             {
-                string item = null;
-                string str2 = null;
-                if (mID == 2)
+                string icon = null;
+                string name = null;
+                if (itemId == 2)
                 {
-                    str2 = I18n.T("common.alliancefunds", null);
-                    item = "common_gold";
+                    name = I18n.T("common.alliancefunds", null);
+                    icon = "common_gold";
                 }
-                else if (mID == 1)
+                else if (itemId == 1)
                 {
-                    str2 = I18n.T("common.loyalty", null);
-                    item = "common_sliver";
+                    name = I18n.T("common.loyalty", null);
+                    icon = "common_sliver";
                 }
-                if (item != null)
+                if (icon != null)
                 {
-                    list.Add(new RewardVO { item = null, item_ico = item, itemCount = value, itemDesc = str2, itemName = str2, isFirst = isFirst });
+                    list.Add(new RewardVO { item = null, item_ico = icon, itemCount = value, itemDesc = name, itemName = name, isFirst = isFirst });
                 }
             }
         }
@@ -1492,15 +1492,15 @@ namespace GKClient
                     List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
                     if ((this.a_detail_troops_rest != null) && (this.a_detail_troops_rest.Count > 0))
                     {
-                        foreach (object obj2 in this.a_detail_troops_rest)
+                        foreach (object entry in this.a_detail_troops_rest)
                         {
-                            Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
-                            Dictionary<string, int> item = new Dictionary<string, int>();
-                            foreach (KeyValuePair<string, object> pair in dictionary)
+                            Dictionary<string, object> rawCounts = entry as Dictionary<string, object>;
+                            Dictionary<string, int> counts = new Dictionary<string, int>();
+                            foreach (KeyValuePair<string, object> pair in rawCounts)
                             {
-                                item.Add(pair.Key, Convert.ToInt32(pair.Value));
+                                counts.Add(pair.Key, Convert.ToInt32(pair.Value));
                             }
-                            list.Add(item);
+                            list.Add(counts);
                         }
                     }
                     return list;
@@ -1514,15 +1514,15 @@ namespace GKClient
                     List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
                     if ((this.a_detail_troops_dead != null) && (this.a_detail_troops_dead.Count > 0))
                     {
-                        foreach (object obj2 in this.a_detail_troops_dead)
+                        foreach (object entry in this.a_detail_troops_dead)
                         {
-                            Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
-                            Dictionary<string, int> item = new Dictionary<string, int>();
-                            foreach (KeyValuePair<string, object> pair in dictionary)
+                            Dictionary<string, object> rawCounts = entry as Dictionary<string, object>;
+                            Dictionary<string, int> counts = new Dictionary<string, int>();
+                            foreach (KeyValuePair<string, object> pair in rawCounts)
                             {
-                                item.Add(pair.Key, Convert.ToInt32(pair.Value));
+                                counts.Add(pair.Key, Convert.ToInt32(pair.Value));
                             }
-                            list.Add(item);
+                            list.Add(counts);
                         }
                     }
                     return list;
@@ -1536,15 +1536,15 @@ namespace GKClient
                     List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
                     if ((this.a_detail_troops_wounded != null) && (this.a_detail_troops_wounded.Count > 0))
                     {
-                        foreach (object obj2 in this.a_detail_troops_wounded)
+                        foreach (object entry in this.a_detail_troops_wounded)
                         {
-                            Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
-                            Dictionary<string, int> item = new Dictionary<string, int>();
-                            foreach (KeyValuePair<string, object> pair in dictionary)
+                            Dictionary<string, object> rawCounts = entry as Dictionary<string, object>;
+                            Dictionary<string, int> counts = new Dictionary<string, int>();
+                            foreach (KeyValuePair<string, object> pair in rawCounts)
                             {
-                                item.Add(pair.Key, Convert.ToInt32(pair.Value));
+                                counts.Add(pair.Key, Convert.ToInt32(pair.Value));
                             }
-                            list.Add(item);
+                            list.Add(counts);
                         }
                     }
                     return list;
@@ -1607,23 +1607,23 @@ namespace GKClient
             {
                 get
                 {
-                    int num = 0;
-                    int num2 = 0;
+                    int totalBefore = 0;
+                    int totalAfter = 0;
                     if (this.d_traps_before != null)
                     {
                         foreach (KeyValuePair<string, int> pair in this.d_traps_before)
                         {
-                            num += pair.Value;
+                            totalBefore += pair.Value;
                         }
                     }
                     if (this.d_traps_after != null)
                     {
-                        foreach (KeyValuePair<string, int> pair2 in this.d_traps_after)
+                        foreach (KeyValuePair<string, int> pair in this.d_traps_after)
                         {
-                            num2 += pair2.Value;
+                            totalAfter += pair.Value;
                         }
                     }
-                    return (num - num2);
+                    return (totalBefore - totalAfter);
                 }
             }
 
@@ -1730,15 +1730,15 @@ namespace GKClient
                     List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
                     if ((this.d_detail_troops_rest != null) && (this.d_detail_troops_rest.Count > 0))
                     {
-                        foreach (object obj2 in this.d_detail_troops_rest)
+                        foreach (object entry in this.d_detail_troops_rest)
                         {
-                            Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
-                            Dictionary<string, int> item = new Dictionary<string, int>();
-                            foreach (KeyValuePair<string, object> pair in dictionary)
+                            Dictionary<string, object> rawCounts = entry as Dictionary<string, object>;
+                            Dictionary<string, int> counts = new Dictionary<string, int>();
+                            foreach (KeyValuePair<string, object> pair in rawCounts)
                             {
-                                item.Add(pair.Key, Convert.ToInt32(pair.Value));
+                                counts.Add(pair.Key, Convert.ToInt32(pair.Value));
                             }
-                            list.Add(item);
+                            list.Add(counts);
                         }
                     }
                     return list;
@@ -1752,15 +1752,15 @@ namespace GKClient
                     List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
                     if ((this.d_detail_troops_dead != null) && (this.d_detail_troops_dead.Count > 0))
                     {
-                        foreach (object obj2 in this.d_detail_troops_dead)
+                        foreach (object entry in this.d_detail_troops_dead)
                         {
-                            Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
-                            Dictionary<string, int> item = new Dictionary<string, int>();
-                            foreach (KeyValuePair<string, object> pair in dictionary)
+                            Dictionary<string, object> rawCounts = entry as Dictionary<string, object>;
+                            Dictionary<string, int> counts = new Dictionary<string, int>();
+                            foreach (KeyValuePair<string, object> pair in rawCounts)
                             {
-                                item.Add(pair.Key, Convert.ToInt32(pair.Value));
+                                counts.Add(pair.Key, Convert.ToInt32(pair.Value));
                             }
-                            list.Add(item);
+                            list.Add(counts);
                         }
                     }
                     return list;
@@ -1774,15 +1774,15 @@ namespace GKClient
                     List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
                     if ((this.d_detail_troops_wounded != null) && (this.d_detail_troops_wounded.Count > 0))
                     {
-                        foreach (object obj2 in this.d_detail_troops_wounded)
+                        foreach (object entry in this.d_detail_troops_wounded)
                         {
-                            Dictionary<string, object> dictionary = obj2 as Dictionary<string, object>;
-                            Dictionary<string, int> item = new Dictionary<string, int>();
-                            foreach (KeyValuePair<string, object> pair in dictionary)
+                            Dictionary<string, object> rawCounts = entry as Dictionary<string, object>;
+                            Dictionary<string, int> counts = new Dictionary<string, int>();
+                            foreach (KeyValuePair<string, object> pair in rawCounts)
                             {
-                                item.Add(pair.Key, Convert.ToInt32(pair.Value));
+                                counts.Add(pair.Key, Convert.ToInt32(pair.Value));
                             }
-                            list.Add(item);
+                            list.Add(counts);
                         }
                     }
                     return list;
