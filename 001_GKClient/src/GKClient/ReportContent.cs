@@ -984,9 +984,6 @@ namespace GKClient
         public Dictionary<int, List<ReportTroop>> GetReportTroops(bool isAttacker)
         {
             Dictionary<int, List<ReportTroop>> troopsByPlayer = new Dictionary<int, List<ReportTroop>>();
-            Dictionary<string, int> dictionary2 = isAttacker ? this.details.a_troops_before : this.details.d_troops_before;
-            Dictionary<string, int> dictionary3 = isAttacker ? this.details.a_troops_after : this.details.d_troops_after;
-            Dictionary<string, int> dictionary4 = isAttacker ? this.details.a_troops_wounded : this.details.d_troops_wounded;
             List<Dictionary<string, int>> restDetails = isAttacker ? this.details.A_detail_troops_rest : this.details.D_detail_troops_rest;
             List<Dictionary<string, int>> deadDetails = isAttacker ? this.details.A_detail_troops_dead : this.details.D_detail_troops_dead;
             List<Dictionary<string, int>> woundedDetails = isAttacker ? this.details.A_detail_troops_wounded : this.details.D_detail_troops_wounded;
