@@ -858,11 +858,11 @@ namespace GKClient
                 int buffSubType = 0;
                 if (property == PropertyConstants.TROOP_ATTACK)
                 {
-                    buffSubType = 0x191;
+                    buffSubType = (int) BuffSubTypeConstants.ATTACK;
                 }
                 else if (property == PropertyConstants.TROOP_DEFENSE)
                 {
-                    buffSubType = 0x192;
+                    buffSubType = (int) BuffSubTypeConstants.DEFENSE;
                 }
                 if (buffSubType != 0)
                 {
@@ -1151,7 +1151,7 @@ namespace GKClient
 
         /// <summary>
         /// Loot is shown only when the current player won an attack or lost a defence against
-        /// target type 2.
+        /// a city.
         /// </summary>
         public bool HaveResource
         {
@@ -1162,7 +1162,7 @@ namespace GKClient
                 {
                     case PvPReportTypeConstants.DEFENSE_FAILED:
                     case PvPReportTypeConstants.ATTACK_SUCCEED:
-                        if (this.details.target_objtype == 2)
+                        if (this.details.target_objtype == (int) MapTypeConstants.CITY)
                         {
                             haveResource = true;
                         }
