@@ -422,18 +422,18 @@ public class GetAndUseItemWindow:BaseListView {
     /// the method returns false.
     /// </summary>
     public bool setSelcet(int itemID, bool isSelcet) {
-        bool flag = false;
+        bool found = false;
 
         List<IListItem> items = listView.VisibleItems;
         foreach (IListItem i in items) {
             GetAndUseItem item = (GetAndUseItem)i;
             if (item.ID == itemID) {
                 item.setSelect(isSelcet);
-                flag = true;
+                found = true;
                 break;
             }
         }
-        return flag;
+        return found;
     }
 
     /// <summary>
@@ -441,9 +441,9 @@ public class GetAndUseItemWindow:BaseListView {
     /// hidden slider, the buttons drop to the one-item row heights.
     /// </summary>
     protected virtual void setPosition() {
-        int num = datas.Count;
+        int itemCount = datas.Count;
         Vector3 v3 = Vector3.zero;
-        if (num <= 1) {
+        if (itemCount <= 1) {
             if (this.countSlider != null) {
                 v3 = this.countSlider.transform.localPosition;
                 v3.x = ONE_ITEMS_POS[(int)POSITION_INDEX.SLIDER][0];
@@ -453,14 +453,14 @@ public class GetAndUseItemWindow:BaseListView {
                 this.countSlider.backgroundWidget.width = ONE_ITEM_SLIDER[0];
                 this.countSlider.foregroundWidget.width = ONE_ITEM_SLIDER[1];
                 Transform add_btn = this.countSlider.transform.Find("add_btn");
-                Vector3 temp = add_btn.localPosition;
-                temp.x = ONE_ITEM_SLIDER[2];
-                add_btn.localPosition = temp;
+                Vector3 buttonPos = add_btn.localPosition;
+                buttonPos.x = ONE_ITEM_SLIDER[2];
+                add_btn.localPosition = buttonPos;
 
                 Transform sub_btn = this.countSlider.transform.Find("sub_btn");
-                temp = sub_btn.localPosition;
-                temp.x = ONE_ITEM_SLIDER[3];
-                sub_btn.localPosition = temp;
+                buttonPos = sub_btn.localPosition;
+                buttonPos.x = ONE_ITEM_SLIDER[3];
+                sub_btn.localPosition = buttonPos;
             }
             if (this.countInput != null) {
                 v3 = this.countInput.transform.localPosition;
@@ -488,7 +488,7 @@ public class GetAndUseItemWindow:BaseListView {
             v3.x = ONE_ITEMS_POS[(int)POSITION_INDEX.GET_USE][0];
             v3.y = ONE_ITEMS_POS[(int)POSITION_INDEX.GET_USE][1];
             this.getUse.transform.localPosition = v3;
-        }else if (num == 2) {
+        }else if (itemCount == 2) {
             if (this.countSlider != null) {
                 v3 = this.countSlider.transform.localPosition;
                 v3.x = TWO_ITEMS_POS[(int)POSITION_INDEX.SLIDER][0];
@@ -498,14 +498,14 @@ public class GetAndUseItemWindow:BaseListView {
                 this.countSlider.backgroundWidget.width = TWO_ITEM_SLIDER[0];
                 this.countSlider.foregroundWidget.width = TWO_ITEM_SLIDER[1];
                 Transform add_btn = this.countSlider.transform.Find("add_btn");
-                Vector3 temp = add_btn.localPosition;
-                temp.x = TWO_ITEM_SLIDER[2];
-                add_btn.localPosition = temp;
+                Vector3 buttonPos = add_btn.localPosition;
+                buttonPos.x = TWO_ITEM_SLIDER[2];
+                add_btn.localPosition = buttonPos;
 
                 Transform sub_btn = this.countSlider.transform.Find("sub_btn");
-                temp = sub_btn.localPosition;
-                temp.x = TWO_ITEM_SLIDER[3];
-                sub_btn.localPosition = temp;
+                buttonPos = sub_btn.localPosition;
+                buttonPos.x = TWO_ITEM_SLIDER[3];
+                sub_btn.localPosition = buttonPos;
             }
             if (this.countInput != null) {
                 v3 = this.countInput.transform.localPosition;
@@ -551,14 +551,14 @@ public class GetAndUseItemWindow:BaseListView {
                 this.countSlider.backgroundWidget.width = THREE_ITEM_SLIDER[0];
                 this.countSlider.foregroundWidget.width = THREE_ITEM_SLIDER[1];
                 Transform add_btn = this.countSlider.transform.Find("add_btn");
-                Vector3 temp = add_btn.localPosition;
-                temp.x = THREE_ITEM_SLIDER[2];
-                add_btn.localPosition = temp;
+                Vector3 buttonPos = add_btn.localPosition;
+                buttonPos.x = THREE_ITEM_SLIDER[2];
+                add_btn.localPosition = buttonPos;
 
                 Transform sub_btn = this.countSlider.transform.Find("sub_btn");
-                temp = sub_btn.localPosition;
-                temp.x = THREE_ITEM_SLIDER[3];
-                sub_btn.localPosition = temp;
+                buttonPos = sub_btn.localPosition;
+                buttonPos.x = THREE_ITEM_SLIDER[3];
+                sub_btn.localPosition = buttonPos;
             }
             if (this.countInput != null) {
                 v3 = this.countInput.transform.localPosition;
@@ -568,7 +568,7 @@ public class GetAndUseItemWindow:BaseListView {
             }
             v3 = this.titleText.transform.localPosition;
             v3.x = THREE_MORE_ITEMS_POS[(int)POSITION_INDEX.TITLE][0];
-            if (num > 3) {
+            if (itemCount > 3) {
                 // More than three items leave room for scrolling: the title moves right 24 and
                 // gets 24 narrower.
                 v3.x += 24;
@@ -587,7 +587,7 @@ public class GetAndUseItemWindow:BaseListView {
                 this.titleText.transform.localPosition = v3;
             }
             this.titleText.width = THREE_MORE_TITLE_WIDTH;
-            if (num > 3) {
+            if (itemCount > 3) {
                 this.titleText.width -= 24;
             }
 
