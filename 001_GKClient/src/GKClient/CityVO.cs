@@ -210,7 +210,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindHospitalBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(15);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.HOSPITAL);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -219,7 +219,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindDrillGroundsBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(13);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.DRILLGROUNDS);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -228,7 +228,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindCollegeBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(14);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.COLLEGE);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -237,7 +237,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO getWallsBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(2);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.WALLS);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -246,7 +246,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO getCastleBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType (1);
+			List<BuildingVO> list = this.FindBuildingsByType ((int)BuildingConstants.CASTLE);
 			if (list != null && list.Count > 0) {
 				return list [0];
 			} else {
@@ -255,7 +255,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindHallofwarBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(12);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.HALLOFWAR);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -264,7 +264,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindEmbassyBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(10);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.EMBASSY);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -273,7 +273,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindBarracksBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(5);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.BARRACKS);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -282,7 +282,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindRangeBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(7);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.RANGE);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -291,7 +291,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindStablesBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(6);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.STABLES);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -300,7 +300,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindChariotBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(8);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.CHARIOT);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -309,7 +309,7 @@ namespace GKClient{
 		}
 
 		public BuildingVO FindBlackSmithBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(11);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.BLACKSMITH);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -320,7 +320,7 @@ namespace GKClient{
 
 
 		public BuildingVO FindMiracleBuilding() {
-			List<BuildingVO> list = this.FindBuildingsByType(21);
+			List<BuildingVO> list = this.FindBuildingsByType((int)BuildingConstants.MIRACLE);
 			if (list != null && list.Count > 0) {
 				return list[0];
 			} else {
@@ -335,9 +335,9 @@ namespace GKClient{
 		public int MaxMarchCapacity{
 			get{
 				BuildingVO building = buildings.Find(delegate(BuildingVO b) {
-					return b.type_id == 13;
+					return b.type_id == (int)BuildingConstants.DRILLGROUNDS;
 				});
-				// Reads the effect of the first building of type 13 and passes it through the
+				// Reads the effect of the first drill grounds and passes it through the
 				// player's property modifiers.
 				int add = (building != null && building.effects.ContainsKey(PropertyConstants.MARCH_CAPACITY)) ? building.effects[PropertyConstants.MARCH_CAPACITY] : 0;
 				return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.MARCH_CAPACITY,add);
