@@ -810,8 +810,8 @@ namespace GKClient
                     case MapTypeConstants.THRONE_TOWER:
                     case MapTypeConstants.ALLIANCE_BUILDING:
                         // Thrones, throne towers and alliance buildings all report the maximum
-                        // level of building config 1, not their own level.
-                        result = GDSManager.Instance.GetBuildingGDS(1).MAX_LEVEL;
+                        // level of the castle, not their own level.
+                        result = GDSManager.Instance.GetBuildingGDS((int)BuildingConstants.CASTLE).MAX_LEVEL;
                         break;
                     default:
                         result = city_level;
