@@ -54,8 +54,7 @@ public class GKContentMediator : SELSAVIO.MVC.Mediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        var map = new Dictionary<string, Action<INotification>>();
-        return map;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     protected void SetTitle(string title)

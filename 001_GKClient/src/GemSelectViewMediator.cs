@@ -44,7 +44,6 @@ public class GemSelectViewMediator : GKContentMediator {
 	/// </summary>
 	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests() {
 
-		var dict = new Dictionary<string, System.Action<INotification>>();
-		return dict;
+		return new Dictionary<string, System.Action<INotification>>();
 	}
 }

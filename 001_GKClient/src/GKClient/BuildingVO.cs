@@ -675,8 +675,7 @@ namespace GKClient
         {
             get
             {
-                string icoPath = "Textures/Building/" + type_name + "/" + type_name + "_1";
-                return icoPath;
+                return "Textures/Building/" + type_name + "/" + type_name + "_1";
             }
         }
         #endregion

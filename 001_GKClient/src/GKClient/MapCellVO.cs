@@ -540,8 +540,7 @@ namespace GKClient
         {
             get
             {
-                bool r = AllianceTerritoryProxy.Instance.IsInAllianceCityRange(this);
-                return r;
+                return AllianceTerritoryProxy.Instance.IsInAllianceCityRange(this);
             }
         }
 

@@ -188,8 +188,7 @@ namespace GKClient
                 if (hasDisappear)
                 {
                     MonsterVO mv = MonsterProxy.Instance.getMonster(0, details.typeid);
-                    string result = mv.level.ToString();
-                    return result;
+                    return mv.level.ToString();
                 }
                 else
                 {

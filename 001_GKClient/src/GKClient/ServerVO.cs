@@ -51,8 +51,7 @@ namespace GKClient
         {
             get
             {
-                int val = _minX;
-                return val;
+                return _minX;
             }
         }
 
@@ -60,8 +59,7 @@ namespace GKClient
         {
             get
             {
-                int val = _maxX;
-                return val;
+                return _maxX;
             }
         }
 
@@ -69,8 +67,7 @@ namespace GKClient
         {
             get
             {
-                int val = _minY;
-                return val;
+                return _minY;
             }
         }
 
@@ -78,8 +75,7 @@ namespace GKClient
         {
             get
             {
-                int val = _maxY;
-                return val;
+                return _maxY;
             }
         }
 

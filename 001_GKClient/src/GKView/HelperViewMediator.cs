@@ -51,8 +51,7 @@ namespace GKView
         public override IDictionary<string, Action<INotification>> ListNotificationInterests()
         {
             // No notifications are handled; the view is filled once in OnCreate.
-            Dictionary<string, Action<INotification>> mapping = new Dictionary<string, Action<INotification>>();
-            return mapping;
+            return new Dictionary<string, Action<INotification>>();
         }
 
         #region helpful properties
