@@ -241,7 +241,6 @@ public class GKFrame : GKUI
         string topWindowID = String.Empty;
         int maskDepthTop = 0;
 
-        string bottomWindowID = string.Empty;
         int maskDepthBottom = int.MaxValue;
 
         foreach (KeyValuePair<string, GKWindow> opw in windowLib)
@@ -261,7 +260,6 @@ public class GKFrame : GKUI
             if (depth < maskDepthBottom)
             {
                 maskDepthBottom = depth;
-                bottomWindowID = key;
             }
         }
 

@@ -97,13 +97,6 @@ public class GKFrameMediator : Mediator
     private void HideWindow(INotification obj)
     {
         HideFrameNotication hide = obj as HideFrameNotication;
-        // styleId is read but not used afterwards.
-        string styleId = null;
-        GKWindow win = this.GKFrame.getOpenWindow(hide.ID);
-        if (win != null)
-        {
-            styleId = win.styleId;
-        }
         // Blur state is not reset here; hiding it is left to GKScreen.HideMask, which runs when
         // the last window closes.
         this.GKFrame.CloseWindow(hide.ID);

@@ -1030,13 +1030,11 @@ public class HexLayer : MonoBehaviour {
         {
             GameObject go = displayPool.Dequeue().gameObject;
             GameObject.Destroy(go);
-            go = null;
         }
         foreach (var item in marchLine.marchLineDic)
         {
             GameObject go = marchLine.marchLineDic[item.Key].gameObject;
             GameObject.Destroy(go);
-            go = null;
         }
         marchLine.marchLineDic.Clear();
     }

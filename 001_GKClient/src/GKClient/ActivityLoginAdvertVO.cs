@@ -229,7 +229,6 @@ namespace GKClient
         /// </summary>
         public void getAssetName(Action<string> callback)
         {
-            string assetName = "gold_m";
             if (type == ADVERT_TYPE.CASTLE_LEVEL_ACHIEVE)
             {
                 if (castleAchievementListVO != null)

@@ -102,8 +102,6 @@ namespace GKClient
                 slotsSpecialList.Add(v.Value);
             }
             joinMembers = new List<AllianceBuildingMember>();
-            // count is not used further; the loop below walks join_members directly.
-            int count = building.join_members.Count;
             var troopsContainDragon = false;
             // Only the first member in server order that brings a dragon keeps it; every later
             // member has dragon_type forced to -1, so at most one dragon shows per building.
