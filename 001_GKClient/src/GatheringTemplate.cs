@@ -40,7 +40,7 @@ public class GatheringTemplate : BaseMessageContentTemplate
 		type = message.type;
 		contents = message.contentList;
         currentPage = 1;
-        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, (long)type);
+        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, type);
 		if (contents != null && contents.Count > 0)
 		{
             listView.ResetPosition();
@@ -101,8 +101,8 @@ public class GatheringTemplate : BaseMessageContentTemplate
     void ListEndHandler(object sender, ViewListItem.ItemEventArgs e)
     {
         currentPage++;
-        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, (long)type);
-        List<MessageContentVO> addContents = MessageProxy.Instance.GetMessageListByType((int)MsgCategory.Gathering, (long)type, currentPage);
+        totalCount = MessageProxy.Instance.GetMessageCountByCategoryAndType((int)MsgCategory.Gathering, type);
+        List<MessageContentVO> addContents = MessageProxy.Instance.GetMessageListByType((int)MsgCategory.Gathering, type, currentPage);
         contents.AddRange(addContents);
         listView.ReloadData();
     }

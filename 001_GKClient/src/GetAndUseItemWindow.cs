@@ -111,7 +111,7 @@ public class GetAndUseItemWindow:BaseListView {
         this.otherType = 0;
         foreach (int id in itemData.ids) {
             if (ItemProxy.Instance.isShowGetOrUseItem(id)) {
-                datas.Add((GKClientVO)ItemProxy.Instance.getGdsItemVO(id));
+                datas.Add(ItemProxy.Instance.getGdsItemVO(id));
                 setOtherType(id);
             }
         }
@@ -796,7 +796,7 @@ public class GetAndUseItemWindow:BaseListView {
             if (item == null) {
                 //新增一行
                 if (ItemProxy.Instance.isShowGetOrUseItem(id)) {
-                    datas.Add((GKClientVO)ItemProxy.Instance.getGdsItemVO(id));
+                    datas.Add(ItemProxy.Instance.getGdsItemVO(id));
                     listView.ReloadData();
                     listView.ResetPosition();
                     resetSelection();

@@ -227,12 +227,12 @@ public class HexCellDataLayer : MonoBehaviour
 	{
 		// Checks the old data first, so a monster that was dead in the previous update is caught
 		// even if the new data is another object.
-		if (this.vo != null && MonsterProxy.Instance.isMonsterDeath((int)this.vo.obj_type, this.vo.extraInfo.hp))
+		if (this.vo != null && MonsterProxy.Instance.isMonsterDeath(this.vo.obj_type, this.vo.extraInfo.hp))
 		{
 			preMonsterTypeID = this.vo.obj_type;
 			preMonsterHP = this.vo.extraInfo.hp;
 		}
-		else if (vo!=null && MonsterProxy.Instance.isMonsterDeath((int)vo.obj_type, vo.extraInfo.hp)){
+		else if (vo!=null && MonsterProxy.Instance.isMonsterDeath(vo.obj_type, vo.extraInfo.hp)){
 			preMonsterTypeID = vo.obj_type;
 			preMonsterHP = vo.extraInfo.hp;
 		}			

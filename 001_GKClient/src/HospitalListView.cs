@@ -287,7 +287,7 @@ public class HospitalListView : GridItemListView
                     if (canTrainCount > 0)
                     {
                         if (canTrainCount > retVo.hold_count) {
-                            canTrainCount = (int)retVo.hold_count;
+                            canTrainCount = retVo.hold_count;
                         }
                         retVo.cure_count = (int)canTrainCount;
                         food -= canTrainCount * vo.cost_food_heal;

@@ -343,7 +343,7 @@ namespace GKClient
             {
                 // Reads the static row for this typeid; if no row matches, gds is null and this
                 // throws.
-                return (int)gds.BUILDING_VALUE;
+                return gds.BUILDING_VALUE;
             }
         }
 

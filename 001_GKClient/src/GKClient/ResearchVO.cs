@@ -39,10 +39,10 @@ namespace GKClient
 
         private void setGDS()
         {
-            _researchGDS = GDSManager.Instance.researchGDS[id] as ResearchGDS;
+            _researchGDS = GDSManager.Instance.researchGDS[id];
             // Indexes by id and then by level, so a level with no table row fails here rather than
             // on first read.
-            _researchLevelGDS = GDSManager.Instance.researchLevelGDS[id][level] as ResearchLevelGDS;
+            _researchLevelGDS = GDSManager.Instance.researchLevelGDS[id][level];
         }
 
         public Dictionary<CostConstants, long> cost

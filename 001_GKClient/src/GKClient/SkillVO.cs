@@ -31,9 +31,9 @@ namespace GKClient
 
         private void setGDS()
         {
-            _skillGDS = GDSManager.Instance.skillGDS[id] as SkillGDS;
+            _skillGDS = GDSManager.Instance.skillGDS[id];
             // Level rows are indexed by id and then by level, and both must exist.
-            _skillLevelGDS = GDSManager.Instance.skillLevelGDS[id][level] as SkillLevelGDS;
+            _skillLevelGDS = GDSManager.Instance.skillLevelGDS[id][level];
         }
 
         public string id { get; set; }
