@@ -402,9 +402,9 @@ namespace GKClient
 		/// </summary>
 		private void PickTerritory(MapCellVO cell)
 		{
-			List<MapCoord> list1 = MapCoord.GetCenterCoord (cell.worldx, cell.worldy, cell.building.r, false);
-			filterList (list1);
-			territoryLib[cell.obj_id] = new DrawLineVO {vo=cell, mergeList=list1};
+			List<MapCoord> centerCoords = MapCoord.GetCenterCoord (cell.worldx, cell.worldy, cell.building.r, false);
+			filterList (centerCoords);
+			territoryLib[cell.obj_id] = new DrawLineVO {vo=cell, mergeList=centerCoords};
 		}
 
 		//优先原则
