@@ -65,12 +65,12 @@ namespace GKClient
 				if(_dragon_type == -1)
 				{
 					List<Worker> marchWorkers = CityProxy.Instance.GetWorkers (WorkerType.MARCH);
-					Worker worker1 = marchWorkers.Find(delegate(Worker w){
+					Worker worker = marchWorkers.Find(delegate(Worker w){
 						return w.marchWorker != null && WorkerProxy.Instance.getWorkerID (w) == job_id;});
 
-					if(worker1 != null)
+					if(worker != null)
 					{
-						return worker1.marchWorker.dragon_type;
+						return worker.marchWorker.dragon_type;
 					}
 				}
 				else
@@ -92,12 +92,12 @@ namespace GKClient
 				if(_dragon_type == -1)
 				{
 					List<Worker> marchWorkers = CityProxy.Instance.GetWorkers (WorkerType.MARCH);
-					Worker worker1 = marchWorkers.Find(delegate(Worker w){
+					Worker worker = marchWorkers.Find(delegate(Worker w){
 						return w.marchWorker != null && WorkerProxy.Instance.getWorkerID (w) == job_id;});
 
-					if(worker1 != null)
+					if(worker != null)
 					{
-						return worker1.marchWorker.dragon_level;
+						return worker.marchWorker.dragon_level;
 					}
 				}
 				else
