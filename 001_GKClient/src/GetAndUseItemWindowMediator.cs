@@ -80,8 +80,8 @@ public class GetAndUseItemWindowMediator:GKContentMediator {
 
             WorkerNotication notication = obj as WorkerNotication;
             GKClient.Worker worker = notication.worker;
-            GKClient.Worker worker2 = GetAndUseItemWindow.obj as GKClient.Worker;
-            if (worker.id == worker2.id) {
+            GKClient.Worker windowWorker = GetAndUseItemWindow.obj as GKClient.Worker;
+            if (worker.id == windowWorker.id) {
                 QuickWindow.instance.Hide();
             }
         }
