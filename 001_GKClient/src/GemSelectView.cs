@@ -122,13 +122,13 @@ public class GemSelectView : GridItemListView {
 		// Works out how many text lines the buff label holds, minus one, and sizes the background
 		// to match. For example, height 120 at font size 24 gives 5 - 1 = 4 lines and a background
 		// height of 96.
-		int num = lblBuffName.height / lblBuffName.fontSize - 1;
-		spBuffBG.height = num * lblBuffName.fontSize;
+		int lineCount = lblBuffName.height / lblBuffName.fontSize - 1;
+		spBuffBG.height = lineCount * lblBuffName.fontSize;
 		
 		// Shows one separator fewer than there are lines, so with 4 lines, separators 0 to 2 are
 		// shown.
 		for (int i=0; i<tranBuffLines.Length; ++i) {
-			tranBuffLines [i].gameObject.SetActive (i < (num - 1));
+			tranBuffLines [i].gameObject.SetActive (i < (lineCount - 1));
 		}
 	}
 
@@ -138,7 +138,7 @@ public class GemSelectView : GridItemListView {
 	/// </summary>
 	public bool setSelcet(long id, bool isSelcet) {
 		
-		bool r = false;
+		bool found = false;
 		
 		var visibleList = this.listView.VisibleItems;
 		for (int i=0; i<visibleList.Count; ++i) {
@@ -146,12 +146,12 @@ public class GemSelectView : GridItemListView {
 			var c = item.getItem ((int)id);
 			if (c != null) {
 				c.setSelect (isSelcet);
-				r = true;
+				found = true;
 				break;
 			}
 		}
 
-		return r;
+		return found;
 	}
 	
 	public void OnDestroy() {
@@ -193,8 +193,8 @@ public class GemSelectView : GridItemListView {
 		
 		System.Collections.Generic.List<GKClientVO> list = new System.Collections.Generic.List<GKClientVO>();
 		
-		foreach(var tmp in gemsList) {
-			list.Add(tmp);
+		foreach(var gem in gemsList) {
+			list.Add(gem);
 		}
 		
 		return list;
