@@ -113,8 +113,7 @@ public class GemSelectView : GridItemListView {
 		this.currItem = gemVO.ID;
 		this.lblName.text = gemVO.name;
 
-		System.Text.StringBuilder[] desc = null;
-		desc = gemVO.getGemBuffsString();
+		System.Text.StringBuilder[] desc = gemVO.getGemBuffsString();
 		
 		this.lblBuffName.text = desc [0].ToString();
 		this.lblBuffValue.text = desc [1].ToString();
