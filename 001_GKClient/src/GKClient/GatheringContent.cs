@@ -145,8 +145,8 @@ namespace GKClient
                             // Keys and values are converted to int, so a non-numeric key throws
                             // here.
                             int itemkind = Convert.ToInt32(kp.Key);
-							int num = Convert.ToInt32(kp.Value);
-							_items.Add (new ItemVO (itemkind, num));
+							int count = Convert.ToInt32(kp.Value);
+							_items.Add (new ItemVO (itemkind, count));
 						}
 
 					}
