@@ -60,15 +60,15 @@ namespace  GKView
 			if (chatType == 2 && escape_msg.Contains ("{#&i18&#}")) {
 				isCustom = true;
 				escape_msg = escape_msg.Replace ("{#&i18&#}", string.Empty);
-				string[] temp = escape_msg.Split ('@');
-				string key = temp [0];
+				string[] parts = escape_msg.Split ('@');
+				string key = parts [0];
 				int typeId;
 				switch (key) {
 				//{#&i18&#}system.chat.request.alliance.item@类型
 				case "system.chat.request.alliance.item":
 					// If the arguments are missing or not numbers, the raw key text is shown
 					// instead of a translation.
-					if (temp.Length > 1 && int.TryParse (temp [1], out typeId)) {
+					if (parts.Length > 1 && int.TryParse (parts [1], out typeId)) {
 						escape_msg = SELSAVIO.I18N.I18n.T (key, new System.Collections.Generic.Dictionary<string, object> () {
 							{ "itemname", ItemProxy.Instance.getItemName (typeId) }
 						});
@@ -76,17 +76,17 @@ namespace  GKView
 					break;
 				//{#&i18&#}system.chat.place.alliance.rss@类型@x@y
 				case "system.chat.place.alliance.rss":
-					if (temp.Length > 3 && int.TryParse (temp [1], out typeId)) {
+					if (parts.Length > 3 && int.TryParse (parts [1], out typeId)) {
 						escape_msg = SELSAVIO.I18N.I18n.T (key, new System.Collections.Generic.Dictionary<string, object> () {
 							{ "typename", AllianceTerritoryProxy.Instance.GetResourceSiteName (typeId) },
-							{ "x", temp [2] },
-							{ "y", temp [3] }
+							{ "x", parts [2] },
+							{ "y", parts [3] }
 						});
 					}
 					break;
 				//{#&i18&#}system.chat.alliance.buildingdefense@建筑类型
 				case "system.chat.alliance.buildingdefense":
-					if (temp.Length > 1 && int.TryParse (temp [1], out typeId)) {
+					if (parts.Length > 1 && int.TryParse (parts [1], out typeId)) {
 						escape_msg = SELSAVIO.I18N.I18n.T (key, new System.Collections.Generic.Dictionary<string, object> () {
 							{ "typename", ParseAllianceBuilding (typeId) }
 						});
@@ -141,27 +141,27 @@ namespace  GKView
 		/// </summary>
 		string getTitle ()
 		{
-			string str = string.Empty;
+			string title = string.Empty;
 			if (!isSystem) {
 				string vip_color = string.Format ("[FFF843]VIP{0}[-] ", this.vip_level);
-				string t1 = string.Format ("({0})", this.alliance_name);
+				string allianceName = string.Format ("({0})", this.alliance_name);
 				if (msg.Contains ("{#&vip&#}")) {
-					str += vip_color;
+					title += vip_color;
 				}
 
 				if (!string.IsNullOrEmpty (this.alliance_name)) {
 					if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
-						str = str + t1 + " ";
+						title = title + allianceName + " ";
 					} else {
-						str += t1;
+						title += allianceName;
 					}
 				}	
 
-				str += player_name;
+				title += player_name;
 			} else {
-				str = SELSAVIO.I18N.I18n.T ("common.system");
+				title = SELSAVIO.I18N.I18n.T ("common.system");
 			}
-			return str;
+			return title;
 		}
 
 		/// <summary>
@@ -277,8 +277,8 @@ namespace  GKView
 				if (chatType == 2) {
 					string url = Utils.GetUrlFromText (escape_msg);
 					if (!string.IsNullOrEmpty (url)) {
-						string[] str = url.Split ('*');
-						if (str != null && str.Length > 1) {
+						string[] parts = url.Split ('*');
+						if (parts != null && parts.Length > 1) {
 							return true;
 						}
 					}
