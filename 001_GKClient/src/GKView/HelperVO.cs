@@ -29,10 +29,10 @@ namespace GKView
 
 		public string desc {
 			get {
-				string t1 = SELSAVIO.I18N.I18n.T ("helper.desc." + name);
+				string text = SELSAVIO.I18N.I18n.T ("helper.desc." + name);
 				// A locked helper hides the busy/total count, for example "\n2/3".
-				string t2 = isLock ? string.Empty : string.Format ("\n{0}/{1}", busyCount, totalCount);
-				return t1 + t2;
+				string countText = isLock ? string.Empty : string.Format ("\n{0}/{1}", busyCount, totalCount);
+				return text + countText;
             }
 		}
 
