@@ -147,9 +147,9 @@ namespace GKClient
         /// </summary>
         public int[][] RewardChoose()
         {
-            int[][] temp = null;
-            IapGDS.ParseRewardChoose(out temp);
-            return temp;
+            int[][] rewards = null;
+            IapGDS.ParseRewardChoose(out rewards);
+            return rewards;
         }
         #endregion
     }
