@@ -96,12 +96,12 @@ public class GKBroadcast : MonoBehaviour
 		if (!string.IsNullOrEmpty(urlAtPosition) && urlAtPosition.Contains("www.gekkogame.com"))
 		{
 			// Coordinate links are read as parts split by '*', with x at index 1 and y at index 2.
-			string[] array = urlAtPosition.Split(new char[]
+			string[] parts = urlAtPosition.Split(new char[]
 			{
 				'*'
 			});
-			int x = Convert.ToInt32(array[1]);
-			int y = Convert.ToInt32(array[2]);
+			int x = Convert.ToInt32(parts[1]);
+			int y = Convert.ToInt32(parts[2]);
 			MapProxy.Instance.SafeGoToMap(x, y);
 		}
 	}
