@@ -172,8 +172,8 @@ public class HelperProxy : SELSAVIO.MVC.Proxy
                             {
                                 return x.buildTime - y.buildTime;
                             });
-                            BuildingVO temp = buildingNotBuilt[0];
-                            TaskProxy.Instance.taskGotoBuilding(temp.slot);
+                            BuildingVO building = buildingNotBuilt[0];
+                            TaskProxy.Instance.taskGotoBuilding(building.slot);
                         }
                         else
                         {
@@ -227,36 +227,36 @@ public class HelperProxy : SELSAVIO.MVC.Proxy
                         // Random.Range with ints excludes the upper bound, so the index stays
                         // within the list. When no building qualifies, nothing happens.
                         int random = UnityEngine.Random.Range(0, notOpenTrainBuildings.Count);
-                        BuildingVO temp = notOpenTrainBuildings[random];
-                        TaskProxy.Instance.taskGotoBuilding(temp.slot);
+                        BuildingVO building = notOpenTrainBuildings[random];
+                        TaskProxy.Instance.taskGotoBuilding(building.slot);
                     }
                 }
                 break;
             case HelperConstants.RESEARCH:
                 {
-                    BuildingVO temp = CityProxy.Instance.City.FindCollegeBuilding();
+                    BuildingVO building = CityProxy.Instance.City.FindCollegeBuilding();
                     // The building is used without a null check, so this type must be requested
                     // only when the city has a college. The same holds for the blacksmith,
                     // hospital and walls cases below.
-                    TaskProxy.Instance.taskGotoBuilding(temp.slot);
+                    TaskProxy.Instance.taskGotoBuilding(building.slot);
                 }
                 break;
             case HelperConstants.EQUIPMENT:
                 {
-                    BuildingVO temp = CityProxy.Instance.City.FindBlackSmithBuilding();
-                    TaskProxy.Instance.taskGotoBuilding(temp.slot);
+                    BuildingVO building = CityProxy.Instance.City.FindBlackSmithBuilding();
+                    TaskProxy.Instance.taskGotoBuilding(building.slot);
                 }
                 break;   
              case HelperConstants.HOSPITAL:
                 {
-                    BuildingVO temp = CityProxy.Instance.City.FindHospitalBuilding();
-                    TaskProxy.Instance.taskGotoBuilding(temp.slot);
+                    BuildingVO building = CityProxy.Instance.City.FindHospitalBuilding();
+                    TaskProxy.Instance.taskGotoBuilding(building.slot);
                 }
                 break;
             case HelperConstants.TRAP:
                 {
-                    BuildingVO temp = CityProxy.Instance.City.getWallsBuilding();
-                    TaskProxy.Instance.taskGotoBuilding(temp.slot);
+                    BuildingVO building = CityProxy.Instance.City.getWallsBuilding();
+                    TaskProxy.Instance.taskGotoBuilding(building.slot);
                 }
                 break;
             case HelperConstants.MARCH:
