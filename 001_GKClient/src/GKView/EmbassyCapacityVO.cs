@@ -38,20 +38,20 @@ namespace GKView
 
 		public string TypeName {
 			get {
-				string str = string.Empty;
+				string typeName = string.Empty;
 				// Types other than city, throne and alliance building give an empty name.
 				switch ((MapTypeConstants)objType) {
 				case MapTypeConstants.CITY:
-					str = SELSAVIO.I18N.I18n.T ("building.castle.name");
+					typeName = SELSAVIO.I18N.I18n.T ("building.castle.name");
 					break;			
 				case MapTypeConstants.THRONE:
-					str = SELSAVIO.I18N.I18n.T ("common.thronerally.display");
+					typeName = SELSAVIO.I18N.I18n.T ("common.thronerally.display");
 					break;
 				case MapTypeConstants.ALLIANCE_BUILDING:
-					str = GKClient.AllianceBuildingVO.GetBuildingNameByTypeId (objTypeId);
+					typeName = GKClient.AllianceBuildingVO.GetBuildingNameByTypeId (objTypeId);
 					break;
 				}
-				return str;
+				return typeName;
 			}
 		}
 	}
