@@ -202,7 +202,7 @@ namespace GKClient
 
         private string getBuffString(float[][] buffs)
         {
-            string str = string.Empty;
+            string buffText = string.Empty;
             for (var i = 0; i < buffs.Length; i++)
             {
                 var kv = buffs[i];
@@ -210,15 +210,15 @@ namespace GKClient
                 if (key > 0)
                 {
                     float value = kv[1];                   
-                    string lang = Utils.getPropertyName(key);                    
+                    string propertyName = Utils.getPropertyName(key);                    
                     int percent = PropertyProxy.Instance.getPercent(key);
                     // Two spaces separate the name and value. "%" is added only when getPercent
                     // returns 0, and every line ends with a newline that getEquipBuffsString trims
                     // from the end.
-                    str += lang + "  " + string.Format("{0:N1}", value) + (percent == 0 ? "%\n" : "\n");
+                    buffText += propertyName + "  " + string.Format("{0:N1}", value) + (percent == 0 ? "%\n" : "\n");
                 }
             }
-            return str;
+            return buffText;
         }
     }
 }
