@@ -150,17 +150,17 @@ namespace GKClient
             get
             {
                 // Any status other than 0 or 1 falls back to the protected label.
-                string str = SELSAVIO.I18N.I18n.T("worldlist.protected");
+                string status = SELSAVIO.I18N.I18n.T("worldlist.protected");
                 switch (open_status)
                 {
                     case 0:
-                        str = SELSAVIO.I18N.I18n.T("worldlist.protected");
+                        status = SELSAVIO.I18N.I18n.T("worldlist.protected");
                         break;
                     case 1:
-                        str = SELSAVIO.I18N.I18n.T("worldlist.public");
+                        status = SELSAVIO.I18N.I18n.T("worldlist.public");
                         break;
                 }
-                return str;
+                return status;
             }
         }
 
@@ -168,22 +168,22 @@ namespace GKClient
         {
             get
             {
-                string str = SELSAVIO.I18N.I18n.T("worldlist.low");
+                string status = SELSAVIO.I18N.I18n.T("worldlist.low");
                 switch (population)
                 {
                     case 0:
                         // The Arabic build places the colour tag after the text instead of before
                         // it.
-                        str = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? "[-]" + SELSAVIO.I18N.I18n.T("worldlist.low") + "[66ff71]" : "[66ff71]" + SELSAVIO.I18N.I18n.T("worldlist.low");
+                        status = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? "[-]" + SELSAVIO.I18N.I18n.T("worldlist.low") + "[66ff71]" : "[66ff71]" + SELSAVIO.I18N.I18n.T("worldlist.low");
                         break;
                     case 1:
-                        str = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? "[-]" + SELSAVIO.I18N.I18n.T("worldlist.medium") + "[fff843]" : "[fff843]" + SELSAVIO.I18N.I18n.T("worldlist.medium");
+                        status = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? "[-]" + SELSAVIO.I18N.I18n.T("worldlist.medium") + "[fff843]" : "[fff843]" + SELSAVIO.I18N.I18n.T("worldlist.medium");
                         break;
                     case 2:
-                        str = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? "[-]" + SELSAVIO.I18N.I18n.T("worldlist.high") + "[ff6815]" : "[ff6815]" + SELSAVIO.I18N.I18n.T("worldlist.high");
+                        status = SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION ? "[-]" + SELSAVIO.I18N.I18n.T("worldlist.high") + "[ff6815]" : "[ff6815]" + SELSAVIO.I18N.I18n.T("worldlist.high");
                         break;
                 }
-                return str;
+                return status;
             }
         }
         public string Address
