@@ -182,10 +182,10 @@ namespace GKView
 				string t = string.Empty;
 				// Non-array content gives an empty description rather than an error.
 				if (gift_content is int[][]) {
-					foreach (int[] temp in gift_content as int[][]) {
-						int type = temp [0];
-						int id = temp [1];
-						int count = temp [2];
+					foreach (int[] reward in gift_content as int[][]) {
+						int type = reward [0];
+						int id = reward [1];
+						int count = reward [2];
 						t += ParseRewardData (id, type, count) + "\n";
 					}
 				}
@@ -196,11 +196,11 @@ namespace GKView
 			{
 				string t = string.Empty;
 				int[][] content = ParseGiftContent ();
-				foreach (int[] temp in content) {
-					int type = temp [0];
-					int id = temp [1];
+				foreach (int[] reward in content) {
+					int type = reward [0];
+					int id = reward [1];
 					// The count comes from index 3 here, while live content takes it from index 2.
-					int count = temp [3];
+					int count = reward [3];
 					t += ParseRewardData (id, type, count) + "\n";
 				}
 				return t;
