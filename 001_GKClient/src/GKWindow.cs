@@ -42,11 +42,11 @@ public class GKWindow : GKUI
 
     public void resize()
     {
-        // b is the height a 750:1334 view takes at this screen width; for a 750x1334 screen the
-        // gap c is 0, so the offset is applied.
-        float b = Screen.width * 1334 * 1.0f / 750f;
-        float c = (Screen.height - b) * 0.5f;
-        if (c <= CHROME_HEAD_HEIGHT)
+        // viewHeight is the height a 750:1334 view takes at this screen width; for a 750x1334
+        // screen the gap topMargin is 0, so the offset is applied.
+        float viewHeight = Screen.width * 1334 * 1.0f / 750f;
+        float topMargin = (Screen.height - viewHeight) * 0.5f;
+        if (topMargin <= CHROME_HEAD_HEIGHT)
         {
             // Only when the top margin is 25 or less is the window moved down by offset.
             transform.localPosition = new Vector3(0, offset, 0);
