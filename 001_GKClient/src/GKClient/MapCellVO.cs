@@ -976,7 +976,7 @@ namespace GKClient
             return result;
         }
 
-        public bool Equals1(object obj)
+        public bool StrictEquals(object obj)
         {
             var result = false;
             if (obj is MapCellVO)
