@@ -57,7 +57,7 @@ namespace  GKView
 			from_lang = Utils.GetTagFromContent ("&lang=", ref escape_msg);
 			// Only chatType 2 handles i18n messages. The text after the tag is "key@arg@arg...";
 			// an unknown key leaves the stripped text as it is.
-			if (chatType == 2 && escape_msg.Contains ("{#&i18&#}")) {
+			if (chatType == (int)CHAT_TYPE.ALLIANCE && escape_msg.Contains ("{#&i18&#}")) {
 				isCustom = true;
 				escape_msg = escape_msg.Replace ("{#&i18&#}", string.Empty);
 				string[] parts = escape_msg.Split ('@');
@@ -94,13 +94,13 @@ namespace  GKView
 					break;
 				}
 			}       
-			if (chatType == 1 && escape_msg.Contains ("{#&bc&#}")) {
+			if (chatType == (int)CHAT_TYPE.KINGDOM && escape_msg.Contains ("{#&bc&#}")) {
 				isBroadcast = true;
 				escape_msg = escape_msg.Replace ("{#&bc&#}", string.Empty);            
 			}
 			// For chatType 6 the "&svr=" tag is always removed. If it does not parse, from_server
 			// becomes 0.
-			if (chatType == 6) {
+			if (chatType == (int)CHAT_TYPE.CROSS) {
 			    int.TryParse(Utils.GetTagFromContent("&svr=", ref escape_msg), out from_server);
 			}
             // System messages (player_id -1) replace their text with the localized notice built
@@ -274,7 +274,7 @@ namespace  GKView
 		/// <value><c>true</c> if is URL; otherwise, <c>false</c>.</value>
 		public bool isUrl {
 			get {
-				if (chatType == 2) {
+				if (chatType == (int)CHAT_TYPE.ALLIANCE) {
 					string url = Utils.GetUrlFromText (escape_msg);
 					if (!string.IsNullOrEmpty (url)) {
 						string[] parts = url.Split ('*');
@@ -294,7 +294,7 @@ namespace  GKView
 			get {
 				// Cross-server only on chatType 6 when the sending server differs from the local
 				// kingdom.
-				if (chatType == 6 && from_server != GKGameVO.write_kid)
+				if (chatType == (int)CHAT_TYPE.CROSS && from_server != GKGameVO.write_kid)
 				{
 					return true;
 				}
