@@ -213,13 +213,13 @@ public class HexCell : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only these object kinds, and obj_type 10, take part in the move animation.
+	/// Only these object kinds, and resides, take part in the move animation.
 	/// </summary>
 	public bool needMove
 	{
 		get 
 		{
-			return vo.isThroneTower || vo.isMonster || vo.isResource || vo.isCity || vo.obj_type == 10;
+			return vo.isThroneTower || vo.isMonster || vo.isResource || vo.isCity || vo.obj_type == (int)MapTypeConstants.RESIDE;
 		}
 	}
 	
