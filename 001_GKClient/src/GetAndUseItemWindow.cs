@@ -179,7 +179,7 @@ public class GetAndUseItemWindow:BaseListView {
                 RallyAttackLockedItem item = obj as RallyAttackLockedItem;
                 // For this object type combined with this item the group attack options stay
                 // hidden.
-                if (item.rallyVO.d_objtype == 13 && currentItemID == 40602)
+                if (item.rallyVO.d_objtype == (int)MapTypeConstants.ALLIANCE_BUILDING && currentItemID == ItemProxy.ID_RALLY_ALLIANCE_DOMINION)
                 {
                     checkboxObject.SetActive(false);
                 }
