@@ -20,9 +20,9 @@ public class GoldLoginChest : SilverLoginChest
     {
         get
         {
-            // The gold chest counts the player's stock of this item ID; if the player has none,
+            // The gold chest counts the player's stock of gold chest keys; if the player has none,
             // the count is 0.
-            ItemVO vo = ItemProxy.Instance.getPlayerItemVO(40908);
+            ItemVO vo = ItemProxy.Instance.getPlayerItemVO(ItemProxy.ID_GOLD_CHEST_KEY);
             return vo == null ? 0 : vo.count;
         }
     }
