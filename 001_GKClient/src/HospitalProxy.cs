@@ -66,7 +66,7 @@ public class HospitalProxy : Proxy
 	public void SeedInitHospital()
 	{
 		Dictionary<string, object> properties = new Dictionary<string, object>();
-		GKNet.Instance.Send<ReceiveHospitalTroopVO>(NetAPI.GAME_SERVER, 13070, properties, delegate(ReceiveHospitalTroopVO obj) {
+		GKNet.Instance.Send<ReceiveHospitalTroopVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_INIT, properties, delegate(ReceiveHospitalTroopVO obj) {
 			SeedHospital(obj.hold_troops, obj.cure_troops);
 			cacheHospitalTroop();
 			CityProxy.Instance.initHospitalWorkers(hospitalTroops);

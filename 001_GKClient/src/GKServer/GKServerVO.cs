@@ -494,7 +494,7 @@ namespace GKServer {
 		/// <summary>
 		/// Fixed message id default for a level-up reply.
 		/// </summary>
-		public int protoId = 13012;
+		public int protoId = NetAPI.SendAPI.BUILDING_LEVELUP;
 	}
 
 	public class ReceiveBuildingDestructVO : GKServerVO {
@@ -504,7 +504,7 @@ namespace GKServer {
 		/// <summary>
 		/// Fixed message id default for a destruct reply.
 		/// </summary>
-		public int protoId = 13013;
+		public int protoId = NetAPI.SendAPI.BUILDING_DESTRUCT;
 	}
 
 	public class ReceiveBuildingListVO : GKServerVO {
@@ -514,7 +514,7 @@ namespace GKServer {
 		/// <summary>
 		/// Fixed message id default for a building list reply.
 		/// </summary>
-		public int protoId = 13003;
+		public int protoId = NetAPI.SendAPI.INIT_BUILDING_INFO;
 	}
 
 	public class ReceiveResourceCollectVO {
