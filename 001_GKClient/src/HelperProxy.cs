@@ -33,9 +33,9 @@ public class HelperProxy : SELSAVIO.MVC.Proxy
     /// </summary>
     public static int GetOpenLevel()
     {
-        if (GDSManager.Instance.gameconfigGDS.ContainsKey(104013))
+        if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.OPEN_HELPER_LEVEL))
         {
-            return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104013]);
+            return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.OPEN_HELPER_LEVEL]);
         }
         return 3;
     }
@@ -45,9 +45,9 @@ public class HelperProxy : SELSAVIO.MVC.Proxy
     /// </summary>
     public static int GetAdviserTime()
     {
-        if (GDSManager.Instance.gameconfigGDS.ContainsKey(106005))
+        if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.ADVISER_TIME))
         {
-            return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[106005]);
+            return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.ADVISER_TIME]);
         }
         return 120;
     }
