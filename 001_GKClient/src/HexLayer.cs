@@ -250,10 +250,10 @@ public class HexLayer : MonoBehaviour {
 			i++;
 		}
 		i = 0;
-		Queue<HexCell> q = MapProxy.Instance.updateQueue;
-		int c = MapProxy.Instance.updateQueueCount;
-		while(q.Count > 0 && i < c) {
-			q.Dequeue ().ShowBaseFogLayer ();
+		Queue<HexCell> fogQueue = MapProxy.Instance.updateQueue;
+		int fogLimit = MapProxy.Instance.updateQueueCount;
+		while(fogQueue.Count > 0 && i < fogLimit) {
+			fogQueue.Dequeue ().ShowBaseFogLayer ();
 			i++;
 		}
 	}
@@ -737,12 +737,12 @@ public class HexLayer : MonoBehaviour {
 			MaxX_MaxY = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
             Max_Y_Max_X = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
         }
-        Vector3 tv3 = this.curCamera.transform.localPosition;
+        Vector3 cameraPos = this.curCamera.transform.localPosition;
         // Z is clamped between the maxY-row pixel and the minY-row pixel. This assumes a larger y
         // maps to a smaller z.
-        tv3.x = Mathf.Clamp (tv3.x, MinX_MinY.x, MaxX_MaxY.x);
-        tv3.z = Mathf.Clamp (tv3.z, Max_Y_Max_X.z, Min_Y_Min_X.z);
-        this.curCamera.transform.localPosition = tv3;
+        cameraPos.x = Mathf.Clamp (cameraPos.x, MinX_MinY.x, MaxX_MaxY.x);
+        cameraPos.z = Mathf.Clamp (cameraPos.z, Max_Y_Max_X.z, Min_Y_Min_X.z);
+        this.curCamera.transform.localPosition = cameraPos;
     }
 
     public void PlayBuildingAnimation(AllianceBuildingVO vo, int localX, int localY)
@@ -966,8 +966,8 @@ public class HexLayer : MonoBehaviour {
 		if(displayPool.Count < this.cacheMax){
 			for(int i = 0 ; i < this.addDisplayPoolCount; i++)
 			{
-				HexCell ho = InstantiateHexCell();
-				addDisplayPool(ho);
+				HexCell cell = InstantiateHexCell();
+				addDisplayPool(cell);
 			}
 		} else {
 			this.stopInitDisplayPool ();
