@@ -33,12 +33,12 @@ public class GetAndUseItem : ViewListItem {
 	public override void initUI()
 	{
 		if(number == null) {
-			Transform nm = transform.Find("number");
-			if(nm != null){
-				number = (UILabel) nm.GetComponent(typeof(UILabel));
+			Transform numberTransform = transform.Find("number");
+			if(numberTransform != null){
+				number = (UILabel) numberTransform.GetComponent(typeof(UILabel));
 			}
 			
-			if(nm == null || number == null){
+			if(numberTransform == null || number == null){
 				Debug.LogError("-----Can't find child 'number' in GetAndUseItem!");
 			}
 		}
@@ -52,12 +52,12 @@ public class GetAndUseItem : ViewListItem {
 		}
 
 		if(_ico == null) {
-			Transform go = transform.Find("ico");
-			if(go != null){
-				_ico = (UITexture) go.GetComponent(typeof(UITexture));
+			Transform icoTransform = transform.Find("ico");
+			if(icoTransform != null){
+				_ico = (UITexture) icoTransform.GetComponent(typeof(UITexture));
 			}
 			
-			if(go == null || _ico == null){
+			if(icoTransform == null || _ico == null){
 				Debug.LogError("-----Can't find child 'ico' in PlayerItem!");
 			}
 		}
