@@ -24,12 +24,12 @@ public class GemHelpGridItem : ListGridItem
 
 		for(int i=0;i<len;i++)
 		{
-			GemHelpItem go = (GemHelpItem)Instantiate(item);
-			go.initUI(uigrid.transform);
-			go.initData((EquipGemVO)list[i]);
-			uigrid.AddChild(go.transform);
+			GemHelpItem helpItem = (GemHelpItem)Instantiate(item);
+			helpItem.initUI(uigrid.transform);
+			helpItem.initData((EquipGemVO)list[i]);
+			uigrid.AddChild(helpItem.transform);
 			// Keyed by gem ID; a duplicate ID throws, so each list must hold distinct gems.
-			items.Add(go.vo.ID, go);
+			items.Add(helpItem.vo.ID, helpItem);
 		}
 
 		uigrid.Reposition();
