@@ -412,8 +412,8 @@ namespace GKClient
 		{
 			foreach (KeyValuePair<long, DrawLineVO> kp in territoryLib)
 			{
-				List<MapCoord> coords2 = kp.Value.mergeList;
-				foreach (MapCoord coord in coords2) {
+				List<MapCoord> claimedCoords = kp.Value.mergeList;
+				foreach (MapCoord coord in claimedCoords) {
 					coords.RemoveAll (c => {return (c.x == coord.x && c.y == coord.y);});
 				}
 			}
