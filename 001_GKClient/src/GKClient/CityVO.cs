@@ -526,17 +526,17 @@ namespace GKClient{
 		//建造下一级需要的资源
 		public int instantBuildingCostGold(BuildingVO nextBuilding){
 			if(nextBuilding.level <= nextBuilding.maxLevel){
-				float needFood2 = Mathf.Max((float)(nextBuilding.costFood - PlayerProxy.Instance.Food),0);
-				float needGoldFood = Utils.res2Gold("Food", Convert.ToInt64(needFood2));
+				float needFood = Mathf.Max((float)(nextBuilding.costFood - PlayerProxy.Instance.Food),0);
+				float needGoldFood = Utils.res2Gold("Food", Convert.ToInt64(needFood));
 
-				float needWood2 = Mathf.Max((float)(nextBuilding.costWood - PlayerProxy.Instance.Wood),0);
-				float needGoldWood = Utils.res2Gold("Wood", Convert.ToInt64(needWood2));
+				float needWood = Mathf.Max((float)(nextBuilding.costWood - PlayerProxy.Instance.Wood),0);
+				float needGoldWood = Utils.res2Gold("Wood", Convert.ToInt64(needWood));
 
-				float needStone2 = Mathf.Max((float)(nextBuilding.costStone - PlayerProxy.Instance.Stone),0);
-				float needGoldStone = Utils.res2Gold("Stone", Convert.ToInt64(needStone2));
+				float needStone = Mathf.Max((float)(nextBuilding.costStone - PlayerProxy.Instance.Stone),0);
+				float needGoldStone = Utils.res2Gold("Stone", Convert.ToInt64(needStone));
 
-				float needOre2 = Mathf.Max((float)(nextBuilding.costOre - PlayerProxy.Instance.Ore),0);
-				float needGoldOre = Utils.res2Gold("Ore", Convert.ToInt64(needOre2));
+				float needOre = Mathf.Max((float)(nextBuilding.costOre - PlayerProxy.Instance.Ore),0);
+				float needGoldOre = Utils.res2Gold("Ore", Convert.ToInt64(needOre));
 				float timeFloat = PropertyProxy.Instance.GetProperty1 (PropertyConstants.BUILDING_SPEED, nextBuilding.buildTime);
 				float needGoldTime = Utils.getDiscountGold(Utils.res2Gold ("Time", Convert.ToInt32(timeFloat)));
 
