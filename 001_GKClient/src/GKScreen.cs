@@ -292,26 +292,26 @@ public class GKScreen : MonoBehaviour
         if (!isBlurWindow) { return; }
         // This sets the z of both tween ends, so a window sliding in stays on the clear layer for
         // its whole path.
-        Vector3 localPos = tweenPos.from;
-        localPos.z = ClearCameraZ;
-        tweenPos.from = localPos;
+        Vector3 fromPos = tweenPos.from;
+        fromPos.z = ClearCameraZ;
+        tweenPos.from = fromPos;
 
-        Vector3 localPos2 = tweenPos.to;
-        localPos2.z = ClearCameraZ;
-        tweenPos.to = localPos2;
+        Vector3 toPos = tweenPos.to;
+        toPos.z = ClearCameraZ;
+        tweenPos.to = toPos;
     }
 
     //tweenpositionVersion
     public void hideClear(TweenPosition tweenPos)
     {
         if (!isBlurWindow) { return; }
-        Vector3 localPos = tweenPos.from;
-        localPos.z = 0;
-        tweenPos.from = localPos;
+        Vector3 fromPos = tweenPos.from;
+        fromPos.z = 0;
+        tweenPos.from = fromPos;
 
-        Vector3 localPos2 = tweenPos.to;
-        localPos2.z = 0;
-        tweenPos.to = localPos2;
+        Vector3 toPos = tweenPos.to;
+        toPos.z = 0;
+        tweenPos.to = toPos;
     }
 
     public void showQuickWindowdBlur(TweenPosition tweenPos)
