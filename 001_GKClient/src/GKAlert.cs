@@ -100,11 +100,11 @@ public class GKAlert : GKContent
 			offsetX = 5;
 			window.head.gameObject.transform.localPosition = new Vector3 (0f, 23f, 0f);
 		}
-		// Without bit 2 no button is shown, whatever bit 4 holds.
-		if(Convert.ToBoolean(vo.flag&2))
+		// Without the confirm bit no button is shown, whatever the cancel bit holds.
+		if(Convert.ToBoolean(vo.flag&GKClient.AlertVO.CONFIRM_BIT))
 		{
 			btnOk.gameObject.SetActive(true);
-			if(Convert.ToBoolean(vo.flag&4))
+			if(Convert.ToBoolean(vo.flag&GKClient.AlertVO.CANCEL_BIT))
 			{
 				btnCanel.gameObject.SetActive(true);
 				// Two buttons sit 200 units apart; a single OK button is centred at 135 instead.
@@ -205,7 +205,7 @@ public class GKAlert : GKContent
 	/// are passed.
 	/// </summary>
 	public static void Show(string content, string title = "", GKClient.ALERT_LEVEL level = GKClient.ALERT_LEVEL.NOTICE, 
-	                        int flag = 2, string confirmLabel = "", System.Action confirmCallback = null, System.Action cancelCallback = null,
+	                        int flag = GKClient.AlertVO.CONFIRM_BIT, string confirmLabel = "", System.Action confirmCallback = null, System.Action cancelCallback = null,
 	                        string cancelLabel = "", NGUIText.Alignment alignment = NGUIText.Alignment.Center)
 	{
 		GKFrameManager.Instance.Show("alert", "alert", new GKClient.AlertVO(content, title, level, flag, confirmLabel, () =>{
@@ -226,7 +226,7 @@ public class GKAlert : GKContent
 	/// that icon.
 	/// </summary>
 	public static void ShowStyle(string content, string title = "", GKClient.ALERT_LEVEL level = GKClient.ALERT_LEVEL.NOTICE, 
-	                        int flag = 2, string confirmLabel = "", System.Action confirmCallback = null, string confirmiconName = "", System.Action cancelCallback = null,
+	                        int flag = GKClient.AlertVO.CONFIRM_BIT, string confirmLabel = "", System.Action confirmCallback = null, string confirmiconName = "", System.Action cancelCallback = null,
 	                        string cancelLabel = "", string canceliconName = "", NGUIText.Alignment alignment = NGUIText.Alignment.Center)
 	{
 		GKFrameManager.Instance.Show("alert", "alert", new GKClient.AlertVO(content, title, level, flag, confirmLabel, () =>{
