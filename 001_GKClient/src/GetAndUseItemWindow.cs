@@ -288,7 +288,7 @@ public class GetAndUseItemWindow:BaseListView {
         if (otherType == 4401) {//销毁宝石
             GKAlert.Show(I18n.T("alert.warning.destroy.gem"), 
                          I18n.T("common.notice"), 
-                         GKClient.ALERT_LEVEL.NOTICE, 6,
+                         GKClient.ALERT_LEVEL.NOTICE, GKClient.AlertVO.CONFIRM_BIT | GKClient.AlertVO.CANCEL_BIT,
                          I18n.T("common.confirm"), () => {
                 long[] arr = (long[]) obj;
                 long equip_uid = arr[0];

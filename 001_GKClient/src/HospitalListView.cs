@@ -130,7 +130,7 @@ public class HospitalListView : GridItemListView
         // An empty selection shows a notice and sends nothing to the server.
         if (this.cure <= 0)
         {
-            GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
+            GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, AlertVO.CONFIRM_BIT, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
             return;
         }
 
@@ -213,7 +213,7 @@ public class HospitalListView : GridItemListView
         {
             if (this.cure <= 0)
             {
-                GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, 2, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
+                GKAlert.Show(SELSAVIO.I18N.I18n.T("alert.notice.not.select.troop"), SELSAVIO.I18N.I18n.T("common.notice"), ALERT_LEVEL.NOTICE, AlertVO.CONFIRM_BIT, string.Empty, null, null, string.Empty, NGUIText.Alignment.Center);
                 return;
             }
 
