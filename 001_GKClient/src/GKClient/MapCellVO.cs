@@ -540,8 +540,7 @@ namespace GKClient
         {
             get
             {
-                bool r = AllianceTerritoryProxy.Instance.IsInAllianceCityRange(this);
-                return r;
+                return AllianceTerritoryProxy.Instance.IsInAllianceCityRange(this);
             }
         }
 
@@ -810,8 +809,8 @@ namespace GKClient
                     case MapTypeConstants.THRONE_TOWER:
                     case MapTypeConstants.ALLIANCE_BUILDING:
                         // Thrones, throne towers and alliance buildings all report the maximum
-                        // level of building config 1, not their own level.
-                        result = GDSManager.Instance.GetBuildingGDS(1).MAX_LEVEL;
+                        // level of the castle, not their own level.
+                        result = GDSManager.Instance.GetBuildingGDS((int)BuildingConstants.CASTLE).MAX_LEVEL;
                         break;
                     default:
                         result = city_level;
@@ -977,7 +976,7 @@ namespace GKClient
             return result;
         }
 
-        public bool Equals1(object obj)
+        public bool StrictEquals(object obj)
         {
             var result = false;
             if (obj is MapCellVO)

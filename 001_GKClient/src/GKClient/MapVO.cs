@@ -402,9 +402,9 @@ namespace GKClient
 		/// </summary>
 		private void PickTerritory(MapCellVO cell)
 		{
-			List<MapCoord> list1 = MapCoord.GetCenterCoord (cell.worldx, cell.worldy, cell.building.r, false);
-			filterList (list1);
-			territoryLib[cell.obj_id] = new DrawLineVO {vo=cell, mergeList=list1};
+			List<MapCoord> centerCoords = MapCoord.GetCenterCoord (cell.worldx, cell.worldy, cell.building.r, false);
+			filterList (centerCoords);
+			territoryLib[cell.obj_id] = new DrawLineVO {vo=cell, mergeList=centerCoords};
 		}
 
 		//优先原则
@@ -412,8 +412,8 @@ namespace GKClient
 		{
 			foreach (KeyValuePair<long, DrawLineVO> kp in territoryLib)
 			{
-				List<MapCoord> coords2 = kp.Value.mergeList;
-				foreach (MapCoord coord in coords2) {
+				List<MapCoord> claimedCoords = kp.Value.mergeList;
+				foreach (MapCoord coord in claimedCoords) {
 					coords.RemoveAll (c => {return (c.x == coord.x && c.y == coord.y);});
 				}
 			}

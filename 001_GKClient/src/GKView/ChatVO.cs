@@ -57,18 +57,18 @@ namespace  GKView
 			from_lang = Utils.GetTagFromContent ("&lang=", ref escape_msg);
 			// Only chatType 2 handles i18n messages. The text after the tag is "key@arg@arg...";
 			// an unknown key leaves the stripped text as it is.
-			if (chatType == 2 && escape_msg.Contains ("{#&i18&#}")) {
+			if (chatType == (int)CHAT_TYPE.ALLIANCE && escape_msg.Contains ("{#&i18&#}")) {
 				isCustom = true;
 				escape_msg = escape_msg.Replace ("{#&i18&#}", string.Empty);
-				string[] temp = escape_msg.Split ('@');
-				string key = temp [0];
+				string[] parts = escape_msg.Split ('@');
+				string key = parts [0];
 				int typeId;
 				switch (key) {
 				//{#&i18&#}system.chat.request.alliance.item@类型
 				case "system.chat.request.alliance.item":
 					// If the arguments are missing or not numbers, the raw key text is shown
 					// instead of a translation.
-					if (temp.Length > 1 && int.TryParse (temp [1], out typeId)) {
+					if (parts.Length > 1 && int.TryParse (parts [1], out typeId)) {
 						escape_msg = SELSAVIO.I18N.I18n.T (key, new System.Collections.Generic.Dictionary<string, object> () {
 							{ "itemname", ItemProxy.Instance.getItemName (typeId) }
 						});
@@ -76,17 +76,17 @@ namespace  GKView
 					break;
 				//{#&i18&#}system.chat.place.alliance.rss@类型@x@y
 				case "system.chat.place.alliance.rss":
-					if (temp.Length > 3 && int.TryParse (temp [1], out typeId)) {
+					if (parts.Length > 3 && int.TryParse (parts [1], out typeId)) {
 						escape_msg = SELSAVIO.I18N.I18n.T (key, new System.Collections.Generic.Dictionary<string, object> () {
 							{ "typename", AllianceTerritoryProxy.Instance.GetResourceSiteName (typeId) },
-							{ "x", temp [2] },
-							{ "y", temp [3] }
+							{ "x", parts [2] },
+							{ "y", parts [3] }
 						});
 					}
 					break;
 				//{#&i18&#}system.chat.alliance.buildingdefense@建筑类型
 				case "system.chat.alliance.buildingdefense":
-					if (temp.Length > 1 && int.TryParse (temp [1], out typeId)) {
+					if (parts.Length > 1 && int.TryParse (parts [1], out typeId)) {
 						escape_msg = SELSAVIO.I18N.I18n.T (key, new System.Collections.Generic.Dictionary<string, object> () {
 							{ "typename", ParseAllianceBuilding (typeId) }
 						});
@@ -94,13 +94,13 @@ namespace  GKView
 					break;
 				}
 			}       
-			if (chatType == 1 && escape_msg.Contains ("{#&bc&#}")) {
+			if (chatType == (int)CHAT_TYPE.KINGDOM && escape_msg.Contains ("{#&bc&#}")) {
 				isBroadcast = true;
 				escape_msg = escape_msg.Replace ("{#&bc&#}", string.Empty);            
 			}
 			// For chatType 6 the "&svr=" tag is always removed. If it does not parse, from_server
 			// becomes 0.
-			if (chatType == 6) {
+			if (chatType == (int)CHAT_TYPE.CROSS) {
 			    int.TryParse(Utils.GetTagFromContent("&svr=", ref escape_msg), out from_server);
 			}
             // System messages (player_id -1) replace their text with the localized notice built
@@ -141,27 +141,27 @@ namespace  GKView
 		/// </summary>
 		string getTitle ()
 		{
-			string str = string.Empty;
+			string title = string.Empty;
 			if (!isSystem) {
 				string vip_color = string.Format ("[FFF843]VIP{0}[-] ", this.vip_level);
-				string t1 = string.Format ("({0})", this.alliance_name);
+				string allianceName = string.Format ("({0})", this.alliance_name);
 				if (msg.Contains ("{#&vip&#}")) {
-					str += vip_color;
+					title += vip_color;
 				}
 
 				if (!string.IsNullOrEmpty (this.alliance_name)) {
 					if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
-						str = str + t1 + " ";
+						title = title + allianceName + " ";
 					} else {
-						str += t1;
+						title += allianceName;
 					}
 				}	
 
-				str += player_name;
+				title += player_name;
 			} else {
-				str = SELSAVIO.I18N.I18n.T ("common.system");
+				title = SELSAVIO.I18N.I18n.T ("common.system");
 			}
-			return str;
+			return title;
 		}
 
 		/// <summary>
@@ -274,11 +274,11 @@ namespace  GKView
 		/// <value><c>true</c> if is URL; otherwise, <c>false</c>.</value>
 		public bool isUrl {
 			get {
-				if (chatType == 2) {
+				if (chatType == (int)CHAT_TYPE.ALLIANCE) {
 					string url = Utils.GetUrlFromText (escape_msg);
 					if (!string.IsNullOrEmpty (url)) {
-						string[] str = url.Split ('*');
-						if (str != null && str.Length > 1) {
+						string[] parts = url.Split ('*');
+						if (parts != null && parts.Length > 1) {
 							return true;
 						}
 					}
@@ -294,7 +294,7 @@ namespace  GKView
 			get {
 				// Cross-server only on chatType 6 when the sending server differs from the local
 				// kingdom.
-				if (chatType == 6 && from_server != GKGameVO.write_kid)
+				if (chatType == (int)CHAT_TYPE.CROSS && from_server != GKGameVO.write_kid)
 				{
 					return true;
 				}
