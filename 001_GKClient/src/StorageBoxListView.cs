@@ -259,17 +259,17 @@ public class StorageBoxListView : GridItemListView
 	private List<GKClientVO> parseMaterials(List<ItemVO> materialsList)
 	{
 		List<GKClientVO> list = new List<GKClientVO>();
-		foreach (ItemVO current in materialsList)
+		foreach (ItemVO material in materialsList)
 		{
-			if (current.IsMaterial)
+			if (material.IsMaterial)
 			{
-				list.Add(current);
+				list.Add(material);
 			}
 		}
 		// Padding always adds 1 to 4 cells plus 12 more; for example, 5 materials get 3+12 empty
 		// cells, giving 20, and 8 get 4+12, giving 24.
-		int num = 4 - list.Count % 4;
-		for (int i = num + 12; i > 0; i--)
+		int rowPadding = 4 - list.Count % 4;
+		for (int i = rowPadding + 12; i > 0; i--)
 		{
 			list.Add(new ItemVO(-9999, 0));
 		}
@@ -280,32 +280,32 @@ public class StorageBoxListView : GridItemListView
 	{
 		EquipProxy.Instance.sorlEquipmentList(equipList);
 		List<GKClientVO> list = new List<GKClientVO>();
-		foreach (EquipVO current in equipList)
+		foreach (EquipVO equip in equipList)
 		{
-			list.Add(current);
+			list.Add(equip);
 		}
-		int num = list.Count;
+		int cellCount = list.Count;
 		// Empty (-9999) cells fill owned slots up to ownNum; locked (-99999) cells follow.
-		while (num < ownNum)
+		while (cellCount < ownNum)
 		{
 			list.Add(new EquipVO
 			{
 				ID = -9999
 			});
-			num++;
+			cellCount++;
 		}
-		// num2 is counted from the list after the empty fill. For example, 5 items with ownNum 10
-		// gives 10 entries, num2 is 2, and 2 locked cells are added for 12 total. If there are
-		// more items than ownNum, no empty cells are added and at most num2 locked cells follow.
-		int num2 = 4 - list.Count % 4;
-		int num3 = ownNum + num2;
-		while (num < num3)
+		// rowPadding is counted from the list after the empty fill. For example, 5 items with ownNum 10
+		// gives 10 entries, rowPadding is 2, and 2 locked cells are added for 12 total. If there are
+		// more items than ownNum, no empty cells are added and at most rowPadding locked cells follow.
+		int rowPadding = 4 - list.Count % 4;
+		int cellTotal = ownNum + rowPadding;
+		while (cellCount < cellTotal)
 		{
 			list.Add(new EquipVO
 			{
 				ID = -99999
 			});
-			num++;
+			cellCount++;
 		}
 		return list;
 	}
@@ -313,12 +313,12 @@ public class StorageBoxListView : GridItemListView
 	private List<GKClientVO> parseGems(List<EquipGemVO> gemsList)
 	{
 		List<GKClientVO> list = new List<GKClientVO>();
-		foreach (EquipGemVO current in gemsList)
+		foreach (EquipGemVO gem in gemsList)
 		{
-			list.Add(current);
+			list.Add(gem);
 		}
-		int num = 4 - list.Count % 4;
-		for (int i = num + 12; i > 0; i--)
+		int rowPadding = 4 - list.Count % 4;
+		for (int i = rowPadding + 12; i > 0; i--)
 		{
 			list.Add(new EquipGemVO(-9999, 0));
 		}
