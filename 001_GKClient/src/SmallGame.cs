@@ -127,9 +127,9 @@ public class SmallGame : GKContent
 		// Base positions are cached so each attack jitters the effect sprites around them rather
 		// than drifting.
 		attackEffectSprites = attackEffect.GetComponentsInChildren<UISprite>();
-		int num = attackEffectSprites.Length;
-		attackEffectSpritesPos = new Vector3[num];
-		for (int i = 0; i < num; i++) {
+		int spriteCount = attackEffectSprites.Length;
+		attackEffectSpritesPos = new Vector3[spriteCount];
+		for (int i = 0; i < spriteCount; i++) {
 			attackEffectSpritesPos[i] = attackEffectSprites[i].transform.localPosition;
 		}
 
@@ -619,8 +619,7 @@ public class SmallGame : GKContent
 	/// </summary>
 	private void setAttackButton ()
 	{
-		int num = consume();
-		lblCostVale.text = num.FormatWithComma();
+		lblCostVale.text = consume().FormatWithComma();
 
 		Transform parent = lblCostVale.transform.parent;
 
