@@ -18,7 +18,7 @@ public class TutorialSpeechBoxQuickWindow : GKContent
     /// <summary>
     /// Index of the next character to type; past Text.Length once typing ends.
     /// </summary>
-    int num;
+    int typedLength;
     private bool m_HasBeenCompleteAndClicked;
 	
     protected override void Start()
@@ -42,10 +42,10 @@ public class TutorialSpeechBoxQuickWindow : GKContent
     /// </summary>
     public void ClickButton()
     {
-		if (num < settings.Text.Length)
+		if (typedLength < settings.Text.Length)
 		{
 			Label.text = settings.Text;
-			num = settings.Text.Length;
+			typedLength = settings.Text.Length;
 			CancelInvoke("ShowText");
 		}
 		else if (!m_HasBeenCompleteAndClicked)
@@ -67,16 +67,16 @@ public class TutorialSpeechBoxQuickWindow : GKContent
         Button.gameObject.SetActive(settings.ShowButton);
         
         // Typing adds one character every 0.03 s, so a 10-character text takes about 0.3 s.
-        num = 1;
+        typedLength = 1;
         InvokeRepeating("ShowText", 0f, 0.03f);
     }
 
     private void ShowText()
     {
-        if (num <= settings.Text.Length)
+        if (typedLength <= settings.Text.Length)
         {
-            Label.text = settings.Text.Substring(0, num);
-            ++num;
+            Label.text = settings.Text.Substring(0, typedLength);
+            ++typedLength;
         }
         else
         {
