@@ -89,7 +89,7 @@ public class WorkerSpeedAndCancelBar : MonoBehaviour
     {
         lblDesc.text = string.Empty;
         string name = string.Empty;
-        int num = 0;
+        int troopCount = 0;
 
         switch (this.worker.type)
         {
@@ -109,8 +109,8 @@ public class WorkerSpeedAndCancelBar : MonoBehaviour
             case WorkerType.CHAIOT:
             case WorkerType.TRAP:
                 name = TroopProxy.Instance.GetTroopVOById(this.worker.troopWorker.t_type).name;
-                num = this.worker.troopWorker.t_count;
-                lblDesc.text = name + " x" + num;
+                troopCount = this.worker.troopWorker.t_count;
+                lblDesc.text = name + " x" + troopCount;
                 break;
             case WorkerType.RESEARCH:
                 lblDesc.text = string.Empty;
@@ -124,10 +124,10 @@ public class WorkerSpeedAndCancelBar : MonoBehaviour
                 {
                     foreach (var item in worker.healTroops.troop_list)
                     {
-                        num += item.Value;
+                        troopCount += item.Value;
                     }
                 }
-                lblDesc.text = I18n.T("common.hospital.healing_troops_number", new System.Collections.Generic.Dictionary<string, object> { { "num", num } });
+                lblDesc.text = I18n.T("common.hospital.healing_troops_number", new System.Collections.Generic.Dictionary<string, object> { { "num", troopCount } });
                 break;
             case WorkerType.DRAGON_STAGE:
                 lblDesc.text = string.Empty;
