@@ -360,8 +360,8 @@ public class WatchtowerDetails : GKContent
 		}
 		// Below level 13 the troop kinds are listed with a count of 0 so the real numbers stay
 		// hidden.
-		int num = watchtowerLevel >= 13 ? mapTabVOList[index].num : 0;
-		item.SetData(mapTabVOList[index].ico,num,mapTabVOList[index].name,mapTabVOList[index].level);
+		int troopCount = watchtowerLevel >= 13 ? mapTabVOList[index].num : 0;
+		item.SetData(mapTabVOList[index].ico,troopCount,mapTabVOList[index].name,mapTabVOList[index].level);
 		return item;
 	}
 
