@@ -129,17 +129,16 @@ public class RTLMultiline
         // Height is capped so maxLineCount 0 means effectively unlimited lines.
         float h = (textLabel.maxLineCount > 0 ? Mathf.Min(1000000, textLabelScale * textLabel.maxLineCount) : 1000000f);
         int maxLen = (textLabel.maxLineCount > 0) ? textLabel.maxLineCount : 1000000;
-        maxLen = Mathf.FloorToInt(Mathf.Min((float)maxLen, h / (float)textLabelScale) + 0.01f);
+        maxLen = Mathf.FloorToInt(Mathf.Min((float)maxLen, h / textLabelScale) + 0.01f);
 
         int maxLineWidth = textLabel.width;
 
-        StringBuilder text2 = new StringBuilder();
+        StringBuilder wrapped = new StringBuilder();
         int textLength = text.Length;
         float remainingWidth = maxLineWidth;
         int start = 0, offset = 0, lineCount = 1, prev = 0;
-        bool lineIsEmpty = true;
-        bool boundaryFound = true, wrapOnlyWithBoundaries = true;
-        bool haveTwoSpaces = false;
+        bool boundaryFound = true;
+        bool isEasternText = false;
         float spaceX = textLabel.spacingX * sx;
         for (; offset < textLength; ++offset)
         {
@@ -149,7 +148,7 @@ public class RTLMultiline
             // text.
             if (ch > 12287 && ch < '\uFB50')
             {
-                haveTwoSpaces = true;
+                isEasternText = true;
             }
             // Skips NGUI markup such as colour tags, which ParseSymbol consumes so they take no
             // width.
@@ -174,7 +173,7 @@ public class RTLMultiline
             remainingWidth -= w;
             // Each space flushes the pending word into the output, so a later overflow can break
             // at it.
-            if (IsSpace((int)ch) && (haveTwoSpaces == false) && (start < offset))
+            if (IsSpace((int)ch) && (isEasternText == false) && (start < offset))
             {
                 int length = offset - start + 1;
                 if ((lineCount == maxLen) && (remainingWidth <= 0.0f) && (offset < textLength))
@@ -183,7 +182,7 @@ public class RTLMultiline
                     if ((cho < ' ') || IsSpace((int)cho)) --length;
                 }
 
-                text2.Append(text.Substring(start, length));
+                wrapped.Append(text.Substring(start, length));
                 boundaryFound = false;
                 start = offset + 1;
                 prev = ch;
@@ -194,9 +193,8 @@ public class RTLMultiline
                 // mid-word at the current character.
                 if ((boundaryFound == true) || (lineCount == maxLen))
                 {
-                    text2.Append(text.Substring(start, Mathf.Max(0, offset - start)));
+                    wrapped.Append(text.Substring(start, Mathf.Max(0, offset - start)));
                     bool isSpace = IsSpace((int)ch);
-                    if ((isSpace == false) && (haveTwoSpaces == false)) wrapOnlyWithBoundaries = false;
                     if ((lineCount++) == maxLen)
                     {
                         start = offset;
@@ -206,11 +204,11 @@ public class RTLMultiline
                     {
                         if (keepCharCount)
                         {
-                            ReplaceSpaceWithNewline(ref text2);
+                            ReplaceSpaceWithNewline(ref wrapped);
                         }
                         else
                         {
-                            EndLine(ref text2);
+                            EndLine(ref wrapped);
                         }
                     }
                     boundaryFound = true;
@@ -237,11 +235,11 @@ public class RTLMultiline
                     if ((lineCount++) == maxLen) break;
                     if (keepCharCount)
                     {
-                        ReplaceSpaceWithNewline(ref text2);
+                        ReplaceSpaceWithNewline(ref wrapped);
                     }
                     else
                     {
-                        EndLine(ref text2);
+                        EndLine(ref wrapped);
                     }
                     continue;
                 }
@@ -256,12 +254,11 @@ public class RTLMultiline
         // Flushes the last partial word that had no trailing space.
         if (start < offset)
         {
-            text2.Append(text.Substring(start, offset - start));
+            wrapped.Append(text.Substring(start, offset - start));
         }
         // Clears NGUI's shared font so later layout does not reuse this label's font.
         NGUIText.bitmapFont = null;
-        string[] arr = SeparateByLine(text2.ToString());
-        return arr;
+        return SeparateByLine(wrapped.ToString());
 
     }
     private static bool IsSpace(int ch)
