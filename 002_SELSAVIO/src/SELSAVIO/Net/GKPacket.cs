@@ -74,7 +74,7 @@ public sealed class GKPacket {
 
         // Skips 8 characters past the comma, the length of ,"body":, and drops the final closing
         // brace. For {"header":{...},"body":{"x":1}} this yields {"x":1}.
-        string temp = message.Substring(index + 8, message.Length - index - 8 - 1);
+        string bodyStr = message.Substring(index + 8, message.Length - index - 8 - 1);
 
         ServerPacket response = JsonUtil.ToObject<ServerPacket>(headerStr);
 
@@ -90,11 +90,11 @@ public sealed class GKPacket {
         // On success, payload is the raw body JSON text, not a parsed object. On failure, the body
         // is parsed as an Error and payload stays unset.
         if(response.header.succ == 1) {
-            payload = temp;
+            payload = bodyStr;
             notice = response.notice;
         }
         else {
-            error = JsonUtil.ToObject<ServerPacket.Error>(temp);
+            error = JsonUtil.ToObject<ServerPacket.Error>(bodyStr);
             // Rewrites error_msg to include the number and type, for example
             // "error_no:7\nerror_type:1\nerror_msg:..." for number 7 and type 1.
             error.error_msg  = "error_no:" + error.error_no + "\nerror_type:" + error.error_type + "\nerror_msg:" + error.error_msg;
