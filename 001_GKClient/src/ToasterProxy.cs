@@ -43,29 +43,29 @@ public class ToasterProxy : Proxy
 
     public void ParseToaster(string key, Dictionary<string, object> args)
     {
-        Dictionary<string,object> temp = new Dictionary<string, object>();
+        Dictionary<string,object> parsedArgs = new Dictionary<string, object>();
         foreach (KeyValuePair<string, object> entry in args)
         {
-            temp.Add(entry.Key, ParseValue(entry.Key, entry.Value));
+            parsedArgs.Add(entry.Key, ParseValue(entry.Key, entry.Value));
         }
         // The key needs at least one dot because ParseIcon reads the second segment; otherwise it
         // is ignored, although the arguments have already been converted.
         if (!string.IsNullOrEmpty(key) && key.Split('.').Length >= 2)
         {
-            this.ShowToaster(key.T(temp), this.ParseIcon(key));
+            this.ShowToaster(key.T(parsedArgs), this.ParseIcon(key));
         }
     }
 
     public void ParseAlert(string key, Dictionary<string, object> args)
     {
-        Dictionary<string,object> temp = new Dictionary<string, object>();
+        Dictionary<string,object> parsedArgs = new Dictionary<string, object>();
         foreach (KeyValuePair<string, object> entry in args)
         {
-            temp.Add(entry.Key, ParseValue(entry.Key, entry.Value));
+            parsedArgs.Add(entry.Key, ParseValue(entry.Key, entry.Value));
         }
         if (!string.IsNullOrEmpty(key) && key.Split('.').Length >= 2)
         {
-            GKAlert.Show(key.T(temp), string.Empty, GKClient.ALERT_LEVEL.NOTICE, 2);
+            GKAlert.Show(key.T(parsedArgs), string.Empty, GKClient.ALERT_LEVEL.NOTICE, 2);
         }
     }
 
