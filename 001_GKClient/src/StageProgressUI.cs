@@ -27,7 +27,7 @@ public class StageProgressUI : MonoBehaviour {
 	public void InitProgress(List<int> Segments, int point)
 	{
 		// Both enum values pass this test, so the layout runs for either movement setting.
-		if(movement == GMovement.Vertical || (int)movement == 0){
+		if(movement == GMovement.Vertical || movement == GMovement.Horizontal){
 			int max = Segments[Segments.Count - 1];
 			float[] Marks = ACTIVITY_STAGE.GetSegments(Segments.Count);
 
@@ -50,21 +50,20 @@ public class StageProgressUI : MonoBehaviour {
 				// Destroy is deferred to the end of the frame, so the removed tags still count as
 				// children until then.
 				for(int i = m_bodyCount - 1; i >= SegmentCount; i--){
-					Transform a = m_body.transform.Find(i.ToString());
-					GameObject tmp = a.gameObject;
-					GameObject.Destroy(tmp.gameObject);
+					Transform extraTag = m_body.transform.Find(i.ToString());
+					GameObject.Destroy(extraTag.gameObject);
 				}
 			}
 
 			for(int i = 0; i < SegmentCount; i++){
-				Transform task = m_body.transform.Find(i.ToString());
-				GameObject tmpObj = task.gameObject;
+				Transform tagNode = m_body.transform.Find(i.ToString());
+				GameObject tagObject = tagNode.gameObject;
 				// Marks holds fractions of the bar length; for example a mark of 0.5 with Height
 				// 400 places the tag 200 units past the template.
 				int x = System.Convert.ToInt32(stageTag.transform.localPosition.x) + System.Convert.ToInt32(Marks[i] * Height);
-				tmpObj.transform.localPosition = new Vector3(x, stageTag.transform.localPosition.y, stageTag.transform.localPosition.z);
+				tagObject.transform.localPosition = new Vector3(x, stageTag.transform.localPosition.y, stageTag.transform.localPosition.z);
 
-				UILabel lb = tmpObj.GetComponentInChildren<UILabel>();
+				UILabel lb = tagObject.GetComponentInChildren<UILabel>();
 				if(null != lb){
 	            	lb.text = Segments[i].FormatWithComma();
             	}
