@@ -33,12 +33,12 @@ public class StorageBoxItem : GridItem
         // cached reference.
         if (number == null)
         {
-            Transform transform = this.body.transform.Find("number");
-            if (transform != null)
+            Transform numberNode = this.body.transform.Find("number");
+            if (numberNode != null)
             {
-                this.number = (UILabel)transform.GetComponent(typeof(UILabel));
+                this.number = (UILabel)numberNode.GetComponent(typeof(UILabel));
             }
-            if (transform == null || this.number == null)
+            if (numberNode == null || this.number == null)
             {
                 Debug.LogError("-----Can't find child 'number' in PlayerItem!");
             }
