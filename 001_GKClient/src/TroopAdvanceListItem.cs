@@ -29,10 +29,10 @@ public class TroopAdvanceListItem : TroopListItem
 			NetIndicatorManager.Instance.HideIndicator(troopName);
 		});
 
-		Transform tmp = imgIco.transform.Find("sprite");
-		if(tmp != null)
+		Transform spriteNode = imgIco.transform.Find("sprite");
+		if(spriteNode != null)
 		{
-			UISprite back = tmp.GetComponent<UISprite>();
+			UISprite back = spriteNode.GetComponent<UISprite>();
 
 			if(data.CanTrain)
 			{
