@@ -160,14 +160,14 @@ public class TutorialHighlightsHandler : MonoBehaviour
     /// </summary>
     private void AdaptPositionFromSpecialView<TView>(Component comp, ref Vector3 position) where TView : Component  
     {
-        var component = comp.GetComponentInParent<TView>(); 
+        var view = comp.GetComponentInParent<TView>(); 
 
-        if (component == null)
+        if (view == null)
         {
             return;
         }
         
-        var cameraAtCity = component.GetComponentInChildren<Camera>();
+        var cameraAtCity = view.GetComponentInChildren<Camera>();
         position = cameraAtCity.WorldToScreenPoint(position);
         var cameraAtTutorial = GetComponentInParent<UIRoot>().GetComponentInChildren<Camera>();
         position = cameraAtTutorial.ScreenToWorldPoint(position);
