@@ -47,9 +47,8 @@ public class ThroneTitleGrantItem : ViewListItem
 		}
 
 		int index = 0;
-		int pinsj = -10;
-		Vector3 tpos = Vector3.zero;
-		Vector3 tpos1 = Vector3.zero;
+		Vector3 titlePos = Vector3.zero;
+		Vector3 valuePos = Vector3.zero;
 		int addIndex =0;
 		// TITLE_BONUS entries are skipped without using a slot. Entries beyond the label count are
 		// dropped. Shown lines stack 40 apart: y = -10, -50, -90, and the duration line goes in
@@ -68,10 +67,10 @@ public class ThroneTitleGrantItem : ViewListItem
 				string value = entry.Value >= 0 ? "+"+entry.Value+"%" : entry.Value+"%";
 				lblBuffTitles[index].text = name;
 				lblBuffValues[index].text = value;
-				tpos = lblBuffTitles[index].transform.localPosition;
-				tpos1 = lblBuffValues[index].transform.localPosition;
-				lblBuffTitles[index].transform.localPosition = new Vector3(tpos.x,-10-addIndex*40,tpos.z);
-				lblBuffValues[index].transform.localPosition = new Vector3(tpos1.x,-10-addIndex*40,tpos1.z);
+				titlePos = lblBuffTitles[index].transform.localPosition;
+				valuePos = lblBuffValues[index].transform.localPosition;
+				lblBuffTitles[index].transform.localPosition = new Vector3(titlePos.x,-10-addIndex*40,titlePos.z);
+				lblBuffValues[index].transform.localPosition = new Vector3(valuePos.x,-10-addIndex*40,valuePos.z);
 				addIndex++;
 			}
 			index++;
@@ -80,10 +79,10 @@ public class ThroneTitleGrantItem : ViewListItem
 		lblLeftTime.text = SELSAVIO.I18N.I18n.T("common.duration") + ": ";
 		// Shows the title's full duration, not the time left.
 		lblLeftTimeValue.text = Formatter.FormatTime (this.vo.Duration,false);
-		tpos = lblLeftTime.transform.localPosition;
-		tpos1 = lblLeftTimeValue.transform.localPosition;	
-		lblLeftTime.transform.localPosition = new Vector3 (tpos.x, -10-addIndex*40, tpos.z);
-		lblLeftTimeValue.transform.localPosition = new Vector3 (tpos1.x, -10-addIndex*40, tpos1.z);
+		titlePos = lblLeftTime.transform.localPosition;
+		valuePos = lblLeftTimeValue.transform.localPosition;	
+		lblLeftTime.transform.localPosition = new Vector3 (titlePos.x, -10-addIndex*40, titlePos.z);
+		lblLeftTimeValue.transform.localPosition = new Vector3 (valuePos.x, -10-addIndex*40, valuePos.z);
 
 		// Runs once now, then every second. Cancelled first because list items are reused.
 		UpdateTime ();
