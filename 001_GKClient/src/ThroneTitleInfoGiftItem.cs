@@ -90,7 +90,6 @@ public class ThroneTitleInfoGiftItem : ViewListItem
 	{
 		int minH = 230;
 		int len = Mathf.CeilToInt (count / 4.0f);
-		int gpheight = playerId > 0 ? 80 : 0;
 		int gridheight = 0;
 		if (len <= 1) {
 			gridheight = minH;
