@@ -115,9 +115,7 @@ public class WorldListItem : MonoBehaviour
         // Destroy would loop forever here.
         while (t.childCount > 0)
         {
-            GameObject obj = t.GetChild(0).gameObject;
-            GameObject.DestroyImmediate(obj);
-            obj = null;
+            GameObject.DestroyImmediate(t.GetChild(0).gameObject);
         }
     }
 }
