@@ -150,7 +150,7 @@ public class SmallFTEMonitorMediator : Mediator
 		#endregion
 
 		#region market fte
-		if (!started && castle.level == GameConfigGDS.market_fte_level && !CityProxy.Instance.City.FindBuildingByType (9) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_marketFte")) {
+		if (!started && castle.level == GameConfigGDS.market_fte_level && !CityProxy.Instance.City.FindBuildingByType ((int)BuildingConstants.MARKET) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_marketFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_marketFte", "1");
 			started = true;
 			if (currentFTE) {
@@ -167,7 +167,7 @@ public class SmallFTEMonitorMediator : Mediator
 		#endregion
 
 		#region black smtih mounit
-		if (!started && castle.level == GameConfigGDS.blacksmith_fte_level && !CityProxy.Instance.City.FindBuildingByType (11) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_blacksmithFte")) {
+		if (!started && castle.level == GameConfigGDS.blacksmith_fte_level && !CityProxy.Instance.City.FindBuildingByType ((int)BuildingConstants.BLACKSMITH) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_blacksmithFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_blacksmithFte", "1");
 			started = true;
 			if (currentFTE) {
@@ -185,7 +185,7 @@ public class SmallFTEMonitorMediator : Mediator
 		GKClient.BuildingVO embassy = CityProxy.Instance.City.FindEmbassyBuilding ();
 		// This check is keyed on the embassy building's level, not the castle's, and is skipped
 		// when no embassy exists.
-		if (!started && embassy != null && embassy.level == GameConfigGDS.hallofwar_fte_level && !CityProxy.Instance.City.FindBuildingByType (12) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_hallofwallFte")) {
+		if (!started && embassy != null && embassy.level == GameConfigGDS.hallofwar_fte_level && !CityProxy.Instance.City.FindBuildingByType ((int)BuildingConstants.HALLOFWAR) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_hallofwallFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_hallofwallFte", "1");
 			started = true;
 			if (currentFTE) {
@@ -200,7 +200,7 @@ public class SmallFTEMonitorMediator : Mediator
 		#endregion
 
 		#region embassy
-		if (!started && castle.level == GameConfigGDS.embassy_fte_level && !CityProxy.Instance.City.FindBuildingByType (10) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_embassyFte")) {
+		if (!started && castle.level == GameConfigGDS.embassy_fte_level && !CityProxy.Instance.City.FindBuildingByType ((int)BuildingConstants.EMBASSY) && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_embassyFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_embassyFte", "1");
 			started = true;
 			if (currentFTE) {
@@ -260,7 +260,7 @@ public class SmallFTEMonitorMediator : Mediator
 		#endregion
 
 		#region tent
-		var tent = CityProxy.Instance.City.FindBuildingVOByType(20);
+		var tent = CityProxy.Instance.City.FindBuildingVOByType((int)BuildingConstants.MILITARYTENT);
 		if (!started && tent != null && tent.level == 0 && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_tentFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_tentFte", "1");
 			if (currentFTE) {
@@ -272,7 +272,7 @@ public class SmallFTEMonitorMediator : Mediator
 		#endregion
 
 		#region medicalTent
-		var medicalTent = CityProxy.Instance.City.FindBuildingVOByType(22);
+		var medicalTent = CityProxy.Instance.City.FindBuildingVOByType((int)BuildingConstants.MEDICALTENT);
 		if (!started && medicalTent != null && medicalTent.level == 0 && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_medicalTentFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_medicalTentFte", "1");
 			if (currentFTE) {
@@ -284,7 +284,7 @@ public class SmallFTEMonitorMediator : Mediator
 		#endregion
 
 		#region college
-		var college = CityProxy.Instance.City.FindBuildingVOByType(14);
+		var college = CityProxy.Instance.City.FindBuildingVOByType((int)BuildingConstants.COLLEGE);
 		if (!started && college != null && college.level == 1 && !PlayerPrefs.HasKey (PlayerProxy.Instance.playerId + "_collegeFte")) {
 			PlayerPrefs.SetString (PlayerProxy.Instance.playerId + "_collegeFte", "1");
 			if (currentFTE) {
