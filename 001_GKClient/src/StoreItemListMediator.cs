@@ -45,7 +45,7 @@ public class StoreItemListMediator :GKContentMediator {
 		if(StoreItemList != null && StoreItemList.gameObject.activeSelf){
 			if(obj != null){
 				UpdateBuildingNotication req = (UpdateBuildingNotication) obj;
-				if(req.BuildingVO != null && req.BuildingVO.type_id == 1){
+				if(req.BuildingVO != null && req.BuildingVO.type_id == (int)BuildingConstants.CASTLE){
 					//refresh the store and item in the store
 					List<StoreVO> _storeList = StoreProxy.Instance.storeMap[StoreItemList.tab];
 					StoreItemList.clearData();

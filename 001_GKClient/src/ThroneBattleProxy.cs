@@ -112,7 +112,7 @@ public class ThroneBattleProxy : Proxy
 	public void SeedThroneTitles(List<GKServer.ApiThroneTitlesVO> titles, int kid)
 	{
 		ThroneVO throne = GetThroneInfoByKid(kid);
-		GKServer.ApiThroneTitlesVO king = titles.Find (t => t.title_id == 1);
+		GKServer.ApiThroneTitlesVO king = titles.Find (t => t.title_id == (int)ThroneTitleType.GW);
 		if (king != null) {
 			kingTitle = new ThroneTitleVO();
 			kingTitle.Seed(king);
@@ -306,7 +306,7 @@ public class ThroneVO
 	public bool IsNotOpen
 	{
 		get{
-			return state == -1;
+			return state == (int)ThroneState.NONE;
 		}
 	}
 

@@ -215,21 +215,21 @@ public class WatchtowerDetails : GKContent
 		// target_objtype 2 is shown with the player's own castle slot and its level instead of a
 		// map icon; 13 and 11 get their own icons, every other type is drawn from the map resource
 		// material.
-		if(vo.target_objtype != 2)
+		if(vo.target_objtype != (int)MapTypeConstants.CITY)
 		{
 			resIco.gameObject.SetActive(true);
-			if(vo.target_objtype == 13)
+			if(vo.target_objtype == (int)MapTypeConstants.ALLIANCE_BUILDING)
 			{
 				resIco.mainTexture = Resources.Load<Texture2D>(AllianceTerritoryProxy.Instance.GetBuildingIco(vo.target_objtypeid));
 				// Full UV rect so the loaded building icon is not cropped by a rect left from an
 				// earlier material.
 				resIco.uvRect = new Rect(0, 0, 1, 1);
-				if(vo.target_objtypeid == 3)
+				if(vo.target_objtypeid == (int)AllianceBuildingType.TOWER)
 				{
 					towerPart.gameObject.SetActive(true);
 				}
 			}
-			else if(vo.target_objtype == 11)
+			else if(vo.target_objtype == (int)MapTypeConstants.THRONE)
 			{
 				resIco.gameObject.SetActive(false);
 				throneIco.gameObject.SetActive(true);

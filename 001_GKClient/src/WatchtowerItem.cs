@@ -85,18 +85,18 @@ public class WatchtowerItem : ViewListItem {
 
 		// Same target rules as the detail view: 2 shows the castle slot, 13 an alliance building
 		// icon, 11 the throne icon, others a map resource.
-		if(vo.target_objtype != 2)
+		if(vo.target_objtype != (int)MapTypeConstants.CITY)
 		{
 			resIco.gameObject.SetActive(true);
-			if(vo.target_objtype == 13)
+			if(vo.target_objtype == (int)MapTypeConstants.ALLIANCE_BUILDING)
 			{
 				resIco.mainTexture = Resources.Load<Texture2D>(AllianceTerritoryProxy.Instance.GetBuildingIco(vo.target_objtypeid));
-				if(vo.target_objtypeid == 3)
+				if(vo.target_objtypeid == (int)AllianceBuildingType.TOWER)
 				{
 					towerpart.gameObject.SetActive(true);
 				}
 			}
-			else if(vo.target_objtype == 11)
+			else if(vo.target_objtype == (int)MapTypeConstants.THRONE)
 			{
 				resIco.gameObject.SetActive(false);
 				throneIco.gameObject.SetActive(true);

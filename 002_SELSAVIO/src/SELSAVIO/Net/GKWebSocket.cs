@@ -235,7 +235,7 @@ namespace SELSAVIO.Net
         {
             // 11003 is the heartbeat command. A pong only refreshes the timeout clock and never
             // reaches EventCallbacks.
-            if (packet.cmd == 11003)
+            if (packet.cmd == GKPacket.CMD_HEART_BEAT)
             {
                 LastPongReceived = DateTime.UtcNow;
                 if (OnPingHandler != null && LastHeartbeat != DateTime.MinValue)
@@ -251,7 +251,7 @@ namespace SELSAVIO.Net
         {
             string strValues = packet.Encode();
             // Heartbeats are left out of the network log to keep it readable.
-            if (packet.cmd != 11003)
+            if (packet.cmd != GKPacket.CMD_HEART_BEAT)
             {
                 GKLog.PrintfNet(strValues, true);
             }
@@ -545,7 +545,7 @@ namespace SELSAVIO.Net
                         {
                             // The heartbeat packet uses 11003 as both ack id and command; false
                             // skips nothing, since SendPacket ignores that flag.
-                            SendPacket(new GKPacket(11003 ,11003 , null, string.Empty), false);
+                            SendPacket(new GKPacket(GKPacket.CMD_HEART_BEAT ,GKPacket.CMD_HEART_BEAT , null, string.Empty), false);
                             LastHeartbeat = DateTime.UtcNow;
                         }
                         if (DateTime.UtcNow - LastPongReceived > Options.PingTimeout)
