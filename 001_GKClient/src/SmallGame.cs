@@ -287,7 +287,7 @@ public class SmallGame : GKContent
 	{
 		ViewListItem item = (ViewListItem)listView.DequeueReusableItem(tempItem.Type);
 		if (item == null) {
-			item = listView.CreateNewItem(tempItem) as ViewListItem;
+			item = listView.CreateNewItem(tempItem);
 		}
 
 		SmallGameChest smallGameChest = (SmallGameChest) item;

@@ -141,7 +141,7 @@ public class SmallGameBoardItem : ViewListItem
 
         // Collapse the reward panel to its start height so a reused row never shows a previous
         // row's expanded state.
-        tweenHeight.GetComponent<UISprite>().height = (int)tweenHeight.from;
+        tweenHeight.GetComponent<UISprite>().height = tweenHeight.from;
         this.rewards.SetActive(false);
     }
 
@@ -151,7 +151,7 @@ public class SmallGameBoardItem : ViewListItem
         ViewListItem item = listView.DequeueReusableItem(listItem.Type) as ViewListItem;
         if (item == null)
         {
-            item = listView.CreateNewItem(listItem) as ViewListItem;
+            item = listView.CreateNewItem(listItem);
             item.initUI();
         }
         IAPRewardItem rewardItem = item as IAPRewardItem;

@@ -98,7 +98,7 @@ public class ToasterFactory : MonoBehaviour {
         if (broadcast_queue.Count > 0)
         {
             // Goes back through AddBroadcast, so the two-item limit is checked again.
-            BroadCastVO vo = (BroadCastVO)broadcast_queue.Dequeue();
+            BroadCastVO vo = broadcast_queue.Dequeue();
             AddBroadcast(vo);
         }
     }

@@ -358,7 +358,7 @@ public class TroopList : GKContent
             if (vo.cost[CostConstants.COST_ITEM] > 0)
             {
                 // Integer division: with 7 items and a cost of 3 per troop the bound is 2.
-                maxNum = Math.Min(maxNum, getPlayerItemCount() / (int)vo.cost[CostConstants.COST_ITEM]);
+                maxNum = Math.Min(maxNum, getPlayerItemCount() / vo.cost[CostConstants.COST_ITEM]);
             }
 
             // Even when nothing is affordable at least 1 is shown, so costs still display and
@@ -387,11 +387,11 @@ public class TroopList : GKContent
 
         // Totals are per-troop cost times count in int; large costs times large counts can
         // overflow.
-        needFood = (int)currentTroopVO.cost[CostConstants.COST_FOOD] * trainNum;
-        needWood = (int)currentTroopVO.cost[CostConstants.COST_WOOD] * trainNum;
-        needStone = (int)currentTroopVO.cost[CostConstants.COST_STONE] * trainNum;
-        needOre = (int)currentTroopVO.cost[CostConstants.COST_ORE] * trainNum;
-        needItem = (int)currentTroopVO.cost[CostConstants.COST_ITEM] * trainNum;
+        needFood = currentTroopVO.cost[CostConstants.COST_FOOD] * trainNum;
+        needWood = currentTroopVO.cost[CostConstants.COST_WOOD] * trainNum;
+        needStone = currentTroopVO.cost[CostConstants.COST_STONE] * trainNum;
+        needOre = currentTroopVO.cost[CostConstants.COST_ORE] * trainNum;
+        needItem = currentTroopVO.cost[CostConstants.COST_ITEM] * trainNum;
         float time = CityProxy.Instance.getTroopTrainTime(currentTroopVO, trainNum);
         needTime = Mathf.FloorToInt(time);
 

@@ -52,7 +52,7 @@ public class TroopListItem : BaseListItem
             int key = pair.Key;
             int level = pair.Value;
             bool pass = false;
-            List<BuildingVO> vos = data.city.FindBuildingsByType((int)key);
+            List<BuildingVO> vos = data.city.FindBuildingsByType(key);
             if (vos != null)
             {
                 BuildingVO buildingVO = vos.Find((b) => { return b.level >= level; });

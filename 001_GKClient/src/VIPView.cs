@@ -241,7 +241,7 @@ public class VIPView : BaseListView
         nextLevelText.text = (PlayerProxy.Instance.VIP + 1).ToString();
         VIPServiceGDS currVIP = GDSManager.Instance.vipServiceGDS.Find(v => (v.VIP_LV == PlayerProxy.Instance.VIP));
         int currExp = PlayerProxy.Instance.playerVO.vip_exp;
-        int maxExp = (int)currVIP.VIPLVUP_COUNT_END;
+        int maxExp = currVIP.VIPLVUP_COUNT_END;
         percent.value = (float)currExp / (float)maxExp;
         percentText.text = currExp.FormatWithComma() + "/" + maxExp.FormatWithComma();
 		

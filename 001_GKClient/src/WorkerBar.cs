@@ -56,7 +56,7 @@ public class WorkerBar : MonoBehaviour {
             int buildingID = -1;
             if (worker.marchWorker != null)
             {
-                buildingID = (int)worker.marchWorker.target_objtype;
+                buildingID = worker.marchWorker.target_objtype;
             }
 
             return worker.sub_type == (int)MarchSubType.REINFORCE_RESIDE && buildingID == (int)RssType.DEFENSE_BUILDING;
