@@ -422,16 +422,16 @@ public class SpeedupItemWindow : GetAndUseItemWindow {
 		}
 
 		bool finded = false;
-		int n = 0;
-		GetAndUseItem one = null;
+		int scrollIndex = 0;
+		GetAndUseItem visibleItem = null;
 		
 		// Steps the scroll one item at a time until the target cell is visible, giving up after
 		// datas.Count steps.
 		while(! finded){
 
 			foreach(IListItem listItem in listView.VisibleItems){
-				one = (GetAndUseItem) listItem;
-				if(one.ID == itemID){
+				visibleItem = (GetAndUseItem) listItem;
+				if(visibleItem.ID == itemID){
 					finded = true;
 					break;
 				}
@@ -440,10 +440,10 @@ public class SpeedupItemWindow : GetAndUseItemWindow {
 	
 			if(! finded){
 
-				setListPosition(n, datas.Count);
+				setListPosition(scrollIndex, datas.Count);
 				listView.ReloadData();
-				n++;
-				if(n == datas.Count){
+				scrollIndex++;
+				if(scrollIndex == datas.Count){
 					break;
 				}
 			}
