@@ -180,10 +180,10 @@ public float getHeight(List<TroopVO> list){
 	{
 		updateDefenceSlider ();
 		int defense = CityProxy.Instance.City.defence;
-		int m = (int)CityProxy.Instance.getTotalCityDefenseCapacity ();
-		if (defense > m) {
-			defense = m;
+		int capacity = (int)CityProxy.Instance.getTotalCityDefenseCapacity ();
+		if (defense > capacity) {
+			defense = capacity;
 		}
-		lblDefense.text = string.Format (I18N.T ("wall.defense.value"), ExtraMethods.FormatWithComma (defense), ExtraMethods.FormatWithComma (m));
+		lblDefense.text = string.Format (I18N.T ("wall.defense.value"), ExtraMethods.FormatWithComma (defense), ExtraMethods.FormatWithComma (capacity));
 	}
 }
