@@ -97,8 +97,8 @@ public class WordFilterSystem
             {
                 // Every word filed under this first character is matched at this position, and
                 // Replace masks every occurrence.
-                bool b = str.Length > words.Length - orignIndex ? false : string.CompareOrdinal(words, orignIndex, str, 0, str.Length) == 0;
-                if (b)
+                bool matched = str.Length > words.Length - orignIndex ? false : string.CompareOrdinal(words, orignIndex, str, 0, str.Length) == 0;
+                if (matched)
                 {
                     words = words.Replace(str, make_sensitive(str.Length));
                     lastIndex += str.Length;
@@ -141,8 +141,8 @@ public class WordFilterSystem
 
             foreach (string str in subWords)
             {
-                bool b = str.Length > words.Length ? false : words.Contains(str);
-                if (b)
+                bool matched = str.Length > words.Length ? false : words.Contains(str);
+                if (matched)
                 {
                     return true;
                 }
