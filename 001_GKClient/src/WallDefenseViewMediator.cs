@@ -112,8 +112,8 @@ public class WallDefenseViewMediator : GKContentMediator
 	
 	void updateRepairTime (INotification obj)
 	{
-		WallDefenseNotification n = obj as WallDefenseNotification;
-		WallDefenseView.onTime(n.s_Time);
+		WallDefenseNotification msg = obj as WallDefenseNotification;
+		WallDefenseView.onTime(msg.s_Time);
 	}
 
 	void checkCityDefense ()
