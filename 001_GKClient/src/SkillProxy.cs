@@ -300,17 +300,17 @@ public class SkillProxy : SELSAVIO.MVC.Proxy
     public void SeedGdsSkills()
     {
         var skillLevelGds = GDSManager.Instance.skillLevelGDS;
-        Dictionary<Int32, SkillVO> tempSkillList = null;
+        Dictionary<Int32, SkillVO> skillsByLevel = null;
         foreach (KeyValuePair<string, Dictionary<int, SkillLevelGDS>> skillitem in skillLevelGds)
         {
-            tempSkillList = new Dictionary<int, SkillVO>();
+            skillsByLevel = new Dictionary<int, SkillVO>();
             foreach (KeyValuePair<int, SkillLevelGDS> skilllevelitem in skillitem.Value)
             {
                 SkillVO skillvo =  new SkillVO(skillitem.Key, skilllevelitem.Key);
-                tempSkillList.Add(skilllevelitem.Key, skillvo);
+                skillsByLevel.Add(skilllevelitem.Key, skillvo);
             }
 
-			_gdsSkills.Add(skillitem.Key, tempSkillList);
+			_gdsSkills.Add(skillitem.Key, skillsByLevel);
         }
     }
 
@@ -471,8 +471,7 @@ public class SkillProxy : SELSAVIO.MVC.Proxy
                 {
                     foreach (var item in dic)
                     {
-                        var tempName = item.Value.NAME;
-                        if (tempName.StartsWith(preName))
+                        if (item.Value.NAME.StartsWith(preName))
                         {
                             return item.Value.ID;
                         }
