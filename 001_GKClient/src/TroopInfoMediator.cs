@@ -39,8 +39,7 @@ public class TroopInfoMediator : GKContentMediator
 	/// </summary>
 	public override IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests ()
 	{
-		Dictionary<string, Action<SELSAVIO.MVC.INotification>> dict = new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
-		return dict;
+		return new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
 	}
 
 	private TroopInfo TroopInfo

@@ -38,8 +38,7 @@ public class WatchtowerDetailsMediator : GKContentMediator
 	/// </summary>
 	public override IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests ()
 	{
-		IDictionary<string,System.Action<SELSAVIO.MVC.INotification>> handlers = new Dictionary<string,System.Action<SELSAVIO.MVC.INotification>>();
-		return handlers;
+		return new Dictionary<string,System.Action<SELSAVIO.MVC.INotification>>();
 	}
 
 

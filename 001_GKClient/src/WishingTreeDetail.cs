@@ -58,8 +58,7 @@ public class WishingTreeDetailViewMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        var ret = new Dictionary<string, Action<INotification>>();
-        return ret;
+        return new Dictionary<string, Action<INotification>>();
     }
 }
 
