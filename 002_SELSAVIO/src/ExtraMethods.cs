@@ -186,8 +186,8 @@ public static class ExtraMethods
     public static int ToShortSeconds(this int date)
     {
         DateTime UnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        int dif = Convert.ToInt32((DateTime.Today - UnixEpoch).TotalSeconds);
-        return date - dif;
+        int todayStart = Convert.ToInt32((DateTime.Today - UnixEpoch).TotalSeconds);
+        return date - todayStart;
     }
 
     public static DateTime ToDateTime(this int seconds)
