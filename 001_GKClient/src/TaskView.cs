@@ -428,8 +428,8 @@ public class TaskView : GKContent
     {
         Transform content_0 = allianceTaskHelpBorder.transform.Find("content1");
         UILabel l0 = content_0.GetComponent<UILabel>();
-        Dictionary<string, object> q = getQuestTypeString();
-        l0.text = I18n.T("content.alliance_quest_help1", q);
+        Dictionary<string, object> questTypes = getQuestTypeString();
+        l0.text = I18n.T("content.alliance_quest_help1", questTypes);
         float lHeight = content_0.localPosition.y;
         // The text block's height plus a 20 px gap sets where the first icon row starts.
         lHeight -= l0.height + 20;
@@ -511,7 +511,7 @@ public class TaskView : GKContent
 
         Transform content_1 = allianceTaskHelpBorder.transform.Find("content2");
         UILabel l1 = content_1.GetComponent<UILabel>();
-        l1.text = I18n.T("content.alliance_quest_help2", q);
+        l1.text = I18n.T("content.alliance_quest_help2", questTypes);
         Vector3 pContent1 = content_1.localPosition;
         pContent1.y = lHeight;
         content_1.localPosition = pContent1;
@@ -532,7 +532,7 @@ public class TaskView : GKContent
 
         Transform content_2 = allianceTaskHelpBorder.transform.Find("content3");
         UILabel l2 = content_2.GetComponent<UILabel>();
-        l2.text = I18n.T("content.alliance_quest_help3", q);
+        l2.text = I18n.T("content.alliance_quest_help3", questTypes);
         Vector3 pContent2 = content_2.localPosition;
         pContent2.y = lHeight;
         content_2.localPosition = pContent2;
@@ -697,8 +697,8 @@ public class TaskView : GKContent
             {
                 // This hard cast throws on the kingdom tab. The throw is caught and logged below,
                 // so nothing changes there.
-                AllianceTaskItem i = (AllianceTaskItem)item;
-                if (i.taskVO.isTaskOpened())
+                AllianceTaskItem allianceItem = (AllianceTaskItem)item;
+                if (allianceItem.taskVO.isTaskOpened())
                 {
                     isRefreshing = true;
                     break;
@@ -709,14 +709,14 @@ public class TaskView : GKContent
             {
                 foreach (ViewListItem item in itemList)
                 {
-                    AllianceTaskItem i = (AllianceTaskItem)item;
-                    if (i.taskVO.isTaskClosing())
+                    AllianceTaskItem allianceItem = (AllianceTaskItem)item;
+                    if (allianceItem.taskVO.isTaskClosing())
                     {
-                        i.disableButton();
+                        allianceItem.disableButton();
                     }
                     else
                     {
-                        i.enabledButton();
+                        allianceItem.enabledButton();
                     }
                 }
             }
@@ -724,8 +724,8 @@ public class TaskView : GKContent
             {
                 foreach (ViewListItem item in itemList)
                 {
-                    AllianceTaskItem i = (AllianceTaskItem)item;
-                    i.enabledButton();
+                    AllianceTaskItem allianceItem = (AllianceTaskItem)item;
+                    allianceItem.enabledButton();
                 }
             }
         }
