@@ -354,16 +354,16 @@ public class WheelGame : GKContent {
     }
 
     private void setHorseRaceLamp() {
-        string ss = string.Empty;
+        string winnersText = string.Empty;
         if (infoVO.jackpot_players != null) {
             foreach(JackpotPlayer jp in infoVO.jackpot_players) {
-                ss += I18n.T("wheelgame.winner", new Dictionary<string, object>() { 
+                winnersText += I18n.T("wheelgame.winner", new Dictionary<string, object>() { 
 					{ "player", jp.player_name }, 
 					{ "count", jp.jackpot }
 				}) + "   ";
             }
         }
-        lblHorseRaceLamp.text = ss;
+        lblHorseRaceLamp.text = winnersText;
     }
 
     private bool isFree() {
@@ -458,9 +458,9 @@ public class WheelGame : GKContent {
                 rewardVO.itemDesc = itemVO.desc;
                 // SetData moves the count label, so its position is saved before the call and
                 // restored afterwards.
-                Vector3 pround = reward.lblNumber.transform.localPosition;
+                Vector3 numberPos = reward.lblNumber.transform.localPosition;
                 reward.SetData(rewardVO);
-                reward.lblNumber.transform.localPosition = pround;
+                reward.lblNumber.transform.localPosition = numberPos;
                 reward.lblNumber.gameObject.SetActive(itemVO.count > 1);
 
                 TweenAlpha ta = reward.GetComponent<TweenAlpha>();    //when use TweenScale will cause something wrong
@@ -476,17 +476,17 @@ public class WheelGame : GKContent {
      * 是否大奖池有两个
      */
     private bool isTwoJackpots() {
-        int ct = 0;
+        int jackpotCount = 0;
 
         foreach (int[] poker in infoVO.player_pokers) {
             if (poker[0] == -1) {
-                ++ct;
-                if (ct == 2) {
+                ++jackpotCount;
+                if (jackpotCount == 2) {
                     break;
                 }
             }
         }
-        return ct == 2;
+        return jackpotCount == 2;
     }
 
     public void OnJackpotChange() {
