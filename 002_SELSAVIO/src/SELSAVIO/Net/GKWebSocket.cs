@@ -498,7 +498,7 @@ namespace SELSAVIO.Net
             // reports only 6.
             if (state != GKWebSocketState.Closed)
             {
-                CallNetErrorHandler(3);
+                CallNetErrorHandler((int)GKWebSocketErrors.Socket_Close);
             }
             UnSubscribe();
             state = GKWebSocketState.Closed;
