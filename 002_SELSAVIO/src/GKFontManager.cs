@@ -51,8 +51,8 @@ public class GKFontManager : MonoBehaviour
     /// </summary>
     private static void Setup(){
 
-        GameObject bin = Resources.Load("Atlas/Fonts/FontManager") as GameObject;
-        GKFontManager manager =bin.GetComponent<GKFontManager>();
+        GameObject prefab = Resources.Load("Atlas/Fonts/FontManager") as GameObject;
+        GKFontManager manager =prefab.GetComponent<GKFontManager>();
         
         // Dynamic font uses a fallback TTF at size 24 for glyphs the Arabic bitmap font lacks.
         manager.insDynamicFont.dynamicFont = Resources.Load("Atlas/Fonts/DroidSansFallback", typeof(Font)) as Font;
