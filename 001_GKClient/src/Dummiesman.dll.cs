@@ -94,31 +94,31 @@ public class GemHelpListView : GridItemListView
         // of one class must sit next to each other in the table; a class that reappears later
         // starts a new row. The first entry's class seeds the comparison even if that entry is not
         // level 6, and an empty table throws here.
-        int num = equipGemGDS[0].GEM_CLASS;
-        List<GKClientVO> list = new List<GKClientVO>();
+        int rowClass = equipGemGDS[0].GEM_CLASS;
+        List<GKClientVO> row = new List<GKClientVO>();
         for (int i = 0; i < equipGemGDS.Count; i++)
         {
-            EquipGemGDS gDS = equipGemGDS[i];
+            EquipGemGDS gem = equipGemGDS[i];
             // Only level-6 gems are listed; every other level is skipped and never opens or closes
             // a row.
-            if (gDS.GEM_LEVEL == 6)
+            if (gem.GEM_LEVEL == 6)
             {
-                if (gDS.GEM_CLASS == num)
+                if (gem.GEM_CLASS == rowClass)
                 {
-                    list.Add(new GKClient.EquipGemVO(gDS.GEM_ID, 0));
+                    row.Add(new GKClient.EquipGemVO(gem.GEM_ID, 0));
                 }
                 else
                 {
-                    num = gDS.GEM_CLASS;
-                    this.datas.Add(list);
-                    list = new List<GKClientVO>();
-                    list.Add(new GKClient.EquipGemVO(gDS.GEM_ID, 0));
+                    rowClass = gem.GEM_CLASS;
+                    this.datas.Add(row);
+                    row = new List<GKClientVO>();
+                    row.Add(new GKClient.EquipGemVO(gem.GEM_ID, 0));
                 }
             }
         }
         // The last row is added after the loop, so datas always holds at least one list, which is
         // empty when no gem is level 6.
-        this.datas.Add(list);
+        this.datas.Add(row);
     }
     protected void ListResetPosition()
     {
@@ -164,60 +164,59 @@ public class GemHelpListView : GridItemListView
         }
         this.currItem = (long)gemVO.ID;
         this.label_name.text = gemVO.name;
-        StringBuilder[] array = null;
-        array = gemVO.getGemBuffsString();
-        string[] array2 = array[0].ToString().Split(new char[]
+        StringBuilder[] buffTexts = gemVO.getGemBuffsString();
+        string[] buffLines = buffTexts[0].ToString().Split(new char[]
         {
                     '\n'
         });
-        string[] array3 = array[1].ToString().Split(new char[]
+        string[] diffLines = buffTexts[1].ToString().Split(new char[]
         {
                     '\n'
         });
         // Both buff texts end with a newline, so the split yields one trailing empty entry, which
-        // is why one is subtracted: "a\nb\n" gives 2 rows. array3 is indexed with the same count
+        // is why one is subtracted: "a\nb\n" gives 2 rows. diffLines is indexed with the same count
         // and must have at least as many lines.
-        int num = (array2 != null) ? (array2.Length - 1) : 0;
+        int rowCount = (buffLines != null) ? (buffLines.Length - 1) : 0;
 
         // Rows already in the grid are reused in place; only rows beyond the existing count are
         // instantiated.
-        int num2 = this.grid.transform.childCount;
-        for (int i = 0; i < num; i++)
+        int childCount = this.grid.transform.childCount;
+        for (int i = 0; i < rowCount; i++)
         {
-            this.setBuffItem(array2[i], array3[i], num2, i);
+            this.setBuffItem(buffLines[i], diffLines[i], childCount, i);
         }
         // Surplus rows from a gem with more buffs are destroyed from the end until the child count
         // equals the new row count. The count is re-read from the grid after each removal so the
         // loop tracks what is really left, and a missing child stops it early.
-        while (num2 > num)
+        while (childCount > rowCount)
         {
-            Transform child = this.grid.GetChild(num2 - 1);
+            Transform child = this.grid.GetChild(childCount - 1);
             if (child == null)
             {
                 break;
             }
             this.grid.RemoveChild(child);
             UnityEngine.Object.DestroyImmediate(child.gameObject);
-            num2 = this.grid.GetChildList().Count;
+            childCount = this.grid.GetChildList().Count;
         }
         this.grid.repositionNow = true;
-        BoxCollider component = this.grid.transform.parent.GetComponent<BoxCollider>();
-        Vector2 size = component.size;
+        BoxCollider gridCollider = this.grid.transform.parent.GetComponent<BoxCollider>();
+        Vector2 size = gridCollider.size;
         // The collider height follows the row count, e.g. 5 rows with a cellHeight of 40 give 200,
         // centred at -100 so it grows downward from the top edge.
-        size.y = (float)num * this.grid.cellHeight;
-        component.size = size;
-        Vector2 center = component.center;
+        size.y = (float)rowCount * this.grid.cellHeight;
+        gridCollider.size = size;
+        Vector2 center = gridCollider.center;
         center.y = -size.y / 2f;
-        component.center = center;
-        UIPanel component2 = this.buffScroll.GetComponent<UIPanel>();
-        Vector4 baseClipRegion = component2.baseClipRegion;
+        gridCollider.center = center;
+        UIPanel clipPanel = this.buffScroll.GetComponent<UIPanel>();
+        Vector4 baseClipRegion = clipPanel.baseClipRegion;
         // The visible clip height is capped at 392; taller content scrolls. The clip is offset by
         // half its height so its top aligns with the grid top.
         float w = (size.y <= 392f) ? size.y : 392;
         baseClipRegion.w = w;
         baseClipRegion.y = -w / 2f;
-        component2.baseClipRegion = baseClipRegion;
+        clipPanel.baseClipRegion = baseClipRegion;
         this.buffScroll.ResetPosition();
     }
 
@@ -288,49 +287,49 @@ public class GemHelpListView : GridItemListView
     }
     private void setBuffItem(string buff, string diff, int count, int i)
     {
-        Transform transform = null;
+        Transform row = null;
         // Index i below the existing child count reuses that child; otherwise a copy of
         // gridItemTemp is added and named after its row index.
         if (i < count)
         {
-            transform = this.grid.GetChild(i);
+            row = this.grid.GetChild(i);
         }
         else
         {
-            transform = UnityEngine.Object.Instantiate<Transform>(this.gridItemTemp);
-            transform.gameObject.name = i.ToString();
-            this.grid.AddChild(transform);
-            transform.Reset();
+            row = UnityEngine.Object.Instantiate<Transform>(this.gridItemTemp);
+            row.gameObject.name = i.ToString();
+            this.grid.AddChild(row);
+            row.Reset();
         }
-        if (transform != null)
+        if (row != null)
         {
-            transform.gameObject.SetActive(true);
+            row.gameObject.SetActive(true);
             // Rows alternate dark and light backgrounds by even and odd index.
-            transform.Find("buff_bg").GetComponent<UISprite>().spriteName = ((i % 2 == 0) ? "common_table_dark" : "common_table_light");
-            UILabel component = transform.Find("buff_text").GetComponent<UILabel>();
+            row.Find("buff_bg").GetComponent<UISprite>().spriteName = ((i % 2 == 0) ? "common_table_dark" : "common_table_light");
+            UILabel buffLabel = row.Find("buff_text").GetComponent<UILabel>();
             // On the Arabic build the text is converted by GKRTL and the label's own RTL
             // conversion is turned off, so it is not converted twice. The colour prefix is added
             // after conversion so it stays at the front.
             if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)
             {
-                component.rtlConvert = false;
-                component.text = "[242217]" + GKRTL.Convert(buff);
+                buffLabel.rtlConvert = false;
+                buffLabel.text = "[242217]" + GKRTL.Convert(buff);
             }
             else
             {
-                component.text = "[242217]" + buff;
+                buffLabel.text = "[242217]" + buff;
             }
-            UILabel component2 = transform.Find("diff_text").GetComponent<UILabel>();
+            UILabel diffLabel = row.Find("diff_text").GetComponent<UILabel>();
             if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)
             {
-                component2.rtlConvert = false;
-                component2.text = "[242217]" + GKRTL.Convert(diff);
+                diffLabel.rtlConvert = false;
+                diffLabel.text = "[242217]" + GKRTL.Convert(diff);
             }
             else
             {
-                component2.text = "[242217]" + diff;
+                diffLabel.text = "[242217]" + diff;
             }
-            component2.effectStyle = UILabel.Effect.None;
+            diffLabel.effectStyle = UILabel.Effect.None;
         }
     }
 }
@@ -351,15 +350,13 @@ public class GemHelpListViewMediator : GKContentMediator
     }
     protected override void OnCreate(object data)
     {
-        EquipTypeListData equipTypeListData = (EquipTypeListData)data;
         this.SetTitle(string.Empty);
         this.View.clearData();
         this.View.initData();
     }
     public override IDictionary<string, Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<SELSAVIO.MVC.INotification>> dictionary = new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
-        return dictionary;
+        return new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
     }
     public GemHelpListView View
     {
@@ -516,10 +513,10 @@ public class PlayerEquipItem : GridItem
         {
             // An empty slot hides any inlay display left under the icon, for example when a pooled
             // item is reused; occupied slots get their inlay set from the equip.
-            EquipInlay componentInChildren = this._ico.transform.parent.GetComponentInChildren<EquipInlay>();
-            if (componentInChildren != null)
+            EquipInlay inlay = this._ico.transform.parent.GetComponentInChildren<EquipInlay>();
+            if (inlay != null)
             {
-                componentInChildren.gameObject.SetActive(false);
+                inlay.gameObject.SetActive(false);
             }
         }
         else
@@ -559,9 +556,9 @@ public class PlayerEquipItem : GridItem
     {
         if (isPlayEquipmentAni)
         {
-            TweenColor component = base.transform.Find("bg").GetComponent<TweenColor>();
-            component.ResetToBeginning();
-            component.Play();
+            TweenColor bgTween = base.transform.Find("bg").GetComponent<TweenColor>();
+            bgTween.ResetToBeginning();
+            bgTween.Play();
         }
     }
 }
