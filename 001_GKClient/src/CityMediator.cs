@@ -462,15 +462,15 @@ public class CityMediator : Mediator
 					{
                         // The total number of healed troops is the sum of all values in
                         // troop_list. For example, {a:3, b:5} gives 8. A null list gives 0.
-                        int num = 0;
+                        int healedCount = 0;
                         if (notification.worker.healTroops != null && notification.worker.healTroops.troop_list != null)
                         {
                             foreach (KeyValuePair<string, int> item in notification.worker.healTroops.troop_list)
                             {
-                                num += item.Value;
+                                healedCount += item.Value;
                             }
                         }
-                        HospitalProxy.Instance.showHospitalFinishToaster(num);
+                        HospitalProxy.Instance.showHospitalFinishToaster(healedCount);
 					}
 				}
 			}
@@ -537,21 +537,21 @@ public class CityMediator : Mediator
 			return;
 		}
 		WorkerNotication notification = obj as WorkerNotication;
-		bool flag = false;
+		bool isTroop = false;
 		GKClient.TroopWorker troop = notification.worker.troopWorker;
 		if (troop != null)
 		{
-			flag = true;
+			isTroop = true;
 			GKClient.BuildingVO building = CityProxy.Instance.GetTroopByTroopId(troop.t_type).building;
 			Slot slot = City.Slots.Find(delegate(Slot s) { return s.Id == building.slot; });
 			City.cityUI.RemoveResource(building, slot.transform.position);
 			
 		}
 
-		bool flag2 = false;
+		bool isHospital = false;
 		if (notification.worker.type == WorkerType.HOSPITAL)
 		{
-			flag2 = true;
+			isHospital = true;
 			GKClient.BuildingVO building = CityProxy.Instance.City.FindHospitalBuilding();
 			if(building != null)
 			{
@@ -559,10 +559,10 @@ public class CityMediator : Mediator
 				City.cityUI.RemoveResource(building, slot.transform.position);
 			}
 		}
-		bool flag3 = false;
+		bool isResearch = false;
 		if (notification.worker.type == WorkerType.RESEARCH)
 		{
-			flag3 = true;
+			isResearch = true;
 			GKClient.BuildingVO building = CityProxy.Instance.City.FindCollegeBuilding();
 			if(building != null)
 			{
@@ -586,10 +586,10 @@ public class CityMediator : Mediator
 				RemoveAllianceHelp(notification.worker);
 			}
 		}
-		bool flag4 = false;
+		bool isEquipment = false;
 		if (notification.worker.type == WorkerType.EQUIPMENT)
 		{
-			flag4 = true;
+			isEquipment = true;
 			GKClient.BuildingVO building = CityProxy.Instance.City.FindBlackSmithBuilding();
 			if(building != null)
 			{
@@ -598,7 +598,7 @@ public class CityMediator : Mediator
 				RemoveAllianceHelp(notification.worker);
 			}
 		}
-		if (!(flag || flag2 || flag3 || flag4))
+		if (!(isTroop || isHospital || isResearch || isEquipment))
 		{
 			GKClient.BuildingWorker buildWorker = notification.worker.buildingWorker;
 			if ((buildWorker) != null)
@@ -1151,7 +1151,7 @@ public class CityMediator : Mediator
     private void OnCollectHandler(GKClient.BuildingVO buildingVO) 
 	{
 		Slot slot = null;
-		GKClient.Worker hosWorker1 = null;
+		GKClient.Worker trainWorker = null;
 
 		switch ((BuildingConstants)buildingVO.type_id)
 		{
@@ -1190,25 +1190,25 @@ public class CityMediator : Mediator
                 switch ((BuildingConstants)buildingVO.type_id)
 				{
 					case BuildingConstants.BARRACKS:
-						hosWorker1 = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.BARRACKS);
+						trainWorker = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.BARRACKS);
 						break;
 					case BuildingConstants.RANGE:
-						hosWorker1 = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.RANGE);
+						trainWorker = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.RANGE);
 						break;
 					case BuildingConstants.STABLES:
-						hosWorker1 = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.STABLES);
+						trainWorker = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.STABLES);
 						break;
 					case BuildingConstants.CHARIOT:
-						hosWorker1 = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.CHAIOT);
+						trainWorker = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.CHAIOT);
 						break;
 					case BuildingConstants.WALLS:
-						hosWorker1 = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.TRAP);
+						trainWorker = troopWorkers.Find((GKClient.Worker w) => w.type == WorkerType.TRAP);
 						break;
 				}
 				// The current trap or troop counts are taken before the collect request. The
 				// success animation can then compare them with the lists as they stand after the
 				// server has updated them.
-				if(hosWorker1 != null)
+				if(trainWorker != null)
 				{
                     Dictionary<int, int> resTroops = null;
 					if(buildingVO.type_id == (int)BuildingConstants.WALLS)
@@ -1219,7 +1219,7 @@ public class CityMediator : Mediator
 					{
 						resTroops = CityProxy.Instance.getAllTroops();
 					}
-					NetProxy.Instance.OnTrainCollect(hosWorker1.id,delegate {
+					NetProxy.Instance.OnTrainCollect(trainWorker.id,delegate {
                         City.cityUI.RemoveResourceFinal(buildingVO, slot.transform.position);
 						List<GKClient.TroopVO> collTroops = buildingVO.type_id ==(int)BuildingConstants.WALLS ? CityProxy.Instance.City.traps : CityProxy.Instance.City.troops;
                         City.cityUI.ShowTroopCollectAni(slot.transform.position,resTroops,collTroops);
@@ -1235,13 +1235,13 @@ public class CityMediator : Mediator
 				City.PlayTroop();
 				break;
 			case BuildingConstants.HOSPITAL:
-                GKClient.Worker hosWorker2 = CityProxy.Instance.getHospitalWorker();
+                GKClient.Worker hospitalWorker = CityProxy.Instance.getHospitalWorker();
 			    // The hospital can only be collected once healing is busy and has reached its end
 			    // time. Otherwise only the flag is hidden.
-			    if (hosWorker2 != null && hosWorker2.status == WorkerStatus.BUSY && hosWorker2.ReachEndTime)
+			    if (hospitalWorker != null && hospitalWorker.status == WorkerStatus.BUSY && hospitalWorker.ReachEndTime)
 				{
 					Dictionary<int, int> reTroops = CityProxy.Instance.getAllTroops();
-					NetProxy.Instance.OnHospitalCollect(hosWorker2.id,delegate{
+					NetProxy.Instance.OnHospitalCollect(hospitalWorker.id,delegate{
                         City.cityUI.RemoveResourceFinal(buildingVO, slot.transform.position);
                         City.cityUI.ShowTroopCollectAni(slot.transform.position,reTroops,CityProxy.Instance.City.troops);
 					},receive=>
@@ -1329,24 +1329,24 @@ public class CityMediator : Mediator
 	private void addResourceBuilding(Slot slot) {
 		List<GKClient.BuffVO> players = BuffProxy.Instance.getAllPlayerBuffs();
 		if (slot.Building.type_id == (int)BuildingConstants.FARM) {
-            GKClient.BuffVO b = players.Find((GKClient.BuffVO b2) => b2.subType == 1201);
-			if(b != null) {
-				showResourceUpAni(b,slot);
+            GKClient.BuffVO buff = players.Find((GKClient.BuffVO candidate) => candidate.subType == (int)BuffSubTypeConstants.FOOD);
+			if(buff != null) {
+				showResourceUpAni(buff,slot);
 			}
 		} else if (slot.Building.type_id == (int)BuildingConstants.LOGGINGCAMP) {
-            GKClient.BuffVO b = players.Find((GKClient.BuffVO b2) => b2.subType == 1101);
-			if(b != null) {
-				showResourceUpAni(b,slot);
+            GKClient.BuffVO buff = players.Find((GKClient.BuffVO candidate) => candidate.subType == (int)BuffSubTypeConstants.WOOD);
+			if(buff != null) {
+				showResourceUpAni(buff,slot);
 			}
 		} else if (slot.Building.type_id == (int)BuildingConstants.QUARRY) {
-            GKClient.BuffVO b = players.Find((GKClient.BuffVO b2) => b2.subType == 1301);
-			if(b != null) {
-				showResourceUpAni(b,slot);
+            GKClient.BuffVO buff = players.Find((GKClient.BuffVO candidate) => candidate.subType == (int)BuffSubTypeConstants.STONE);
+			if(buff != null) {
+				showResourceUpAni(buff,slot);
 			}
 		} else if (slot.Building.type_id == (int)BuildingConstants.MINE) {
-            GKClient.BuffVO b = players.Find((GKClient.BuffVO b2) => b2.subType == 1401);
-			if(b != null) {
-				showResourceUpAni(b,slot);
+            GKClient.BuffVO buff = players.Find((GKClient.BuffVO candidate) => candidate.subType == (int)BuffSubTypeConstants.ORE);
+			if(buff != null) {
+				showResourceUpAni(buff,slot);
 			}
 		}
 	}
@@ -1369,38 +1369,38 @@ public class CityMediator : Mediator
     {
         if (itemId > 0 && status == 1)
         {
-            if (subType == 1201)
+            if (subType == (int)BuffSubTypeConstants.FOOD)
             {
                 showResourceUpAni(BuildingConstants.FARM);
             }
-            else if (subType == 1101)
+            else if (subType == (int)BuffSubTypeConstants.WOOD)
             {
                 showResourceUpAni(BuildingConstants.LOGGINGCAMP);
             }
-            else if (subType == 1301)
+            else if (subType == (int)BuffSubTypeConstants.STONE)
             {
                 showResourceUpAni(BuildingConstants.QUARRY);
             }
-            else if (subType == 1401)
+            else if (subType == (int)BuffSubTypeConstants.ORE)
             {
                 showResourceUpAni(BuildingConstants.MINE);
             }
         }
         else
         {
-            if (subType == 1201)
+            if (subType == (int)BuffSubTypeConstants.FOOD)
             {
                 removeResourceUpAni(BuildingConstants.FARM);
             }
-            else if (subType == 1101)
+            else if (subType == (int)BuffSubTypeConstants.WOOD)
             {
                 removeResourceUpAni(BuildingConstants.LOGGINGCAMP);
             }
-            else if (subType == 1301)
+            else if (subType == (int)BuffSubTypeConstants.STONE)
             {
                 removeResourceUpAni(BuildingConstants.QUARRY);
             }
-            else if (subType == 1401)
+            else if (subType == (int)BuffSubTypeConstants.ORE)
             {
                 removeResourceUpAni(BuildingConstants.MINE);
             }
