@@ -448,15 +448,15 @@ public class ChromeMediator : Mediator
 		}
 		case MarchSubType.RALLY_RESIDE:
 		{
-			foreach (RallyAttackVO rally2 in AllianceProxy.Instance.RallyListResponse.rally_attack)
+			foreach (RallyAttackVO rally in AllianceProxy.Instance.RallyListResponse.rally_attack)
 			{
 				// For residing rallies, the match uses the city id and the rally times kept on the
 				// march worker, not the worker's own start and end times.
-				if (bar.worker.marchWorker != null && rally2.a_city_id == bar.worker.marchWorker.target_objid && rally2.a_rally_start == bar.worker.marchWorker.rally_start_time && rally2.a_rally_end == bar.worker.marchWorker.rally_end_time)
+				if (bar.worker.marchWorker != null && rally.a_city_id == bar.worker.marchWorker.target_objid && rally.a_rally_start == bar.worker.marchWorker.rally_start_time && rally.a_rally_end == bar.worker.marchWorker.rally_end_time)
 				{
-					AllianceWarAttackItemVO badge2 = new AllianceWarAttackItemVO();
-					badge2.Seed(rally2);
-					GKFrameManager.Instance.Show("alliancewarrallyview_dialog", "alliancewarrallyview_content", badge2, "popbigwindow");
+					AllianceWarAttackItemVO badge = new AllianceWarAttackItemVO();
+					badge.Seed(rally);
+					GKFrameManager.Instance.Show("alliancewarrallyview_dialog", "alliancewarrallyview_content", badge, "popbigwindow");
 					break;
 				}
 			}
@@ -468,8 +468,8 @@ public class ChromeMediator : Mediator
 			// carries only the rally job id.
 			Worker w = new Worker();
 			w.id = bar.worker.marchWorker.rally_job_id;
-			GetAndUseItemData data2 = new GetAndUseItemData(ItemProxy.Instance.getMarchSpeedUpItem(), w, string.Empty, null, null, null, true, null);
-			QuickWindow.instance.Show("getanduse_item_content", data2);
+			GetAndUseItemData data = new GetAndUseItemData(ItemProxy.Instance.getMarchSpeedUpItem(), w, string.Empty, null, null, null, true, null);
+			QuickWindow.instance.Show("getanduse_item_content", data);
 			break;
 		}
 		}
