@@ -22,7 +22,7 @@ public class ChatEmojiPanel : MonoBehaviour
 		built = true;
 		foreach (string name in emojiNames)
 		{
-			UISprite item = (UISprite)Instantiate(itemTemplate);
+			UISprite item = Instantiate(itemTemplate);
 			item.spriteName = name;
 			item.gameObject.name = name;
 			grid.AddChild(item.transform);

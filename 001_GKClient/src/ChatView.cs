@@ -226,10 +226,10 @@ public abstract class ChatView : GKContent
         {
             float height = chat.cellPrefabs.GetItemHeight(data);
 
-            ((UIScrollView)chat.listview.dragPanel).gameObject.transform.localPosition
-                    = new Vector3(0f, ((UIScrollView)chat.listview.dragPanel).transform.localPosition.y + height, 0f);
+            chat.listview.dragPanel.gameObject.transform.localPosition
+                    = new Vector3(0f, chat.listview.dragPanel.transform.localPosition.y + height, 0f);
 
-            chat.listview.dragPanel.panel.clipOffset = new Vector2(0f, -Math.Abs(((UIScrollView)chat.listview.dragPanel).gameObject.transform.localPosition.y));
+            chat.listview.dragPanel.panel.clipOffset = new Vector2(0f, -Math.Abs(chat.listview.dragPanel.gameObject.transform.localPosition.y));
 
             if (!chat.lblMsgCount.gameObject.activeSelf)
             {

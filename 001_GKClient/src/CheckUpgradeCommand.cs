@@ -26,7 +26,7 @@ public class CheckUpgradeCommand : SELSAVIO.MVC.SimpleCommand
 		    {
                 // Status 0 and 1 mark a building not yet flagged and flagged, so unchanged
                 // buildings are not sent again.
-                if ((int)building.currentCheckStatus == 0)
+                if (building.currentCheckStatus == 0)
 				{
 					buildingsIds.Add(building.id);
 					building.currentCheckStatus = BuildingStatus.CAN_UPGRADE;
@@ -34,7 +34,7 @@ public class CheckUpgradeCommand : SELSAVIO.MVC.SimpleCommand
 			}
             else 
             {
-                if ((int)building.currentCheckStatus == 1)
+                if (building.currentCheckStatus == 1)
 				{
                     removeBuildingsIds.Add(building.id);
 					building.currentCheckStatus = BuildingStatus.CAN_NOT_UPGRADE;

@@ -653,7 +653,7 @@ public class City : MonoBehaviour
                 });
             Transform wallsTran = s.Building.transform.Find ("Walls");
             wallBuilding = s.Building;
-            return (SpriteRenderer[])wallsTran.GetComponentsInChildren<SpriteRenderer>();
+            return wallsTran.GetComponentsInChildren<SpriteRenderer>();
         }
     }
 

@@ -1607,18 +1607,18 @@ public class CityProxy : Proxy
     {
         // Capacity is the buff value plus the sum of military building effects for the same
         // property.
-        return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY) + BuildingProxy.Instance.GetBuildingsEffects((int)BuildingCategoryConstants.MILITARY,PropertyConstants.TRAP_CAPACITY);
+        return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY,PropertyConstants.TRAP_CAPACITY);
     }
 
     public float getBuildTrapNumber()
     {
-        return BuildingProxy.Instance.GetBuildingsEffects((int)BuildingCategoryConstants.MILITARY, PropertyConstants.TRAP_BUILD_NUMBER);
+        return BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY, PropertyConstants.TRAP_BUILD_NUMBER);
     }
 
     public float getTotalCityDefenseCapacity()
     {
         // The defence cap compared in CheckDefense is made of buff plus military building effects.
-        return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE) + BuildingProxy.Instance.GetBuildingsEffects((int)BuildingCategoryConstants.MILITARY, PropertyConstants.CITY_DEFENSE); ;
+        return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY, PropertyConstants.CITY_DEFENSE); ;
     }
 
     public int getBuildingTotalExp()
@@ -1922,7 +1922,7 @@ public class CityProxy : Proxy
     {
         if (peddlerFlag == null)
         {
-            peddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag) as CollectionFlag;
+            peddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag);
             peddlerFlag.gameObject.name = "MerchantPeddler";
             peddlerFlag.transform.parent = MainGame.Instance.city.cityUI.transform;
             peddlerFlag.transform.localRotation = Quaternion.identity;
@@ -1978,7 +1978,7 @@ public class CityProxy : Proxy
     {
         if (shipPeddlerFlag == null)
         {
-            shipPeddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag) as CollectionFlag;
+            shipPeddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag);
             shipPeddlerFlag.gameObject.name = "BigShipPeddler";
             // The collider is disabled, so the ship icon is display-only and cannot be tapped.
             shipPeddlerFlag.transform.GetComponent<BoxCollider>().enabled = false;

@@ -24,14 +24,14 @@ public class CityRssNavigation : GKContent
     /// </summary>
     public void initData()
     {
-        cityRssInfo = UnityEngine.Object.Instantiate(cityRssItemListPrefab) as CityRssInfoList;
+        cityRssInfo = UnityEngine.Object.Instantiate(cityRssItemListPrefab);
         if (cityRssInfo != null)
         {
             cityRssInfo.tab = ItemTypeConstants.WOOD;
-            tabPage.AddPage(ItemTypeConstants.WOOD.ToString(), "common.wood.name".T() as string, cityRssInfo.gameObject);
-            tabPage.AddPage(ItemTypeConstants.FOOD.ToString(), "common.food.name".T() as string, cityRssInfo.gameObject);
-            tabPage.AddPage(ItemTypeConstants.STONE.ToString(), "common.stone.name".T() as string, cityRssInfo.gameObject);
-            tabPage.AddPage(ItemTypeConstants.ORE.ToString(), "common.ore.name".T() as string, cityRssInfo.gameObject);
+            tabPage.AddPage(ItemTypeConstants.WOOD.ToString(), "common.wood.name".T(), cityRssInfo.gameObject);
+            tabPage.AddPage(ItemTypeConstants.FOOD.ToString(), "common.food.name".T(), cityRssInfo.gameObject);
+            tabPage.AddPage(ItemTypeConstants.STONE.ToString(), "common.stone.name".T(), cityRssInfo.gameObject);
+            tabPage.AddPage(ItemTypeConstants.ORE.ToString(), "common.ore.name".T(), cityRssInfo.gameObject);
 
             cityRssInfo.gameObject.transform.Reset();
         }

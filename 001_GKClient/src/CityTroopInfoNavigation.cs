@@ -18,7 +18,7 @@ public class CityTroopInfoNavigation : GKContent {
 	
 	public void initData() {
 		//troop
-		troopInfo = Instantiate (troopInfoPrefab) as CityTroopInfoView;
+		troopInfo = Instantiate (troopInfoPrefab);
 		if (troopInfo != null) {
 			troopInfo.tab = 1;
 			tabPage.AddPage ((troopInfo).tab.ToString(), I18n.T("common.mytroop"), troopInfo.gameObject);
@@ -26,7 +26,7 @@ public class CityTroopInfoNavigation : GKContent {
 		}
 		
 		//trap
-		trapInfo = Instantiate (trapInfoPrefab) as CityTrapInfoView;
+		trapInfo = Instantiate (trapInfoPrefab);
 		if (trapInfo != null) {
 			trapInfo.tab = 2;
 			tabPage.AddPage ((trapInfo).tab.ToString(), I18n.T("common.mytrap"), trapInfo.gameObject);

@@ -74,7 +74,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = PathMoving3Ds[index3D].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = transform;
 		moveObject.transform.Reset();
 		// Position is set after Reset so the local transform is cleared first and only this offset
@@ -97,7 +97,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = PathMoving2Ds[index2D].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = transform;
 		moveObject.transform.Reset();
 		moveObject.transform.localPosition = PosMoving2Ds[index2D];
@@ -134,7 +134,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = GuardGroups[index].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = guardsParent;
 		moveObject.transform.Reset();
 		moveObject.transform.localPosition = PosGuardGroups[index];
@@ -174,7 +174,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = SoldierGroups[index].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = soldiersParent;
 		moveObject.transform.Reset();
 		moveObject.transform.localPosition = PosSoldierGroups[index];

@@ -44,7 +44,7 @@ public class CityWhiteMarket : GKContent {
 			const int MAX_PAGE_COUNT = 8;
 			itmes = new CityWhiteMarketItem[MAX_PAGE_COUNT];
 			for(int i=0; i<MAX_PAGE_COUNT; i++){
-		        itmes[i] = Instantiate(itemTemplate) as CityWhiteMarketItem;
+		        itmes[i] = Instantiate(itemTemplate);
 		        itmes[i].gameObject.name = i.ToString();
 		        itmes[i].transform.parent = grid.transform;
 		        itmes[i].transform.Reset();

@@ -35,7 +35,7 @@ public class CoverTable : MonoBehaviour
             }
             else
             {
-                item = Instantiate(itemTemplate) as CoverItem;
+                item = Instantiate(itemTemplate);
                 item.transform.parent = transform;
                 items.Add(item);
             }

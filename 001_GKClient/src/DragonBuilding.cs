@@ -229,7 +229,7 @@ public class DragonBuilding : BaseBuilding
                                 dragonPoint.dragonAni = null;
                             }
 
-                            GameObject dragonGo = Instantiate(obj) as GameObject;
+                            GameObject dragonGo = Instantiate(obj);
 
                             dragonGo.SetActive(true);
 

@@ -84,7 +84,7 @@ public class DragonDialog : BaseListView{
 		dragPanel = listView.dragPanel.GetComponent<UIPanel>();
 	}
 	public void InitHelpContent() {
-		helpContent = Instantiate(helpContent) as UIHelpContent;
+		helpContent = Instantiate(helpContent);
 		helpContent.transform.parent = this.transform;
 		helpContent.transform.Reset ();
 		helpContent.transform.localPosition = new Vector3 (300f,-190f,0f);
@@ -654,7 +654,7 @@ public class DragonDialog : BaseListView{
 			float startX = pagePointCenterX - (count - 1) * 0.5f * interval;
 			for(int i=0; i < count; ++i) 
 			{
-				Transform pagePoint = Instantiate(pagePointTemp) as Transform;
+				Transform pagePoint = Instantiate(pagePointTemp);
 				pagePoint.parent = pagePointsParent;
 				pagePoint.Reset();
 				pagePoint.gameObject.name = i.ToString();
@@ -758,7 +758,7 @@ public class DragonDialogItem : ViewListItem {
 					// model if it still exists.
 					if(this.gameObject != null) 
 					{
-						dragonPrefab = Instantiate (obj) as GameObject;
+						dragonPrefab = Instantiate (obj);
 						dragonPrefab.SetActive (true);
 						dragonPrefab.transform.parent = dragonTarget;
 						dragonPrefab.layer = LayerMask.NameToLayer("UI");

@@ -73,7 +73,7 @@ public class DragonPropView : GKContent
 				// Loading is asynchronous, so the view may already be gone when the model arrives.
 				if(this.gameObject != null)
 				{
-					dragonPrefab = GameObject.Instantiate(obj) as GameObject;
+					dragonPrefab = GameObject.Instantiate(obj);
 					dragonPrefab.SetActive(true);
 					dragonPrefab.transform.parent = dragonPanel.transform;
 					dragonPrefab.layer = LayerMask.NameToLayer("UI");

@@ -77,7 +77,7 @@ public class DragonStepHelp : BaseListView
         DragonStepHelpItem item = (DragonStepHelpItem)base.ItemForRowAtIndexPath(listView, index);
         item.ItemIndex = index;
 
-        DragonStepGDS info = (DragonStepGDS)stepList[index];
+        DragonStepGDS info = stepList[index];
 
         bool isCurrStep = dragon.stage == info.STAGE && currStep == info.STEP;
 

@@ -56,7 +56,7 @@ public class DragonTalentView : GKContent
 			if (i < itemList.Count) {
 				item = itemList [i];
 			} else {
-				item = GameObject.Instantiate (talentItemPrefab) as DragonTalentViewItem;
+				item = GameObject.Instantiate (talentItemPrefab);
 				item.transform.parent = this.transform;
 				// Reset runs after reparenting so the new item sits at local origin under this
 				// view before the grid places it.

@@ -125,7 +125,7 @@ public class DragonTalentViewItem : ViewListItem {
 	private void setSelect() {
 		icoSelect.gameObject.SetActive (talentVO.IsActive);
 		if (icoSelect.gameObject.activeSelf) {
-			TweenAlpha tween = icoSelect.transform.GetComponent<TweenAlpha>() as TweenAlpha;
+			TweenAlpha tween = icoSelect.transform.GetComponent<TweenAlpha>();
 			if(talentVO.IsActive){
 				if(tween.style == UITweener.Style.Once) {
 					tween.style = UITweener.Style.Loop;

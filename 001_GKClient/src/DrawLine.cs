@@ -39,7 +39,7 @@ public class DrawLine : MonoBehaviour
 	{
 		while (extraLines.Count <= index)
 		{
-			LineRenderer copy = (LineRenderer)Instantiate(line);
+			LineRenderer copy = Instantiate(line);
 			copy.transform.parent = line.transform.parent;
 			copy.transform.localPosition = line.transform.localPosition;
 			copy.transform.localRotation = line.transform.localRotation;

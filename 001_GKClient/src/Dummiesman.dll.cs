@@ -223,7 +223,7 @@ public class GemHelpListView : GridItemListView
     public IListItem ItemForRowAtIndexPath(GKListView listView, int index)
     {
         ListGridItem listGridItem = this.initListViewCell(listView, index);
-        listGridItem.addItemIntoGrid(this.datas[index] as List<GKClientVO>);
+        listGridItem.addItemIntoGrid(this.datas[index]);
         return listGridItem;
     }
 

@@ -34,7 +34,7 @@ public class EmbassyView : GKContent
         {
             if (i == items.Count)
             {
-                EmbassyViewItem item = Instantiate(itemTemplate) as EmbassyViewItem;
+                EmbassyViewItem item = Instantiate(itemTemplate);
                 grid.AddChild(item.transform);
                 items.Add(item);
             }

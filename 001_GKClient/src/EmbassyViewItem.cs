@@ -42,7 +42,7 @@ public class EmbassyViewItem : MonoBehaviour
             {
                 if (index == troops.Count)
                 {
-                    EmbassyVIewLittleItem item = Instantiate(troopTemplate) as EmbassyVIewLittleItem;
+                    EmbassyVIewLittleItem item = Instantiate(troopTemplate);
                     troopGrid.AddChild(item.transform);
                     troops.Add(item);
                 }

@@ -47,7 +47,7 @@ public class EquipActivityBoard : BaseListView
 	{
 		// Replaces the assigned prefab reference with a fresh instance parented under this board,
 		// so the serialized field then points at the copy.
-		helpContent = (UnityEngine.Object.Instantiate(helpContent) as UIHelpContent);
+		helpContent = UnityEngine.Object.Instantiate(helpContent);
 		helpContent.transform.parent = base.transform;
 		ExtraMethods.Reset(helpContent.transform);
 		helpContent.transform.localPosition = new Vector3(300f, -190f, 0f);

@@ -67,7 +67,7 @@ public class EquipActivityItem : ViewListItem
 			NetIndicatorManager.Instance.HideIndicator(mutexKey);
 			if (go != null)
 			{
-				go = (UnityEngine.Object.Instantiate(go) as GameObject);
+				go = UnityEngine.Object.Instantiate(go);
 				go.transform.parent = monsterAvatar;
 				ExtraMethods.Reset(go.transform);
 				// The depth of the clip slab's middle is divided by the chrome parent's scale so

@@ -76,7 +76,7 @@ public class EquipCraftingView : GKContent
 	{
 		// The assigned template is replaced by a child instance, so calling this twice would clone
 		// the instance again.
-		this.helpContent = (Instantiate(this.helpContent) as UIHelpContent);
+		this.helpContent = Instantiate(this.helpContent);
 		this.helpContent.transform.parent = base.transform;
 		ExtraMethods.Reset(this.helpContent.transform);
 		this.helpContent.transform.localPosition = new Vector3(300f, -190f, 0f);

@@ -1390,7 +1390,7 @@ public class EquipProxy : Proxy
     {
         Instance.loadEquipInlayCompnent(delegate(EquipInlay receive)
         {
-            EquipInlay obj = UnityEngine.Object.Instantiate(receive) as EquipInlay;
+            EquipInlay obj = UnityEngine.Object.Instantiate(receive);
             obj.transform.parent = ico.transform.parent;
             obj.transform.Reset();
             Vector3 scale = obj.transform.localScale;

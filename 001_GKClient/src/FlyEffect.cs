@@ -32,7 +32,7 @@ public class FlyEffect : MonoBehaviour
 	                                  float orthographicSize, int index, bool scatter = true, bool fade = false,
 	                                  bool shrink = true, float delay = 0)
 	{
-		FlyIcon icon = (FlyIcon)Instantiate(flyIconPrefab);
+		FlyIcon icon = Instantiate(flyIconPrefab);
 		icon.transform.parent = transform;
 		icon.transform.Reset();
 		icon.gameObject.SetActive(true);
