@@ -19,7 +19,6 @@ public class DragonRewardItem
         }
         foreach (int[] row in rewards)
         {
-            int specailType = row[0];
             int itemType = row[1];
             int itemCount = row[2];
             items.Add(new ItemVO(itemType, itemCount));

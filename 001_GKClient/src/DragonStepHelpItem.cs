@@ -27,9 +27,6 @@ public class DragonStepHelpItem : ViewListItem
 
     public void SetData(string[] data, bool isCurrent, bool isHead)
     {
-        // Header cells grow in height to fit their text, while data cells shrink the text to fit
-        // the cell.
-        UILabel.Overflow overFlow = isHead ? UILabel.Overflow.ResizeHeight : UILabel.Overflow.ShrinkContent;
         for (int i = 0; i < data.Length; i++)
         {
             UILabel lbl = lblData[i];
