@@ -1319,8 +1319,7 @@ public class ChromeMediator : Mediator
 
 	private List<Worker> GetDisplayWorkers()
 	{
-		List<Worker> worklist = CityProxy.Instance.GetWorkers(WorkerType.MARCH);
-		return worklist;
+		return CityProxy.Instance.GetWorkers(WorkerType.MARCH);
 	}
 
 	private List<Worker> GetBuildingWorkers()

@@ -35,7 +35,6 @@ public class CityWhiteMarketMediator : GKContentMediator {
 	/// Listens for no notifications; all data arrives through network callbacks.
 	/// </summary>
 	public override IDictionary<string,System.Action<INotification>> ListNotificationInterests() {
-        Dictionary<string, System.Action<INotification>> behaviors = new Dictionary<string, System.Action<INotification>>();
-        return behaviors;
+        return new Dictionary<string, System.Action<INotification>>();
     }
 }

@@ -342,18 +342,15 @@ public class DragonProxy : Proxy
 
 	public DragonVO getStageJobDragonVO(long stage_jw_id)
 	{
-		DragonVO target =dragonList.Find(d => d.stage_jw_id == stage_jw_id);
-		return target;
+		return dragonList.Find(d => d.stage_jw_id == stage_jw_id);
 	}
 	public DragonVO getPrepareDragonVO()
 	{
-		DragonVO target =dragonList.Find(d => d.IsPrePare);
-		return target;
+		return dragonList.Find(d => d.IsPrePare);
 	}
 	public DragonGiftVO getPrepareDragonGiftVO()
 	{
-		DragonGiftVO target =giftList.Find(d => d.dragon.IsPrePare);
-		return target;
+		return giftList.Find(d => d.dragon.IsPrePare);
 	}
 
 	public string getDragonTypeName(int dragonType)

@@ -38,8 +38,7 @@ public class DragonStepSuccessMediator : GKContentMediator
 
     public override IDictionary<string, System.Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<string, System.Action<INotification>> dic = new Dictionary<string, System.Action<INotification>>();
-        return dic;
+        return new Dictionary<string, System.Action<INotification>>();
     }
 
     public DragonStepSuccess DragonStepSuccess

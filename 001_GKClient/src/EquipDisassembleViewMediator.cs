@@ -29,8 +29,7 @@ public class EquipDisassembleViewMediator : GKContentMediator {
 	/// Listens for no notifications; the view is filled once on create.
 	/// </summary>
 	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests () {
-		IDictionary<string, System.Action<INotification>> interests = new Dictionary<string, System.Action<INotification>>();
-		return interests;
+		return new Dictionary<string, System.Action<INotification>>();
 	}
 	
 	public EquipDisassembleView View {

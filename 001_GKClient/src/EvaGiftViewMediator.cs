@@ -60,7 +60,6 @@ public class EvaGiftViewMediator : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dictionary = new Dictionary<string, Action<INotification>>();
-		return dictionary;
+		return new Dictionary<string, Action<INotification>>();
 	}
 }
