@@ -50,8 +50,7 @@ public class EvaGiftViewMediator : GKContentMediator
 		}, delegate
 		{
 			// The view may already be destroyed when the network callback returns.
-			bool flag = null != this.view;
-			if (flag)
+			if (null != this.view)
 			{
 				this.view.window.CloseWindow();
 			}
