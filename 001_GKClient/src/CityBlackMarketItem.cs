@@ -40,48 +40,48 @@ public class CityBlackMarketItem : ViewListItem {
 
 		resItem2.gameObject.SetActive (rewardLength > 1);
 
-		var item = new GKClient.RewardVO ();
-		item.item_ico = vo.buyItems [0].getIcoPath();
-		item.itemCount = vo.buyItems [0].count;
-		item.item = vo.buyItems [0];
-		item.itemName = vo.buyItems [0].name;
-		item.itemDesc = vo.buyItems [0].desc;
+		var firstCost = new GKClient.RewardVO ();
+		firstCost.item_ico = vo.buyItems [0].getIcoPath();
+		firstCost.itemCount = vo.buyItems [0].count;
+		firstCost.item = vo.buyItems [0];
+		firstCost.itemName = vo.buyItems [0].name;
+		firstCost.itemDesc = vo.buyItems [0].desc;
 		// Label position is saved and restored around SetData so the count text keeps this row's
 		// layout.
 		var pos = resItem1.lblNumber.transform.localPosition;
-		resItem1.SetData (item);
+		resItem1.SetData (firstCost);
 		resItem1.lblNumber.transform.localPosition = pos;
 
 		var count = ItemProxy.Instance.getPlayerItemCount(vo.buyItems [0].id);
-		bool sufficient1 = count >= item.itemCount;
+		bool hasFirstCost = count >= firstCost.itemCount;
 		// The count turns red when the player holds fewer than needed, e.g. 3/5; the "/needed"
 		// part stays in the normal colour.
-		resItem1.lblNumber.text = (sufficient1 ? "[242217]" : "[9D1E00]") + count + "[242217]/" + item.itemCount;
-		bool sufficient2 = true;
+		resItem1.lblNumber.text = (hasFirstCost ? "[242217]" : "[9D1E00]") + count + "[242217]/" + firstCost.itemCount;
+		bool hasSecondCost = true;
 
 		if (resItem2.gameObject.activeSelf) {
-			var item2 = new GKClient.RewardVO ();
-			item2.item_ico = vo.buyItems [1].getIcoPath();
-			item2.itemCount = vo.buyItems [1].count;
-			item2.item = vo.buyItems [1];
-			item2.itemName = vo.buyItems [1].name;
-			item2.itemDesc = vo.buyItems [1].desc;
+			var secondCost = new GKClient.RewardVO ();
+			secondCost.item_ico = vo.buyItems [1].getIcoPath();
+			secondCost.itemCount = vo.buyItems [1].count;
+			secondCost.item = vo.buyItems [1];
+			secondCost.itemName = vo.buyItems [1].name;
+			secondCost.itemDesc = vo.buyItems [1].desc;
 			pos = resItem2.lblNumber.transform.localPosition;
-			resItem2.SetData (item2);
+			resItem2.SetData (secondCost);
 			resItem2.lblNumber.transform.localPosition = pos;
 
 			count = ItemProxy.Instance.getPlayerItemCount(vo.buyItems [1].id);
-			sufficient2 = count >= item2.itemCount;
-			resItem2.lblNumber.text = (sufficient2 ? "[242217]" : "[9D1E00]") + count + "[242217]/" + item2.itemCount;
+			hasSecondCost = count >= secondCost.itemCount;
+			resItem2.lblNumber.text = (hasSecondCost ? "[242217]" : "[9D1E00]") + count + "[242217]/" + secondCost.itemCount;
 		}
 
-		var item3 = new GKClient.RewardVO ();
-		item3.item_ico = vo.itemIco;
-		item3.itemCount = vo.count;
-		item3.item = vo.item;
-		item3.itemName = vo.itemName;
-		item3.itemDesc = vo.desc;
-		desItem.SetData (item3);
+		var goods = new GKClient.RewardVO ();
+		goods.item_ico = vo.itemIco;
+		goods.itemCount = vo.count;
+		goods.item = vo.item;
+		goods.itemName = vo.itemName;
+		goods.itemDesc = vo.desc;
+		desItem.SetData (goods);
 		desItem.lblNumber.gameObject.SetActive(false);
 
 		// Uses the global limit when the item has one, otherwise the per-player limit.
@@ -97,7 +97,7 @@ public class CityBlackMarketItem : ViewListItem {
 
 		// Exchange is enabled only with enough of every cost, stock left, no remaining cooldown
 		// and the merchant OPEN.
-		if (!sufficient1 || !sufficient2) {
+		if (!hasFirstCost || !hasSecondCost) {
 			Utils.disabledButton (button);
 		} else if (leftCount < 1) {
 			Utils.disabledButton (button);
