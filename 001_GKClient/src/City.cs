@@ -269,7 +269,7 @@ public class City : MonoBehaviour
 
         // Captured before AdjustCamera, because AdjustCamera clears isFirstLoad. The first entry
         // skips the zoom-in tween and starts EnterCity directly.
-        bool tmp = isFirstLoad;
+        bool wasFirstLoad = isFirstLoad;
 
         AdjustCamera ();
 
@@ -278,7 +278,7 @@ public class City : MonoBehaviour
         ShowBuildings (city.Buildings);
         UpdateUnlockFlag ();
 
-        if (!tmp) {
+        if (!wasFirstLoad) {
             TouchCamera tc = cityCamera.GetComponent<TouchCamera> ();
             // Zooms from MaxZoom down to 1.5 times NormalZoom over 0.3 s. tweenShowFinished then
             // starts the staged entry sequence.
@@ -547,7 +547,7 @@ public class City : MonoBehaviour
 
     public Vector3 getCameraPositionForMenu(Transform transform, float castleOffset = 0)
     {
-        Camera unit = cityCamera.GetComponent<Camera>();
+        Camera cam = cityCamera.GetComponent<Camera>();
 
         float scale = cityUI.circleMenu.transform.localScale.x;
         Vector2 offset = Vector2.zero;
@@ -555,19 +555,19 @@ public class City : MonoBehaviour
         Vector3 blockW3 = transform.position;
         Vector3 blockL1 = blockW3;
         blockL1.x += (MENU_BOUND_POINTS.x + castleOffset) * scale;
-        blockL1 = unit.WorldToScreenPoint(blockL1);
+        blockL1 = cam.WorldToScreenPoint(blockL1);
 
         Vector3 blockR2 = blockW3;
         blockR2.x += (MENU_BOUND_POINTS.y + castleOffset) * scale;
-        blockR2 = unit.WorldToScreenPoint(blockR2);
+        blockR2 = cam.WorldToScreenPoint(blockR2);
 
         Vector3 blockU3 = blockW3;
         blockU3.z += (MENU_BOUND_POINTS.z + castleOffset) * scale;
-        blockU3 = unit.WorldToScreenPoint(blockU3);
+        blockU3 = cam.WorldToScreenPoint(blockU3);
 
         Vector3 blockD4 = blockW3;
         blockD4.z += (MENU_BOUND_POINTS.w + castleOffset) * scale;
-        blockD4 = unit.WorldToScreenPoint(blockD4);
+        blockD4 = cam.WorldToScreenPoint(blockD4);
 
         // Projects the menu's left, right, top and bottom extents to screen space. The building is
         // then shifted just enough to keep those extents at least SCREEN_BLANK pixels from the
@@ -585,27 +585,27 @@ public class City : MonoBehaviour
             offset.y = Screen.height - SCREEN_BLANK.z - blockU3.y;
         }
 
-        Vector3 blockS = unit.WorldToScreenPoint(blockW3);
+        Vector3 blockS = cam.WorldToScreenPoint(blockW3);
         blockS.x += offset.x;
         blockS.y += offset.y;
         blockS.z = 0;
         // Projects back with z = 0, which gives a world point on the camera's near side. Only the
         // x and z difference from the building is used as the camera shift.
-        Vector3 blockWC = unit.ScreenToWorldPoint(blockS);
+        Vector3 blockWC = cam.ScreenToWorldPoint(blockS);
 
         offset.x = transform.position.x - blockWC.x;
         offset.y = transform.position.z - blockWC.z;
 
-        Vector3 cameraPos = unit.transform.position;
+        Vector3 cameraPos = cam.transform.position;
         cameraPos.x += offset.x;
         cameraPos.z += offset.y;
         
-        Vector3 temp = unit.transform.localPosition;
+        Vector3 savedLocalPosition = cam.transform.localPosition;
         // Moves the camera temporarily to convert the world target into parent-local coordinates,
         // then puts it back. The caller receives a local position and the camera does not move.
-        unit.transform.position = cameraPos;
-        cameraPos = unit.transform.localPosition;
-        unit.transform.localPosition = temp;
+        cam.transform.position = cameraPos;
+        cameraPos = cam.transform.localPosition;
+        cam.transform.localPosition = savedLocalPosition;
 
         return cameraPos;
     }
