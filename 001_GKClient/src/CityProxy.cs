@@ -2284,20 +2284,20 @@ public class CityProxy : Proxy
 
     public void SeedEmbassyReinforceList(ApiEmbassyReinforceList obj) {
         List<EmbassyReinforceVO> newList = new List<EmbassyReinforceVO>();
-        EmbassyReinforceVO temp = null;
+        EmbassyReinforceVO reinforce = null;
         // A null list still sends the notification, with an empty list.
         if (obj.list != null) {
             foreach (var item in obj.list)
             {
-                temp = new EmbassyReinforceVO();
-                temp.job_id = item.job_id;
-                temp.march_id = item.march_id;
-                temp.march_type = item.march_type;
-                temp.player_icon = item.player_icon;
-                temp.player_id = item.player_id;
-                temp.player_name = item.player_name;
-                temp.troops = item.troops;
-                newList.Add(temp);
+                reinforce = new EmbassyReinforceVO();
+                reinforce.job_id = item.job_id;
+                reinforce.march_id = item.march_id;
+                reinforce.march_type = item.march_type;
+                reinforce.player_icon = item.player_icon;
+                reinforce.player_id = item.player_id;
+                reinforce.player_name = item.player_name;
+                reinforce.troops = item.troops;
+                newList.Add(reinforce);
             }
         }       
         SendNotification(new EmbassyNotification("UPDATE_REINFORCE_LIST", newList));
