@@ -1054,17 +1054,17 @@ public class CityMediator : Mediator
 					if(work == null)
 					{
 						string icon = string.Empty;
-						// The icon is chosen by raw type id: 16 food, 17 wood, 18 stone, and any
-						// other id ore.
-						if(buildVO.type_id == 16)
+						// The icon is chosen by building type: farm food, logging camp wood, quarry stone, and
+						// any other ore.
+						if(buildVO.type_id == (int)BuildingConstants.FARM)
 						{
 							icon = "ico_menu_food";
 						}
-                        else if(buildVO.type_id == 17)
+                        else if(buildVO.type_id == (int)BuildingConstants.LOGGINGCAMP)
                         {
                             icon = "ico_menu_wood";
                         }
-                        else if(buildVO.type_id == 18)
+                        else if(buildVO.type_id == (int)BuildingConstants.QUARRY)
                         {
 							icon = "ico_menu_stone";
                         }

@@ -59,8 +59,8 @@ public class CollectionFlag : MonoBehaviour
 
             if (buildVO != null)
             {
-                // Type 11 with a full equipment store opens the unlock prompt, and the flag stays.
-                if (buildVO.type_id == 11 && EquipProxy.Instance.isEquipmentSlotFull())
+                // The blacksmith with a full equipment store opens the unlock prompt, and the flag stays.
+                if (buildVO.type_id == (int)BuildingConstants.BLACKSMITH && EquipProxy.Instance.isEquipmentSlotFull())
                 {
                     EquipProxy.Instance.showStorageboxSlotUnlock();
                 }

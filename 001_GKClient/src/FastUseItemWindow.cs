@@ -204,13 +204,13 @@ public class FastUseItemWindow : GKContent
 	bool isStamia()
 	{
 		int type = ItemProxy.Instance.getItemGDSType(itemList[0].id);
-		return type == 203;                         //体力
+		return type == (int)ItemTypeConstants.STAMINA;                         //体力
 	}
 
 	bool isAction()
 	{
 		int type = ItemProxy.Instance.getItemGDSType(itemList[0].id);
-		return type == 2031;                  //活动点
+		return type == (int)ItemTypeConstants.AG_ADD;                  //活动点
 	}
 
 	public void resetSelection()
