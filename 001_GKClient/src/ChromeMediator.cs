@@ -1041,9 +1041,9 @@ public class ChromeMediator : Mediator
 		if (obj != null)
 		{
 			UpdateBuildingNotication n = (UpdateBuildingNotication)obj;
-			// Building type 1 with status 1 checks whether the castle has just reached the
+			// With status 1, the castle checks whether it has just reached the
 			// helper's opening level, and only then plays the helper highlight.
-			if (n.BuildingVO != null && n.BuildingVO.type_id == 1)
+			if (n.BuildingVO != null && n.BuildingVO.type_id == (int)BuildingConstants.CASTLE)
 			{
 				this.Chrome.floating.resQuickGet.show();
 				if (n.BuildingVO.status == 1)

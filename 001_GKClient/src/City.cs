@@ -217,10 +217,10 @@ public class City : MonoBehaviour
                 Facade.Instance.SendNotification(new ResBuildingNotication("RES_BUILDING_CHANGE", slot.Id));
             }
         }
-        // Type 2 is always rebuilt from scratch, even when the type matches, so the wall is
+        // The walls are always rebuilt from scratch, even when the type matches, so the wall is
         // recreated on every update.
-        if (building == null || type_id == 2) {
-            if (type_id == 2) {
+        if (building == null || type_id == (int)BuildingConstants.WALLS) {
+            if (type_id == (int)BuildingConstants.WALLS) {
                 slot.RemoveBuilding ();
             }
 
@@ -233,7 +233,7 @@ public class City : MonoBehaviour
         building.UpdateStatus (level, state);
         building.ShowUpgrade (showUpgradeIco);
 
-        if(building.type_id == 2) {
+        if(building.type_id == (int)BuildingConstants.WALLS) {
             setWallColor(currColor);
         } else {
             setBuildingColor(building, currColor);
@@ -541,7 +541,7 @@ public class City : MonoBehaviour
             return s.Id == slotId;
         });
         // A castle (type 1) widens every menu bound by 40 units before scaling.
-        float castleOffset = slot.Building.type_id == 1 ? 40 : 0;
+        float castleOffset = slot.Building.type_id == (int)BuildingConstants.CASTLE ? 40 : 0;
         return getCameraPositionForMenu(slot.transform, castleOffset);
     }
 
@@ -646,10 +646,10 @@ public class City : MonoBehaviour
     SpriteRenderer[] wallRenderer
     {
         get {
-            // Throws if no visible slot holds a type-2 building. This also records wallBuilding as
+            // Throws if no visible slot holds the walls. This also records wallBuilding as
             // a side effect, which setWallColor relies on.
             Slot s = Slots.Find((Slot _s) => {
-                    return _s.Building.type_id == 2; 
+                    return _s.Building.type_id == (int)BuildingConstants.WALLS; 
                 });
             Transform wallsTran = s.Building.transform.Find ("Walls");
             wallBuilding = s.Building;

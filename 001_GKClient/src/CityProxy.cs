@@ -2144,9 +2144,9 @@ public class CityProxy : Proxy
             PropertyProxy.Instance.addUpdateEffect(building.building_id, building.level, PropertySourceConstants.BUILDING);
             SendNotification(new UpdateBuildingNotication(buildingVO));
 
-            // Only type_id 1 reports level events. The level-6 event is sent at most once per
+            // Only the castle reports level events. The level-6 event is sent at most once per
             // player, because the PlayerPrefs flag is set right after it.
-            if (buildingVO.type_id == 1)
+            if (buildingVO.type_id == (int)BuildingConstants.CASTLE)
             {
                 if (buildingVO.level == 6 && CityProxy.Instance.IsTrackCastleLevel6 == 0)
                 {

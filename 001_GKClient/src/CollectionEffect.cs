@@ -163,8 +163,8 @@ public class CollectionEffect: FlyEffect
 		});
         Vector3 desPos = getCityBuildingResPos(drillGroundSlot);
 
-        // Type id 2 shows the trap icon; every other type shows the troop icon.
-        string spriteName = (buildingVO.type_id == 2 ? "ico_trap_collect" : "ico_troop_collect");
+        // The walls show the trap icon; every other building shows the troop icon.
+        string spriteName = (buildingVO.type_id == (int)BuildingConstants.WALLS ? "ico_trap_collect" : "ico_troop_collect");
         Camera cam = MainGame.Instance.city.cityCamera.gameObject.GetComponent<Camera>();
 
         // Always three icons, staggered, from the building to the drill grounds.
