@@ -238,8 +238,8 @@ public abstract class ChatView : GKContent
             unread++;
 
             // unread is clamped at 99, so the badge shows "99+" from there on.
-            string str = unread == 99 ? "+" : string.Empty;
-            chat.lblMsgCount.text = unread.ToString() + str;
+            string moreMark = unread == 99 ? "+" : string.Empty;
+            chat.lblMsgCount.text = unread.ToString() + moreMark;
         }
 
         chat.listview.ReloadData();

@@ -53,9 +53,9 @@ public class ChooseItem : ViewListItem
 			lblNum.transform.localPosition = new Vector3(70, -35, 0);
 			lblNum.width = 64;
 
-			GKClient.ItemVO item1 = new GKClient.ItemVO(itemID, totalCount);
-			lblName.text = item1.name;
-			ItemProxy.Instance.loadItemIconTexture2D(item1.getIcoPath(), receive=>
+			GKClient.ItemVO itemVO = new GKClient.ItemVO(itemID, totalCount);
+			lblName.text = itemVO.name;
+			ItemProxy.Instance.loadItemIconTexture2D(itemVO.getIcoPath(), receive=>
 			{
 				icon.mainTexture = receive;
 			}, gameObject);
@@ -65,8 +65,8 @@ public class ChooseItem : ViewListItem
 				icon.transform.localScale = new Vector3(-1, 1, 1);
 			}
 			
-			icon_quality.mainTexture = ItemProxy.Instance.loadIcoBGTexture(item1);
-			icon_quality.color = Utils.getQualityColor(item1.quality);
+			icon_quality.mainTexture = ItemProxy.Instance.loadIcoBGTexture(itemVO);
+			icon_quality.color = Utils.getQualityColor(itemVO.quality);
 		}
 		else if(listType == 2)
 		{

@@ -728,9 +728,9 @@ public class Chrome : MonoBehaviour {
 			}
 
 			if (isMatch) {
-				MapCoord mc1 = new MapCoord (wX, wY);
-				MapCoord mc2 = new MapCoord (cell.worldx, cell.worldy);
-				int dis = mc1.Distance (mc2);
+				MapCoord origin = new MapCoord (wX, wY);
+				MapCoord target = new MapCoord (cell.worldx, cell.worldy);
+				int dis = origin.Distance (target);
 				// The comparison is strict, so on equal distances the first point in the list
 				// wins.
 				if (dis < minDistance) {
