@@ -111,9 +111,9 @@ public class CityWalkerManager: MonoBehaviour
 		// The "guards" holder is created on first tick; its child count then serves as the spawn
 		// index, so no separate counter is kept.
 		if (null == guardsParent) {
-			GameObject obj = new GameObject();
-			obj.name = "guards";
-			guardsParent = obj.transform;
+			GameObject holder = new GameObject();
+			holder.name = "guards";
+			guardsParent = holder.transform;
 			guardsParent.parent = transform;
 			guardsParent.Reset();
 		}
@@ -151,9 +151,9 @@ public class CityWalkerManager: MonoBehaviour
 	protected void ShowSoldierGroups()
 	{
 		if (null == soldiersParent) {
-			GameObject obj = new GameObject();
-			obj.name = "soldiers";
-			soldiersParent = obj.transform;
+			GameObject holder = new GameObject();
+			holder.name = "soldiers";
+			soldiersParent = holder.transform;
 			soldiersParent.parent = transform;
 			soldiersParent.Reset();
 		}
