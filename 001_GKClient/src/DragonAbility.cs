@@ -39,11 +39,11 @@ public class DragonAbility : BaseListView
         listView.ResetPosition();
         listView.ReloadData();
 
-        int num = talentList.Count;
-        int len = talentItems.Length;
+        int talentCount = talentList.Count;
+        int slotCount = talentItems.Length;
         // Only as many talents as there are slots are shown; slots beyond the talent count keep
         // earlier data.
-        for(int i = 0; i < num && i < len; i++)
+        for(int i = 0; i < talentCount && i < slotCount; i++)
         {
             var talent = talentList[i];
             talentItems[i].SetData(talent, false);

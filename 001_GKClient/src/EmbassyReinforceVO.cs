@@ -33,11 +33,11 @@ public class EmbassyReinforceVO : GKClientVO
     public int TroopNums
 	{
 		get {
-			int num = 0;
+			int total = 0;
 			foreach (KeyValuePair<string, int> kvp in this.troops) {
-				num += kvp.Value;
+				total += kvp.Value;
 			}
-			return num;
+			return total;
 		}
 	}
 }

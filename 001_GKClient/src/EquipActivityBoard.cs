@@ -69,15 +69,15 @@ public class EquipActivityBoard : BaseListView
 		// Groups are collected by EQUIP_GROUP_ORDER starting at 1 and stop at the first missing
 		// order; with orders 1, 2 and 4, only groups 1 and 2 are shown.
 		List<EquipClassGDS> activityEquipList = EquipProxy.Instance.getActivityEquipList();
-		List<List<EquipClassGDS>> list = new List<List<EquipClassGDS>>();
+		List<List<EquipClassGDS>> groups = new List<List<EquipClassGDS>>();
 		int order = 1;
-		List<EquipClassGDS> list2 = null;
+		List<EquipClassGDS> group = null;
 		do
 		{
-			list2 = activityEquipList.FindAll((EquipClassGDS e) => e.EQUIP_GROUP_ORDER == order);
-			if (list2 != null && list2.Count > 0)
+			group = activityEquipList.FindAll((EquipClassGDS e) => e.EQUIP_GROUP_ORDER == order);
+			if (group != null && group.Count > 0)
 			{
-				list.Add(list2);
+				groups.Add(group);
 				order++;
 			}
 			else
@@ -87,7 +87,7 @@ public class EquipActivityBoard : BaseListView
 			}
 		}
 		while (order != 0);
-		foreach (List<EquipClassGDS> item in list)
+		foreach (List<EquipClassGDS> item in groups)
 		{
 			// A group counts as open if any one of its equips has IS_OPEN equal to 1.
 			bool isOpen = item.FindIndex((EquipClassGDS e) => e.IS_OPEN == 1) >= 0;

@@ -72,9 +72,9 @@ public class EquipActivityItem : ViewListItem
 				ExtraMethods.Reset(go.transform);
 				// The depth of the clip slab's middle is divided by the chrome parent's scale so
 				// the avatar falls inside that slab in local units.
-				float num = 1f / MainGame.Instance.chrome.transform.parent.localScale.x;
+				float inverseScale = 1f / MainGame.Instance.chrome.transform.parent.localScale.x;
 				Vector3 localPosition = go.transform.localPosition;
-				localPosition.y = -0.5f * (camera.nearClipPlane + camera.farClipPlane) * num;
+				localPosition.y = -0.5f * (camera.nearClipPlane + camera.farClipPlane) * inverseScale;
 				go.transform.localPosition = localPosition;
 				NGUITools.SetLayer(go, LayerMask.NameToLayer("Monster"));
 			}
