@@ -400,8 +400,7 @@ public class EquipCraftingView : GKContent
 			// the same class. The number of rows (four lists) must cover the buff entries with a
 			// positive type.
 			int lblBounsLength = this.lblBouns[0].Length;
-			float[][] array = MATERIAL_BUFFS;
-			foreach (float[] input in array)
+			foreach (float[] input in MATERIAL_BUFFS)
 			{
 				int propType = (int)input[0];
 				if (propType > 0)
@@ -599,8 +598,7 @@ public class EquipCraftingView : GKContent
 					// Odds are recomputed right away, because swapping a material can change its
 					// quality and weight.
 					this.setChances();
-					EquipCraftingMaterial[] array = this.materialItems;
-					foreach (EquipCraftingMaterial data in array)
+					foreach (EquipCraftingMaterial data in this.materialItems)
 					{
 						data.setSelect(data.Id == item.id);
 					}
@@ -770,7 +768,7 @@ public class EquipCraftingView : GKContent
 		for (int i = 0; i < arrayLength; i++)
 		{
 			Transform fg = this.animation.transform.Find("material_fg_" + i);
-			Transform anim2 = this.animation.transform.Find("material_fire_" + i);
+			Transform fire = this.animation.transform.Find("material_fire_" + i);
 			// Only slots holding a material icon get fire and foreground effects; empty slots have
 			// theirs switched off.
 			if (this.materialTextures[i].mainTexture != null)
@@ -779,14 +777,14 @@ public class EquipCraftingView : GKContent
 				TweenAlpha tween = fg.GetComponent<TweenAlpha>();
 				tween.style = UITweener.Style.Loop;
 				equipColor.Play();
-				anim2.gameObject.SetActive(true);
-				UI2DSpriteAnimation animComponent = anim2.GetComponent<UI2DSpriteAnimation>();
+				fire.gameObject.SetActive(true);
+				UI2DSpriteAnimation animComponent = fire.GetComponent<UI2DSpriteAnimation>();
 				animComponent.Play();
 			}
 			else
 			{
 				fg.gameObject.SetActive(false);
-				anim2.gameObject.SetActive(false);
+				fire.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -810,14 +808,14 @@ public class EquipCraftingView : GKContent
 		{
 			if (this.materialTextures[i].mainTexture != null)
 			{
-				Transform anim2 = this.animation.transform.Find("material_fire_" + i);
+				Transform fire = this.animation.transform.Find("material_fire_" + i);
 				Transform fg = this.animation.transform.Find("material_fg_" + i);
 				fg.gameObject.SetActive(false);
 				TweenAlpha tween = fg.GetComponent<TweenAlpha>();
 				tween.style = UITweener.Style.Once;
 				equipColor.Play();
-				anim2.gameObject.SetActive(false);
-				UI2DSpriteAnimation animComponent = anim2.GetComponent<UI2DSpriteAnimation>();
+				fire.gameObject.SetActive(false);
+				UI2DSpriteAnimation animComponent = fire.GetComponent<UI2DSpriteAnimation>();
 				animComponent.Pause();
 			}
 		}
