@@ -154,7 +154,7 @@ public class FTECommand : SimpleCommand
 
 	private void FindCellCallBack( GKServer.FindGPSListVO obj ){
 		Vector2 outpostCoors = Vector2.zero;
-		GKClient.MapCellVO list = null;
+		GKClient.MapCellVO fogCell = null;
 		bool find = false;
 		for( int i = 0;i<obj.gps_pos.Count;i++ ){
 			Vector2 coor = new Vector2( obj.gps_pos[i].x, obj.gps_pos[i].y );
@@ -162,7 +162,7 @@ public class FTECommand : SimpleCommand
 			// The first fogged cell in server order is chosen; later ones are ignored.
 			if( mapCell.IsFog ){
 				outpostCoors = coor;
-				list = mapCell;
+				fogCell = mapCell;
 				find = true;
 				break;
 			}
@@ -170,7 +170,7 @@ public class FTECommand : SimpleCommand
 		if( find ){
 			// The marker is added only after recentering completes, so the highlight attaches to a
 			// cell that is on screen.
-			HexLayer.RecenterMap( list.worldx, list.worldy, true, ()=>{
+			HexLayer.RecenterMap( fogCell.worldx, fogCell.worldy, true, ()=>{
 				TutorialSlotTargetMarker marker = FindHexCell( outpostCoors ).gameObject.AddComponent<TutorialSlotTargetMarker>();
 				marker.ID = HighlightMarkerID.SMOG_TO_EXPLORE_CELL;
 				this.SendNotification(new Notification(NotificationNames.GOTO_EXPLORE_FOG_CELL_OK));
