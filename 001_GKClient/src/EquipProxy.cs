@@ -1390,66 +1390,66 @@ public class EquipProxy : Proxy
     {
         Instance.loadEquipInlayCompnent(delegate(EquipInlay receive)
         {
-            EquipInlay obj = UnityEngine.Object.Instantiate(receive);
-            obj.transform.parent = ico.transform.parent;
-            obj.transform.Reset();
-            Vector3 scale = obj.transform.localScale;
+            EquipInlay inlay = UnityEngine.Object.Instantiate(receive);
+            inlay.transform.parent = ico.transform.parent;
+            inlay.transform.Reset();
+            Vector3 scale = inlay.transform.localScale;
             // Scales uniformly so the inlay width matches the icon width.
-            scale.x = ico.width / obj.width;
+            scale.x = ico.width / inlay.width;
             scale.y = scale.x;
-            obj.transform.localScale = scale;
+            inlay.transform.localScale = scale;
             // Each case first moves to the icon's bottom-left corner from its pivot, then lifts by
             // one scaled grid cell.
-            float holeOffset = obj.grid.cellHeight * scale.x;  //宝石背景槽向上偏移 保证其在icon水平中间
-            Vector3 vector = ico.transform.localPosition;
+            float holeOffset = inlay.grid.cellHeight * scale.x;  //宝石背景槽向上偏移 保证其在icon水平中间
+            Vector3 icoPos = ico.transform.localPosition;
             Vector3 newPos = Vector3.zero;
             switch (ico.pivot)
             {
                 #region Pivot
                 case UIWidget.Pivot.Bottom:
-                    newPos.x = vector.x - ico.width * 0.5f;
-                    newPos.y = vector.y + holeOffset;
+                    newPos.x = icoPos.x - ico.width * 0.5f;
+                    newPos.y = icoPos.y + holeOffset;
                     break;
                 case UIWidget.Pivot.BottomLeft:
-                    newPos.x = vector.x;
-                    newPos.y = vector.y + holeOffset;
+                    newPos.x = icoPos.x;
+                    newPos.y = icoPos.y + holeOffset;
                     break;
                 case UIWidget.Pivot.BottomRight:
-                    newPos.x = vector.x - ico.width;
-                    newPos.y = vector.y + holeOffset;
+                    newPos.x = icoPos.x - ico.width;
+                    newPos.y = icoPos.y + holeOffset;
                     break;
                 case UIWidget.Pivot.Center:
-                    newPos.x = vector.x - ico.width * 0.5f;
-                    newPos.y = vector.y - ico.height * 0.5f + holeOffset;
+                    newPos.x = icoPos.x - ico.width * 0.5f;
+                    newPos.y = icoPos.y - ico.height * 0.5f + holeOffset;
                     break;
                 case UIWidget.Pivot.Left:
-                    newPos.x = vector.x;
-                    newPos.y = vector.y - ico.height * 0.5f + holeOffset;
+                    newPos.x = icoPos.x;
+                    newPos.y = icoPos.y - ico.height * 0.5f + holeOffset;
                     break;
                 case UIWidget.Pivot.Right:
-                    newPos.x = vector.x - ico.width;
-                    newPos.y = vector.y - ico.height * 0.5f + holeOffset;
+                    newPos.x = icoPos.x - ico.width;
+                    newPos.y = icoPos.y - ico.height * 0.5f + holeOffset;
                     break;
                 case UIWidget.Pivot.Top:
-                    newPos.x = vector.x - ico.width * 0.5f;
-                    newPos.y = vector.y - ico.height + holeOffset;
+                    newPos.x = icoPos.x - ico.width * 0.5f;
+                    newPos.y = icoPos.y - ico.height + holeOffset;
                     break;
                 case UIWidget.Pivot.TopLeft:
-                    newPos.x = vector.x;
-                    newPos.y = vector.y - ico.height + holeOffset;
+                    newPos.x = icoPos.x;
+                    newPos.y = icoPos.y - ico.height + holeOffset;
                     break;
                 case UIWidget.Pivot.TopRight:
-                    newPos.x = vector.x - ico.width;
-                    newPos.y = vector.y - ico.height + holeOffset;
+                    newPos.x = icoPos.x - ico.width;
+                    newPos.y = icoPos.y - ico.height + holeOffset;
                     break;
                 #endregion
             }
-            obj.transform.localPosition = newPos;
-            setEquipInlay(obj, holes, gems, callback);
+            inlay.transform.localPosition = newPos;
+            setEquipInlay(inlay, holes, gems, callback);
         });
     }
 
-    public void setEquipInlay(EquipInlay obj, int[] holes = null, int[] gems = null, Action callback = null)
+    public void setEquipInlay(EquipInlay inlay, int[] holes = null, int[] gems = null, Action callback = null)
     {
         // Four empty gem slots are used when none are given, matching the four holes.
         if (gems == null)
@@ -1458,29 +1458,29 @@ public class EquipProxy : Proxy
         }
         if (holes != null)
         {
-            obj.holes = holes;
-            obj.gems = gems;
-            // Assumes holes and gems have at least obj.hole.Length entries.
-            for (int i = 0; i < obj.hole.Length; i++)
+            inlay.holes = holes;
+            inlay.gems = gems;
+            // Assumes holes and gems have at least inlay.hole.Length entries.
+            for (int i = 0; i < inlay.hole.Length; i++)
             {
                 //打开/关闭碎槽
                 bool show = holes[i] > 0;
-                obj.hole[i].gameObject.SetActive(show);
-                obj.icon[i].transform.parent.gameObject.SetActive(show);
-                obj.locks[i].SetActive(show);
+                inlay.hole[i].gameObject.SetActive(show);
+                inlay.icon[i].transform.parent.gameObject.SetActive(show);
+                inlay.locks[i].SetActive(show);
                 if (show)
                 {
                     // A hole value of 100 shows a locked slot. Any other positive value picks the
                     // sprite "o_" plus that value.
                     if (holes[i] == 100)
                     {
-                        obj.hole[i].spriteName = "hole_lock_bg";
-                        obj.locks[i].SetActive(true);
+                        inlay.hole[i].spriteName = "hole_lock_bg";
+                        inlay.locks[i].SetActive(true);
                     }
                     else
                     {
-                        obj.hole[i].spriteName = "o_" + holes[i];
-                        obj.locks[i].SetActive(false);
+                        inlay.hole[i].spriteName = "o_" + holes[i];
+                        inlay.locks[i].SetActive(false);
                     }
                     //绑定宝石图标
                     if (gems[i] > 0)
@@ -1491,21 +1491,21 @@ public class EquipProxy : Proxy
                         Instance.loadGemIconTexture2D(gems[i],
                             delegate(Texture2D receive)
                             {
-                                obj.icon[index].mainTexture = receive;
-                            }, obj.icon[i].gameObject);
+                                inlay.icon[index].mainTexture = receive;
+                            }, inlay.icon[i].gameObject);
                     }
                     else
                     {
-                        obj.icon[i].mainTexture = null;
+                        inlay.icon[i].mainTexture = null;
                     }
                 }
                 else
                 {
-                    obj.icon[i].mainTexture = null;
+                    inlay.icon[i].mainTexture = null;
                 }
             }
         }
-        obj.grid.repositionNow = true;
+        inlay.grid.repositionNow = true;
 
         if (callback != null) callback();
     }
