@@ -143,11 +143,11 @@ public class DragonStepHelp : BaseListView
         {
             panel.clipOffset = clipOffset;
 
-            Vector3 v3 = panel.transform.localPosition;
+            Vector3 panelPos = panel.transform.localPosition;
             // The panel moves opposite to the clip offset, so the visible area stays put while the
             // content scrolls.
-            v3.y = -clipOffset.y;
-            panel.transform.localPosition = v3;
+            panelPos.y = -clipOffset.y;
+            panel.transform.localPosition = panelPos;
         }
     }
     

@@ -590,20 +590,20 @@ public class EquipTypeListView : BaseListView
 	private void setListPosition(int index, int count)
 	{
 		UIPanel listPanel = listView.GetComponentInChildren<UIPanel>();
-		Vector2 vector = listPanel.clipOffset;
+		Vector2 offset = listPanel.clipOffset;
 		float width = listItem.GetComponent<BoxCollider>().size.x;
-		vector.x = index * width;
+		offset.x = index * width;
 		float viewWidth = listPanel.GetViewSize().x;
 		// Clamp so the view does not scroll past the last item; e.g. 10 items 100 wide in a 400
 		// view at index 8 gives 1000-400-8 = 592, not 800.
-		if (vector.x + viewWidth > count * width)
+		if (offset.x + viewWidth > count * width)
 		{
-			vector.x = count * width - viewWidth - 8f;
+			offset.x = count * width - viewWidth - 8f;
 		}
-		listPanel.clipOffset = vector;
+		listPanel.clipOffset = offset;
 		var position = listPanel.transform.localPosition;
 		// The panel moves opposite to the clip offset so content stays still relative to the clip.
-		position.x = -vector.x;
+		position.x = -offset.x;
 		listPanel.transform.localPosition = position;
 	}
 

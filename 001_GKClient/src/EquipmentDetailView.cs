@@ -256,27 +256,27 @@ public class EquipmentDetailView : GKContent {
 			this.btnDetail.gameObject.SetActive (true);
 			this.lblDetail.text = I18n.T ("equip.set.detail");
 			
-			var v3 = this.btnEquip.transform.localPosition;
-			v3.x = 111;
-			this.btnEquip.transform.localPosition = v3;
+			var buttonPos = this.btnEquip.transform.localPosition;
+			buttonPos.x = 111;
+			this.btnEquip.transform.localPosition = buttonPos;
 			
-			v3 = this.btnBreak.transform.localPosition;
-			v3.x = 274;
-			this.btnBreak.transform.localPosition = v3;
+			buttonPos = this.btnBreak.transform.localPosition;
+			buttonPos.x = 274;
+			this.btnBreak.transform.localPosition = buttonPos;
 			
-			v3 = this.btnDetail.transform.localPosition;
-			v3.x = 437;
-			this.btnDetail.transform.localPosition = v3;
+			buttonPos = this.btnDetail.transform.localPosition;
+			buttonPos.x = 437;
+			this.btnDetail.transform.localPosition = buttonPos;
 		} else {
 			this.btnDetail.gameObject.SetActive (false);
 			
-			var v3 = this.btnEquip.transform.localPosition;
-			v3.x = 172;
-			this.btnEquip.transform.localPosition = v3;
+			var buttonPos = this.btnEquip.transform.localPosition;
+			buttonPos.x = 172;
+			this.btnEquip.transform.localPosition = buttonPos;
 			
-			v3 = this.btnBreak.transform.localPosition;
-			v3.x = 372;
-			this.btnBreak.transform.localPosition = v3;
+			buttonPos = this.btnBreak.transform.localPosition;
+			buttonPos.x = 372;
+			this.btnBreak.transform.localPosition = buttonPos;
 		}
 		this.listView.ReloadData ();
 	}
