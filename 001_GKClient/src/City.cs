@@ -552,40 +552,40 @@ public class City : MonoBehaviour
         float scale = cityUI.circleMenu.transform.localScale.x;
         Vector2 offset = Vector2.zero;
 
-        Vector3 blockW3 = transform.position;
-        Vector3 blockL1 = blockW3;
-        blockL1.x += (MENU_BOUND_POINTS.x + castleOffset) * scale;
-        blockL1 = cam.WorldToScreenPoint(blockL1);
+        Vector3 buildingPos = transform.position;
+        Vector3 leftEdge = buildingPos;
+        leftEdge.x += (MENU_BOUND_POINTS.x + castleOffset) * scale;
+        leftEdge = cam.WorldToScreenPoint(leftEdge);
 
-        Vector3 blockR2 = blockW3;
-        blockR2.x += (MENU_BOUND_POINTS.y + castleOffset) * scale;
-        blockR2 = cam.WorldToScreenPoint(blockR2);
+        Vector3 rightEdge = buildingPos;
+        rightEdge.x += (MENU_BOUND_POINTS.y + castleOffset) * scale;
+        rightEdge = cam.WorldToScreenPoint(rightEdge);
 
-        Vector3 blockU3 = blockW3;
-        blockU3.z += (MENU_BOUND_POINTS.z + castleOffset) * scale;
-        blockU3 = cam.WorldToScreenPoint(blockU3);
+        Vector3 topEdge = buildingPos;
+        topEdge.z += (MENU_BOUND_POINTS.z + castleOffset) * scale;
+        topEdge = cam.WorldToScreenPoint(topEdge);
 
-        Vector3 blockD4 = blockW3;
-        blockD4.z += (MENU_BOUND_POINTS.w + castleOffset) * scale;
-        blockD4 = cam.WorldToScreenPoint(blockD4);
+        Vector3 bottomEdge = buildingPos;
+        bottomEdge.z += (MENU_BOUND_POINTS.w + castleOffset) * scale;
+        bottomEdge = cam.WorldToScreenPoint(bottomEdge);
 
         // Projects the menu's left, right, top and bottom extents to screen space. The building is
         // then shifted just enough to keep those extents at least SCREEN_BLANK pixels from the
         // left (x), right (y), top (z) and bottom (w) edges. Left and bottom take priority when
         // both sides overflow.
-        if (blockL1.x < SCREEN_BLANK.x) {
-            offset.x = SCREEN_BLANK.x - blockL1.x;
-        } else if (blockR2.x > Screen.width - SCREEN_BLANK.y) {
-            offset.x = Screen.width - SCREEN_BLANK.y - blockR2.x;
+        if (leftEdge.x < SCREEN_BLANK.x) {
+            offset.x = SCREEN_BLANK.x - leftEdge.x;
+        } else if (rightEdge.x > Screen.width - SCREEN_BLANK.y) {
+            offset.x = Screen.width - SCREEN_BLANK.y - rightEdge.x;
         }
 
-        if (blockD4.y < SCREEN_BLANK.w) {
-            offset.y = SCREEN_BLANK.w - blockD4.y;
-        } else if (blockU3.y > Screen.height - SCREEN_BLANK.z) {
-            offset.y = Screen.height - SCREEN_BLANK.z - blockU3.y;
+        if (bottomEdge.y < SCREEN_BLANK.w) {
+            offset.y = SCREEN_BLANK.w - bottomEdge.y;
+        } else if (topEdge.y > Screen.height - SCREEN_BLANK.z) {
+            offset.y = Screen.height - SCREEN_BLANK.z - topEdge.y;
         }
 
-        Vector3 blockS = cam.WorldToScreenPoint(blockW3);
+        Vector3 blockS = cam.WorldToScreenPoint(buildingPos);
         blockS.x += offset.x;
         blockS.y += offset.y;
         blockS.z = 0;
