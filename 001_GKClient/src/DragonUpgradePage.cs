@@ -463,9 +463,9 @@ public class DragonUpgradePage : MonoBehaviour
         progressEffect.SetActive(true);
         progressEffect.GetComponent<UILabel>().text = "[66FF71]+" + diffXP;
 
-        Vector3 temp = progressEffect.transform.position;
-        temp.x = xpSlider.thumb.position.x;
-        progressEffect.transform.position = temp;
+        Vector3 effectPos = progressEffect.transform.position;
+        effectPos.x = xpSlider.thumb.position.x;
+        progressEffect.transform.position = effectPos;
 
         progressEffect.GetComponent<TweenAlpha>().PlayForward();
 
