@@ -148,8 +148,7 @@ public class City : MonoBehaviour
             // Only visible slots are returned. Slots in areas that are still locked are excluded
             // from colouring and lights.
             return buildings.slotList.FindAll ((Slot slot) => {
-                var visible = true;
-                return slot.Visible == visible;
+                return slot.Visible;
             });
         }
     }

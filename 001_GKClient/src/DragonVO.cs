@@ -493,8 +493,7 @@ public class DragonVO : GKClientVO
     {
         get
         {
-            int current = loveValue;
-            return (float)current * 100 / maxLoveValue >= GameConfigGDS.dragon_could_campaign_need_close_percent;
+            return (float)loveValue * 100 / maxLoveValue >= GameConfigGDS.dragon_could_campaign_need_close_percent;
         }
     }
 
