@@ -80,8 +80,7 @@ public class CityWhiteMarket : GKContent {
 		// Reads one offer per row, so item_list must hold at least eight entries or items[i]
 		// throws.
 		for(int i=0; i<itmes.Length; i++){
-			PeddlerItem tempVO = items[i];
-			itmes[i].SetData(tempVO);
+			itmes[i].SetData(items[i]);
 		}
 		
 		// Stops repeated SetData calls from stacking extra one-second timers.

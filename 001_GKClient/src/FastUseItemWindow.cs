@@ -232,8 +232,7 @@ public class FastUseItemWindow : GKContent
 		{
 			foreach(ItemVO vo in itemList)
 			{
-				ItemVO afterVo = vo;
-				if (afterVo.id == id)
+				if (vo.id == id)
 				{
 					// Removing during foreach is safe only because of the break right after.
 					itemList.Remove(vo);
