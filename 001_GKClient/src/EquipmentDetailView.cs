@@ -298,10 +298,10 @@ public class EquipmentDetailView : GKContent {
 	
 	public void OnDetailItem () {
 		
-		var v = EquipProxy.Instance.getEquipSetGDS(this.equipVO.equipmentBuffGDS.EQUIP_ID);
-		if (v != null) {
-			var retval = new GKClient.EquipSetVO(v.EQUIP_SET);
-			GKFrameManager.Instance.Show("equip_set_detail_dialog", "equip_set_detail_content", retval, "popbigwindow");
+		var setGDS = EquipProxy.Instance.getEquipSetGDS(this.equipVO.equipmentBuffGDS.EQUIP_ID);
+		if (setGDS != null) {
+			var setVO = new GKClient.EquipSetVO(setGDS.EQUIP_SET);
+			GKFrameManager.Instance.Show("equip_set_detail_dialog", "equip_set_detail_content", setVO, "popbigwindow");
 		}
 	}
 
