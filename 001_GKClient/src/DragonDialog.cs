@@ -367,7 +367,7 @@ public class DragonDialog : BaseListView{
 	
 	public void OnClickChangeName()
 	{
-		GetAndUseItemData data = new GetAndUseItemData(new int[]{40103},dragon.DragonType,string.Empty,null , null, null, true, null);
+		GetAndUseItemData data = new GetAndUseItemData(new int[]{ItemProxy.ID_CHANGE_DRAGON_NAME},dragon.DragonType,string.Empty,null , null, null, true, null);
 		QuickWindow.instance.Show("player_changename_content",data,delegate() {}, true);
 	}
 	

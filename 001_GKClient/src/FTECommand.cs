@@ -106,7 +106,7 @@ public class FTECommand : SimpleCommand
 		Dictionary<string, object> req = new Dictionary<string, object>();
 		// The server is told the tutorial is at step 0 before either the skip or the full run.
 		req.Add("step", 0);
-		GKNet.Instance.Send<GKServer.ApiPlayerConfig>( NetAPI.GAME_SERVER,13108, req, (receive)=>{return;}, null, false );
+		GKNet.Instance.Send<GKServer.ApiPlayerConfig>( NetAPI.GAME_SERVER,NetAPI.SendAPI.SAVE_FTE_STEP, req, (receive)=>{return;}, null, false );
 		if( SkipFTE == true ){
 			OnStopTutorial();
 			return;
@@ -213,7 +213,7 @@ public class FTECommand : SimpleCommand
 		IDictionary<string, object> req = new Dictionary<string, object>();
 		// Completion is reported to the server; inventory, config and finishFTE follow only once
 		// it replies.
-		GKNet.Instance.Send<GKServer.FTEServerVO>( NetAPI.GAME_SERVER,13107, req, (receive)=>{
+		GKNet.Instance.Send<GKServer.FTEServerVO>( NetAPI.GAME_SERVER,NetAPI.SendAPI.SAVE_FTE_COMPLETE, req, (receive)=>{
 			ItemProxy.Instance.ChangePlayerItems( receive.inventory );
 			global::PlayerProxy.Instance.SeedConfig( receive.player_config );
 			this.SendNotification( new DefaultNotication("finishFTE") );
