@@ -700,9 +700,9 @@ public class CityMediator : Mediator
         GKClient.BuildingVO building = buildingNotication.BuildingVO;
 		Slot slot = City.Slots.Find (delegate(Slot s) { return s.Id == building.slot; });
 
-        // A status of -1 means the building was removed. The slot is reset to empty (type -1,
+        // A DESTROY status means the building was removed. The slot is reset to empty (type -1,
         // level 0) and any help button and menu on it are cleared.
-        if (building.status == -1)
+        if (building.status == BuildingStatusConstants.DESTROY)
         {
             City.cityUI.RemoveProgressBar(building.type_id, slot.transform.position, building.id);
             var wokers = CityProxy.Instance.GetWorkers(WorkerType.BUILDING);

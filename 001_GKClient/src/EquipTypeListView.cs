@@ -725,13 +725,13 @@ public class EquipTypeListView : BaseListView
     {
         // Status moves 0 to 1 once for a given equipment ID, then to 2 after focusing, so the
         // focus animation plays at most once per view instance.
-        if (equipmentAniStatus == 0 && playerEquipmentID > 0)
-            equipmentAniStatus = 1;
+        if (equipmentAniStatus == (int)EquipmentAniStatus.noAnimation && playerEquipmentID > 0)
+            equipmentAniStatus = (int)EquipmentAniStatus.hasCollectionAniInit;
     }
     
     private void focusEquipment()
     {
-        if (equipmentAniStatus == 1)
+        if (equipmentAniStatus == (int)EquipmentAniStatus.hasCollectionAniInit)
         {
             var listCount = datas.Count;
             for (int i = 0; i < listCount; i++)
@@ -741,7 +741,7 @@ public class EquipTypeListView : BaseListView
                 {
                     var speedTime = i * FOCUS_SPEED;
                     listView.Focus(i, speedTime);
-                    equipmentAniStatus = 2;
+                    equipmentAniStatus = (int)EquipmentAniStatus.isPlaying;
                     // The highlight starts one step after the scroll ends, when the target row
                     // should be visible.
                     Invoke("playEquipmentAnimation", speedTime + FOCUS_SPEED);
