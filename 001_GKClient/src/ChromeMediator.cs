@@ -1454,8 +1454,8 @@ public class ChromeMediator : Mediator
 	{
 		NetProxy.Instance.OnGetActivityList(null, delegate(List<ActivityVO> activitylist)
 		{
-			// The KVK activity is the one with event_type 3. If none exists, nothing opens.
-			ActivityVO activity = activitylist.Find((ActivityVO f) => f.event_type == 3);
+			// The KVK activity is the one of the KINGDOM event type. If none exists, nothing opens.
+			ActivityVO activity = activitylist.Find((ActivityVO f) => f.event_type == (int)ACTIVITY_TYPE.KINGDOM);
 			if (activity != null)
 			{
 				NetProxy.Instance.OnGetActivityInfoInstant(activity.id, delegate(Activity_PaymentDataVO data)

@@ -105,7 +105,7 @@ public class CityWhiteMarketItem : MonoBehaviour {
 		if(spendType == 2){
 			int moneyType = priceArr[0][1];
 			// 金币购买
-			if (moneyType == 6) {
+			if (moneyType == (int)ResourceConstants.GOLD) {
 				btnGoldGroup.gameObject.SetActive(true);
 				btnExchangeGroup.gameObject.SetActive(false);
 				lblPrice.text = priceArr[0][2].FormatWithComma();
