@@ -81,13 +81,13 @@ public class DragonSkillItem : ViewListItem
     }
 
     /// <summary>
-    /// Stars with index below num get the lit sprite and the rest get the shadow sprite; 3 stars on
+    /// Stars with index below starCount get the lit sprite and the rest get the shadow sprite; 3 stars on
     /// a 5-slot row gives 3 lit and 2 shadowed.
     /// </summary>
-    void ShowStar(int num) {
+    void ShowStar(int starCount) {
         for (int i = 0; i < stars.Length; i++)
         {
-            if (i < num)
+            if (i < starCount)
             {
                 stars[i].spriteName = "dragonskill_star";
             }
