@@ -509,14 +509,14 @@ public class EquipCraftingView : GKContent
 		{
 			// Slots without a material send id 0. These four indexes assume exactly four material
 			// slots.
-			int c = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
-			int d = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
-			int e = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
-			int f = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
-			NetProxy.Instance.OnEquipmentInstantCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, c, d, e, f, Convert.ToInt32(this.instantGoldValue), delegate(long obj)
+			int material0 = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
+			int material1 = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
+			int material2 = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
+			int material3 = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
+			NetProxy.Instance.OnEquipmentInstantCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, material0, material1, material2, material3, Convert.ToInt32(this.instantGoldValue), delegate(long equipId)
 			{
 				EquipmentDetailData detailData = new EquipmentDetailData();
-				detailData.equipVO = EquipProxy.Instance.getPlayerEquipVO(obj);
+				detailData.equipVO = EquipProxy.Instance.getPlayerEquipVO(equipId);
 				detailData.type = 1;
 				GKFrameManager.Instance.Hide(this.window.id);
 				GKFrameManager.Instance.Show("equip_detail_dialog", "equip_detail_content", detailData, "transformwindow");
@@ -623,11 +623,11 @@ public class EquipCraftingView : GKContent
 	private void OnEquipmentCraft()
 	{
 		SoundManager.Instance.PlaySound("sfx_blacksmith", null, 0, false);
-		int c = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
-		int d = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
-		int e = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
-		int f = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
-		NetProxy.Instance.OnEquipmentCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, c, d, e, f);
+		int material0 = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
+		int material1 = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
+		int material2 = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
+		int material3 = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
+		NetProxy.Instance.OnEquipmentCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, material0, material1, material2, material3);
 		this.isDoingWork = false;
 	}
 	
