@@ -148,8 +148,7 @@ public class City : MonoBehaviour
             // Only visible slots are returned. Slots in areas that are still locked are excluded
             // from colouring and lights.
             return buildings.slotList.FindAll ((Slot slot) => {
-                var visible = true;
-                return slot.Visible == visible;
+                return slot.Visible;
             });
         }
     }
@@ -217,10 +216,10 @@ public class City : MonoBehaviour
                 Facade.Instance.SendNotification(new ResBuildingNotication("RES_BUILDING_CHANGE", slot.Id));
             }
         }
-        // Type 2 is always rebuilt from scratch, even when the type matches, so the wall is
+        // The walls are always rebuilt from scratch, even when the type matches, so the wall is
         // recreated on every update.
-        if (building == null || type_id == 2) {
-            if (type_id == 2) {
+        if (building == null || type_id == (int)BuildingConstants.WALLS) {
+            if (type_id == (int)BuildingConstants.WALLS) {
                 slot.RemoveBuilding ();
             }
 
@@ -233,7 +232,7 @@ public class City : MonoBehaviour
         building.UpdateStatus (level, state);
         building.ShowUpgrade (showUpgradeIco);
 
-        if(building.type_id == 2) {
+        if(building.type_id == (int)BuildingConstants.WALLS) {
             setWallColor(currColor);
         } else {
             setBuildingColor(building, currColor);
@@ -269,7 +268,7 @@ public class City : MonoBehaviour
 
         // Captured before AdjustCamera, because AdjustCamera clears isFirstLoad. The first entry
         // skips the zoom-in tween and starts EnterCity directly.
-        bool tmp = isFirstLoad;
+        bool wasFirstLoad = isFirstLoad;
 
         AdjustCamera ();
 
@@ -278,7 +277,7 @@ public class City : MonoBehaviour
         ShowBuildings (city.Buildings);
         UpdateUnlockFlag ();
 
-        if (!tmp) {
+        if (!wasFirstLoad) {
             TouchCamera tc = cityCamera.GetComponent<TouchCamera> ();
             // Zooms from MaxZoom down to 1.5 times NormalZoom over 0.3 s. tweenShowFinished then
             // starts the staged entry sequence.
@@ -541,71 +540,71 @@ public class City : MonoBehaviour
             return s.Id == slotId;
         });
         // A castle (type 1) widens every menu bound by 40 units before scaling.
-        float castleOffset = slot.Building.type_id == 1 ? 40 : 0;
+        float castleOffset = slot.Building.type_id == (int)BuildingConstants.CASTLE ? 40 : 0;
         return getCameraPositionForMenu(slot.transform, castleOffset);
     }
 
     public Vector3 getCameraPositionForMenu(Transform transform, float castleOffset = 0)
     {
-        Camera unit = cityCamera.GetComponent<Camera>();
+        Camera cam = cityCamera.GetComponent<Camera>();
 
         float scale = cityUI.circleMenu.transform.localScale.x;
         Vector2 offset = Vector2.zero;
 
-        Vector3 blockW3 = transform.position;
-        Vector3 blockL1 = blockW3;
-        blockL1.x += (MENU_BOUND_POINTS.x + castleOffset) * scale;
-        blockL1 = unit.WorldToScreenPoint(blockL1);
+        Vector3 buildingPos = transform.position;
+        Vector3 leftEdge = buildingPos;
+        leftEdge.x += (MENU_BOUND_POINTS.x + castleOffset) * scale;
+        leftEdge = cam.WorldToScreenPoint(leftEdge);
 
-        Vector3 blockR2 = blockW3;
-        blockR2.x += (MENU_BOUND_POINTS.y + castleOffset) * scale;
-        blockR2 = unit.WorldToScreenPoint(blockR2);
+        Vector3 rightEdge = buildingPos;
+        rightEdge.x += (MENU_BOUND_POINTS.y + castleOffset) * scale;
+        rightEdge = cam.WorldToScreenPoint(rightEdge);
 
-        Vector3 blockU3 = blockW3;
-        blockU3.z += (MENU_BOUND_POINTS.z + castleOffset) * scale;
-        blockU3 = unit.WorldToScreenPoint(blockU3);
+        Vector3 topEdge = buildingPos;
+        topEdge.z += (MENU_BOUND_POINTS.z + castleOffset) * scale;
+        topEdge = cam.WorldToScreenPoint(topEdge);
 
-        Vector3 blockD4 = blockW3;
-        blockD4.z += (MENU_BOUND_POINTS.w + castleOffset) * scale;
-        blockD4 = unit.WorldToScreenPoint(blockD4);
+        Vector3 bottomEdge = buildingPos;
+        bottomEdge.z += (MENU_BOUND_POINTS.w + castleOffset) * scale;
+        bottomEdge = cam.WorldToScreenPoint(bottomEdge);
 
         // Projects the menu's left, right, top and bottom extents to screen space. The building is
         // then shifted just enough to keep those extents at least SCREEN_BLANK pixels from the
         // left (x), right (y), top (z) and bottom (w) edges. Left and bottom take priority when
         // both sides overflow.
-        if (blockL1.x < SCREEN_BLANK.x) {
-            offset.x = SCREEN_BLANK.x - blockL1.x;
-        } else if (blockR2.x > Screen.width - SCREEN_BLANK.y) {
-            offset.x = Screen.width - SCREEN_BLANK.y - blockR2.x;
+        if (leftEdge.x < SCREEN_BLANK.x) {
+            offset.x = SCREEN_BLANK.x - leftEdge.x;
+        } else if (rightEdge.x > Screen.width - SCREEN_BLANK.y) {
+            offset.x = Screen.width - SCREEN_BLANK.y - rightEdge.x;
         }
 
-        if (blockD4.y < SCREEN_BLANK.w) {
-            offset.y = SCREEN_BLANK.w - blockD4.y;
-        } else if (blockU3.y > Screen.height - SCREEN_BLANK.z) {
-            offset.y = Screen.height - SCREEN_BLANK.z - blockU3.y;
+        if (bottomEdge.y < SCREEN_BLANK.w) {
+            offset.y = SCREEN_BLANK.w - bottomEdge.y;
+        } else if (topEdge.y > Screen.height - SCREEN_BLANK.z) {
+            offset.y = Screen.height - SCREEN_BLANK.z - topEdge.y;
         }
 
-        Vector3 blockS = unit.WorldToScreenPoint(blockW3);
+        Vector3 blockS = cam.WorldToScreenPoint(buildingPos);
         blockS.x += offset.x;
         blockS.y += offset.y;
         blockS.z = 0;
         // Projects back with z = 0, which gives a world point on the camera's near side. Only the
         // x and z difference from the building is used as the camera shift.
-        Vector3 blockWC = unit.ScreenToWorldPoint(blockS);
+        Vector3 blockWC = cam.ScreenToWorldPoint(blockS);
 
         offset.x = transform.position.x - blockWC.x;
         offset.y = transform.position.z - blockWC.z;
 
-        Vector3 cameraPos = unit.transform.position;
+        Vector3 cameraPos = cam.transform.position;
         cameraPos.x += offset.x;
         cameraPos.z += offset.y;
         
-        Vector3 temp = unit.transform.localPosition;
+        Vector3 savedLocalPosition = cam.transform.localPosition;
         // Moves the camera temporarily to convert the world target into parent-local coordinates,
         // then puts it back. The caller receives a local position and the camera does not move.
-        unit.transform.position = cameraPos;
-        cameraPos = unit.transform.localPosition;
-        unit.transform.localPosition = temp;
+        cam.transform.position = cameraPos;
+        cameraPos = cam.transform.localPosition;
+        cam.transform.localPosition = savedLocalPosition;
 
         return cameraPos;
     }
@@ -646,14 +645,14 @@ public class City : MonoBehaviour
     SpriteRenderer[] wallRenderer
     {
         get {
-            // Throws if no visible slot holds a type-2 building. This also records wallBuilding as
+            // Throws if no visible slot holds the walls. This also records wallBuilding as
             // a side effect, which setWallColor relies on.
             Slot s = Slots.Find((Slot _s) => {
-                    return _s.Building.type_id == 2; 
+                    return _s.Building.type_id == (int)BuildingConstants.WALLS; 
                 });
             Transform wallsTran = s.Building.transform.Find ("Walls");
             wallBuilding = s.Building;
-            return (SpriteRenderer[])wallsTran.GetComponentsInChildren<SpriteRenderer>();
+            return wallsTran.GetComponentsInChildren<SpriteRenderer>();
         }
     }
 

@@ -1607,18 +1607,18 @@ public class CityProxy : Proxy
     {
         // Capacity is the buff value plus the sum of military building effects for the same
         // property.
-        return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY) + BuildingProxy.Instance.GetBuildingsEffects((int)BuildingCategoryConstants.MILITARY,PropertyConstants.TRAP_CAPACITY);
+        return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY,PropertyConstants.TRAP_CAPACITY);
     }
 
     public float getBuildTrapNumber()
     {
-        return BuildingProxy.Instance.GetBuildingsEffects((int)BuildingCategoryConstants.MILITARY, PropertyConstants.TRAP_BUILD_NUMBER);
+        return BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY, PropertyConstants.TRAP_BUILD_NUMBER);
     }
 
     public float getTotalCityDefenseCapacity()
     {
         // The defence cap compared in CheckDefense is made of buff plus military building effects.
-        return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE) + BuildingProxy.Instance.GetBuildingsEffects((int)BuildingCategoryConstants.MILITARY, PropertyConstants.CITY_DEFENSE); ;
+        return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY, PropertyConstants.CITY_DEFENSE); ;
     }
 
     public int getBuildingTotalExp()
@@ -1922,7 +1922,7 @@ public class CityProxy : Proxy
     {
         if (peddlerFlag == null)
         {
-            peddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag) as CollectionFlag;
+            peddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag);
             peddlerFlag.gameObject.name = "MerchantPeddler";
             peddlerFlag.transform.parent = MainGame.Instance.city.cityUI.transform;
             peddlerFlag.transform.localRotation = Quaternion.identity;
@@ -1978,7 +1978,7 @@ public class CityProxy : Proxy
     {
         if (shipPeddlerFlag == null)
         {
-            shipPeddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag) as CollectionFlag;
+            shipPeddlerFlag = GameObject.Instantiate(MainGame.Instance.city.cityUI.flag.peddlerFlag);
             shipPeddlerFlag.gameObject.name = "BigShipPeddler";
             // The collider is disabled, so the ship icon is display-only and cannot be tapped.
             shipPeddlerFlag.transform.GetComponent<BoxCollider>().enabled = false;
@@ -2144,9 +2144,9 @@ public class CityProxy : Proxy
             PropertyProxy.Instance.addUpdateEffect(building.building_id, building.level, PropertySourceConstants.BUILDING);
             SendNotification(new UpdateBuildingNotication(buildingVO));
 
-            // Only type_id 1 reports level events. The level-6 event is sent at most once per
+            // Only the castle reports level events. The level-6 event is sent at most once per
             // player, because the PlayerPrefs flag is set right after it.
-            if (buildingVO.type_id == 1)
+            if (buildingVO.type_id == (int)BuildingConstants.CASTLE)
             {
                 if (buildingVO.level == 6 && CityProxy.Instance.IsTrackCastleLevel6 == 0)
                 {
@@ -2284,20 +2284,20 @@ public class CityProxy : Proxy
 
     public void SeedEmbassyReinforceList(ApiEmbassyReinforceList obj) {
         List<EmbassyReinforceVO> newList = new List<EmbassyReinforceVO>();
-        EmbassyReinforceVO temp = null;
+        EmbassyReinforceVO reinforce = null;
         // A null list still sends the notification, with an empty list.
         if (obj.list != null) {
             foreach (var item in obj.list)
             {
-                temp = new EmbassyReinforceVO();
-                temp.job_id = item.job_id;
-                temp.march_id = item.march_id;
-                temp.march_type = item.march_type;
-                temp.player_icon = item.player_icon;
-                temp.player_id = item.player_id;
-                temp.player_name = item.player_name;
-                temp.troops = item.troops;
-                newList.Add(temp);
+                reinforce = new EmbassyReinforceVO();
+                reinforce.job_id = item.job_id;
+                reinforce.march_id = item.march_id;
+                reinforce.march_type = item.march_type;
+                reinforce.player_icon = item.player_icon;
+                reinforce.player_id = item.player_id;
+                reinforce.player_name = item.player_name;
+                reinforce.troops = item.troops;
+                newList.Add(reinforce);
             }
         }       
         SendNotification(new EmbassyNotification("UPDATE_REINFORCE_LIST", newList));

@@ -74,7 +74,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = PathMoving3Ds[index3D].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = transform;
 		moveObject.transform.Reset();
 		// Position is set after Reset so the local transform is cleared first and only this offset
@@ -97,7 +97,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = PathMoving2Ds[index2D].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = transform;
 		moveObject.transform.Reset();
 		moveObject.transform.localPosition = PosMoving2Ds[index2D];
@@ -111,9 +111,9 @@ public class CityWalkerManager: MonoBehaviour
 		// The "guards" holder is created on first tick; its child count then serves as the spawn
 		// index, so no separate counter is kept.
 		if (null == guardsParent) {
-			GameObject obj = new GameObject();
-			obj.name = "guards";
-			guardsParent = obj.transform;
+			GameObject holder = new GameObject();
+			holder.name = "guards";
+			guardsParent = holder.transform;
 			guardsParent.parent = transform;
 			guardsParent.Reset();
 		}
@@ -134,7 +134,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = GuardGroups[index].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = guardsParent;
 		moveObject.transform.Reset();
 		moveObject.transform.localPosition = PosGuardGroups[index];
@@ -151,9 +151,9 @@ public class CityWalkerManager: MonoBehaviour
 	protected void ShowSoldierGroups()
 	{
 		if (null == soldiersParent) {
-			GameObject obj = new GameObject();
-			obj.name = "soldiers";
-			soldiersParent = obj.transform;
+			GameObject holder = new GameObject();
+			holder.name = "soldiers";
+			soldiersParent = holder.transform;
 			soldiersParent.parent = transform;
 			soldiersParent.Reset();
 		}
@@ -174,7 +174,7 @@ public class CityWalkerManager: MonoBehaviour
 			return;
 		}
 		GameObject moveGameObject = SoldierGroups[index].gameObject;
-		GameObject moveObject = (GameObject)Instantiate(moveGameObject);
+		GameObject moveObject = Instantiate(moveGameObject);
 		moveObject.transform.parent = soldiersParent;
 		moveObject.transform.Reset();
 		moveObject.transform.localPosition = PosSoldierGroups[index];

@@ -44,7 +44,7 @@ public class CityWhiteMarket : GKContent {
 			const int MAX_PAGE_COUNT = 8;
 			itmes = new CityWhiteMarketItem[MAX_PAGE_COUNT];
 			for(int i=0; i<MAX_PAGE_COUNT; i++){
-		        itmes[i] = Instantiate(itemTemplate) as CityWhiteMarketItem;
+		        itmes[i] = Instantiate(itemTemplate);
 		        itmes[i].gameObject.name = i.ToString();
 		        itmes[i].transform.parent = grid.transform;
 		        itmes[i].transform.Reset();
@@ -80,8 +80,7 @@ public class CityWhiteMarket : GKContent {
 		// Reads one offer per row, so item_list must hold at least eight entries or items[i]
 		// throws.
 		for(int i=0; i<itmes.Length; i++){
-			PeddlerItem tempVO = items[i];
-			itmes[i].SetData(tempVO);
+			itmes[i].SetData(items[i]);
 		}
 		
 		// Stops repeated SetData calls from stacking extra one-second timers.

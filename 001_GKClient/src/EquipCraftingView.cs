@@ -76,7 +76,7 @@ public class EquipCraftingView : GKContent
 	{
 		// The assigned template is replaced by a child instance, so calling this twice would clone
 		// the instance again.
-		this.helpContent = (Instantiate(this.helpContent) as UIHelpContent);
+		this.helpContent = Instantiate(this.helpContent);
 		this.helpContent.transform.parent = base.transform;
 		ExtraMethods.Reset(this.helpContent.transform);
 		this.helpContent.transform.localPosition = new Vector3(300f, -190f, 0f);
@@ -400,8 +400,7 @@ public class EquipCraftingView : GKContent
 			// the same class. The number of rows (four lists) must cover the buff entries with a
 			// positive type.
 			int lblBounsLength = this.lblBouns[0].Length;
-			float[][] array = MATERIAL_BUFFS;
-			foreach (float[] input in array)
+			foreach (float[] input in MATERIAL_BUFFS)
 			{
 				int propType = (int)input[0];
 				if (propType > 0)
@@ -510,14 +509,14 @@ public class EquipCraftingView : GKContent
 		{
 			// Slots without a material send id 0. These four indexes assume exactly four material
 			// slots.
-			int c = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
-			int d = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
-			int e = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
-			int f = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
-			NetProxy.Instance.OnEquipmentInstantCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, c, d, e, f, Convert.ToInt32(this.instantGoldValue), delegate(long obj)
+			int material0 = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
+			int material1 = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
+			int material2 = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
+			int material3 = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
+			NetProxy.Instance.OnEquipmentInstantCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, material0, material1, material2, material3, Convert.ToInt32(this.instantGoldValue), delegate(long equipId)
 			{
 				EquipmentDetailData detailData = new EquipmentDetailData();
-				detailData.equipVO = EquipProxy.Instance.getPlayerEquipVO(obj);
+				detailData.equipVO = EquipProxy.Instance.getPlayerEquipVO(equipId);
 				detailData.type = 1;
 				GKFrameManager.Instance.Hide(this.window.id);
 				GKFrameManager.Instance.Show("equip_detail_dialog", "equip_detail_content", detailData, "transformwindow");
@@ -599,8 +598,7 @@ public class EquipCraftingView : GKContent
 					// Odds are recomputed right away, because swapping a material can change its
 					// quality and weight.
 					this.setChances();
-					EquipCraftingMaterial[] array = this.materialItems;
-					foreach (EquipCraftingMaterial data in array)
+					foreach (EquipCraftingMaterial data in this.materialItems)
 					{
 						data.setSelect(data.Id == item.id);
 					}
@@ -625,11 +623,11 @@ public class EquipCraftingView : GKContent
 	private void OnEquipmentCraft()
 	{
 		SoundManager.Instance.PlaySound("sfx_blacksmith", null, 0, false);
-		int c = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
-		int d = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
-		int e = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
-		int f = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
-		NetProxy.Instance.OnEquipmentCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, c, d, e, f);
+		int material0 = (this.equipMaterialGDSs[0] == null) ? 0 : this.equipMaterialGDSs[0].MATERIAL_ID;
+		int material1 = (this.equipMaterialGDSs[1] == null) ? 0 : this.equipMaterialGDSs[1].MATERIAL_ID;
+		int material2 = (this.equipMaterialGDSs[2] == null) ? 0 : this.equipMaterialGDSs[2].MATERIAL_ID;
+		int material3 = (this.equipMaterialGDSs[3] == null) ? 0 : this.equipMaterialGDSs[3].MATERIAL_ID;
+		NetProxy.Instance.OnEquipmentCraft(this.equipVO.equipmentGDS.EQUIP_CLASS, material0, material1, material2, material3);
 		this.isDoingWork = false;
 	}
 	
@@ -770,7 +768,7 @@ public class EquipCraftingView : GKContent
 		for (int i = 0; i < arrayLength; i++)
 		{
 			Transform fg = this.animation.transform.Find("material_fg_" + i);
-			Transform anim2 = this.animation.transform.Find("material_fire_" + i);
+			Transform fire = this.animation.transform.Find("material_fire_" + i);
 			// Only slots holding a material icon get fire and foreground effects; empty slots have
 			// theirs switched off.
 			if (this.materialTextures[i].mainTexture != null)
@@ -779,14 +777,14 @@ public class EquipCraftingView : GKContent
 				TweenAlpha tween = fg.GetComponent<TweenAlpha>();
 				tween.style = UITweener.Style.Loop;
 				equipColor.Play();
-				anim2.gameObject.SetActive(true);
-				UI2DSpriteAnimation animComponent = anim2.GetComponent<UI2DSpriteAnimation>();
+				fire.gameObject.SetActive(true);
+				UI2DSpriteAnimation animComponent = fire.GetComponent<UI2DSpriteAnimation>();
 				animComponent.Play();
 			}
 			else
 			{
 				fg.gameObject.SetActive(false);
-				anim2.gameObject.SetActive(false);
+				fire.gameObject.SetActive(false);
 			}
 		}
 	}
@@ -810,14 +808,14 @@ public class EquipCraftingView : GKContent
 		{
 			if (this.materialTextures[i].mainTexture != null)
 			{
-				Transform anim2 = this.animation.transform.Find("material_fire_" + i);
+				Transform fire = this.animation.transform.Find("material_fire_" + i);
 				Transform fg = this.animation.transform.Find("material_fg_" + i);
 				fg.gameObject.SetActive(false);
 				TweenAlpha tween = fg.GetComponent<TweenAlpha>();
 				tween.style = UITweener.Style.Once;
 				equipColor.Play();
-				anim2.gameObject.SetActive(false);
-				UI2DSpriteAnimation animComponent = anim2.GetComponent<UI2DSpriteAnimation>();
+				fire.gameObject.SetActive(false);
+				UI2DSpriteAnimation animComponent = fire.GetComponent<UI2DSpriteAnimation>();
 				animComponent.Pause();
 			}
 		}

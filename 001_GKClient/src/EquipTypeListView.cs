@@ -590,20 +590,20 @@ public class EquipTypeListView : BaseListView
 	private void setListPosition(int index, int count)
 	{
 		UIPanel listPanel = listView.GetComponentInChildren<UIPanel>();
-		Vector2 vector = listPanel.clipOffset;
+		Vector2 offset = listPanel.clipOffset;
 		float width = listItem.GetComponent<BoxCollider>().size.x;
-		vector.x = index * width;
+		offset.x = index * width;
 		float viewWidth = listPanel.GetViewSize().x;
 		// Clamp so the view does not scroll past the last item; e.g. 10 items 100 wide in a 400
 		// view at index 8 gives 1000-400-8 = 592, not 800.
-		if (vector.x + viewWidth > count * width)
+		if (offset.x + viewWidth > count * width)
 		{
-			vector.x = count * width - viewWidth - 8f;
+			offset.x = count * width - viewWidth - 8f;
 		}
-		listPanel.clipOffset = vector;
+		listPanel.clipOffset = offset;
 		var position = listPanel.transform.localPosition;
 		// The panel moves opposite to the clip offset so content stays still relative to the clip.
-		position.x = -vector.x;
+		position.x = -offset.x;
 		listPanel.transform.localPosition = position;
 	}
 
@@ -725,13 +725,13 @@ public class EquipTypeListView : BaseListView
     {
         // Status moves 0 to 1 once for a given equipment ID, then to 2 after focusing, so the
         // focus animation plays at most once per view instance.
-        if (equipmentAniStatus == 0 && playerEquipmentID > 0)
-            equipmentAniStatus = 1;
+        if (equipmentAniStatus == (int)EquipmentAniStatus.noAnimation && playerEquipmentID > 0)
+            equipmentAniStatus = (int)EquipmentAniStatus.hasCollectionAniInit;
     }
     
     private void focusEquipment()
     {
-        if (equipmentAniStatus == 1)
+        if (equipmentAniStatus == (int)EquipmentAniStatus.hasCollectionAniInit)
         {
             var listCount = datas.Count;
             for (int i = 0; i < listCount; i++)
@@ -741,7 +741,7 @@ public class EquipTypeListView : BaseListView
                 {
                     var speedTime = i * FOCUS_SPEED;
                     listView.Focus(i, speedTime);
-                    equipmentAniStatus = 2;
+                    equipmentAniStatus = (int)EquipmentAniStatus.isPlaying;
                     // The highlight starts one step after the scroll ends, when the target row
                     // should be visible.
                     Invoke("playEquipmentAnimation", speedTime + FOCUS_SPEED);

@@ -50,8 +50,7 @@ public class EvaGiftViewMediator : GKContentMediator
 		}, delegate
 		{
 			// The view may already be destroyed when the network callback returns.
-			bool flag = null != this.view;
-			if (flag)
+			if (null != this.view)
 			{
 				this.view.window.CloseWindow();
 			}
@@ -60,7 +59,6 @@ public class EvaGiftViewMediator : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dictionary = new Dictionary<string, Action<INotification>>();
-		return dictionary;
+		return new Dictionary<string, Action<INotification>>();
 	}
 }

@@ -204,13 +204,13 @@ public class FastUseItemWindow : GKContent
 	bool isStamia()
 	{
 		int type = ItemProxy.Instance.getItemGDSType(itemList[0].id);
-		return type == 203;                         //体力
+		return type == (int)ItemTypeConstants.STAMINA;                         //体力
 	}
 
 	bool isAction()
 	{
 		int type = ItemProxy.Instance.getItemGDSType(itemList[0].id);
-		return type == 2031;                  //活动点
+		return type == (int)ItemTypeConstants.AG_ADD;                  //活动点
 	}
 
 	public void resetSelection()
@@ -232,8 +232,7 @@ public class FastUseItemWindow : GKContent
 		{
 			foreach(ItemVO vo in itemList)
 			{
-				ItemVO afterVo = vo;
-				if (afterVo.id == id)
+				if (vo.id == id)
 				{
 					// Removing during foreach is safe only because of the break right after.
 					itemList.Remove(vo);
