@@ -350,18 +350,18 @@ public class PlayerEquipListView : GridItemListView {
 			list[1].Insert(len1, "\n");
 		}
 
-		string[] text = list [0].ToString ().Split(new char[]{'\n'});
+		string[] names = list [0].ToString ().Split(new char[]{'\n'});
 		string[] values = list [1].ToString ().Split(new char[]{'\n'});
 		// Text ends with a newline, so the last split piece is empty and is dropped.
-		int num = text == null ? 0 : ((int)text.Length - 1);
+		int lineCount = names == null ? 0 : (names.Length - 1);
 		int numChildren = this.grid.transform.childCount;
 		
-		for (var i = 0; i < num; ++i) {
-			setEquipBuffItem(text[i], values[i], numChildren, i);
+		for (var i = 0; i < lineCount; ++i) {
+			setEquipBuffItem(names[i], values[i], numChildren, i);
 		}
 		// Extra rows left from a longer previous list are destroyed from the end until the child
 		// count matches.
-		while(numChildren > num){//有多余
+		while(numChildren > lineCount){//有多余
 			Transform childNow = this.grid.GetChild(numChildren - 1);
 			
 			if(childNow == null){
@@ -375,9 +375,9 @@ public class PlayerEquipListView : GridItemListView {
 		grid.repositionNow	= true;
 		BoxCollider collier = this.grid.transform.parent.GetComponent<BoxCollider>();
 		Vector2 size = collier.size;
-		// The collider is resized to cover num rows and shifted down half its height, since rows
+		// The collider is resized to cover lineCount rows and shifted down half its height, since rows
 		// grow downward from the top.
-		size.y = num * grid.cellHeight;
+		size.y = lineCount * grid.cellHeight;
 		collier.size = size;
 		Vector2 center = collier.center;
 		center.y = -size.y / 2;
