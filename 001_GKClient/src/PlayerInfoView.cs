@@ -287,10 +287,10 @@ public class PlayerInfoView : GKContent
             bool specialEquipLord2 = playLevel < GameConfigGDS.specialEquipLordLevel2;
             // Slots 7 and 8 are locked until the player level reaches the two configured levels; a
             // notice shows the needed level instead.
-            if((7 == type && specialEquipLord1)||(8 == type && specialEquipLord2)){
-				Dictionary<string, object> _v = new Dictionary<string, object> ();
-                _v ["level"] = 7 == type ? GameConfigGDS.specialEquipLordLevel1:GameConfigGDS.specialEquipLordLevel2;
-				string _desc = SELSAVIO.I18N.I18n.T ("alert.notice.equipslot.limitlevel", _v);
+            if(((int)EquipTypeConstants.SPECIAL_1 == type && specialEquipLord1)||((int)EquipTypeConstants.SPECIAL_2 == type && specialEquipLord2)){
+				Dictionary<string, object> levelArgs = new Dictionary<string, object> ();
+                levelArgs ["level"] = (int)EquipTypeConstants.SPECIAL_1 == type ? GameConfigGDS.specialEquipLordLevel1:GameConfigGDS.specialEquipLordLevel2;
+				string _desc = SELSAVIO.I18N.I18n.T ("alert.notice.equipslot.limitlevel", levelArgs);
 				GKAlert.Show (_desc, SELSAVIO.I18N.I18n.T ("common.notice"), GKClient.ALERT_LEVEL.NOTICE, 2, SELSAVIO.I18N.I18n.T ("common.confirm"));
                 return;
             }
@@ -394,7 +394,7 @@ public class PlayerInfoView : GKContent
 	}
 	
 	/// <summary>
-	/// Updates all eight slots, numbered from 1, so every slot array is indexed num-1 and needs at
+	/// Updates all eight slots, numbered from 1, so every slot array is indexed equipType-1 and needs at
 	/// least eight entries.
 	/// </summary>
 	public void updatePlayerEquip()
@@ -403,55 +403,55 @@ public class PlayerInfoView : GKContent
         bool specialEquipLord1 = playLevel < GameConfigGDS.specialEquipLordLevel1;
         bool specialEquipLord2 = playLevel < GameConfigGDS.specialEquipLordLevel2;
         GKClient.EquipVO vo = null;
-        int num = 1;
+        int equipType = 1;
         int count = 8;
         
-        while (num <= count) {
+        while (equipType <= count) {
             if(IsOwn){
-                vo = EquipProxy.Instance.getPlayerEquiped((EquipTypeConstants)num);
+                vo = EquipProxy.Instance.getPlayerEquiped((EquipTypeConstants)equipType);
             }else{
 				if(apivo.equip_list != null){
-					vo = equipList.Find(e => e.equipmentGDS.EQUIP_TYPE == num);
+					vo = equipList.Find(e => e.equipmentGDS.EQUIP_TYPE == equipType);
 				}else{
 					vo = null;
 				}
 			}
             if (vo == null) {
-                equipIconBGs[num-1].gameObject.SetActive(false);
-                equipLevels[num-1].gameObject.SetActive(false);
-                equipLevelsBg[num - 1].gameObject.SetActive(false);
-                equipIcons[num - 1].mainTexture = EquipProxy.Instance.loadEmptyEquipTexture (num);
-                equipTimer[num-1].gameObject.SetActive(false);
+                equipIconBGs[equipType-1].gameObject.SetActive(false);
+                equipLevels[equipType-1].gameObject.SetActive(false);
+                equipLevelsBg[equipType - 1].gameObject.SetActive(false);
+                equipIcons[equipType - 1].mainTexture = EquipProxy.Instance.loadEmptyEquipTexture (equipType);
+                equipTimer[equipType-1].gameObject.SetActive(false);
             }else {
-                equipIconBGs[num-1].gameObject.SetActive(true);
-                equipLevels[num-1].gameObject.SetActive(true);
-                equipLevelsBg[num-1].gameObject.SetActive(true);
-                loadEquipIcon (num, vo);
-                equipIconBGs [num-1].mainTexture = EquipProxy.Instance.loadIcoBGTexture (); 
-                equipIconBGs [num-1].color = Utils.getQualityColor (vo.equipmentBuffGDS.EQUIP_QUALITY);
-                equipLevels [num-1].text = SELSAVIO.I18N.I18n.T ("common.lv") + vo.equipmentGDS.EQUIP_LV;
+                equipIconBGs[equipType-1].gameObject.SetActive(true);
+                equipLevels[equipType-1].gameObject.SetActive(true);
+                equipLevelsBg[equipType-1].gameObject.SetActive(true);
+                loadEquipIcon (equipType, vo);
+                equipIconBGs [equipType-1].mainTexture = EquipProxy.Instance.loadIcoBGTexture (); 
+                equipIconBGs [equipType-1].color = Utils.getQualityColor (vo.equipmentBuffGDS.EQUIP_QUALITY);
+                equipLevels [equipType-1].text = SELSAVIO.I18N.I18n.T ("common.lv") + vo.equipmentGDS.EQUIP_LV;
 				if(isOwn){
-					equipTimer[num-1].setSpecialEquipTime(vo);
+					equipTimer[equipType-1].setSpecialEquipTime(vo);
 				}else{
-					equipTimer[num-1].gameObject.SetActive(false);
+					equipTimer[equipType-1].gameObject.SetActive(false);
 				}
             }
             // Hint effects are touched only in the own view; slots 7 and 8 show theirs only once
             // the level unlocks them.
             if(IsOwn){
-                if(EquipProxy.Instance.IsMatchEquipTipsRule((EquipTypeConstants)num)){
-                    if (num < 7) {
-                        equipeffect [num-1].gameObject.SetActive (true);
-                    } else if (7 == num) {
-                        equipeffect [num-1].gameObject.SetActive (!specialEquipLord1);
-                    } else if (8 == num) {
-                        equipeffect [num-1].gameObject.SetActive (!specialEquipLord2);
+                if(EquipProxy.Instance.IsMatchEquipTipsRule((EquipTypeConstants)equipType)){
+                    if (equipType < (int)EquipTypeConstants.SPECIAL_1) {
+                        equipeffect [equipType-1].gameObject.SetActive (true);
+                    } else if ((int)EquipTypeConstants.SPECIAL_1 == equipType) {
+                        equipeffect [equipType-1].gameObject.SetActive (!specialEquipLord1);
+                    } else if ((int)EquipTypeConstants.SPECIAL_2 == equipType) {
+                        equipeffect [equipType-1].gameObject.SetActive (!specialEquipLord2);
                     }
                 }else {
-                    equipeffect [num-1].gameObject.SetActive (false);
+                    equipeffect [equipType-1].gameObject.SetActive (false);
                 }
             }
-            num ++;
+            equipType ++;
         }
 		specialEquipLock1.SetActive (specialEquipLord1);
 		specialEquipLock2.SetActive (specialEquipLord2);
