@@ -404,12 +404,12 @@ public class PlayerItemListView : GridItemListView
         // Outside "itemnavigationdialog", the child "GameObject" is moved to y = 0.
         if (window.id != "itemnavigationdialog")
         {
-            Transform gameObject = transform.Find("GameObject");
-            if (gameObject != null)
+            Transform child = transform.Find("GameObject");
+            if (child != null)
             {
-                Vector3 vector = gameObject.localPosition;
-                vector.y = 0;
-                gameObject.localPosition = vector;
+                Vector3 position = child.localPosition;
+                position.y = 0;
+                child.localPosition = position;
             }
         }
     }
@@ -420,10 +420,10 @@ public class PlayerItemListView : GridItemListView
         {
             label_use.text = I18n.T("common.send");
 
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
+            Dictionary<string, object> nameArgs = new Dictionary<string, object>();
             string[] playerInfo = (string[])playerItemData.obj;
-            dictionary["playername"] = playerInfo[1];
-            label_type_desc.text = I18n.T("tip.gift.send", dictionary);
+            nameArgs["playername"] = playerInfo[1];
+            label_type_desc.text = I18n.T("tip.gift.send", nameArgs);
         }
     }
 
