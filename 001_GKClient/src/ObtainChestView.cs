@@ -104,14 +104,14 @@ public class ObtainChestView : GKContent {
 		// rewardData is parsed as rows of [type, id, [min, max], chance]; a chance below 100 marks
 		// a random reward.
 		string json = Utils.ParseCSVArray(chest.rewardData);
-		var array = JsonUtil.ToObject<object[][]>(json);
-		foreach (var o in array) {
-            int reward_type = Convert.ToInt32(o[0]);
-            int reward_id = Convert.ToInt32(o[1]);
-            var reward_range = o[2] as int[];
+		var rows = JsonUtil.ToObject<object[][]>(json);
+		foreach (var row in rows) {
+            int reward_type = Convert.ToInt32(row[0]);
+            int reward_id = Convert.ToInt32(row[1]);
+            var reward_range = row[2] as int[];
             int reward_min = reward_range[0];
             int reward_max = reward_range[1];
-            bool randReward = Convert.ToInt32(o[3]) < 100;
+            bool randReward = Convert.ToInt32(row[3]) < 100;
             
             var itemVO = new AttackMonsterItemVo();
             itemVO.type = (RewardTypeConstants)reward_type;
@@ -173,7 +173,7 @@ public class ObtainChestView : GKContent {
             // Three or fewer items are laid out without dragging; more items keep the drag panel
             // on.
             if (count <= 3) {
-                var vector4 = listView.dragPanel.panel.baseClipRegion;
+                var currentClip = listView.dragPanel.panel.baseClipRegion;
                 var totalWidth = count * listView.cellWidth;
                 // If the items fill the original width, the original clip, position and collider
                 // are restored.
@@ -189,12 +189,12 @@ public class ObtainChestView : GKContent {
                     // of 300 shift it by 50.
                     var newX = totalWidth * 0.5f;
                     var pos = listView.transform.localPosition;
-                    pos.x += (vector4.z - totalWidth) * 0.5f;
+                    pos.x += (currentClip.z - totalWidth) * 0.5f;
                     listView.transform.localPosition = pos;
-                    listView.dragPanel.panel.baseClipRegion = new Vector4(newX, vector4.y, totalWidth, vector4.w);
+                    listView.dragPanel.panel.baseClipRegion = new Vector4(newX, currentClip.y, totalWidth, currentClip.w);
                     var boxCollider = listView.GetComponent<BoxCollider>();
-                    boxCollider.center = new Vector3(newX, vector4.y, 0);
-                    boxCollider.size = new Vector3(totalWidth, vector4.w, 1);
+                    boxCollider.center = new Vector3(newX, currentClip.y, 0);
+                    boxCollider.size = new Vector3(totalWidth, currentClip.w, 1);
 
                 }
                 listView.dragPanel.enabled = false;
