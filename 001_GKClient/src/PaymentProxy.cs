@@ -711,9 +711,9 @@ public class PaymentProxy : Proxy {
 	/// <param name="endTime">End time.</param>
 	public int getRemainMinutes(int endTime) {
 		// This rounds up to whole minutes. 125 seconds left gives 3, and exactly 120 gives 2.
-		int temp = endTime - Settings.ServerTime;
-		int remain = temp / 60;
-		remain += temp % 60 == 0 ? 0 : 1;
+		int secondsLeft = endTime - Settings.ServerTime;
+		int remain = secondsLeft / 60;
+		remain += secondsLeft % 60 == 0 ? 0 : 1;
 		return remain;
 	}
 	/// <summary>
@@ -724,9 +724,9 @@ public class PaymentProxy : Proxy {
 	public int getRemainDays(int endTime) {
 		// This rounds up to whole days, in the same way as getRemainMinutes, so any part of a day
 		// counts as a full day.
-		int temp = endTime - Settings.ServerTime;
-		int remain = temp / Time_HelperSystem.Sec_In_Day;
-		remain += temp % Time_HelperSystem.Sec_In_Day == 0 ? 0 : 1;
+		int secondsLeft = endTime - Settings.ServerTime;
+		int remain = secondsLeft / Time_HelperSystem.Sec_In_Day;
+		remain += secondsLeft % Time_HelperSystem.Sec_In_Day == 0 ? 0 : 1;
 		return remain;
 	}
 	public int getNextSeconds() {
