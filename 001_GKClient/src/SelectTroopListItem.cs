@@ -146,12 +146,11 @@ public class SelectTroopListItem : ViewListItem
 			txtNum.value = "0";
 		}
 		
-		int num = 0;
-		int.TryParse(txtNum.value.Replace(",", ""), out num);
+		int typedCount = 0;
+		int.TryParse(txtNum.value.Replace(",", ""), out typedCount);
 		// Unreadable text parses as 0, and the value is held between 0 and the troops on hand
 		// before the list cap applies.
-		int temp = Mathf.Clamp(num, 0, troop.count );
-		currentCount = temp;
+		currentCount = Mathf.Clamp(typedCount, 0, troop.count );
 		currentCount = UpdateSelectTotal.Invoke(troop.type_id, currentCount, troop.count);
 		SetTroopCount();
 	}
