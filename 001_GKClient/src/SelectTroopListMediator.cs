@@ -103,8 +103,8 @@ public class SelectTroopListMediator : GKContentMediator
 			{
 				// Integer division before flooring: count 100, load 20, weight 3 gives 2000 / 3 =
 				// 666 units carried.
-				int num	= Mathf.FloorToInt (t.count * t.getTroopLoad () / resWeight);
-				if(remain - num < 0)
+				int carryAmount	= Mathf.FloorToInt (t.count * t.getTroopLoad () / resWeight);
+				if(remain - carryAmount < 0)
 				{
 					// Only enough troops to carry what is left: remain 300, weight 3, load 20
 					// gives 900 / 20 = 45. Once remain is 0, later troops get 0.
@@ -114,7 +114,7 @@ public class SelectTroopListMediator : GKContentMediator
 				else
 				{
 					t.recommendMarchCount = t.count;
-					remain				 -= num;
+					remain				 -= carryAmount;
 				}
 				// Clamps to the capacity left; after loaded reaches maxCapacity every later troop
 				// gets 0.
