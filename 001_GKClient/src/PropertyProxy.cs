@@ -781,9 +781,9 @@ public class PropertyProxy : Proxy
     /// </summary>
     public float GetBuff1(PropertyConstants property, float baseVal = 0f)
     {
-        float val1 = getEffectTotalValue(property, 0);
-        float val2 = getEffectTotalValue(property, 1);
-        float val = getPropertyValue(property, baseVal, val1, val2);
+        float percentTotal = getEffectTotalValue(property, 0);
+        float flatTotal = getEffectTotalValue(property, 1);
+        float val = getPropertyValue(property, baseVal, percentTotal, flatTotal);
 
         PropertyConstants relevantP = getRelevantProperty(property);
 
@@ -803,10 +803,10 @@ public class PropertyProxy : Proxy
 
         if (relevantP != PropertyConstants.NONE)
         {
-            val1 = getEffectTotalValue(relevantP, 0);
-            val2 = getEffectTotalValue(relevantP, 1);
+            percentTotal = getEffectTotalValue(relevantP, 0);
+            flatTotal = getEffectTotalValue(relevantP, 1);
 
-            val += getPropertyValue(relevantP, baseVal, val1, val2);
+            val += getPropertyValue(relevantP, baseVal, percentTotal, flatTotal);
         }
 
         return val;
@@ -835,18 +835,18 @@ public class PropertyProxy : Proxy
             return 0f;
         }
 
-        float value1 = getSourceEffectsValue(sourceID, level, source, effectID, 0);
-        float value2 = getSourceEffectsValue(sourceID, level, source, effectID, 1);
-        float value = getPropertyValue(effectID, baseValue, value1, value2);
+        float percentValue = getSourceEffectsValue(sourceID, level, source, effectID, 0);
+        float flatValue = getSourceEffectsValue(sourceID, level, source, effectID, 1);
+        float value = getPropertyValue(effectID, baseValue, percentValue, flatValue);
 
         // add gem effect to normal equip
         if (source == PropertySourceConstants.EQUITMENT)
         {
             PropertySourceConstants source2 = PropertySourceConstants.GEM;
             // The level is passed as 1 only to get past nothing. getSourceEffectsValue ignores it.
-            value1 = getSourceEffectsValue(sourceID, 1, source2, effectID, 0);
-            value2 = getSourceEffectsValue(sourceID, 1, source2, effectID, 1);
-            value += getPropertyValue(effectID, baseValue, value1, value2);
+            percentValue = getSourceEffectsValue(sourceID, 1, source2, effectID, 0);
+            flatValue = getSourceEffectsValue(sourceID, 1, source2, effectID, 1);
+            value += getPropertyValue(effectID, baseValue, percentValue, flatValue);
         }
 
 
@@ -1033,8 +1033,8 @@ public class PropertyProxy : Proxy
     public float getEquipEffectValue(GKClient.EquipVO equipVO, float effectValue)
     {
         float value = 0f;
-        float val1 = 0f;
-        float val2 = 0f;
+        float percentTotal = 0f;
+        float flatTotal = 0f;
         PropertyConstants property = PropertyConstants.NONE;
 
         if (equipVO != null)
@@ -1063,9 +1063,9 @@ public class PropertyProxy : Proxy
 
             if (property != PropertyConstants.NONE)
             {
-                val1 = getEffectTotalValue(property, 0);
-                val2 = getEffectTotalValue(property, 1);
-                value += getPropertyValue(property, effectValue, val1, val2);
+                percentTotal = getEffectTotalValue(property, 0);
+                flatTotal = getEffectTotalValue(property, 1);
+                value += getPropertyValue(property, effectValue, percentTotal, flatTotal);
             }
         }
 
@@ -1073,9 +1073,9 @@ public class PropertyProxy : Proxy
         {
             //通用装备
             property = PropertyConstants.EQUIP_PROPERTY;
-            val1 = getEffectTotalValue(property, 0);
-            val2 = getEffectTotalValue(property, 1);
-            value += getPropertyValue(property, effectValue, val1, val2);
+            percentTotal = getEffectTotalValue(property, 0);
+            flatTotal = getEffectTotalValue(property, 1);
+            value += getPropertyValue(property, effectValue, percentTotal, flatTotal);
         }
 
         return value;
