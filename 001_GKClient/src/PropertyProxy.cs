@@ -1041,22 +1041,22 @@ public class PropertyProxy : Proxy
         {
             switch (equipVO.equipmentGDS.EQUIP_TYPE)
             {
-                case 1:
+                case (int)EquipTypeConstants.WEAPON:
                     property = PropertyConstants.WEAPONS_PROPERTY;
                     break;
-                case 2:
+                case (int)EquipTypeConstants.HELMET:
                     property = PropertyConstants.HELMETS_PROPERTY;
                     break;
-                case 3:
+                case (int)EquipTypeConstants.ARMOR:
                     property = PropertyConstants.ARMOR_PROPERTY;
                     break;
-                case 4:
+                case (int)EquipTypeConstants.ARMOR_SET:
                     property = PropertyConstants.LEGARMOR_PROPERTY;
                     break;
-                case 5:
+                case (int)EquipTypeConstants.FOOT_ARMOR:
                     property = PropertyConstants.FOOTARMOR_PROPERTY;
                     break;
-                case 6:
+                case (int)EquipTypeConstants.ACCESSORIES:
                     property = PropertyConstants.ACCESSORIES_PROPERTY;
                     break;
             }
