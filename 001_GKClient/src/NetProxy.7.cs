@@ -166,14 +166,14 @@ public partial class NetProxy : Proxy
     /// Starts construction with the given worker. The request is sent only if the gold check
     /// passes; otherwise nothing is sent and there is no reply handling.
     /// </summary>
-    public void OnBuildingConstruct(long workerId, BuildingVO obj, Dictionary<string, long> resources = null)
+    public void OnBuildingConstruct(long workerId, BuildingVO building, Dictionary<string, long> resources = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("city_id", CityProxy.Instance.City.id);
-        args.Add("building_id", obj.id);
-        args.Add("slot_id", obj.slot);
-        args.Add("building_type", obj.type_id);
-        args.Add("to_level", obj.level);
+        args.Add("building_id", building.id);
+        args.Add("slot_id", building.slot);
+        args.Add("building_type", building.type_id);
+        args.Add("to_level", building.level);
         args.Add("jw_id", workerId);
         // Must run before the gold lookup below. WrapResources fills in missing keys, including
         // "gold", and replaces a null dictionary through ref, so resources["gold"] cannot miss.
@@ -256,11 +256,11 @@ public partial class NetProxy : Proxy
     /// Demolition sends only city, building and worker ids. The reply has no inventory handling,
     /// unlike construction.
     /// </summary>
-    public void OnBuildingDestruct(long workerId, BuildingVO obj)
+    public void OnBuildingDestruct(long workerId, BuildingVO building)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("city_id", CityProxy.Instance.City.id);
-        args.Add("building_id", obj.id);
+        args.Add("building_id", building.id);
         args.Add("jw_id", workerId);
 
         GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13013, args,
@@ -275,17 +275,17 @@ public partial class NetProxy : Proxy
     }
 
     /// <summary>
-    /// Uses the same request id and payload shape as construction. to_level comes from obj.level,
-    /// so the caller sets the target level on obj before calling.
+    /// Uses the same request id and payload shape as construction. to_level comes from building.level,
+    /// so the caller sets the target level on building before calling.
     /// </summary>
-    public void OnBuildingLevelup(long workerId, BuildingVO obj, Dictionary<string, long> resources = null)
+    public void OnBuildingLevelup(long workerId, BuildingVO building, Dictionary<string, long> resources = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("city_id", CityProxy.Instance.City.id);
-        args.Add("building_id", obj.id);
-        args.Add("slot_id", obj.slot);
-        args.Add("building_type", obj.type_id);
-        args.Add("to_level", obj.level);
+        args.Add("building_id", building.id);
+        args.Add("slot_id", building.slot);
+        args.Add("building_type", building.type_id);
+        args.Add("to_level", building.level);
         args.Add("jw_id", workerId);
         args.Add("resource", WrapResources(ref resources));
 
@@ -314,13 +314,13 @@ public partial class NetProxy : Proxy
     /// Asks for confirmation first. The request is built and sent only inside the "yes" handler,
     /// and the "no" handler does nothing.
     /// </summary>
-    public void OnBuildingCancelJob(Worker worker, BuildingVO obj)
+    public void OnBuildingCancelJob(Worker worker, BuildingVO building)
     {
         GKAlert.Show(I18n.T("confirm.notice.building.cancel"), string.Empty, ALERT_LEVEL.NOTICE, 6
             , I18n.T("common.yes"), delegate
         {
             Dictionary<string, object> args = new Dictionary<string, object>();
-            args.Add("building_id", obj.id);
+            args.Add("building_id", building.id);
             args.Add("jw_id", worker.id);
             // The worker's type and sub_type are sent along with its id.
             args.Add("type", worker.type);
@@ -339,13 +339,13 @@ public partial class NetProxy : Proxy
         }, I18n.T("common.no"));
     }
 
-    public void OnBuildingInstantConstruct(BuildingVO obj, int Gems)
+    public void OnBuildingInstantConstruct(BuildingVO building, int Gems)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        args.Add("building_id", obj.id);
-        args.Add("slot_id", obj.slot);
-        args.Add("building_type", obj.type_id);
-        args.Add("to_level", obj.level);
+        args.Add("building_id", building.id);
+        args.Add("slot_id", building.slot);
+        args.Add("building_type", building.type_id);
+        args.Add("to_level", building.level);
         args.Add("gems", Gems);
 
         // Gems is checked against gold and sent as "gems". If the check fails, nothing is sent.
@@ -364,7 +364,7 @@ public partial class NetProxy : Proxy
                     }
                     // Reuses the request dictionary as the argument set for the toast text. The
                     // buildname key is added only after the send, inside the reply.
-                    args["buildname"] = I18n.T("building."+obj.type_name+".name");
+                    args["buildname"] = I18n.T("building."+building.type_name+".name");
                     ToasterProxy.Instance.ShowToaster(I18n.T("toaster.building.finished",args),"common_tanhao",0);
                     // Looked up after the building and city are seeded, so the notification
                     // carries the client's refreshed building object rather than the raw reply.
@@ -375,10 +375,10 @@ public partial class NetProxy : Proxy
         }
     }
 
-    public void OnResourceCollect(BuildingVO obj, Action callback, Action<SELSAVIO.Net.ServerPacket.Error> error)
+    public void OnResourceCollect(BuildingVO building, Action callback, Action<SELSAVIO.Net.ServerPacket.Error> error)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        args.Add("building_id", obj.id);
+        args.Add("building_id", building.id);
 
         GKNet.Instance.Send<ReceiveResourceCollectVO>(NetAPI.GAME_SERVER, 13015, args,
             (receive) =>
@@ -435,18 +435,18 @@ public partial class NetProxy : Proxy
                             {
                                 // Adds up the healed troop counts for the toast. The total is 0
                                 // when there is no healTroops data.
-                                int num = 0;
+                                int healedCount = 0;
                                 if (jobWorkerOld.healTroops != null)
                                 {
-                                    foreach (KeyValuePair<string, int> data in jobWorkerOld.healTroops.troop_list)
+                                    foreach (KeyValuePair<string, int> troop in jobWorkerOld.healTroops.troop_list)
                                     {
-                                        num += data.Value;
+                                        healedCount += troop.Value;
                                     }
                                     // Cleared after counting so a later reply does not count the
                                     // same troops again.
                                     jobWorkerOld.healTroops = null;
                                 }
-                                SendNotification(new ShowToasterNotification("show_hospital_finish_toaster",num));
+                                SendNotification(new ShowToasterNotification("show_hospital_finish_toaster",healedCount));
                             }
                         }
                         // March notifications go out for every job type except 10. This check
@@ -529,16 +529,16 @@ public partial class NetProxy : Proxy
                         }
                         else if (receive.job.type == (int)WorkerType.HOSPITAL && jobWorkerOld != null)
                         {
-                            int num = 0;
+                            int healedCount = 0;
                             if (jobWorkerOld.healTroops != null)
                             {
-                                foreach (KeyValuePair<string, int> data in jobWorkerOld.healTroops.troop_list)
+                                foreach (KeyValuePair<string, int> troop in jobWorkerOld.healTroops.troop_list)
                                 {
-                                    num += data.Value;
+                                    healedCount += troop.Value;
                                 }
                                 jobWorkerOld.healTroops = null;
                             }
-                            SendNotification(new ShowToasterNotification("show_hospital_finish_toaster", num));
+                            SendNotification(new ShowToasterNotification("show_hospital_finish_toaster", healedCount));
                         }
                     }
                     // Building, city, config and resources are seeded without null checks. Only
@@ -886,21 +886,21 @@ public partial class NetProxy : Proxy
         args.Add("job_id", job_id);
 
         GKNet.Instance.Send<ApiEquipmentCollectVO>(NetAPI.GAME_SERVER, 13630, args,
-         (obj) =>
+         (receive) =>
          {
-             if (obj.equip_info != null)
+             if (receive.equip_info != null)
              {
-                 EquipProxy.Instance.ChangePlayerEquip(obj.equip_info);
+                 EquipProxy.Instance.ChangePlayerEquip(receive.equip_info);
              }
-             if (obj.job != null)
+             if (receive.job != null)
              {
-                 CityProxy.Instance.SeedWorker(obj.job);
+                 CityProxy.Instance.SeedWorker(receive.job);
              }
              // The callback needs equip_info. A reply with only a job updates the worker but does
              // not call back.
-             if (callback != null && obj.equip_info != null)
+             if (callback != null && receive.equip_info != null)
              {
-                 callback(obj.equip_info.id);
+                 callback(receive.equip_info.id);
              }
          }, error
      );
