@@ -449,9 +449,9 @@ public partial class NetProxy : Proxy
                                 SendNotification(new ShowToasterNotification("show_hospital_finish_toaster",healedCount));
                             }
                         }
-                        // March notifications go out for every job type except 10. This check
+                        // March notifications go out for every job type except BUILDING. This check
                         // reads the new job from the reply, not the old worker.
-                        if (receive.job.type != 10)
+                        if (receive.job.type != (int)WorkerType.BUILDING)
                         {
                             // Direct and non-direct marches send the same rally update.
                             if (receive.job.sub_type == WorkerSubType.MARCH_ATTACK_DIRECT
