@@ -11,7 +11,7 @@ public partial class NetProxy : Proxy
     public void getCastleAchievementList(Action<CastleAchievementListVO> callback)
     {
         Dictionary<string, object> messageBody = new Dictionary<string, object>();
-        GKNet.Instance.Send<CastleAchievementListVO>(NetAPI.GAME_SERVER, 13601, messageBody, (CastleAchievementListVO receive) =>
+        GKNet.Instance.Send<CastleAchievementListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_CASTLE_ACHIEVEMENT_LIST, messageBody, (CastleAchievementListVO receive) =>
         {
             // The callback fires only when the reply carries an achievement list. A reply without
             // one is dropped without notice.
@@ -26,7 +26,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> messageBody = new Dictionary<string, object>();
         messageBody["aid"] = aid;
-        GKNet.Instance.Send1<ClaimCastleAchievementVO>(NetAPI.GAME_SERVER, 13602, messageBody, (ClaimCastleAchievementVO receive) =>
+        GKNet.Instance.Send1<ClaimCastleAchievementVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CLAIM_CASTLE_ACHIEVEMENT, messageBody, (ClaimCastleAchievementVO receive) =>
         {
             // The callback gets only the updated achievement list. The reward inventory is merged
             // afterwards, so the callback runs before the items change.
@@ -44,7 +44,7 @@ public partial class NetProxy : Proxy
     public void getWheelGameInfo(Action<WheelGameInfoVO> callback)
     {
         Dictionary<string, object> messageBody = new Dictionary<string, object>();
-        GKNet.Instance.Send<WheelGameInfoVO>(NetAPI.GAME_SERVER, 13195, messageBody, (WheelGameInfoVO receive) =>
+        GKNet.Instance.Send<WheelGameInfoVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_WHEEL_GAME_INFO, messageBody, (WheelGameInfoVO receive) =>
         {
             if (callback != null)
             {
@@ -56,7 +56,7 @@ public partial class NetProxy : Proxy
     public void refreshWheelGameInfo(Action<WheelGameInfoVO> callback)
     {
         Dictionary<string, object> messageBody = new Dictionary<string, object>();
-        GKNet.Instance.Send<WheelGameInfoVO>(NetAPI.GAME_SERVER, 13198, messageBody, (WheelGameInfoVO receive) =>
+        GKNet.Instance.Send<WheelGameInfoVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REFRESH_WHEEL_GAME_INFO, messageBody, (WheelGameInfoVO receive) =>
         {
             if (callback != null)
             {
@@ -68,7 +68,7 @@ public partial class NetProxy : Proxy
     public void playWheelGame(Action<PlayWheelGameVO> callback, Action error)
     {
         Dictionary<string, object> messageBody = new Dictionary<string, object>();
-        GKNet.Instance.Send1<PlayWheelGameVO>(NetAPI.GAME_SERVER, 13196, messageBody, (PlayWheelGameVO receive) =>
+        GKNet.Instance.Send1<PlayWheelGameVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.PLAY_WHEEL_GAME, messageBody, (PlayWheelGameVO receive) =>
         {
 
             // Each part of the reply is optional, and only the parts present are applied.
@@ -93,7 +93,7 @@ public partial class NetProxy : Proxy
     public void activeWheelGame2ndJackpot(Action<ActiveWheelGame2ndJackpotVO> callback)
     {
         Dictionary<string, object> messageBody = new Dictionary<string, object>();
-        GKNet.Instance.Send<ActiveWheelGame2ndJackpotVO>(NetAPI.GAME_SERVER, 13197, messageBody, (ActiveWheelGame2ndJackpotVO receive) =>
+        GKNet.Instance.Send<ActiveWheelGame2ndJackpotVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ACTIVE_WHEEL_GAME_2ND_JACKPOT, messageBody, (ActiveWheelGame2ndJackpotVO receive) =>
         {
             if (receive.item != null)
             {
@@ -117,7 +117,7 @@ public partial class NetProxy : Proxy
         // his_id and less_than are sent as given. less_than is always 1.
         messageBody["his_id"] = his_id;
         messageBody["less_than"] = 1;
-        GKNet.Instance.Send<AllianceWarHistoryListVO>(NetAPI.GAME_SERVER, 16130, messageBody, (AllianceWarHistoryListVO receive) =>
+        GKNet.Instance.Send<AllianceWarHistoryListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_WAR_HISTORY, messageBody, (AllianceWarHistoryListVO receive) =>
         {
             if (callBack != null)
             {
@@ -135,7 +135,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic["title"] = title;
         dic["target_id"] = pid;
-        GKNet.Instance.Send<AllianceTitlesVO>(NetAPI.GAME_SERVER, 16018, dic, (AllianceTitlesVO receive) =>
+        GKNet.Instance.Send<AllianceTitlesVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_APPOINT_TITLE, dic, (AllianceTitlesVO receive) =>
         {
             // The whole title list is replaced from the reply before the toaster shows. The
             // "update_alliance_titles" notification is sent last, so listeners read the new list.
@@ -152,7 +152,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic["target_id"] = pid;
-        GKNet.Instance.Send<AllianceTitlesVO>(NetAPI.GAME_SERVER, 16019, dic, (AllianceTitlesVO receive) =>
+        GKNet.Instance.Send<AllianceTitlesVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CANCEL_TITLE, dic, (AllianceTitlesVO receive) =>
         {
             // Same sequence as an appointment: replace the titles, show the toaster, then notify.
             AllianceProxy.Instance.alliance.SeedTitleList(receive.title_list);
@@ -170,7 +170,7 @@ public partial class NetProxy : Proxy
         // The generic type must match the request.
         if (dragon_type == -1)
         {
-            GKNet.Instance.Send<DragonInfoList>(NetAPI.GAME_SERVER, 13408, dic, (DragonInfoList receive) =>
+            GKNet.Instance.Send<DragonInfoList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_DRAGON_INFO, dic, (DragonInfoList receive) =>
             {
                 // The second argument to SeedDragon is true in every call in this file.
                 DragonProxy.Instance.SeedDragon(receive.player_dragons, true);
@@ -182,7 +182,7 @@ public partial class NetProxy : Proxy
         }
         else
         {
-            GKNet.Instance.Send<DragonInfo>(NetAPI.GAME_SERVER, 13408, dic, (DragonInfo receive) =>
+            GKNet.Instance.Send<DragonInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_DRAGON_INFO, dic, (DragonInfo receive) =>
             {
                 DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
                 if (callback != null)
@@ -200,7 +200,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic["dragon_type"] = dragon_type;
-        GKNet.Instance.Send<DragonSevenDaysReward>(NetAPI.GAME_SERVER, 13410, dic, (DragonSevenDaysReward receive) =>
+        GKNet.Instance.Send<DragonSevenDaysReward>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_DRAGON_SEVENDAYS_REWARDS, dic, (DragonSevenDaysReward receive) =>
         {
             DragonProxy.Instance.SeedDragonGift(receive);
         });
@@ -213,7 +213,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dic = new Dictionary<string, object>();
         // This overload sends no dragon_type and reads a list of rewards. The other overload uses
         // the same opcode 13410 with a dragon_type and reads a single reward.
-        GKNet.Instance.Send<DragonSevenDaysRewardList>(NetAPI.GAME_SERVER, 13410, dic, (DragonSevenDaysRewardList receive) =>
+        GKNet.Instance.Send<DragonSevenDaysRewardList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_DRAGON_SEVENDAYS_REWARDS, dic, (DragonSevenDaysRewardList receive) =>
         {
             DragonProxy.Instance.SeedDragonGift(receive.reward_list);
         });
@@ -229,7 +229,7 @@ public partial class NetProxy : Proxy
         dic["dragon_type"] = dragon_type;
         // Opcode 13409 carries every dragon operation. The "action" field selects which one, and
         // 15 is the value this method sends to cancel.
-        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
         }
@@ -249,7 +249,7 @@ public partial class NetProxy : Proxy
         dic["dragon_id"] = dragon.id;
         dic["gems"] = gold;
         dic["dragon_type"] = dragon.DragonType;
-        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             // The item list is seeded without a null check, unlike StepDragon, which checks each
             // field first.
@@ -282,7 +282,7 @@ public partial class NetProxy : Proxy
         dic["action"] = action;
         dic["dragon_id"] = dragon.id;
         dic["dragon_type"] = dragon.DragonType;
-        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             // Evolution applies only the parts the reply carries. The step confirm window opens
             // even if no dragon came back, and it uses the caller's dragon object.
@@ -315,7 +315,7 @@ public partial class NetProxy : Proxy
         dic["dragon_type"] = dragon.DragonType;
         // Send1 takes the caller's error action, so a failed feed can be handled by the caller.
         // Most other dragon calls here pass null.
-        GKNet.Instance.Send1<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send1<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             ItemProxy.Instance.SeedPlayerItems(receive.item);
             DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
@@ -342,7 +342,7 @@ public partial class NetProxy : Proxy
         dic["action"] = action;
         dic["dragon_id"] = dragonid;
         dic["dragon_type"] = dragon_type;
-        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
         },
@@ -357,7 +357,7 @@ public partial class NetProxy : Proxy
         dic["dragon_type"] = dragon_type;
         // The item list and the dragon are both replaced from the reply. Resources are not
         // touched.
-        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             ItemProxy.Instance.SeedPlayerItems(receive.item);
             DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
@@ -373,7 +373,7 @@ public partial class NetProxy : Proxy
         dic["dragon_id"] = dragonid;
         dic["dragon_type"] = dragon_type;
         // The gem count is sent as given, even when it is 0.
-        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
             ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("toaster.usedragontalent.success"), "common_tanhao", 0);
@@ -410,7 +410,7 @@ public partial class NetProxy : Proxy
         {
             dic["dragon_type"] = dragon_type;
         }
-        GKNet.Instance.Send1<GKServer.DragonVO>(NetAPI.GAME_SERVER, 13409, dic, (GKServer.DragonVO receive) =>
+        GKNet.Instance.Send1<GKServer.DragonVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_DRAGON_INFO, dic, (GKServer.DragonVO receive) =>
         {
             DragonProxy.Instance.SeedDragon(receive.player_dragon, true);
             if (callback != null)
@@ -446,7 +446,7 @@ public partial class NetProxy : Proxy
         // sent as index 1.
         dic["index"] = day + 1;
         dic["dragon_type"] = dragon_type;
-        GKNet.Instance.Send<DragonSevenDaysClaimServerVO>(NetAPI.GAME_SERVER, 13411, dic, (DragonSevenDaysClaimServerVO receive) =>
+        GKNet.Instance.Send<DragonSevenDaysClaimServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_DRAGON_REWARD, dic, (DragonSevenDaysClaimServerVO receive) =>
         {
             callback(receive.rewards);
             ItemProxy.Instance.ChangePlayerItems(receive.rewards.inventory);
@@ -461,7 +461,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dic = new Dictionary<string, object>();
         // The rune id is sent under the key "group_id".
         dic["group_id"] = runeId;
-        GKNet.Instance.Send<ActivePlayerRuneServerVO>(NetAPI.GAME_SERVER, 13802, dic, (ActivePlayerRuneServerVO receive) =>
+        GKNet.Instance.Send<ActivePlayerRuneServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ACTIVE_PLAYER_RUNE, dic, (ActivePlayerRuneServerVO receive) =>
         {
             PlayerProxy.Instance.SeedConfig(receive.player_config);
             callback();
@@ -480,7 +480,7 @@ public partial class NetProxy : Proxy
         dic["rune_id"] = runeID;
         dic["count"] = count;
         // Crafting and breaking share the same reply type. Only the inventory is applied locally.
-        GKNet.Instance.Send1<OpPlayerRuneServerVO>(NetAPI.GAME_SERVER, 13803, dic, (OpPlayerRuneServerVO receive) =>
+        GKNet.Instance.Send1<OpPlayerRuneServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.RUSE_PLAYER_RUNE, dic, (OpPlayerRuneServerVO receive) =>
         {
 
             ItemProxy.Instance.ChangePlayerItems(receive.inventory);
@@ -499,7 +499,7 @@ public partial class NetProxy : Proxy
         dic["rune_id"] = runeID;
         dic["count"] = count;
         // Same shape as crafting, but on opcode 13804.
-        GKNet.Instance.Send1<OpPlayerRuneServerVO>(NetAPI.GAME_SERVER, 13804, dic, (OpPlayerRuneServerVO receive) =>
+        GKNet.Instance.Send1<OpPlayerRuneServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BREAK_PLAYER_RUNE, dic, (OpPlayerRuneServerVO receive) =>
         {
             ItemProxy.Instance.ChangePlayerItems(receive.inventory);
         }, error);
@@ -512,7 +512,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> dic = new Dictionary<string, object>();
         // Only the player config is refreshed. The rest of the reply is not read here.
-        GKNet.Instance.Send<AllianceJoinResponseVO>(NetAPI.GAME_SERVER, 13109, dic, (AllianceJoinResponseVO receive) =>
+        GKNet.Instance.Send<AllianceJoinResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UPDATE_ALLIANCE_OPEN_FIRST_STATE, dic, (AllianceJoinResponseVO receive) =>
         {
             PlayerProxy.Instance.SeedConfig(receive.player_config);
             if (callback != null)
@@ -575,7 +575,7 @@ public partial class NetProxy : Proxy
         dic["page"] = Page;
         // The indicator is always shown for this request, whether or not vo is null.
         NetIndicatorManager.Instance.ShowIndicator(16040, vo);
-        GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, 16040, dic, (ApiAllianceCommentVo receive) =>
+        GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_COMMENT_GET_LIST, dic, (ApiAllianceCommentVo receive) =>
         {
             CityProxy.Instance.SeedAllianceCommentList(receive);
         },
@@ -595,7 +595,7 @@ public partial class NetProxy : Proxy
         NetIndicatorManager.Instance.ShowIndicator(16041, vo);
         // The caller's callback runs before the comment list is re-seeded, so it cannot read the
         // new list at that point.
-        GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, 16041, dic, (ApiAllianceCommentVo receive) =>
+        GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_ADD_COMMENT, dic, (ApiAllianceCommentVo receive) =>
         {
             if (callback != null)
                 callback();
@@ -622,7 +622,7 @@ public partial class NetProxy : Proxy
         NetIndicatorManager.Instance.ShowIndicator(16042, vo);
 
         // The reply is a single comment, not a list, so only that entry is re-seeded.
-        GKNet.Instance.Send<AllianceCommentVO>(NetAPI.GAME_SERVER, 16042, dic, (AllianceCommentVO receive) =>
+        GKNet.Instance.Send<AllianceCommentVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_COMMENT, dic, (AllianceCommentVO receive) =>
         {
             CityProxy.Instance.SeedAllianceComment(receive);
         },
@@ -646,7 +646,7 @@ public partial class NetProxy : Proxy
         dict["icon"] = badge;
         // The badge string is sent under the key "icon". The new alliance is seeded with no title
         // list and zero apply and comment counts, and the config is seeded after it.
-        GKNet.Instance.Send<CreateAllianceInfoVO>(NetAPI.GAME_SERVER, 16003, dict, (CreateAllianceInfoVO receive) =>
+        GKNet.Instance.Send<CreateAllianceInfoVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CREATE, dict, (CreateAllianceInfoVO receive) =>
         {
             AllianceProxy.Instance.SeedAllianceVO(receive.alliance, null, 0, 0);
             PlayerProxy.Instance.SeedConfig(receive.player_config);
@@ -666,7 +666,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["alliance_id"] = alliance_id;
-        GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, 16002, dict, (AllianceInfoResponseVO receive) =>
+        GKNet.Instance.Send<AllianceInfoResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_GET_INFO, dict, (AllianceInfoResponseVO receive) =>
         {
             GKClient.AllianceVO alliance = null;
             // Only the player's own alliance is written into the shared AllianceProxy, with its
@@ -707,7 +707,7 @@ public partial class NetProxy : Proxy
             NetIndicatorManager.Instance.ShowIndicator(16001, vo);
         }
 
-        GKNet.Instance.Send<AllianceRecommentResponseVO>(NetAPI.GAME_SERVER, 16001, dict, (AllianceRecommentResponseVO receive) =>
+        GKNet.Instance.Send<AllianceRecommentResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RECOMMENT_LIST, dict, (AllianceRecommentResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -723,7 +723,7 @@ public partial class NetProxy : Proxy
     public void OnGetPlayerAllianceAppliedList(Action callBack)
     {
         Dictionary<string, object> dict = new Dictionary<string, object>();
-        GKNet.Instance.Send<PlayerAllianceAppliedResponseVO>(NetAPI.GAME_SERVER, 16023, dict, (PlayerAllianceAppliedResponseVO receive) =>
+        GKNet.Instance.Send<PlayerAllianceAppliedResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_PLAYER_APPLIED_LIST, dict, (PlayerAllianceAppliedResponseVO receive) =>
         {
             // A null list clears the existing dictionary in place instead of storing null, so
             // readers of AppliedDictionary always find a dictionary. A non-null list replaces the
@@ -752,7 +752,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["apply_id"] = apply_id;
-        GKNet.Instance.Send<CancelAllianceAppliedResponseVO>(NetAPI.GAME_SERVER, 16024, dict, (CancelAllianceAppliedResponseVO receive) =>
+        GKNet.Instance.Send<CancelAllianceAppliedResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_PLAYER_CANCEL_APPLY, dict, (CancelAllianceAppliedResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -771,7 +771,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["alliance_id"] = alliance_id;
         // An explicit empty error handler is passed, so a failure never reaches the callback.
-        GKNet.Instance.Send<AllianceMemberResponseVO>(NetAPI.GAME_SERVER, 16010, dict, (AllianceMemberResponseVO receive) =>
+        GKNet.Instance.Send<AllianceMemberResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_MEMBER_LIST, dict, (AllianceMemberResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -794,7 +794,7 @@ public partial class NetProxy : Proxy
         dict["target_id"] = target_id;
         // Kick, promote and demote only relay the server reply. Local alliance state is left to
         // the callback.
-        GKNet.Instance.Send<AllianceKickMemberResponseVO>(NetAPI.GAME_SERVER, 16011, dict, (AllianceKickMemberResponseVO receive) =>
+        GKNet.Instance.Send<AllianceKickMemberResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_MEMBER_KICK, dict, (AllianceKickMemberResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -813,7 +813,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["alliance_id"] = alliance_id;
         dict["target_id"] = target_id;
-        GKNet.Instance.Send<AlliancePromoteMemberResponseVO>(NetAPI.GAME_SERVER, 16012, dict, (AlliancePromoteMemberResponseVO receive) =>
+        GKNet.Instance.Send<AlliancePromoteMemberResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_MEMBER_PROMOTE, dict, (AlliancePromoteMemberResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -832,7 +832,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dict = new Dictionary<string, object>();
         dict["alliance_id"] = alliance_id;
         dict["target_id"] = target_id;
-        GKNet.Instance.Send<AllianceDemoteMemberResponseVO>(NetAPI.GAME_SERVER, 16013, dict, (AllianceDemoteMemberResponseVO receive) =>
+        GKNet.Instance.Send<AllianceDemoteMemberResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_MEMBER_DEMOTE, dict, (AllianceDemoteMemberResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -852,7 +852,7 @@ public partial class NetProxy : Proxy
         dict["alliance_id"] = alliance_id;
         dict["to_id"] = to_id;
         // Send1 forwards failures to the caller's error action.
-        GKNet.Instance.Send1<AllianceTransferResponseVO>(NetAPI.GAME_SERVER, 16015, dict, (AllianceTransferResponseVO receive) =>
+        GKNet.Instance.Send1<AllianceTransferResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_TRANSFER_LEADERSHIP, dict, (AllianceTransferResponseVO receive) =>
         {
             if (callBack != null)
             {
@@ -874,7 +874,7 @@ public partial class NetProxy : Proxy
         // The status value decides between accepting and rejecting, and the server interprets it.
         // The reply goes straight to the caller without any local change.
         dict["status"] = status;
-        GKNet.Instance.Send<AllianceApplyReplyResponseVO>(NetAPI.GAME_SERVER, 16022, dict, (AllianceApplyReplyResponseVO receive) =>
+        GKNet.Instance.Send<AllianceApplyReplyResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_APPLY_REPLY, dict, (AllianceApplyReplyResponseVO receive) =>
         {
             if (callBack != null)
             {

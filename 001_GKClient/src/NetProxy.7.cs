@@ -28,7 +28,7 @@ public partial class NetProxy : Proxy
         args.Add("to_level", to_level);
         args.Add("is_all", is_all);
 
-        GKNet.Instance.Send1<ApiAllianceResearchDonateVO>(NetAPI.GAME_SERVER, 16107, args, (receive) =>
+        GKNet.Instance.Send1<ApiAllianceResearchDonateVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_DONATE, args, (receive) =>
         {
             // Records whether the rewards block carried a resource snapshot, so the top-level one
             // is not applied over it.
@@ -80,7 +80,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("type", type);
-        GKNet.Instance.Send1<ApiAllianceResearchResetDonateVO>(NetAPI.GAME_SERVER, 16108, args,
+        GKNet.Instance.Send1<ApiAllianceResearchResetDonateVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_RESET_DONATE, args,
             (receive) =>
             {
                 if (receive.player_resource != null)
@@ -106,7 +106,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("r_type", r_type);
         args.Add("to_level", to_level);
-        GKNet.Instance.Send1<ApiAllianceResearchResearchingVO>(NetAPI.GAME_SERVER, 16109, args,
+        GKNet.Instance.Send1<ApiAllianceResearchResearchingVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_RESEARCHING, args,
             (receive) =>
             {
                 // The returned job is seeded as a worker, so the research timer shows up with the
@@ -132,7 +132,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("r_type", r_type);
         args.Add("r_status", r_status);
-        GKNet.Instance.Send1<ApiAllianceResearchSetRecommendVO>(NetAPI.GAME_SERVER, 16110, args,
+        GKNet.Instance.Send1<ApiAllianceResearchSetRecommendVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_SET_RECOMMEND, args,
             (receive) =>
             {
                 if (receive.alliance_research != null)
@@ -156,7 +156,7 @@ public partial class NetProxy : Proxy
         // only as a notification and has no callback.
         args.Add("aid", PlayerProxy.Instance.allianceID);
 
-        GKNet.Instance.Send<AllianceDonateRankServerListVO>(NetAPI.GAME_SERVER, 16112, args, (receive) =>
+        GKNet.Instance.Send<AllianceDonateRankServerListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_DONATE_RANK, args, (receive) =>
         {
             SendNotification(new AllianceDonateRankNotication(receive.contribute_leaderboard));
         });
@@ -182,7 +182,7 @@ public partial class NetProxy : Proxy
         // Convert.ToInt32 throws OverflowException if the gold value is outside the int range.
         if (PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"]), true))
         {
-            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13011, args,
+            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_CONSTRUCT, args,
                 (receive) =>
                 {
                     // The worker is seeded before the notification so listeners for "worker_start"
@@ -263,7 +263,7 @@ public partial class NetProxy : Proxy
         args.Add("building_id", building.id);
         args.Add("jw_id", workerId);
 
-        GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13013, args,
+        GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_DESTRUCT, args,
             (receive) =>
             {
                 PlayerProxy.Instance.SeedResource(receive.player_resource);
@@ -293,7 +293,7 @@ public partial class NetProxy : Proxy
         // request is skipped when gold is short.
         if (PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"]), true))
         {
-            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13011, args,
+            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_CONSTRUCT, args,
                 (receive) =>
                 {
                     CityProxy.Instance.SeedWorker(receive.job);
@@ -325,7 +325,7 @@ public partial class NetProxy : Proxy
             // The worker's type and sub_type are sent along with its id.
             args.Add("type", worker.type);
             args.Add("sub_type", worker.sub_type);
-            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13014, args,
+            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_CANCEL_JOB, args,
                 (receive) =>
                 {
                     CityProxy.Instance.SeedWorker(receive.job);
@@ -351,7 +351,7 @@ public partial class NetProxy : Proxy
         // Gems is checked against gold and sent as "gems". If the check fails, nothing is sent.
         if (PlayerProxy.Instance.HasEnoughGold(Gems, true))
         {
-            GKNet.Instance.Send<ReceiveBuildingInstantConstructVO>(NetAPI.GAME_SERVER, 13016, args,
+            GKNet.Instance.Send<ReceiveBuildingInstantConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_INSTANT_CONSTRUCT, args,
                 (receive) =>
                 {
                     CityProxy.Instance.SeedBuilding(receive.building);
@@ -380,7 +380,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("building_id", building.id);
 
-        GKNet.Instance.Send<ReceiveResourceCollectVO>(NetAPI.GAME_SERVER, 13015, args,
+        GKNet.Instance.Send<ReceiveResourceCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_COLLECT_RESOURCE, args,
             (receive) =>
             {
 				// Passes true as the extra argument, which the construction paths above do not.
@@ -411,7 +411,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send1<ReceiveMarchSpeedupByItems>(NetAPI.GAME_SERVER, 13050, args,
+            GKNet.Instance.Send1<ReceiveMarchSpeedupByItems>(NetAPI.GAME_SERVER, NetAPI.SendAPI.JOB_SPEEDUP_BY_ITEM, args,
                 (receive) =>
                 {
                     
@@ -512,7 +512,7 @@ public partial class NetProxy : Proxy
         args.Add("gems", gems);
         if (PlayerProxy.Instance.HasEnoughGold(gems, true))
         {
-            GKNet.Instance.Send<ReceiveInstantJobVO>(NetAPI.GAME_SERVER, 13051, args,
+            GKNet.Instance.Send<ReceiveInstantJobVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.JOB_SPEEDUP_BY_GEMS, args,
                 (receive) =>
                 {
                     if (receive.job != null)
@@ -572,7 +572,7 @@ public partial class NetProxy : Proxy
     public void OnGetWaterTowerMarchInfo(Action callBack)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, 13060, args,
+        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, args,
             (receive) =>
             {
                 // The march list from the reply replaces the watch tower state before the callback
@@ -590,7 +590,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         // The reply body is not used. Only the callback runs on success.
-        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, 13038, args,
+        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.IGNORE_WATCH_TOWER_STATE, args,
             (receive) =>
             {
                 if (callBack != null)
@@ -610,7 +610,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<ReceiveFillUpDurability>(NetAPI.GAME_SERVER, 13083, args,
+            GKNet.Instance.Send<ReceiveFillUpDurability>(NetAPI.GAME_SERVER, NetAPI.SendAPI.FILL_UP_DURABILITY, args,
                 (receive) =>
                 {
                     CityProxy.Instance.Seed(receive.city);
@@ -635,7 +635,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<ReceiveFillUpDefense>(NetAPI.GAME_SERVER, 13084, args,
+            GKNet.Instance.Send<ReceiveFillUpDefense>(NetAPI.GAME_SERVER, NetAPI.SendAPI.FILL_UP_DEFENSE, args,
                 (receive) =>
                 {
                     CityProxy.Instance.Seed(receive.city);
@@ -660,7 +660,7 @@ public partial class NetProxy : Proxy
     public void OnGetWishInfo()
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, 13106, args,
+        GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_WISH_INFO, args,
             (receive) =>
             {
                 WishingTreeProxy.Instance.Seed(receive.player_wish, receive.reward_rate);
@@ -680,7 +680,7 @@ public partial class NetProxy : Proxy
            
             // The indicator is keyed by the same request id as the send that follows.
             NetIndicatorManager.Instance.ShowIndicator(13105, indicator);
-            GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, 13105, args,
+            GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_WISH, args,
                 (receive) =>
                 {
                     WishingTreeProxy.Instance.Seed(receive.player_wish, receive.reward_rate);
@@ -697,7 +697,7 @@ public partial class NetProxy : Proxy
         // The indicator is shown before the send. Results reach the interface only through
         // RankProxy.
         NetIndicatorManager.Instance.ShowIndicator(14001, indicator);
-        GKNet.Instance.Send<RankListServerVO>(NetAPI.GAME_SERVER, 14001, args,
+        GKNet.Instance.Send<RankListServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_RANK_LIST, args,
             (receive) =>
             {
                 RankProxy.Instance.SeedRankList(receive);
@@ -710,7 +710,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         // The slot id is sent under the key slot_pos.
         args["slot_pos"] = slotId;
-        GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, 13085, args,
+        GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UNLOCK_SLOT, args,
          (receive) =>
          {
              // The toast and unlock notification follow the city seed, so listeners see the
@@ -725,7 +725,7 @@ public partial class NetProxy : Proxy
     public void OnEquipmentList(Action callback = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<ApiEquipmentListVO>(NetAPI.GAME_SERVER, 13621, args,
+        GKNet.Instance.Send<ApiEquipmentListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_LIST, args,
          (receive) =>
          {
              if (receive.equip_list != null)
@@ -745,7 +745,7 @@ public partial class NetProxy : Proxy
     public void OnEquipmentOnList()
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<ApiEquipmentOnListVO>(NetAPI.GAME_SERVER, 13620, args,
+        GKNet.Instance.Send<ApiEquipmentOnListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_ON_LIST, args,
          (receive) =>
          {
 
@@ -774,7 +774,7 @@ public partial class NetProxy : Proxy
         args["p3"] = p3;
         // Every part of the reply is optional. Each is applied only when present, and there is no
         // callback or error handler.
-        GKNet.Instance.Send<ApiEquipmentCraftVO>(NetAPI.GAME_SERVER, 13622, args,
+        GKNet.Instance.Send<ApiEquipmentCraftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_COMBINE, args,
          (receive) =>
          {
              if (receive.job != null)
@@ -818,7 +818,7 @@ public partial class NetProxy : Proxy
         args["gems"] = gems;
         if (PlayerProxy.Instance.HasEnoughGold(gems, true))
         {
-            GKNet.Instance.Send<ApiEquipmentInstantCraftVO>(NetAPI.GAME_SERVER, 13623, args,
+            GKNet.Instance.Send<ApiEquipmentInstantCraftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_COMBINE_IMMEDIATELY, args,
              (receive) =>
              {
                  if (receive.equip_info != null)
@@ -852,7 +852,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["job_id"] = job_id;
-        GKNet.Instance.Send<ApiEquipmentCancelCraftVO>(NetAPI.GAME_SERVER, 13624, args,
+        GKNet.Instance.Send<ApiEquipmentCancelCraftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CANCEL_EQUIPMENT_COMBINE_JOB, args,
          (receive) =>
          {
              if (receive.player_resource != null)
@@ -885,7 +885,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("job_id", job_id);
 
-        GKNet.Instance.Send<ApiEquipmentCollectVO>(NetAPI.GAME_SERVER, 13630, args,
+        GKNet.Instance.Send<ApiEquipmentCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_COLLECT, args,
          (receive) =>
          {
              if (receive.equip_info != null)

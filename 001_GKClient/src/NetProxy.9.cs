@@ -38,7 +38,7 @@ public partial class NetProxy : Proxy
         else
         {
             NetIndicatorManager.Instance.ShowIndicator(17002, vo);
-            GKNet.Instance.Send<ReceiveThroneKingListVO>(NetAPI.GAME_SERVER, 17002, args,
+            GKNet.Instance.Send<ReceiveThroneKingListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_KING_LIST, args,
                 receive =>
                 {
                     ThroneBattleProxy.Instance.SeedKingHistory(receive.king_history, GKGameVO.CurrentKid);
@@ -72,7 +72,7 @@ public partial class NetProxy : Proxy
         else
         {
             NetIndicatorManager.Instance.ShowIndicator(17003, vo);
-            GKNet.Instance.Send<ReceiveThroneTitlesVO>(NetAPI.GAME_SERVER, 17003, args,
+            GKNet.Instance.Send<ReceiveThroneTitlesVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_TITLES, args,
                 receive =>
                 {
                     ThroneBattleProxy.Instance.SeedThroneTitles(receive.titles, GKGameVO.CurrentKid);
@@ -110,7 +110,7 @@ public partial class NetProxy : Proxy
             args["player_id"] = player_id;
 
             NetIndicatorManager.Instance.ShowIndicator(17004, vo);
-            GKNet.Instance.Send<ReceiveThroneGiftsVO>(NetAPI.GAME_SERVER, 17004, args,
+            GKNet.Instance.Send<ReceiveThroneGiftsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_GIFTS, args,
                 receive =>
                 {
                     ThroneBattleProxy.Instance.SeedThroneGifts(receive.king_gifts, GKGameVO.CurrentKid);
@@ -127,7 +127,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
 
         args["player_id"] = player_id;
-        GKNet.Instance.Send<ReceiveThroneTitleInfo>(NetAPI.GAME_SERVER, 17007, args,
+        GKNet.Instance.Send<ReceiveThroneTitleInfo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_PLAYER_TITLE_INFO, args,
             receive =>
             {
                 callback(receive.title_info);
@@ -140,7 +140,7 @@ public partial class NetProxy : Proxy
 
         args["player_id"] = player_id;
         args["title_id"] = title_id;
-        GKNet.Instance.Send<ReceiveThroneTitlesVO>(NetAPI.GAME_SERVER, 17005, args,
+        GKNet.Instance.Send<ReceiveThroneTitlesVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.THRONE_GRANT_TITLE, args,
             receive =>
             {
                 // Grants apply to the player's own kingdom, so results are stored under kid rather
@@ -156,7 +156,7 @@ public partial class NetProxy : Proxy
 
         args["player_id"] = player_id;
         args["chest_id"] = chest_id;
-        GKNet.Instance.Send<ReceiveThroneGiftsVO>(NetAPI.GAME_SERVER, 17006, args,
+        GKNet.Instance.Send<ReceiveThroneGiftsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.THRONE_GRANT_GIFT, args,
             receive =>
             {
                 ThroneBattleProxy.Instance.SeedThroneGifts(receive.king_gifts, GKGameVO.kid);
@@ -170,7 +170,7 @@ public partial class NetProxy : Proxy
     public void GetTroopSettingsList(Action<TroopSettingList> callBack)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<TroopSettingList>(NetAPI.GAME_SERVER, 13026, args,
+        GKNet.Instance.Send<TroopSettingList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_TROOP_SETTING_LIST, args,
             receive =>
             {
                 if (callBack != null)
@@ -186,7 +186,7 @@ public partial class NetProxy : Proxy
 
         args["pos"] = pos;
         args["troops"] = troops;
-        GKNet.Instance.Send<TroopSettingList>(NetAPI.GAME_SERVER, 13027, args,
+        GKNet.Instance.Send<TroopSettingList>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SET_TROOP_SETTING_LIST, args,
             receive =>
             {
                 if (callBack != null)
@@ -201,7 +201,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("gold", price);
         
-        GKNet.Instance.Send<kvkCrossServerVO>(NetAPI.GAME_SERVER, 13521, args, delegate(kvkCrossServerVO receive)
+        GKNet.Instance.Send<kvkCrossServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CROSS_TO_KINGDOM, args, delegate(kvkCrossServerVO receive)
         {
             GKFrameManager.Instance.Hide("itemnavigationdialog");
             CityProxy.Instance.Seed(receive.city);
@@ -230,7 +230,7 @@ public partial class NetProxy : Proxy
         args.Add("x", x);
         args.Add("y", y);
         
-        GKNet.Instance.Send<kvkCrossServerVO>(NetAPI.GAME_SERVER, 13522, args, delegate(kvkCrossServerVO receive)
+        GKNet.Instance.Send<kvkCrossServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CROSS_BACK_KINGDOM, args, delegate(kvkCrossServerVO receive)
         {
             CityProxy.Instance.Seed(receive.city);
             if(receive.item != null)
@@ -256,7 +256,7 @@ public partial class NetProxy : Proxy
     public void GetCrossServerList(bool isFirst = false)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<kvkCrossDataVO>(NetAPI.GAME_SERVER, 15007, args, delegate(kvkCrossDataVO receive)
+        GKNet.Instance.Send<kvkCrossDataVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_CROSS_SERVER_LIST, args, delegate(kvkCrossDataVO receive)
         {
             CrossKVKProxy.Instance.SeedCrossServer(receive, isFirst);
 
@@ -286,7 +286,7 @@ public partial class NetProxy : Proxy
         if (PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"])))
         {
             NetIndicatorManager.Instance.ShowIndicator(13021, vo);
-            GKNet.Instance.Send<ReceiveTrainVO>(NetAPI.GAME_SERVER, 13021, args,
+            GKNet.Instance.Send<ReceiveTrainVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.TROOP_TRAIN, args,
                 receive =>
                 {
                     PlayerProxy.Instance.SeedResource(receive.player_resource);
@@ -303,7 +303,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("jw_id", workerId);
-        GKNet.Instance.Send<ReceiveTrainCollectVO>(NetAPI.GAME_SERVER, 13024, args,
+        GKNet.Instance.Send<ReceiveTrainCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.TROOP_TRAIN_COLLECT, args,
             receive =>
             {
                 CityProxy.Instance.SeedWorker(receive.job);
@@ -331,7 +331,7 @@ public partial class NetProxy : Proxy
         if (PlayerProxy.Instance.HasEnoughGold(gems))
         {
             NetIndicatorManager.Instance.ShowIndicator(13022, _Vo);
-            GKNet.Instance.Send<ReceiveInstantTrainVO>(NetAPI.GAME_SERVER, 13022, args,
+            GKNet.Instance.Send<ReceiveInstantTrainVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.TROOP_INSTANT_TRAIN, args,
             receive =>
             {
                 CityProxy.Instance.SeedTroops(receive.troops);
@@ -354,7 +354,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("jw_id", workerId);
-        GKNet.Instance.Send<ReceiveTrainCancelVO>(NetAPI.GAME_SERVER, 13023, args,
+        GKNet.Instance.Send<ReceiveTrainCancelVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.TROOP_CANCEL_JOB, args,
             receive =>
             {
                 // Start and end times are zeroed so the seeded worker shows as idle rather than
@@ -390,7 +390,7 @@ public partial class NetProxy : Proxy
         if (isChooseBox)
             args.Add("index", (int)index);
         
-        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, 13041, args, delegate(ReceiveUseItemVO  obj) {
+        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_USE, args, delegate(ReceiveUseItemVO  obj) {
             // Errors while applying the response are logged and swallowed so the callback still
             // runs.
             try
@@ -413,7 +413,7 @@ public partial class NetProxy : Proxy
         args.Add("item_id", itemId);
         args.Add("item_count", count);
 
-        GKNet.Instance.Send1<ReceiveBuyItemVO>(NetAPI.GAME_SERVER, 13040, args, delegate(ReceiveBuyItemVO obj)
+        GKNet.Instance.Send1<ReceiveBuyItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_BUY, args, delegate(ReceiveBuyItemVO obj)
         {
             try
             {
@@ -459,7 +459,7 @@ public partial class NetProxy : Proxy
         if (isChooseBox)
             args.Add("index", (int)index);
         
-        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, 13042, args, delegate(ReceiveUseItemVO obj)
+        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_BUY_AND_USE, args, delegate(ReceiveUseItemVO obj)
         {
             try
             {
@@ -542,7 +542,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         NetIndicatorManager.Instance.ShowIndicator(13043, vo);
-        GKNet.Instance.Send1<GetPeddlerItemsVO>(NetAPI.GAME_SERVER, 13043, args, delegate(GetPeddlerItemsVO obj)
+        GKNet.Instance.Send1<GetPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_PEDDLER_ITEMS, args, delegate(GetPeddlerItemsVO obj)
         {
             // The gold refresh count from the shop is cached on CityProxy so the city peddler flag
             // can be updated without another request.
@@ -557,7 +557,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["item_id"] = id;
-        GKNet.Instance.Send1<BuyPeddlerItemVO>(NetAPI.GAME_SERVER, 13044, args, delegate(BuyPeddlerItemVO obj)
+        GKNet.Instance.Send1<BuyPeddlerItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUY_PEDDLER_ITEM, args, delegate(BuyPeddlerItemVO obj)
         {
             if (obj.rewards != null)
             {
@@ -592,7 +592,7 @@ public partial class NetProxy : Proxy
     public void RefreshPeddlerItems(Action<RefreshPeddlerItemsVO> callback = null, Action error = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send1<RefreshPeddlerItemsVO>(NetAPI.GAME_SERVER, 13045, args, delegate (RefreshPeddlerItemsVO obj)
+        GKNet.Instance.Send1<RefreshPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REFRESH_PEDDLER_ITEMS, args, delegate (RefreshPeddlerItemsVO obj)
         {
             if (obj.player_resource != null)
                 PlayerProxy.Instance.SeedResource(obj.player_resource);
@@ -635,7 +635,7 @@ public partial class NetProxy : Proxy
             param.Add("resource", resources);
             param.Add("buy_and_use", buyAndUse);
 
-            GKNet.Instance.Send<ReceiveHealTroopVO>(NetAPI.GAME_SERVER, 13071, param,
+            GKNet.Instance.Send<ReceiveHealTroopVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_START_CURE, param,
                 obj =>
                 {
                     PlayerProxy.Instance.SeedResource(obj.player_resource);
@@ -675,7 +675,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold))
         {        
-            GKNet.Instance.Send<ReceiveInstantHealTroopVO>(NetAPI.GAME_SERVER, 13074, param,
+            GKNet.Instance.Send<ReceiveInstantHealTroopVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_INSTANT_CURE, param,
                 obj =>
                 {
                     PlayerProxy.Instance.SeedResource(obj.player_resource);
@@ -707,7 +707,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("jw_id", workerId);
-        GKNet.Instance.Send<ReceiveHospitalCollectVO>(NetAPI.GAME_SERVER, 13073, param,
+        GKNet.Instance.Send<ReceiveHospitalCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_COLLECT, param,
             obj =>
             {
                 HospitalProxy.Instance.CollectHospital(obj.cure_troops);
@@ -734,7 +734,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("utype", utype);
         param.Add("ucount", ucount);
-        GKNet.Instance.Send<ReceiveDismissTroopInCityVO>(NetAPI.GAME_SERVER, 13025, param,
+        GKNet.Instance.Send<ReceiveDismissTroopInCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DISMISS_TROOP_INCITY, param,
             obj =>
             {
                 CityProxy.Instance.SeedTroops(obj.troops);
@@ -753,7 +753,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("utype", utype); 
         param.Add("ucount", ucount);
-        GKNet.Instance.Send<ReceiveDismissTroopWoundedVO>(NetAPI.GAME_SERVER, 13072, param, 
+        GKNet.Instance.Send<ReceiveDismissTroopWoundedVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DISMISS_TROOP_WOUNDED, param, 
             obj =>
             {
                 // Only held troops are reseeded; null is passed for cure troops.

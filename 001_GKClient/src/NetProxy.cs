@@ -46,7 +46,7 @@ public partial class NetProxy : Proxy
 	public void VerifyLineServer()
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.VERIFY_LINESERVER;
-		GKNet.Instance.Send<ReceiveVerifyLineServerVO>(NetAPI.LINE_SERVER, 10000, GKPlatform.Instance.LineSvrArgs(), (obj) =>
+		GKNet.Instance.Send<ReceiveVerifyLineServerVO>(NetAPI.LINE_SERVER, NetAPI.SendAPI.VERIFY_LINE_SERVER, GKPlatform.Instance.LineSvrArgs(), (obj) =>
 		{
 			// A line server that answers with succ 0 and a positive port is redirecting the
 			// client. The new address replaces LINE_SERVER, and ConnectServer opens it and
@@ -119,7 +119,7 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.VERIFY_GAMESERVER;
 		int start = DateTime.Now.ToUnixTime();
-		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, 11000, AccountProxy.GameSvrArgs(GKGameVO.kid), (obj) =>
+		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(GKGameVO.kid), (obj) =>
 		{
 			if(obj.code == 1)
 			{
@@ -139,7 +139,7 @@ public partial class NetProxy : Proxy
 		StartUpProxy.Instance.LoadingStep = LoadingStep.VERIFY_PLAYER;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
 		GKLog.Printf("---- #5 check player . ");
-		GKNet.Instance.Send<ReceiveCheckPlayerVO>(NetAPI.GAME_SERVER, 11001, args, (obj) =>
+		GKNet.Instance.Send<ReceiveCheckPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CHECK_PLAYER, args, (obj) =>
 		{
 			if (obj.succ == 1)
 			{
@@ -155,7 +155,7 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.START_GAME_SERVER;
 		GKLog.Printf("---- #5 start game . ");
-		GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, 11002, AccountProxy.StartGameArgs(), (obj) =>
+		GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.START_GAME, AccountProxy.StartGameArgs(), (obj) =>
 		{
 			GKLog.Printf("---- #6 start game receive. ");
 			if(obj.succ == 1)
@@ -180,7 +180,7 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.INIT_PLAYER_INFO;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
-		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, 13001, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, args, (obj) =>
 		{
 			GKLog.Printf("---- #7 init player. ");
 			// If player_id is 0 or negative, the callback never runs, and the loading chain stops
@@ -230,7 +230,7 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.INIT_CITY_INFO;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
-		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, 13002, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_CITY_INFO, args, (obj) =>
 		{
 			GKLog.Printf("---- #8 init city. ");
 			CityProxy.Instance.Seed(obj);
@@ -244,7 +244,7 @@ public partial class NetProxy : Proxy
 		StartUpProxy.Instance.LoadingStep = LoadingStep.INIT_TROOPS_INFO;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
 		GKLog.Printf("---- #9 init troop. ");
-		GKNet.Instance.Send<ApiPlayerTroops>(NetAPI.GAME_SERVER, 13004, args, (objList) =>
+		GKNet.Instance.Send<ApiPlayerTroops>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_TROOPS_INFO, args, (objList) =>
 		{
 			CityProxy.Instance.SeedTroops(objList.troops);
 			CityProxy.Instance.SeedTraps(objList.traps);
@@ -265,7 +265,7 @@ public partial class NetProxy : Proxy
 	{
 		Dictionary<string, Object> args = new Dictionary<string, Object>();
 
-		GKNet.Instance.Send<ReceiveInitJobListVO>(NetAPI.GAME_SERVER, 13006, args, (objList) =>
+		GKNet.Instance.Send<ReceiveInitJobListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_JOB_INFO, args, (objList) =>
 		{
  			CityProxy.Instance.SeedWorkers(objList.list);
 			// alliance_list can be null when there are no alliance jobs. Both lists feed the same
@@ -286,7 +286,7 @@ public partial class NetProxy : Proxy
 	{
 		Dictionary<string,Object> args = new Dictionary<string, Object>();
 		
-		GKNet.Instance.Send<ReceiveMessageMaxID>(NetAPI.GAME_SERVER, 13130, args, (receive) =>
+		GKNet.Instance.Send<ReceiveMessageMaxID>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_MESSAGE_MAX_ID, args, (receive) =>
 		                                         {
 			
 			MessageProxy.Instance.CheckNewMessage(receive.channel_max, true);
@@ -312,14 +312,14 @@ public partial class NetProxy : Proxy
 	public void ReconnectGameServer(Action callback = null)
 	{
 		int start = DateTime.Now.ToUnixTime();
-		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, 11000, AccountProxy.GameSvrArgs(GKGameVO.kid), (obj) =>
+		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(GKGameVO.kid), (obj) =>
 		{
 			if(obj.code == 1)
 			{
 				int end = DateTime.Now.ToUnixTime();
 				Settings.ServerTime = (obj.server_time + (end - start) / 2);
 				{
-					GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, 11002, AccountProxy.StartGameArgs(), (result) =>
+					GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.START_GAME, AccountProxy.StartGameArgs(), (result) =>
 					{
 						if (result.succ == 1)
 						{
@@ -360,7 +360,7 @@ public partial class NetProxy : Proxy
 	{
 		Dictionary<string,Object> args = new Dictionary<string, Object>();
 		// 重连刷新
-		GKNet.Instance.Send<ReceiveInitJobListVO>(NetAPI.GAME_SERVER, 13006, args, (objList) =>
+		GKNet.Instance.Send<ReceiveInitJobListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_JOB_INFO, args, (objList) =>
 		{
 			CityProxy.Instance.SeedWorkers(objList.list);
 			if(objList.alliance_list != null)
@@ -372,14 +372,14 @@ public partial class NetProxy : Proxy
 		NetProxy.Instance.GetCrossServerList (false);
 
 		// 重连刷新
-		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, 13002, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_CITY_INFO, args, (obj) =>
 		{
 			CityProxy.Instance.Seed(obj);
 			
 		});
 
 		// 重连刷新
-		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, 13001, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, args, (obj) =>
 		{
 			PlayerProxy.Instance.Seed(obj);
 		});

@@ -19,7 +19,7 @@ public class PlayerBuffCommand : SimpleCommand
         var data = new Dictionary<string, object>();
 
         // Buffs are seeded whenever the reply arrives, while the store step is sent immediately.
-        GKNet.Instance.Send<ReceiveInitBuffVO>(NetAPI.GAME_SERVER, 13090, data, obj => {
+        GKNet.Instance.Send<ReceiveInitBuffVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_BUFF, data, obj => {
             BuffProxy.Instance.SeedPlayerBuffs(obj.buff_list);
         }, null, false);
 

@@ -20,7 +20,7 @@ public class PlayerItemCommand : SimpleCommand
 
         // Player items are seeded from the reply. The chain moves on to buffs without waiting for
         // it.
-        GKNet.Instance.Send<ReceiveInitItemVO>(NetAPI.GAME_SERVER, 13008, data, obj => {
+        GKNet.Instance.Send<ReceiveInitItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_ITEM, data, obj => {
             ItemProxy.Instance.SeedPlayerItems(obj.inventory);
         }, null, false);
 

@@ -968,7 +968,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public void SearchPlayer(string playerName, int page = 0)
 	{
-		GKNet.Instance.Send<object>(NetAPI.GAME_SERVER, 13103, 
+		GKNet.Instance.Send<object>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SEARCH_PLAYER, 
 			new Dictionary<string, object>(){{"s_name", playerName},
 											 {"page", page}},
 			(arg) => {

@@ -20,7 +20,7 @@ public class PlayerSkillCommand : SimpleCommand
         var data = new Dictionary<string, object>();
 
         // Player skills are seeded on reply. Alliance research starts immediately.
-        GKNet.Instance.Send<ReceiveInitSkillVO>(NetAPI.GAME_SERVER, 13110, data, obj => {
+        GKNet.Instance.Send<ReceiveInitSkillVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_SKILL, data, obj => {
             SkillProxy.Instance.SeedPlayerSkills(obj.skills);
         }, null, false);
 
