@@ -574,7 +574,7 @@ public partial class NetProxy : Proxy
         dic["allianceid"] = allianceid;
         dic["page"] = Page;
         // The indicator is always shown for this request, whether or not vo is null.
-        NetIndicatorManager.Instance.ShowIndicator(16040, vo);
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.ALLIANCE_COMMENT_GET_LIST, vo);
         GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_COMMENT_GET_LIST, dic, (ApiAllianceCommentVo receive) =>
         {
             CityProxy.Instance.SeedAllianceCommentList(receive);
@@ -592,7 +592,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> dic = new Dictionary<string, object>();
         dic["allianceid"] = allianceid;
         dic["content"] = Content;
-        NetIndicatorManager.Instance.ShowIndicator(16041, vo);
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.ALLIANCE_ADD_COMMENT, vo);
         // The caller's callback runs before the comment list is re-seeded, so it cannot read the
         // new list at that point.
         GKNet.Instance.Send<ApiAllianceCommentVo>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_ADD_COMMENT, dic, (ApiAllianceCommentVo receive) =>
@@ -619,7 +619,7 @@ public partial class NetProxy : Proxy
         dic["number"] = number;
         dic["attr"] = Attr;
         dic["page"] = Page;
-        NetIndicatorManager.Instance.ShowIndicator(16042, vo);
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.ALLIANCE_CHANGE_COMMENT, vo);
 
         // The reply is a single comment, not a list, so only that entry is re-seeded.
         GKNet.Instance.Send<AllianceCommentVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_CHANGE_COMMENT, dic, (AllianceCommentVO receive) =>
@@ -704,7 +704,7 @@ public partial class NetProxy : Proxy
         // Unlike the comment list, the indicator is shown here only when a vo is supplied.
         if (vo != null)
         {
-            NetIndicatorManager.Instance.ShowIndicator(16001, vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.ALLIANCE_RECOMMENT_LIST, vo);
         }
 
         GKNet.Instance.Send<AllianceRecommentResponseVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RECOMMENT_LIST, dict, (AllianceRecommentResponseVO receive) =>

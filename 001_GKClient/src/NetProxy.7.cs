@@ -679,7 +679,7 @@ public partial class NetProxy : Proxy
         {
            
             // The indicator is keyed by the same request id as the send that follows.
-            NetIndicatorManager.Instance.ShowIndicator(13105, indicator);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.REQUEST_WISH, indicator);
             GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_WISH, args,
                 (receive) =>
                 {
@@ -696,7 +696,7 @@ public partial class NetProxy : Proxy
         args.Add("type", Type);
         // The indicator is shown before the send. Results reach the interface only through
         // RankProxy.
-        NetIndicatorManager.Instance.ShowIndicator(14001, indicator);
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_RANK_LIST, indicator);
         GKNet.Instance.Send<RankListServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_RANK_LIST, args,
             (receive) =>
             {

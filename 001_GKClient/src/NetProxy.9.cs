@@ -22,8 +22,8 @@ public partial class NetProxy : Proxy
             // info_type selects what 11008 returns: 2 is the king list here, 1 is titles and 3 is
             // gifts in the two methods below.
             args["info_type"] = 2;
-            NetIndicatorManager.Instance.ShowIndicator(11008, vo);
-            GKNet.Instance.GuestSend<ReceiveThroneKingListVO>(host, 11008, args,
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL, vo);
+            GKNet.Instance.GuestSend<ReceiveThroneKingListVO>(host, NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL, args,
                 receive =>
                 {
                     // The result is stored under CurrentKid, the kingdom being viewed, not under
@@ -37,7 +37,7 @@ public partial class NetProxy : Proxy
         }
         else
         {
-            NetIndicatorManager.Instance.ShowIndicator(17002, vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_THRONE_KING_LIST, vo);
             GKNet.Instance.Send<ReceiveThroneKingListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_KING_LIST, args,
                 receive =>
                 {
@@ -58,8 +58,8 @@ public partial class NetProxy : Proxy
         {
             string host = ServerProxy.Instance.GetCurrentServerVO().Address;
             args["info_type"] = 1;
-            NetIndicatorManager.Instance.ShowIndicator(11008, vo);
-            GKNet.Instance.GuestSend<ReceiveThroneTitlesVO>(host, 11008, args,
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL, vo);
+            GKNet.Instance.GuestSend<ReceiveThroneTitlesVO>(host, NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL, args,
                 receive =>
                 {
                     ThroneBattleProxy.Instance.SeedThroneTitles(receive.titles, GKGameVO.CurrentKid);
@@ -71,7 +71,7 @@ public partial class NetProxy : Proxy
         }
         else
         {
-            NetIndicatorManager.Instance.ShowIndicator(17003, vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_THRONE_TITLES, vo);
             GKNet.Instance.Send<ReceiveThroneTitlesVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_TITLES, args,
                 receive =>
                 {
@@ -92,8 +92,8 @@ public partial class NetProxy : Proxy
         {
             string host = ServerProxy.Instance.GetCurrentServerVO().Address;
             args["info_type"] = 3;
-            NetIndicatorManager.Instance.ShowIndicator(11008, vo);
-            GKNet.Instance.GuestSend<ReceiveThroneGiftsVO>(host, 11008, args,
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL, vo);
+            GKNet.Instance.GuestSend<ReceiveThroneGiftsVO>(host, NetAPI.SendAPI.GET_GUEST_THRONE_DETAIL, args,
                 receive =>
                 {
                     ThroneBattleProxy.Instance.SeedThroneGifts(receive.king_gifts, GKGameVO.CurrentKid);
@@ -109,7 +109,7 @@ public partial class NetProxy : Proxy
             // info_type.
             args["player_id"] = player_id;
 
-            NetIndicatorManager.Instance.ShowIndicator(17004, vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_THRONE_GIFTS, vo);
             GKNet.Instance.Send<ReceiveThroneGiftsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_THRONE_GIFTS, args,
                 receive =>
                 {
@@ -285,7 +285,7 @@ public partial class NetProxy : Proxy
         // indicator is shown.
         if (PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"])))
         {
-            NetIndicatorManager.Instance.ShowIndicator(13021, vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.TROOP_TRAIN, vo);
             GKNet.Instance.Send<ReceiveTrainVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.TROOP_TRAIN, args,
                 receive =>
                 {
@@ -330,7 +330,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gems))
         {
-            NetIndicatorManager.Instance.ShowIndicator(13022, _Vo);
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.TROOP_INSTANT_TRAIN, _Vo);
             GKNet.Instance.Send<ReceiveInstantTrainVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.TROOP_INSTANT_TRAIN, args,
             receive =>
             {
@@ -541,7 +541,7 @@ public partial class NetProxy : Proxy
     public void GetPeddlerItems(Action<GetPeddlerItemsVO> callback = null, Action error = null, NetIndicatorVO vo = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        NetIndicatorManager.Instance.ShowIndicator(13043, vo);
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_PEDDLER_ITEMS, vo);
         GKNet.Instance.Send1<GetPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_PEDDLER_ITEMS, args, delegate(GetPeddlerItemsVO obj)
         {
             // The gold refresh count from the shop is cached on CityProxy so the city peddler flag

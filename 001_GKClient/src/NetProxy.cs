@@ -341,7 +341,7 @@ public partial class NetProxy : Proxy
 	{
 		GKNet.Instance.Open<Dictionary<string, string>>(Address, (payload) =>
 		                                                {
-			GKNet.Instance.GuestSend<ReceiveVerifyGameServerVO>(Address, 11000, AccountProxy.GameSvrArgs(KingdomID), (obj) =>
+			GKNet.Instance.GuestSend<ReceiveVerifyGameServerVO>(Address, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(KingdomID), (obj) =>
 			                                                    {
 				if(obj.code == 1)
 				{

@@ -329,9 +329,9 @@ public class ScoutListItem : ViewListItem {
 				dict.Add("player1",content.playerName);
 			ToasterProxy.Instance.ShowToaster(I18n.T("toaster.share.battlefield"),"common_tanhao");
 			if (AppVersion.IS_ARABIC_VERSION)
-				NetProxy.Instance.OnSendChatMessage(12002,I18n.T("share.information.name",dict) + " [url=" + content.id + "*" + content.type + "][u][9d1e0c] " ,null,null);
+				NetProxy.Instance.OnSendChatMessage(NetAPI.SendAPI.CHAT_ALLIANCE,I18n.T("share.information.name",dict) + " [url=" + content.id + "*" + content.type + "][u][9d1e0c] " ,null,null);
 			else
-				NetProxy.Instance.OnSendChatMessage(12002,"[url="+content.id + "*" + content.type + "][u][9d1e0c]" + I18n.T("share.information.name",dict) + "[-][/u][/url]",null,null);
+				NetProxy.Instance.OnSendChatMessage(NetAPI.SendAPI.CHAT_ALLIANCE,"[url="+content.id + "*" + content.type + "][u][9d1e0c]" + I18n.T("share.information.name",dict) + "[-][/u][/url]",null,null);
 		}
 	}
 }

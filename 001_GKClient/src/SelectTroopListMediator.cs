@@ -187,13 +187,13 @@ public class SelectTroopListMediator : GKContentMediator
 				}
 				else
 				{
-					NetIndicatorManager.Instance.ShowIndicator (13026, new NetIndicatorVO (){ POS = INDICATOR_POS.LIST, Mask = true, trigger = TroopList.list.gameObject});
+					NetIndicatorManager.Instance.ShowIndicator (NetAPI.SendAPI.GET_TROOP_SETTING_LIST, new NetIndicatorVO (){ POS = INDICATOR_POS.LIST, Mask = true, trigger = TroopList.list.gameObject});
 					NetProxy.Instance.GetTroopSettingsList(delegate(GKServer.TroopSettingList receive) { 
 						// The reply can arrive after the view is closed; a null TroopList means
 						// there is nothing left to update.
 						if(TroopList != null)
 						{
-							NetIndicatorManager.Instance.HideIndicator(13026);
+							NetIndicatorManager.Instance.HideIndicator(NetAPI.SendAPI.GET_TROOP_SETTING_LIST);
 							settings = receive;
 							UpdateTroopSettingCount(mode, fromCancel);
 						}
@@ -304,11 +304,11 @@ public class SelectTroopListMediator : GKContentMediator
 						// and close the markup tags.
 						if(SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)
 						{
-							NetProxy.Instance.OnSendChatMessage(12002, SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + " [url=" + info + "*99999][u][9d1e0c] ", null, null, null);
+							NetProxy.Instance.OnSendChatMessage(NetAPI.SendAPI.CHAT_ALLIANCE, SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + " [url=" + info + "*99999][u][9d1e0c] ", null, null, null);
 						}
 						else
 						{
-							NetProxy.Instance.OnSendChatMessage(12002, "[url=" + info + "*99999][u][9d1e0c]" + SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + "[-][/u][/url]", null, null, null);
+							NetProxy.Instance.OnSendChatMessage(NetAPI.SendAPI.CHAT_ALLIANCE, "[url=" + info + "*99999][u][9d1e0c]" + SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + "[-][/u][/url]", null, null, null);
 						}
 
 					
