@@ -263,7 +263,7 @@ public partial class NetProxy : Proxy
         });        
     }
     //-------------------cross server ---
-    public void OnTrain(long workerId, int trainNum, TroopVO obj, Dictionary<string, long> resources = null, NetIndicatorVO vo = null)
+    public void OnTrain(long workerId, int trainNum, TroopVO troop, Dictionary<string, long> resources = null, NetIndicatorVO vo = null)
     {
         int buyAndUse = 0;
 
@@ -274,7 +274,7 @@ public partial class NetProxy : Proxy
 
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("jw_id", workerId);
-        args.Add("troop_type", obj.type_id);
+        args.Add("troop_type", troop.type_id);
         args.Add("troop_count", trainNum);
         // resources is passed by ref, so the wrapped dictionary replaces the caller's value and is
         // the one read for "gold" below.
@@ -321,10 +321,10 @@ public partial class NetProxy : Proxy
             error);
     }
 
-    public void OnInstantTrain(int trainNum, TroopVO obj, int gems, NetIndicatorVO _Vo = null)
+    public void OnInstantTrain(int trainNum, TroopVO troop, int gems, NetIndicatorVO _Vo = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        args.Add("troop_type", obj.type_id);
+        args.Add("troop_type", troop.type_id);
         args.Add("troop_count", trainNum);
         args.Add("gems", gems);
 
@@ -344,7 +344,7 @@ public partial class NetProxy : Proxy
                 }
                 // Instant training has no worker on the server side, so a throwaway TroopWorker
                 // holding only type and count is built to drive the finish toaster.
-                var worker = new TroopWorker() { t_count = trainNum, t_type = obj.type_id};
+                var worker = new TroopWorker() { t_count = trainNum, t_type = troop.type_id};
                 TroopProxy.Instance.ShowTrainFinishToaster(worker);
             });
         }
@@ -390,12 +390,12 @@ public partial class NetProxy : Proxy
         if (isChooseBox)
             args.Add("index", (int)index);
         
-        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_USE, args, delegate(ReceiveUseItemVO  obj) {
+        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_USE, args, delegate(ReceiveUseItemVO  receive) {
             // Errors while applying the response are logged and swallowed so the callback still
             // runs.
             try
             {
-                ReceiveUseItem(obj);
+                ReceiveUseItem(receive);
             }
             catch(Exception ex)
             {
@@ -413,22 +413,22 @@ public partial class NetProxy : Proxy
         args.Add("item_id", itemId);
         args.Add("item_count", count);
 
-        GKNet.Instance.Send1<ReceiveBuyItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_BUY, args, delegate(ReceiveBuyItemVO obj)
+        GKNet.Instance.Send1<ReceiveBuyItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_BUY, args, delegate(ReceiveBuyItemVO receive)
         {
             try
             {
                 // A null response leaves local state untouched, but the callback below still runs.
-                if (obj == null)
+                if (receive == null)
                     return;
                    
-                if(obj.item != null)
+                if(receive.item != null)
                 {
-                    ItemProxy.Instance.ChangePlayerItems(obj.item);
+                    ItemProxy.Instance.ChangePlayerItems(receive.item);
                 }
                   
                 
-                if(obj.player_resource != null)
-                    PlayerProxy.Instance.SeedResource(obj.player_resource); 
+                if(receive.player_resource != null)
+                    PlayerProxy.Instance.SeedResource(receive.player_resource); 
                 
                 
             }
@@ -459,11 +459,11 @@ public partial class NetProxy : Proxy
         if (isChooseBox)
             args.Add("index", (int)index);
         
-        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_BUY_AND_USE, args, delegate(ReceiveUseItemVO obj)
+        GKNet.Instance.Send1<ReceiveUseItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ITEM_BUY_AND_USE, args, delegate(ReceiveUseItemVO receive)
         {
             try
             {
-                ReceiveUseItem(obj);
+                ReceiveUseItem(receive);
             }
             catch (System.Exception e)
             {
@@ -479,62 +479,62 @@ public partial class NetProxy : Proxy
     /// Applies only the parts of a use-item response that are present; each field is optional and
     /// checked for null before seeding.
     /// </summary>
-    private void ReceiveUseItem(ReceiveUseItemVO obj)
+    private void ReceiveUseItem(ReceiveUseItemVO receive)
     {
-        if (obj == null)
+        if (receive == null)
             return;
 
-        if (obj.player_resource != null)
-            PlayerProxy.Instance.SeedResource(obj.player_resource);
-        if (obj.item != null)
+        if (receive.player_resource != null)
+            PlayerProxy.Instance.SeedResource(receive.player_resource);
+        if (receive.item != null)
         {
-            ItemProxy.Instance.ChangePlayerItems(obj.item);
+            ItemProxy.Instance.ChangePlayerItems(receive.item);
         }
             
 
-        if (obj.player_buff != null)
+        if (receive.player_buff != null)
         {
             // changeBuff may return null, and then no buff workers are set.
-            var buffvo = BuffProxy.Instance.changeBuff(obj.player_buff);
+            var buffvo = BuffProxy.Instance.changeBuff(receive.player_buff);
             if (buffvo != null)
             {
                 BuffProxy.Instance.setBuffWorkers(buffvo);
             }
         }
 
-        if (obj.player_config != null)
-            PlayerProxy.Instance.SeedConfig(obj.player_config);
+        if (receive.player_config != null)
+            PlayerProxy.Instance.SeedConfig(receive.player_config);
    
-        if (obj.player_wish != null)
+        if (receive.player_wish != null)
         {
-            WishingTreeProxy.Instance.Seed(obj.player_wish);
+            WishingTreeProxy.Instance.Seed(receive.player_wish);
         }
 
-        if (obj.rewards != null)
+        if (receive.rewards != null)
         {
             ////宝箱展示
-            GameRewardsProxy.Instance.NotifyChestObtainView(obj.rewards);
-            GameRewardsProxy.Instance.SeedRewards(obj.rewards);
+            GameRewardsProxy.Instance.NotifyChestObtainView(receive.rewards);
+            GameRewardsProxy.Instance.SeedRewards(receive.rewards);
         }
-        if (obj.inventory != null)
-            ItemProxy.Instance.ChangePlayerItems(obj.inventory);
+        if (receive.inventory != null)
+            ItemProxy.Instance.ChangePlayerItems(receive.inventory);
 
-        if(obj.job != null)
-            CityProxy.Instance.SeedWorker(obj.job);
+        if(receive.job != null)
+            CityProxy.Instance.SeedWorker(receive.job);
 
         // int.MinValue marks that the response carried no swords value; any other value, zero
         // included, is applied.
-        if (obj.swords != int.MinValue)
+        if (receive.swords != int.MinValue)
         {
-            SmallGameProxy.Instance.SeedMonsterInfo(null, null, obj.swords);
+            SmallGameProxy.Instance.SeedMonsterInfo(null, null, receive.swords);
             SendNotification(new DefaultNotication("resource_change"));
         }
 		
 		// Only a positive chip balance triggers the update notification, so a balance of zero is
 		// never pushed to the interface.
-		if (obj.chip_balance > 0)
+		if (receive.chip_balance > 0)
 		{
-			SendNotification(new ChipBalanceNotification("update_chip_balance", obj.chip_balance));
+			SendNotification(new ChipBalanceNotification("update_chip_balance", receive.chip_balance));
 		}
     }
     
@@ -542,14 +542,14 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_PEDDLER_ITEMS, vo);
-        GKNet.Instance.Send1<GetPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_PEDDLER_ITEMS, args, delegate(GetPeddlerItemsVO obj)
+        GKNet.Instance.Send1<GetPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_PEDDLER_ITEMS, args, delegate(GetPeddlerItemsVO receive)
         {
             // The gold refresh count from the shop is cached on CityProxy so the city peddler flag
             // can be updated without another request.
-            CityProxy.Instance.peddlerRefreshCount = obj.time_limit_shop.gold_refresh_count;
+            CityProxy.Instance.peddlerRefreshCount = receive.time_limit_shop.gold_refresh_count;
             SendNotification(new DefaultNotication("update_city_peddler_flag"));
             if (callback != null)
-                callback(obj);
+                callback(receive);
         }, error);
     }
     
@@ -557,51 +557,51 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["item_id"] = id;
-        GKNet.Instance.Send1<BuyPeddlerItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUY_PEDDLER_ITEM, args, delegate(BuyPeddlerItemVO obj)
+        GKNet.Instance.Send1<BuyPeddlerItemVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUY_PEDDLER_ITEM, args, delegate(BuyPeddlerItemVO receive)
         {
-            if (obj.rewards != null)
+            if (receive.rewards != null)
             {
                 // The reward effect and seeding only run when the rewards include inventory;
                 // config, resources and alliance are applied on their own.
-                if (obj.rewards.inventory != null)
+                if (receive.rewards.inventory != null)
                 {
                     // Changed rewards are computed before SeedRewards so the difference against
                     // the current inventory is still visible.
-                    var items = GameRewardsProxy.Instance.GetChangeRewards(obj.rewards);
-                    GameRewardsProxy.Instance.SeedRewards(obj.rewards);
-                    SendNotification(new OpenRewardsEffectNotication(pos, obj.rewards, items));
+                    var items = GameRewardsProxy.Instance.GetChangeRewards(receive.rewards);
+                    GameRewardsProxy.Instance.SeedRewards(receive.rewards);
+                    SendNotification(new OpenRewardsEffectNotication(pos, receive.rewards, items));
                 }
-                if (obj.rewards.player_config != null)
-                    PlayerProxy.Instance.SeedConfig(obj.rewards.player_config);
+                if (receive.rewards.player_config != null)
+                    PlayerProxy.Instance.SeedConfig(receive.rewards.player_config);
 
-                if (obj.rewards.player_resource != null)
-                    PlayerProxy.Instance.SeedResource(obj.rewards.player_resource);
+                if (receive.rewards.player_resource != null)
+                    PlayerProxy.Instance.SeedResource(receive.rewards.player_resource);
 
-                if (obj.rewards.alliance!= null)
-                    AllianceProxy.Instance.SeedAllianceVO(obj.rewards.alliance);
+                if (receive.rewards.alliance!= null)
+                    AllianceProxy.Instance.SeedAllianceVO(receive.rewards.alliance);
             }
 
-            CityProxy.Instance.peddlerRefreshCount = obj.time_limit_shop.gold_refresh_count;
+            CityProxy.Instance.peddlerRefreshCount = receive.time_limit_shop.gold_refresh_count;
 
             SendNotification(new DefaultNotication("update_city_peddler_flag"));
             if (callback != null)
-                callback(obj);
+                callback(receive);
         }, error);
     }
     
     public void RefreshPeddlerItems(Action<RefreshPeddlerItemsVO> callback = null, Action error = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send1<RefreshPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REFRESH_PEDDLER_ITEMS, args, delegate (RefreshPeddlerItemsVO obj)
+        GKNet.Instance.Send1<RefreshPeddlerItemsVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REFRESH_PEDDLER_ITEMS, args, delegate (RefreshPeddlerItemsVO receive)
         {
-            if (obj.player_resource != null)
-                PlayerProxy.Instance.SeedResource(obj.player_resource);
+            if (receive.player_resource != null)
+                PlayerProxy.Instance.SeedResource(receive.player_resource);
 
-            CityProxy.Instance.peddlerRefreshCount = obj.time_limit_shop.gold_refresh_count;
+            CityProxy.Instance.peddlerRefreshCount = receive.time_limit_shop.gold_refresh_count;
 
             SendNotification(new DefaultNotication("update_city_peddler_flag"));
             if (callback != null)
-                callback(obj);
+                callback(receive);
         }, error);
     }
 
@@ -636,15 +636,15 @@ public partial class NetProxy : Proxy
             param.Add("buy_and_use", buyAndUse);
 
             GKNet.Instance.Send<ReceiveHealTroopVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_START_CURE, param,
-                obj =>
+                receive =>
                 {
-                    PlayerProxy.Instance.SeedResource(obj.player_resource);
-                    if (obj.item != null)
+                    PlayerProxy.Instance.SeedResource(receive.player_resource);
+                    if (receive.item != null)
                     {
-                        ItemProxy.Instance.ChangePlayerItems(obj.item);
+                        ItemProxy.Instance.ChangePlayerItems(receive.item);
                     }
-                    CityProxy.Instance.SeedWorker(obj.job);
-                    HospitalProxy.Instance.SeedHospital(obj.hold_troops, obj.cure_troops);
+                    CityProxy.Instance.SeedWorker(receive.job);
+                    HospitalProxy.Instance.SeedHospital(receive.hold_troops, receive.cure_troops);
                 });
         }        
     }
@@ -676,29 +676,29 @@ public partial class NetProxy : Proxy
         if (PlayerProxy.Instance.HasEnoughGold(gold))
         {        
             GKNet.Instance.Send<ReceiveInstantHealTroopVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_INSTANT_CURE, param,
-                obj =>
+                receive =>
                 {
-                    PlayerProxy.Instance.SeedResource(obj.player_resource);
-                    HospitalProxy.Instance.SeedHospital(obj.hold_troops, obj.cure_troops);
+                    PlayerProxy.Instance.SeedResource(receive.player_resource);
+                    HospitalProxy.Instance.SeedHospital(receive.hold_troops, receive.cure_troops);
                     // Instant heal is both seeded and collected at once, since there is no worker
                     // to collect from later.
-                    HospitalProxy.Instance.CollectHospital(obj.cure_troops);
-                    if (obj.item != null)
+                    HospitalProxy.Instance.CollectHospital(receive.cure_troops);
+                    if (receive.item != null)
                     {
-                        ItemProxy.Instance.ChangePlayerItems(obj.item);
+                        ItemProxy.Instance.ChangePlayerItems(receive.item);
                     }
-                    if (obj.troops != null)
+                    if (receive.troops != null)
                     {
                         // The toaster shows the change in city troop total, e.g. 1200 before and
                         // 1250 after seeding shows 50.
                         int before = CityProxy.Instance.getTotalCityTroop();	// Will +- after seed troop
 
-                        CityProxy.Instance.SeedTroops(obj.troops);
+                        CityProxy.Instance.SeedTroops(receive.troops);
                         int after = CityProxy.Instance.getTotalCityTroop();
                         HospitalProxy.Instance.showHospitalFinishToaster(after - before);
                     }
-                    if (obj.player_config != null)
-                        PlayerProxy.Instance.SeedConfig(obj.player_config); 
+                    if (receive.player_config != null)
+                        PlayerProxy.Instance.SeedConfig(receive.player_config); 
                 });    
         }
     }
@@ -708,14 +708,14 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> param = new Dictionary<string, object>();
         param.Add("jw_id", workerId);
         GKNet.Instance.Send<ReceiveHospitalCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.HOSPITAL_COLLECT, param,
-            obj =>
+            receive =>
             {
-                HospitalProxy.Instance.CollectHospital(obj.cure_troops);
-                CityProxy.Instance.SeedTroops(obj.troops);
-                CityProxy.Instance.SeedWorker(obj.job);
-                if (obj.player_config != null)
+                HospitalProxy.Instance.CollectHospital(receive.cure_troops);
+                CityProxy.Instance.SeedTroops(receive.troops);
+                CityProxy.Instance.SeedWorker(receive.job);
+                if (receive.player_config != null)
                 {
-                    PlayerProxy.Instance.SeedConfig(obj.player_config);
+                    PlayerProxy.Instance.SeedConfig(receive.player_config);
                 }
                 if (callback != null)
                 {
@@ -735,14 +735,14 @@ public partial class NetProxy : Proxy
         param.Add("utype", utype);
         param.Add("ucount", ucount);
         GKNet.Instance.Send<ReceiveDismissTroopInCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DISMISS_TROOP_INCITY, param,
-            obj =>
+            receive =>
             {
-                CityProxy.Instance.SeedTroops(obj.troops);
-                CityProxy.Instance.SeedTraps(obj.traps);
-                PlayerProxy.Instance.SeedResource(obj.player_resource);
-                if (obj.player_config != null)
+                CityProxy.Instance.SeedTroops(receive.troops);
+                CityProxy.Instance.SeedTraps(receive.traps);
+                PlayerProxy.Instance.SeedResource(receive.player_resource);
+                if (receive.player_config != null)
                 {
-                    PlayerProxy.Instance.SeedConfig(obj.player_config);
+                    PlayerProxy.Instance.SeedConfig(receive.player_config);
                 }
                 TroopProxy.Instance.ShowDismissToaster(utype, ucount);
             });
@@ -754,10 +754,10 @@ public partial class NetProxy : Proxy
         param.Add("utype", utype); 
         param.Add("ucount", ucount);
         GKNet.Instance.Send<ReceiveDismissTroopWoundedVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.DISMISS_TROOP_WOUNDED, param, 
-            obj =>
+            receive =>
             {
                 // Only held troops are reseeded; null is passed for cure troops.
-                HospitalProxy.Instance.SeedHospital(obj.hold_troops, null);
+                HospitalProxy.Instance.SeedHospital(receive.hold_troops, null);
             });
     }
 

@@ -46,35 +46,35 @@ public partial class NetProxy : Proxy
 	public void VerifyLineServer()
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.VERIFY_LINESERVER;
-		GKNet.Instance.Send<ReceiveVerifyLineServerVO>(NetAPI.LINE_SERVER, NetAPI.SendAPI.VERIFY_LINE_SERVER, GKPlatform.Instance.LineSvrArgs(), (obj) =>
+		GKNet.Instance.Send<ReceiveVerifyLineServerVO>(NetAPI.LINE_SERVER, NetAPI.SendAPI.VERIFY_LINE_SERVER, GKPlatform.Instance.LineSvrArgs(), (receive) =>
 		{
 			// A line server that answers with succ 0 and a positive port is redirecting the
 			// client. The new address replaces LINE_SERVER, and ConnectServer opens it and
 			// verifies again, so redirects can chain until one answers with succ 1.
-			if(obj.succ == 0 && obj.port > 0)
+			if(receive.succ == 0 && receive.port > 0)
 			{
 				// The current line socket is closed after a delay, before LINE_SERVER is
 				// overwritten. The close therefore targets the old address and not the redirect
 				// target.
 				GKNet.Instance.DelayClose(NetAPI.LINE_SERVER, null);
 				
-				NetAPI.LINE_SERVER_IP = obj.ip;
-				NetAPI.LINE_SERVER = NetAPI.URL_WS + obj.ip + ":" + NetAPI.WS_PORT(obj.port.ToString()) + "/websocket";
-				NetAPI.LINE_PORT = obj.port.ToString();
+				NetAPI.LINE_SERVER_IP = receive.ip;
+				NetAPI.LINE_SERVER = NetAPI.URL_WS + receive.ip + ":" + NetAPI.WS_PORT(receive.port.ToString()) + "/websocket";
+				NetAPI.LINE_PORT = receive.port.ToString();
 
 				ConnectServer(NetAPI.LINE_SERVER);
 			}
-			else if (Utils.isMaintance(obj.maintaince_time))
+			else if (Utils.isMaintance(receive.maintaince_time))
 			{
-				SendNotification(new NetErrorNotication("server_maintance", obj.maintaince_time));
+				SendNotification(new NetErrorNotication("server_maintance", receive.maintaince_time));
 			}
-			else if (obj.succ == 1 && obj.userid != 0)
+			else if (receive.succ == 1 && receive.userid != 0)
 			{
 				GKPrefs.SetNewGameFlag (0);
-				PlayerProxy.Instance.UserId = obj.userid;
-                AccountProxy.UserID = obj.userid;
-                AccountProxy.OrgMobileID = obj.org_mobile_id;
-                AccountProxy.LOGIN_TOKEN = obj.token;
+				PlayerProxy.Instance.UserId = receive.userid;
+                AccountProxy.UserID = receive.userid;
+                AccountProxy.OrgMobileID = receive.org_mobile_id;
+                AccountProxy.LOGIN_TOKEN = receive.token;
 
 				// The line server is no longer needed once the game server address is known. Timer
 				// disposal waits until that socket has finished closing.
@@ -84,21 +84,21 @@ public partial class NetProxy : Proxy
 
 				});
 
-				NetAPI.GAME_PORT = NetAPI.WS_PORT(obj.port.ToString());
-				NetAPI.GAME_SERVER_IP = obj.ip;
+				NetAPI.GAME_PORT = NetAPI.WS_PORT(receive.port.ToString());
+				NetAPI.GAME_SERVER_IP = receive.ip;
 				NetAPI.GAME_SERVER = NetAPI.URL_WS + NetAPI.GAME_SERVER_IP + ":" + NetAPI.GAME_PORT + "/websocket";
 
-				NetAPI.GDS_SERVER = obj.gds_url;
-				NetAPI.VERSION_SERVER = obj.bundle_url;
-				NetAPI.BUNDLE_SERVER = obj.bundle_url;
-				NetAPI.UPGRADE_SERVER = obj.upgrade_url;
+				NetAPI.GDS_SERVER = receive.gds_url;
+				NetAPI.VERSION_SERVER = receive.bundle_url;
+				NetAPI.BUNDLE_SERVER = receive.bundle_url;
+				NetAPI.UPGRADE_SERVER = receive.upgrade_url;
 
                 // The kingdom id is set here because VerifyGameServer reads GKGameVO.kid when it
                 // builds its verify arguments.
-                GKGameVO.kid = GKGameVO.CurrentKid = obj.current_world;
-				AccountProxy.newUser = obj.new_user;
+                GKGameVO.kid = GKGameVO.CurrentKid = receive.current_world;
+				AccountProxy.newUser = receive.new_user;
 				
-				AppsFlyerProxy.Instance.setCustomerUserID(obj.userid.ToString());
+				AppsFlyerProxy.Instance.setCustomerUserID(receive.userid.ToString());
 				AppsFlyerProxy.Instance.InitAppsFlyer();
 				ConnectGameServer();
 			}
@@ -109,7 +109,7 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.CONNECT_GAMESERVER;
 		GKLog.PrintfWarning ("Start ConnectGameServer ...");
-		GKNet.Instance.Open<Dictionary<string, string>>(NetAPI.GAME_SERVER, (obj) =>
+		GKNet.Instance.Open<Dictionary<string, string>>(NetAPI.GAME_SERVER, (payload) =>
 		{
 			VerifyGameServer();
 		});
@@ -119,16 +119,16 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.VERIFY_GAMESERVER;
 		int start = DateTime.Now.ToUnixTime();
-		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(GKGameVO.kid), (obj) =>
+		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(GKGameVO.kid), (receive) =>
 		{
-			if(obj.code == 1)
+			if(receive.code == 1)
 			{
 				int end = DateTime.Now.ToUnixTime();
 				// Midpoint latency correction: the reply is assumed to leave the server halfway
 				// through the round trip. With a server_time of 1000 and a 4 s round trip,
 				// ServerTime becomes 1002. Times are whole Unix seconds, so trips under 2 s add
 				// nothing.
-				Settings.ServerTime = (obj.server_time + (end - start) / 2);
+				Settings.ServerTime = (receive.server_time + (end - start) / 2);
 				VerifyPlayer();
 			}
 		});
@@ -139,9 +139,9 @@ public partial class NetProxy : Proxy
 		StartUpProxy.Instance.LoadingStep = LoadingStep.VERIFY_PLAYER;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
 		GKLog.Printf("---- #5 check player . ");
-		GKNet.Instance.Send<ReceiveCheckPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CHECK_PLAYER, args, (obj) =>
+		GKNet.Instance.Send<ReceiveCheckPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CHECK_PLAYER, args, (receive) =>
 		{
-			if (obj.succ == 1)
+			if (receive.succ == 1)
 			{
 				// The kingdom list is requested alongside StartGame and is not part of the ordered
 				// chain.
@@ -155,10 +155,10 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.START_GAME_SERVER;
 		GKLog.Printf("---- #5 start game . ");
-		GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.START_GAME, AccountProxy.StartGameArgs(), (obj) =>
+		GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.START_GAME, AccountProxy.StartGameArgs(), (receive) =>
 		{
 			GKLog.Printf("---- #6 start game receive. ");
-			if(obj.succ == 1)
+			if(receive.succ == 1)
 			{
 				// Alliance info is loaded only after player info, because InitAllianceInfo reads
 				// PlayerProxy.allianceID, which Seed fills.
@@ -168,9 +168,9 @@ public partial class NetProxy : Proxy
 			}
 			else
 			{
-				if (Utils.isForbidLogin(obj.forbid_endtime))
+				if (Utils.isForbidLogin(receive.forbid_endtime))
 				{
-					SendNotification(new NetErrorNotication("forbid_login", obj.forbid_endtime));
+					SendNotification(new NetErrorNotication("forbid_login", receive.forbid_endtime));
 				}
 			}
 		});
@@ -180,19 +180,19 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.INIT_PLAYER_INFO;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
-		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, args, (receive) =>
 		{
 			GKLog.Printf("---- #7 init player. ");
 			// If player_id is 0 or negative, the callback never runs, and the loading chain stops
 			// at INIT_PLAYER_INFO.
-			if (obj.player_id > 0)
+			if (receive.player_id > 0)
 			{
 				GKLog.Printf("---- #7 init player. ");
-				PlayerProxy.Instance.Seed(obj);
+				PlayerProxy.Instance.Seed(receive);
 				// A cachebreaker below 1 leaves the current value unchanged.
-				if(obj.bundle_version_cachebreaker >= 1)
+				if(receive.bundle_version_cachebreaker >= 1)
 				{
-					GKGameVO.bundle_version_cachebreaker = obj.bundle_version_cachebreaker;
+					GKGameVO.bundle_version_cachebreaker = receive.bundle_version_cachebreaker;
 				}
 				
 				SDKTrackerCallbacks.Instance.UploadUserData();
@@ -230,10 +230,10 @@ public partial class NetProxy : Proxy
 	{
 		StartUpProxy.Instance.LoadingStep = LoadingStep.INIT_CITY_INFO;
 		Dictionary<string, Object> args = new Dictionary<string, Object> ();
-		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_CITY_INFO, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_CITY_INFO, args, (receive) =>
 		{
 			GKLog.Printf("---- #8 init city. ");
-			CityProxy.Instance.Seed(obj);
+			CityProxy.Instance.Seed(receive);
 
 			InitTroopInfo();
 		});
@@ -312,12 +312,12 @@ public partial class NetProxy : Proxy
 	public void ReconnectGameServer(Action callback = null)
 	{
 		int start = DateTime.Now.ToUnixTime();
-		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(GKGameVO.kid), (obj) =>
+		GKNet.Instance.Send<ReceiveVerifyGameServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(GKGameVO.kid), (receive) =>
 		{
-			if(obj.code == 1)
+			if(receive.code == 1)
 			{
 				int end = DateTime.Now.ToUnixTime();
-				Settings.ServerTime = (obj.server_time + (end - start) / 2);
+				Settings.ServerTime = (receive.server_time + (end - start) / 2);
 				{
 					GKNet.Instance.Send<ReceiveStartGameVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.START_GAME, AccountProxy.StartGameArgs(), (result) =>
 					{
@@ -341,9 +341,9 @@ public partial class NetProxy : Proxy
 	{
 		GKNet.Instance.Open<Dictionary<string, string>>(Address, (payload) =>
 		                                                {
-			GKNet.Instance.GuestSend<ReceiveVerifyGameServerVO>(Address, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(KingdomID), (obj) =>
+			GKNet.Instance.GuestSend<ReceiveVerifyGameServerVO>(Address, NetAPI.SendAPI.VERIFY_GAME_SERVER, AccountProxy.GameSvrArgs(KingdomID), (receive) =>
 			                                                    {
-				if(obj.code == 1)
+				if(receive.code == 1)
 				{
 					if(callback != null)
 						callback();
@@ -372,16 +372,16 @@ public partial class NetProxy : Proxy
 		NetProxy.Instance.GetCrossServerList (false);
 
 		// 重连刷新
-		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_CITY_INFO, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitCityVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_CITY_INFO, args, (receive) =>
 		{
-			CityProxy.Instance.Seed(obj);
+			CityProxy.Instance.Seed(receive);
 			
 		});
 
 		// 重连刷新
-		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, args, (obj) =>
+		GKNet.Instance.Send<ReceiveInitPlayerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.INIT_PLAYER_INFO, args, (receive) =>
 		{
-			PlayerProxy.Instance.Seed(obj);
+			PlayerProxy.Instance.Seed(receive);
 		});
 
 		// 重连刷新
