@@ -19,10 +19,10 @@ public class QuestTutorialMonitorMediator : Mediator {
 	/// CheckIfStartTutorial throws.
 	/// </summary>
 	static private readonly Dictionary<int, System.Type> m_QuestTutorialTaskClassMap = new Dictionary<int, Type> {
-		{ 1, typeof(BuildingQuestTutorialTask) },
-    { 2, typeof(TroopQuestTutorialTask) },
-    { 3, typeof(ResearchQuestTutorialTask) },
-    { 16, typeof(BuildingQuestTutorialTask) },
+		{ (int)MissionTypeConstans.MISSION_TYPE_BUILDING, typeof(BuildingQuestTutorialTask) },
+    { (int)MissionTypeConstans.MISSION_TYPE_RECRUIT, typeof(TroopQuestTutorialTask) },
+    { (int)MissionTypeConstans.MISSION_TYPE_TECHNOLOGY, typeof(ResearchQuestTutorialTask) },
+    { (int)MissionTypeConstans.MISSION_TYPE_BUILD_UNIT, typeof(BuildingQuestTutorialTask) },
     { 21, typeof(TroopQuestTutorialTask) },
     { 22, typeof(ResearchQuestTutorialTask) },
   };
@@ -67,7 +67,7 @@ public class QuestTutorialMonitorMediator : Mediator {
 		if(MainGame.Instance.frame.HaveOpenWindows)
 			return;
        MenuList menulist = MainGame.Instance.currentMenuList;
-	       if(menulist != null && (int)menulist.inWhere == 0 && menulist.Visible)
+	       if(menulist != null && menulist.inWhere == MenuList.IN_WHERE.IN_CITY && menulist.Visible)
 				return;
 		if(QuickWindow.instance.IsShowUI)
 			return;
@@ -119,7 +119,7 @@ public class QuestTutorialMonitorMediator : Mediator {
 	if(MonoBehaviour.FindObjectOfType<GKFrame>().HaveOpenWindows)
 			return;
 	MenuList menulist = MonoBehaviour.FindObjectOfType<MenuList>();
-    if(menulist != null && (int)menulist.inWhere == 0 && menulist.Visible)
+    if(menulist != null && menulist.inWhere == MenuList.IN_WHERE.IN_CITY && menulist.Visible)
 		return;
 	if(QuickWindow.instance.IsShowUI)
 		return;
@@ -146,7 +146,7 @@ public class QuestTutorialMonitorMediator : Mediator {
     if (!m_QuestTutorialTaskClassMap.ContainsKey(type)) return;
     // Building quests wait until every building worker is idle, so the player can act on the
     // highlighted step right away.
-    if (type == 1 || type == 16) {
+    if (type == (int)MissionTypeConstans.MISSION_TYPE_BUILDING || type == (int)MissionTypeConstans.MISSION_TYPE_BUILD_UNIT) {
 			
 			if(AreWorkersBusy(WorkerType.BUILDING))
 				return;
@@ -184,7 +184,7 @@ public class QuestTutorialMonitorMediator : Mediator {
                // Resource buildings: for mission type 1, a pending collect flag takes priority.
                // With no free ground slot, or no existing building to upgrade, there is nothing to
                // point at.
-               if(((type == 1 && HaveCollectFlag(m_CurrentTaskGDS.type_target)) || 
+               if(((type == (int)MissionTypeConstans.MISSION_TYPE_BUILDING && HaveCollectFlag(m_CurrentTaskGDS.type_target)) || 
                    !HaveEmptyOrBuilding(m_CurrentTaskGDS.type_target, m_CurrentTaskGDS.count > 1)))
                    return;
                break;
@@ -209,11 +209,11 @@ public class QuestTutorialMonitorMediator : Mediator {
 		if(targetType == BuildingConstants.COLLEGE && cp.GetCollegeWorker().isBusy)
 			return;
 	}
-	if (type == 2 || type == 21) {
+	if (type == (int)MissionTypeConstans.MISSION_TYPE_RECRUIT || type == 21) {
 		if(IsTrainWorking(m_CurrentTaskGDS.type_target))
 			return;
 	}
-	if(type == 3 || type == 22) {
+	if(type == (int)MissionTypeConstans.MISSION_TYPE_TECHNOLOGY || type == 22) {
 		if(AreWorkersBusy(WorkerType.RESEARCH))
 			return;
 	}
@@ -331,7 +331,7 @@ public class BuildingQuestTutorialTask : QuestTutorialTask {
   public BuildingQuestTutorialTask(TaskGDS taskGDS, bool skipQuestHUDHighlight = false) : base(taskGDS, skipQuestHUDHighlight) {
     // Type 16, or type 1 with count 1, means building a new structure. Any other count means
     // upgrading an existing one.
-    if(taskGDS.mission_type == 16 || (taskGDS.mission_type == 1 && taskGDS.count==1)) {
+    if(taskGDS.mission_type == (int)MissionTypeConstans.MISSION_TYPE_BUILD_UNIT || (taskGDS.mission_type == (int)MissionTypeConstans.MISSION_TYPE_BUILDING && taskGDS.count==1)) {
       InitCreateBuildingSteps();
     } else {
       InitUpgradeBuilding();
@@ -510,7 +510,7 @@ public class TroopQuestTutorialTask : QuestTutorialTask {
   	
   private bool isTrapTask(TaskGDS GDS){
 	UnitsGDS unitGDS = GDSManager.Instance.unitsGDS.Find(f => f.ID == GDS.type_target);
-	if(unitGDS!= null &&unitGDS.TYPE == 10){
+	if(unitGDS!= null &&unitGDS.TYPE == (int)TroopTypeConstants.TRAP){
 		return true;
 		}
 	return false;
