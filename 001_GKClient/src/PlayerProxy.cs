@@ -1090,15 +1090,15 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
         {
 			// The first element is the resource type id and the second the gained amount. Only
 			// positive gains are listed.
-			resDatas.Add(new long[]{ 1L, diffFood});
+			resDatas.Add(new long[]{ (long)ResourceConstants.FOOD, diffFood});
 		}
 		if (diffWood > 0)
         {
-			resDatas.Add(new long[]{ 2L, diffWood});
+			resDatas.Add(new long[]{ (long)ResourceConstants.WOOD, diffWood});
 		}
 		if (diffOre > 0)
         {
-			resDatas.Add(new long[]{ 4L, diffOre});
+			resDatas.Add(new long[]{ (long)ResourceConstants.ORE, diffOre});
 		}
 		if(diffStone > 0)
         {
@@ -1106,7 +1106,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		}
 		if (diffGold > 0)
         {
-			resDatas.Add(new long[]{ 6L, diffGold});
+			resDatas.Add(new long[]{ (long)ResourceConstants.GOLD, diffGold});
 		}
 		return resDatas;
 	}
