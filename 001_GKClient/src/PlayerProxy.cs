@@ -200,8 +200,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	/// <returns>The current exp by total exp.</returns>
 	/// <param name="totalExp">Total exp.</param>
 	private long GetCurrentExpByTotalExp(long totalExp){
-		long tmpRes = totalExp - GetTotalExpToCurrentLevel(playerVO.level-1);
-		return tmpRes;
+		return totalExp - GetTotalExpToCurrentLevel(playerVO.level-1);
 	}
 
 	/// <summary>
@@ -242,8 +241,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	/// </summary>
 	/// <returns>The current power.</returns>
 	private long GetCurrentPowerByTotalPower(int totalPower){
-		long tmpRes = totalPower - GetTotalPowerToCurrentLevel(playerVO.level-1);
-		return tmpRes;
+		return totalPower - GetTotalPowerToCurrentLevel(playerVO.level-1);
 	}
 
 	/// <summary>
@@ -813,8 +811,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	}
 
 	private Texture2D loadTexture2D(string path){
-		Texture2D obj = Resources.Load<Texture2D>(path);
-		return obj;
+		return Resources.Load<Texture2D>(path);
     }
 
 	private Texture2D loadDefaultIcon()
