@@ -48,8 +48,7 @@ public class PlayerLevelupViewMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<INotification>> arr = new Dictionary<string, Action<INotification>>();
-        return arr;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     public PlayerLevelupView PlayerLevelupView

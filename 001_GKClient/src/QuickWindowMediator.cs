@@ -27,9 +27,7 @@ public class QuickWindowMediator : Mediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        IDictionary<string, Action<INotification>> notiDic = new Dictionary<string, Action<INotification>>();
-
-        return notiDic;
+        return new Dictionary<string, Action<INotification>>();
     }
 
 }

@@ -42,8 +42,6 @@ public class ReportSingleDialogMediator : GKContentMediator
 
     public override IDictionary<string, Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<SELSAVIO.MVC.INotification>> NotificationMethodMap = new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
-
-        return NotificationMethodMap;
+        return new Dictionary<string, Action<SELSAVIO.MVC.INotification>>();
     }
 }

@@ -28,9 +28,7 @@ public class ResearchCityDefViewMediator : GKContentMediator
 	
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		IDictionary<string,Action<INotification>> _ret = new Dictionary<string,Action<INotification>>();
-		
-		return _ret;
+		return new Dictionary<string,Action<INotification>>();
 	}
 	
 	public ResearchCityDefView ResearchCityDefView{get{return ViewComponent as ResearchCityDefView;}}

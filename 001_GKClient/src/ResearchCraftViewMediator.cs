@@ -37,8 +37,7 @@ public class ResearchCraftViewMediator : GKContentMediator
     /// </summary>
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<String, Action<INotification>> links = new Dictionary<String, Action<INotification>>();
-        return links;
+        return new Dictionary<String, Action<INotification>>();
     }
 
     //--------- Accessors ------------------------

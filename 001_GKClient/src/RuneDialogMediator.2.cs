@@ -50,7 +50,6 @@ public class RuneDialogMediator : GKContentMediator
 	/// </summary>
 	public override System.Collections.Generic.IDictionary<string, Action<INotification> > ListNotificationInterests ()
 	{
-		var _newControllerCommands = new System.Collections.Generic.Dictionary<string, Action<INotification>> ();
-		return _newControllerCommands;
+		return new System.Collections.Generic.Dictionary<string, Action<INotification>> ();
 	}
 }

@@ -108,9 +108,7 @@ public class ScoutViewMediator : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests ()
 	{
-		var _dic = new Dictionary<string, Action<INotification>>();
-
-		return _dic;
+		return new Dictionary<string, Action<INotification>>();
 	}
 
 	public ScoutView ScoutView{

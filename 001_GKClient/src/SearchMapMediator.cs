@@ -73,8 +73,6 @@ public class SearchMapMediator : GKContentMediator {
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        var dict = new Dictionary<string, Action<INotification>>();
-
-        return dict;
+        return new Dictionary<string, Action<INotification>>();
     }
 }

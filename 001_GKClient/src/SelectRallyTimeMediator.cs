@@ -33,9 +33,7 @@ public class SelectRallyTimeMediator : GKContentMediator
 	
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests ()
 	{
-		IDictionary<string, Action<INotification>> notiDic = new Dictionary<string, Action<INotification>> ();
-
-		return notiDic;
+		return new Dictionary<string, Action<INotification>> ();
 	}
 	
 	

@@ -50,7 +50,6 @@ public class SendMessageMediator : GKContentMediator
 
     public override IDictionary<string, System.Action<INotification>> ListNotificationInterests()
     {
-        IDictionary<string, System.Action<INotification>> dic = base.ListNotificationInterests();
-        return dic;
+        return base.ListNotificationInterests();
     }
 }

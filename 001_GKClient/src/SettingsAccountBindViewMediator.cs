@@ -62,8 +62,7 @@ public class SettingsAccountBindViewMediator : GKContentMediator
 	/// </summary>
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dict = new Dictionary<string, Action<INotification>>();
-		return dict;
+		return new Dictionary<string, Action<INotification>>();
 	}
 	
 

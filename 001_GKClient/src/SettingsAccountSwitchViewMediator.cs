@@ -47,8 +47,7 @@ public class SettingsAccountSwitchViewMediator : GKContentMediator
 	
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dict = new Dictionary<string, Action<INotification>>();
-		return dict;
+		return new Dictionary<string, Action<INotification>>();
 	}
 
 	private void SwitchGameCenter()

@@ -164,8 +164,7 @@ public class SettingsDialogMediator : GKContentMediator
 	/// <returns>The notification dependencies.</returns>
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		var dictionary = new Dictionary<string, Action<INotification>>();
-		return dictionary;
+		return new Dictionary<string, Action<INotification>>();
 	}
 
     public SettingsDialog SettingsDialog { get { return ViewComponent as SettingsDialog; } }

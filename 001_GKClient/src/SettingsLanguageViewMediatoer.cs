@@ -47,8 +47,7 @@ public class SettingsLanguageViewMediatoer : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		var dictionary = new Dictionary<string, Action<INotification>>();
-		return dictionary;
+		return new Dictionary<string, Action<INotification>>();
 	}
 
     public SettingsLanguageView SettingsLanguageView { get { return ViewComponent as SettingsLanguageView; } }
