@@ -378,16 +378,16 @@ public class PushNotificationProxy : Proxy
         {
             int leftTime = worker.IsFinish ? 0 : worker.Lefttime;
 
-            int num = 0;
+            int count = 0;
             string name = string.Empty;
             if (worker.troopWorker != null)
             {
-                num = worker.troopWorker.t_count;
+                count = worker.troopWorker.t_count;
                 TroopVO vo = new TroopVO();
                 vo.type_id = worker.troopWorker.t_type;
                 name = vo.name;
             }
-            string[] objs = { num.ToString(), name };
+            string[] objs = { count.ToString(), name };
             AddTimerNotification(Instance.getTimerNotificationBody(TimerNotificationType.TRAP_BUILD_FINISHED, objs), leftTime, worker.id);
         }
     }
@@ -398,16 +398,16 @@ public class PushNotificationProxy : Proxy
         {
             int leftTime = worker.IsFinish ? 0 : worker.Lefttime;
             
-            int num = 0;
+            int count = 0;
             string name = string.Empty;
             if (worker.troopWorker != null)
             {
-                num = worker.troopWorker.t_count;
+                count = worker.troopWorker.t_count;
                 TroopVO vo = new TroopVO();
                 vo.type_id = worker.troopWorker.t_type;
                 name = vo.name;
             }
-            string[] objs = { num.ToString(), name};
+            string[] objs = { count.ToString(), name};
             AddTimerNotification(Instance.getTimerNotificationBody(TimerNotificationType.TROOP_TRAIN_FINISHED, objs), leftTime, worker.id);
         }
     }
