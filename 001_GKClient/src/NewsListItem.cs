@@ -308,18 +308,18 @@ public class NewsListItem : ViewListItem
     /// </summary>
     private void UpdateText()
     {
-        String str = _itranslator != null && _itranslator.isShowTranslation ? _itranslator.translation_msg : _itranslator.source_msg;
+        String message = _itranslator != null && _itranslator.isShowTranslation ? _itranslator.translation_msg : _itranslator.source_msg;
         if (AppVersion.IS_ARABIC_VERSION)
         {
             lblContent.rtlConvert = false;
             // The colour prefix goes before the text; in the Arabic build text is wrapped
             // right-to-left here instead of by the label.
             lblContent.text = "[242217]" +
-                        GKRTL.MultilineConvert(lblContent, str, lblContent.width, null, 3);
+                        GKRTL.MultilineConvert(lblContent, message, lblContent.width, null, 3);
         }
         else
         {
-            lblContent.text = "[242217]" + str;
+            lblContent.text = "[242217]" + message;
         }
         Layout();
     }
