@@ -72,10 +72,10 @@ public class SettingsAccountViewMediator : GKContentMediator
 				// A bound account may restart into a new game; an unbound one is sent to binding
 				// first, so progress is not lost without a way back.
 				bool isBind=AccountProxy.Instance.isBinded();
-				string text=I18n.T(isBind?"settings.account.newgame.bind.notice":"settings.account.newgame.unbind.notice");
+				string notice=I18n.T(isBind?"settings.account.newgame.bind.notice":"settings.account.newgame.unbind.notice");
 		         string bottom=I18n.T(isBind?"common.restart":"settings.account.bindaccount");
 				
-				GKAlert.Show(text, I18n.T("common.notice"),GKClient.ALERT_LEVEL.NOTICE,6, bottom,
+				GKAlert.Show(notice, I18n.T("common.notice"),GKClient.ALERT_LEVEL.NOTICE,6, bottom,
 
 					() => {
 							if(isBind)
