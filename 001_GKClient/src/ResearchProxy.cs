@@ -579,15 +579,15 @@ public class ResearchProxy : Proxy
         Dictionary<string, Dictionary<int, ResearchLevelGDS>> researchGds = GDSManager.Instance.researchLevelGDS;    //配置
         Dictionary<int, ResearchVO> levelDic = null;
         ResearchVO researchVO = null;
-        foreach (KeyValuePair<string, Dictionary<int, ResearchLevelGDS>> item in researchGds)
+        foreach (KeyValuePair<string, Dictionary<int, ResearchLevelGDS>> research in researchGds)
         {
             levelDic = new Dictionary<int, ResearchVO>();
-            foreach (KeyValuePair<int, ResearchLevelGDS> item1 in item.Value)
+            foreach (KeyValuePair<int, ResearchLevelGDS> level in research.Value)
             {
-                researchVO = new ResearchVO(item.Key, item1.Key);
-                levelDic.Add(item1.Key, researchVO);
+                researchVO = new ResearchVO(research.Key, level.Key);
+                levelDic.Add(level.Key, researchVO);
             }
-            _gdsResearchs.Add(item.Key, levelDic);
+            _gdsResearchs.Add(research.Key, levelDic);
         }
     }
 
