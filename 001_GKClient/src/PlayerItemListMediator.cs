@@ -80,7 +80,7 @@ public class PlayerItemListMediator : GKContentMediator
             UpdateBuildingNotication building = (UpdateBuildingNotication)obj;
             // Only building type_id 1 triggers a rebuild, since it changes which backpack items
             // are shown.
-            if (building.BuildingVO != null && building.BuildingVO.type_id == 1)
+            if (building.BuildingVO != null && building.BuildingVO.type_id == (int)BuildingConstants.CASTLE)
                 PlayerItemListView.resetListView(ItemProxy.Instance.getBackPackShowItems());
         }
     }
