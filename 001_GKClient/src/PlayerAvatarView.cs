@@ -127,7 +127,7 @@ public class PlayerAvatarView : MonoBehaviour {
 	public void setSendGift()
 	{
 		// Gift is offered only for other players and only if the local player owns item 45001.
-		Avatar_sendgift_label.transform.parent.gameObject.SetActive(!isOwn && ItemProxy.Instance.isPlayerItem(45001));
+		Avatar_sendgift_label.transform.parent.gameObject.SetActive(!isOwn && ItemProxy.Instance.isPlayerItem(ItemProxy.ID_SENDGIFT));
 	}
 
 	//设置经验

@@ -201,7 +201,7 @@ public class PlayerInfoView : GKContent
 	//change name
 	public void onClickChangeName()
 	{
-		GetAndUseItemData _data = new GetAndUseItemData(new int[]{40101});
+		GetAndUseItemData _data = new GetAndUseItemData(new int[]{ItemProxy.ID_CHANGE_NAME});
 		QuickWindow.instance.Show("player_changename_content", _data, hideCallBack);
 		hideFireParticle();
 	}
@@ -267,7 +267,7 @@ public class PlayerInfoView : GKContent
         PlayerItemData _data = new PlayerItemData();
 		_data.type = PlayerItemData.ItemDataType.SENDGIFT;
 		_data.isMultiUse = false;
-		_data.hideItems = new List<int>(new int[] { 45001 });
+		_data.hideItems = new List<int>(new int[] { ItemProxy.ID_SENDGIFT });
 		_data.obj = new string[]{apivo.id.ToString(), apivo.name};
 		
 		GKFrameManager.Instance.Show("playeritemdialog", "player_item", _data, "popbigwindow");
@@ -354,7 +354,7 @@ public class PlayerInfoView : GKContent
 
 	public void clickChangePlayerAvatar(int avatar)
 	{
-		GetAndUseItemData _data = new GetAndUseItemData(new int[]{40102}, avatar);
+		GetAndUseItemData _data = new GetAndUseItemData(new int[]{ItemProxy.ID_CHANGE_AVATAR}, avatar);
 		QuickWindow.instance.Show("getanduse_item_content", _data, hideCallBack);
 		hideFireParticle();
 	}

@@ -171,7 +171,7 @@ public class PlayerItemListView : GridItemListView
             NetProxy.Instance.OnSendGift(gid, (int)currItem, useCount, () =>
 			{
                 // The success toast takes its name and icon from item 45001.
-                ItemVO iv = ItemProxy.Instance.getGdsItemVO(45001);
+                ItemVO iv = ItemProxy.Instance.getGdsItemVO(ItemProxy.ID_SENDGIFT);
                 string name = iv.name;
                 string ico = iv.getIcoPath();
                 string desc = string.Format(I18n.T("toaster.item.apply.successfully"), name,1);
@@ -180,7 +180,7 @@ public class PlayerItemListView : GridItemListView
             // The window hides right away and does not wait for the send callback.
             GKFrameManager.Instance.Hide(window.id);
         }
-        else if (currItem == 40101 || currItem == 40103)
+        else if (currItem == ItemProxy.ID_CHANGE_NAME || currItem == ItemProxy.ID_CHANGE_DRAGON_NAME)
         {
             GetAndUseItemData data = new GetAndUseItemData(new int[] { (int)currItem }, null, string.Empty);
             QuickWindow.instance.Show("player_changename_content", data);

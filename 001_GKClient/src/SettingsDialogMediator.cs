@@ -111,7 +111,7 @@ public class SettingsDialogMediator : GKContentMediator
 	{
 		// Rankings need a castle level at least the value of config key 104010; with no such key
 		// the screen always opens.
-		if(GDSManager.Instance.gameconfigGDS.ContainsKey(104010) && CityProxy.Instance.City.getCastleBuilding().level < Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104010]))
+		if(GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.LEADER_BORDER_LIMIT_LEVEL) && CityProxy.Instance.City.getCastleBuilding().level < Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.LEADER_BORDER_LIMIT_LEVEL]))
 		{
 			// Below the level an alert is shown and the rank content is not opened.
 			GKAlert.Show(I18n.T("alert.warning.rank.limitlevel"),string.Empty,GKClient.ALERT_LEVEL.NOTICE,2,string.Empty,null,null,string.Empty,NGUIText.Alignment.Center);
