@@ -92,7 +92,7 @@ public class ResourceManager
     //解析获取原神袁图标
     public string GetMsgNPCIco()
     {
-        return PlayerProxy.Instance.getIcoPath((int)0);
+        return PlayerProxy.Instance.getIcoPath(0);
     }
     //陷阱图标解析
     public string GetTrapIcon(int id = 101)
