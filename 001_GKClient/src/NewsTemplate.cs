@@ -108,7 +108,7 @@ public class NewsTemplate : BaseMessageContentTemplate
 	void SetBody(NewsContent content)
 	{
 		contents = new List<MessageContentVO>();
-		contents.Add (content as MessageContentVO);
+		contents.Add (content);
 
 		listView.ReloadData();
 	}

@@ -300,7 +300,7 @@ public class PlayerInfoView : GKContent
                     ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("toaster.unlock.forge"), "common_tanhao");
                 }else {
                     string desc = SELSAVIO.I18N.I18n.T ("equipment.player_equipment_empty");
-                    GKAlert.Show (desc, string.Empty, GKClient.ALERT_LEVEL.NOTICE, 2, SELSAVIO.I18N.I18n.T ("common.goto"), (Action)(() => {
+                    GKAlert.Show (desc, string.Empty, GKClient.ALERT_LEVEL.NOTICE, 2, SELSAVIO.I18N.I18n.T ("common.goto"), () => {
                         GKFrameManager.Instance.Hide (window.id);
                         // Slots 1..6 open the normal equipment list; 7 and 8 open the activity
                         // board, or a "coming soon" toast if no activity equipment exists.
@@ -314,7 +314,7 @@ public class PlayerInfoView : GKContent
                                 ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("common.comingsoon"), "common_tanhao");
                             }
                         }
-                    }));
+                    });
                 }
             } else {
                 window.ShowContent ("player_equip_list_content", new EquipTypeListData ((EquipTypeConstants)type, EquipMainTypeConstants.PLAYER)); 

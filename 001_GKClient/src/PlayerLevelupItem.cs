@@ -28,7 +28,7 @@ public class PlayerLevelupItem : ViewListItem
 	{
         this.itemVO = itemVO;
 		ItemProxy.Instance.loadItemIconTexture2D(itemVO.getIcoPath(), (receive) => {
-			ico.mainTexture = receive as Texture;
+			ico.mainTexture = receive;
 		}, gameObject);
         // The Arabic build mirrors the icon and moves the count to x = 12.
         if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)

@@ -586,16 +586,16 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		case CostConstants.COST_FOOD:
 			// The integer division gives how many units the current stock pays for. A per-unit
 			// cost of 0 in the troop's cost table throws DivideByZeroException.
-			result = (long)(playerVO.food / troop.cost[CostConstants.COST_FOOD]);
+			result = playerVO.food / troop.cost[CostConstants.COST_FOOD];
 			break;
 		case CostConstants.COST_WOOD:
-			result = (long)(playerVO.wood / troop.cost[CostConstants.COST_WOOD]);
+			result = playerVO.wood / troop.cost[CostConstants.COST_WOOD];
 			break;
 		case CostConstants.COST_STONE:
-			result = (long)(playerVO.stone / troop.cost[CostConstants.COST_STONE]);
+			result = playerVO.stone / troop.cost[CostConstants.COST_STONE];
 			break;
 		case CostConstants.COST_ORE:
-			result = (long)(playerVO.ore / troop.cost[CostConstants.COST_ORE]);
+			result = playerVO.ore / troop.cost[CostConstants.COST_ORE];
 			break;
 		default: break;
 		}

@@ -41,7 +41,7 @@ public class ResourceManager
     public string GetMapResourceIco(MapTypeConstants type)
     {
         var path = string.Empty;
-        switch ((MapTypeConstants)type)
+        switch (type)
         {
             case MapTypeConstants.WOOD:
                 path = "ico_wood";
@@ -69,7 +69,7 @@ public class ResourceManager
     public string GetResourceIco(ResourceConstants type)
     {
         var path = string.Empty;
-        switch ((ResourceConstants)type)
+        switch (type)
         {
             case ResourceConstants.WOOD:
                 path = "ico_wood";

@@ -107,9 +107,8 @@ namespace SELSAVIO.Net{
 						Facade.Instance.SendNotification(new NetErrorNotication(socket, GKWebSocketErrors.ERROR_RESPONSE, packet.error));
 					}
 				}else if(packet.noticeResponse) {
-					// A notice reply never reaches onReceive. Its args must be a
-					// Dictionary<string, object>, or the cast throws.
-					ToasterProxy.Instance.ParseToaster (packet.notice.id, (Dictionary<string, object>)packet.notice.args);
+					// A notice reply never reaches onReceive.
+					ToasterProxy.Instance.ParseToaster (packet.notice.id, packet.notice.args);
 				}else{
 					onReceive(JsonUtil.ToObject<T>(packet.payload.ToString()));
 				}
@@ -147,7 +146,7 @@ namespace SELSAVIO.Net{
                 }
                 else if (packet.noticeResponse)
                 {
-                    ToasterProxy.Instance.ParseToaster(packet.notice.id, (Dictionary<string, object>)packet.notice.args);
+                    ToasterProxy.Instance.ParseToaster(packet.notice.id, packet.notice.args);
                 }
                 else
                 {
