@@ -1186,7 +1186,6 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		diffExp = obj.exp - playerVO.totalExp;
 		diffSilver = obj.silver - playerVO.silver;
 
-		int oldeStep = playerVO.fte_step;
 		int oldStamina = playerVO.stamina;
 		int oldCampSiteAction = playerVO.campsite_action;
 		int oldLv = playerVO.level;
@@ -1312,7 +1311,6 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		diffExp = player_config.exp - playerVO.totalExp;
 
 		int oldVip = playerVO.vip;
-		int oldeStep = playerVO.fte_step;
 		int oldStamina = playerVO.stamina;
 		int oldCampSiteAction = playerVO.campsite_action;
 		int oldLv = playerVO.level;

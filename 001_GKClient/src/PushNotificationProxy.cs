@@ -341,13 +341,11 @@ public class PushNotificationProxy : Proxy
         {
             int leftTime = worker == null ? 0 : worker.IsFinish ? 0 : worker.Lefttime;
             string buildingName = string.Empty;
-            int slot = 0;
             if (worker.buildingWorker != null)
             {
                 BuildingVO vo = new BuildingVO(null);
                 vo.type_id = worker.buildingWorker.b_type;
                 buildingName = vo.Name;
-                slot = worker.buildingWorker.slot;
             }
             
             AddTimerNotification(Instance.getTimerNotificationBody(TimerNotificationType.CONSTRUCTION_FINISHED, buildingName), leftTime, worker.id);
