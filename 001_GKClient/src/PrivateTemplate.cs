@@ -22,13 +22,13 @@ public class PrivateTemplate : BaseMessageContentTemplate {
 	/// Keyboard handlers are empty static delegates, so subscribing them adds no behaviour and
 	/// holds no reference to this instance.
 	/// </summary>
-	private static KeyboardWillHideEvent callback_1 = (() => {
+	private static KeyboardWillHideEvent keyboardWillHide = (() => {
 	});
 	
-	private static KeyboardWillShowEvent callback_2 = ((float h) => {
+	private static KeyboardWillShowEvent keyboardWillShow = ((float h) => {
 	});
 	
-	private static KeyboardChangeEvent callback_3 = ((float h) => {
+	private static KeyboardChangeEvent keyboardChange = ((float h) => {
 	});
 	
 	public ChatMessageListItem leftItemTemplate;
@@ -118,9 +118,9 @@ public class PrivateTemplate : BaseMessageContentTemplate {
 		IosNativeInput tempIosNativeInput = this.txtContent.gameObject.GetComponent<IosNativeInput>();
 		if (tempIosNativeInput != null && this.iosNativeInput == null) {
 			this.iosNativeInput = tempIosNativeInput;
-			this.iosNativeInput.mKeyboardWillHideHandler += new KeyboardWillHideEvent(callback_1);
-			this.iosNativeInput.mKeyboardWillShowHandler += new KeyboardWillShowEvent(callback_2);
-			this.iosNativeInput.mKeyboardChangeHandler += new KeyboardChangeEvent(callback_3);
+			this.iosNativeInput.mKeyboardWillHideHandler += new KeyboardWillHideEvent(keyboardWillHide);
+			this.iosNativeInput.mKeyboardWillShowHandler += new KeyboardWillShowEvent(keyboardWillShow);
+			this.iosNativeInput.mKeyboardChangeHandler += new KeyboardChangeEvent(keyboardChange);
 		}
 	}
 	
