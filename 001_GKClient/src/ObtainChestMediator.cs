@@ -72,33 +72,33 @@ public class ObtainChestMediator : GKContentMediator {
         }
         // World positions of the two list backgrounds, used as the start points of the reward
         // effects.
-        var p1 = this.ObtainView.fixListBg.transform.position;
-        var p2 = this.ObtainView.randListBg.transform.position;
+        var fixedPos = this.ObtainView.fixListBg.transform.position;
+        var randomPos = this.ObtainView.randListBg.transform.position;
         
-        var r1 = new ApiReceiveRewardsVO();
-        r1.inventory = new Dictionary<string, int>();
-        var r2 = new ApiReceiveRewardsVO();
-        r2.inventory = new Dictionary<string, int>();
+        var fixedRewards = new ApiReceiveRewardsVO();
+        fixedRewards.inventory = new Dictionary<string, int>();
+        var randomRewards = new ApiReceiveRewardsVO();
+        randomRewards.inventory = new Dictionary<string, int>();
         
         // Each reward goes to the fixed group if its id matches an item in the fixed list,
         // otherwise to the random group; resource rewards never match because their item is null.
         foreach(var pair in rewards.inventory) {
             var find = this.ObtainView.fixItemList.Find(i => i.item != null && i.item.id == Convert.ToInt32(pair.Key)); 
             if(find != null) {
-                r1.inventory.Add(pair.Key, pair.Value);
+                fixedRewards.inventory.Add(pair.Key, pair.Value);
             } else { 
-                r2.inventory.Add(pair.Key, pair.Value);
+                randomRewards.inventory.Add(pair.Key, pair.Value);
             }
         }
             
         // One effect notification per non-empty group, so an empty group sends nothing.
-        if(r1.inventory.Count > 0) {
-            var oldRewards = GameRewardsProxy.Instance.GetChangeRewards(r1);
-            SendNotification(new OpenRewardsEffectNotication(p1, r1, oldRewards));
+        if(fixedRewards.inventory.Count > 0) {
+            var oldRewards = GameRewardsProxy.Instance.GetChangeRewards(fixedRewards);
+            SendNotification(new OpenRewardsEffectNotication(fixedPos, fixedRewards, oldRewards));
         }
-        if(r2.inventory.Count > 0) {
-            var oldRewards = GameRewardsProxy.Instance.GetChangeRewards(r2);
-            SendNotification(new OpenRewardsEffectNotication(p2, r2, oldRewards));
+        if(randomRewards.inventory.Count > 0) {
+            var oldRewards = GameRewardsProxy.Instance.GetChangeRewards(randomRewards);
+            SendNotification(new OpenRewardsEffectNotication(randomPos, randomRewards, oldRewards));
         }
         
         if (chest.chest_type == (int)LoginChestType.SUPERCHEST) {
