@@ -147,8 +147,8 @@ public class PlayerLevelupView : GKContent
                 sprite.width = 110;
             }
             // 适应按钮大小改变尺寸
-            BoxCollider collider1 = lblClaim.transform.parent.GetComponent<BoxCollider>();
-            collider1.size = new Vector3(sprite.width, collider1.size.y, collider1.size.z);
+            BoxCollider claimCollider = lblClaim.transform.parent.GetComponent<BoxCollider>();
+            claimCollider.size = new Vector3(sprite.width, claimCollider.size.y, claimCollider.size.z);
         }
 
         // Power gain is the difference from the previous level, so level 1 asks for level 0.
