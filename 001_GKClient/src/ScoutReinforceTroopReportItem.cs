@@ -40,14 +40,14 @@ public class ScoutReinforceTroopReportItem : ViewListItem
                 content.AddChild(item.transform);
                 item.transform.localScale = Vector3.one;
 
-                int index1 = i * 2;
-                item.left.SetData(troops[index1],isRough);
+                int leftIndex = i * 2;
+                item.left.SetData(troops[leftIndex],isRough);
 
-                int index2 = i * 2 + 1;
-                bool showRight = index2 < troops.Count;
+                int rightIndex = i * 2 + 1;
+                bool showRight = rightIndex < troops.Count;
                 if (showRight)
                 {
-                    item.right.SetData(troops[index2],isRough);
+                    item.right.SetData(troops[rightIndex],isRough);
                 }
                 item.right.gameObject.SetActive(showRight);
             }
