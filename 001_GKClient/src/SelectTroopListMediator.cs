@@ -286,7 +286,7 @@ public class SelectTroopListMediator : GKContentMediator
 	{
 		// Runs only after the power and protection checks pass; do_break_peaceshield comes from
 		// CheckProtection.
-		System.Action<int> doAction1 = delegate(int do_break_peaceshield) {
+		System.Action<int> sendMarch = delegate(int do_break_peaceshield) {
 			// Disables the march button so the march cannot be sent twice.
 			Utils.disabledButton(TroopList.btnMarch);
 			MarchProxy.Instance.CreateMarch (march.mapCell, march.marchType, troops, delegate(long jobID) {
@@ -331,11 +331,11 @@ public class SelectTroopListMediator : GKContentMediator
 		MarchProxy.Instance.CheckPower (march, delegate() {
 			bool isCampsite = march.mapCell.isAllianceCampsite || march.isRallyAllianceCamp;
 			if (isCampsite) {
-				MarchProxy.Instance.CheckProtection (march.mapCell, doAction1, false);
+				MarchProxy.Instance.CheckProtection (march.mapCell, sendMarch, false);
 			} else if (march.target_alliance_id > 0 && march.target_alliance_id == PlayerProxy.Instance.allianceID) {  // 如果是同盟好友围观
-				MarchProxy.Instance.CheckProtection (march.mapCell, doAction1, false);
+				MarchProxy.Instance.CheckProtection (march.mapCell, sendMarch, false);
 			} else {
-				MarchProxy.Instance.CheckProtection (march.mapCell, doAction1, true);
+				MarchProxy.Instance.CheckProtection (march.mapCell, sendMarch, true);
 			}
 						
 		});
