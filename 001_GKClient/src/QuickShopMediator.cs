@@ -87,36 +87,36 @@ public class QuickShopMediator : GKContentMediator
             ResearchWorker rw = quickshopVO.busyWorker.researchWorker;
 
             // Holds the placeholders for the localized text; equipment jobs supply only "name".
-            Dictionary<string, object> dic2 = new Dictionary<string, object>();
+            Dictionary<string, object> jobArgs = new Dictionary<string, object>();
 
 
             if (bw != null)
             {
-				dic2["type"] = I18N.T("quickshop.type.building"); 
-				dic2["building"] = I18N.T("building." + GDSManager.Instance.FindBuildingType(bw.b_type) + ".name");
-				dic2["level"] = bw.to_level;
+				jobArgs["type"] = I18N.T("quickshop.type.building"); 
+				jobArgs["building"] = I18N.T("building." + GDSManager.Instance.FindBuildingType(bw.b_type) + ".name");
+				jobArgs["level"] = bw.to_level;
             }
             else if (rw != null)
             {
-				dic2["type"] = I18N.T("quickshop.type.research"); 
-                dic2["building"] = ResearchProxy.Instance.getResearchName(rw.t_id.ToString());
-                dic2["level"] = rw.to_level;
+				jobArgs["type"] = I18N.T("quickshop.type.research"); 
+                jobArgs["building"] = ResearchProxy.Instance.getResearchName(rw.t_id.ToString());
+                jobArgs["level"] = rw.to_level;
             }
             else if (quickshopVO.busyWorker.equipWorker != null)
             {
-                dic2["name"] = EquipProxy.Instance.getEquipName(quickshopVO.busyWorker.equipWorker.equip_type);
+                jobArgs["name"] = EquipProxy.Instance.getEquipName(quickshopVO.busyWorker.equipWorker.equip_type);
             }
 
 			if (!noCost)
 			{
-				QuickShop.lblDesc.text = I18N.T("quickshop.job.and.rss", dic2);
+				QuickShop.lblDesc.text = I18N.T("quickshop.job.and.rss", jobArgs);
 			}
 			else 
 			{
 				if (quickshopVO.busyWorker.type == WorkerType.EQUIPMENT)
-					QuickShop.lblDesc.text = I18N.T("quickshop.job.equipment_busy", dic2);
+					QuickShop.lblDesc.text = I18N.T("quickshop.job.equipment_busy", jobArgs);
 				else
-                	QuickShop.lblDesc.text = I18N.T("quickshop.job.busy", dic2);
+                	QuickShop.lblDesc.text = I18N.T("quickshop.job.busy", jobArgs);
 			}
 		}
 		else 
