@@ -50,6 +50,7 @@ public class RuneDialogMediator : GKContentMediator
 	/// </summary>
 	public override System.Collections.Generic.IDictionary<string, Action<INotification> > ListNotificationInterests ()
 	{
-		return new System.Collections.Generic.Dictionary<string, Action<INotification>> ();
+		var _newControllerCommands = new System.Collections.Generic.Dictionary<string, Action<INotification>> ();
+		return _newControllerCommands;
 	}
 }
