@@ -304,7 +304,7 @@ public class PlayerInfoView : GKContent
                         GKFrameManager.Instance.Hide (window.id);
                         // Slots 1..6 open the normal equipment list; 7 and 8 open the activity
                         // board, or a "coming soon" toast if no activity equipment exists.
-                        if (type < 7) {
+                        if (type < (int)EquipTypeConstants.SPECIAL_1) {
                             GKFrameManager.Instance.Show ("equip_type_list_dialog", "equip_type_list_content", new EquipTypeListData ((EquipTypeConstants)type, EquipMainTypeConstants.NORMAL));
                         } else {
                             List<EquipClassGDS> list = EquipProxy.Instance.getActivityEquipList ();
