@@ -168,13 +168,13 @@ public class SettingsNotificationsView : GKContent
 		timerToggle.value = PushNotificationProxy.Instance.isTimerNotification;
 		// Slot order matches the argument order of OnSNSSettings: worldMap 0, alliance 1,
 		// allianceWar 2, resource 3, social 4, event 5, bonus 6.
-		worldMapToggle.value = PushNotificationProxy.Instance.snsSwitch[0] == 1;
-		allianceToggle.value = PushNotificationProxy.Instance.snsSwitch[1] == 1;
-		allianceWarToggle.value = PushNotificationProxy.Instance.snsSwitch[2] == 1;
-		resourceToggle.value = PushNotificationProxy.Instance.snsSwitch[3] == 1;
-		socialToggle.value = PushNotificationProxy.Instance.snsSwitch[4] == 1;
-		eventToggle.value = PushNotificationProxy.Instance.snsSwitch[5] == 1;
-		bonusToggle.value = PushNotificationProxy.Instance.snsSwitch[6] == 1;
+		worldMapToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.WORLDMAP] == 1;
+		allianceToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.ALLIANCE] == 1;
+		allianceWarToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.ALLIANCEWAR] == 1;
+		resourceToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.RESOURCE] == 1;
+		socialToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.SOCIAL] == 1;
+		eventToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.EVENT] == 1;
+		bonusToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.BONUS] == 1;
 		// The toggle values are set above without firing the click handlers, so the on/off labels
 		// are synced here by hand.
 		setTimer();
@@ -237,7 +237,7 @@ public class SettingsNotificationsView : GKContent
 			// on this catches that case.
 			if (this != null && worldMapToggle != null)
 			{
-				worldMapToggle.value = PushNotificationProxy.Instance.snsSwitch[0] == 1;
+				worldMapToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.WORLDMAP] == 1;
 			}
 		});
 	}
@@ -260,7 +260,7 @@ public class SettingsNotificationsView : GKContent
 		{
 			if (this != null && allianceToggle != null)
 			{
-				allianceToggle.value = PushNotificationProxy.Instance.snsSwitch[1] == 1;
+				allianceToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.ALLIANCE] == 1;
 			}
 		});
 	}
@@ -283,7 +283,7 @@ public class SettingsNotificationsView : GKContent
 		{
 			if (this != null && allianceWarToggle != null)
 			{
-				allianceWarToggle.value = PushNotificationProxy.Instance.snsSwitch[2] == 1;
+				allianceWarToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.ALLIANCEWAR] == 1;
 			}
 		});
 	}
@@ -306,11 +306,11 @@ public class SettingsNotificationsView : GKContent
 		{
 			if (this != null && resourceToggle != null)
 			{
-				resourceToggle.value = PushNotificationProxy.Instance.snsSwitch[3] == 1;
+				resourceToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.RESOURCE] == 1;
 			}
 			// This runs even when the view is gone, so the collect-resource notification is still
 			// scheduled whenever the switch ends up on.
-			if (PushNotificationProxy.Instance.snsSwitch[3] == 1)
+			if (PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.RESOURCE] == 1)
 			{
 				PushNotificationProxy.Instance.AddCollectResourceNotification();
 			}
@@ -335,7 +335,7 @@ public class SettingsNotificationsView : GKContent
 		{
 			if (this != null && socialToggle != null)
 			{
-				socialToggle.value = PushNotificationProxy.Instance.snsSwitch[4] == 1;
+				socialToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.SOCIAL] == 1;
 			}
 		});
 	}
@@ -358,7 +358,7 @@ public class SettingsNotificationsView : GKContent
 		{
 			if (this != null && eventToggle != null)
 			{
-				eventToggle.value = PushNotificationProxy.Instance.snsSwitch[5] == 1;
+				eventToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.EVENT] == 1;
 			}
 		});
 	}
@@ -381,7 +381,7 @@ public class SettingsNotificationsView : GKContent
 		{
 			if (this != null && bonusToggle != null)
 			{
-				bonusToggle.value = PushNotificationProxy.Instance.snsSwitch[6] == 1;
+				bonusToggle.value = PushNotificationProxy.Instance.snsSwitch[(int)PushNotificationProxy.switchIndex.BONUS] == 1;
 				Debug.Log(bonusToggle.value);
 			}
 		});
