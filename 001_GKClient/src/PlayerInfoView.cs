@@ -334,14 +334,14 @@ public class PlayerInfoView : GKContent
 					bg.color = Utils.getQualityColor(vo.equipmentBuffGDS.EQUIP_QUALITY);
 					EquipProxy.Instance.setEquipInlay(EquipMainTypeConstants.PLAYER, vo, equipIco, null);
 					Vector3 _pos = go.transform.position;
-					float cc = Utils.getChromeUIRootScale();
-					_pos.y -= 186 * cc;
+					float uiScale = Utils.getChromeUIRootScale();
+					_pos.y -= 186 * uiScale;
 					// Tip offset: half the tip width (title width plus 241 units of fixed parts)
 					// plus 42, all scaled by the UI root scale. The sign flips for the Arabic
 					// layout.
-					float width = (itemTip.lbltitle.width + 115 + 106 + 20) * cc * 0.5f + 42*cc;
+					float width = (itemTip.lbltitle.width + 115 + 106 + 20) * uiScale * 0.5f + 42*uiScale;
 					if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
-						width = (itemTip.lbltitle.width + 115 + 106 + 20) * -1 * cc * 0.5f + (-42*cc);
+						width = (itemTip.lbltitle.width + 115 + 106 + 20) * -1 * uiScale * 0.5f + (-42*uiScale);
 					}
 					// Even slots put the tip on one side of the icon and odd slots on the other.
 					_pos.x = (type % 2 == 0) ? (_pos.x - width) : (_pos.x + width);
