@@ -216,11 +216,9 @@ public class PushNotificationProxy : Proxy
         clearRemoteNotification();
     }
 
-    // m = message
-    
     public String getTimerNotificationBody(TimerNotificationType type, object obj = null)
     {
-        string m = string.Empty;
+        string message = string.Empty;
         Dictionary<string, object> info = new Dictionary<string, object>();
         switch (type)
         {
@@ -238,69 +236,69 @@ public class PushNotificationProxy : Proxy
                 {
                     info["quest_name"] = I18n.T("common.vip_quest");
                 }
-                m = I18n.T("notification.timer.alliance.quest.finished", info);
+                message = I18n.T("notification.timer.alliance.quest.finished", info);
                 break;
             case TimerNotificationType.CONSTRUCTION_FINISHED:
                 info["buildname"] = obj;
-                m = I18n.T("notification.timer.construction.finished", info);
+                message = I18n.T("notification.timer.construction.finished", info);
                 break;
             case TimerNotificationType.HEAL_FINISHED:
                 info["count"] = obj;
-                m = I18n.T("notification.timer.heal.finished", info);
+                message = I18n.T("notification.timer.heal.finished", info);
                 break;
             case TimerNotificationType.TRAP_BUILD_FINISHED:
                 info["num"] = ((string[])obj)[0];
                 info["troopname"] = ((string[])obj)[1];
-                m = I18n.T("notification.timer.trap_build.finished", info);
+                message = I18n.T("notification.timer.trap_build.finished", info);
                 break;
             case TimerNotificationType.TROOP_TRAIN_FINISHED:
                 info["num"] = ((string[])obj)[0];
                 info["troopname"] = ((string[])obj)[1];
-                m = I18n.T("notification.timer.troop_train.finished", info);
+                message = I18n.T("notification.timer.troop_train.finished", info);
                 break;
             case TimerNotificationType.RESEARCH_FINISHED:
                 info["research_name"] = obj;
-                m = I18n.T("notification.timer.research.finished", info);
+                message = I18n.T("notification.timer.research.finished", info);
                 break;
             case TimerNotificationType.STAMINA_RECOVER_FINISHED:
-                m = I18n.T("notification.timer.stamina.finished", info);
+                message = I18n.T("notification.timer.stamina.finished", info);
                 break;
             case TimerNotificationType.ACTION_RECOVER_FINISHED:
-                m = I18n.T("notification.timer.actionpoint.finished", info);
+                message = I18n.T("notification.timer.actionpoint.finished", info);
                 break;
             case TimerNotificationType.LOGIN_CHEST:
-                m = I18n.T("notification.timer.chest", null);
+                message = I18n.T("notification.timer.chest", null);
                 break;
             case TimerNotificationType.EQUIPMENT_FINISHED:
                 info["name"] = obj;
-                m = I18n.T("toaster.eqiupment.craft_finished", info);
+                message = I18n.T("toaster.eqiupment.craft_finished", info);
                 break;
             case TimerNotificationType.COLLECT_RES:
-                m = I18n.T("notification.timer.collectres.finished", null);
+                message = I18n.T("notification.timer.collectres.finished", null);
                 break;
             case TimerNotificationType.SOLO_ALLIANCE_EVENT:
-                m = I18n.T("notification.timer.event.new", null);
+                message = I18n.T("notification.timer.event.new", null);
                 break;
             case TimerNotificationType.BONUS_FINISHED:
                 info["name"] = (string)obj;
-                m = I18n.T("notification.timer.bonus.finished", info);
+                message = I18n.T("notification.timer.bonus.finished", info);
                 break;
             case TimerNotificationType.BONUS_WILL_FINISH:
                 info["name"] = (string)obj;
-                m = I18n.T("notification.timer.bonus.will_finish", info);
+                message = I18n.T("notification.timer.bonus.will_finish", info);
                 break;
             case TimerNotificationType.QUEST_FREE:
                 info["quest_name"] = (string)obj;
-                m = I18n.T("notification.timer.quest_free", info);
+                message = I18n.T("notification.timer.quest_free", info);
                 break;
             case TimerNotificationType.DRAGON_BORN:
-                m = I18n.T("notification.timer.dragon.hatched");
+                message = I18n.T("notification.timer.dragon.hatched");
                 break;
             case TimerNotificationType.DRAGON_STAGE:
-                m = I18n.T("notification.timer.dragon.staged");
+                message = I18n.T("notification.timer.dragon.staged");
                 break;
         }
-        return m;
+        return message;
     }
 
     private long preAllianceQuestID = 0;
