@@ -28,7 +28,7 @@ public partial class NetProxy : Proxy
         args.Add("to_level", to_level);
         args.Add("is_all", is_all);
 
-        GKNet.Instance.Send1<ApiAllianceResearchDonateVO>(NetAPI.GAME_SERVER, 16107, args, (receive) =>
+        GKNet.Instance.Send1<ApiAllianceResearchDonateVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_DONATE, args, (receive) =>
         {
             // Records whether the rewards block carried a resource snapshot, so the top-level one
             // is not applied over it.
@@ -80,7 +80,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("type", type);
-        GKNet.Instance.Send1<ApiAllianceResearchResetDonateVO>(NetAPI.GAME_SERVER, 16108, args,
+        GKNet.Instance.Send1<ApiAllianceResearchResetDonateVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_RESET_DONATE, args,
             (receive) =>
             {
                 if (receive.player_resource != null)
@@ -106,7 +106,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("r_type", r_type);
         args.Add("to_level", to_level);
-        GKNet.Instance.Send1<ApiAllianceResearchResearchingVO>(NetAPI.GAME_SERVER, 16109, args,
+        GKNet.Instance.Send1<ApiAllianceResearchResearchingVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_RESEARCHING, args,
             (receive) =>
             {
                 // The returned job is seeded as a worker, so the research timer shows up with the
@@ -132,7 +132,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("r_type", r_type);
         args.Add("r_status", r_status);
-        GKNet.Instance.Send1<ApiAllianceResearchSetRecommendVO>(NetAPI.GAME_SERVER, 16110, args,
+        GKNet.Instance.Send1<ApiAllianceResearchSetRecommendVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_RESEARCH_SET_RECOMMEND, args,
             (receive) =>
             {
                 if (receive.alliance_research != null)
@@ -156,7 +156,7 @@ public partial class NetProxy : Proxy
         // only as a notification and has no callback.
         args.Add("aid", PlayerProxy.Instance.allianceID);
 
-        GKNet.Instance.Send<AllianceDonateRankServerListVO>(NetAPI.GAME_SERVER, 16112, args, (receive) =>
+        GKNet.Instance.Send<AllianceDonateRankServerListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.ALLIANCE_DONATE_RANK, args, (receive) =>
         {
             SendNotification(new AllianceDonateRankNotication(receive.contribute_leaderboard));
         });
@@ -166,14 +166,14 @@ public partial class NetProxy : Proxy
     /// Starts construction with the given worker. The request is sent only if the gold check
     /// passes; otherwise nothing is sent and there is no reply handling.
     /// </summary>
-    public void OnBuildingConstruct(long workerId, BuildingVO obj, Dictionary<string, long> resources = null)
+    public void OnBuildingConstruct(long workerId, BuildingVO building, Dictionary<string, long> resources = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("city_id", CityProxy.Instance.City.id);
-        args.Add("building_id", obj.id);
-        args.Add("slot_id", obj.slot);
-        args.Add("building_type", obj.type_id);
-        args.Add("to_level", obj.level);
+        args.Add("building_id", building.id);
+        args.Add("slot_id", building.slot);
+        args.Add("building_type", building.type_id);
+        args.Add("to_level", building.level);
         args.Add("jw_id", workerId);
         // Must run before the gold lookup below. WrapResources fills in missing keys, including
         // "gold", and replaces a null dictionary through ref, so resources["gold"] cannot miss.
@@ -182,7 +182,7 @@ public partial class NetProxy : Proxy
         // Convert.ToInt32 throws OverflowException if the gold value is outside the int range.
         if (PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"]), true))
         {
-            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13011, args,
+            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_CONSTRUCT, args,
                 (receive) =>
                 {
                     // The worker is seeded before the notification so listeners for "worker_start"
@@ -256,14 +256,14 @@ public partial class NetProxy : Proxy
     /// Demolition sends only city, building and worker ids. The reply has no inventory handling,
     /// unlike construction.
     /// </summary>
-    public void OnBuildingDestruct(long workerId, BuildingVO obj)
+    public void OnBuildingDestruct(long workerId, BuildingVO building)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("city_id", CityProxy.Instance.City.id);
-        args.Add("building_id", obj.id);
+        args.Add("building_id", building.id);
         args.Add("jw_id", workerId);
 
-        GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13013, args,
+        GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_DESTRUCT, args,
             (receive) =>
             {
                 PlayerProxy.Instance.SeedResource(receive.player_resource);
@@ -275,17 +275,17 @@ public partial class NetProxy : Proxy
     }
 
     /// <summary>
-    /// Uses the same request id and payload shape as construction. to_level comes from obj.level,
-    /// so the caller sets the target level on obj before calling.
+    /// Uses the same request id and payload shape as construction. to_level comes from building.level,
+    /// so the caller sets the target level on building before calling.
     /// </summary>
-    public void OnBuildingLevelup(long workerId, BuildingVO obj, Dictionary<string, long> resources = null)
+    public void OnBuildingLevelup(long workerId, BuildingVO building, Dictionary<string, long> resources = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("city_id", CityProxy.Instance.City.id);
-        args.Add("building_id", obj.id);
-        args.Add("slot_id", obj.slot);
-        args.Add("building_type", obj.type_id);
-        args.Add("to_level", obj.level);
+        args.Add("building_id", building.id);
+        args.Add("slot_id", building.slot);
+        args.Add("building_type", building.type_id);
+        args.Add("to_level", building.level);
         args.Add("jw_id", workerId);
         args.Add("resource", WrapResources(ref resources));
 
@@ -293,7 +293,7 @@ public partial class NetProxy : Proxy
         // request is skipped when gold is short.
         if (PlayerProxy.Instance.HasEnoughGold(Convert.ToInt32(resources["gold"]), true))
         {
-            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13011, args,
+            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_CONSTRUCT, args,
                 (receive) =>
                 {
                     CityProxy.Instance.SeedWorker(receive.job);
@@ -314,18 +314,18 @@ public partial class NetProxy : Proxy
     /// Asks for confirmation first. The request is built and sent only inside the "yes" handler,
     /// and the "no" handler does nothing.
     /// </summary>
-    public void OnBuildingCancelJob(Worker worker, BuildingVO obj)
+    public void OnBuildingCancelJob(Worker worker, BuildingVO building)
     {
         GKAlert.Show(I18n.T("confirm.notice.building.cancel"), string.Empty, ALERT_LEVEL.NOTICE, 6
             , I18n.T("common.yes"), delegate
         {
             Dictionary<string, object> args = new Dictionary<string, object>();
-            args.Add("building_id", obj.id);
+            args.Add("building_id", building.id);
             args.Add("jw_id", worker.id);
             // The worker's type and sub_type are sent along with its id.
             args.Add("type", worker.type);
             args.Add("sub_type", worker.sub_type);
-            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, 13014, args,
+            GKNet.Instance.Send<ReceiveBuildingConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_CANCEL_JOB, args,
                 (receive) =>
                 {
                     CityProxy.Instance.SeedWorker(receive.job);
@@ -339,19 +339,19 @@ public partial class NetProxy : Proxy
         }, I18n.T("common.no"));
     }
 
-    public void OnBuildingInstantConstruct(BuildingVO obj, int Gems)
+    public void OnBuildingInstantConstruct(BuildingVO building, int Gems)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        args.Add("building_id", obj.id);
-        args.Add("slot_id", obj.slot);
-        args.Add("building_type", obj.type_id);
-        args.Add("to_level", obj.level);
+        args.Add("building_id", building.id);
+        args.Add("slot_id", building.slot);
+        args.Add("building_type", building.type_id);
+        args.Add("to_level", building.level);
         args.Add("gems", Gems);
 
         // Gems is checked against gold and sent as "gems". If the check fails, nothing is sent.
         if (PlayerProxy.Instance.HasEnoughGold(Gems, true))
         {
-            GKNet.Instance.Send<ReceiveBuildingInstantConstructVO>(NetAPI.GAME_SERVER, 13016, args,
+            GKNet.Instance.Send<ReceiveBuildingInstantConstructVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_INSTANT_CONSTRUCT, args,
                 (receive) =>
                 {
                     CityProxy.Instance.SeedBuilding(receive.building);
@@ -364,7 +364,7 @@ public partial class NetProxy : Proxy
                     }
                     // Reuses the request dictionary as the argument set for the toast text. The
                     // buildname key is added only after the send, inside the reply.
-                    args["buildname"] = I18n.T("building."+obj.type_name+".name");
+                    args["buildname"] = I18n.T("building."+building.type_name+".name");
                     ToasterProxy.Instance.ShowToaster(I18n.T("toaster.building.finished",args),"common_tanhao",0);
                     // Looked up after the building and city are seeded, so the notification
                     // carries the client's refreshed building object rather than the raw reply.
@@ -375,12 +375,12 @@ public partial class NetProxy : Proxy
         }
     }
 
-    public void OnResourceCollect(BuildingVO obj, Action callback, Action<SELSAVIO.Net.ServerPacket.Error> error)
+    public void OnResourceCollect(BuildingVO building, Action callback, Action<SELSAVIO.Net.ServerPacket.Error> error)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        args.Add("building_id", obj.id);
+        args.Add("building_id", building.id);
 
-        GKNet.Instance.Send<ReceiveResourceCollectVO>(NetAPI.GAME_SERVER, 13015, args,
+        GKNet.Instance.Send<ReceiveResourceCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.BUILDING_COLLECT_RESOURCE, args,
             (receive) =>
             {
 				// Passes true as the extra argument, which the construction paths above do not.
@@ -411,7 +411,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send1<ReceiveMarchSpeedupByItems>(NetAPI.GAME_SERVER, 13050, args,
+            GKNet.Instance.Send1<ReceiveMarchSpeedupByItems>(NetAPI.GAME_SERVER, NetAPI.SendAPI.JOB_SPEEDUP_BY_ITEM, args,
                 (receive) =>
                 {
                     
@@ -435,23 +435,23 @@ public partial class NetProxy : Proxy
                             {
                                 // Adds up the healed troop counts for the toast. The total is 0
                                 // when there is no healTroops data.
-                                int num = 0;
+                                int healedCount = 0;
                                 if (jobWorkerOld.healTroops != null)
                                 {
-                                    foreach (KeyValuePair<string, int> data in jobWorkerOld.healTroops.troop_list)
+                                    foreach (KeyValuePair<string, int> troop in jobWorkerOld.healTroops.troop_list)
                                     {
-                                        num += data.Value;
+                                        healedCount += troop.Value;
                                     }
                                     // Cleared after counting so a later reply does not count the
                                     // same troops again.
                                     jobWorkerOld.healTroops = null;
                                 }
-                                SendNotification(new ShowToasterNotification("show_hospital_finish_toaster",num));
+                                SendNotification(new ShowToasterNotification("show_hospital_finish_toaster",healedCount));
                             }
                         }
-                        // March notifications go out for every job type except 10. This check
+                        // March notifications go out for every job type except BUILDING. This check
                         // reads the new job from the reply, not the old worker.
-                        if (receive.job.type != 10)
+                        if (receive.job.type != (int)WorkerType.BUILDING)
                         {
                             // Direct and non-direct marches send the same rally update.
                             if (receive.job.sub_type == WorkerSubType.MARCH_ATTACK_DIRECT
@@ -512,7 +512,7 @@ public partial class NetProxy : Proxy
         args.Add("gems", gems);
         if (PlayerProxy.Instance.HasEnoughGold(gems, true))
         {
-            GKNet.Instance.Send<ReceiveInstantJobVO>(NetAPI.GAME_SERVER, 13051, args,
+            GKNet.Instance.Send<ReceiveInstantJobVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.JOB_SPEEDUP_BY_GEMS, args,
                 (receive) =>
                 {
                     if (receive.job != null)
@@ -529,16 +529,16 @@ public partial class NetProxy : Proxy
                         }
                         else if (receive.job.type == (int)WorkerType.HOSPITAL && jobWorkerOld != null)
                         {
-                            int num = 0;
+                            int healedCount = 0;
                             if (jobWorkerOld.healTroops != null)
                             {
-                                foreach (KeyValuePair<string, int> data in jobWorkerOld.healTroops.troop_list)
+                                foreach (KeyValuePair<string, int> troop in jobWorkerOld.healTroops.troop_list)
                                 {
-                                    num += data.Value;
+                                    healedCount += troop.Value;
                                 }
                                 jobWorkerOld.healTroops = null;
                             }
-                            SendNotification(new ShowToasterNotification("show_hospital_finish_toaster", num));
+                            SendNotification(new ShowToasterNotification("show_hospital_finish_toaster", healedCount));
                         }
                     }
                     // Building, city, config and resources are seeded without null checks. Only
@@ -572,7 +572,7 @@ public partial class NetProxy : Proxy
     public void OnGetWaterTowerMarchInfo(Action callBack)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, 13060, args,
+        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.WATER_TOWER_GET_MARCH_INFO, args,
             (receive) =>
             {
                 // The march list from the reply replaces the watch tower state before the callback
@@ -590,7 +590,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         // The reply body is not used. Only the callback runs on success.
-        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, 13038, args,
+        GKNet.Instance.Send<ReceiveWatcherTowerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.IGNORE_WATCH_TOWER_STATE, args,
             (receive) =>
             {
                 if (callBack != null)
@@ -610,7 +610,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<ReceiveFillUpDurability>(NetAPI.GAME_SERVER, 13083, args,
+            GKNet.Instance.Send<ReceiveFillUpDurability>(NetAPI.GAME_SERVER, NetAPI.SendAPI.FILL_UP_DURABILITY, args,
                 (receive) =>
                 {
                     CityProxy.Instance.Seed(receive.city);
@@ -635,7 +635,7 @@ public partial class NetProxy : Proxy
 
         if (PlayerProxy.Instance.HasEnoughGold(gold, true))
         {
-            GKNet.Instance.Send<ReceiveFillUpDefense>(NetAPI.GAME_SERVER, 13084, args,
+            GKNet.Instance.Send<ReceiveFillUpDefense>(NetAPI.GAME_SERVER, NetAPI.SendAPI.FILL_UP_DEFENSE, args,
                 (receive) =>
                 {
                     CityProxy.Instance.Seed(receive.city);
@@ -660,7 +660,7 @@ public partial class NetProxy : Proxy
     public void OnGetWishInfo()
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, 13106, args,
+        GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_WISH_INFO, args,
             (receive) =>
             {
                 WishingTreeProxy.Instance.Seed(receive.player_wish, receive.reward_rate);
@@ -679,8 +679,8 @@ public partial class NetProxy : Proxy
         {
            
             // The indicator is keyed by the same request id as the send that follows.
-            NetIndicatorManager.Instance.ShowIndicator(13105, indicator);
-            GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, 13105, args,
+            NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.REQUEST_WISH, indicator);
+            GKNet.Instance.Send<WishTreeResultVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.REQUEST_WISH, args,
                 (receive) =>
                 {
                     WishingTreeProxy.Instance.Seed(receive.player_wish, receive.reward_rate);
@@ -696,8 +696,8 @@ public partial class NetProxy : Proxy
         args.Add("type", Type);
         // The indicator is shown before the send. Results reach the interface only through
         // RankProxy.
-        NetIndicatorManager.Instance.ShowIndicator(14001, indicator);
-        GKNet.Instance.Send<RankListServerVO>(NetAPI.GAME_SERVER, 14001, args,
+        NetIndicatorManager.Instance.ShowIndicator(NetAPI.SendAPI.GET_RANK_LIST, indicator);
+        GKNet.Instance.Send<RankListServerVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.GET_RANK_LIST, args,
             (receive) =>
             {
                 RankProxy.Instance.SeedRankList(receive);
@@ -710,7 +710,7 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         // The slot id is sent under the key slot_pos.
         args["slot_pos"] = slotId;
-        GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, 13085, args,
+        GKNet.Instance.Send<ApiResourceHelpCheck>(NetAPI.GAME_SERVER, NetAPI.SendAPI.UNLOCK_SLOT, args,
          (receive) =>
          {
              // The toast and unlock notification follow the city seed, so listeners see the
@@ -725,7 +725,7 @@ public partial class NetProxy : Proxy
     public void OnEquipmentList(Action callback = null)
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<ApiEquipmentListVO>(NetAPI.GAME_SERVER, 13621, args,
+        GKNet.Instance.Send<ApiEquipmentListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_LIST, args,
          (receive) =>
          {
              if (receive.equip_list != null)
@@ -745,7 +745,7 @@ public partial class NetProxy : Proxy
     public void OnEquipmentOnList()
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
-        GKNet.Instance.Send<ApiEquipmentOnListVO>(NetAPI.GAME_SERVER, 13620, args,
+        GKNet.Instance.Send<ApiEquipmentOnListVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_ON_LIST, args,
          (receive) =>
          {
 
@@ -774,7 +774,7 @@ public partial class NetProxy : Proxy
         args["p3"] = p3;
         // Every part of the reply is optional. Each is applied only when present, and there is no
         // callback or error handler.
-        GKNet.Instance.Send<ApiEquipmentCraftVO>(NetAPI.GAME_SERVER, 13622, args,
+        GKNet.Instance.Send<ApiEquipmentCraftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_COMBINE, args,
          (receive) =>
          {
              if (receive.job != null)
@@ -818,7 +818,7 @@ public partial class NetProxy : Proxy
         args["gems"] = gems;
         if (PlayerProxy.Instance.HasEnoughGold(gems, true))
         {
-            GKNet.Instance.Send<ApiEquipmentInstantCraftVO>(NetAPI.GAME_SERVER, 13623, args,
+            GKNet.Instance.Send<ApiEquipmentInstantCraftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_COMBINE_IMMEDIATELY, args,
              (receive) =>
              {
                  if (receive.equip_info != null)
@@ -852,7 +852,7 @@ public partial class NetProxy : Proxy
     {
         Dictionary<string, object> args = new Dictionary<string, object>();
         args["job_id"] = job_id;
-        GKNet.Instance.Send<ApiEquipmentCancelCraftVO>(NetAPI.GAME_SERVER, 13624, args,
+        GKNet.Instance.Send<ApiEquipmentCancelCraftVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.CANCEL_EQUIPMENT_COMBINE_JOB, args,
          (receive) =>
          {
              if (receive.player_resource != null)
@@ -885,22 +885,22 @@ public partial class NetProxy : Proxy
         Dictionary<string, object> args = new Dictionary<string, object>();
         args.Add("job_id", job_id);
 
-        GKNet.Instance.Send<ApiEquipmentCollectVO>(NetAPI.GAME_SERVER, 13630, args,
-         (obj) =>
+        GKNet.Instance.Send<ApiEquipmentCollectVO>(NetAPI.GAME_SERVER, NetAPI.SendAPI.EQUIPMENT_COLLECT, args,
+         (receive) =>
          {
-             if (obj.equip_info != null)
+             if (receive.equip_info != null)
              {
-                 EquipProxy.Instance.ChangePlayerEquip(obj.equip_info);
+                 EquipProxy.Instance.ChangePlayerEquip(receive.equip_info);
              }
-             if (obj.job != null)
+             if (receive.job != null)
              {
-                 CityProxy.Instance.SeedWorker(obj.job);
+                 CityProxy.Instance.SeedWorker(receive.job);
              }
              // The callback needs equip_info. A reply with only a job updates the worker but does
              // not call back.
-             if (callback != null && obj.equip_info != null)
+             if (callback != null && receive.equip_info != null)
              {
-                 callback(obj.equip_info.id);
+                 callback(receive.equip_info.id);
              }
          }, error
      );

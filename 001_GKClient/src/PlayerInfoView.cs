@@ -201,7 +201,7 @@ public class PlayerInfoView : GKContent
 	//change name
 	public void onClickChangeName()
 	{
-		GetAndUseItemData _data = new GetAndUseItemData(new int[]{40101});
+		GetAndUseItemData _data = new GetAndUseItemData(new int[]{ItemProxy.ID_CHANGE_NAME});
 		QuickWindow.instance.Show("player_changename_content", _data, hideCallBack);
 		hideFireParticle();
 	}
@@ -267,7 +267,7 @@ public class PlayerInfoView : GKContent
         PlayerItemData _data = new PlayerItemData();
 		_data.type = PlayerItemData.ItemDataType.SENDGIFT;
 		_data.isMultiUse = false;
-		_data.hideItems = new List<int>(new int[] { 45001 });
+		_data.hideItems = new List<int>(new int[] { ItemProxy.ID_SENDGIFT });
 		_data.obj = new string[]{apivo.id.ToString(), apivo.name};
 		
 		GKFrameManager.Instance.Show("playeritemdialog", "player_item", _data, "popbigwindow");
@@ -287,10 +287,10 @@ public class PlayerInfoView : GKContent
             bool specialEquipLord2 = playLevel < GameConfigGDS.specialEquipLordLevel2;
             // Slots 7 and 8 are locked until the player level reaches the two configured levels; a
             // notice shows the needed level instead.
-            if((7 == type && specialEquipLord1)||(8 == type && specialEquipLord2)){
-				Dictionary<string, object> _v = new Dictionary<string, object> ();
-                _v ["level"] = 7 == type ? GameConfigGDS.specialEquipLordLevel1:GameConfigGDS.specialEquipLordLevel2;
-				string _desc = SELSAVIO.I18N.I18n.T ("alert.notice.equipslot.limitlevel", _v);
+            if(((int)EquipTypeConstants.SPECIAL_1 == type && specialEquipLord1)||((int)EquipTypeConstants.SPECIAL_2 == type && specialEquipLord2)){
+				Dictionary<string, object> levelArgs = new Dictionary<string, object> ();
+                levelArgs ["level"] = (int)EquipTypeConstants.SPECIAL_1 == type ? GameConfigGDS.specialEquipLordLevel1:GameConfigGDS.specialEquipLordLevel2;
+				string _desc = SELSAVIO.I18N.I18n.T ("alert.notice.equipslot.limitlevel", levelArgs);
 				GKAlert.Show (_desc, SELSAVIO.I18N.I18n.T ("common.notice"), GKClient.ALERT_LEVEL.NOTICE, 2, SELSAVIO.I18N.I18n.T ("common.confirm"));
                 return;
             }
@@ -300,11 +300,11 @@ public class PlayerInfoView : GKContent
                     ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("toaster.unlock.forge"), "common_tanhao");
                 }else {
                     string desc = SELSAVIO.I18N.I18n.T ("equipment.player_equipment_empty");
-                    GKAlert.Show (desc, string.Empty, GKClient.ALERT_LEVEL.NOTICE, 2, SELSAVIO.I18N.I18n.T ("common.goto"), (Action)(() => {
+                    GKAlert.Show (desc, string.Empty, GKClient.ALERT_LEVEL.NOTICE, 2, SELSAVIO.I18N.I18n.T ("common.goto"), () => {
                         GKFrameManager.Instance.Hide (window.id);
                         // Slots 1..6 open the normal equipment list; 7 and 8 open the activity
                         // board, or a "coming soon" toast if no activity equipment exists.
-                        if (type < 7) {
+                        if (type < (int)EquipTypeConstants.SPECIAL_1) {
                             GKFrameManager.Instance.Show ("equip_type_list_dialog", "equip_type_list_content", new EquipTypeListData ((EquipTypeConstants)type, EquipMainTypeConstants.NORMAL));
                         } else {
                             List<EquipClassGDS> list = EquipProxy.Instance.getActivityEquipList ();
@@ -314,7 +314,7 @@ public class PlayerInfoView : GKContent
                                 ToasterProxy.Instance.ShowToaster(SELSAVIO.I18N.I18n.T("common.comingsoon"), "common_tanhao");
                             }
                         }
-                    }));
+                    });
                 }
             } else {
                 window.ShowContent ("player_equip_list_content", new EquipTypeListData ((EquipTypeConstants)type, EquipMainTypeConstants.PLAYER)); 
@@ -334,14 +334,14 @@ public class PlayerInfoView : GKContent
 					bg.color = Utils.getQualityColor(vo.equipmentBuffGDS.EQUIP_QUALITY);
 					EquipProxy.Instance.setEquipInlay(EquipMainTypeConstants.PLAYER, vo, equipIco, null);
 					Vector3 _pos = go.transform.position;
-					float cc = Utils.getChromeUIRootScale();
-					_pos.y -= 186 * cc;
+					float uiScale = Utils.getChromeUIRootScale();
+					_pos.y -= 186 * uiScale;
 					// Tip offset: half the tip width (title width plus 241 units of fixed parts)
 					// plus 42, all scaled by the UI root scale. The sign flips for the Arabic
 					// layout.
-					float width = (itemTip.lbltitle.width + 115 + 106 + 20) * cc * 0.5f + 42*cc;
+					float width = (itemTip.lbltitle.width + 115 + 106 + 20) * uiScale * 0.5f + 42*uiScale;
 					if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
-						width = (itemTip.lbltitle.width + 115 + 106 + 20) * -1 * cc * 0.5f + (-42*cc);
+						width = (itemTip.lbltitle.width + 115 + 106 + 20) * -1 * uiScale * 0.5f + (-42*uiScale);
 					}
 					// Even slots put the tip on one side of the icon and odd slots on the other.
 					_pos.x = (type % 2 == 0) ? (_pos.x - width) : (_pos.x + width);
@@ -354,7 +354,7 @@ public class PlayerInfoView : GKContent
 
 	public void clickChangePlayerAvatar(int avatar)
 	{
-		GetAndUseItemData _data = new GetAndUseItemData(new int[]{40102}, avatar);
+		GetAndUseItemData _data = new GetAndUseItemData(new int[]{ItemProxy.ID_CHANGE_AVATAR}, avatar);
 		QuickWindow.instance.Show("getanduse_item_content", _data, hideCallBack);
 		hideFireParticle();
 	}
@@ -394,7 +394,7 @@ public class PlayerInfoView : GKContent
 	}
 	
 	/// <summary>
-	/// Updates all eight slots, numbered from 1, so every slot array is indexed num-1 and needs at
+	/// Updates all eight slots, numbered from 1, so every slot array is indexed equipType-1 and needs at
 	/// least eight entries.
 	/// </summary>
 	public void updatePlayerEquip()
@@ -403,55 +403,55 @@ public class PlayerInfoView : GKContent
         bool specialEquipLord1 = playLevel < GameConfigGDS.specialEquipLordLevel1;
         bool specialEquipLord2 = playLevel < GameConfigGDS.specialEquipLordLevel2;
         GKClient.EquipVO vo = null;
-        int num = 1;
+        int equipType = 1;
         int count = 8;
         
-        while (num <= count) {
+        while (equipType <= count) {
             if(IsOwn){
-                vo = EquipProxy.Instance.getPlayerEquiped((EquipTypeConstants)num);
+                vo = EquipProxy.Instance.getPlayerEquiped((EquipTypeConstants)equipType);
             }else{
 				if(apivo.equip_list != null){
-					vo = equipList.Find(e => e.equipmentGDS.EQUIP_TYPE == num);
+					vo = equipList.Find(e => e.equipmentGDS.EQUIP_TYPE == equipType);
 				}else{
 					vo = null;
 				}
 			}
             if (vo == null) {
-                equipIconBGs[num-1].gameObject.SetActive(false);
-                equipLevels[num-1].gameObject.SetActive(false);
-                equipLevelsBg[num - 1].gameObject.SetActive(false);
-                equipIcons[num - 1].mainTexture = EquipProxy.Instance.loadEmptyEquipTexture (num);
-                equipTimer[num-1].gameObject.SetActive(false);
+                equipIconBGs[equipType-1].gameObject.SetActive(false);
+                equipLevels[equipType-1].gameObject.SetActive(false);
+                equipLevelsBg[equipType - 1].gameObject.SetActive(false);
+                equipIcons[equipType - 1].mainTexture = EquipProxy.Instance.loadEmptyEquipTexture (equipType);
+                equipTimer[equipType-1].gameObject.SetActive(false);
             }else {
-                equipIconBGs[num-1].gameObject.SetActive(true);
-                equipLevels[num-1].gameObject.SetActive(true);
-                equipLevelsBg[num-1].gameObject.SetActive(true);
-                loadEquipIcon (num, vo);
-                equipIconBGs [num-1].mainTexture = EquipProxy.Instance.loadIcoBGTexture (); 
-                equipIconBGs [num-1].color = Utils.getQualityColor (vo.equipmentBuffGDS.EQUIP_QUALITY);
-                equipLevels [num-1].text = SELSAVIO.I18N.I18n.T ("common.lv") + vo.equipmentGDS.EQUIP_LV;
+                equipIconBGs[equipType-1].gameObject.SetActive(true);
+                equipLevels[equipType-1].gameObject.SetActive(true);
+                equipLevelsBg[equipType-1].gameObject.SetActive(true);
+                loadEquipIcon (equipType, vo);
+                equipIconBGs [equipType-1].mainTexture = EquipProxy.Instance.loadIcoBGTexture (); 
+                equipIconBGs [equipType-1].color = Utils.getQualityColor (vo.equipmentBuffGDS.EQUIP_QUALITY);
+                equipLevels [equipType-1].text = SELSAVIO.I18N.I18n.T ("common.lv") + vo.equipmentGDS.EQUIP_LV;
 				if(isOwn){
-					equipTimer[num-1].setSpecialEquipTime(vo);
+					equipTimer[equipType-1].setSpecialEquipTime(vo);
 				}else{
-					equipTimer[num-1].gameObject.SetActive(false);
+					equipTimer[equipType-1].gameObject.SetActive(false);
 				}
             }
             // Hint effects are touched only in the own view; slots 7 and 8 show theirs only once
             // the level unlocks them.
             if(IsOwn){
-                if(EquipProxy.Instance.IsMatchEquipTipsRule((EquipTypeConstants)num)){
-                    if (num < 7) {
-                        equipeffect [num-1].gameObject.SetActive (true);
-                    } else if (7 == num) {
-                        equipeffect [num-1].gameObject.SetActive (!specialEquipLord1);
-                    } else if (8 == num) {
-                        equipeffect [num-1].gameObject.SetActive (!specialEquipLord2);
+                if(EquipProxy.Instance.IsMatchEquipTipsRule((EquipTypeConstants)equipType)){
+                    if (equipType < (int)EquipTypeConstants.SPECIAL_1) {
+                        equipeffect [equipType-1].gameObject.SetActive (true);
+                    } else if ((int)EquipTypeConstants.SPECIAL_1 == equipType) {
+                        equipeffect [equipType-1].gameObject.SetActive (!specialEquipLord1);
+                    } else if ((int)EquipTypeConstants.SPECIAL_2 == equipType) {
+                        equipeffect [equipType-1].gameObject.SetActive (!specialEquipLord2);
                     }
                 }else {
-                    equipeffect [num-1].gameObject.SetActive (false);
+                    equipeffect [equipType-1].gameObject.SetActive (false);
                 }
             }
-            num ++;
+            equipType ++;
         }
 		specialEquipLock1.SetActive (specialEquipLord1);
 		specialEquipLock2.SetActive (specialEquipLord2);

@@ -171,7 +171,7 @@ public class PlayerItemListView : GridItemListView
             NetProxy.Instance.OnSendGift(gid, (int)currItem, useCount, () =>
 			{
                 // The success toast takes its name and icon from item 45001.
-                ItemVO iv = ItemProxy.Instance.getGdsItemVO(45001);
+                ItemVO iv = ItemProxy.Instance.getGdsItemVO(ItemProxy.ID_SENDGIFT);
                 string name = iv.name;
                 string ico = iv.getIcoPath();
                 string desc = string.Format(I18n.T("toaster.item.apply.successfully"), name,1);
@@ -180,7 +180,7 @@ public class PlayerItemListView : GridItemListView
             // The window hides right away and does not wait for the send callback.
             GKFrameManager.Instance.Hide(window.id);
         }
-        else if (currItem == 40101 || currItem == 40103)
+        else if (currItem == ItemProxy.ID_CHANGE_NAME || currItem == ItemProxy.ID_CHANGE_DRAGON_NAME)
         {
             GetAndUseItemData data = new GetAndUseItemData(new int[] { (int)currItem }, null, string.Empty);
             QuickWindow.instance.Show("player_changename_content", data);
@@ -404,12 +404,12 @@ public class PlayerItemListView : GridItemListView
         // Outside "itemnavigationdialog", the child "GameObject" is moved to y = 0.
         if (window.id != "itemnavigationdialog")
         {
-            Transform gameObject = transform.Find("GameObject");
-            if (gameObject != null)
+            Transform child = transform.Find("GameObject");
+            if (child != null)
             {
-                Vector3 vector = gameObject.localPosition;
-                vector.y = 0;
-                gameObject.localPosition = vector;
+                Vector3 position = child.localPosition;
+                position.y = 0;
+                child.localPosition = position;
             }
         }
     }
@@ -420,10 +420,10 @@ public class PlayerItemListView : GridItemListView
         {
             label_use.text = I18n.T("common.send");
 
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
+            Dictionary<string, object> nameArgs = new Dictionary<string, object>();
             string[] playerInfo = (string[])playerItemData.obj;
-            dictionary["playername"] = playerInfo[1];
-            label_type_desc.text = I18n.T("tip.gift.send", dictionary);
+            nameArgs["playername"] = playerInfo[1];
+            label_type_desc.text = I18n.T("tip.gift.send", nameArgs);
         }
     }
 

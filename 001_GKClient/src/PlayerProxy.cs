@@ -200,8 +200,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	/// <returns>The current exp by total exp.</returns>
 	/// <param name="totalExp">Total exp.</param>
 	private long GetCurrentExpByTotalExp(long totalExp){
-		long tmpRes = totalExp - GetTotalExpToCurrentLevel(playerVO.level-1);
-		return tmpRes;
+		return totalExp - GetTotalExpToCurrentLevel(playerVO.level-1);
 	}
 
 	/// <summary>
@@ -242,8 +241,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	/// </summary>
 	/// <returns>The current power.</returns>
 	private long GetCurrentPowerByTotalPower(int totalPower){
-		long tmpRes = totalPower - GetTotalPowerToCurrentLevel(playerVO.level-1);
-		return tmpRes;
+		return totalPower - GetTotalPowerToCurrentLevel(playerVO.level-1);
 	}
 
 	/// <summary>
@@ -588,16 +586,16 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		case CostConstants.COST_FOOD:
 			// The integer division gives how many units the current stock pays for. A per-unit
 			// cost of 0 in the troop's cost table throws DivideByZeroException.
-			result = (long)(playerVO.food / troop.cost[CostConstants.COST_FOOD]);
+			result = playerVO.food / troop.cost[CostConstants.COST_FOOD];
 			break;
 		case CostConstants.COST_WOOD:
-			result = (long)(playerVO.wood / troop.cost[CostConstants.COST_WOOD]);
+			result = playerVO.wood / troop.cost[CostConstants.COST_WOOD];
 			break;
 		case CostConstants.COST_STONE:
-			result = (long)(playerVO.stone / troop.cost[CostConstants.COST_STONE]);
+			result = playerVO.stone / troop.cost[CostConstants.COST_STONE];
 			break;
 		case CostConstants.COST_ORE:
-			result = (long)(playerVO.ore / troop.cost[CostConstants.COST_ORE]);
+			result = playerVO.ore / troop.cost[CostConstants.COST_ORE];
 			break;
 		default: break;
 		}
@@ -813,8 +811,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	}
 
 	private Texture2D loadTexture2D(string path){
-		Texture2D obj = Resources.Load<Texture2D>(path);
-		return obj;
+		return Resources.Load<Texture2D>(path);
     }
 
 	private Texture2D loadDefaultIcon()
@@ -968,7 +965,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public void SearchPlayer(string playerName, int page = 0)
 	{
-		GKNet.Instance.Send<object>(NetAPI.GAME_SERVER, 13103, 
+		GKNet.Instance.Send<object>(NetAPI.GAME_SERVER, NetAPI.SendAPI.SEARCH_PLAYER, 
 			new Dictionary<string, object>(){{"s_name", playerName},
 											 {"page", page}},
 			(arg) => {
@@ -1090,15 +1087,15 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
         {
 			// The first element is the resource type id and the second the gained amount. Only
 			// positive gains are listed.
-			resDatas.Add(new long[]{ 1L, diffFood});
+			resDatas.Add(new long[]{ (long)ResourceConstants.FOOD, diffFood});
 		}
 		if (diffWood > 0)
         {
-			resDatas.Add(new long[]{ 2L, diffWood});
+			resDatas.Add(new long[]{ (long)ResourceConstants.WOOD, diffWood});
 		}
 		if (diffOre > 0)
         {
-			resDatas.Add(new long[]{ 4L, diffOre});
+			resDatas.Add(new long[]{ (long)ResourceConstants.ORE, diffOre});
 		}
 		if(diffStone > 0)
         {
@@ -1106,7 +1103,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		}
 		if (diffGold > 0)
         {
-			resDatas.Add(new long[]{ 6L, diffGold});
+			resDatas.Add(new long[]{ (long)ResourceConstants.GOLD, diffGold});
 		}
 		return resDatas;
 	}
@@ -1189,7 +1186,6 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		diffExp = obj.exp - playerVO.totalExp;
 		diffSilver = obj.silver - playerVO.silver;
 
-		int oldeStep = playerVO.fte_step;
 		int oldStamina = playerVO.stamina;
 		int oldCampSiteAction = playerVO.campsite_action;
 		int oldLv = playerVO.level;
@@ -1315,7 +1311,6 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		diffExp = player_config.exp - playerVO.totalExp;
 
 		int oldVip = playerVO.vip;
-		int oldeStep = playerVO.fte_step;
 		int oldStamina = playerVO.stamina;
 		int oldCampSiteAction = playerVO.campsite_action;
 		int oldLv = playerVO.level;

@@ -216,11 +216,9 @@ public class PushNotificationProxy : Proxy
         clearRemoteNotification();
     }
 
-    // m = message
-    
     public String getTimerNotificationBody(TimerNotificationType type, object obj = null)
     {
-        string m = string.Empty;
+        string message = string.Empty;
         Dictionary<string, object> info = new Dictionary<string, object>();
         switch (type)
         {
@@ -238,69 +236,69 @@ public class PushNotificationProxy : Proxy
                 {
                     info["quest_name"] = I18n.T("common.vip_quest");
                 }
-                m = I18n.T("notification.timer.alliance.quest.finished", info);
+                message = I18n.T("notification.timer.alliance.quest.finished", info);
                 break;
             case TimerNotificationType.CONSTRUCTION_FINISHED:
                 info["buildname"] = obj;
-                m = I18n.T("notification.timer.construction.finished", info);
+                message = I18n.T("notification.timer.construction.finished", info);
                 break;
             case TimerNotificationType.HEAL_FINISHED:
                 info["count"] = obj;
-                m = I18n.T("notification.timer.heal.finished", info);
+                message = I18n.T("notification.timer.heal.finished", info);
                 break;
             case TimerNotificationType.TRAP_BUILD_FINISHED:
                 info["num"] = ((string[])obj)[0];
                 info["troopname"] = ((string[])obj)[1];
-                m = I18n.T("notification.timer.trap_build.finished", info);
+                message = I18n.T("notification.timer.trap_build.finished", info);
                 break;
             case TimerNotificationType.TROOP_TRAIN_FINISHED:
                 info["num"] = ((string[])obj)[0];
                 info["troopname"] = ((string[])obj)[1];
-                m = I18n.T("notification.timer.troop_train.finished", info);
+                message = I18n.T("notification.timer.troop_train.finished", info);
                 break;
             case TimerNotificationType.RESEARCH_FINISHED:
                 info["research_name"] = obj;
-                m = I18n.T("notification.timer.research.finished", info);
+                message = I18n.T("notification.timer.research.finished", info);
                 break;
             case TimerNotificationType.STAMINA_RECOVER_FINISHED:
-                m = I18n.T("notification.timer.stamina.finished", info);
+                message = I18n.T("notification.timer.stamina.finished", info);
                 break;
             case TimerNotificationType.ACTION_RECOVER_FINISHED:
-                m = I18n.T("notification.timer.actionpoint.finished", info);
+                message = I18n.T("notification.timer.actionpoint.finished", info);
                 break;
             case TimerNotificationType.LOGIN_CHEST:
-                m = I18n.T("notification.timer.chest", null);
+                message = I18n.T("notification.timer.chest", null);
                 break;
             case TimerNotificationType.EQUIPMENT_FINISHED:
                 info["name"] = obj;
-                m = I18n.T("toaster.eqiupment.craft_finished", info);
+                message = I18n.T("toaster.eqiupment.craft_finished", info);
                 break;
             case TimerNotificationType.COLLECT_RES:
-                m = I18n.T("notification.timer.collectres.finished", null);
+                message = I18n.T("notification.timer.collectres.finished", null);
                 break;
             case TimerNotificationType.SOLO_ALLIANCE_EVENT:
-                m = I18n.T("notification.timer.event.new", null);
+                message = I18n.T("notification.timer.event.new", null);
                 break;
             case TimerNotificationType.BONUS_FINISHED:
                 info["name"] = (string)obj;
-                m = I18n.T("notification.timer.bonus.finished", info);
+                message = I18n.T("notification.timer.bonus.finished", info);
                 break;
             case TimerNotificationType.BONUS_WILL_FINISH:
                 info["name"] = (string)obj;
-                m = I18n.T("notification.timer.bonus.will_finish", info);
+                message = I18n.T("notification.timer.bonus.will_finish", info);
                 break;
             case TimerNotificationType.QUEST_FREE:
                 info["quest_name"] = (string)obj;
-                m = I18n.T("notification.timer.quest_free", info);
+                message = I18n.T("notification.timer.quest_free", info);
                 break;
             case TimerNotificationType.DRAGON_BORN:
-                m = I18n.T("notification.timer.dragon.hatched");
+                message = I18n.T("notification.timer.dragon.hatched");
                 break;
             case TimerNotificationType.DRAGON_STAGE:
-                m = I18n.T("notification.timer.dragon.staged");
+                message = I18n.T("notification.timer.dragon.staged");
                 break;
         }
-        return m;
+        return message;
     }
 
     private long preAllianceQuestID = 0;
@@ -341,13 +339,11 @@ public class PushNotificationProxy : Proxy
         {
             int leftTime = worker == null ? 0 : worker.IsFinish ? 0 : worker.Lefttime;
             string buildingName = string.Empty;
-            int slot = 0;
             if (worker.buildingWorker != null)
             {
                 BuildingVO vo = new BuildingVO(null);
                 vo.type_id = worker.buildingWorker.b_type;
                 buildingName = vo.Name;
-                slot = worker.buildingWorker.slot;
             }
             
             AddTimerNotification(Instance.getTimerNotificationBody(TimerNotificationType.CONSTRUCTION_FINISHED, buildingName), leftTime, worker.id);
@@ -378,16 +374,16 @@ public class PushNotificationProxy : Proxy
         {
             int leftTime = worker.IsFinish ? 0 : worker.Lefttime;
 
-            int num = 0;
+            int count = 0;
             string name = string.Empty;
             if (worker.troopWorker != null)
             {
-                num = worker.troopWorker.t_count;
+                count = worker.troopWorker.t_count;
                 TroopVO vo = new TroopVO();
                 vo.type_id = worker.troopWorker.t_type;
                 name = vo.name;
             }
-            string[] objs = { num.ToString(), name };
+            string[] objs = { count.ToString(), name };
             AddTimerNotification(Instance.getTimerNotificationBody(TimerNotificationType.TRAP_BUILD_FINISHED, objs), leftTime, worker.id);
         }
     }
@@ -398,16 +394,16 @@ public class PushNotificationProxy : Proxy
         {
             int leftTime = worker.IsFinish ? 0 : worker.Lefttime;
             
-            int num = 0;
+            int count = 0;
             string name = string.Empty;
             if (worker.troopWorker != null)
             {
-                num = worker.troopWorker.t_count;
+                count = worker.troopWorker.t_count;
                 TroopVO vo = new TroopVO();
                 vo.type_id = worker.troopWorker.t_type;
                 name = vo.name;
             }
-            string[] objs = { num.ToString(), name};
+            string[] objs = { count.ToString(), name};
             AddTimerNotification(Instance.getTimerNotificationBody(TimerNotificationType.TROOP_TRAIN_FINISHED, objs), leftTime, worker.id);
         }
     }

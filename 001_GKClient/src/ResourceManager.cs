@@ -41,7 +41,7 @@ public class ResourceManager
     public string GetMapResourceIco(MapTypeConstants type)
     {
         var path = string.Empty;
-        switch ((MapTypeConstants)type)
+        switch (type)
         {
             case MapTypeConstants.WOOD:
                 path = "ico_wood";
@@ -69,7 +69,7 @@ public class ResourceManager
     public string GetResourceIco(ResourceConstants type)
     {
         var path = string.Empty;
-        switch ((ResourceConstants)type)
+        switch (type)
         {
             case ResourceConstants.WOOD:
                 path = "ico_wood";
@@ -92,7 +92,7 @@ public class ResourceManager
     //解析获取原神袁图标
     public string GetMsgNPCIco()
     {
-        return PlayerProxy.Instance.getIcoPath((int)0);
+        return PlayerProxy.Instance.getIcoPath(0);
     }
     //陷阱图标解析
     public string GetTrapIcon(int id = 101)

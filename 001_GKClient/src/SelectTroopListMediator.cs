@@ -103,8 +103,8 @@ public class SelectTroopListMediator : GKContentMediator
 			{
 				// Integer division before flooring: count 100, load 20, weight 3 gives 2000 / 3 =
 				// 666 units carried.
-				int num	= Mathf.FloorToInt (t.count * t.getTroopLoad () / resWeight);
-				if(remain - num < 0)
+				int carryAmount	= Mathf.FloorToInt (t.count * t.getTroopLoad () / resWeight);
+				if(remain - carryAmount < 0)
 				{
 					// Only enough troops to carry what is left: remain 300, weight 3, load 20
 					// gives 900 / 20 = 45. Once remain is 0, later troops get 0.
@@ -114,7 +114,7 @@ public class SelectTroopListMediator : GKContentMediator
 				else
 				{
 					t.recommendMarchCount = t.count;
-					remain				 -= num;
+					remain				 -= carryAmount;
 				}
 				// Clamps to the capacity left; after loaded reaches maxCapacity every later troop
 				// gets 0.
@@ -187,13 +187,13 @@ public class SelectTroopListMediator : GKContentMediator
 				}
 				else
 				{
-					NetIndicatorManager.Instance.ShowIndicator (13026, new NetIndicatorVO (){ POS = INDICATOR_POS.LIST, Mask = true, trigger = TroopList.list.gameObject});
+					NetIndicatorManager.Instance.ShowIndicator (NetAPI.SendAPI.GET_TROOP_SETTING_LIST, new NetIndicatorVO (){ POS = INDICATOR_POS.LIST, Mask = true, trigger = TroopList.list.gameObject});
 					NetProxy.Instance.GetTroopSettingsList(delegate(GKServer.TroopSettingList receive) { 
 						// The reply can arrive after the view is closed; a null TroopList means
 						// there is nothing left to update.
 						if(TroopList != null)
 						{
-							NetIndicatorManager.Instance.HideIndicator(13026);
+							NetIndicatorManager.Instance.HideIndicator(NetAPI.SendAPI.GET_TROOP_SETTING_LIST);
 							settings = receive;
 							UpdateTroopSettingCount(mode, fromCancel);
 						}
@@ -286,7 +286,7 @@ public class SelectTroopListMediator : GKContentMediator
 	{
 		// Runs only after the power and protection checks pass; do_break_peaceshield comes from
 		// CheckProtection.
-		System.Action<int> doAction1 = delegate(int do_break_peaceshield) {
+		System.Action<int> sendMarch = delegate(int do_break_peaceshield) {
 			// Disables the march button so the march cannot be sent twice.
 			Utils.disabledButton(TroopList.btnMarch);
 			MarchProxy.Instance.CreateMarch (march.mapCell, march.marchType, troops, delegate(long jobID) {
@@ -304,11 +304,11 @@ public class SelectTroopListMediator : GKContentMediator
 						// and close the markup tags.
 						if(SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)
 						{
-							NetProxy.Instance.OnSendChatMessage(12002, SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + " [url=" + info + "*99999][u][9d1e0c] ", null, null, null);
+							NetProxy.Instance.OnSendChatMessage(NetAPI.SendAPI.CHAT_ALLIANCE, SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + " [url=" + info + "*99999][u][9d1e0c] ", null, null, null);
 						}
 						else
 						{
-							NetProxy.Instance.OnSendChatMessage(12002, "[url=" + info + "*99999][u][9d1e0c]" + SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + "[-][/u][/url]", null, null, null);
+							NetProxy.Instance.OnSendChatMessage(NetAPI.SendAPI.CHAT_ALLIANCE, "[url=" + info + "*99999][u][9d1e0c]" + SELSAVIO.I18N.I18n.T ("system.chat.rally.campsite", dict) + "[-][/u][/url]", null, null, null);
 						}
 
 					
@@ -331,11 +331,11 @@ public class SelectTroopListMediator : GKContentMediator
 		MarchProxy.Instance.CheckPower (march, delegate() {
 			bool isCampsite = march.mapCell.isAllianceCampsite || march.isRallyAllianceCamp;
 			if (isCampsite) {
-				MarchProxy.Instance.CheckProtection (march.mapCell, doAction1, false);
+				MarchProxy.Instance.CheckProtection (march.mapCell, sendMarch, false);
 			} else if (march.target_alliance_id > 0 && march.target_alliance_id == PlayerProxy.Instance.allianceID) {  // 如果是同盟好友围观
-				MarchProxy.Instance.CheckProtection (march.mapCell, doAction1, false);
+				MarchProxy.Instance.CheckProtection (march.mapCell, sendMarch, false);
 			} else {
-				MarchProxy.Instance.CheckProtection (march.mapCell, doAction1, true);
+				MarchProxy.Instance.CheckProtection (march.mapCell, sendMarch, true);
 			}
 						
 		});
