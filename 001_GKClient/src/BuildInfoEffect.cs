@@ -220,8 +220,6 @@ public class BuildInfoEffect : MonoBehaviour {
 		// Takes the entry whose key is exactly the given property; a missing effect shows as 0.
 		foreach (var item in buildVO.effects)
 		{
-			string key = item.Key.ToString ();
-			string value = ((int)property).ToString ();
 			if (item.Key == property) 
 			{
 				temp = item.Value;
