@@ -163,17 +163,17 @@ public class AllianceGift : GKContent
 		int arrIndex = Mathf.CeilToInt(giftVO.items.Count / 2f);
 		if (index < arrIndex)
 		{
-			int num = index * 2;
-			item.left.SetData(giftVO.items[num]);
-			int num2 = index * 2 + 1;
+			int leftIndex = index * 2;
+			item.left.SetData(giftVO.items[leftIndex]);
+			int rightIndex = index * 2 + 1;
 			// An odd count leaves the last right slot hidden, which keeps stale data from a reused
 			// row out of view.
-			bool flag = num2 < giftVO.items.Count;
-			if (flag)
+			bool hasRight = rightIndex < giftVO.items.Count;
+			if (hasRight)
 			{
-				item.right.SetData(giftVO.items[num2]);
+				item.right.SetData(giftVO.items[rightIndex]);
 			}
-			item.right.gameObject.SetActive(flag);
+			item.right.gameObject.SetActive(hasRight);
 		}
 		
 		return item;
@@ -253,8 +253,8 @@ public class AllianceGift : GKContent
 	{
 		// True only for a gift that is not opened, not expired, and not in the clear state. It
 		// mirrors the clear condition in AllianceGiftListItem.SetData.
-		bool flag = (item.IsExpired && item.HaveGiftContent) || item.HaveOpen;
-		return !flag && !item.IsExpired;
+		bool showsClear = (item.IsExpired && item.HaveGiftContent) || item.HaveOpen;
+		return !showsClear && !item.IsExpired;
 	}
 
 	/// <summary>
