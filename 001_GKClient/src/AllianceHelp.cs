@@ -137,17 +137,17 @@ public class AllianceHelp : GKContent
         var sum = Mathf.CeilToInt(helps.Count / 2f);
         if (index < sum)
         {
-            var l = index * 2;
-            item.left.SetData(helps[l]);
-            var r = index * 2 + 1;
-            var flag = r < helps.Count;
-            if (flag)
+            var leftIndex = index * 2;
+            item.left.SetData(helps[leftIndex]);
+            var rightIndex = index * 2 + 1;
+            var hasRight = rightIndex < helps.Count;
+            if (hasRight)
             {
-                item.right.SetData(helps[r]);
+                item.right.SetData(helps[rightIndex]);
             }
             // With an odd count the last row hides its right half, e.g. 5 helps give 3 rows and
             // row 2 is left only.
-            item.right.gameObject.SetActive(flag);
+            item.right.gameObject.SetActive(hasRight);
         }
         return item;
     }
