@@ -86,9 +86,9 @@ public class AllianceInvites : GKContent
     private IListItem GetItems(GKListView listView, int index)
     {
         // Rows past the player rows become the "more" row that loads the next page.
-        var c = Mathf.CeilToInt(playerList.Count / 2f);
+        var playerRows = Mathf.CeilToInt(playerList.Count / 2f);
         IListItem item = null;
-        if (index < c)
+        if (index < playerRows)
         {
             item = listView.DequeueReusableItem(AllianceInvitesDoubleItem.TypeName) as AllianceInvitesDoubleItem;
             if (item == null)
@@ -101,15 +101,15 @@ public class AllianceInvites : GKContent
             }
             // Reused rows may have been hidden, so visibility is set again on each bind.
             item.Visible = true;
-            var i1 = index * 2;
-            (item as AllianceInvitesDoubleItem).left.SetData(playerList[i1]);
-            var i2 = index * 2 + 1;
-            var flag = i2 < playerList.Count;
-            if (flag)
+            var leftIndex = index * 2;
+            (item as AllianceInvitesDoubleItem).left.SetData(playerList[leftIndex]);
+            var rightIndex = index * 2 + 1;
+            var hasRight = rightIndex < playerList.Count;
+            if (hasRight)
             {
-                (item as AllianceInvitesDoubleItem).right.SetData(playerList[i2]);
+                (item as AllianceInvitesDoubleItem).right.SetData(playerList[rightIndex]);
             }
-            (item as AllianceInvitesDoubleItem).right.gameObject.SetActive(flag);
+            (item as AllianceInvitesDoubleItem).right.gameObject.SetActive(hasRight);
         }
         else
         {
@@ -147,22 +147,22 @@ public class AllianceInvites : GKContent
 
     private int GetTotal(GKListView listView)
     {
-        int t = 0;
+        int rowCount = 0;
         if (playerList == null)
         {
-            t = 0;
+            rowCount = 0;
         }
         else if (playerList.Count < totalCount)
         {
             // One extra row is added for the load-more item while fewer players are loaded than
             // the server reported, e.g. 7 of 20 gives 4 + 1 = 5 rows.
-            t = Mathf.CeilToInt(playerList.Count / 2f) + 1;
+            rowCount = Mathf.CeilToInt(playerList.Count / 2f) + 1;
         }
         else
         {
-            t = Mathf.CeilToInt(playerList.Count / 2f);
+            rowCount = Mathf.CeilToInt(playerList.Count / 2f);
         }
-        return t;
+        return rowCount;
     }
 
     public void SetData(List<PlayerVO> players, int count)
