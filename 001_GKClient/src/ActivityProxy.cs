@@ -181,19 +181,19 @@ public class ActivityProxy : Proxy
 			logVO.world_rank = log.world_rank;
 			logVO.type = type;
 			
-			List<Activity_PaymentPlayerServerVO> list1 = null;
+			List<Activity_PaymentPlayerServerVO> topEntries = null;
 			
 			// Only the top 10 leaderboard entries are copied, using GetRange(0, 10).
 			if(log.leaderboard.Count > 10)
 			{
-				list1 = log.leaderboard.GetRange(0, 10);
+				topEntries = log.leaderboard.GetRange(0, 10);
 			}
 			else
 			{
-				list1 =  log.leaderboard;
+				topEntries =  log.leaderboard;
 			}
 			
-			foreach(Activity_PaymentPlayerServerVO p in list1)
+			foreach(Activity_PaymentPlayerServerVO p in topEntries)
 			{
 				logVO.list.Add(new Activity_PaymentLogSubVO{order=p.order, p_id = p.p_id, name = p.name, items =p.items, alliance_tag = p.tag, world = p.world});
 			}
