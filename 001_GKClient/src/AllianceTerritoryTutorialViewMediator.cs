@@ -67,9 +67,9 @@ public class AllianceTerritoryTutorialViewMediator : GKContentMediator {
             view.SetAllianceGift(I18n.T("dialogs.alliancegift.title"), text, AllianceProxy.Instance.alliance.gift_level >= AllianceTerritoryProxy.Instance.alliance_tower_limit_level);
             int level = AllianceResearchProxy.Instance.getTotalLevels();
             int need = GameConfigGDS.req_alliance_tower_tech_level;
-            string text2 = I18n.T("common.alliancetechlevel");
-            string text3 = I18n.T("common.lv") + level + "/" + I18n.T("common.lv") + need;
-            view.SetAllianceTechLevel(text2, text3, level >= need, 1);
+            string techTitle = I18n.T("common.alliancetechlevel");
+            string techLevelText = I18n.T("common.lv") + level + "/" + I18n.T("common.lv") + need;
+            view.SetAllianceTechLevel(techTitle, techLevelText, level >= need, 1);
         }
     }
     public override IDictionary<string, Action<INotification>> ListNotificationInterests() {
