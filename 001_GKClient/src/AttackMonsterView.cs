@@ -239,11 +239,11 @@ public class AttackMonsterView : BaseListView
         // content width. The list shifts right by half the unused width so it stays centred. For
         // example, cellWidth 100, clip width 500 and 3 items give cw 300, a shift of 100 and a
         // clip centre x of 150.
-        int num = this.datas.Count;
-        if (num < 5)
+        int itemCount = this.datas.Count;
+        if (itemCount < 5)
         {
             Vector4 baseClipRegion = this.listView.dragPanel.panel.baseClipRegion;
-            float cw = num * this.listView.cellWidth;
+            float cw = itemCount * this.listView.cellWidth;
             // If the content still fills the original width, the original clip, position and
             // collider are restored.
             if (cw >= clipRegion.z)
@@ -261,9 +261,9 @@ public class AttackMonsterView : BaseListView
                 temp.x = temp.x + (baseClipRegion.z - cw) * 0.5f;
                 listView.transform.localPosition = temp;
                 this.listView.dragPanel.panel.baseClipRegion = new Vector4(cx, baseClipRegion.y, cw, baseClipRegion.w);
-                BoxCollider boxCollider2 = this.listView.GetComponent<BoxCollider>();
-                boxCollider2.center = new Vector3(cx, baseClipRegion.y, 0f);
-                boxCollider2.size = new Vector3(cw, baseClipRegion.w, 1f);
+                BoxCollider boxCollider = this.listView.GetComponent<BoxCollider>();
+                boxCollider.center = new Vector3(cx, baseClipRegion.y, 0f);
+                boxCollider.size = new Vector3(cw, baseClipRegion.w, 1f);
             }
             listviewBGSprite.width = Convert.ToInt32(cw);
         }
@@ -271,9 +271,9 @@ public class AttackMonsterView : BaseListView
         {
             this.listView.transform.localPosition = clipPosition;
             this.listView.dragPanel.panel.baseClipRegion = clipRegion;
-            BoxCollider boxCollider3 = this.listView.GetComponent<BoxCollider>();
-            boxCollider3.center = new Vector3(clipRegion.z * 0.5f, clipRegion.y, 0f);
-            boxCollider3.size = new Vector3(clipRegion.z, clipRegion.w, 1f);
+            BoxCollider boxCollider = this.listView.GetComponent<BoxCollider>();
+            boxCollider.center = new Vector3(clipRegion.z * 0.5f, clipRegion.y, 0f);
+            boxCollider.size = new Vector3(clipRegion.z, clipRegion.w, 1f);
         }
 
         //设置行军时间
