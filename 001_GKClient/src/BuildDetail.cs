@@ -260,25 +260,25 @@ public class BuildDetail : GKContent
 			return;
 		}
 		
-		bool flag = false;
+		bool requirementUnmet = false;
 		string text = string.Empty;
 		
 		// The first unmet building requirement wins: a missing type or no building of at least the
 		// needed level.
-		foreach (KeyValuePair<int, int> tmp in nextBuildVO.require.buildings) {
-			int type = tmp.Key;
-			int level = tmp.Value;
+		foreach (KeyValuePair<int, int> requirement in nextBuildVO.require.buildings) {
+			int type = requirement.Key;
+			int level = requirement.Value;
 			List<GKClient.BuildingVO> buildings = nextBuildVO.city.FindBuildingsByType(type);
 			if (buildings == null)
-				flag = true;
+				requirementUnmet = true;
 			else {
 				buildings = buildings.FindAll(delegate(BuildingVO b) {
 					return b.level >= level;
 				});
-				flag = (buildings.Count == 0);
+				requirementUnmet = (buildings.Count == 0);
 			}
 			
-			if (flag) {
+			if (requirementUnmet) {
 				needBuildType = type;
 				
 				Dictionary<string, object> context = new Dictionary<string, object>();
@@ -289,7 +289,7 @@ public class BuildDetail : GKContent
 			}
 		}
 		
-		if (flag) {
+		if (requirementUnmet) {
 			group.gameObject.SetActive (false);
 			noBuildGroup.gameObject.SetActive (true);
 			
