@@ -38,10 +38,10 @@ public class ChangePlayerAvatarListView : MonoBehaviour {
 		// Runs once; each child UITexture name must parse as an int or Convert.ToInt32 throws, and
 		// a repeated name makes icoIds.Add throw.
 		icoTextures = icos.GetComponentsInChildren<UITexture>();
-		int num = icoTextures.Length;
-		icoSelects = new GameObject[num];
-		icoIds = new Dictionary<int, int>(num);
-		for (int i = 0; i < num; i++) {  //初始化
+		int icoCount = icoTextures.Length;
+		icoSelects = new GameObject[icoCount];
+		icoIds = new Dictionary<int, int>(icoCount);
+		for (int i = 0; i < icoCount; i++) {  //初始化
 			int id = System.Convert.ToInt32(icoTextures[i].gameObject.name);
 			icoTextures[i].mainTexture = PlayerProxy.Instance.loadIcoTexture(id);
 			icoSelects[i] = icoTextures[i].transform.Find("select").gameObject;
