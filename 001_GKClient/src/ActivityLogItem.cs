@@ -40,7 +40,7 @@ public class ActivityLogItem : ViewListItem {
 		int delta = gdsCount - childCount;
 		if(delta > 0){
 			for(int ci = childCount;ci < gdsCount;ci++){
-				ActivityLogSubItem fic = GameObject.Instantiate(item) as ActivityLogSubItem;
+				ActivityLogSubItem fic = GameObject.Instantiate(item);
 				fic.name = ci.ToString();
 				grid.AddChild(fic.transform);
 			}

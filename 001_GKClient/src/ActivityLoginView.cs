@@ -49,7 +49,7 @@ public class ActivityLoginView : GKContent
     {
         // Replaces the prefab reference with a live copy parented here, so helpContent refers to
         // the instance from now on.
-        helpContent = GameObject.Instantiate(helpContent) as UIHelpContent;
+        helpContent = GameObject.Instantiate(helpContent);
         helpContent.transform.parent = this.transform;
         helpContent.transform.Reset();
 
@@ -162,7 +162,7 @@ public class ActivityLoginView : GKContent
 
         if (obj == null)
         {
-            obj = listView.CreateNewItem(imageItem) as ViewListItem;
+            obj = listView.CreateNewItem(imageItem);
             obj.initUI();
         }
 
@@ -307,7 +307,7 @@ public class ActivityLoginView : GKContent
         {
             for (int i = childCount; i < imageTotal; i++)
             {
-                obj = Instantiate(pagePointTemp) as UISprite;
+                obj = Instantiate(pagePointTemp);
                 obj.transform.parent = pagePointsParent.transform;
                 obj.transform.Reset();
 

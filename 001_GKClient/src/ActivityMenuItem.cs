@@ -113,7 +113,7 @@ public class ActivityMenuItem : ViewListItem
 		this.UpdateIconState();
 		// The tag sprite stretches to the name width plus 60, and the stage label is placed right
 		// after it.
-		activity_tag.width = (int)(lblName.width+60);
+		activity_tag.width = lblName.width+60;
 		if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION)
 		{
 			// In the Arabic layout the stage label is shifted by a further half of its own width.

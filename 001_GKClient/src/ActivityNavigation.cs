@@ -59,7 +59,7 @@ public class ActivityNavigation : GKContent
 
 	IListItem menu_ItemForRowAtIndexPath(GKListView listView, int index)
 	{
-		IListItem listItem = (IListItem)listView.DequeueReusableItem(ActivityMenuItem.TypeName);
+		IListItem listItem = listView.DequeueReusableItem(ActivityMenuItem.TypeName);
 		if (listItem == null)
 		{
 			listItem = listView.CreateNewItem(menuItem) as ActivityMenuItem;
@@ -75,7 +75,7 @@ public class ActivityNavigation : GKContent
 
 	float menu_GetHeight(GKListView listView, int index)
 	{
-		return this.menuItem.getHeight(activity_list[(int)index]);
+		return this.menuItem.getHeight(activity_list[index]);
 	}
 
 	//
@@ -83,7 +83,7 @@ public class ActivityNavigation : GKContent
 	//
 	IListItem image_ItemForRowAtIndexPath(GKListView listView, int index)
 	{
-		IListItem listItem = (IListItem)listView.DequeueReusableItem(ActivityImageItem.TypeName);
+		IListItem listItem = listView.DequeueReusableItem(ActivityImageItem.TypeName);
 		if (listItem == null)
 		{
 			listItem = listView.CreateNewItem(imageItem) as ActivityImageItem;
@@ -131,7 +131,7 @@ public class ActivityNavigation : GKContent
 		{
 			for (int i = _page;i < _all;i ++)
 			{
-				_item = Instantiate(pagePointTemp) as UISprite;
+				_item = Instantiate(pagePointTemp);
 				_item.transform.parent = pagePointsParent;
 				ExtraMethods.Reset(_item.transform);
 				_item.gameObject.name = i.ToString();

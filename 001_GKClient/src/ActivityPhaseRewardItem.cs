@@ -29,7 +29,7 @@ public class ActivityPhaseRewardItem : MonoBehaviour
 		{
 			for (int i = poolLength; i < realLength; i++)
 			{
-				ActivityRewardItem obj = UnityEngine.Object.Instantiate(rewardItemTemp) as ActivityRewardItem;
+				ActivityRewardItem obj = UnityEngine.Object.Instantiate(rewardItemTemp);
 				obj.name = i.ToString();		
 				ExtraMethods.Reset(obj.transform);	
 				obj.transform.parent = transform;

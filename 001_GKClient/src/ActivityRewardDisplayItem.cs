@@ -49,7 +49,7 @@ public class ActivityRewardDisplayItem : ViewListItem
 		{
 			for (int i = poolLength;i < realLength;i ++)
 			{
-				ActivityCommonRewardItem _obj = Instantiate(this.item) as ActivityCommonRewardItem;
+				ActivityCommonRewardItem _obj = Instantiate(this.item);
 				_obj.name = i.ToString();
 				this.grid.AddChild(_obj.transform);
 			}

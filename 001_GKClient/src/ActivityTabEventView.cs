@@ -128,7 +128,7 @@ public class ActivityTabEventView : MonoBehaviour
     public void InitHelpContent(){
         // The template is replaced by a clone parented here, so later calls act on the clone; call
         // this once only.
-        helpContent = UnityEngine.Object.Instantiate(helpContent) as UIHelpContent;
+        helpContent = UnityEngine.Object.Instantiate(helpContent);
         helpContent.transform.parent = transform;
         helpContent.transform.Reset();
         helpContent.transform.localPosition = new Vector3(300,-190,0);

@@ -81,7 +81,7 @@ public class ActivityTopUpItem : ViewListItem {
             rItem = childTransform.GetComponent<RewardListItem>();
             // Each entry is read as [_, item id, count].
             item = ItemProxy.Instance.getGdsItemVO(items[i][1]);
-            rItem.SetData(new GKClient.RewardVO() { item_ico = item.getIcoPath(), itemCount = (int)items[i][2], item = item, itemName = item.name, itemDesc = item.desc });
+            rItem.SetData(new GKClient.RewardVO() { item_ico = item.getIcoPath(), itemCount = items[i][2], item = item, itemName = item.name, itemDesc = item.desc });
         }
         grid.Reposition();
     }

@@ -38,7 +38,7 @@ public class ActivityTopUpView : GKContent
 	{
 		// The serialized prefab is replaced by its own clone, so after Awake the field points at
 		// the instance under this view, not at the prefab.
-		helpContent = UnityEngine.Object.Instantiate(helpContent) as UIHelpContent;
+		helpContent = UnityEngine.Object.Instantiate(helpContent);
 		helpContent.transform.parent = transform;
 		helpContent.transform.Reset();
 		helpContent.transform.localPosition = new Vector3(300, -190, 0);

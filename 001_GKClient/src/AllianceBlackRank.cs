@@ -134,7 +134,7 @@ public class AllianceBlackRank : MonoBehaviour
 			{
 				for(; i < count; ++i)
 				{
-					AllianceBlockItem item = UnityEngine.GameObject.Instantiate(allianceBlockItem) as AllianceBlockItem;
+					AllianceBlockItem item = UnityEngine.GameObject.Instantiate(allianceBlockItem);
 					item.gameObject.name = i.ToString();
 					grid.AddChild(item.transform);
 					item.initUI();

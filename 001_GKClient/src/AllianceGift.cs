@@ -61,7 +61,7 @@ public class AllianceGift : GKContent
 	{
 		// Replaces the prefab reference with its own instance, so the field points at the child
 		// copy from here on. Calling this a second time would clone the instance again.
-		helpContent = (UIHelpContent) GameObject.Instantiate(helpContent);
+		helpContent = GameObject.Instantiate(helpContent);
 		helpContent.transform.parent = this.transform;
 		helpContent.transform.Reset();
 		// The popup starts hidden. Its close callback shows the help button again, which reverses

@@ -242,7 +242,7 @@ public class AllianceMembersView : GKContent
             return false;
         }
         this.allianceID = allianceID;
-		if( this.allianceID != PlayerProxy.Instance.allianceID || (int) PlayerProxy.Instance.alliancePos <= 3)
+		if( this.allianceID != PlayerProxy.Instance.allianceID || PlayerProxy.Instance.alliancePos <= 3)
 		{
 			return false;
 		}
@@ -467,7 +467,7 @@ public class AllianceMembersView : GKContent
         }
 
         // The rank shown in the confirm text is the target rank: a position of 3 reads as 4.
-        var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name }, { "rank", (int)(allianceMemberVO.alliance_pos + 1) } };
+        var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name }, { "rank", allianceMemberVO.alliance_pos + 1 } };
         GKAlert.Show(I18n.T("confirm.notice.promote", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.confirm"), delegate
         {
             preMemberID = allianceMemberVO.id;
@@ -487,7 +487,7 @@ public class AllianceMembersView : GKContent
         {
             // member is looked up before the local move, so alliance_pos is still the old position
             // and +1 gives the new one.
-            ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.alliance.member.promoted"), member.name, (int)(member.alliance_pos + 1)));
+            ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.alliance.member.promoted"), member.name, member.alliance_pos + 1));
         }
 
         if (this == null || !gameObject.activeSelf)
@@ -526,7 +526,7 @@ public class AllianceMembersView : GKContent
             return;
         }
 
-        var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name }, { "rank", (int)(allianceMemberVO.alliance_pos - 1) } };
+        var _params = new Dictionary<string, object> { { "player", allianceMemberVO.name }, { "rank", allianceMemberVO.alliance_pos - 1 } };
         GKAlert.Show(I18n.T("confirm.notice.demote", _params), I18n.T("common.notice"), GKClient.ALERT_LEVEL.NOTICE, GKAlert.YES_NO, I18n.T("common.confirm"), delegate
         {
             preMemberID = allianceMemberVO.id;
@@ -544,7 +544,7 @@ public class AllianceMembersView : GKContent
         GKServer.AllianceMemberVO member=findMemberByID(preMemberID);
         if (member != null)
         {
-            ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.alliance.member.demoted"), member.name, (int)(member.alliance_pos -1)));
+            ToasterProxy.Instance.ShowToaster(string.Format(I18n.T("toaster.alliance.member.demoted"), member.name, member.alliance_pos -1));
         }
 
         if (this == null || !gameObject.activeSelf)
@@ -718,7 +718,7 @@ public class AllianceMembersView : GKContent
     {
         // The alliancePos test here must stay in line with the wording test below, so the enabled
         // state and the text agree.
-        int ReadyTime = ((int)PlayerProxy.Instance.alliancePos > 2) ? IMPEACH_R3_R4 : IMPEACH_R1_R2;
+        int ReadyTime = (PlayerProxy.Instance.alliancePos > 2) ? IMPEACH_R3_R4 : IMPEACH_R1_R2;
         // The button is enabled only after strictly more than ReadyTime seconds have passed since
         // time.
         if (Settings.ServerTime - time > ReadyTime)
@@ -730,7 +730,7 @@ public class AllianceMembersView : GKContent
             Utils.disabledButton(btnImpeach);
         }
         Dictionary<string, object> _params = new Dictionary<string, object>();
-        if ((int)PlayerProxy.Instance.alliancePos > 2)
+        if (PlayerProxy.Instance.alliancePos > 2)
         {
             _params.Add("time", 7);
             _params.Add("startlevel", "R3");

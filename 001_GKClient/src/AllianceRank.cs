@@ -124,7 +124,7 @@ public class AllianceRank : MonoBehaviour
             {
                 for (; i < count; i++)
                 {
-                    AllianceMembersItem item = GameObject.Instantiate(allianceMembersItem) as AllianceMembersItem;
+                    AllianceMembersItem item = GameObject.Instantiate(allianceMembersItem);
                     item.gameObject.name = i.ToString();
                     grid.AddChild(item.transform);
                     item.initUI();

@@ -26,7 +26,7 @@ public class AllianceReportTroopItem : ViewListItem
 				// Rows are appended on every call, so calling it twice on the same item duplicates
 				// troops.
 				foreach (var item in list) {
-						ReportTroopItem tp = Instantiate (itemTemplate) as ReportTroopItem;
+						ReportTroopItem tp = Instantiate (itemTemplate);
 						tp.SetData (item);
 						content.AddChild (tp.transform);
 						tp.transform.localScale = Vector3.one;

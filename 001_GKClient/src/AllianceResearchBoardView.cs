@@ -79,7 +79,7 @@ public class AllianceResearchBoardView : GKContent
     public void InitHelpContent()
     {
         // The prefab field is replaced by its instance, so this must run only once per view.
-        helpContent = Instantiate(helpContent) as UIHelpContent;
+        helpContent = Instantiate(helpContent);
         helpContent.transform.parent = transform;
 
         helpContent.transform.Reset();

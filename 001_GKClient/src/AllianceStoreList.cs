@@ -44,7 +44,7 @@ public class AllianceStoreList : GKContent {
 
 		// The prefab reference is replaced by a clone parented here, which stays hidden until help
 		// is clicked.
-		helpContent = (UIHelpContent)GameObject.Instantiate (helpContent);
+		helpContent = GameObject.Instantiate (helpContent);
 		helpContent.transform.parent = transform;
 		helpContent.transform.Reset ();
 		helpContent.transform.localPosition = new Vector3 (300f, -190f, 0f);

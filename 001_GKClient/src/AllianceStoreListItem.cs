@@ -41,7 +41,7 @@ public class AllianceStoreListItem : ViewListItem {
 				if (i < itemList.Count) {
 					item = itemList [i];
 				} else {
-					item = (AllianceStoreGridItem)UnityEngine.Object.Instantiate (itemTemplate);
+					item = UnityEngine.Object.Instantiate (itemTemplate);
 					itemList.Add (item);
 				}
 				// Removing before adding keeps exactly one subscription on a reused grid item.

@@ -37,7 +37,7 @@ public class AllianceTerritoryBuilding : GKContent {
 	{
 		// Replaces the prefab reference with a live instance parented under this view, so later
 		// Show and Hide calls act on the copy.
-		this.helpContent = (UIHelpContent)GameObject.Instantiate (this.helpContent);
+		this.helpContent = GameObject.Instantiate (this.helpContent);
 		this.helpContent.transform.parent = base.transform;
 		this.helpContent.transform.Reset();
 		this.helpContent.transform.localPosition = new Vector3(300,-190,0);

@@ -252,7 +252,7 @@ public class AllianceTerritoryInfoListItem : ViewListItem
                 }
                 else
                 {
-                    item = (AllianceWarTroopItem)GameObject.Instantiate(joinedTroopItem);
+                    item = GameObject.Instantiate(joinedTroopItem);
                     item.gameObject.SetActive(true);
                     joinedGrid.AddChild(item.transform);
                     item.initUI();

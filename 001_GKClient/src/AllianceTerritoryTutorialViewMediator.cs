@@ -35,7 +35,7 @@ public class AllianceTerritoryTutorialViewMediator : GKContentMediator {
         // title.
         if (m_buildingType == 1) {
             int tech_lv = AllianceResearchProxy.Instance.getTotalLevels();
-            int tech_need = (int)GameConfigGDS.req_alliance_tech_level;
+            int tech_need = GameConfigGDS.req_alliance_tech_level;
             string tech_text = I18n.T("common.alliancetechlevel");
             // Example: 12 levels out of 20 needed shows the lv label with 12, a slash, then the lv
             // label with 20.

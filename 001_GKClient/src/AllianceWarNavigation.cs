@@ -126,7 +126,7 @@ public class AllianceWarNavigation : GKContent
     {
         // Replaces the prefab reference with the new instance, so this must run once only;
         // initData's first-call guard ensures that.
-        helpContent = GameObject.Instantiate(helpContent) as UIHelpContent;
+        helpContent = GameObject.Instantiate(helpContent);
         helpContent.transform.parent = this.transform;
         helpContent.transform.Reset();
         helpContent.transform.localPosition = new Vector3(300f, -190f, 0f);

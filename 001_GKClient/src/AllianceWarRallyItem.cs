@@ -285,7 +285,7 @@ public class AllianceWarRallyItem : MonoBehaviour
                 }
                 else 
                 {
-                    AllianceWarTroopItem item = GameObject.Instantiate(joinedTroopItem) as AllianceWarTroopItem;
+                    AllianceWarTroopItem item = GameObject.Instantiate(joinedTroopItem);
                     item.gameObject.name = index.ToString();
                     item.gameObject.SetActive(true);
                     joinedGrid.AddChild(item.transform);
@@ -309,7 +309,7 @@ public class AllianceWarRallyItem : MonoBehaviour
                 }
                 else
                 {
-                    AllianceWarTroopItem item = GameObject.Instantiate(joinedTroopItem) as AllianceWarTroopItem;
+                    AllianceWarTroopItem item = GameObject.Instantiate(joinedTroopItem);
                     item.gameObject.name = index.ToString();
                     item.gameObject.SetActive(true);
                     joinedGrid.AddChild(item.transform);

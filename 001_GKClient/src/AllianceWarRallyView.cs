@@ -32,7 +32,7 @@ public class AllianceWarRallyView : GKContent
         {
             if (i == slots.Count)
             {
-                AllianceWarRallyItem slot = Instantiate(slotTemplate) as AllianceWarRallyItem;
+                AllianceWarRallyItem slot = Instantiate(slotTemplate);
                 slot.transform.parent = slotGroup;
                 slot.transform.Reset();
                 slots.Add(slot);

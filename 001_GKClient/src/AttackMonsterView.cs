@@ -191,7 +191,7 @@ public class AttackMonsterView : BaseListView
             // itemDrop is a JSON array of item ids. Ids without an item definition are skipped and
             // not counted.
             int[] drop = JsonUtil.ToObject<int[]>(monster.itemDrop);
-            for (int j = 0; j < (int)drop.Length; j++)
+            for (int j = 0; j < drop.Length; j++)
             {
                 ItemVO item = ItemProxy.Instance.getGdsItemVO(drop[j]);
                 if (item != null)

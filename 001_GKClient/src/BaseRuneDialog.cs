@@ -22,7 +22,7 @@ public class BaseRuneDialog : GKContent
     private void InitHelpContent()
     {
         // Replaces the reference to the template with a fresh instance parented under this dialog.
-        helpContent = (UIHelpContent)MonoBehaviour.Instantiate(helpContent);
+        helpContent = MonoBehaviour.Instantiate(helpContent);
         helpContent.transform.parent = transform;
         helpContent.transform.Reset();
         helpContent.transform.localPosition = new Vector3(300,-190,0);

@@ -34,8 +34,8 @@ public class BigShip : BaseBuilding
     		return;
     	}
     	
-        bool active = (bool)PaymentProxy.Instance.isTimeCardClaim();
-        bool sevenDayActive = (bool)SevenDaysLoginProxy.Instance.isSevenDaysLoginClaimed;
+        bool active = PaymentProxy.Instance.isTimeCardClaim();
+        bool sevenDayActive = SevenDaysLoginProxy.Instance.isSevenDaysLoginClaimed;
         // The effect stays on while either reward is still to be claimed.
         effectGO.SetActive(active || sevenDayActive);
         CityProxy.Instance.CheckBigshipPeddlerFlag(active || sevenDayActive); 

@@ -87,7 +87,7 @@ public class BookMarkInfoListMediator : GKContentMediator
 	{
 		// Passes a copy, so edits in the dialog do not touch the listed bookmark until saved.
 		BookMarkVO vo = new BookMarkVO(bookmark.id, bookmark.kingdomId, bookmark.x, bookmark.y, bookmark.name, bookmark.type, true);
-		GKFrameManager.Instance.Show("add_book_mark_dialog", "add_bookmark", (System.Object)vo, "popsmallwindow");
+		GKFrameManager.Instance.Show("add_book_mark_dialog", "add_bookmark", vo, "popsmallwindow");
 	}
 
 	public BookMarkInfoList BookMarkInfoList

@@ -23,7 +23,7 @@ public class BookMarkNavigation : GKContent
 		// changes.
 		if (bookMarkInfo == null)
 		{
-			bookMarkInfo = MonoBehaviour.Instantiate(bookmarkListPrefab) as BookMarkInfoList;
+			bookMarkInfo = MonoBehaviour.Instantiate(bookmarkListPrefab);
 
 			if (bookMarkInfo != null)
 			{

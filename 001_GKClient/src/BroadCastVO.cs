@@ -21,7 +21,7 @@ public class BroadCastVO
 		get{
 			if(GDSManager.Instance.gameconfigGDS.ContainsKey(106001))
 			{
-				return (int)System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[106001]);
+				return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[106001]);
 			}
 			return 3;
 		}

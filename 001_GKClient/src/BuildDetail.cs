@@ -55,7 +55,7 @@ public class BuildDetail : GKContent
 		
 		// The cost prefab field is replaced with its own instance under content, so later layout
 		// moves this copy.
-		cost = UnityEngine.Object.Instantiate (cost) as BuildCost;
+		cost = UnityEngine.Object.Instantiate (cost);
 		cost.transform.parent = content.transform;
 		cost.transform.Reset ();
 		cost.transform.localPosition = new Vector3(10, -296.7f, 0);

@@ -77,7 +77,7 @@ public class BuildFogTower : GKContent
     {
         // Clones the cost template and puts it under content at a fixed position; the shadow
         // height below depends on that position.
-        cost = (BuildCost)Instantiate(cost);
+        cost = Instantiate(cost);
         cost.transform.parent = content.transform;
         cost.transform.Reset();
         cost.transform.localPosition = new Vector3(15f, -193f, 0f);

@@ -47,13 +47,12 @@ public class BuildFogTowerMediator : GKContentMediator
         var cell = new MapCellVO();
         cell.localX = obj.pos[0];
         cell.localY = obj.pos[1];
-        // Keys 1 to 4 carry food, wood, stone and ore in that order; the long casts widen whatever
-        // GetResource returns.
+        // Keys 1 to 4 carry food, wood, stone and ore in that order.
         var resource = new Dictionary<int, long>();
-        resource.Add(1, (long)obj.GetResource(CostConstants.COST_FOOD));
-        resource.Add(2, (long)obj.GetResource(CostConstants.COST_WOOD));
-        resource.Add(3, (long)obj.GetResource(CostConstants.COST_STONE));
-        resource.Add(4, (long)obj.GetResource(CostConstants.COST_ORE));
+        resource.Add(1, obj.GetResource(CostConstants.COST_FOOD));
+        resource.Add(2, obj.GetResource(CostConstants.COST_WOOD));
+        resource.Add(3, obj.GetResource(CostConstants.COST_STONE));
+        resource.Add(4, obj.GetResource(CostConstants.COST_ORE));
         MarchProxy.Instance.CreateMarch(cell, MarchSubType.BUILD_FOG_TOWER, new Dictionary<int, int> { }, null, 0, resource, 0, 0, obj.id, 0, -1, 0);
     }
 

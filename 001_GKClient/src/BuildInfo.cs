@@ -105,7 +105,7 @@ public class BuildInfo : GKContent
             if (workerBar == null)
             {
                 // The worker bar is made once and reused; later calls only update or hide it.
-                workerBar = Instantiate(workerBarPrefab) as WorkerSpeedAndCancelBar;
+                workerBar = Instantiate(workerBarPrefab);
                 workerBar.transform.parent = workerContent.transform;
                 workerBar.transform.Reset();
                 workerBar.gameObject.SetActive(true);
