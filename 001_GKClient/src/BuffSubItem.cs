@@ -51,7 +51,6 @@ public class BuffSubItem : ViewListItem {
         isUse = ItemProxy.Instance.isPlayerItem(itemVO);
         number.gameObject.SetActive(isUse);
         
-        int needMoney = StoreProxy.Instance.getStorePrice(itemVO.id);
         if (isUse) {
             GKClient.ItemVO playerItemVO = ItemProxy.Instance.getPlayerItemVO(itemVO.id);
             if (playerItemVO != null) {
