@@ -123,7 +123,6 @@ public class ActivityRewardDisplayViewMediator : GKContentMediator {
 
 	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests ()
 	{
-		Dictionary<string, System.Action<INotification>> data = new Dictionary<string, System.Action<INotification>> ();
-		return data;
+		return new Dictionary<string, System.Action<INotification>> ();
 	}
 }

@@ -46,7 +46,6 @@ public class ActivityTopUpViewMediator : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dict = new Dictionary<string, Action<INotification>>();
-		return dict;
+		return new Dictionary<string, Action<INotification>>();
 	}
 }

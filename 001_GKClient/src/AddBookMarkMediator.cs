@@ -39,8 +39,7 @@ public class AddBookMarkMediator : GKContentMediator
 
 	public override IDictionary<string, System.Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, System.Action<INotification>> dict = new Dictionary<string, System.Action<INotification>>();
-		return dict;
+		return new Dictionary<string, System.Action<INotification>>();
 	}
 
 

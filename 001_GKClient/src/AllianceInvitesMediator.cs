@@ -98,7 +98,6 @@ public class AllianceInvitesMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        var ret = base.ListNotificationInterests();
-        return ret;
+        return base.ListNotificationInterests();
     }
 }

@@ -287,8 +287,7 @@ public class AllianceRank : MonoBehaviour
 
     public GKServer.AllianceMemberVO FindMember(long id)
     {
-        GKServer.AllianceMemberVO target = members.Find(m => { return m.id == id; });
-        return target;
+        return members.Find(m => { return m.id == id; });
     }
 
     /// <summary>

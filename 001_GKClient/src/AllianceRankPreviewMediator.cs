@@ -37,8 +37,7 @@ public class AllianceRankPreviewMediator : GKContentMediator
 
     public override IDictionary<string, System.Action<SELSAVIO.MVC.INotification>> ListNotificationInterests()
     {
-        var d = base.ListNotificationInterests();
-        return d;
+        return base.ListNotificationInterests();
     }
 
     private AllianceRankPreview AllianceRankPreview { get { return ViewComponent as AllianceRankPreview; } }

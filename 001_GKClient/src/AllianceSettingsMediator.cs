@@ -92,8 +92,7 @@ public class AllianceSettingsMediator : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		IDictionary<string, Action<INotification>> cmdList = base.ListNotificationInterests();
-		return cmdList;
+		return base.ListNotificationInterests();
 	}
 
 	AllianceSettings AllianceSettings

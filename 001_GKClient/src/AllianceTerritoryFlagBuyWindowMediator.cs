@@ -91,7 +91,6 @@ public class AllianceTerritoryFlagBuyWindowMediator : GKContentMediator {
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests ()
 	{
-		IDictionary<string, Action<INotification>> interests = new Dictionary<string, Action<INotification>>();
-		return interests;
+		return new Dictionary<string, Action<INotification>>();
 	}
 }

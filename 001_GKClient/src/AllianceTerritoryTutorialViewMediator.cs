@@ -73,8 +73,7 @@ public class AllianceTerritoryTutorialViewMediator : GKContentMediator {
         }
     }
     public override IDictionary<string, Action<INotification>> ListNotificationInterests() {
-        Dictionary<string, Action<INotification>> events = new Dictionary<string, Action<INotification>>();
-        return events;
+        return new Dictionary<string, Action<INotification>>();
     }
     public AllianceTerritoryTutorialView view {
         get { return ViewComponent as AllianceTerritoryTutorialView; }

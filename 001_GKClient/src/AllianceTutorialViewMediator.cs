@@ -50,8 +50,7 @@ public class AllianceTutorialViewMediator : GKContentMediator {
         view.lblTitle.text = I18n.T("common.joinalliance");
     }
     public override IDictionary<string, Action<INotification>> ListNotificationInterests() {
-        Dictionary<string, Action<INotification>> events = new Dictionary<string, Action<INotification>>();
-        return events;
+        return new Dictionary<string, Action<INotification>>();
     }
     public AllianceTutorialView view {
         get { return ViewComponent as AllianceTutorialView; }

@@ -42,8 +42,7 @@ public class AllianceWarNavigationMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<INotification>> dictionary = new Dictionary<string, Action<INotification>>();
-        return dictionary;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     private void OpenPageHandler(int index)

@@ -140,8 +140,7 @@ public class AllianceWarRallyConfirmMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<INotification>> dictionary = new Dictionary<string, Action<INotification>>();
-        return dictionary;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     public AllianceWarRallyConfirm AllianceWarRallyConfirm

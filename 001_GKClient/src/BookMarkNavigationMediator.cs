@@ -40,8 +40,7 @@ public class BookMarkNavigationMediator : GKContentMediator
 
 	public override IDictionary<string, Action<INotification>> ListNotificationInterests()
 	{
-		Dictionary<string, Action<INotification>> dict = new Dictionary<string, Action<INotification>>();
-		return dict;
+		return new Dictionary<string, Action<INotification>>();
 	}
 
 	#region properties

@@ -52,8 +52,7 @@ public class BuildInfoDetailsMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<INotification>> dict = new Dictionary<string, Action<INotification>>();
-        return dict;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     public BuildInfoDetails BuildInfoDetails { get { return ViewComponent as BuildInfoDetails; } }
