@@ -444,22 +444,22 @@ public class AllianceDialogMediator : GKContentMediator
 
     private void ChangeNotice(INotification noti)
     {
-        var pq = noti as AllianceNoticeNotification;
-        AllianceDialog.UpdateNotice(pq.notice);
+        var notification = noti as AllianceNoticeNotification;
+        AllianceDialog.UpdateNotice(notification.notice);
     }
 
     private void ChangeDesc(INotification obj)
     {
-        var pq = obj as AllianceDescNotification;
-        AllianceDialog.UpdateDesc(pq.desc);
+        var notification = obj as AllianceDescNotification;
+        AllianceDialog.UpdateDesc(notification.desc);
     }
 
     private void QuitAlliance(INotification obj)
     {
-        var pq = obj as ExitAllianceNotication;
+        var notification = obj as ExitAllianceNotication;
         // The window closes only when the leaving player is the local player; other members
         // leaving are ignored here.
-        if (PlayerProxy.Instance.playerId == pq.playerId)
+        if (PlayerProxy.Instance.playerId == notification.playerId)
         {
             GKFrameManager.Instance.Hide(AllianceDialog.window.id);
             ToasterProxy.Instance.ShowToaster(I18n.T("toaster.quitalliance.ok"), "common_tanhao", 0);
