@@ -154,15 +154,15 @@ public class BuildDetailMediator : GKContentMediator
         {
             if (list.Count > 0)
             {
-                int jj = 0;
+                int highestIndex = 0;
                 if (list.Count > 1)
                 {
-                    for (int kk = 1; kk < list.Count; kk++)
+                    for (int i = 1; i < list.Count; i++)
                     {
-                        if (list[kk].level > list[jj].level) { jj = kk; }
+                        if (list[i].level > list[highestIndex].level) { highestIndex = i; }
                     }
                 }
-                index = list[jj].slot;
+                index = list[highestIndex].slot;
             }
         }
         SendNotification(new GotoSlotNotication(index));
