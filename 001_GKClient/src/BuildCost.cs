@@ -226,7 +226,7 @@ public class BuildCost : MonoBehaviour {
 					} else {
 						item1Group.gameObject.SetActive (true);
 					}
-					var hasItems1 = (ItemProxy.Instance.getPlayerItemCount(itemtype) >= targetCost);
+					var hasEnoughItems = (ItemProxy.Instance.getPlayerItemCount(itemtype) >= targetCost);
 					var vo = ItemProxy.Instance.getGdsItemVO(itemtype);
 					// The callback captures the loop variable i; since it is a for-loop variable,
 					// an asynchronous callback sees its final value, not the value at the call.
@@ -244,7 +244,7 @@ public class BuildCost : MonoBehaviour {
 					{
 						lblItem0.text = string.Format("{0}/{1}", ItemProxy.Instance.getPlayerItemCount(itemtype), targetCost);
 						lblItemName0.text = vo.name;
-						if (hasItems1)
+						if (hasEnoughItems)
 						{
 							lblItem0.color = NGUIText.ParseColor("99ff99", 0);
 							lblItemName0.color = NGUIText.ParseColor("99ff99", 0);
@@ -262,7 +262,7 @@ public class BuildCost : MonoBehaviour {
 					{
 						lblItem1.text = string.Format("{0}/{1}", ItemProxy.Instance.getPlayerItemCount(itemtype), targetCost);
 						lblItemName1.text = vo.name;
-						if (hasItems1)
+						if (hasEnoughItems)
 						{
 							lblItem1.color = NGUIText.ParseColor("99ff99", 0);
 							lblItemName1.color = NGUIText.ParseColor("99ff99", 0);
@@ -322,13 +322,13 @@ public class BuildCost : MonoBehaviour {
 	{
 		// Lays out icon, label and tick left to right using centre positions: each centre is the
 		// previous centre plus offset plus half of both widths.
-		var lOF = ico.transform.localPosition;
-		var lLAF = label.transform.localPosition;
-		var iOF = resIco.transform.localPosition;
+		var icoPos = ico.transform.localPosition;
+		var labelPos = label.transform.localPosition;
+		var resIcoPos = resIco.transform.localPosition;
 		var lWidth = label.width;
 
-		label.transform.localPosition = new Vector3(lOF.x + offset + (ico.width + lWidth) * 0.5f, lLAF.y, lLAF.z);
-		resIco.transform.localPosition = new Vector3(label.transform.localPosition.x + offset + (label.width + resIco.width) * 0.5f, iOF.y, iOF.z);
+		label.transform.localPosition = new Vector3(icoPos.x + offset + (ico.width + lWidth) * 0.5f, labelPos.y, labelPos.z);
+		resIco.transform.localPosition = new Vector3(label.transform.localPosition.x + offset + (label.width + resIco.width) * 0.5f, resIcoPos.y, resIcoPos.z);
 		bg.width = ico.width + label.width + resIco.width + offset * 2 + 5;
 	}
 }
