@@ -198,36 +198,36 @@ public class CastleLevelAchievementView : BaseListView
             // Orders by status, CAN_NOT_RECEIVE first, then RECEIVABLE, then RECEIVED, and by
             // ascending level within one status. Other status values compare as equal.
             datas.Sort(delegate (GKClientVO t1, GKClientVO t2) {
-                var t3 = (GKClient.CastleLevelAchievementVO)t1;
-                var t4 = (GKClient.CastleLevelAchievementVO)t2;
-                if (t3.Status == (int)AchievementStatus.RECEIVABLE && t4.Status == (int)AchievementStatus.CAN_NOT_RECEIVE) {
+                var first = (GKClient.CastleLevelAchievementVO)t1;
+                var second = (GKClient.CastleLevelAchievementVO)t2;
+                if (first.Status == (int)AchievementStatus.RECEIVABLE && second.Status == (int)AchievementStatus.CAN_NOT_RECEIVE) {
                     return 1;
-                } else if (t3.Status == (int)AchievementStatus.RECEIVABLE && t4.Status == (int)AchievementStatus.RECEIVED) {
+                } else if (first.Status == (int)AchievementStatus.RECEIVABLE && second.Status == (int)AchievementStatus.RECEIVED) {
                     return -1;
-                } else if (t3.Status == (int)AchievementStatus.CAN_NOT_RECEIVE && t4.Status == (int)AchievementStatus.RECEIVED) {
+                } else if (first.Status == (int)AchievementStatus.CAN_NOT_RECEIVE && second.Status == (int)AchievementStatus.RECEIVED) {
                     return -1;
-                } else if (t3.Status == (int)AchievementStatus.CAN_NOT_RECEIVE && t4.Status == (int)AchievementStatus.RECEIVABLE) {
+                } else if (first.Status == (int)AchievementStatus.CAN_NOT_RECEIVE && second.Status == (int)AchievementStatus.RECEIVABLE) {
                     return -1;
-                } else if (t3.Status == (int)AchievementStatus.RECEIVED && t4.Status == (int)AchievementStatus.RECEIVABLE) {
+                } else if (first.Status == (int)AchievementStatus.RECEIVED && second.Status == (int)AchievementStatus.RECEIVABLE) {
                     return 1;
-                } else if (t3.Status == (int)AchievementStatus.RECEIVED && t4.Status == (int)AchievementStatus.CAN_NOT_RECEIVE) {
+                } else if (first.Status == (int)AchievementStatus.RECEIVED && second.Status == (int)AchievementStatus.CAN_NOT_RECEIVE) {
                     return 1;
-                } else if (t3.Status == (int)AchievementStatus.RECEIVABLE && t4.Status == (int)AchievementStatus.RECEIVABLE) {
-                    if (t3.Level > t4.Level) {
+                } else if (first.Status == (int)AchievementStatus.RECEIVABLE && second.Status == (int)AchievementStatus.RECEIVABLE) {
+                    if (first.Level > second.Level) {
                         return 1;
-                    } else if (t3.Level < t4.Level) {
+                    } else if (first.Level < second.Level) {
                         return -1;
                     }
-                } else if (t3.Status == (int)AchievementStatus.CAN_NOT_RECEIVE && t4.Status == (int)AchievementStatus.CAN_NOT_RECEIVE) {
-                    if (t3.Level > t4.Level) {
+                } else if (first.Status == (int)AchievementStatus.CAN_NOT_RECEIVE && second.Status == (int)AchievementStatus.CAN_NOT_RECEIVE) {
+                    if (first.Level > second.Level) {
                         return 1;
-                    } else if (t3.Level < t4.Level) {
+                    } else if (first.Level < second.Level) {
                         return -1;
                     }
-                } else if (t3.Status == (int)AchievementStatus.RECEIVED && t4.Status == (int)AchievementStatus.RECEIVED) {
-                    if (t3.Level > t4.Level) {
+                } else if (first.Status == (int)AchievementStatus.RECEIVED && second.Status == (int)AchievementStatus.RECEIVED) {
+                    if (first.Level > second.Level) {
                         return 1;
-                    } else if (t3.Level < t4.Level) {
+                    } else if (first.Level < second.Level) {
                         return -1;
                     }
                 }
