@@ -22,22 +22,22 @@ public class AllianceStoreBanner : MonoBehaviour {
 
 		lblNumber.text = value.FormatWithComma();
 
-		Vector3 pos1 = lblTitle.transform.localPosition;
-		Vector3 pos2 = icoSign.transform.localPosition;
-		Vector3 pos3 = lblNumber.transform.localPosition;
+		Vector3 titlePos = lblTitle.transform.localPosition;
+		Vector3 signPos = icoSign.transform.localPosition;
+		Vector3 numberPos = lblNumber.transform.localPosition;
 
 		// The sign follows the localized title. A title at x 0 with width 120 puts the sign at
 		// 130.
-		pos2.x = pos1.x + lblTitle.width + OFFSET;
-		icoSign.transform.localPosition = pos2;
+		signPos.x = titlePos.x + lblTitle.width + OFFSET;
+		icoSign.transform.localPosition = signPos;
 
 		if (SELSAVIO.APP_VERSION.AppVersion.IS_ARABIC_VERSION) {
 			// Arabic builds also add half the number label's width.
-			pos3.x = pos2.x + icoSign.width + OFFSET + lblNumber.width / 2;
+			numberPos.x = signPos.x + icoSign.width + OFFSET + lblNumber.width / 2;
 		} else {
-			pos3.x = pos2.x + icoSign.width + OFFSET;
+			numberPos.x = signPos.x + icoSign.width + OFFSET;
 		}
 
-		lblNumber.transform.localPosition = pos3;
+		lblNumber.transform.localPosition = numberPos;
 	}
 }
