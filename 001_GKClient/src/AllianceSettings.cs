@@ -476,20 +476,20 @@ public class AllianceSettings : GKContent
 	/// </summary>
 	private void UpdateScrollView()
 	{
-		float y1 = allianceName.transform.localPosition.y;
-		float y2 = recruitment.transform.localPosition.y - 58;
+		float topY = allianceName.transform.localPosition.y;
+		float bottomY = recruitment.transform.localPosition.y - 58;
 		if(!FolderCheckStatus)
-			y2 = recruitment.transform.localPosition.y - changeCheckBorder.height;
-		height = Mathf.Abs(y2 - y1);
+			bottomY = recruitment.transform.localPosition.y - changeCheckBorder.height;
+		height = Mathf.Abs(bottomY - topY);
 		
-		BoxCollider c = content.GetComponent<BoxCollider>();
-		Vector3 size = c.size;
+		BoxCollider box = content.GetComponent<BoxCollider>();
+		Vector3 size = box.size;
 		size.y = height;
-		c.size = size;
-		Vector3 center = c.center;
+		box.size = size;
+		Vector3 center = box.center;
 		// The collider is anchored at its top edge, with its centre moved down by half the height.
 		center.y = -size.y * 0.5f;
-		c.center = center;
+		box.center = center;
 		
 		shadow.UpdateShadow();
 	}
