@@ -107,11 +107,11 @@ public class AllianceWarNavigation : GKContent
 
     public void updateAllianceWarPoints()
     {
-        TabButton tb = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.MyRallyList).ToString());
-        tb.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_attack.Count);
+        TabButton myRallyTab = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.MyRallyList).ToString());
+        myRallyTab.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_attack.Count);
 
-        TabButton tb2 = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.AllianceRallyList).ToString());
-        tb2.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_defend.Count);
+        TabButton allianceRallyTab = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.AllianceRallyList).ToString());
+        allianceRallyTab.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_defend.Count);
     }
 
     //*********************help panel******************
