@@ -114,9 +114,9 @@ public class AmazonSNSProxy
 		SnsClient.SetEndpointAttributesAsync (new SetEndpointAttributesRequest () {
 			Attributes = attr,
 			EndpointArn = _endpointArn
-		}, (AmazonServiceResult<SetEndpointAttributesRequest, SetEndpointAttributesResponse> resultObject1) => {
-			SetEndpointAttributesResponse result1 = resultObject1.Response;
-			Debug.Log(result1.ToString());
+		}, (AmazonServiceResult<SetEndpointAttributesRequest, SetEndpointAttributesResponse> resultObject) => {
+			SetEndpointAttributesResponse result = resultObject.Response;
+			Debug.Log(result.ToString());
         }
 		);
 	}
