@@ -115,12 +115,12 @@ public class BuildingLayer : MonoBehaviour
             return;
         }
         
-        UICamera cam0 = UICamera.list[0];
+        UICamera uiCamera = UICamera.list[0];
 		
         //choose the pick object
         if (gesture.pickedObject != null)
         {
-            if (!cam0.useMouse && !cam0.useTouch) return;
+            if (!uiCamera.useMouse && !uiCamera.useTouch) return;
 
             // Assumes every picked object carries a BoxCollider; one without it throws here.
             if (gesture.pickedObject.GetComponent<BoxCollider>().enabled == true)
