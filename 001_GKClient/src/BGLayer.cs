@@ -38,11 +38,11 @@ public class BGLayer : MonoBehaviour
         // Layer0 moves at 1/16 of the camera speed and layer1 at 1/32, so they move at different
         // rates. The ratio converts pixels into world units: orthographic size times 2 over pixel
         // height.
-        Vector3 offset = new Vector3(speedX / 4f / 4f, 0, 0);
-        Vector3 offset2 = new Vector3(speedX / 32f, 0, 0);
+        Vector3 layer0Offset = new Vector3(speedX / 4f / 4f, 0, 0);
+        Vector3 layer1Offset = new Vector3(speedX / 32f, 0, 0);
             float ratio = touchCamera.GetComponent<Camera>().orthographicSize / touchCamera.GetComponent<Camera>().pixelHeight * 2;
-            layer0.position += layer0.TransformDirection(offset * ratio);
-            layer1.position += layer1.TransformDirection(offset2 * ratio);
+            layer0.position += layer0.TransformDirection(layer0Offset * ratio);
+            layer1.position += layer1.TransformDirection(layer1Offset * ratio);
     }
 
     /// <summary>
