@@ -133,9 +133,9 @@ public class AllianceResearchBoardView : GKContent
         // Uses the worker from the last refresh; the detail shown is for the level before the
         // target level.
         int id = worker.allianceResearchWorker.r_id;
-        int type = worker.allianceResearchWorker.to_level - 1;
-        GKClient.AllianceResearchVO tempVO = AllianceResearchProxy.Instance.getResearchVO(id, type);
-        window.ShowContent("alliance_research_detail", tempVO);
+        int level = worker.allianceResearchWorker.to_level - 1;
+        GKClient.AllianceResearchVO researchVO = AllianceResearchProxy.Instance.getResearchVO(id, level);
+        window.ShowContent("alliance_research_detail", researchVO);
     }
 
     public void onClickToRecommend()
@@ -146,8 +146,8 @@ public class AllianceResearchBoardView : GKContent
         {
             int type = proxy.getResearchType(id);
             int level = proxy.getAllianceResearchLevel(id, type);
-            GKClient.AllianceResearchVO tempVO = AllianceResearchProxy.Instance.getResearchVO(id, level);
-            window.ShowContent("alliance_research_detail", tempVO);
+            GKClient.AllianceResearchVO researchVO = AllianceResearchProxy.Instance.getResearchVO(id, level);
+            window.ShowContent("alliance_research_detail", researchVO);
         }
     }
 
@@ -179,12 +179,12 @@ public class AllianceResearchBoardView : GKContent
             AllianceResearchProxy proxy = AllianceResearchProxy.Instance;
             // Effect children are named by research type number, and only the matching one stays
             // visible.
-            string c = proxy.getResearchType(worker.allianceResearchWorker.r_id).ToString();
+            string researchType = proxy.getResearchType(worker.allianceResearchWorker.r_id).ToString();
             int childrenCount = effects.childCount;
             for (int i = 0; i < childrenCount; i++)
             {
                 Transform child = effects.GetChild(i);
-                child.gameObject.SetActive(child.name == c);
+                child.gameObject.SetActive(child.name == researchType);
             }
         }
     }
@@ -227,15 +227,15 @@ public class AllianceResearchBoardView : GKContent
             int type = proxy.getResearchType(id);
             // Types 1 to 3 place the marker 75 units left of the production, battle or other
             // button. Any other type keeps its current x.
-            if (type == 1)
+            if (type == (int)ARESEARCHTYPE.PRODUCTION)
             {
                 position.x = lblProduction.transform.parent.localPosition.x - 75;
             }
-            else if (type == 2)
+            else if (type == (int)ARESEARCHTYPE.BATTLE)
             {
                 position.x = lblBattle.transform.parent.localPosition.x - 75;
             }
-            else if (type == 3)
+            else if (type == (int)ARESEARCHTYPE.OTHER)
             {
                 position.x = lblOther.transform.parent.localPosition.x - 75;
             }
