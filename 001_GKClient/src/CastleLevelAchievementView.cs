@@ -74,36 +74,36 @@ public class CastleLevelAchievementView : BaseListView
 
 
         // Each rule is [limit type, compare type, value]; the player qualifies only when every
-        // rule matches. Example: rules LOWER 10 and HIGHER 3 with castle level 5 give n = 2 =
+        // rule matches. Example: rules LOWER 10 and HIGHER 3 with castle level 5 give metRules = 2 =
         // Length, so true.
         isAudience = false;
         if (audience != null) {
             int curCastleLevel = CityProxy.Instance.City.getCastleBuilding ().level;
-            int n = 0;
+            int metRules = 0;
             foreach (int[] a in audience) {
                 if (a [0] == (int)LimitType.CITY_LEVEL) {
                     if (a [1] == (int)CompareType.NOT_EQUAL) {
                         if (curCastleLevel != a [2]) {
-                            n++;
+                            metRules++;
                         }
                     } else if (a [1] == (int)CompareType.EQUAL) {
                         if (curCastleLevel == a [2]) {
-                            n++;
+                            metRules++;
                         }
                     } else if (a [1] == (int)CompareType.HIGHER) {
                         if (curCastleLevel > a [2]) {
-                            n++;
+                            metRules++;
                         }
                     } else if (a [1] == (int)CompareType.LOWER) {
                         if (curCastleLevel < a [2]) {
-                            n++;
+                            metRules++;
                         }
                     }
                 }
             }
             // Rules of any limit type other than CITY_LEVEL never count, so one such rule makes
             // the player fall outside the audience.
-            isAudience = n == audience.Length;
+            isAudience = metRules == audience.Length;
         }
 
         BoxCollider boxCollider = listView.GetComponent<BoxCollider>();
