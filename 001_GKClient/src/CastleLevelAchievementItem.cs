@@ -74,7 +74,7 @@ public class CastleLevelAchievementItem: ViewListItem
         }
 
         int childCount = gridItemBoard.transform.childCount;
-        int k = 0;
+        int shownCount = 0;
         RewardListItem item;
         // Each reward is [?, item id, count, ?]; entries with any of fields 1 to 3 non-positive
         // are skipped without using a slot.
@@ -84,14 +84,14 @@ public class CastleLevelAchievementItem: ViewListItem
             {
                 // Existing grid children are reused in order and new ones are created only past
                 // the current count.
-                if (k < childCount)
+                if (shownCount < childCount)
                 {
-                    item = gridItemBoard.transform.GetChild(k).GetComponent<RewardListItem>();
+                    item = gridItemBoard.transform.GetChild(shownCount).GetComponent<RewardListItem>();
                 }
                 else
                 {
                     item = GameObject.Instantiate<RewardListItem>(itemTemp);
-                    item.name = k.ToString();
+                    item.name = shownCount.ToString();
                     item.transform.parent = gridItemBoard.transform;
                     item.transform.Reset();
                 }
@@ -105,17 +105,17 @@ public class CastleLevelAchievementItem: ViewListItem
                 rv.itemName = iv.name;
                 rv.itemDesc = iv.desc;
                 item.SetData(rv);
-                k++;
+                shownCount++;
             }
         }
 
-        if (k < childCount)
+        if (shownCount < childCount)
         {
             // Surplus children are destroyed immediately so childCount drops each pass and the
             // loop ends.
-            while (gridItemBoard.transform.childCount > k)
+            while (gridItemBoard.transform.childCount > shownCount)
             {
-                GameObject.DestroyImmediate(gridItemBoard.transform.GetChild(k).gameObject);
+                GameObject.DestroyImmediate(gridItemBoard.transform.GetChild(shownCount).gameObject);
             }
         }
         gridItemBoard.Reposition();
