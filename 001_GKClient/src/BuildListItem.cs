@@ -80,13 +80,13 @@ public class BuildListItem : ViewListItem
     
     void HandleTutorialMarker ()
     {
-        TutorialHighlightTargetMarker tt = this.gameObject.GetComponent<TutorialHighlightTargetMarker> ();
+        TutorialHighlightTargetMarker marker = this.gameObject.GetComponent<TutorialHighlightTargetMarker> ();
        
-        if (tt == null) {
-            tt = this.gameObject.AddComponent<TutorialHighlightTargetMarker> ();
+        if (marker == null) {
+            marker = this.gameObject.AddComponent<TutorialHighlightTargetMarker> ();
         }
        
-        tt.ID = string.Format ("BuildListItem_{0}", buildingVO.type_name);
+        marker.ID = string.Format ("BuildListItem_{0}", buildingVO.type_name);
     }
     
     private void HandleOnRenderCallback (Material mat)
@@ -116,23 +116,23 @@ public class BuildListItem : ViewListItem
             bool needBreak = false;
             foreach (KeyValuePair<int, int> item in buildingVO.require.buildings)
             {
-                int k = item.Key;
-                int v = item.Value;
+                int type = item.Key;
+                int level = item.Value;
 
-                List<GKClient.BuildingVO> needTechs = buildingVO.city.FindBuildingsByType(k);
+                List<GKClient.BuildingVO> buildings = buildingVO.city.FindBuildingsByType(type);
                 // No building of the required type at all counts as unmet.
-                if (needTechs == null)
+                if (buildings == null)
                 {
                     needBreak = true;
                 }
                 else
                 {
-                    needTechs = needTechs.FindAll(delegate(GKClient.BuildingVO b)
+                    buildings = buildings.FindAll(delegate(GKClient.BuildingVO b)
                     {
-                        return b.level >= v;
+                        return b.level >= level;
                     });
                     
-                    needBreak = needTechs.Count == 0;
+                    needBreak = buildings.Count == 0;
                 }
                 if (needBreak)
                 {
