@@ -247,10 +247,10 @@ public class ActivityTabEventView : MonoBehaviour
         first_lblPoint.text = vo.info.event_point.FormatWithComma();
         m_slider.InitProgress(vo.info.requirement,vo.info.event_point);
 
-        // g is a 0..1 fraction along the bar, so the marker sits between x=24 and x=354; for
+        // stage is a 0..1 fraction along the bar, so the marker sits between x=24 and x=354; for
         // example, 0.5 gives x=189.
-        float g = Utils.calculateStage(vo.info.requirement,vo.info.access_leadboard);
-        limitPoint.transform.localPosition = new Vector3(24 + 330*g,13,0);
+        float stage = Utils.calculateStage(vo.info.requirement,vo.info.access_leadboard);
+        limitPoint.transform.localPosition = new Vector3(24 + 330*stage,13,0);
         lblDifficultly.text = ("event.difficulty." + vo.info.difficullty).T();
         // Four stars; difficulty must be 0..4 or star[i] goes out of range.
         for(int i=0;i<4;i++)
