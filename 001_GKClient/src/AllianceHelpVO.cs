@@ -44,10 +44,10 @@ public class AllianceHelpVO
                 case WorkerType.BUILDING:
                     // content must carry b_type and to_level for buildings, or the dictionary
                     // lookup throws.
-                    var t = Convert.ToInt32(content["b_type"]);
+                    var buildTypeId = Convert.ToInt32(content["b_type"]);
                     var to_level = Convert.ToInt32(content["to_level"]);
                     param["level"] = to_level;
-                    BuildingConstants buildType = (BuildingConstants)t;
+                    BuildingConstants buildType = (BuildingConstants)buildTypeId;
                     // The building key is built from the enum name in lower case, so renaming a
                     // BuildingConstants member changes which text is looked up.
                     param["build"] = I18n.T("building." + buildType.ToString().ToLower() + ".name");
