@@ -191,15 +191,15 @@ public class BuildInfoEffect : MonoBehaviour {
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
 
-		var lblTemp = Utils.getPropertyName (property);
-		var temp = 0f;
+		var title = Utils.getPropertyName (property);
+		var effectValue = 0f;
 		// A missing effect shows as 0 instead of throwing, unlike the other row helpers.
 		if (buildVO.effects.ContainsKey (property)) {
-			temp = buildVO.effects [property];
+			effectValue = buildVO.effects [property];
 		}
 		
-		var absPer = PropertyProxy.Instance.GetBuff1(property, temp);
-		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, lblTemp, Mathf.Abs ((int)temp).FormatWithComma ());
+		var absPer = PropertyProxy.Instance.GetBuff1(property, effectValue);
+		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, Mathf.Abs ((int)effectValue).FormatWithComma ());
 		Utils.FormatBuffText (absPer, template0Values [row], string.Empty);
 		Utils.ConnectLabel (template0Titles [row], template0Values [row], 11, false, 0);
 
@@ -215,18 +215,18 @@ public class BuildInfoEffect : MonoBehaviour {
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
 
-		var lblTemp = Utils.getPropertyName (property);
-		var temp = 0f;
+		var title = Utils.getPropertyName (property);
+		var effectValue = 0f;
 		// Takes the entry whose key is exactly the given property; a missing effect shows as 0.
 		foreach (var item in buildVO.effects)
 		{
 			if (item.Key == property) 
 			{
-				temp = item.Value;
+				effectValue = item.Value;
 				break;
 			}
 		}
-		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, lblTemp, Mathf.Abs ((int)temp).FormatWithComma ());
+		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, Mathf.Abs ((int)effectValue).FormatWithComma ());
 		template0Values [row].text = string.Empty;
 		ItemProxy.Instance.setAddTextColor (template0Values [row]);
 
@@ -237,16 +237,16 @@ public class BuildInfoEffect : MonoBehaviour {
 	{
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
-		var lblTemp = Utils.getPropertyName (property);
+		var title = Utils.getPropertyName (property);
 		if (property == PropertyConstants.TRAINING_SPEED) {
-			lblTemp = SELSAVIO.I18N.I18n.T ("effect.totaltraning.speed");
+			title = SELSAVIO.I18N.I18n.T ("effect.totaltraning.speed");
 		}
-		var temp = BuildingProxy.Instance.GetBuildingsEffects (buildVO.type_id, property);//当前建筑的值
+		var effectValue = BuildingProxy.Instance.GetBuildingsEffects (buildVO.type_id, property);//当前建筑的值
 		// Shows the bonus from everything except this building type: the total minus this
 		// building's share.
-		var temp1 = PropertyProxy.Instance.getEffectTotalValue (property,0) - temp;
-		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, lblTemp, Mathf.Abs ((int)temp).FormatWithComma ());
-		Utils.FormatBuffText (temp1, template0Values [row], suffix);
+		var othersBonus = PropertyProxy.Instance.getEffectTotalValue (property,0) - effectValue;
+		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, Mathf.Abs ((int)effectValue).FormatWithComma ());
+		Utils.FormatBuffText (othersBonus, template0Values [row], suffix);
 		Utils.ConnectLabel (template0Titles [row], template0Values [row], 11, false, 0);
 		return 60;
 	}
@@ -256,11 +256,11 @@ public class BuildInfoEffect : MonoBehaviour {
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
 
-		var lblTemp = Utils.getPropertyName (property);
+		var title = Utils.getPropertyName (property);
 		// Indexes directly, so the effect must be present for this building.
-		var temp = buildVO.effects[property];
+		var effectValue = buildVO.effects[property];
 		
-		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, lblTemp, Mathf.Abs (temp).FormatWithComma ());
+		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, Mathf.Abs (effectValue).FormatWithComma ());
 		template0Values [row].text = string.Empty;
 
 		return 60;
@@ -271,10 +271,10 @@ public class BuildInfoEffect : MonoBehaviour {
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
 
-		var lblTemp = Utils.getPropertyName (property);
+		var title = Utils.getPropertyName (property);
 		var absPer = PropertyProxy.Instance.GetAbsBuff(property, 0f);
 		
-		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, lblTemp, absPer * 100f);
+		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, absPer * 100f);
 		template0Values [row].text = string.Empty;
 		
 		return 60;
@@ -284,14 +284,14 @@ public class BuildInfoEffect : MonoBehaviour {
 	{
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
-		var lblTemp = SELSAVIO.I18N.I18n.T ("effect.totaltraining");
+		var title = SELSAVIO.I18N.I18n.T ("effect.totaltraining");
 
-		var temp = BuildingProxy.Instance.GetBuildingsEffects (buildVO.type_id, property);//当前建筑的值
-		var tempNext = PropertyProxy.Instance.GetAbsBuff(property, 1f);//当前的加成
+		var effectValue = BuildingProxy.Instance.GetBuildingsEffects (buildVO.type_id, property);//当前建筑的值
+		var bonus = PropertyProxy.Instance.GetAbsBuff(property, 1f);//当前的加成
 
 
-		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, lblTemp, Mathf.Abs ((int)temp).FormatWithComma ());
-		Utils.FormatBuffText (tempNext, template0Values [row], string.Empty);
+		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, Mathf.Abs ((int)effectValue).FormatWithComma ());
+		Utils.FormatBuffText (bonus, template0Values [row], string.Empty);
 		Utils.ConnectLabel (template0Titles [row], template0Values [row], 11, false, 0);
 
 		return 60;
@@ -302,17 +302,17 @@ public class BuildInfoEffect : MonoBehaviour {
 		template0.SetActive (true);
 		template0Rows [row].SetActive (true);
 
-		var lblTemp = Utils.getPropertyName (property);
+		var title = Utils.getPropertyName (property);
 		// The stored value is in hundredths; e.g. 500 becomes 5 and prints as "500%" through the
 		// under-10 branch.
-		var temp = Mathf.Abs (buildVO.effects [property] / 100f);
-		var tempStr = temp < 10.0f ? temp * 100.0f + "%" : (temp).ToString("00%");
-		template0Titles [row].text = string.Format ("{0}: {1}", lblTemp, tempStr);
+		var effectValue = Mathf.Abs (buildVO.effects [property] / 100f);
+		var valueText = effectValue < 10.0f ? effectValue * 100.0f + "%" : (effectValue).ToString("00%");
+		template0Titles [row].text = string.Format ("{0}: {1}", title, valueText);
 
-		var tempNext = PropertyProxy.Instance.GetAbsBuff (property, 1f);
+		var bonus = PropertyProxy.Instance.GetAbsBuff (property, 1f);
 		var buffStr = string.Empty;
-		if (property == PropertyConstants.TRADE_TAX_RATE && tempNext > 0) {
-			buffStr = "-" + tempNext + "%";
+		if (property == PropertyConstants.TRADE_TAX_RATE && bonus > 0) {
+			buffStr = "-" + bonus + "%";
 			ItemProxy.Instance.setSubTextColor (template0Values [row]);
 			template0Values [row].text = buffStr;
 		}
@@ -328,11 +328,11 @@ public class BuildInfoEffect : MonoBehaviour {
 		template2.SetActive (true);
 		// Localization key is built from the lowercased enum name, e.g. WOOD gives
 		// "common.wood.name".
-		var lblTemp = SELSAVIO.I18N.I18n.T("common." + res.ToString().ToLower() + ".name");
-		var temp = buildVO.effects [property];
-		var absPer = PropertyProxy.Instance.GetAbsBuff(property, temp);
+		var title = SELSAVIO.I18N.I18n.T("common." + res.ToString().ToLower() + ".name");
+		var effectValue = buildVO.effects [property];
+		var absPer = PropertyProxy.Instance.GetAbsBuff(property, effectValue);
 
-		template2Values[row].text = string.Format ("{0}: {1}", lblTemp, Mathf.Abs (temp).FormatWithComma ());
+		template2Values[row].text = string.Format ("{0}: {1}", title, Mathf.Abs (effectValue).FormatWithComma ());
 		Utils.FormatBuffText (absPer, template2Effects[row], string.Empty);
 		Utils.ConnectLabel (template2Values [row], template2Effects [row], 11, false, 0);
 
