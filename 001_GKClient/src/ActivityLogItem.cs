@@ -32,36 +32,36 @@ public class ActivityLogItem : ViewListItem {
 
 	public void SetData(Activity_PaymentLogVO vo){
 		lblDesc.text = I18n.T("event.tab.view.log.time",new System.Collections.Generic.Dictionary<string, object>{{"start",vo.StartTime},{"end",vo.EndTime}});
-		List<Activity_PaymentLogSubVO> gqList = vo.list;
-		int gdsCount  = gqList.Count;
+		List<Activity_PaymentLogSubVO> entries = vo.list;
+		int entryCount  = entries.Count;
 		int childCount = grid.transform.childCount;
 		// Grid children are named by index, so adding and removing keep the names 0 to count minus
 		// one for Find.
-		int delta = gdsCount - childCount;
+		int delta = entryCount - childCount;
 		if(delta > 0){
-			for(int ci = childCount;ci < gdsCount;ci++){
-				ActivityLogSubItem fic = GameObject.Instantiate(item);
-				fic.name = ci.ToString();
-				grid.AddChild(fic.transform);
+			for(int ci = childCount;ci < entryCount;ci++){
+				ActivityLogSubItem subItem = GameObject.Instantiate(item);
+				subItem.name = ci.ToString();
+				grid.AddChild(subItem.transform);
 			}
 		}else if(delta < 0){
 			// Removes from the end so the names that are left stay contiguous.
-			for(int ci = childCount - 1;ci >= gdsCount;ci--){
+			for(int ci = childCount - 1;ci >= entryCount;ci--){
 				Transform t = grid.transform.Find(ci.ToString());
 				grid.RemoveChild(t);
 				Destroy(t.gameObject);
 			}
 		}
-		for(int ci = 0;ci < gdsCount;ci++){
+		for(int ci = 0;ci < entryCount;ci++){
 			Transform t = grid.transform.Find(ci.ToString());
-			ActivityLogSubItem fic = t.GetComponent<ActivityLogSubItem>();			
-			fic.SetData(gqList[ci]);
+			ActivityLogSubItem subItem = t.GetComponent<ActivityLogSubItem>();			
+			subItem.SetData(entries[ci]);
 		}
 		grid.Reposition();
 		// Background and border grow with rows: 80 and 84 plus one cell height per row, e.g. 3
 		// rows of 50 give 230 and 234.
-		this.bg.height = (int)(80 + this.grid.cellHeight * gdsCount);
-		this.border.height = (int)(84 + this.grid.cellHeight * gdsCount);
+		this.bg.height = (int)(80 + this.grid.cellHeight * entryCount);
+		this.border.height = (int)(84 + this.grid.cellHeight * entryCount);
 
 		if(vo.total_stage > 0){
 			lblStage.text = string.Format(I18n.T("event.tab.stage",new System.Collections.Generic.Dictionary<string, object>{{"now",vo.cur_stage},{"total",vo.total_stage}}));
