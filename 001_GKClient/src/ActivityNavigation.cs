@@ -121,28 +121,28 @@ public class ActivityNavigation : GKContent
 	/// </summary>
 	void InitPoint()
 	{
-		int _page = pagePointsParent.childCount;
-		int _all = image_list.Count;
+		int childCount = pagePointsParent.childCount;
+		int bannerCount = image_list.Count;
 		// With 4 banners the dots sit at 104, 132, 160 and 188.
-		int _height = 160 - 28 * (_all / 2);
-		int dwe = _all - _page;
-		UISprite _item = null;
-		if (dwe > 0)
+		int startX = 160 - 28 * (bannerCount / 2);
+		int delta = bannerCount - childCount;
+		UISprite dot = null;
+		if (delta > 0)
 		{
-			for (int i = _page;i < _all;i ++)
+			for (int i = childCount;i < bannerCount;i ++)
 			{
-				_item = Instantiate(pagePointTemp);
-				_item.transform.parent = pagePointsParent;
-				ExtraMethods.Reset(_item.transform);
-				_item.gameObject.name = i.ToString();
-				_item.gameObject.SetActive(true);
-				_item.transform.localPosition = new Vector3(_height, 0, 0);
-				_height += 28;
+				dot = Instantiate(pagePointTemp);
+				dot.transform.parent = pagePointsParent;
+				ExtraMethods.Reset(dot.transform);
+				dot.gameObject.name = i.ToString();
+				dot.gameObject.SetActive(true);
+				dot.transform.localPosition = new Vector3(startX, 0, 0);
+				startX += 28;
 			}
 		}
-		else if (dwe < 0)
+		else if (delta < 0)
 		{
-			for (int i = _page - 1;i >= _all;i --)
+			for (int i = childCount - 1;i >= bannerCount;i --)
 			{
 				Transform child = this.pagePointsParent.transform.Find(i.ToString());
 				if (null != child)
@@ -153,7 +153,7 @@ public class ActivityNavigation : GKContent
 		}
 		// One banner or none needs no page dots; the parent is only ever hidden here, never shown
 		// again.
-		if (_all < 2)
+		if (bannerCount < 2)
 		{
 			pagePointsParent.gameObject.SetActive(false);	
 		}
