@@ -24,8 +24,8 @@ public class ActivityPhaseRewardItem : MonoBehaviour
 		ActivityRewardItem[] pool = GetComponentsInChildren<ActivityRewardItem>();
 		var poolLength = (pool == null) ? 0 : pool.Length;
 		var realLength = rewards.Length;
-		var dwe = realLength - poolLength;
-		if (dwe > 0)
+		var delta = realLength - poolLength;
+		if (delta > 0)
 		{
 			for (int i = poolLength; i < realLength; i++)
 			{
@@ -36,7 +36,7 @@ public class ActivityPhaseRewardItem : MonoBehaviour
 				obj.transform.localScale = UnityEngine.Vector3.one;	
 			}
 		}
-		else if (dwe < 0)
+		else if (delta < 0)
 		{
 			// Surplus children are found by their index name, so every pooled child must have been
 			// named by this method.

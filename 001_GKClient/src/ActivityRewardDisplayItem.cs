@@ -43,9 +43,9 @@ public class ActivityRewardDisplayItem : ViewListItem
 		var rewards = vo.rewards;
 		int poolLength = grid.transform.childCount;
 		int realLength = rewards.Length;
-		int dwe = realLength - poolLength;
+		int delta = realLength - poolLength;
 		this.lblRank.text = vo.number;
-		if (dwe > 0)
+		if (delta > 0)
 		{
 			for (int i = poolLength;i < realLength;i ++)
 			{
@@ -54,7 +54,7 @@ public class ActivityRewardDisplayItem : ViewListItem
 				this.grid.AddChild(_obj.transform);
 			}
 		}
-		else if (dwe < 0)
+		else if (delta < 0)
 		{
 			for (int i = poolLength - 1;i >= realLength;i --)
 			{
