@@ -206,8 +206,8 @@ public class ActivityLoginView : GKContent
                     image_list.Add(vo);
                 }
             });
-            GKClient.ActivityLoginAdvertVO vo1 = new GKClient.ActivityLoginAdvertVO(GKClient.ActivityLoginAdvertVO.ADVERT_TYPE.CASTLE_LEVEL_ACHIEVE);
-            vo1.isShowBanner((isShow) =>
+            GKClient.ActivityLoginAdvertVO castleAdvertVO = new GKClient.ActivityLoginAdvertVO(GKClient.ActivityLoginAdvertVO.ADVERT_TYPE.CASTLE_LEVEL_ACHIEVE);
+            castleAdvertVO.isShowBanner((isShow) =>
             {
                 if (null == this)
                 {
@@ -215,7 +215,7 @@ public class ActivityLoginView : GKContent
                 }
                 if (isShow)
                 {
-                    image_list.Add(vo1);
+                    image_list.Add(castleAdvertVO);
                 }
                 imageListView.ReloadData();
                 InitPoint();
