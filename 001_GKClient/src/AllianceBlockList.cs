@@ -162,7 +162,7 @@ public class AllianceBlockListMediator : GKContentMediator
 	void onUnBlock(AllianceUnBlock data)
 	{
 		// 2 is the same alliance channel that DeleteBlackData checks for.
-		BlockListProxy.OnDeleteBlackList(data.blockID, 2, data.type, AllianceBlockList.AllianceID);
+		BlockListProxy.OnDeleteBlackList(data.blockID, (int)BLACK_LIST_CHANNEL.ALLIANCE, data.type, AllianceBlockList.AllianceID);
 	}
 
 	void UpdateAllianceBlackList(INotification noti)
