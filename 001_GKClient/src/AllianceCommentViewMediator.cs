@@ -53,10 +53,10 @@ public class AllianceCommentViewMediator :GKContentMediator
 
     void OnBlockUser(long[] data)
     {
-        BlockListProxy p = Facade.RetrieveProxy("BlockList") as BlockListProxy;
+        BlockListProxy blockList = Facade.RetrieveProxy("BlockList") as BlockListProxy;
         // data[1] is the kind from the cell, 1 for a player and 2 for an alliance; it comes back
         // as the block reply's subchannel.
-        p.OnAddBlackList(data[0], 2, (int)data[1], PlayerProxy.Instance.allianceID);
+        blockList.OnAddBlackList(data[0], (int)BLACK_LIST_CHANNEL.ALLIANCE, (int)data[1], PlayerProxy.Instance.allianceID);
     }
 
     void OnAddComment(long AllianceID,string message)
@@ -80,8 +80,8 @@ public class AllianceCommentViewMediator :GKContentMediator
 
     void UpdateCommentList(INotification noti)
     {
-        AllianceCommentNotification an = noti as AllianceCommentNotification;
-        view.updateComment(an.comment_list, an.commentTotal);
+        AllianceCommentNotification notification = noti as AllianceCommentNotification;
+        view.updateComment(notification.comment_list, notification.commentTotal);
         
     }
 
