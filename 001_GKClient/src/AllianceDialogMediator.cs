@@ -255,7 +255,7 @@ public class AllianceDialogMediator : GKContentMediator
         {
             Dictionary<string, object> val = new Dictionary<string, object>();
             val["playername"] = AllianceDialog.allianceVO.leaderName;
-            SendMessageVO d = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
+            SendMessageVO sendMessageVO = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
             {
                 // Whitespace-only messages are rejected, and returning false keeps the editor
                 // open.
@@ -267,7 +267,7 @@ public class AllianceDialogMediator : GKContentMediator
                 return false;
             });
 
-            TopWindow.instance.Show("sendmessage_content", d);
+            TopWindow.instance.Show("sendmessage_content", sendMessageVO);
         }
     }
 
@@ -277,7 +277,7 @@ public class AllianceDialogMediator : GKContentMediator
         {
             Dictionary<string, object> val = new Dictionary<string, object>();
             val["playername"] = I18n.T("common.toall");
-            SendMessageVO d = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
+            SendMessageVO sendMessageVO = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
             {
                 if (!string.IsNullOrEmpty(message.Trim()))
                 {
@@ -289,7 +289,7 @@ public class AllianceDialogMediator : GKContentMediator
                 return false;
             });
 
-            TopWindow.instance.Show("sendmessage_content", d);
+            TopWindow.instance.Show("sendmessage_content", sendMessageVO);
         }
     }
 
