@@ -185,8 +185,8 @@ public class AllianceMembersItem : ViewListItem
 	    if (message.Trim().Length > 0) {
 	        // An AllianceApplyVO row is a join request, so its recipient is player_id rather than
 	        // the member id used for everyone else.
-	        var n = allianceMember is GKServer.AllianceApplyVO ? ((GKServer.AllianceApplyVO) allianceMember).player_id : Convert.ToInt32(this.allianceMember.id);
-	        MessageProxy.Instance.SendMessage(n, message, true, null);
+	        var receiverId = allianceMember is GKServer.AllianceApplyVO ? ((GKServer.AllianceApplyVO) allianceMember).player_id : Convert.ToInt32(this.allianceMember.id);
+	        MessageProxy.Instance.SendMessage(receiverId, message, true, null);
 	        return true;
 	    }
 	    else
