@@ -110,15 +110,15 @@ public class BlockListProxy : Proxy
         SELSAVIO.Net.GKNet.Instance.Send<ApiAddOrDeleteBlackResponse>(NetAPI.GAME_SERVER, 13140, body, receive =>
         {
             ShowToaster(toasterMessage);
-            if (channel == 1)
+            if (channel == (int)BLACK_LIST_CHANNEL.MESSAGE)
             {
-                var vo1 = new PlayerVO { id = Convert.ToInt32(receive.blockid), power = receive.player_power, name = receive.player_name, avatar = receive.player_icon };
+                var blockedPlayer = new PlayerVO { id = Convert.ToInt32(receive.blockid), power = receive.player_power, name = receive.player_name, avatar = receive.player_icon };
                 // Repeat blocks are not checked, so the same player can appear twice; RemoveAll on
                 // unblock clears every copy.
-                this.playerBlockList.Add(vo1);
+                this.playerBlockList.Add(blockedPlayer);
                 this.SendNotification(new BlackListNotification("REFRESH_MESSAGE_BLACK_LIST"));
             }
-            else if (channel == 2)
+            else if (channel == (int)BLACK_LIST_CHANNEL.ALLIANCE)
             {
                 this.SendNotification(new BlackListNotification("REFRESH_ALLIANCE_BLACK_LIST", receive));
             }
@@ -137,12 +137,12 @@ public class BlockListProxy : Proxy
         SELSAVIO.Net.GKNet.Instance.Send<ApiAddOrDeleteBlackResponse>(NetAPI.GAME_SERVER, 13142, body, receive =>
         {
             ShowToaster(toasterMessage);
-            if (channel == 1)
+            if (channel == (int)BLACK_LIST_CHANNEL.MESSAGE)
             {
                 this.playerBlockList.RemoveAll(arg => arg.id == Convert.ToInt32(receive.blockid));
                 this.SendNotification(new BlackListNotification("REFRESH_MESSAGE_BLACK_LIST"));
             }
-            else if (channel == 2)
+            else if (channel == (int)BLACK_LIST_CHANNEL.ALLIANCE)
             {
                 this.SendNotification(new BlackListNotification("REFRESH_ALLIANCE_BLACK_LIST", receive));
             }
