@@ -275,9 +275,9 @@ public class ActivityProxy : Proxy
 		if (isOpenHelpshiftRate==0) 
 		{
 			int times=0;
-			if (GDSManager.Instance.gameconfigGDS.ContainsKey(104011)) 
+			if (GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.RATING_POPUP_COUNTER)) 
 			{
-				times = System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[104011]);
+				times = System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.RATING_POPUP_COUNTER]);
 			}
 
 			if (times > 0 && BronzeChestCount < times) 

@@ -19,9 +19,9 @@ public class BroadCastVO
 	public int loopTime
 	{
 		get{
-			if(GDSManager.Instance.gameconfigGDS.ContainsKey(106001))
+			if(GDSManager.Instance.gameconfigGDS.ContainsKey(GameConfigGDS.SHOW_BROAD_CAST_SECOND))
 			{
-				return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[106001]);
+				return System.Convert.ToInt32(GDSManager.Instance.gameconfigGDS[GameConfigGDS.SHOW_BROAD_CAST_SECOND]);
 			}
 			return 3;
 		}
