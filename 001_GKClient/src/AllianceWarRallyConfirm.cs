@@ -129,7 +129,7 @@ public class AllianceWarRallyConfirmMediator : GKContentMediator
     /// </summary>
     void OnSetHandler(int selectMin, MapCellVO mapCell)
     {
-        BuildingVO building_vo = CityProxy.Instance.City.FindBuildingsByType(12)[0];
+        BuildingVO building_vo = CityProxy.Instance.City.FindBuildingsByType((int)BuildingConstants.HALLOFWAR)[0];
         int count = building_vo.effects[PropertyConstants.ALLIANCE_RALLY_COUNT];
         count = (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.ALLIANCE_RALLY_COUNT, count);
         GKView.MarchVO value = new GKView.MarchVO(MarchSubType.RALLY_STARTUP, mapCell, count, selectMin, 0, true);

@@ -106,7 +106,7 @@ public class BuffItemListMediator : GKContentMediator {
                 {
                     // Only building type 1 rebuilds the list; any other building change leaves it
                     // as is.
-                    if (notication.BuildingVO.type_id == 1) // 更新副宫
+                    if (notication.BuildingVO.type_id == (int)BuildingConstants.CASTLE) // 更新副宫
                     {
                         // Clears before rebuilding, because BuffListGridItem adds keys with Add
                         // and throws on a duplicate mix type.

@@ -150,7 +150,7 @@ public class BuildDetail : GKContent
 		ico.mainTexture = Resources.Load<Texture2D>(nextBuildVO.picPath);
 		ico.MakePixelPerfect ();
 		// Type 2 gets a fixed icon size and position instead of its pixel-perfect size.
-		if (buildVO.type_id == 2) {
+		if (buildVO.type_id == (int)BuildingConstants.WALLS) {
 			ico.width = 364;
 			ico.height = 354;
 			Vector3 newPos = ico.transform.localPosition;

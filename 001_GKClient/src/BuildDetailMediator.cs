@@ -101,11 +101,11 @@ public class BuildDetailMediator : GKContentMediator
 
         // Type 1 at levels 6 and 8 asks for confirmation first; the level 8 check applies only
         // while new-user protection is still on.
-        if (obj.level == 6 && obj.type_id == 1)
+        if (obj.level == 6 && obj.type_id == (int)BuildingConstants.CASTLE)
         {
             GKAlert.Show(I18N.T("alert.warning.newplayer.upgrade.castle"), I18N.T("common.warning"), ALERT_LEVEL.WARNING, 6, I18N.T("common.confirm"), () => { doClickBuildingUpgrade(obj, itemType); }, null, I18N.T("common.cancel"));
         }
-        else if (obj.level == 8 && obj.type_id == 1 && !CityProxy.Instance.City.is_finish_new_user_protect)
+        else if (obj.level == 8 && obj.type_id == (int)BuildingConstants.CASTLE && !CityProxy.Instance.City.is_finish_new_user_protect)
         {
             GKAlert.Show(I18N.T("alert.warning.protection.upgrade.castle"), I18N.T("common.warning"), ALERT_LEVEL.WARNING, 6, I18N.T("common.confirm"), () => { doClickBuildingUpgrade(obj, itemType); }, null, I18N.T("common.cancel"));
         }
@@ -128,11 +128,11 @@ public class BuildDetailMediator : GKContentMediator
                 GKFrameManager.Instance.Hide(BuildDetail.window.id);
             };
 
-        if (vo.level == 6 && vo.type_id == 1)
+        if (vo.level == 6 && vo.type_id == (int)BuildingConstants.CASTLE)
         {
             GKAlert.Show(I18N.T("alert.warning.newplayer.upgrade.castle"), I18N.T("common.warning"), ALERT_LEVEL.WARNING, 6, I18N.T("common.confirm"), () => { fun(vo); }, null, I18N.T("common.cancel"));
         }
-        else if (vo.level == 8 && vo.type_id == 1 && !CityProxy.Instance.City.is_finish_new_user_protect)
+        else if (vo.level == 8 && vo.type_id == (int)BuildingConstants.CASTLE && !CityProxy.Instance.City.is_finish_new_user_protect)
         {
             GKAlert.Show(I18N.T("alert.warning.protection.upgrade.castle"), I18N.T("common.warning"), ALERT_LEVEL.WARNING, 6, I18N.T("common.confirm"), () => { fun(vo); }, null, I18N.T("common.cancel"));
 

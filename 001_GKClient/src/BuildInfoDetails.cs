@@ -176,7 +176,7 @@ public class BuildInfoDetails : GKContent
         {
             if (buildVO != null)
             {
-                return buildVO.type_id == 3;
+                return buildVO.type_id == (int)BuildingConstants.DEPOT;
             }
             return false;
         }

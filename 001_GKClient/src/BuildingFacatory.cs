@@ -11,7 +11,7 @@ public class BuildingFacatory
         path = PrefabManager.Instance.GetBuildingPath(GDSManager.Instance.FindBuildingType(type_id));
         // Type 2 uses a separate prefab for each texture stage, e.g. path plus "_3" for the third
         // stage.
-        if(type_id==2){
+        if(type_id==(int)BuildingConstants.WALLS){
 			path=path+"_"+ResourceManager.Instance.GetCityBuildingTextureIndexByLevel(level);
 		}
         GameObject prefabs = Resources.Load<GameObject>(path);
