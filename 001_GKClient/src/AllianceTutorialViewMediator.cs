@@ -36,14 +36,14 @@ public class AllianceTutorialViewMediator : GKContentMediator {
     }
     protected override void OnCreate(object data) {
         base.OnCreate(data);
-        Dictionary<int, string> d = GDSManager.Instance.gameconfigGDS;
+        Dictionary<int, string> gameConfig = GDSManager.Instance.gameconfigGDS;
         // Players who already have the join-alliance first attribute get no gold offer. Otherwise
         // the reward comes from config key 101004, and 200 is used when that key is missing.
         if (PlayerProxy.Instance.IsExistFirstAttr(FIRST_ATTR.JOIN_ALLIANCE)){
             view.HideGold();
-        } else if (d.ContainsKey(101004)) {
+        } else if (gameConfig.ContainsKey(GameConfigGDS.ALLIANCE_JOIN_GOLD)) {
             // The config value is a string; Convert.ToInt32 throws if it is not a valid integer.
-            view.InitUI(Convert.ToInt32(d[101004]));
+            view.InitUI(Convert.ToInt32(gameConfig[GameConfigGDS.ALLIANCE_JOIN_GOLD]));
         } else {
             view.InitUI(200);
         }
