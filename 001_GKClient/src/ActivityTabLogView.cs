@@ -114,8 +114,8 @@ public class ActivityTabLogViewMediator : Mediator {
 	
 	public void UpdateList(INotification noti)
 	{
-		ActivityNotification n = noti as ActivityNotification;
-		view.UpdateList(n.log.list);
+		ActivityNotification notification = noti as ActivityNotification;
+		view.UpdateList(notification.log.list);
 	}
 
 	public ActivityTabLogView view {
