@@ -139,13 +139,13 @@ public class BuffProxy : SELSAVIO.MVC.Proxy
 
         // remove old effect
         var source = getPropertySource(newBuff.subType);
-        if (oldApiBuffVO != null && oldApiBuffVO.buff_id > 0L && oldApiBuffVO.status == 1)
+        if (oldApiBuffVO != null && oldApiBuffVO.buff_id > 0L && oldApiBuffVO.status == BuffConstants.IN_EFFECT)
         {
             PropertyProxy.Instance.removeEffect(oldApiBuffVO.buff_id, PropertySourceTypeConstants.UNIT, source);
                 
         }
         // add new effect
-        if (newBuff.itemId > 0L && newBuff.status == 1)
+        if (newBuff.itemId > 0L && newBuff.status == BuffConstants.IN_EFFECT)
         {
             PropertyProxy.Instance.addUpdateEffect(newBuff.itemId, PropertySourceTypeConstants.UNIT, source);
         }
@@ -164,7 +164,7 @@ public class BuffProxy : SELSAVIO.MVC.Proxy
     public int getCastleSkinLeftTime()
     {
         // First active city-type buff with time left; 0 means no castle skin timer is running.
-        var buff = _playBuffs.Find(b => b.type == (int) BuffTypeConstants.CITY && b.status == 1 && b.LeftTime > 0);
+        var buff = _playBuffs.Find(b => b.type == (int) BuffTypeConstants.CITY && b.status == BuffConstants.IN_EFFECT && b.LeftTime > 0);
         return buff != null ? buff.LeftTime : 0;
     }
 
@@ -252,7 +252,7 @@ public class BuffProxy : SELSAVIO.MVC.Proxy
     public bool isSHowBuff(int subType)
     {
         var mixType = getMixType(subType);
-        if (mixType == 1601 || mixType == 1701)
+        if (mixType == (int) BuffSubTypeConstants.SKIN_BUFF || mixType == (int) BuffSubTypeConstants.DRAGON_BUFF)
         {
             return false;
         }
@@ -273,7 +273,7 @@ public class BuffProxy : SELSAVIO.MVC.Proxy
     public bool isBuffExist()
     {
         // Same exclusion of 1601 and 1701 as isSHowBuff.
-        return _playBuffs.Find(b => b.status == 1 && b.subType != 1601 && b.subType != 1701) != null;
+        return _playBuffs.Find(b => b.status == BuffConstants.IN_EFFECT && b.subType != (int) BuffSubTypeConstants.SKIN_BUFF && b.subType != (int) BuffSubTypeConstants.DRAGON_BUFF) != null;
     }
 
     public PropertySourceConstants getPropertySource(int subType)
@@ -496,7 +496,7 @@ public class BuffProxy : SELSAVIO.MVC.Proxy
         var worker = findBuffWorker(buffVO.subType);
         if (worker == null)
         {
-            if (buffVO.status == 1)
+            if (buffVO.status == BuffConstants.IN_EFFECT)
             {
                 worker = newBuffWorker(buffVO);
                 addBuffWorker(worker);
