@@ -44,13 +44,13 @@ public class CastleLevelAchievementItem: ViewListItem
         lblTitle.text = "castle.reward.titles".T(paramDic);
 
         // Status 0 means not yet reached, 1 claimable, any other value already claimed.
-        if (vo.Status == 0)
+        if (vo.Status == (int)AchievementStatus.CAN_NOT_RECEIVE)
         { //未满足
             lblButton.text = "common.claim".T();// "领取";
             Utils.disabledButton(button);
 
         }
-        else if (vo.Status == 1)
+        else if (vo.Status == (int)AchievementStatus.RECEIVABLE)
         { //满足未领取
             lblButton.text = "common.claim".T();// "领取";
             Utils.enabledButton(button);
@@ -63,7 +63,7 @@ public class CastleLevelAchievementItem: ViewListItem
 
         }
 
-        goCanClaim.SetActive(vo.Status == 1);
+        goCanClaim.SetActive(vo.Status == (int)AchievementStatus.RECEIVABLE);
         // The current level shows orange while below the target, green once reached.
         lblPercent.text = "[9FDCB9]" + "common.progress".T()+": " + (vo.CastleLevel < vo.Level ? "[ff6815]" : "[9FDCB9]") + vo.CastleLevel + "[9FDCB9]/" + vo.Level;
 
@@ -122,7 +122,7 @@ public class CastleLevelAchievementItem: ViewListItem
     }
     public void OnClickButton()
     {
-        if (vo.Status == 1)
+        if (vo.Status == (int)AchievementStatus.RECEIVABLE)
         {
             // Audience members without a multiplier must confirm before the claim is sent.
             if (multiple <= 0 && isAudience)
