@@ -122,7 +122,7 @@ public class AllianceWarAttackItemVO : AllianceWarItemVO
                 items.Add(new AllianceWaryRallyItemVO() {
                     member = member,
                     slot = null,
-                    status = 1,
+                    status = AllianceWaryRallyItemVO.STATUS_JOINED,
                     isAttack = isAttack
                 });
                 // As a side effect this leaves _rallyJobID at the last member's job, which
@@ -143,7 +143,7 @@ public class AllianceWarAttackItemVO : AllianceWarItemVO
                         items.Add(new AllianceWaryRallyItemVO() {
                             member = null,
                             slot = null,
-                            status = 4,
+                            status = AllianceWaryRallyItemVO.STATUS_CLOSED,
                             isAttack = isAttack
                         });
                     }
@@ -152,7 +152,7 @@ public class AllianceWarAttackItemVO : AllianceWarItemVO
                         items.Add(new AllianceWaryRallyItemVO() {
                             member = null,
                             slot = new string[] {item.Key, item.Value},
-                            status = 2,
+                            status = AllianceWaryRallyItemVO.STATUS_UNLOCKED,
                             isAttack = isAttack
                         });
                     }
@@ -168,7 +168,7 @@ public class AllianceWarAttackItemVO : AllianceWarItemVO
                         items.Add(new AllianceWaryRallyItemVO() {
                             member = null,
                             slot = null,
-                            status = 4,
+                            status = AllianceWaryRallyItemVO.STATUS_CLOSED,
                             isAttack = isAttack
                         });
                     }
@@ -177,7 +177,7 @@ public class AllianceWarAttackItemVO : AllianceWarItemVO
                         items.Add(new AllianceWaryRallyItemVO() {
                             member = null,
                             slot = null,
-                            status = 2,
+                            status = AllianceWaryRallyItemVO.STATUS_UNLOCKED,
                             isAttack = isAttack
                         });
                     }
@@ -194,7 +194,7 @@ public class AllianceWarAttackItemVO : AllianceWarItemVO
                     items.Add(new AllianceWaryRallyItemVO() {
                         member = null,
                         slot = null,
-                        status = 3,
+                        status = AllianceWaryRallyItemVO.STATUS_LOCKED,
                         isAttack = isAttack
                     });
                 }

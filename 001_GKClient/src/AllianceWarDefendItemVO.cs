@@ -106,7 +106,7 @@ public class AllianceWarDefendItemVO : AllianceWarItemVO
                     items.Add(new AllianceWaryRallyItemVO() {
                         member = rally_reinforce,
                         slot = null,
-                        status = 1,
+                        status = AllianceWaryRallyItemVO.STATUS_JOINED,
                         isAttack = isAttack
                     });
                 }

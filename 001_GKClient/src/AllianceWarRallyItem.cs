@@ -76,10 +76,10 @@ public class AllianceWarRallyItem : MonoBehaviour
         this.isAttack = isAttack;
         // Status: 1 joined, 2 open, 3 locked, 4 closed. Other values show nothing new, and the old
         // state objects stay visible.
-        this.isJoined = status == 1;
-        this.isUnlocked = status == 2;
-        this.isLocked = status == 3;
-        this.isClosed = status == 4;
+        this.isJoined = status == AllianceWaryRallyItemVO.STATUS_JOINED;
+        this.isUnlocked = status == AllianceWaryRallyItemVO.STATUS_UNLOCKED;
+        this.isLocked = status == AllianceWaryRallyItemVO.STATUS_LOCKED;
+        this.isClosed = status == AllianceWaryRallyItemVO.STATUS_CLOSED;
 
         dragon.gameObject.SetActive(false);
 
