@@ -493,19 +493,19 @@ public class AllianceTerritoryInfo : GKContent
         info.rally_members = new List<GKServer.RallyMemberVO>();
         foreach (AllianceBuildingMember member in building.joinMembers)
         {
-            GKServer.RallyMemberVO temp = new GKServer.RallyMemberVO();
-            temp.march_id = member.march_id;
-            temp.job_id = member.job_id;
-            temp.player_id = member.player_id;
-            temp.player_name = member.player_name;
-            temp.player_icon = member.player_icon;
-            temp.march_type = member.march_type;
-            temp.start_time = member.start_time;
-            temp.end_time = member.end_time;
-            temp.troops = member.troops;
-            temp.dragon_type = member.dragon_type;
-            temp.dragon_level = member.dragon_level;
-            info.rally_members.Add(temp);
+            GKServer.RallyMemberVO rallyMember = new GKServer.RallyMemberVO();
+            rallyMember.march_id = member.march_id;
+            rallyMember.job_id = member.job_id;
+            rallyMember.player_id = member.player_id;
+            rallyMember.player_name = member.player_name;
+            rallyMember.player_icon = member.player_icon;
+            rallyMember.march_type = member.march_type;
+            rallyMember.start_time = member.start_time;
+            rallyMember.end_time = member.end_time;
+            rallyMember.troops = member.troops;
+            rallyMember.dragon_type = member.dragon_type;
+            rallyMember.dragon_level = member.dragon_level;
+            info.rally_members.Add(rallyMember);
         }
         lockItem.checkbox1Label = "unlock.for.myself";
         lockItem.checkbox2Label = "unlock.for.othermembers";
