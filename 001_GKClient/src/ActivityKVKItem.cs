@@ -36,8 +36,8 @@ public class ActivityKVKItem : MonoBehaviour {
 		// The scrolling glow is sized to the bar width, so it must be set after the width.
 		effect.height = crossleft_progress.width;
 		crossleft_score.text = ExtraMethods.FormatWithComma(_vo.event_point);
-		string temp = string.IsNullOrEmpty(vo.alliance_tag) ? string.Empty:"(" + vo.alliance_tag + ")";
-		crossleft_kingdomname.text = temp + _vo.king_name + " #" + vo.id;
+		string tagText = string.IsNullOrEmpty(vo.alliance_tag) ? string.Empty:"(" + vo.alliance_tag + ")";
+		crossleft_kingdomname.text = tagText + _vo.king_name + " #" + vo.id;
 		// Flags of zero or below use the FlagConstants value for zero.
 		crossleft_national.spriteName = ( (FlagConstants)(_vo.flag > 0 ? _vo.flag : 0)).ToString();
 
