@@ -175,14 +175,14 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 		}
 		else
 		{
-			string tmpStr = string.Empty;
+			string warningText = string.Empty;
 			if(isLeader){
-				tmpStr = SELSAVIO.I18N.I18n.T("redconfirm.warning.alliance.disband");
+				warningText = SELSAVIO.I18N.I18n.T("redconfirm.warning.alliance.disband");
 			}else{
-				tmpStr = SELSAVIO.I18N.I18n.T("redconfirm.warning.alliance.quit");
+				warningText = SELSAVIO.I18N.I18n.T("redconfirm.warning.alliance.quit");
 			}
 
-			GKAlert.Show(tmpStr,SELSAVIO.I18N.I18n.T("common.warning"),GKClient.ALERT_LEVEL.WARNING,GKAlert.ALERT_TYPE.CONFIRM_CANCEL,SELSAVIO.I18N.I18n.T("common.ok"),()=>{
+			GKAlert.Show(warningText,SELSAVIO.I18N.I18n.T("common.warning"),GKClient.ALERT_LEVEL.WARNING,GKAlert.ALERT_TYPE.CONFIRM_CANCEL,SELSAVIO.I18N.I18n.T("common.ok"),()=>{
 				NetProxy.Instance.QuitAlliance(PlayerProxy.Instance.playerId,PlayerProxy.Instance.allianceID);
 			},()=>{},SELSAVIO.I18N.I18n.T("common.cancel"));
 		}
@@ -192,7 +192,7 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 	public void OpenMarket(int PlayerID,string PlayerName,bool isChild = false,System.Action<MarketHelpInfo> callback = null)
 	{
 		NetProxy.Instance.RequestCheckMarket(PlayerID,(posX,posY,CityID,Level)=>{
-			MarketHelpInfo tempInfo = new MarketHelpInfo{
+			MarketHelpInfo helpInfo = new MarketHelpInfo{
 				PlayerID = PlayerID,
 				name = PlayerName,
 				posX = posX,
@@ -202,9 +202,9 @@ public class AllianceProxy : SELSAVIO.MVC.Proxy
 			};
 			// isChild skips opening the market dialog but still passes the info to the callback.
 			if(!isChild)
-				GKFrameManager.Instance.Show("market_dialog","market_content",tempInfo,"popbigwindow");
+				GKFrameManager.Instance.Show("market_dialog","market_content",helpInfo,"popbigwindow");
 			if (callback != null) {
-				callback (tempInfo);
+				callback (helpInfo);
 			}
 		});
 	}
