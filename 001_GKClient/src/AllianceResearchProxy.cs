@@ -442,10 +442,10 @@ public class AllianceResearchProxy : Proxy
         List<AllianceResearchLevelGDS> researchLevelList = GDSManager.Instance.allianceResearchLevelGDS;
         foreach (ResearchGDS research in researchList)
         {
-            List<AllianceResearchLevelGDS> tempList = researchLevelList.FindAll((a) => a.ID == research.ID);
-            if (tempList != null)
+            List<AllianceResearchLevelGDS> levels = researchLevelList.FindAll((a) => a.ID == research.ID);
+            if (levels != null)
             {
-                foreach (AllianceResearchLevelGDS lv in tempList)
+                foreach (AllianceResearchLevelGDS lv in levels)
                 {
                     _gdsResearchs.Add(new AllianceResearchVO(research.ID, lv.LEVEL, research, lv));
                 }
