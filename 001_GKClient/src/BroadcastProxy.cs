@@ -41,22 +41,22 @@ public class BroadcastProxy : SELSAVIO.MVC.Proxy
 		int y = -1;
 		int left_seconds = -1;
 		string text = string.Empty;
-		var tmpargs = new Dictionary<string,object>();
+		var textArgs = new Dictionary<string,object>();
 		
 		foreach ( var p in args )
 		{
 			switch (p.Key) {
 			case "x":
 				x = Convert.ToInt32(p.Value);
-				tmpargs["x"] = x;
+				textArgs["x"] = x;
 				break;
 			case "y":
 				y = Convert.ToInt32(p.Value);
-				tmpargs["y"] = y;
+				textArgs["y"] = y;
 				break;
 			case "left_seconds":
 				left_seconds = Convert.ToInt32(p.Value);
-				tmpargs["left_seconds"] = left_seconds;
+				textArgs["left_seconds"] = left_seconds;
 				break;
 			// The raw title id is not passed on; only its resolved name is exposed to the text as
 			// "title_name".
@@ -65,24 +65,24 @@ public class BroadcastProxy : SELSAVIO.MVC.Proxy
 				// Direct unboxing cast, so the value must already be boxed as ThroneTitleType or
 				// its exact underlying type, not any numeric type.
 				titleVO.titleType = (ThroneTitleType)p.Value;
-				tmpargs["title_name"] = titleVO.titleName;
+				textArgs["title_name"] = titleVO.titleName;
 				break;
 			// Chest id is replaced by the item name under "pack_name"; an unknown id makes
 			// getGdsItemVO's result null and this throws.
 			case "chest_id":
-				tmpargs["pack_name"] = ItemProxy.Instance.getGdsItemVO(Convert.ToInt32(p.Value)).name;
+				textArgs["pack_name"] = ItemProxy.Instance.getGdsItemVO(Convert.ToInt32(p.Value)).name;
 				break;
 			// Unrecognized args pass through unchanged so the translation template can use them by
 			// their own key.
 			default:
-				tmpargs[p.Key] = p.Value;
+				textArgs[p.Key] = p.Value;
 				break;
 			}
 		}
 		
 		
 			
-		text = I18n.T(key, tmpargs);
+		text = I18n.T(key, textArgs);
 		
 		ShowBroadcast(new BroadCastVO(text, x, y));
 	}
