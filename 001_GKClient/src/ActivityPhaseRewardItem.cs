@@ -24,19 +24,19 @@ public class ActivityPhaseRewardItem : MonoBehaviour
 		ActivityRewardItem[] pool = GetComponentsInChildren<ActivityRewardItem>();
 		var poolLength = (pool == null) ? 0 : pool.Length;
 		var realLength = rewards.Length;
-		var dwe = realLength - poolLength;
-		if (dwe > 0)
+		var delta = realLength - poolLength;
+		if (delta > 0)
 		{
 			for (int i = poolLength; i < realLength; i++)
 			{
-				ActivityRewardItem obj = UnityEngine.Object.Instantiate(rewardItemTemp) as ActivityRewardItem;
+				ActivityRewardItem obj = UnityEngine.Object.Instantiate(rewardItemTemp);
 				obj.name = i.ToString();		
 				ExtraMethods.Reset(obj.transform);	
 				obj.transform.parent = transform;
 				obj.transform.localScale = UnityEngine.Vector3.one;	
 			}
 		}
-		else if (dwe < 0)
+		else if (delta < 0)
 		{
 			// Surplus children are found by their index name, so every pooled child must have been
 			// named by this method.

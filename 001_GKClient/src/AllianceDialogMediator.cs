@@ -255,7 +255,7 @@ public class AllianceDialogMediator : GKContentMediator
         {
             Dictionary<string, object> val = new Dictionary<string, object>();
             val["playername"] = AllianceDialog.allianceVO.leaderName;
-            SendMessageVO d = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
+            SendMessageVO sendMessageVO = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
             {
                 // Whitespace-only messages are rejected, and returning false keeps the editor
                 // open.
@@ -267,7 +267,7 @@ public class AllianceDialogMediator : GKContentMediator
                 return false;
             });
 
-            TopWindow.instance.Show("sendmessage_content", d);
+            TopWindow.instance.Show("sendmessage_content", sendMessageVO);
         }
     }
 
@@ -277,7 +277,7 @@ public class AllianceDialogMediator : GKContentMediator
         {
             Dictionary<string, object> val = new Dictionary<string, object>();
             val["playername"] = I18n.T("common.toall");
-            SendMessageVO d = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
+            SendMessageVO sendMessageVO = new SendMessageVO(I18n.T("common.sendmessage", val), (message) =>
             {
                 if (!string.IsNullOrEmpty(message.Trim()))
                 {
@@ -289,7 +289,7 @@ public class AllianceDialogMediator : GKContentMediator
                 return false;
             });
 
-            TopWindow.instance.Show("sendmessage_content", d);
+            TopWindow.instance.Show("sendmessage_content", sendMessageVO);
         }
     }
 
@@ -444,22 +444,22 @@ public class AllianceDialogMediator : GKContentMediator
 
     private void ChangeNotice(INotification noti)
     {
-        var pq = noti as AllianceNoticeNotification;
-        AllianceDialog.UpdateNotice(pq.notice);
+        var notification = noti as AllianceNoticeNotification;
+        AllianceDialog.UpdateNotice(notification.notice);
     }
 
     private void ChangeDesc(INotification obj)
     {
-        var pq = obj as AllianceDescNotification;
-        AllianceDialog.UpdateDesc(pq.desc);
+        var notification = obj as AllianceDescNotification;
+        AllianceDialog.UpdateDesc(notification.desc);
     }
 
     private void QuitAlliance(INotification obj)
     {
-        var pq = obj as ExitAllianceNotication;
+        var notification = obj as ExitAllianceNotication;
         // The window closes only when the leaving player is the local player; other members
         // leaving are ignored here.
-        if (PlayerProxy.Instance.playerId == pq.playerId)
+        if (PlayerProxy.Instance.playerId == notification.playerId)
         {
             GKFrameManager.Instance.Hide(AllianceDialog.window.id);
             ToasterProxy.Instance.ShowToaster(I18n.T("toaster.quitalliance.ok"), "common_tanhao", 0);

@@ -124,7 +124,7 @@ public class AllianceRank : MonoBehaviour
             {
                 for (; i < count; i++)
                 {
-                    AllianceMembersItem item = GameObject.Instantiate(allianceMembersItem) as AllianceMembersItem;
+                    AllianceMembersItem item = GameObject.Instantiate(allianceMembersItem);
                     item.gameObject.name = i.ToString();
                     grid.AddChild(item.transform);
                     item.initUI();
@@ -287,8 +287,7 @@ public class AllianceRank : MonoBehaviour
 
     public GKServer.AllianceMemberVO FindMember(long id)
     {
-        GKServer.AllianceMemberVO target = members.Find(m => { return m.id == id; });
-        return target;
+        return members.Find(m => { return m.id == id; });
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public class AllianceTerritoryTutorialViewMediator : GKContentMediator {
         // title.
         if (m_buildingType == 1) {
             int tech_lv = AllianceResearchProxy.Instance.getTotalLevels();
-            int tech_need = (int)GameConfigGDS.req_alliance_tech_level;
+            int tech_need = GameConfigGDS.req_alliance_tech_level;
             string tech_text = I18n.T("common.alliancetechlevel");
             // Example: 12 levels out of 20 needed shows the lv label with 12, a slash, then the lv
             // label with 20.
@@ -67,14 +67,13 @@ public class AllianceTerritoryTutorialViewMediator : GKContentMediator {
             view.SetAllianceGift(I18n.T("dialogs.alliancegift.title"), text, AllianceProxy.Instance.alliance.gift_level >= AllianceTerritoryProxy.Instance.alliance_tower_limit_level);
             int level = AllianceResearchProxy.Instance.getTotalLevels();
             int need = GameConfigGDS.req_alliance_tower_tech_level;
-            string text2 = I18n.T("common.alliancetechlevel");
-            string text3 = I18n.T("common.lv") + level + "/" + I18n.T("common.lv") + need;
-            view.SetAllianceTechLevel(text2, text3, level >= need, 1);
+            string techTitle = I18n.T("common.alliancetechlevel");
+            string techLevelText = I18n.T("common.lv") + level + "/" + I18n.T("common.lv") + need;
+            view.SetAllianceTechLevel(techTitle, techLevelText, level >= need, 1);
         }
     }
     public override IDictionary<string, Action<INotification>> ListNotificationInterests() {
-        Dictionary<string, Action<INotification>> events = new Dictionary<string, Action<INotification>>();
-        return events;
+        return new Dictionary<string, Action<INotification>>();
     }
     public AllianceTerritoryTutorialView view {
         get { return ViewComponent as AllianceTerritoryTutorialView; }

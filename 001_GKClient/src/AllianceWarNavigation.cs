@@ -107,11 +107,11 @@ public class AllianceWarNavigation : GKContent
 
     public void updateAllianceWarPoints()
     {
-        TabButton tb = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.MyRallyList).ToString());
-        tb.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_attack.Count);
+        TabButton myRallyTab = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.MyRallyList).ToString());
+        myRallyTab.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_attack.Count);
 
-        TabButton tb2 = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.AllianceRallyList).ToString());
-        tb2.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_defend.Count);
+        TabButton allianceRallyTab = tabPage.tab.GetTabById(((int)AllianceWarView.WarView.AllianceRallyList).ToString());
+        allianceRallyTab.SetFlag(AllianceProxy.Instance.RallyListResponse.rally_defend.Count);
     }
 
     //*********************help panel******************
@@ -126,7 +126,7 @@ public class AllianceWarNavigation : GKContent
     {
         // Replaces the prefab reference with the new instance, so this must run once only;
         // initData's first-call guard ensures that.
-        helpContent = GameObject.Instantiate(helpContent) as UIHelpContent;
+        helpContent = GameObject.Instantiate(helpContent);
         helpContent.transform.parent = this.transform;
         helpContent.transform.Reset();
         helpContent.transform.localPosition = new Vector3(300f, -190f, 0f);

@@ -129,7 +129,7 @@ public class AllianceWarRallyConfirmMediator : GKContentMediator
     /// </summary>
     void OnSetHandler(int selectMin, MapCellVO mapCell)
     {
-        BuildingVO building_vo = CityProxy.Instance.City.FindBuildingsByType(12)[0];
+        BuildingVO building_vo = CityProxy.Instance.City.FindBuildingsByType((int)BuildingConstants.HALLOFWAR)[0];
         int count = building_vo.effects[PropertyConstants.ALLIANCE_RALLY_COUNT];
         count = (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.ALLIANCE_RALLY_COUNT, count);
         GKView.MarchVO value = new GKView.MarchVO(MarchSubType.RALLY_STARTUP, mapCell, count, selectMin, 0, true);
@@ -140,8 +140,7 @@ public class AllianceWarRallyConfirmMediator : GKContentMediator
 
     public override IDictionary<string, Action<INotification>> ListNotificationInterests()
     {
-        Dictionary<string, Action<INotification>> dictionary = new Dictionary<string, Action<INotification>>();
-        return dictionary;
+        return new Dictionary<string, Action<INotification>>();
     }
 
     public AllianceWarRallyConfirm AllianceWarRallyConfirm

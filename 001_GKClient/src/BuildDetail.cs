@@ -55,7 +55,7 @@ public class BuildDetail : GKContent
 		
 		// The cost prefab field is replaced with its own instance under content, so later layout
 		// moves this copy.
-		cost = UnityEngine.Object.Instantiate (cost) as BuildCost;
+		cost = UnityEngine.Object.Instantiate (cost);
 		cost.transform.parent = content.transform;
 		cost.transform.Reset ();
 		cost.transform.localPosition = new Vector3(10, -296.7f, 0);
@@ -150,7 +150,7 @@ public class BuildDetail : GKContent
 		ico.mainTexture = Resources.Load<Texture2D>(nextBuildVO.picPath);
 		ico.MakePixelPerfect ();
 		// Type 2 gets a fixed icon size and position instead of its pixel-perfect size.
-		if (buildVO.type_id == 2) {
+		if (buildVO.type_id == (int)BuildingConstants.WALLS) {
 			ico.width = 364;
 			ico.height = 354;
 			Vector3 newPos = ico.transform.localPosition;
@@ -260,25 +260,25 @@ public class BuildDetail : GKContent
 			return;
 		}
 		
-		bool flag = false;
+		bool requirementUnmet = false;
 		string text = string.Empty;
 		
 		// The first unmet building requirement wins: a missing type or no building of at least the
 		// needed level.
-		foreach (KeyValuePair<int, int> tmp in nextBuildVO.require.buildings) {
-			int type = tmp.Key;
-			int level = tmp.Value;
+		foreach (KeyValuePair<int, int> requirement in nextBuildVO.require.buildings) {
+			int type = requirement.Key;
+			int level = requirement.Value;
 			List<GKClient.BuildingVO> buildings = nextBuildVO.city.FindBuildingsByType(type);
 			if (buildings == null)
-				flag = true;
+				requirementUnmet = true;
 			else {
 				buildings = buildings.FindAll(delegate(BuildingVO b) {
 					return b.level >= level;
 				});
-				flag = (buildings.Count == 0);
+				requirementUnmet = (buildings.Count == 0);
 			}
 			
-			if (flag) {
+			if (requirementUnmet) {
 				needBuildType = type;
 				
 				Dictionary<string, object> context = new Dictionary<string, object>();
@@ -289,7 +289,7 @@ public class BuildDetail : GKContent
 			}
 		}
 		
-		if (flag) {
+		if (requirementUnmet) {
 			group.gameObject.SetActive (false);
 			noBuildGroup.gameObject.SetActive (true);
 			

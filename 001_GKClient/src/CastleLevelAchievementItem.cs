@@ -44,13 +44,13 @@ public class CastleLevelAchievementItem: ViewListItem
         lblTitle.text = "castle.reward.titles".T(paramDic);
 
         // Status 0 means not yet reached, 1 claimable, any other value already claimed.
-        if (vo.Status == 0)
+        if (vo.Status == (int)AchievementStatus.CAN_NOT_RECEIVE)
         { //未满足
             lblButton.text = "common.claim".T();// "领取";
             Utils.disabledButton(button);
 
         }
-        else if (vo.Status == 1)
+        else if (vo.Status == (int)AchievementStatus.RECEIVABLE)
         { //满足未领取
             lblButton.text = "common.claim".T();// "领取";
             Utils.enabledButton(button);
@@ -63,7 +63,7 @@ public class CastleLevelAchievementItem: ViewListItem
 
         }
 
-        goCanClaim.SetActive(vo.Status == 1);
+        goCanClaim.SetActive(vo.Status == (int)AchievementStatus.RECEIVABLE);
         // The current level shows orange while below the target, green once reached.
         lblPercent.text = "[9FDCB9]" + "common.progress".T()+": " + (vo.CastleLevel < vo.Level ? "[ff6815]" : "[9FDCB9]") + vo.CastleLevel + "[9FDCB9]/" + vo.Level;
 
@@ -74,7 +74,7 @@ public class CastleLevelAchievementItem: ViewListItem
         }
 
         int childCount = gridItemBoard.transform.childCount;
-        int k = 0;
+        int shownCount = 0;
         RewardListItem item;
         // Each reward is [?, item id, count, ?]; entries with any of fields 1 to 3 non-positive
         // are skipped without using a slot.
@@ -84,14 +84,14 @@ public class CastleLevelAchievementItem: ViewListItem
             {
                 // Existing grid children are reused in order and new ones are created only past
                 // the current count.
-                if (k < childCount)
+                if (shownCount < childCount)
                 {
-                    item = gridItemBoard.transform.GetChild(k).GetComponent<RewardListItem>();
+                    item = gridItemBoard.transform.GetChild(shownCount).GetComponent<RewardListItem>();
                 }
                 else
                 {
                     item = GameObject.Instantiate<RewardListItem>(itemTemp);
-                    item.name = k.ToString();
+                    item.name = shownCount.ToString();
                     item.transform.parent = gridItemBoard.transform;
                     item.transform.Reset();
                 }
@@ -105,24 +105,24 @@ public class CastleLevelAchievementItem: ViewListItem
                 rv.itemName = iv.name;
                 rv.itemDesc = iv.desc;
                 item.SetData(rv);
-                k++;
+                shownCount++;
             }
         }
 
-        if (k < childCount)
+        if (shownCount < childCount)
         {
             // Surplus children are destroyed immediately so childCount drops each pass and the
             // loop ends.
-            while (gridItemBoard.transform.childCount > k)
+            while (gridItemBoard.transform.childCount > shownCount)
             {
-                GameObject.DestroyImmediate(gridItemBoard.transform.GetChild(k).gameObject);
+                GameObject.DestroyImmediate(gridItemBoard.transform.GetChild(shownCount).gameObject);
             }
         }
         gridItemBoard.Reposition();
     }
     public void OnClickButton()
     {
-        if (vo.Status == 1)
+        if (vo.Status == (int)AchievementStatus.RECEIVABLE)
         {
             // Audience members without a multiplier must confirm before the claim is sent.
             if (multiple <= 0 && isAudience)
