@@ -131,7 +131,7 @@ public class AllianceWarRallyConfirmMediator : GKContentMediator
     {
         BuildingVO building_vo = CityProxy.Instance.City.FindBuildingsByType((int)BuildingConstants.HALLOFWAR)[0];
         int count = building_vo.effects[PropertyConstants.ALLIANCE_RALLY_COUNT];
-        count = (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.ALLIANCE_RALLY_COUNT, count);
+        count = (int)PropertyProxy.Instance.GetProperty(PropertyConstants.ALLIANCE_RALLY_COUNT, count);
         GKView.MarchVO value = new GKView.MarchVO(MarchSubType.RALLY_STARTUP, mapCell, count, selectMin, 0, true);
         GKFrameManager.Instance.Show("selecttroops", "selecttrooplist", value, "popbigwindow");
         // The dialog closes after troop selection opens.

@@ -123,7 +123,7 @@ public class BuildDetail : GKContent
 	{
 		// Shown time is the base time after the building speed property, floored to whole seconds;
 		// the original time goes in a separate label.
-		int finalTime = (int)Mathf.Floor (PropertyProxy.Instance.GetProperty1 (PropertyConstants.BUILDING_SPEED, nextBuildVO.cost [CostConstants.COST_TIME]));
+		int finalTime = (int)Mathf.Floor (PropertyProxy.Instance.GetProperty (PropertyConstants.BUILDING_SPEED, nextBuildVO.cost [CostConstants.COST_TIME]));
 		lblOriginalTime.text = I18n.T ("common.cost_time") + ": " + Formatter.FormatTime (nextBuildVO.cost[CostConstants.COST_TIME], false);
 
 		lblBuildNow.text = I18n.T ("common.upgradenow");

@@ -270,7 +270,7 @@ public class Chrome : MonoBehaviour {
 	public void UpdateWorkerBarTable() {
 		right.workerBarTabelBg.height = 55 * workerbarDic.Count  + (workerbarDic.Count == 0 ? 42 : 48);
 		float slotBase = CityProxy.Instance.getMarchSlotBase();
-		float slot = PropertyProxy.Instance.GetProperty1 (PropertyConstants.MARCH_SLOTS, slotBase);
+		float slot = PropertyProxy.Instance.GetProperty (PropertyConstants.MARCH_SLOTS, slotBase);
 		right.workerBarTabelNumber.text = workerbarDic.Count + "/" + slot;
 
 		if (workerbarDic.Count == 0) {

@@ -803,7 +803,7 @@ public class CityProxy : Proxy
 
         // The raw total of city troops, traps and marching troops goes through the upkeep property
         // modifier, which returns the final value.
-        totalUpKeep = PropertyProxy.Instance.GetProperty1(PropertyConstants.TROOP_UPKEEP, totalUpKeep);
+        totalUpKeep = PropertyProxy.Instance.GetProperty(PropertyConstants.TROOP_UPKEEP, totalUpKeep);
         return totalUpKeep;
     }
 

@@ -309,7 +309,7 @@ public class CityRssInfoList : BaseListView
         {
             // Throws if the building's effects lack this income key.
             buildingEffect = buildVO.effects[name];
-            income = income + PropertyProxy.Instance.GetProperty1(name, buildingEffect);
+            income = income + PropertyProxy.Instance.GetProperty(name, buildingEffect);
         }
         return ((int)income).FormatWithComma() + "/h";
     }

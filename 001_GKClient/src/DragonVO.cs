@@ -381,7 +381,7 @@ public class DragonVO : GKClientVO
                 pc = PropertyConstants.RED_DRAGON_FREE_FEED;
                 break;
             }
-            return (int)PropertyProxy.Instance.GetProperty1(pc, baseTimes);
+            return (int)PropertyProxy.Instance.GetProperty(pc, baseTimes);
         }
     }
 

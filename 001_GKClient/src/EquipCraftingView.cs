@@ -116,7 +116,7 @@ public class EquipCraftingView : GKContent
 		// Crafting time is the recipe's EQUIP_TIME run through the FORGING_SPEED property, then
 		// floored to whole seconds, so every cost and label on this screen uses the adjusted
 		// value.
-		this.craftTime = Mathf.FloorToInt(PropertyProxy.Instance.GetProperty1(PropertyConstants.FORGING_SPEED, (float)equipVO.equipmentGDS.EQUIP_TIME));
+		this.craftTime = Mathf.FloorToInt(PropertyProxy.Instance.GetProperty(PropertyConstants.FORGING_SPEED, (float)equipVO.equipmentGDS.EQUIP_TIME));
 		this.setSliverValue();
 		this.setCraft();
 		this.setEquip();
@@ -354,7 +354,7 @@ public class EquipCraftingView : GKContent
 			{
 				if (allWeight == 0f)
 				{
-					totalWeights[quality] = PropertyProxy.Instance.GetProperty1(PropertyConstants.FORGE_HIGH_QUALITY, totalWeights[quality]);
+					totalWeights[quality] = PropertyProxy.Instance.GetProperty(PropertyConstants.FORGE_HIGH_QUALITY, totalWeights[quality]);
 				}
 				allWeight += totalWeights[quality];
 				totalMinQuality = quality;

@@ -85,7 +85,7 @@ public class ExploreView : GKContent
 		// The base duration is the ENDING value of the "Explore" view-point entry, adjusted by the
 		// explore-duration property.
 		int exploreTime = GDSManager.Instance.viewPointsGDS.Find(v => v.TYPE == "Explore").ENDING;
-		exploreTime = (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.EXPLORE_DURATION, exploreTime);
+		exploreTime = (int)PropertyProxy.Instance.GetProperty(PropertyConstants.EXPLORE_DURATION, exploreTime);
 		if(AppVersion.IS_ARABIC_VERSION)
 		{
 			lblDuration.rtlConvert = false;

@@ -484,7 +484,7 @@ public class HospitalListView : GridItemListView
         this.costItem = this.troopsToBeCure.Sum(t => t.cost_training_stone_heal * t.cure_count);
         // The raw heal time is the sum of per-troop time times count, adjusted by the
         // healing-speed property before it is floored to seconds.
-        var healTime = PropertyProxy.Instance.GetProperty1(PropertyConstants.HEALING_SPEED,this.troopsToBeCure.Sum(t => t.cost_time_heal * t.cure_count));
+        var healTime = PropertyProxy.Instance.GetProperty(PropertyConstants.HEALING_SPEED,this.troopsToBeCure.Sum(t => t.cost_time_heal * t.cure_count));
         this.costTime = Mathf.FloorToInt(healTime);
 
         // Only the part of each cost the player lacks is priced in gold. For example, a cost of

@@ -1568,7 +1568,7 @@ public class ItemProxy : Proxy
     public int getBuildingFreeTime()
     {
         int max = BUILDING_FREE_TIME;
-        return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.BUILDING_FREESPEED, max);
+        return (int)PropertyProxy.Instance.GetProperty(PropertyConstants.BUILDING_FREESPEED, max);
     }
     public int[] getAddStaminaItem()
     {

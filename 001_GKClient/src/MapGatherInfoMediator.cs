@@ -114,7 +114,7 @@ public class MapGatherInfoMediator : GKContentMediator
     private int GetBuff(int speed)
     {
         int baseSpeed = speed;
-        return System.Convert.ToInt32(PropertyProxy.Instance.GetProperty1(PropertyConstants.RESOURCE_GETHERING_SPEED, baseSpeed));
+        return System.Convert.ToInt32(PropertyProxy.Instance.GetProperty(PropertyConstants.RESOURCE_GETHERING_SPEED, baseSpeed));
     }
 
     public MapGatherInfo MapGatherInfo { get { return ViewComponent as MapGatherInfo; } }

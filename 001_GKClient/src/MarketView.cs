@@ -152,7 +152,7 @@ public class MarketView : GKContent
         get
         {
             int buildingeffect = (int)BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MARKET, PropertyConstants.TRADE_TOTAL);
-            return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.TRADE_TOTAL, buildingeffect);
+            return (int)PropertyProxy.Instance.GetProperty(PropertyConstants.TRADE_TOTAL, buildingeffect);
         }
     }
 
@@ -162,7 +162,7 @@ public class MarketView : GKContent
         {
             // The property is a percentage, e.g. 10 becomes 0.1.
             var buildingeffect = BuildingProxy.Instance.GetBuildingsEffects((int)BuildingConstants.MARKET, PropertyConstants.TRADE_TAX_RATE);
-            return (PropertyProxy.Instance.GetProperty1(PropertyConstants.TRADE_TAX_RATE, buildingeffect)) / 100f;
+            return (PropertyProxy.Instance.GetProperty(PropertyConstants.TRADE_TAX_RATE, buildingeffect)) / 100f;
         }
     }
 

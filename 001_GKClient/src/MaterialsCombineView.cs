@@ -658,9 +658,9 @@ public class MaterialsCombineView : GKContent {
                     break;
                 }
             }
-            int _probabilitySucess = Math.Min((int)PropertyProxy.Instance.GetProperty1(PropertyConstants.GEM_FUSE_SUCCESS, probabilitySucess), 100);
+            int _probabilitySucess = Math.Min((int)PropertyProxy.Instance.GetProperty(PropertyConstants.GEM_FUSE_SUCCESS, probabilitySucess), 100);
             lblFreeRateValue.text = _probabilitySucess + "%";
-            _probabilitySucess = Math.Min((int)PropertyProxy.Instance.GetProperty1(PropertyConstants.GEM_FUSE_SUCCESS, probabilitySucess + 25), 100);
+            _probabilitySucess = Math.Min((int)PropertyProxy.Instance.GetProperty(PropertyConstants.GEM_FUSE_SUCCESS, probabilitySucess + 25), 100);
             lblSaftyRateValue.text = _probabilitySucess + "%";
         }
 

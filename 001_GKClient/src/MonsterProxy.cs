@@ -130,7 +130,7 @@ public class MonsterProxy: Proxy
 			// The table's base rate is passed through the hero attack-streak property modifier,
 			// and the result is floored to a whole number.
 			rate = Mathf.FloorToInt(
-				PropertyProxy.Instance.GetProperty1(
+				PropertyProxy.Instance.GetProperty(
 				PropertyConstants.HERO_ATTACK_STREAK,
 				rate));
 
@@ -157,7 +157,7 @@ public class MonsterProxy: Proxy
 
 	public int getStaminaCost(float baseValue)
 	{
-		return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.HERO_STAMINA_COST, baseValue);
+		return (int)PropertyProxy.Instance.GetProperty(PropertyConstants.HERO_STAMINA_COST, baseValue);
 	}
 
 	public bool isFogTower(int typeID)

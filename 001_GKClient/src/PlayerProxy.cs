@@ -131,7 +131,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public float ActionRecovery {
 		get{
-			return PropertyProxy.Instance.GetProperty1(PropertyConstants.HERO_ACTION_RECOVERY, GameConfigGDS.action_recovery);
+			return PropertyProxy.Instance.GetProperty(PropertyConstants.HERO_ACTION_RECOVERY, GameConfigGDS.action_recovery);
 		}
 	}
 
@@ -147,7 +147,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 	public float StaminaRecovery{
 		get{
 			// The property multiplier scales the base rate, so fractional multipliers take effect.
-			return PropertyProxy.Instance.GetProperty1(PropertyConstants.HERO_STAMINA_RECOVERY, 1) * getBaseStaminaRecovery();
+			return PropertyProxy.Instance.GetProperty(PropertyConstants.HERO_STAMINA_RECOVERY, 1) * getBaseStaminaRecovery();
 		}
 	}
 
@@ -165,7 +165,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 		get{
 			// The per-level STAMINA_MAX from the hero table is the fallback passed to the
 			// max-stamina property lookup.
-			return System.Convert.ToInt32(PropertyProxy.Instance.GetProperty1(PropertyConstants.HERO_MAX_STAMINA, GetTotalStaminaByLevel(playerVO.level)));
+			return System.Convert.ToInt32(PropertyProxy.Instance.GetProperty(PropertyConstants.HERO_MAX_STAMINA, GetTotalStaminaByLevel(playerVO.level)));
 		}
 	}
 	
@@ -179,7 +179,7 @@ public class PlayerProxy : SELSAVIO.MVC.Proxy
 
 	public float HeroMarchSpeed {
 		get {
-			return PropertyProxy.Instance.GetProperty1 (PropertyConstants.HERO_MARCH_SPEED, getGDSHeroMarchSpeed ());
+			return PropertyProxy.Instance.GetProperty (PropertyConstants.HERO_MARCH_SPEED, getGDSHeroMarchSpeed ());
 		}
 	}
 

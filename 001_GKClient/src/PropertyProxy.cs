@@ -768,7 +768,7 @@ public class PropertyProxy : Proxy
     #endregion
 
     /// <summary> 获取指定属性效果 </summary>
-    public float GetProperty1(PropertyConstants property, float baseVal)
+    public float GetProperty(PropertyConstants property, float baseVal)
     {
         // Final figure: the base plus every bonus. For speeds the buff is negative, so the result
         // is a shorter time.
@@ -997,7 +997,7 @@ public class PropertyProxy : Proxy
     #endregion
     public float getRallyJoinSpeedProperty(float baseVal)
     {
-        return GetProperty1(PropertyConstants.TROOP_MARCH_SPEED, baseVal);
+        return GetProperty(PropertyConstants.TROOP_MARCH_SPEED, baseVal);
     }
 
     /// <summary>

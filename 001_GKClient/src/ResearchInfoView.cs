@@ -411,7 +411,7 @@ public class ResearchInfoView : GKContent
 			{
 				// The time is the base cost time adjusted by the research speed property. It is
 				// floored for display and reused for the gold price.
-				float timeReduceValue = PropertyProxy.Instance.GetProperty1(PropertyConstants.RESEARCH_SPEED, nextResearchVO.costTime);
+				float timeReduceValue = PropertyProxy.Instance.GetProperty(PropertyConstants.RESEARCH_SPEED, nextResearchVO.costTime);
 				researchTimeLabel.text = Formatter.FormatTime(Mathf.FloorToInt(timeReduceValue));
 				instantResearchLabel.text = I18n.T("common.instant.research");
 

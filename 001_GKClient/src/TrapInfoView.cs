@@ -368,7 +368,7 @@ public class TrapInfoView : GKContent
         needOre = _troopVO.cost[CostConstants.COST_ORE] * this.trainNum;
         // The base time is the per-trap time times the count, changed by the trap build speed
         // property; the result is then floored to whole seconds.
-        var leftTime = PropertyProxy.Instance.GetProperty1(PropertyConstants.TRAP_BUILD_SPEED,_troopVO.cost[CostConstants.COST_TIME] * this.trainNum);
+        var leftTime = PropertyProxy.Instance.GetProperty(PropertyConstants.TRAP_BUILD_SPEED,_troopVO.cost[CostConstants.COST_TIME] * this.trainNum);
         needTime = Mathf.FloorToInt(leftTime);
 
         lblFood.text = needFood.FormatWithComma();

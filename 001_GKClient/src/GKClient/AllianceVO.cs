@@ -46,7 +46,7 @@ namespace GKClient
             {
                 // Base member cap from game config, passed through the property system so bonuses
                 // can raise it; the result is truncated to int.
-                return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.ALLIANCE_MEMBER_COUNT,
+                return (int)PropertyProxy.Instance.GetProperty(PropertyConstants.ALLIANCE_MEMBER_COUNT,
                     GameConfigGDS.alliance_members_max);
             }
         }

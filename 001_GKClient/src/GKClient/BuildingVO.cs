@@ -556,16 +556,16 @@ namespace GKClient
                     case BuildingConstants.FARM:
                         // Each effects lookup throws if the level data lacks that income key;
                         // types other than the four resource buildings give 0.
-                        output = PropertyProxy.Instance.GetProperty1(PropertyConstants.FOOD_INCOME, effects[PropertyConstants.FOOD_INCOME]);
+                        output = PropertyProxy.Instance.GetProperty(PropertyConstants.FOOD_INCOME, effects[PropertyConstants.FOOD_INCOME]);
                         break;
                     case BuildingConstants.LOGGINGCAMP:
-                        output = PropertyProxy.Instance.GetProperty1(PropertyConstants.WOOD_INCOME, effects[PropertyConstants.WOOD_INCOME]);
+                        output = PropertyProxy.Instance.GetProperty(PropertyConstants.WOOD_INCOME, effects[PropertyConstants.WOOD_INCOME]);
                         break;
                     case BuildingConstants.QUARRY:
-                        output = PropertyProxy.Instance.GetProperty1(PropertyConstants.STONE_INCOME, effects[PropertyConstants.STONE_INCOME]);
+                        output = PropertyProxy.Instance.GetProperty(PropertyConstants.STONE_INCOME, effects[PropertyConstants.STONE_INCOME]);
                         break;
                     case BuildingConstants.MINE:
-                        output = PropertyProxy.Instance.GetProperty1(PropertyConstants.ORE_INCOME, effects[PropertyConstants.ORE_INCOME]);
+                        output = PropertyProxy.Instance.GetProperty(PropertyConstants.ORE_INCOME, effects[PropertyConstants.ORE_INCOME]);
                         break;
                 }
                 return output;
@@ -581,16 +581,16 @@ namespace GKClient
                 switch (_type)
                 {
                     case BuildingConstants.FARM:
-                        _capacity = PropertyProxy.Instance.GetProperty1(PropertyConstants.FOOD_CAPACITY, effects[PropertyConstants.FOOD_CAPACITY]);
+                        _capacity = PropertyProxy.Instance.GetProperty(PropertyConstants.FOOD_CAPACITY, effects[PropertyConstants.FOOD_CAPACITY]);
                         break;
                     case BuildingConstants.LOGGINGCAMP:
-                        _capacity = PropertyProxy.Instance.GetProperty1(PropertyConstants.WOOD_CAPACITY, effects[PropertyConstants.WOOD_CAPACITY]);
+                        _capacity = PropertyProxy.Instance.GetProperty(PropertyConstants.WOOD_CAPACITY, effects[PropertyConstants.WOOD_CAPACITY]);
                         break;
                     case BuildingConstants.QUARRY:
-                        _capacity = PropertyProxy.Instance.GetProperty1(PropertyConstants.STONE_CAPACITY, effects[PropertyConstants.STONE_CAPACITY]);
+                        _capacity = PropertyProxy.Instance.GetProperty(PropertyConstants.STONE_CAPACITY, effects[PropertyConstants.STONE_CAPACITY]);
                         break;
                     case BuildingConstants.MINE:
-                        _capacity = PropertyProxy.Instance.GetProperty1(PropertyConstants.ORE_CAPACITY, effects[PropertyConstants.ORE_CAPACITY]);
+                        _capacity = PropertyProxy.Instance.GetProperty(PropertyConstants.ORE_CAPACITY, effects[PropertyConstants.ORE_CAPACITY]);
                         break;
                 }
                 return _capacity;

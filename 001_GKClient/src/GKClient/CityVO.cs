@@ -340,7 +340,7 @@ namespace GKClient{
 				// Reads the effect of the first drill grounds and passes it through the
 				// player's property modifiers.
 				int add = (building != null && building.effects.ContainsKey(PropertyConstants.MARCH_CAPACITY)) ? building.effects[PropertyConstants.MARCH_CAPACITY] : 0;
-				return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.MARCH_CAPACITY,add);
+				return (int)PropertyProxy.Instance.GetProperty(PropertyConstants.MARCH_CAPACITY,add);
 			}
 		}
 
@@ -517,7 +517,7 @@ namespace GKClient{
 				// Hospitals without a volume effect add nothing.
 				if(building.effects.ContainsKey(PropertyConstants.HOSPITAL_VOLUME))
 				{
-					capcity += (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.HOSPITAL_VOLUME, building.effects[PropertyConstants.HOSPITAL_VOLUME]);
+					capcity += (int)PropertyProxy.Instance.GetProperty(PropertyConstants.HOSPITAL_VOLUME, building.effects[PropertyConstants.HOSPITAL_VOLUME]);
 				}
 			}
 			return capcity;
@@ -537,7 +537,7 @@ namespace GKClient{
 
 				float needOre = Mathf.Max((float)(nextBuilding.costOre - PlayerProxy.Instance.Ore),0);
 				float needGoldOre = Utils.res2Gold("Ore", Convert.ToInt64(needOre));
-				float timeFloat = PropertyProxy.Instance.GetProperty1 (PropertyConstants.BUILDING_SPEED, nextBuilding.buildTime);
+				float timeFloat = PropertyProxy.Instance.GetProperty (PropertyConstants.BUILDING_SPEED, nextBuilding.buildTime);
 				float needGoldTime = Utils.getDiscountGold(Utils.res2Gold ("Time", Convert.ToInt32(timeFloat)));
 
 				float costItemGold = 0;

@@ -281,7 +281,7 @@ namespace GKClient
 
         public float getTroopLoad()
         {
-            return PropertyProxy.Instance.GetProperty1(PropertyConstants.TROOP_LOAD, Load);
+            return PropertyProxy.Instance.GetProperty(PropertyConstants.TROOP_LOAD, Load);
         }
 
         /// <summary>

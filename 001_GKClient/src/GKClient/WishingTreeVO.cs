@@ -91,7 +91,7 @@ namespace GKClient
                 // property.
                 if (type == 5)
                 {
-                    return (int)PropertyProxy.Instance.GetProperty1(PropertyConstants.SILVER_WISH_INCOME, self_value[0]) + self_value[1] * gold;
+                    return (int)PropertyProxy.Instance.GetProperty(PropertyConstants.SILVER_WISH_INCOME, self_value[0]) + self_value[1] * gold;
                 }
                 else
                 {

@@ -49,19 +49,19 @@ namespace GKView
 			get {
 				// Throws if no view point row has OWNER_TYPE equal to id.
 				int fac = GDSManager.Instance.viewPointsGDS.Find (f => f.OWNER_TYPE == id).VIEW;
-				return (int)PropertyProxy.Instance.GetProperty1 (PropertyConstants.FOG_TOWER_VIEWRANGE, fac);
+				return (int)PropertyProxy.Instance.GetProperty (PropertyConstants.FOG_TOWER_VIEWRANGE, fac);
 			}
 		}
 
 		public int hp {
 			get {
-				return (int)PropertyProxy.Instance.GetProperty1 (PropertyConstants.FOG_TOWER_HP, VO.maxHP);
+				return (int)PropertyProxy.Instance.GetProperty (PropertyConstants.FOG_TOWER_HP, VO.maxHP);
 			}
 		}
 
 		public int lifeTime {
 			get {
-				return (int)PropertyProxy.Instance.GetProperty1 (PropertyConstants.FOG_TOWER_LIFE, VO.lifeTime);
+				return (int)PropertyProxy.Instance.GetProperty (PropertyConstants.FOG_TOWER_LIFE, VO.lifeTime);
 			}
 		}
 
