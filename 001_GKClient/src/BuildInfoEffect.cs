@@ -198,7 +198,7 @@ public class BuildInfoEffect : MonoBehaviour {
 			effectValue = buildVO.effects [property];
 		}
 		
-		var absPer = PropertyProxy.Instance.GetBuff1(property, effectValue);
+		var absPer = PropertyProxy.Instance.GetBuff(property, effectValue);
 		template0Titles [row].text = string.Format ("{0}: {1}" + suffix, title, Mathf.Abs ((int)effectValue).FormatWithComma ());
 		Utils.FormatBuffText (absPer, template0Values [row], string.Empty);
 		Utils.ConnectLabel (template0Titles [row], template0Values [row], 11, false, 0);

@@ -1607,7 +1607,7 @@ public class CityProxy : Proxy
     {
         // Capacity is the buff value plus the sum of military building effects for the same
         // property.
-        return PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAP_CAPACITY) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY,PropertyConstants.TRAP_CAPACITY);
+        return PropertyProxy.Instance.GetBuff(PropertyConstants.TRAP_CAPACITY) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY,PropertyConstants.TRAP_CAPACITY);
     }
 
     public float getBuildTrapNumber()
@@ -1618,7 +1618,7 @@ public class CityProxy : Proxy
     public float getTotalCityDefenseCapacity()
     {
         // The defence cap compared in CheckDefense is made of buff plus military building effects.
-        return PropertyProxy.Instance.GetBuff1(PropertyConstants.CITY_DEFENSE) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY, PropertyConstants.CITY_DEFENSE); ;
+        return PropertyProxy.Instance.GetBuff(PropertyConstants.CITY_DEFENSE) + BuildingProxy.Instance.GetBuildingsEffects(BuildingCategoryConstants.MILITARY, PropertyConstants.CITY_DEFENSE); ;
     }
 
     public int getBuildingTotalExp()

@@ -527,7 +527,7 @@ public class HelperProxy : SELSAVIO.MVC.Proxy
                 {
                     // Both values are truncated before they are added, so 2.5 and 1.5 give 3
                     // rather than 4. The 13 is passed through unchanged to GetBuildingsEffects.
-                    return (int)PropertyProxy.Instance.GetBuff1(PropertyConstants.MARCH_SLOTS) + (int)BuildingProxy.Instance.GetBuildingsEffects(13, PropertyConstants.MARCH_SLOTS);
+                    return (int)PropertyProxy.Instance.GetBuff(PropertyConstants.MARCH_SLOTS) + (int)BuildingProxy.Instance.GetBuildingsEffects(13, PropertyConstants.MARCH_SLOTS);
                 }
             case HelperConstants.TRAIN:
                 {

@@ -473,7 +473,7 @@ public class MapFogProxy : Proxy
 
     public int MaxTowerCount()
     {
-        return (int)PropertyProxy.Instance.GetBuff1(PropertyConstants.FOG_TOWER_NUMBER, 0f);
+        return (int)PropertyProxy.Instance.GetBuff(PropertyConstants.FOG_TOWER_NUMBER, 0f);
     }
 
     public MapViewPoint GetViewPoint()

@@ -1812,7 +1812,7 @@ public class MapMediator : Mediator
 	{       
 		// The fog tower entry is always listed but is disabled when the player has no tower
 		// allowance. A tap then shows the unlock notice.
-		int MaxCount = (int)PropertyProxy.Instance.GetBuff1(PropertyConstants.FOG_TOWER_NUMBER, 0f);
+		int MaxCount = (int)PropertyProxy.Instance.GetBuff(PropertyConstants.FOG_TOWER_NUMBER, 0f);
 		bool open = MaxCount > 0 ? true : false;
 
         itemvo.Add(new MenuItemVO(I18n.T("common.fogtower"), MapFogProxy.Instance.GetTowerCountDesc, "ico_maptower", () =>

@@ -407,7 +407,7 @@ public class PropertyProxy : Proxy
                     }
                 }
                 break;
-            // VIP bonuses are not kept here. GetBuff1 reads them from VIPProxy.
+            // VIP bonuses are not kept here. GetBuff reads them from VIPProxy.
             case PropertySourceConstants.VIP:
                 break;
         }
@@ -772,14 +772,14 @@ public class PropertyProxy : Proxy
     {
         // Final figure: the base plus every bonus. For speeds the buff is negative, so the result
         // is a shorter time.
-        return baseVal + GetBuff1(property, baseVal);
+        return baseVal + GetBuff(property, baseVal);
     }
     /// <summary>
     /// percent 0 gives the percentage total and percent 1 the flat total. They are passed to
     /// getPropertyValue in that order. Bonuses of the group property, such as RESOURCE_INCOME for
     /// FOOD_INCOME, are added on top. VIP bonuses are added for both the property and its group.
     /// </summary>
-    public float GetBuff1(PropertyConstants property, float baseVal = 0f)
+    public float GetBuff(PropertyConstants property, float baseVal = 0f)
     {
         float percentTotal = getEffectTotalValue(property, 0);
         float flatTotal = getEffectTotalValue(property, 1);
@@ -815,7 +815,7 @@ public class PropertyProxy : Proxy
     public float GetAbsBuff(PropertyConstants property, float baseVal)
     {
         // Speed buffs come out negative (time saved), so Abs gives the size of the reduction.
-        return (Mathf.Abs(GetBuff1(property, baseVal)));
+        return (Mathf.Abs(GetBuff(property, baseVal)));
     }
 
 
@@ -888,7 +888,7 @@ public class PropertyProxy : Proxy
                 if(property == PropertyConstants.TRAINING_VOLUME)
                 {
                     // TRAINING_VOLUME also adds the starting volume from PlayerInit. Any caller
-                    // asking for it, including the group lookup in GetBuff1, gets it again.
+                    // asking for it, including the group lookup in GetBuff, gets it again.
                     val += PlayerInit.TRAINING_VOLUME;
                 }
                 break;

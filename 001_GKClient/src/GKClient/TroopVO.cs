@@ -75,11 +75,11 @@ namespace GKClient
                 // type-specific one.
                 if (extendType != PropertyConstants.NONE)
                 {
-                    extend_percent += (float)PropertyProxy.Instance.GetBuff1(extendType, base_percent);
+                    extend_percent += (float)PropertyProxy.Instance.GetBuff(extendType, base_percent);
                 }
                 else
                 {
-                    extend_percent += (float)PropertyProxy.Instance.GetBuff1(PropertyConstants.TRAINING_VOLUME, base_percent);
+                    extend_percent += (float)PropertyProxy.Instance.GetBuff(PropertyConstants.TRAINING_VOLUME, base_percent);
                 }
                 // Truncates toward zero. For example, a base of 100 plus an extra of 12.7 gives
                 // 112.
