@@ -700,7 +700,7 @@ public class Chrome : MonoBehaviour {
 	private void FindViewPoint(int index, int wX, int wY, float minAngle, float maxAngle)
 	{
 		MapLayout layout = MapProxy.Instance.Layout;
-		Vector3 currentPos = layout.MapCoordToPixel1 (wX, wY);
+		Vector3 currentPos = layout.MapCoordToWorldPosition (wX, wY);
 		MapViewPoint findPoint = null;
 		int minDistance = Int32.MaxValue;
 		List<MapViewPoint> list = MapFogProxy.Instance.GetAllViewPoints;
@@ -710,7 +710,7 @@ public class Chrome : MonoBehaviour {
 			}
 
 			MapCellVO cell = new MapCellVO (vp.x, vp.y, GKGameVO.kid);
-			Vector3 vpPos = layout.MapCoordToPixel1 (cell.worldx, cell.worldy);
+			Vector3 vpPos = layout.MapCoordToWorldPosition (cell.worldx, cell.worldy);
 			// Atan2 gives degrees in (-180, 180], measured in the pixel x/z plane. That is the
 			// same range the sector bounds use.
 			float dir = Mathf.Atan2 (vpPos.z - currentPos.z, vpPos.x - currentPos.x) * Mathf.Rad2Deg;

@@ -70,7 +70,7 @@ public class DrawLine : MonoBehaviour
 		foreach (MapCoord c in cells)
 		{
 			Hex h = c.HexCoord;
-			Vector3 center = layout.MapCoordToPixel1(c.x, c.y);
+			Vector3 center = layout.MapCoordToWorldPosition(c.x, c.y);
 			for (int d = 0; d < 6; d++)
 			{
 				Hex n = h.Neighbor(d);

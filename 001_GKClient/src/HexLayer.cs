@@ -108,7 +108,7 @@ public class HexLayer : MonoBehaviour {
     public void RecenterMap(int worldX, int worldY, bool isTween = false, Action callback = null, bool isClear = true, float tweenTime = 0.5f) {
 		this.curCamera.transform.localRotation = Quaternion.Euler(this.cameraAngle, 0, 0);
 		waterManager.Init ();
-        Vector3 to = layout.MapCoordToPixel1 (worldX, worldY) + CameraOffset;
+        Vector3 to = layout.MapCoordToWorldPosition (worldX, worldY) + CameraOffset;
         if (isTween) {
 			GoTween tween = Go.to(this.curCamera.transform, tweenTime, new GoTweenConfig().localPosition(to, false).setEaseType(GoEaseType.Linear).setIterations(1));
 			tween.setOnUpdateHandler((AbstractGoTween key)=>{
@@ -389,7 +389,7 @@ public class HexLayer : MonoBehaviour {
         if (!ServerProxy.Instance.HaveKingDomByWorldCoord (q, r)) {
             return;
         }
-        Vector3 worldPos = layout.MapCoordToPixel1 (q, r);
+        Vector3 worldPos = layout.MapCoordToWorldPosition (q, r);
         // The four points are offset 173 units sideways and 200 units forward or back from the hex
         // centre. A hex whose centre is off-screen but whose edge still reaches the extended
         // viewport is then still shown.
@@ -416,7 +416,7 @@ public class HexLayer : MonoBehaviour {
         if (displayDic.ContainsKey(mapcoord)) {
             cell = displayDic[mapcoord];
         } else {            
-            var pos = layout.MapCoordToPixel1 (mapcoord.x, mapcoord.y);
+            var pos = layout.MapCoordToWorldPosition (mapcoord.x, mapcoord.y);
             var name = Utils.NormalizeIndex (mapcoord.x, 800) + "_" + Utils.NormalizeIndex (mapcoord.y, 800);                                                               
             cell = getHexCellFromPool();
             cell.name = name;
@@ -462,7 +462,7 @@ public class HexLayer : MonoBehaviour {
         int groundScale = 8192;
         ground.transform.localScale = new Vector3(groundScale * 100, 1, groundScale * 100);      
         ground.GetComponent<Renderer>().material.mainTextureScale = new Vector2(cameraDistance, cameraDistance);
-        Vector3 originpos = layout.MapCoordToPixel1(center.x, center.y);
+        Vector3 originpos = layout.MapCoordToWorldPosition(center.x, center.y);
         ground.transform.localPosition = originpos;
         waterManager.updateWaterPosition();
     }
@@ -715,27 +715,27 @@ public class HexLayer : MonoBehaviour {
         MapCoord minXCoord = new MapCoord (maxX, minY);
         MapCoord maxXCoord = new MapCoord (minX, maxY);
         MapCoord maxYCoord = new MapCoord (maxX, maxY);
-        Vector3 MinX_MinY = layout.MapCoordToPixel1 (minYCoord.x, minYCoord.y) + CameraOffset;
-        Vector3 Min_Y_Min_X = layout.MapCoordToPixel1 (minXCoord.x, minXCoord.y) + CameraOffset;
-        Vector3 MaxX_MaxY = layout.MapCoordToPixel1 (maxYCoord.x, maxYCoord.y) + CameraOffset;
-        Vector3 Max_Y_Max_X = layout.MapCoordToPixel1 (maxXCoord.x, maxXCoord.y) + CameraOffset;
+        Vector3 MinX_MinY = layout.MapCoordToWorldPosition (minYCoord.x, minYCoord.y) + CameraOffset;
+        Vector3 Min_Y_Min_X = layout.MapCoordToWorldPosition (minXCoord.x, minXCoord.y) + CameraOffset;
+        Vector3 MaxX_MaxY = layout.MapCoordToWorldPosition (maxYCoord.x, maxYCoord.y) + CameraOffset;
+        Vector3 Max_Y_Max_X = layout.MapCoordToWorldPosition (maxXCoord.x, maxXCoord.y) + CameraOffset;
         // When the centre is on a border row or column, the matching bound is replaced by the
         // centre's own pixel position. This pins the camera at that edge.
         if (center.y == minY) {
-			MinX_MinY = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
-            Min_Y_Min_X = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
+			MinX_MinY = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
+            Min_Y_Min_X = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
         }
         if (center.x == maxX) {
-			MaxX_MaxY = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
-            Min_Y_Min_X = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
+			MaxX_MaxY = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
+            Min_Y_Min_X = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
         }
         if (center.x == minX) {
-			MinX_MinY = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
-            Max_Y_Max_X = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
+			MinX_MinY = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
+            Max_Y_Max_X = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
         }
         if (center.y == maxY) {
-			MaxX_MaxY = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
-            Max_Y_Max_X = layout.MapCoordToPixel1 (center.x, center.y) + CameraOffset;
+			MaxX_MaxY = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
+            Max_Y_Max_X = layout.MapCoordToWorldPosition (center.x, center.y) + CameraOffset;
         }
         Vector3 cameraPos = this.curCamera.transform.localPosition;
         // Z is clamped between the maxY-row pixel and the minY-row pixel. This assumes a larger y

@@ -153,7 +153,7 @@ public partial class MapDragLayer : MonoBehaviour
         placeCoord[0] = cell.worldx;
         placeCoord[1] = cell.worldy;
 
-        Vector3 pos = MapProxy.Instance.Layout.MapCoordToPixel1(cell.worldx, cell.worldy);
+        Vector3 pos = MapProxy.Instance.Layout.MapCoordToWorldPosition(cell.worldx, cell.worldy);
 
 
         this.cell.transform.localPosition = pos;
@@ -213,7 +213,7 @@ public partial class MapDragLayer : MonoBehaviour
     private void SetCellPosition(Vector3 pos)
     {
         placeCoord = MapProxy.Instance.Layout.PixelToMapCoord(pos);
-        Vector3 localPos = MapProxy.Instance.Layout.MapCoordToPixel1(placeCoord[0], placeCoord[1]);
+        Vector3 localPos = MapProxy.Instance.Layout.MapCoordToWorldPosition(placeCoord[0], placeCoord[1]);
 
         cell.transform.localPosition = new Vector3(pos.x, 0, pos.z);
         circle.transform.localPosition = localPos;

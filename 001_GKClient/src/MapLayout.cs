@@ -37,7 +37,7 @@ public class MapLayout {
 		return new Vector2 (pixel.x, -pixel.y);
 	}
 
-	public Vector3 MapCoordToPixel1(int x, int y) {
+	public Vector3 MapCoordToWorldPosition(int x, int y) {
 		Vector2 pixel = layout.OffsetToPixel (x, y);
 		return new Vector3 (pixel.x, 0, -pixel.y);
 	}

@@ -335,8 +335,8 @@ public class MapMediator : Mediator
         {
             MainGame.Instance.chrome.arrowVisible = true;
             MapCoord centerCoord = new MapCoord(notification.worldX, notification.worldY);
-            Vector3 centerPos = MapView.hexLayer.Layout.MapCoordToPixel1(centerCoord.x, centerCoord.y);
-            Vector3 cityPos = MapView.hexLayer.Layout.MapCoordToPixel1(mapCoord.x, mapCoord.y);
+            Vector3 centerPos = MapView.hexLayer.Layout.MapCoordToWorldPosition(centerCoord.x, centerCoord.y);
+            Vector3 cityPos = MapView.hexLayer.Layout.MapCoordToWorldPosition(mapCoord.x, mapCoord.y);
             // The angle uses the x and z of the pixel positions, because the map lies in the x-z
             // plane. A city straight along +x gives 0 degrees, and one along +z gives 90 degrees.
             float deltaY = cityPos.z - centerPos.z;

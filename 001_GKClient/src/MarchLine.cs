@@ -57,9 +57,9 @@ public class MarchLine : MonoBehaviour
 	private void UpdatePath()
 	{
 		points = new Vector3[] {
-			layout.MapCoordToPixel1(_marchline.startWorldX, _marchline.startWorldY),
-			layout.MapCoordToPixel1(_marchline.cornerWorldX, _marchline.cornerWorldY),
-			layout.MapCoordToPixel1(_marchline.endWorldX, _marchline.endWorldY)
+			layout.MapCoordToWorldPosition(_marchline.startWorldX, _marchline.startWorldY),
+			layout.MapCoordToWorldPosition(_marchline.cornerWorldX, _marchline.cornerWorldY),
+			layout.MapCoordToWorldPosition(_marchline.endWorldX, _marchline.endWorldY)
 		};
 		if (line != null)
 		{
