@@ -30,7 +30,7 @@ public class HexCell : MonoBehaviour
 		
 		bool isLevel5Res = MapFogProxy.Instance.IsLevel5ResBound(vo.localX, vo.localY);
 		
-		int kid = ServerProxy.Instance.GetKingDomByWorldCoord1(worldx, worldy);
+		int kid = ServerProxy.Instance.GetKingDomOrOwnByWorldCoord(worldx, worldy);
 		bool isShow = CityProxy.Instance.canShowFog();
 		
 		// Fog covers a cell that is not in view unless noFog is set, or a viewed cell in another
@@ -66,7 +66,7 @@ public class HexCell : MonoBehaviour
 
 		bool isLevel5Res = MapFogProxy.Instance.IsLevel5ResBound(vo.localX, vo.localY);
 		
-		int kid = ServerProxy.Instance.GetKingDomByWorldCoord1(worldx, worldy);
+		int kid = ServerProxy.Instance.GetKingDomOrOwnByWorldCoord(worldx, worldy);
 		bool isShow = CityProxy.Instance.canShowFog();
 		
 		if (!vo.IsView && !noFog || (vo.IsView && kid != GKGameVO.kid && !isShow))
@@ -88,7 +88,7 @@ public class HexCell : MonoBehaviour
 		baseLayer.Show(vo, normalColor);
 		bool isLevel5Res = MapFogProxy.Instance.IsLevel5ResBound(vo.localX, vo.localY);
 		
-		int kid = ServerProxy.Instance.GetKingDomByWorldCoord1(worldx, worldy);
+		int kid = ServerProxy.Instance.GetKingDomOrOwnByWorldCoord(worldx, worldy);
 		bool isShow = CityProxy.Instance.canShowFog();
 		
 		if ((!vo.IsView && !noFog || (vo.IsView && kid != GKGameVO.kid && !isShow)) && !isLevel5Res)

@@ -227,7 +227,7 @@ public class HexLayer : MonoBehaviour {
 
         // The kingdom lookup uses the unclamped coordinate. Whenever it differs from CurrentKid,
         // the kingdom-name notice is sent before CurrentKid is updated.
-        int kid = ServerProxy.Instance.GetKingDomByWorldCoord1 (pixel[0], pixel[1]);
+        int kid = ServerProxy.Instance.GetKingDomOrOwnByWorldCoord (pixel[0], pixel[1]);
 
 		if (kid != GKGameVO.CurrentKid) { //是否在王国檔位切换处，否则显示文字
             Dictionary<string, object> args = new Dictionary<string, object> () {

@@ -256,7 +256,7 @@ public class MapFogProxy : Proxy
 
     bool IsSameServer(int worldX,int worldY)
     {
-        int kingdom = ServerProxy.Instance.GetKingDomByWorldCoord1 (worldX, worldY);
+        int kingdom = ServerProxy.Instance.GetKingDomOrOwnByWorldCoord (worldX, worldY);
         return GKGameVO.kid == kingdom;
     }
 

@@ -235,7 +235,7 @@ public class ServerProxy : SELSAVIO.MVC.Proxy
         return kingId;
     }
 
-    public Int32 GetKingDomByWorldCoord1(Int32 x, Int32 y)
+    public Int32 GetKingDomOrOwnByWorldCoord(Int32 x, Int32 y)
     {
         var kingId = GetKingIDByWorldCoord(x, y);
         if (kingId == Int32.MinValue)

@@ -44,7 +44,7 @@ namespace GKClient
 		/// </summary>
 		public MapCellVO GetCell(int worldX, int worldY)
 		{
-			int kid = ServerProxy.Instance.GetKingDomByWorldCoord1(worldX, worldY);
+			int kid = ServerProxy.Instance.GetKingDomOrOwnByWorldCoord(worldX, worldY);
 			int x = Utils.NormalizeIndex(worldX, 800);		
 			int y = Utils.NormalizeIndex(worldY, 800);
 			int q = GetBufferQ (x);
