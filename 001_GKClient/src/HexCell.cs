@@ -100,7 +100,7 @@ public class HexCell : MonoBehaviour
 			fogLayer.Hide();
 		}
 		
-		MapProxy.Instance.updateQueue1.Enqueue(this);
+		MapProxy.Instance.dataLayerQueue.Enqueue(this);
 	}
 	
 	public void ShowDataLayer()

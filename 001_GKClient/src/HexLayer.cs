@@ -245,12 +245,12 @@ public class HexLayer : MonoBehaviour {
 		int i = 0;
 		// At most SHOW_DATALAYER_STEP (6) data layers are shown per frame, which spreads the cost
 		// over frames. Fog layers are limited by updateQueueCount instead.
-		while (MapProxy.Instance.updateQueue1.Count > 0 && i < SHOW_DATALAYER_STEP) {
-			MapProxy.Instance.updateQueue1.Dequeue().ShowDataLayer();
+		while (MapProxy.Instance.dataLayerQueue.Count > 0 && i < SHOW_DATALAYER_STEP) {
+			MapProxy.Instance.dataLayerQueue.Dequeue().ShowDataLayer();
 			i++;
 		}
 		i = 0;
-		Queue<HexCell> fogQueue = MapProxy.Instance.updateQueue;
+		Queue<HexCell> fogQueue = MapProxy.Instance.fogLayerQueue;
 		int fogLimit = MapProxy.Instance.updateQueueCount;
 		while(fogQueue.Count > 0 && i < fogLimit) {
 			fogQueue.Dequeue ().ShowBaseFogLayer ();
@@ -424,7 +424,7 @@ public class HexLayer : MonoBehaviour {
             cell.transform.localPosition = pos;
             cell.worldPos = pos;
             cell.Seed(mapvo.GetCell(cell.worldx, cell.worldy), false);
-            // The data layer stays hidden until LateUpdate dequeues the cell from updateQueue1 and
+            // The data layer stays hidden until LateUpdate dequeues the cell from dataLayerQueue and
             // calls ShowDataLayer. This keeps a reused cell from briefly showing its previous
             // contents.
             if (cell.dataLayer.gameObject.activeSelf) {

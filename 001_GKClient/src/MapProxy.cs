@@ -24,8 +24,8 @@ public class MapProxy : Proxy
 	public Dictionary<long, MarchLineVO> marchLineLib = new Dictionary<long, MarchLineVO>();
 	public Dictionary<long, MarchLineVO> marchLineDeleteLib = new Dictionary<long, MarchLineVO>();
 	public Dictionary<string, Texture> textureLib = new Dictionary<string, Texture>();
-	public Queue<HexCell> updateQueue = new Queue<HexCell>();
-	public Queue<HexCell> updateQueue1 = new Queue<HexCell>();
+	public Queue<HexCell> fogLayerQueue = new Queue<HexCell>();
+	public Queue<HexCell> dataLayerQueue = new Queue<HexCell>();
 
 	private GKClient.MapCellVO coord = new GKClient.MapCellVO();
 	private GKClient.MapCellVO coord1 = new GKClient.MapCellVO();
@@ -834,13 +834,13 @@ public class MapProxy : Proxy
 
 	public void AddUpdateQueue(HexCell h)
 	{
-		updateQueue.Enqueue(h);
+		fogLayerQueue.Enqueue(h);
 	}
 
 	public void setUpdateQueueCount()
 	{
 		// Half of the queued cells, using a right shift. Example: 9 queued gives 4.
-		updateQueueCount = updateQueue.Count>>1;
+		updateQueueCount = fogLayerQueue.Count>>1;
 	}
 	
 	public void setUpdateQueueCount(int count)
@@ -850,8 +850,8 @@ public class MapProxy : Proxy
 
 	public void clearUpdateQueue()
 	{
-		updateQueue.Clear();
-		updateQueue1.Clear();
+		fogLayerQueue.Clear();
+		dataLayerQueue.Clear();
 	}
 	
 	public void SendLoadMapStart()
