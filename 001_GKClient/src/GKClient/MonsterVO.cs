@@ -65,7 +65,7 @@ namespace GKClient
             {
                 if (_desc == null)
                 {
-                    _desc = I18n.T(".desc");
+                    _desc = I18n.T("monster.desc." + _monstergds.NAME);
                 }
                 return _desc;
             }
