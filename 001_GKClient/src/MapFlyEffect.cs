@@ -52,9 +52,9 @@ public class MapFlyEffect : MonoBehaviour {
 		case ResourceConstants.WOOD:
 			return "ico_wood";
 		case ResourceConstants.STONE:
-			return "ico_ore";
-		case ResourceConstants.ORE:
 			return "ico_stone";
+		case ResourceConstants.ORE:
+			return "ico_ore";
 		case ResourceConstants.GOLD:
 			return "ico_gold";
 		}

@@ -395,13 +395,18 @@ namespace GKClient.Tests
             explore.transform.Find("btnExplore").gameObject.SendMessage("OnClick");
             Program.RunUntil(() => false, 30);
             Assert.Equal(sent, Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG));
-            // With the points, the cell is explored.
+            // With the points, the cell is explored; the stone it finds flies up as "+500" with the stone's icon.
             PlayerProxy.Instance.playerVO.currentViewPoint = needed;
+            PlayerVO player = PlayerProxy.Instance.playerVO;
             game.Answer(NetAPI.SendAPI.EXPLORE_MAP_FOG, body => new ExploreInfoVO { explore_info = new ApiMapViewPoint { x = body.GetProperty("x").GetInt32(),
-                y = body.GetProperty("y").GetInt32(), radius = 2, end_time = Settings.ServerTime + 1800 }, rewards = new ApiReceiveRewardsVO() });
+                y = body.GetProperty("y").GetInt32(), radius = 2, end_time = Settings.ServerTime + 1800 }, rewards = new ApiReceiveRewardsVO { player_resource = new ApiResourceVO {
+                food = player.food, wood = player.wood, stone = player.stone + 500, ore = player.ore, silver = player.silver, gold = player.gold } } });
             explore.transform.Find("btnExplore").gameObject.SendMessage("OnClick");
             game.Pump(() => Sent(NetAPI.SendAPI.EXPLORE_MAP_FOG) == sent + 1 && GKFrameManager.Instance.GKFrame.getOpenWindow(WindowID.EXPLORE_VIEW_DIALOG) == null);
             game.Pump(() => MapFogProxy.Instance.GetAllViewPoints.Any(v => v.x == 51 && v.y == 50));
+            MapFlyText fly = null;
+            game.Pump(() => (fly = UnityEngine.Object.FindObjectOfType<MapFlyText>()) != null && fly.lblNum.text == "+500");
+            Assert.Equal("ico_stone", fly.sprite.spriteName);
         }
 
         [Fact]
