@@ -96,17 +96,15 @@ public class CollectionEffect: FlyEffect
                 spriteName = "ico_wood";
                 soundName = "sfx_wood";
                 break;
-            // STONE flies to the ore counter and ORE to the stone counter here, the reverse of the
-            // building mapping above.
             case ResourceConstants.STONE:
-                desPos = resource.lblOre.transform.parent.Find("ico").position;
-                spriteName = "ico_ore";
-                soundName = "sfx_ore";
-                break;
-            case ResourceConstants.ORE:
                 desPos = resource.lblStone.transform.parent.Find("ico").position;
                 spriteName = "ico_stone";
                 soundName = "sfx_stone";
+                break;
+            case ResourceConstants.ORE:
+                desPos = resource.lblOre.transform.parent.Find("ico").position;
+                spriteName = "ico_ore";
+                soundName = "sfx_ore";
                 break;
             case ResourceConstants.GOLD:
                 desPos = MainGame.Instance.chrome.gold.goldico.transform.position;

@@ -15,9 +15,8 @@ public class WishingFlyEffect : FlyEffect
 		{
 			case ResourceConstants.FOOD: counter = resource.lblFood; spriteName = "ico_food"; break;
 			case ResourceConstants.WOOD: counter = resource.lblWood; spriteName = "ico_wood"; break;
-			// As in the other collect effects, STONE goes to the ore counter and ORE to the stone one.
-			case ResourceConstants.STONE: counter = resource.lblOre; spriteName = "ico_ore"; break;
-			case ResourceConstants.ORE: counter = resource.lblStone; spriteName = "ico_stone"; break;
+			case ResourceConstants.STONE: counter = resource.lblStone; spriteName = "ico_stone"; break;
+			case ResourceConstants.ORE: counter = resource.lblOre; spriteName = "ico_ore"; break;
 			default: return;
 		}
 		Vector3 desPos = counter.transform.parent.Find("ico").position;

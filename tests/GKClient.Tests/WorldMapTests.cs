@@ -407,6 +407,9 @@ namespace GKClient.Tests
             MapFlyText fly = null;
             game.Pump(() => (fly = UnityEngine.Object.FindObjectOfType<MapFlyText>()) != null && fly.lblNum.text == "+500");
             Assert.Equal("ico_stone", fly.sprite.spriteName);
+            FlyIcon icon = null;
+            game.Pump(() => (icon = UnityEngine.Object.FindObjectsOfType<FlyIcon>().FirstOrDefault(i => i.sprite.spriteName != "")) != null);
+            Assert.Equal("ico_stone", icon.sprite.spriteName);
         }
 
         [Fact]
