@@ -68,10 +68,13 @@ public class ReportTemplate : BaseMessageContentTemplate {
 			} else {
 				item = listView.DequeueReusableItem(ReportListItem.TypeName) as ReportListItem;
 				if (item == null) {
-					// Height listener and data are set only on creation, so a reused cell keeps
-					// its earlier content.
 					item = listView.CreateNewItem(this.itemTemplate) as ReportListItem;
 					(item as ReportListItem).OnHeightChange += ChangeHeight;
+				}
+				// A row is set again only when it showed another entry, so details opened on this
+				// one stay open through the reload that their height change asks for.
+				if (item.Data != content) {
+					item.Data = content;
 					(item as ReportListItem).SetData(content, content.isAttacker, content.GetPvPReportType());
 				}
 			}
