@@ -42,8 +42,9 @@ public class ScoutTemplate : BaseMessageContentTemplate {
 			item = listView.DequeueReusableItem(MessageHeadItem.TypeName) as MessageHeadItem;
 			if (item == null) {
 				item = listView.CreateNewItem(this.headItemTemplate) as MessageHeadItem;
-				(item as MessageHeadItem).SetData(message.headbg, scoutList != null && scoutList.Count > 0 ? scoutList[0] : null);
 			}
+			
+			(item as MessageHeadItem).SetData(message.headbg, scoutList != null && scoutList.Count > 0 ? scoutList[0] : null);
 		} else {
 			item = listView.DequeueReusableItem(ScoutListItem.TypeName) as ScoutListItem;
 			if (item == null) {
