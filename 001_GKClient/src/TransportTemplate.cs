@@ -53,9 +53,9 @@ public class TransportTemplate : BaseMessageContentTemplate
 			if (item == null) {
 				item = listView.CreateNewItem(this.itemTemplate)
 					as TransportListItem;
-				(item as TransportListItem).SetData(
-					this.transportList[index - 1] as TransportContent);
 			}
+			(item as TransportListItem).SetData(
+				this.transportList[index - 1] as TransportContent);
 		}
 		
 		return item;
