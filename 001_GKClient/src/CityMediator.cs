@@ -511,12 +511,10 @@ public class CityMediator : Mediator
 				Slot slot = City.Slots.Find(delegate(Slot s) { return s.Id == building.slot; });
 				City.cityUI.RemoveProgressBar(building.type_id, slot.transform.position, building.id, false);
 				RemoveAllianceHelp(notification.worker);
-				if (!City.cityUI.HaveCollectFlag(building))
+				if (!City.cityUI.HaveCollectFlag(building) && notification.worker.equipWorker != null)
 				{
-					// equipWorker is read here before the null check on the next line, so that
-					// check only guards the toaster.
 					City.cityUI.ShowResource(building, slot.transform.position, notification.worker.equipWorker.equip_type);
-					if (!City.cityUI.isRemoveCollectContains(building.id) && notification.worker.equipWorker != null)
+					if (!City.cityUI.isRemoveCollectContains(building.id))
 					{
 						EquipProxy.Instance.showEquipFinishToaster(notification.worker.equipWorker.equip_type);
 					}
